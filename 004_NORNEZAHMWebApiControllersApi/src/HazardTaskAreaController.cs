@@ -1,0 +1,152 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.Utility;
+using Microsoft.AspNetCore.Mvc;
+using System.Collections.Generic;
+
+
+
+namespace NORNEZA.HM.WebApi.Controllers.Api
+{
+    /// <summary>
+    /// HM任务区域
+    /// </summary>
+    [Route("api/HM/HazardTaskArea")]
+    public class HazardTaskAreaController : AuthorizeApiController<T_HM_HAZARD_TASK_AREA>
+    {
+        /// <summary>
+        /// 查询
+        /// </summary>
+        /// <param name="filter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("Entities")]
+        public JsonActionResult<IEnumerable<T_HM_HAZARD_TASK_AREA>> Entities([FromBody] KeywordFilter filter)
+        {
+            // Returns every match of the keyword filter, with no paging applied.
+            return WitEntities(filter: filter);
+        }
+
+
+
+        /// <summary>
+        /// 查询
+        /// </summary>
+        /// <param name="filter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("OrderEntities")]
+        public JsonActionResult<IEnumerable<T_HM_HAZARD_TASK_AREA>> OrderEntities([FromBody] KeywordFilter filter)
+        {
+            // Same filter shape as Entities, but routed to the ordering variant of the base query.
+            return WitOrderEntities(filter: filter);
+        }
+
+
+
+        /// <summary>
+        /// 分页查询
+        /// </summary>
+        /// <param name="pageFilter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("Paged")]
+        public PagedActionResult<T_HM_HAZARD_TASK_AREA> Paged([FromBody] KeywordPageFilter pageFilter)
+        {
+            return WitPaged(pageFilter: pageFilter);
+        }
+
+
+
+        /// <summary>
+        /// 分页查询
+        /// </summary>
+        /// <param name="pageFilter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("OrderPaged")]
+        public PagedActionResult<T_HM_HAZARD_TASK_AREA> OrderPaged([FromBody] KeywordPageFilter pageFilter)
+        {
+            // Paging and keyword filtering both come from pageFilter; the ordering variant of
+            // Paged.
+            return WitOrderPaged(pageFilter: pageFilter);
+        }
+
+
+        /// <summary>
+        /// 删除,真删除
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns>删除结果：成功True,失败False</returns>
+        [HttpGet]
+        [Route("Delete")]
+        public JsonActionResult<bool> Delete(string id)
+        {
+            // This is a permanent delete through the real-delete helper, so the row cannot be
+            // restored afterwards. The id arrives on the query string of a GET request.
+            return WitRealDelete(id);
+        }
+
+
+
+        /// <summary>
+        /// 单个更新
+        /// </summary>
+        /// <param name="entity">单个</param>
+        /// <returns>返回更新结果成功True,失败False</returns>
+        [HttpPost]
+        [Route("Update")]
+        public JsonActionResult<bool> Update([FromBody] T_HM_HAZARD_TASK_AREA entity)
+        {
+            // The whole entity comes from the body and is handed to the base update helper
+            // unchanged.
+            return WitUpdate(entity: entity);
+        }
+
+
+
+        /// <summary>
+        /// 批量更新（ID存在更新，不存在插入）
+        /// </summary>
+        /// <param name="entity">集合</param>
+        /// <returns>返回更新结果成功True，失败False</returns>
+        [HttpPost]
+        [Route("BatchUpdate")]
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_AREA> entity)
+        {
+            // A missing or empty request body leaves entity null, so the null-conditional passes
+            // null rather than throwing here; the base helper receives null Data in that case.
+            // Each item is updated when its ID exists and inserted otherwise.
+            return WitBantchUpdate(entity?.Data);
+        }
+
+
+        /// <summary>
+        /// 批量删除,真删除
+        /// </summary>
+        /// <param name="ids">Id以逗号拼接字符串,传统格式</param>
+        /// <returns>删除结果：成功True,失败False</returns>
+        [HttpGet]
+        [Route("BatchDelete")]
+        public JsonActionResult<bool> BatchDelete(string ids)
+        {
+            // ids is one comma-joined string, for example "a,b,c" for three rows; every listed row
+            // is deleted permanently.
+            return WitRealBatchDelete(ids);
+        }
+
+
+        /// <summary>
+        /// 根据条件查询单个实体
+        /// </summary>
+        /// <param name="filter">查询的lambad条件表达式</param>
+        /// <returns>返回实体</returns>
+        [HttpPost]
+        [Route("Get")]
+        public JsonActionResult<T_HM_HAZARD_TASK_AREA> Get([FromBody] KeywordFilter filter)
+        {
+            // Returns a single entity matching the filter, rather than a list.
+            return WitEntity(filter: filter);
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.Utility;
+using Microsoft.AspNetCore.Mvc;
+using System.Collections.Generic;
+
+
+
+namespace NORNEZA.HM.WebApi.Controllers.Api
+{
+    /// <summary>
+    /// HM任务核查明细
+    /// </summary>
+    [Route("api/HM/HazardTaskDetailIdentifying")]
+    public class HazardTaskDetailIdentifyingController : AuthorizeApiController<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING>
+    {
+        /// <summary>
+        /// 查询
+        /// </summary>
+        /// <param name="filter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("Entities")]
+        public JsonActionResult<IEnumerable<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING>> Entities([FromBody] KeywordFilter filter)
+        {
+            // Returns all verification records matching the keyword filter, with no paging.
+            return WitEntities(filter: filter);
+        }
+
+
+
+        /// <summary>
+        /// 查询
+        /// </summary>
+        /// <param name="filter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("OrderEntities")]
+        public JsonActionResult<IEnumerable<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING>> OrderEntities([FromBody] KeywordFilter filter)
+        {
+            // Uses the same filter as Entities but routes to the ordering variant of the base
+            // query.
+            return WitOrderEntities(filter: filter);
+        }
+
+
+
+        /// <summary>
+        /// 分页查询
+        /// </summary>
+        /// <param name="pageFilter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("Paged")]
+        public PagedActionResult<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> Paged([FromBody] KeywordPageFilter pageFilter)
+        {
+            return WitPaged(pageFilter: pageFilter);
+        }
+
+
+
+        /// <summary>
+        /// 分页查询
+        /// </summary>
+        /// <param name="pageFilter">查询条件</param>
+        /// <returns>返回查询数据集</returns>
+        [HttpPost]
+        [Route("OrderPaged")]
+        public PagedActionResult<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> OrderPaged([FromBody] KeywordPageFilter pageFilter)
+        {
+            // pageFilter holds both paging and keyword criteria; this calls the ordering variant
+            // of Paged.
+            return WitOrderPaged(pageFilter: pageFilter);
+        }
+
+
+        /// <summary>
+        /// 删除,真删除
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns>删除结果：成功True,失败False</returns>
+        [HttpGet]
+        [Route("Delete")]
+        public JsonActionResult<bool> Delete(string id)
+        {
+            // Permanent delete through the real-delete helper, so the verification record cannot
+            // be recovered. The id is read from the query string of a GET request.
+            return WitRealDelete(id);
+        }
+
+
+
+        /// <summary>
+        /// 单个更新
+        /// </summary>
+        /// <param name="entity">单个</param>
+        /// <returns>返回更新结果成功True,失败False</returns>
+        [HttpPost]
+        [Route("Update")]
+        public JsonActionResult<bool> Update([FromBody] T_HM_HAZARD_TASK_DETAIL_IDENTIFYING entity)
+        {
+            // The entity is bound from the request body and passed to the base update helper as it
+            // stands.
+            return WitUpdate(entity: entity);
+        }
+
+
+
+        /// <summary>
+        /// 批量更新（ID存在更新，不存在插入）
+        /// </summary>
+        /// <param name="entity">集合</param>
+        /// <returns>返回更新结果成功True，失败False</returns>
+        [HttpPost]
+        [Route("BatchUpdate")]
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> entity)
+        {
+            // An absent or empty request body leaves entity null, and the null-conditional then
+            // passes null Data to the base helper instead of throwing here. Each verification
+            // record is updated when its ID exists and inserted when it does not.
+            return WitBantchUpdate(entity?.Data);
+        }
+
+
+        /// <summary>
+        /// 批量删除,真删除
+        /// </summary>
+        /// <param name="ids">Id以逗号拼接字符串,传统格式</param>
+        /// <returns>删除结果：成功True,失败False</returns>
+        [HttpGet]
+        [Route("BatchDelete")]
+        public JsonActionResult<bool> BatchDelete(string ids)
+        {
+            // ids is one comma-joined string, for example "a,b,c" for three records; all of them
+            // are removed permanently.
+            return WitRealBatchDelete(ids);
+        }
+
+
+        /// <summary>
+        /// 根据条件查询单个实体
+        /// </summary>
+        /// <param name="filter">查询的lambad条件表达式</param>
+        /// <returns>返回实体</returns>
+        [HttpPost]
+        [Route("Get")]
+        public JsonActionResult<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> Get([FromBody] KeywordFilter filter)
+        {
+            // Returns a single matching entity instead of a list.
+            return WitEntity(filter: filter);
+        }
+    }
+}

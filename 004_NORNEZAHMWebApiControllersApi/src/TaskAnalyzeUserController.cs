@@ -1,0 +1,142 @@
+using NORNEZA.Infrastructure.Api;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using Microsoft.AspNetCore.Mvc;
+using System.Collections.Generic;
+using System.Web;
+using NORNEZA.Utility;
+using NORNEZA.BaseData.Domain.Enums;
+using System.Linq.Expressions;
+namespace NORNEZA.HM.WebApi.Controllers.Api
+{
+    /// <summary>
+    /// Every action below is reached under this prefix, for example
+    /// "api/HM/TaskAnalyzeUser/Update". The generic argument binds each inherited Wit call to
+    /// T_HM_TASK_ANALYZE_USER, so the actions here only pass their request through.
+    /// </summary>
+    [Route("api/HM/TaskAnalyzeUser")]
+    public class TaskAnalyzeUserController : AuthorizeApiController<T_HM_TASK_ANALYZE_USER>
+    {
+        /// <summary>
+        /// 获取列表
+        /// </summary>
+        /// <param name="filter"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("Entities")]
+        public JsonActionResult<IEnumerable<T_HM_TASK_ANALYZE_USER>> Entities([FromBody] KeywordFilter filter)
+        {
+            // The first argument is null here, so the keyword filter in the request body is the
+            // only narrowing.
+            return WitEntities(null, filter);
+        }
+
+        /// <summary>
+        /// 获取排序后列表
+        /// </summary>
+        /// <param name="filter"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("OrderEntities")]
+        public JsonActionResult<IEnumerable<T_HM_TASK_ANALYZE_USER>> OrderEntities([FromBody] KeywordFilter filter)
+        {
+            return WitOrderEntities(null, filter);
+        }
+
+        /// <summary>
+        /// 获取分页后列表
+        /// </summary>
+        /// <param name="pageFilter"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("Paged")]
+        public PagedActionResult<T_HM_TASK_ANALYZE_USER> Paged([FromBody] KeywordPageFilter pageFilter)
+        {
+            // Page size and page number ride inside KeywordPageFilter, so clients change them in
+            // the body.
+            return WitPaged(null, pageFilter);
+        }
+
+        /// <summary>
+        /// 获取排序及分页后列表
+        /// </summary>
+        /// <param name="pageFilter"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("OrderPaged")]
+        public PagedActionResult<T_HM_TASK_ANALYZE_USER> OrderPaged([FromBody] KeywordPageFilter pageFilter)
+        {
+            return WitOrderPaged(null, pageFilter);
+        }
+
+        /// <summary>
+        /// 删除
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        [HttpGet]
+        [Route("Delete")]
+        public JsonActionResult<bool> Delete(string id)
+        {
+            // As a GET action, id is bound from the query string. If the caller leaves it out, id
+            // arrives as null and the base call receives that null.
+            return WitRealDelete(id);
+        }
+
+        /// <summary>
+        /// 修改
+        /// </summary>
+        /// <param name="entity"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("Update")]
+        public JsonActionResult<bool> Update([FromBody]T_HM_TASK_ANALYZE_USER entity)
+        {
+            return WitUpdate(entity);
+        }
+
+        /// <summary>
+        /// 批量修改
+        /// </summary>
+        /// <param name="entity"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("BatchUpdate")]
+        public JsonActionResult<bool> BatchUpdate([FromBody]BatchUpdateModel<T_HM_TASK_ANALYZE_USER> entity)
+        {
+            // The null-conditional matters here. A missing body binds entity as null, and
+            // WitBantchUpdate then receives null instead of this line throwing.
+            return WitBantchUpdate(entity?.Data);
+        }
+
+        /// <summary>
+        /// 批量删除
+        /// </summary>
+        /// <param name="ids"></param>
+        /// <returns></returns>
+        [HttpGet]
+        [Route("BatchDelete")]
+        public JsonActionResult<bool> BatchDelete(string ids)
+        {
+            // All ids share one query-string value, and this line passes that value through
+            // without splitting it.
+            return WitRealBatchDelete(ids);
+        }
+
+        /// <summary>
+        /// 获取单条记录
+        /// </summary>
+        /// <param name="filter"></param>
+        /// <returns></returns>
+        [HttpPost]
+        [Route("Get")]
+        public JsonActionResult<T_HM_TASK_ANALYZE_USER> Get([FromBody] KeywordFilter filter)
+        {
+            // This action takes the same KeywordFilter body as Entities but is declared to return
+            // a single record.
+            return WitEntity(null, filter);
+        }
+
+    }
+}

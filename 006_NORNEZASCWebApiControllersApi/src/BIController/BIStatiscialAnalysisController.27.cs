@@ -1,0 +1,13 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.Utility;
+using Microsoft.AspNetCore.Mvc;
+
+namespace NORNEZA.SC.WebApi.Controllers.Api.BIController;
+
+/// <summary>
+/// 统计分析 Controller
+/// </summary>
+[Route("api/BI/BIStatiscialAnalysisController")]
+public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+{
+}

@@ -1,0 +1,245 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.IRepositories.FM;
+using NORNEZA.BaseData.Services.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.Infrastructure.EF;
+using NORNEZA.MS.Domain.Entities.BS;
+using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.IRepositories.FO;
+using NORNEZA.MS.Domain.IRepositories.HM;
+using NORNEZA.MS.Services.BI;
+using NORNEZA.MS.Services.FO;
+using NORNEZA.Utility;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Net.Http.Headers;
+using Newtonsoft.Json;
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using NORNEZA.MS.Domain.Entities;
+
+namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
+{
+    /// <summary>
+    /// 统计分析
+    /// </summary>
+    [Route("api/BI/BIStatiscialAnalysisController")]
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    {
+        #region 方案未完成
+        /// <summary>
+        /// 工作/事故方案未完成
+        /// </summary>
+        /// <param name="param"></param>
+        /// <param name="startCreateTimeRange">创建时间范围选择开始，series=7 9 14 15 20 为12小时，16 17 21 22为24小时</param>
+        /// <param name="endCreateTimeRange">创建时间范围选择结束</param>
+        /// <returns></returns>
+        [HttpGet, Route("GetPlanUnFinishAnalysis")]
+        public async Task<APIResult> GetPlanUnFinishAnalysis([FromQuery] ParamIncidentStatistics param,
+            DateTime startCreateTimeRange, DateTime endCreateTimeRange)
+        {
+            try
+            {
+                LoginInfoDto loginInfo = GetRequestHeaderValue<LoginInfoDto>(HeaderNames.UserAgent);
+                var departCode = SystemConst.RootDeptCode;
+                bool isHeadOffice = true;
+                //切换用户的部门权限判断的，不需要需要显示子级数据
+                if (loginInfo.UserType == "切换用户")
+                {
+                    var loginUser = UserManager.GetById(loginInfo.ID);
+                    if (loginUser != null && loginUser.TYPE != "系统管理员" && loginUser.TYPE != "集团公司用户")
+                    {
+                        departCode = loginUser.Nav_Department.CODE;
+                        //非总部用户
+                        if (!departCode.StartsWith(SystemConst.RootDeptCode.Substring(0, 16)))
+                            isHeadOffice = false;
+                    }
+                }
+
+                var dic = await _statistics.GetBriefingStatisticsAsync(startCreateTimeRange, endCreateTimeRange,
+                    DateTime.MinValue, DateTime.MinValue, departCode, isHeadOffice, false);
+                //未完成统计查询
+                var tHmFilePublishList = await FilePublishRepository.GetByAsync(x => !x.IS_DELETED);
+                var userInfo = await UserManager.GetByAsync(x => !x.IS_DELETED);
+                //事故预想
+                tHmFilePublishList?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOPreMeetingStatusEnum), t.IS_PUBLISH);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //交接班记录
+                var changeClass = await CheckRecordRepository.GetByAsync(x => !x.IS_DELETED);
+                changeClass?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOShiftStatusEnum), t.SHIFT_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //交接班方案
+                var changeClassPlan = await ChangeShiftRecordRepository.GetByAsync(x => !x.IS_DELETED);
+                changeClassPlan?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOChangeShiftStatusEnum), t.SHIFT_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //班组活动记录
+                var teamActivity = await TAActivityRepository.GetByAsync(x => !x.IS_DELETED);
+                teamActivity?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.TITLE;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.Nav_User.ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.Nav_User.ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.TA_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //班前会记录
+                var preShiftMeet = await PreShiftMeetingRecordRepository.GetByAsync(x => !x.IS_DELETED);
+                preShiftMeet?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOPreMeetingStatusEnum), t.PRE_MEETING_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+                //巡风察记录
+                var JobEvent = await JobEventRecordRepository.GetByAsync(x => !x.IS_DELETED);
+                JobEvent?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //作业前方案
+                var workBefore = await PreOperSchRepository.GetByAsync(x => !x.IS_DELETED);
+                workBefore?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.FILE_NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //学习记录
+                var publish = await NoticeReleaseRepository.GetByAsync(x => !x.IS_DELETED);
+                publish?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NOTICE_NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOPreMeetingStatusEnum), t.RELEASE_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //关键作业单
+                var crucialJob = await CrucialLicenseJobRepository.GetByAsync(x => !x.IS_DELETED);
+                crucialJob?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOPreMeetingStatusEnum), t.IS_PUBLISH);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //技术交底单
+                var techDis = await TechDisclosureFormRepository.GetByAsync(x => !x.IS_DELETED);
+                techDis?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //风险分析卡
+                var jobActivity = await JobActivityRecordRepository.GetByAsync(x => !x.IS_DELETED);
+                jobActivity?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS); ;
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //隐患排查方案
+                var planCheck = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED);
+                planCheck?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(HMAuditStatusEnmu), t.STATUSPLAN);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                //隐患排查表
+                var planChecks = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED);
+                planChecks?.ForEach(t =>
+                {
+                    UnFinishInfo unFinishInfo = new UnFinishInfo();
+                    unFinishInfo.NAME = t.NAME;
+                    unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
+                    unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
+                    unFinishInfo.CREATE_TIME = t.CREATE_TIME;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(HMAuditStatusEnmu), t.STATUCHECK);
+                    dic.formAnalysis.Add(unFinishInfo);
+                });
+
+                return new APIResult() { IsSuccess = true, Message = "获取成功！", Data = dic.formAnalysis };
+            }
+            catch (Exception e)
+            {
+                return new APIResult() { IsSuccess = false, Message = e.Message };
+            }
+        }
+        #endregion
+    }
+}

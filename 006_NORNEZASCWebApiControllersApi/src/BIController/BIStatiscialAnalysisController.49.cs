@@ -1,0 +1,176 @@
+using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.Utility;
+using LinqKit;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Dynamic.Core;
+using Microsoft.AspNetCore.Mvc;
+using System.Data;
+using System.Net.Http;
+using System.Web;
+using Microsoft.AspNetCore.Http;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.Utility.Utilities;
+using NORNEZA.MS.Domain.Entities.BI;
+using Org.BouncyCastle.Ocsp;
+using NORNEZA.MS.Domain.Enums.BI;
+using Microsoft.AspNetCore.Authorization;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.Data.Migrations;
+using NORNEZA.Data.Migrations.Migrations;
+using log4net;
+using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel;
+using NORNEZA.MS.Dtos.SC.BI;
+using NORNEZA.MS.Domain.Enums.SC;
+using AutoMapper;
+using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.ReportAnalysis;
+using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.BIFinishAnalysis;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Consumption.Domain.Entities;
+using NORNEZA.MS.Services.Interface.IBIService;
+using System.Net.Http.Headers;
+using NORNEZA.MS.Services.Service.BIService;
+using NORNEZA.MS.Domain.Dtos.BI;
+using Microsoft.Extensions.Configuration;
+using Tea;
+using static Microsoft.Azure.Amqp.Serialization.SerializableType;
+using static System.Net.Mime.MediaTypeNames;
+using Microsoft.Azure.Amqp.Framing;
+using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.BIStatiscialAnalysis;
+using NORNEZA.MS.Domain.Entities.SC.ViewModel.BIStatiscialAnalysis;
+using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.SC;
+using Kdniao.Samples.DllSDK;
+using NORNEZA.Common;
+using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
+using static NORNEZA.MS.Domain.Enums.ApplicationPartEnum;
+using static NPOI.HSSF.Util.HSSFColor;
+
+namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
+{
+    /// <summary>
+    /// 统计分析页面
+    /// </summary>
+    [Route("api/BI/BIStatiscialAnalysisController")]
+    public class BIStatiscialAnalysisController : AuthorizeApiController<BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
+    {
+        /// <summary>
+        /// 获取登录记录明细和图表
+        /// </summary>
+        /// <param name="filter"></param>
+        /// <returns></returns>
+        public object GetLoginRecordLists(KeywordFilter filter)
+        {
+            #region 登录记录
+            List<LoginInfo> retDetailData = new List<LoginInfo>();
+            dynamic retData = new System.Dynamic.ExpandoObject();
+
+
+            DateTime? startTime = DateTime.Parse(DateTime.Now.AddMonths(-1).Year.ToString() + "-" + DateTime.Now.AddMonths(-1).Month.ToString() + "-" + DateTime.Now.AddMonths(-1).Day.ToString() + " 00:00:00");
+            DateTime? endTime = DateTime.Parse(DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString() + "-" + DateTime.Now.Day.ToString() + " 23:59:59");
+            Guid? organizationId = AppContext.CurrentSession.OrgId.Value; ;
+            Guid? userId = AppContext.CurrentSession.UserID.Value;
+            BaseFilter quickFilter = new BaseFilter(organizationId);
+            quickFilter.SelectField = new List<string> { "ID", "USER_ID", "DEPARTMENT_ID", "FROM", "VERSION", "CREATE_TIME" };
+
+            if (!string.IsNullOrEmpty(filter.Keyword))
+            {
+                var retSelectUserData = this.GetEntity<T_FM_USER>(t => t.IS_DELETED == false && t.ENABLE_STATUS == 0 && t.NAME == filter.Keyword);
+                userId = retSelectUserData.ID;
+            }
+
+            var for_T_BI_LOGIN_Data = this.GetEntities<T_BI_LOGIN_RECORD>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime
+                                                                         && t.USER_ID == userId, quickFilter);
+            var retLoginDetailInfoData = for_T_BI_LOGIN_Data.OrderByDescending(m => m.CREATE_TIME).Take(30);//登录记录明细
+
+            if (retLoginDetailInfoData != null && retLoginDetailInfoData.Any())
+            {
+                foreach (var item in retLoginDetailInfoData)
+                {
+                    LoginInfo retLoginInfo = new LoginInfo();
+                    retLoginInfo.CREATE_TIME = item?.CREATE_TIME;
+                    retLoginInfo.FROM = item.FROM;
+                    retLoginInfo.VERSION = item.VERSION;
+                    retDetailData.Add(retLoginInfo);
+                }
+            }
+            retData.retDetailData = retDetailData;
+            #endregion
+
+            #region 月登录量
+            List<LoginInfo> retChartData = new List<LoginInfo>();//登录统计图表
+
+            for (DateTime? date = startTime; date <= DateTime.Now; date = date.Value.AddDays(1))
+            {
+                DateTime? dayEnd = DateTime.Parse($"{date.Value.Year}-{date.Value.Month}-{date.Value.Day} 23:59:59");
+
+                //筛选当天的登录记录
+                var timeGroupList = for_T_BI_LOGIN_Data.Where(t => t.CREATE_TIME >= date && t.CREATE_TIME <= dayEnd).ToList();
+                if (timeGroupList.Any())
+                {
+                    var retChartItemData = new LoginInfo();
+                    retChartItemData.CREATE_TIME = date;
+                    retChartItemData.QTY = timeGroupList.Count();
+                    retChartData.Add(retChartItemData);
+                }
+                else
+                {
+                    var retChartItemData = new LoginInfo();
+                    retChartItemData.CREATE_TIME = date;
+                    retChartItemData.QTY = 0;
+                    retChartData.Add(retChartItemData);
+                }
+            }
+            retData.retChartData = retChartData;
+            #endregion
+
+            #region 分组信息
+            //统计分组信息
+            var groupData = for_T_BI_LOGIN_Data.GroupBy(t => t.FROM).Select(m => new LoginInfo
+            {
+                FROM = m.Key,
+                QTY = m.Where(p => p.FROM == m.Key).Count()
+            }).ToList();
+
+            retData.groupData = groupData;
+            #endregion
+
+            return retData;
+        }
+
+        /// <summary>
+        /// 获取模块任务完成情况排行榜
+        /// </summary>
+        /// <param name="filter"></param>
+        /// <returns></returns>
+        public object LoadMouldRunSummarinfo(KeywordFilter filter)
+        {
+            List<T_BI_MOULD_RUN_SUMMARY> mouldSummary = new List<T_BI_MOULD_RUN_SUMMARY>();
+
+            var mouldList = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(filter.Predicate, filter.BaseFilter).GroupBy(t => t.MOUDLE_NAME);
+            foreach (var item in mouldList)
+            {
+
+                T_BI_MOULD_RUN_SUMMARY retSaveSummaryInfo = new T_BI_MOULD_RUN_SUMMARY();
+
+                retSaveSummaryInfo.MOUDLE_NAME = item.Key;
+                retSaveSummaryInfo.ORG_ID = filter.OrgId;
+                retSaveSummaryInfo.TYPE = FilterTimeType.ALL;
+                retSaveSummaryInfo.TOTAL_QTY = item.Where(m => m.MOUDLE_NAME == item.Key).Count();
+                retSaveSummaryInfo.FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.Completed).Count();
+                retSaveSummaryInfo.OVER_FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.OverCompleted).Count();
+                retSaveSummaryInfo.UNFINISH_QTY = retSaveSummaryInfo.TOTAL_QTY - retSaveSummaryInfo.FINISH_QTY - retSaveSummaryInfo.OVER_FINISH_QTY;
+                double rateInfo = retSaveSummaryInfo.TOTAL_QTY == 0 ? 0 : ((double)(retSaveSummaryInfo.FINISH_QTY + retSaveSummaryInfo.OVER_FINISH_QTY) / (double)retSaveSummaryInfo.TOTAL_QTY) * 100;
+                retSaveSummaryInfo.FINISH_RATE = rateInfo.ToString("0");
+                double rateInfo1 = retSaveSummaryInfo.TOTAL_QTY == 0 ? 0 : ((double)(retSaveSummaryInfo.FINISH_QTY) / (double)retSaveSummaryInfo.TOTAL_QTY) * 100;
+                retSaveSummaryInfo.NORMAL_FINISH_RATE = rateInfo1.ToString("0");
+                mouldSummary.Add(retSaveSummaryInfo);
+
+            }
+            return mouldSummary;
+        }
+
+
+    }
+}
