@@ -11,7 +11,6 @@ using System.IO;
 using System.Threading;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Api;
-using Microsoft.Extensions.Configuration;
 
 namespace NORNEZA.Utility
 {

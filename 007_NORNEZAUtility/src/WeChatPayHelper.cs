@@ -13,7 +13,6 @@ using System.Runtime.Serialization.Json;
 using NORNEZA.Infrastructure.Core;
 using System.Security.Cryptography;
 using NORNEZA.Infrastructure.Api;
-using Microsoft.Extensions.Configuration;
 
 namespace NORNEZA.Utility
 {

@@ -38,6 +38,7 @@ using System.Data.Common;
 using NORNEZA.Migrations;
 using NORNEZA.Infrastructure.Api.Redis;
 using ConfigurationManager = NORNEZA.Infrastructure.Api.ConfigurationManager;
+using IConfiguration = Microsoft.Extensions.Configuration.IConfiguration;
 
 namespace NORNEZA.PF.WebApi
 {

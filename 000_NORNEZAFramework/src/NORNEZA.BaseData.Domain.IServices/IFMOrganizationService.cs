@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.IServices
+{
+    /// <summary>
+    /// 组织服务
+    /// </summary>
+    public interface IFMOrganizationService : IDomainService
+    {
+    }
+}

@@ -1,0 +1,70 @@
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 查询条件：组织、过滤组、导航、排序
+    /// </summary>
+    public class BaseFilter
+    {
+        public BaseFilter()
+        {
+        }
+
+        public BaseFilter(Guid? orgId)
+        {
+            OrgId = orgId;
+        }
+
+        /// <summary>
+        /// 组织，查询只返回该组织的数据
+        /// </summary>
+        public Guid? OrgId { get; set; }
+
+        /// <summary>
+        /// 忽略组织条件
+        /// </summary>
+        public bool IgnoreOrgRule { get; set; }
+
+        /// <summary>
+        /// 过滤组
+        /// </summary>
+        public FilterGroup FilterGroup { get; set; } = new FilterGroup();
+
+        /// <summary>
+        /// 加载的导航路径
+        /// </summary>
+        public List<string> Include { get; set; } = new List<string>();
+
+        /// <summary>
+        /// 排序字段
+        /// </summary>
+        public string Sort { get; set; }
+
+        /// <summary>
+        /// 排序方向
+        /// </summary>
+        public DbOrder Order { get; set; }
+
+        /// <summary>
+        /// 多字段排序，在 Sort 之后
+        /// </summary>
+        public List<DataOrder> Orders { get; set; } = new List<DataOrder>();
+
+        /// <summary>
+        /// 是否指定租户库
+        /// </summary>
+        public bool IsSpecifyDb { get; set; }
+
+        /// <summary>
+        /// 指定的租户
+        /// </summary>
+        public string SpecifyTenant { get; set; }
+
+        /// <summary>
+        /// 组织
+        /// </summary>
+        public Guid? GetOrgId()
+        {
+            return OrgId;
+        }
+    }
+}

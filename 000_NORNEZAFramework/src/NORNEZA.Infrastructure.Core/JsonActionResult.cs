@@ -1,0 +1,23 @@
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 接口返回结果
+    /// </summary>
+    public class JsonActionResult<T>
+    {
+        /// <summary>
+        /// 是否成功
+        /// </summary>
+        public bool IsSuccessful { get; set; } = true;
+
+        /// <summary>
+        /// 错误信息
+        /// </summary>
+        public string ErrorMessage { get; set; }
+
+        /// <summary>
+        /// 数据
+        /// </summary>
+        public T Data { get; set; }
+    }
+}

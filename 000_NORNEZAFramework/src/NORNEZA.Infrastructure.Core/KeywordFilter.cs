@@ -1,0 +1,13 @@
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 带关键字的查询条件
+    /// </summary>
+    public class KeywordFilter : BaseFilter
+    {
+        /// <summary>
+        /// 关键字，匹配编号或名称
+        /// </summary>
+        public string Keyword { get; set; }
+    }
+}

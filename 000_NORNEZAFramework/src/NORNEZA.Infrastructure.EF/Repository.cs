@@ -1,0 +1,29 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.Infrastructure.EF
+{
+    /// <summary>
+    /// 仓储：请求的工作单元上的实体读写
+    /// </summary>
+    public class Repository : IRepository
+    {
+        private readonly EfDbContext context;
+
+        public Repository(IUnitOfWork unitOfWork)
+        {
+            context = (EfDbContext)unitOfWork;
+        }
+
+        public IQueryable<T> Query<T>() where T : MesEntityBase => context.Set<T>();
+
+        public void Add<T>(T entity) where T : MesEntityBase => context.Set<T>().Add(entity);
+
+        public T Find<T>(Guid id) where T : MesEntityBase => context.Set<T>().Find(id);
+
+        public void Update<T>(T entity, T values) where T : MesEntityBase => context.Entry(entity).CurrentValues.SetValues(values);
+
+        public void Remove<T>(T entity) where T : MesEntityBase => context.Set<T>().Remove(entity);
+
+        public int Commit() => context.SaveChanges();
+    }
+}
