@@ -43,6 +43,9 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, true);
 
+        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
+            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
+
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
             => CommonService.GetCount(expression, filter);
 

@@ -8,5 +8,10 @@ namespace NORNEZA.Infrastructure.Api
     /// </summary>
     public abstract class NORNEZATreeApiController<T> : NORNEZAApiController<T> where T : TreeEntityBase<T>, new()
     {
+        /// <summary>
+        /// 排序后的树；rootSelectable 为 false 时根节点不可选
+        /// </summary>
+        protected JsonActionResult<IEnumerable<TreeNode<T>>> WitTreeOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null, bool rootSelectable = true)
+            => SafeExecute(() => GetTreeOrderEntities(expression, filter, rootSelectable));
     }
 }

@@ -35,12 +35,20 @@ namespace NORNEZA.Infrastructure.EF.Infrastructure
                 tenantInfo.Conn = ConfigurationManager.ConnectionStrings["default"];
                 return tenantInfo.Conn;
             }
+            tenantInfo.Name = tenant;
+            tenantInfo.Conn = GetTenantConnection(tenant);
+            return tenantInfo.Conn;
+        }
+
+        /// <summary>
+        /// 租户库的连接串；租户未登记时报错
+        /// </summary>
+        public static string GetTenantConnection(string tenant)
+        {
             var key = ConfigurationManager.AppSettings["TenantConnKey"] + tenant;
             if (!CsRedisManager.KeyExists(key))
                 throw new InvalidOperationException("租户不存在：" + tenant);
-            tenantInfo.Name = tenant;
-            tenantInfo.Conn = EncryptHelper.AesDecrypt(CsRedisManager.StringGet<string>(key), ConfigurationManager.AppSettings["ConnDataKey"]);
-            return tenantInfo.Conn;
+            return EncryptHelper.AesDecrypt(CsRedisManager.StringGet<string>(key), ConfigurationManager.AppSettings["ConnDataKey"]);
         }
     }
 }

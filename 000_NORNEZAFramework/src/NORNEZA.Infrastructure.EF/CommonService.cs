@@ -1,16 +1,19 @@
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.Infrastructure.EF.Infrastructure;
 
 namespace NORNEZA.Infrastructure.EF
 {
     /// <summary>
-    /// 通用的查询与保存：未删除的行，按组织、关键字、过滤组、导航、排序与分页
+    /// 通用的查询与保存：未删除的行，按组织、关键字、过滤组、导航、排序与分页；
+    /// 条件指定租户库（IsSpecifyDb）时查询该租户的库
     /// </summary>
-    public class CommonService : ICommonService
+    public class CommonService : ICommonService, IDisposable
     {
         private readonly IRepository repository;
         private readonly ISessionProvider sessionProvider;
+        private readonly Dictionary<string, EfDbContext> tenantContexts = new Dictionary<string, EfDbContext>();
 
         public CommonService(IRepository repository, ISessionProvider sessionProvider)
         {
@@ -20,7 +23,8 @@ namespace NORNEZA.Infrastructure.EF
 
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
-            var query = repository.Query<T>().Where(t => !t.IS_DELETED);
+            var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
+                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).Where(t => !t.IS_DELETED);
             foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
@@ -61,6 +65,24 @@ namespace NORNEZA.Infrastructure.EF
             }
             result.Data = query.ToList();
             return result;
+        }
+
+        /// <summary>
+        /// 树：父节点不在结果中的为根，子节点按查询的顺序
+        /// </summary>
+        public IEnumerable<TreeNode<T>> GetTreeEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool rootSelectable) where T : TreeEntityBase<T>, new()
+        {
+            var entities = GetEntities(expression, filter, true).ToList();
+            var ids = new HashSet<Guid>(entities.Select(t => t.ID));
+            var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
+            TreeNode<T> Node(T entity, int level)
+            {
+                var node = new TreeNode<T> { Node = entity, Level = level, Selectable = level > 0 || rootSelectable };
+                node.Children = children[entity.ID].Select(t => Node(t, level + 1)).ToList();
+                node.IsLeaf = !node.Children.Any();
+                return node;
+            }
+            return entities.Where(t => !t.PARENT_ID.HasValue || !ids.Contains(t.PARENT_ID.Value)).Select(t => Node(t, 0)).ToList();
         }
 
         public int GetCount<T>(Expression<Func<T, bool>> expression, BaseFilter filter) where T : MesEntityBase, new()
@@ -116,5 +138,21 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         public int Commit() => repository.Commit();
+
+        private EfDbContext TenantContext(string tenant)
+        {
+            if (!tenantContexts.TryGetValue(tenant, out var context))
+            {
+                var options = new DbContextOptionsBuilder<EfDbContext>().UseSqlite(HttpHeaderSqlConnectionResolver.GetTenantConnection(tenant)).Options;
+                tenantContexts[tenant] = context = new EfDbContext(options);
+            }
+            return context;
+        }
+
+        public void Dispose()
+        {
+            foreach (var context in tenantContexts.Values)
+                context.Dispose();
+        }
     }
 }
