@@ -29,6 +29,7 @@ namespace NORNEZA.Tests
         public HttpClient Client { get; private set; }
         public string Token { get; private set; }
         public string BootTenant => "boot" + runId;
+        public int WebSocketPort { get; } = FreePort();
 
         public async Task InitializeAsync()
         {
@@ -45,7 +46,7 @@ namespace NORNEZA.Tests
                 "--urls", url,
                 "--AppSettings:IdentityServer=" + issuerUrl,
                 "--AppSettings:Env=" + env,
-                "--AppSettings:WebSocketPort=" + FreePort(),
+                "--AppSettings:WebSocketPort=" + WebSocketPort,
                 "--ConnectionStrings:default=" + TenantConn("default"),
             }).Build();
             await host.StartAsync();

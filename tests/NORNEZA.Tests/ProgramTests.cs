@@ -1,4 +1,7 @@
 using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using NORNEZA.Infrastructure.Api;
 
 namespace NORNEZA.Tests
 {
@@ -42,6 +45,22 @@ namespace NORNEZA.Tests
         {
             var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, "nosuchtenant", "api/FM/Unit/Entities", new { }));
             Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        }
+
+        [Fact]
+        public async Task WebSocketServerKnowsItsClientsByUser()
+        {
+            var userId = Guid.NewGuid();
+            using var socket = new ClientWebSocket();
+            await socket.ConnectAsync(new Uri("ws://127.0.0.1:" + program.WebSocketPort + "/"), CancellationToken.None);
+            await socket.SendAsync(Encoding.UTF8.GetBytes(userId.ToString()), WebSocketMessageType.Text, true, CancellationToken.None);
+            for (var i = 0; i < 50 && !WebSocketServiceHelper.ClintInfos.Any(t => t.UserId == userId); i++)
+                await Task.Delay(100);
+            Assert.Single(WebSocketServiceHelper.ClintInfos, t => t.UserId == userId);
+            await socket.CloseAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
+            for (var i = 0; i < 50 && WebSocketServiceHelper.ClintInfos.Any(t => t.UserId == userId); i++)
+                await Task.Delay(100);
+            Assert.DoesNotContain(WebSocketServiceHelper.ClintInfos, t => t.UserId == userId);
         }
     }
 }

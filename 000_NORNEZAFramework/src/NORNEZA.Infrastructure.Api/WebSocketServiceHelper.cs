@@ -21,18 +21,9 @@ namespace NORNEZA.Infrastructure.Api
     /// <c>"3f2504e0-4f89-11d3-9a0c-0305e82c3301"</c>）；<c>WebSocketService.OnMessageWebSocket</c>
     /// 据此设置该客户端的 <see cref="WebSocketClientInfo.UserId"/>。发送用户 ID 之前 UserId 为 null。
     /// </para>
-    /// <para>
-    /// 服务端向客户端推送：从 <see cref="ClintInfos"/> 中按 UserId 取出客户端，调用
-    /// <see cref="WebSocketClientInfo.Send(string)"/>，客户端收到一条文本消息。
-    /// </para>
     /// </summary>
     public static class WebSocketServiceHelper
     {
-        /// <summary>
-        /// 单条消息的最大字节数，超过则以 MessageTooBig 关闭连接
-        /// </summary>
-        private const int MaxMessageBytes = 1024 * 1024;
-
         private static readonly object clientsLock = new object();
         private static readonly List<WebSocketClientInfo> clients = new List<WebSocketClientInfo>();
 
@@ -141,11 +132,6 @@ namespace NORNEZA.Infrastructure.Api
                             break;
                         }
                         message.Write(buffer, 0, result.Count);
-                        if (message.Length > MaxMessageBytes)
-                        {
-                            await socket.CloseAsync(WebSocketCloseStatus.MessageTooBig, string.Empty, aborted);
-                            break;
-                        }
                         if (!result.EndOfMessage)
                             continue;
                         // 只处理文本消息，二进制消息忽略
