@@ -14,20 +14,21 @@ namespace NORNEZA.Migrations
     public class ModelMigration : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
-        {
-            using (var context = new MigrationContext("Data Source=:memory:"))
-            {
-                var model = context.GetService<IDesignTimeModel>().Model.GetRelationalModel();
-                migrationBuilder.Operations.AddRange(context.GetService<IMigrationsModelDiffer>().GetDifferences(null, model));
-            }
-        }
+            => migrationBuilder.Operations.AddRange(Differences(up: true));
 
         protected override void Down(MigrationBuilder migrationBuilder)
+            => migrationBuilder.Operations.AddRange(Differences(up: false));
+
+        /// <summary>
+        /// 模型与空库之间的差异：up 为建表，否则为删表
+        /// </summary>
+        private static IReadOnlyList<MigrationOperation> Differences(bool up)
         {
             using (var context = new MigrationContext("Data Source=:memory:"))
             {
                 var model = context.GetService<IDesignTimeModel>().Model.GetRelationalModel();
-                migrationBuilder.Operations.AddRange(context.GetService<IMigrationsModelDiffer>().GetDifferences(model, null));
+                var differ = context.GetService<IMigrationsModelDiffer>();
+                return up ? differ.GetDifferences(null, model) : differ.GetDifferences(model, null);
             }
         }
     }
