@@ -7,5 +7,12 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_MENU : TreeEntityBase<T_PF_MENU>
     {
+        public int ENABLE_STATUS { get; set; }
+
+        public Guid? MENU_FORM_ID { get; set; }
+
+        public string NAME { get; set; }
+
+        public int PLATFORM_CATEGORY { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMImportService : IDomainService
     {
+        /// <summary>
+        /// 组织 orgId 中编号为 importNO 的导入配置，及其明细与字段
+        /// </summary>
+        ImportConfigModel GetImportConfig(Guid orgId, string importNO);
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IFMOrganizationService : IDomainService
     {
+        /// <summary>
+        /// 刷新组织缓存
+        /// </summary>
+        void SetOrgCache();
     }
 }

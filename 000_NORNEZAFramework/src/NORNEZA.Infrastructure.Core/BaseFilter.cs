@@ -60,11 +60,26 @@ namespace NORNEZA.Infrastructure.Core
         public string SpecifyTenant { get; set; }
 
         /// <summary>
-        /// 组织
+        /// 只取的字段（查询仍返回整行）
         /// </summary>
-        public Guid? GetOrgId()
+        public IEnumerable<string> SelectField { get; set; }
+
+        /// <summary>
+        /// 树的层级，-1 为全部
+        /// </summary>
+        public int Level { get; set; }
+
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
+
+        /// <summary>
+        /// 组织；未给出时为空 Guid
+        /// </summary>
+        public Guid GetOrgId()
         {
-            return OrgId;
+            return OrgId ?? Guid.Empty;
         }
     }
 }

@@ -19,5 +19,10 @@ namespace NORNEZA.Infrastructure.Core
         /// 数据
         /// </summary>
         public T Data { get; set; }
+
+        /// <summary>
+        /// 直接返回数据时视为成功结果
+        /// </summary>
+        public static implicit operator JsonActionResult<T>(T data) => new JsonActionResult<T> { Data = data };
     }
 }

@@ -1,8 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Services.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.ViewModels;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

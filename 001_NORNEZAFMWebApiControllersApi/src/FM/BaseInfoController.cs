@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.EF;
 using System.Data.Common;
-using NORNEZA.MS.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.ApiModel.FM;

@@ -477,7 +477,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
         [HttpPost, Route("OrderPagedPost")]
         public PagedActionResult<T_FM_USER_POST> OrderPagedPost([FromBody] KeywordPageFilter pageFilter)
         {
-            return SafeGetPagedData(result =>
+            return SafeGetPagedData<T_FM_USER_POST>(result =>
             {
                 Guid DEPARTMENT_ID = Guid.Empty;
                 if (pageFilter.FilterGroup.Rules != null && pageFilter.FilterGroup.Rules.Any())

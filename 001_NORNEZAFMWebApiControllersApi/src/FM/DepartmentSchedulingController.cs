@@ -149,7 +149,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     bool result = this.InsertModelUser(dataSet.Tables[0], orgId, ref Msg);
                     try
                     {
-                        File.Delete(path);
+                        System.IO.File.Delete(path);
                     }
                     catch
                     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autofac;
 using Microsoft.AspNetCore.Mvc;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Utility;

@@ -34,7 +34,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 
                 // Every navigation read in the loop below must be included here. A missing or null
                 // navigation throws inside SafeExecute and fails the whole page.
-                pageFilter.Include = new[] { "Nav_Person.Nav_DepartMent", "Nav_Person.Nav_Post", "Nav_DepartmentScheduling.Nav_Team", "Nav_Person.Nav_DepartMent", "Nav_DepartmentScheduling.Nav_Class" };
+                pageFilter.Include = new List<string> { "Nav_Person.Nav_DepartMent", "Nav_Person.Nav_Post", "Nav_DepartmentScheduling.Nav_Team", "Nav_Person.Nav_DepartMent", "Nav_DepartmentScheduling.Nav_Class" };
                 var model = this.GetOrderPageEntities(predicate, pageFilter);
                 
                

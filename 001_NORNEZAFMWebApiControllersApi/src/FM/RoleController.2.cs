@@ -1,6 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.ApiModel;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -1,8 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Properties;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Models;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -12,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Metadata;
-using static NORNEZA.Infrastructure.Core.GlobalEnumVars;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 {

@@ -10,8 +10,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 {
-    [Route("api/FM/Role")]
-    public class RoleController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.FM.T_FM_ROLE>
+    public partial class RoleController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.FM.T_FM_ROLE>
     {
         [HttpPost]
         [Route("GetPermissionForms")]

@@ -1,22 +1,16 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Services.PF;
 using System.Linq.Expressions;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.Infrastructure.Api.CustomAttribute;
-using NORNEZA.BaseData.Services.FM.IDataAccess;
 using AutoMapper;
 using NORNEZA.BaseData.Domain.Entities.PF;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.Data.Migrations.BasicData;
 using AutoMapper.QueryableExtensions;
 using System.Security.Cryptography;
 using NORNEZA.BaseData.Domain.ApiModel.FM;
-using NORNEZA.BaseData.Domain.ApiModel.Platform;
 using NORNEZA.Utility;
 using log4net;
-using NORNEZA.Infrastructure.Core.Cache;
 using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api.FM
@@ -90,7 +84,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
         {
             // Returns one OrgTreeData for the filter's own organisation, then one more for each id
             // in OrgRule, each with its own department tree and the role's ticked departments.
-            return SafeExecute(() =>
+            return SafeExecute<object>(() =>
             {
                 List<OrgTreeData> resul = new List<OrgTreeData>();
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.ApiModel.FM;
-using NORNEZA.BaseData.Domain.ApiModel.Platform;
 using NORNEZA.BaseData.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;

@@ -1,16 +1,11 @@
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.Infrastructure.Api.SwaggerGen;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Services;
 using NORNEZA.BaseData.Domain.ApiModel.FM;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.BaseData.Domain.ViewModel.FM;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.ApiModel.Platform;
 using NORNEZA.Utility;
-using NORNEZA.BaseData.Domain.Common;
-using NORNEZA.BaseData.Domain.LadderViewModel.Base;
 using System.Data.Common;
 using Newtonsoft.Json.Converters;
 
@@ -59,7 +54,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     List<T_FM_DEPARTMENT_SCHEDULING_DETAIL> shiftDetailList = new List<T_FM_DEPARTMENT_SCHEDULING_DETAIL>();//部门排班明细
                     List<ControlNodelModel> options = new List<ControlNodelModel>();
                     BaseFilter info = new BaseFilter(filter.OrgId);
-                    info.Order = DbOrder.Asc;
+                    info.Order = DbOrder.ASC;
                     info.Level = -1;
                     info.IsParentData = false;
                     info.SelectField = new string[] { "ID" };
@@ -83,7 +78,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 
                         BasePageFilter basePageFilter = new BasePageFilter(1, sh.CYCLE);
                         basePageFilter.OrgId = filter.OrgId;
-                        basePageFilter.Order = DbOrder.Desc;
+                        basePageFilter.Order = DbOrder.DESC;
                         basePageFilter.Sort = "DATE_TIME";
                         // Reads up to CYCLE of this setting's most recent schedule rows dated
                         // before CURR_TIME, newest first, so the rotation can resume where the

@@ -1,0 +1,12 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【BASE_CONFIG】
+    /// </summary>
+    public class T_FM_BASE_CONFIG : MesEntityBase
+    {
+        public int CALENDAR_DAYS { get; set; }
+    }
+}

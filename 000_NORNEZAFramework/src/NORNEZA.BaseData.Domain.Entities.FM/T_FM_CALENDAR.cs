@@ -1,0 +1,14 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【CALENDAR】
+    /// </summary>
+    public class T_FM_CALENDAR : MesEntityBase
+    {
+        public Guid? HOLIDAY_ID { get; set; }
+
+        public T_FM_HOLIDAY Nav_Holiday { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【ENUMS】
+    /// </summary>
+    public class T_FM_ENUMS : MesEntityBase
+    {
+        public string CODE { get; set; }
+
+        public int? VALUE { get; set; }
+    }
+}

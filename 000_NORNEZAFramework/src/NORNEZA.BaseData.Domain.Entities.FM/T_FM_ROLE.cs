@@ -1,0 +1,22 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【ROLE】
+    /// </summary>
+    public class T_FM_ROLE : MesEntityBase
+    {
+        [NotMapped]
+        public List<string> CheckKeys { get; set; }
+
+        [NotMapped]
+        public List<NORNEZA.BaseData.Domain.ApiModel.OrgRuleDeptCheck> DepartmentCheckedKeys { get; set; }
+
+        [ForeignKey(nameof(T_FM_ROLE_MENU_PERM.ROLE_ID))]
+        public List<T_FM_ROLE_MENU_PERM> Nav_MenuPermissions { get; set; }
+
+        public int PLATFORM_TYPE { get; set; }
+    }
+}

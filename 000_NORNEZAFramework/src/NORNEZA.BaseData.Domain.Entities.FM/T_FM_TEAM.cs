@@ -1,0 +1,16 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【TEAM】
+    /// </summary>
+    public class T_FM_TEAM : MesEntityBase
+    {
+        public Guid? CHARGE_PERSON_ID { get; set; }
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        public string NAME { get; set; }
+    }
+}

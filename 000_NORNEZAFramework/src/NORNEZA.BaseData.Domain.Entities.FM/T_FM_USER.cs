@@ -1,0 +1,32 @@
+using NORNEZA.BaseData.Domain.Entities;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【USER】
+    /// </summary>
+    public class T_FM_USER : MesEntityBase
+    {
+        public Guid? APPROVE_ROLE_ID { get; set; }
+
+        public string CODE { get; set; }
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        public int ENABLE_STATUS { get; set; }
+
+        public string NAME { get; set; }
+
+        [ForeignKey(nameof(APPROVE_ROLE_ID))]
+        public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
+
+        public T_FM_PERSON Nav_Person { get; set; }
+
+        [ForeignKey(nameof(T_FM_USER_PRODUCTION_UNIT.USER_ID))]
+        public List<T_FM_USER_PRODUCTION_UNIT> Nav_ProdutionUnit { get; set; }
+
+        public Guid? PERSON_ID { get; set; }
+    }
+}

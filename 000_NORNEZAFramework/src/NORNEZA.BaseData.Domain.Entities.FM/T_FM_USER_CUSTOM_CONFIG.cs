@@ -1,0 +1,12 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【USER_CUSTOM_CONFIG】
+    /// </summary>
+    public class T_FM_USER_CUSTOM_CONFIG : MesEntityBase
+    {
+        public Guid? USER_ID { get; set; }
+    }
+}

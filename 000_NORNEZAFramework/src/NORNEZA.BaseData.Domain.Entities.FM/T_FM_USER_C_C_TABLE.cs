@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【USER_C_C_TABLE】
+    /// </summary>
+    public class T_FM_USER_C_C_TABLE : MesEntityBase
+    {
+    }
+}

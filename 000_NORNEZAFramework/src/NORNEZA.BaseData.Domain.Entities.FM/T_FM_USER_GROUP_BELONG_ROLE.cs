@@ -1,0 +1,12 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【USER_GROUP_BELONG_ROLE】
+    /// </summary>
+    public class T_FM_USER_GROUP_BELONG_ROLE : MesEntityBase
+    {
+        public Guid? USER_GROUP_ID { get; set; }
+    }
+}

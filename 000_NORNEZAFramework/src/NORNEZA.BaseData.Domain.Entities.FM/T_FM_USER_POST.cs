@@ -1,0 +1,14 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【USER_POST】
+    /// </summary>
+    public class T_FM_USER_POST : MesEntityBase
+    {
+        public int STATUS { get; set; }
+
+        public string NAME { get; set; }
+    }
+}

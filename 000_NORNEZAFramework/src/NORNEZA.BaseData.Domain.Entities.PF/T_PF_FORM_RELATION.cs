@@ -1,0 +1,14 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.PF
+{
+    /// <summary>
+    /// 【FORM_RELATION】
+    /// </summary>
+    public class T_PF_FORM_RELATION : MesEntityBase
+    {
+        public Guid? PAGE_FORM_ID { get; set; }
+
+        public string CODE { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// 【APPMENU】
+    /// </summary>
+    public class T_PF_APPMENU : TreeEntityBase<T_PF_APPMENU>
+    {
+        public int ENABLE_STATUS { get; set; }
+
+        public string MENU_CODE { get; set; }
+
+        public Guid? MENU_FORM_ID { get; set; }
+
+        public string NAME { get; set; }
+    }
+}

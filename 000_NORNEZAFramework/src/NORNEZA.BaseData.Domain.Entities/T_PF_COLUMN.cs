@@ -1,0 +1,20 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// 【COLUMN】
+    /// </summary>
+    public class T_PF_COLUMN : MesEntityBase
+    {
+        public bool IS_RULE { get; set; }
+
+        public string LABEL { get; set; }
+
+        public Guid? PAGE_TABLE_ID { get; set; }
+
+        public int NUM { get; set; }
+
+        public string SHOW_FORM_CODE { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// 【EDIT_COLUMN】
+    /// </summary>
+    public class T_PF_EDIT_COLUMN : MesEntityBase
+    {
+        public bool IS_RULE { get; set; }
+
+        public Guid? PAGE_EDIT_ID { get; set; }
+
+        public string LABEL { get; set; }
+
+        public string SHOW_FORM_CODE { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// 【PAGE_CHART】
+    /// </summary>
+    public class T_PF_PAGE_CHART : MesEntityBase
+    {
+        public string LABEL { get; set; }
+
+        public Guid? PAGE_FORM_ID { get; set; }
+    }
+}

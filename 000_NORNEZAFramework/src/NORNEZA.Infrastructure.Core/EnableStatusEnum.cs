@@ -1,0 +1,14 @@
+
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 启用状态
+    /// </summary>
+    public enum EnableStatusEnum
+    {
+        /// <summary>
+        /// 启用
+        /// </summary>
+        Enable = 0,
+    }
+}
