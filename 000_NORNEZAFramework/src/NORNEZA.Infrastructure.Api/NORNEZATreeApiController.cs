@@ -13,5 +13,11 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<IEnumerable<TreeNode<T>>> WitTreeOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null, bool rootSelectable = true)
             => SafeExecute(() => GetTreeOrderEntities(expression, filter, rootSelectable));
+
+        /// <summary>
+        /// 保存树节点（层级由调用方设定）
+        /// </summary>
+        protected void TreeUpdateEntityNoCommit(T entity)
+            => UpdateEntityNoCommit(entity);
     }
 }

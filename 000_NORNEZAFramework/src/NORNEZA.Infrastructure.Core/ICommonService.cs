@@ -15,7 +15,9 @@ namespace NORNEZA.Infrastructure.Core
         int GetCount<T>(Expression<Func<T, bool>> expression, BaseFilter filter) where T : MesEntityBase, new();
         void AddEntityNoCommit<T>(T entity) where T : MesEntityBase, new();
         void UpdateEntityNoCommit<T>(T entity) where T : MesEntityBase, new();
+        void UpdateEntityNoCommit<T>(T entity, string[] updateFields) where T : MesEntityBase, new();
         void DeleteEntityNoCommit<T>(IEnumerable<Guid> ids, bool real) where T : MesEntityBase, new();
+        void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new();
         int Commit();
     }
 }

@@ -121,6 +121,32 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         /// <summary>
+        /// 只保存指定字段；主键不存在则新增
+        /// </summary>
+        public void UpdateEntityNoCommit<T>(T entity, string[] updateFields) where T : MesEntityBase, new()
+        {
+            var existing = updateFields == null || updateFields.Length == 0 || entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
+            if (existing == null || ReferenceEquals(existing, entity))
+            {
+                UpdateEntityNoCommit(entity);
+                return;
+            }
+            foreach (var field in updateFields)
+            {
+                var property = typeof(T).GetProperty(field) ?? throw new BusinessException("字段不存在：" + field);
+                property.SetValue(existing, property.GetValue(entity));
+            }
+            existing.MODIFY_TIME = DateTime.Now;
+            existing.MODIFIER_ID = sessionProvider?.GetSession()?.UserID ?? existing.MODIFIER_ID;
+        }
+
+        /// <summary>
+        /// 删除满足条件的数据：real 为物理删除，否则置 IS_DELETED
+        /// </summary>
+        public void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new()
+            => DeleteEntityNoCommit<T>(repository.Query<T>().Where(t => !t.IS_DELETED).Where(expression).Select(t => t.ID).ToList(), real);
+
+        /// <summary>
         /// 删除：real 为物理删除，否则置 IS_DELETED；不存在的主键报错
         /// </summary>
         public void DeleteEntityNoCommit<T>(IEnumerable<Guid> ids, bool real) where T : MesEntityBase, new()
