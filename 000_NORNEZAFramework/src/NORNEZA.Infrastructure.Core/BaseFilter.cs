@@ -25,6 +25,16 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreOrgRule { get; set; }
 
         /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
+        /// <summary>
+        /// 需要的字段（返回完整实体时包含它们）
+        /// </summary>
+        public List<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();

@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.Infrastructure.Core
 {
@@ -42,5 +43,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 修改人
         /// </summary>
         public Guid? MODIFIER_ID { get; set; }
+
+        /// <summary>
+        /// 提交时关联的待办（不入库）
+        /// </summary>
+        [NotMapped]
+        public Guid TaskID { get; set; }
     }
 }
