@@ -128,6 +128,18 @@ namespace NORNEZA.Infrastructure.Api
             CommonService.Commit();
         }
 
+        /// <summary>
+        /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
+        /// </summary>
+        protected void WitCommitTransaction(Action action)
+        {
+            using (var transaction = ServiceLocator.Instance.GetService<IRepository>().BeginTransaction())
+            {
+                action();
+                transaction.Commit();
+            }
+        }
+
         #endregion
 
         #region 错误处理

@@ -34,5 +34,6 @@ namespace NORNEZA.Infrastructure.Core
         /// 提交
         /// </summary>
         int Commit();
+        Microsoft.EntityFrameworkCore.Storage.IDbContextTransaction BeginTransaction();
     }
 }

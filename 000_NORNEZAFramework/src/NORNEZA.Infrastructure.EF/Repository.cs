@@ -25,5 +25,7 @@ namespace NORNEZA.Infrastructure.EF
         public void Remove<T>(T entity) where T : MesEntityBase => context.Set<T>().Remove(entity);
 
         public int Commit() => context.SaveChanges();
+
+        public Microsoft.EntityFrameworkCore.Storage.IDbContextTransaction BeginTransaction() => context.Database.BeginTransaction();
     }
 }
