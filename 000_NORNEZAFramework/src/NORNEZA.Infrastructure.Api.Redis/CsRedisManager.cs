@@ -43,5 +43,10 @@ namespace NORNEZA.Infrastructure.Api.Redis
         /// 写入，expireSeconds 为 -1 时不过期
         /// </summary>
         public static bool StringSet<T>(string key, T value, int expireSeconds = -1) => GetClient().Set(key, value, expireSeconds);
+
+        /// <summary>
+        /// 异步写入，expireSeconds 为 -1 时不过期
+        /// </summary>
+        public static System.Threading.Tasks.Task<bool> StringSetAsync<T>(string key, T value, int expireSeconds = -1) => GetClient().SetAsync(key, value, expireSeconds);
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -8,131 +7,8 @@ namespace NORNEZA.Infrastructure.Api
     /// <summary>
     /// 控制器基类：实体 T 的通用增删改查，作用于当前租户库
     /// </summary>
-    public abstract class NORNEZAApiController<T> : Controller where T : MesEntityBase, new()
+    public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
-        private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
-
-        /// <summary>
-        /// 通用服务
-        /// </summary>
-        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
-
-        #region 查询
-
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, include);
-
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, include);
-
-        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
-        {
-            var key = Guid.Parse(id);
-            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
-        }
-
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, false, include);
-
-        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, true, include);
-
-        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
-            => CommonService.GetPageEntities(expression, filter, false);
-
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
-            => CommonService.GetPageEntities(expression, filter, true);
-
-        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
-            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
-
-        protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
-            => CommonService.GetCount(expression, filter);
-
-        #endregion
-
-        #region 保存与删除
-
-        protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => CommonService.AddEntityNoCommit(entity);
-
-        protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => CommonService.UpdateEntityNoCommit(entity);
-
-        protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
-        {
-            foreach (var entity in entities)
-                CommonService.UpdateEntityNoCommit(entity);
-        }
-
-        protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
-            => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
-
-        protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => AddEntityNoCommit(entity));
-
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
-
-        /// <summary>
-        /// 执行暂存的变更后一次提交
-        /// </summary>
-        protected void UnifiedCommit(Action action)
-        {
-            action();
-            CommonService.Commit();
-        }
-
-        #endregion
-
-        #region 错误处理
-
-        /// <summary>
-        /// 抛出业务错误，错误码作为失败结果的消息
-        /// </summary>
-        protected void ThrowError(string code)
-        {
-            throw new BusinessException(code);
-        }
-
-        /// <summary>
-        /// 执行并包装结果；异常返回失败结果及其消息
-        /// </summary>
-        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
-        {
-            var result = new JsonActionResult<TResult>();
-            try
-            {
-                result.Data = func();
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(ex.Message, ex);
-                result.IsSuccessful = false;
-                result.ErrorMessage = ex.GetBaseException().Message;
-                result.Data = defaultValue;
-            }
-            return result;
-        }
-
-        private PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
-        {
-            try
-            {
-                return func();
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(ex.Message, ex);
-                return new PagedActionResult<TEntity> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
-            }
-        }
-
-        private static IEnumerable<Guid> ParseIds(string ids)
-            => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
-
-        #endregion
-
         #region 通用接口
 
         protected IEnumerable<T> GetEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
@@ -144,41 +20,31 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
-        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntities(expression, filter));
-
-        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetOrderEntities(expression, filter));
-
-        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetPageEntities(expression, pageFilter));
-
-        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
-
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntity(expression, filter));
-
-        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UpdateEntity(entity); return true; });
-
-        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<T>();
+                action(result);
+                return result;
+            });
 
         /// <summary>
         /// 软删除：置 IS_DELETED
@@ -186,17 +52,11 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<bool> WitDelete(string id)
             => WitDelete<T>(id);
 
-        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
-
         /// <summary>
         /// 物理删除
         /// </summary>
         protected JsonActionResult<bool> WitRealDelete(string id)
             => WitRealDelete<T>(id);
-
-        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
 
         /// <summary>
         /// 批量软删除，ids 以逗号分隔
@@ -209,9 +69,6 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<bool> WitRealBatchDelete(string ids)
             => WitRealDelete<T>(ids);
-
-        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
-            => WitRealDelete<TEntity>(ids);
 
         #endregion
     }

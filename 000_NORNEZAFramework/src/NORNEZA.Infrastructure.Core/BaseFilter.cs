@@ -60,6 +60,11 @@ namespace NORNEZA.Infrastructure.Core
         public string SpecifyTenant { get; set; }
 
         /// <summary>
+        /// 只取的字段；为空时取全部
+        /// </summary>
+        public string[] SelectField { get; set; }
+
+        /// <summary>
         /// 组织
         /// </summary>
         public Guid? GetOrgId()

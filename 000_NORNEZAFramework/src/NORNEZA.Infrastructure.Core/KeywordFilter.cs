@@ -9,5 +9,20 @@ namespace NORNEZA.Infrastructure.Core
         /// 关键字，匹配编号或名称
         /// </summary>
         public string Keyword { get; set; }
+
+        /// <summary>
+        /// 参数6
+        /// </summary>
+        public string Parameter6 { get; set; }
+
+        /// <summary>
+        /// 参数10
+        /// </summary>
+        public string Parameter10 { get; set; }
+
+        /// <summary>
+        /// 参数11
+        /// </summary>
+        public string Parameter11 { get; set; }
     }
 }

@@ -22,9 +22,15 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
+            => Filter((filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
+                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()), expression, filter, order, include);
+
+        /// <summary>
+        /// 未删除的行，按导航、条件、组织、关键字、过滤组、排序与所选字段
+        /// </summary>
+        public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
-            var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
-                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).Where(t => !t.IS_DELETED);
+            var query = source.Where(t => !t.IS_DELETED);
             foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
@@ -45,7 +51,10 @@ namespace NORNEZA.Infrastructure.EF
             var group = QueryExpressions.Group<T>(filter.FilterGroup);
             if (group != null)
                 query = query.Where(group);
-            return order ? QueryExpressions.Order(query, filter) : query;
+            if (order)
+                query = QueryExpressions.Order(query, filter);
+            var select = QueryExpressions.Select<T>(filter.SelectField);
+            return select != null ? query.Select(select) : query;
         }
 
         public T GetEntity<T>(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include) where T : MesEntityBase, new()
@@ -71,8 +80,13 @@ namespace NORNEZA.Infrastructure.EF
         /// 树：父节点不在结果中的为根，子节点按查询的顺序
         /// </summary>
         public IEnumerable<TreeNode<T>> GetTreeEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool rootSelectable) where T : TreeEntityBase<T>, new()
+            => ToTree(GetEntities(expression, filter, true).ToList(), rootSelectable);
+
+        /// <summary>
+        /// 树：父节点不在 entities 中的为根，子节点按 entities 的顺序
+        /// </summary>
+        public static IEnumerable<TreeNode<T>> ToTree<T>(List<T> entities, bool rootSelectable = true) where T : TreeEntityBase<T>, new()
         {
-            var entities = GetEntities(expression, filter, true).ToList();
             var ids = new HashSet<Guid>(entities.Select(t => t.ID));
             var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
             TreeNode<T> Node(T entity, int level)

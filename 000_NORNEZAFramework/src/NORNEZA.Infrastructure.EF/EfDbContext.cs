@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Reflection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
@@ -48,7 +49,11 @@ namespace NORNEZA.Infrastructure.EF
                 {
                     var key = type.GetProperty(nav.Name.Substring(4).ToUpperInvariant() + "_ID");
                     if (key != null && (key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
-                        modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany().HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                    {
+                        // 对方以 [InverseProperty] 指向本导航的集合为其反向导航
+                        var inverse = nav.PropertyType.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<InversePropertyAttribute>()?.Property == nav.Name);
+                        modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                    }
                 }
             }
         }

@@ -153,5 +153,19 @@ namespace NORNEZA.Infrastructure.EF
             }
             return query;
         }
+
+        /// <summary>
+        /// 只取所选字段（及主键）的投影；未选字段时为 null
+        /// </summary>
+        public static Expression<Func<T, T>> Select<T>(IEnumerable<string> fields) where T : MesEntityBase, new()
+        {
+            if (fields == null || !fields.Any())
+                return null;
+            var parameter = Expression.Parameter(typeof(T), "t");
+            var bindings = fields.Append(nameof(MesEntityBase.ID)).Distinct()
+                .Select(f => typeof(T).GetProperty(f) ?? throw new ArgumentException("字段不存在：" + f))
+                .Select(p => Expression.Bind(p, Expression.Property(parameter, p)));
+            return Expression.Lambda<Func<T, T>>(Expression.MemberInit(Expression.New(typeof(T)), bindings), parameter);
+        }
     }
 }

@@ -1,5 +1,7 @@
+using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Migrations
@@ -18,6 +20,39 @@ namespace NORNEZA.Migrations
 
         public MigrationContext(string conn) : base(new DbContextOptionsBuilder<MigrationContext>().UseSqlite(conn).Options)
         {
+        }
+
+        /// <summary>
+        /// 未删除的行
+        /// </summary>
+        public IEnumerable<T> GetEntities<T>(Expression<Func<T, bool>> expression) where T : MesEntityBase, new()
+            => CommonService.Filter(Set<T>(), expression, null, false).ToList();
+
+        public T GetEntity<T>(Expression<Func<T, bool>> expression) where T : MesEntityBase, new()
+            => CommonService.Filter(Set<T>(), expression, null, false).FirstOrDefault();
+
+        /// <summary>
+        /// 排序后的树，datas 为树中的全部行
+        /// </summary>
+        public IEnumerable<TreeNode<T>> GetTreeOrderEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, string[] include, out List<T> datas) where T : TreeEntityBase<T>, new()
+        {
+            datas = CommonService.Filter(Set<T>(), expression, filter, true, include).ToList();
+            return CommonService.ToTree(datas);
+        }
+
+        public void AddEntity<T>(T entity) where T : MesEntityBase, new()
+            => Add(entity);
+
+        public void UpdateEntity<T>(T entity) where T : MesEntityBase, new()
+            => Update(entity);
+
+        /// <summary>
+        /// 撤销未提交的变更（及进行中的事务）
+        /// </summary>
+        public void RollbackTransaction()
+        {
+            Database.CurrentTransaction?.Rollback();
+            ChangeTracker.Clear();
         }
     }
 }

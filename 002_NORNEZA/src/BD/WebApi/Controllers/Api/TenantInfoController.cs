@@ -1,5 +1,3 @@
-using NORNEZA.Data.Repository;
-using NORNEZA.Data.Repository.SqlCustomRepository.OP;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using System.Collections.Generic;
@@ -7,13 +5,13 @@ using NORNEZA.BaseData.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq;
-using NORNEZA.BaseData.Store;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using System.Data;
-using NORNEZA.BaseData.Domain.QueryModel;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Migrations;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.Infrastructure.Core.Utils;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.BD.WebApi.Controllers.Api
 {

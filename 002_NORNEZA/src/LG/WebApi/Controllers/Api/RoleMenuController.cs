@@ -1,7 +1,5 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.OP;
-using NORNEZA.Data;
-using NORNEZA.Data.Entities.BaseData;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;

@@ -3,6 +3,7 @@ using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.Infrastructure.Core.Utils;
 using NORNEZA.Migrations;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;

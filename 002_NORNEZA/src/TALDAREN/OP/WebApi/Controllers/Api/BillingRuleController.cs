@@ -4,7 +4,6 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using System.Linq;
-using NORNEZA.BaseData.Domain.Entities.Organization;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.ApiModel.Platform;
 
