@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -8,7 +7,7 @@ namespace NORNEZA.Infrastructure.Api
     /// <summary>
     /// 控制器基类：实体 T 的通用增删改查，作用于当前租户库
     /// </summary>
-    public abstract class NORNEZAApiController<T> : Controller where T : MesEntityBase, new()
+    public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
 
@@ -215,41 +214,31 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
-        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntities(expression, filter));
-
-        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetOrderEntities(expression, filter));
-
-        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetPageEntities(expression, pageFilter));
-
-        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
-
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntity(expression, filter));
-
-        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UpdateEntity(entity); return true; });
-
-        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<T>();
+                action(result);
+                return result;
+            });
 
         /// <summary>
         /// 软删除：置 IS_DELETED
@@ -257,17 +246,11 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<bool> WitDelete(string id)
             => WitDelete<T>(id);
 
-        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
-
         /// <summary>
         /// 物理删除
         /// </summary>
         protected JsonActionResult<bool> WitRealDelete(string id)
             => WitRealDelete<T>(id);
-
-        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
 
         /// <summary>
         /// 批量软删除，ids 以逗号分隔
@@ -280,9 +263,6 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<bool> WitRealBatchDelete(string ids)
             => WitRealDelete<T>(ids);
-
-        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
-            => WitRealDelete<TEntity>(ids);
 
         #endregion
     }

@@ -11,6 +11,7 @@ namespace NORNEZA.Infrastructure.Core
         public string Keyword { get; set; }
 
         /// <summary>
+        /// 参数6
         /// 附加参数1
         /// </summary>
         public string Parameter1 { get; set; }
@@ -41,6 +42,14 @@ namespace NORNEZA.Infrastructure.Core
         public string Parameter6 { get; set; }
 
         /// <summary>
+        /// 参数10
+        /// </summary>
+        public string Parameter10 { get; set; }
+
+        /// <summary>
+        /// 参数11
+        /// </summary>
+        public string Parameter11 { get; set; }
         /// 附加参数7
         /// </summary>
         public string Parameter7 { get; set; }
