@@ -1,16 +1,11 @@
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.IRepositories;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.DatabaseFactory;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.IRepositories.FO;
-using NORNEZA.MS.Domain.IServices.FO;
-using NORNEZA.MS.Services.FO;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
@@ -22,8 +17,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.IRepositories.FM;
-using NORNEZA.Data.Migrations;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -1,7 +1,6 @@
 #nullable disable
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
@@ -10,7 +9,6 @@ using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
@@ -20,15 +18,8 @@ using System.Linq;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {
-    [Route("api/FO/FOCrucialLicenseJob")]//重大/特殊作业票信息
-    public class CrucialLicenseJobController : AuthorizeApiController<T_FO_CRUCIAL_LICENSE_JOB>
+    public partial class CrucialLicenseJobController : AuthorizeApiController<T_FO_CRUCIAL_LICENSE_JOB>
     {
-        /// <summary>
-        /// 编码规则服务
-        /// </summary>
-        private IPFCodeRuleService CodeRuleService { get; set; }
-
-        private IFMNotificationTaskService NotificationTaskService { get; set; }
         /// <summary>
         /// 完整
         /// </summary>

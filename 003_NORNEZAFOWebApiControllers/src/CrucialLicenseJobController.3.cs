@@ -1,15 +1,10 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.BaseData.Domain.ValueObject.User;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Context;
-using NORNEZA.Infrastructure.Core.Filter;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.PI;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
@@ -23,11 +18,8 @@ namespace NORNEZA.FO.WebApi.Controllers
     /// <summary>
     /// 生产调度管理 -- 日计划执行 -- 危险作业票 -- API接口
     /// </summary>
-    [Route("api/FO/FOCrucialLicenseJob")]
-    public class CrucialLicenseJobController : AuthorizeApiController<T_FO_CRUCIAL_LICENSE_JOB>
+    public partial class CrucialLicenseJobController : AuthorizeApiController<T_FO_CRUCIAL_LICENSE_JOB>
     {
-        private IPFCodeRuleService CodeRuleService { get; set; }
-
         /// <summary>
         /// 保存危险作业票主方法
         /// </summary>

@@ -8,8 +8,6 @@ using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Services;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

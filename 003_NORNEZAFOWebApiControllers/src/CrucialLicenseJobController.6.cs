@@ -1,11 +1,9 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.PF;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -1,34 +1,20 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Domain.Services.FM;
-using NORNEZA.BaseData.Services.FM;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using NORNEZA.Infrastructure.Api.Filtering;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.IServices.FO;
-using NORNEZA.MS.Domain.Services.HM;
-using NORNEZA.MS.Domain.Services.OG;
-using NORNEZA.MS.Domain.IServices;
 using log4net.Util;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain;
 using NORNEZA.MS.Domain.Entities.PF;
-using NORNEZA.Data.Migrations.Migrations;
-using NORNEZA.MS.Domain.Services.FO;
-using NORNEZA.MS.Domain.Services.SE;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Entities.OG;
-using NORNEZA.MS.Domain.Enums.FO;
-using NORNEZA.Infrastructure.Core.Paging;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -1,21 +1,14 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.IServices.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Domain.Models.FM;
-using NORNEZA.MS.Domain.Enum;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.Linq.Expressions;
-using NORNEZA.BaseData.Domain.Models.PF;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.BaseData.Domain.Models;
-using NORNEZA.MS.Domain.Entities.QY;
-using NORNEZA.MS.Domain.Models.FO;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -1,14 +1,11 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.PF;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.IServices.PF;
 using NORNEZA.Utility;
 using System;
 using System.Collections.Generic;

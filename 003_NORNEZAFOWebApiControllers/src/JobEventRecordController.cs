@@ -1,6 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;

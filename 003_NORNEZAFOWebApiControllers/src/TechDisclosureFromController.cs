@@ -1,14 +1,10 @@
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Config;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.IServices.FN;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
@@ -17,8 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
-using NORNEZA.Infrastructure.Api.Utility;
-using NORNEZA.MS.Domain.Entities.PM;
 namespace NORNEZA.FO.WebApi.Controllers
 {
     /// <summary>  

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
+using System.Collections.Generic;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;

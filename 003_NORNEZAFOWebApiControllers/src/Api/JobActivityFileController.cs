@@ -1,11 +1,9 @@
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using System.Collections.Generic;
 using NORNEZA.Infrastructure.Api;
 using Autofac;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.IService;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Services;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 

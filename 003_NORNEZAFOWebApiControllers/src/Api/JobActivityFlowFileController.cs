@@ -1,14 +1,7 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.Entities.BD;
-using NORNEZA.BaseData.Domain.IModel._Enum;
-using NORNEZA.BaseData.Domain.Models.PF;
-using NORNEZA.BaseData.Services.BD;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Services.BD;
-using NORNEZA.MS.Services.FO;
-using NORNEZA.MS.Services.PF;
 using NORNEZA.Utility;
 using AutoMapper;
 using log4net.Plugin;

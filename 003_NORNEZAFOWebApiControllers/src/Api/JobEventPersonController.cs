@@ -1,7 +1,6 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.BLL.FO;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Authentication.JwtBearer;

@@ -1,10 +1,8 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.Infrastructure.EF.BaseEntityFramework;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Filters;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

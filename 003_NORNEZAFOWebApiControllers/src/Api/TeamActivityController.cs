@@ -1,9 +1,6 @@
-using NORNEZA.Infrastructure.Api.ApplicationBuilders;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.SYS;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
-using EntitySvr = NORNEZA.MS.Services.FO;
 using EntityTabl = NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.FO.WebApi.Controllers.Api

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using NORNEZA.Infrastructure.Core;
 
-using NORNEZA.MS.Services.FO.FO;
 using System.Linq.Expressions;
 
 namespace NORNEZA.FO.WebApi.Controllers.Api

@@ -1,9 +1,7 @@
 using NORNEZA.Infrastructure.Core;
 
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Services.FO.FO;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using System;
@@ -14,7 +12,6 @@ using NORNEZA.Infrastructure.Api;
 using System.Linq.Expressions;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Domain.Enum.FM;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers.Api.FO

@@ -35,6 +35,9 @@ namespace NORNEZA.PF.WebApi.App_Start
             // scope share that instance.
             builder.RegisterType<PFCodeRuleSerialService>().As<IPFCodeRuleSerialService>().InstancePerLifetimeScope();
             builder.RegisterType<PFCodeRuleService>().As<IPFCodeRuleService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackMTService>().As<IPFApproveCallBackMTService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackSEService>().As<IPFApproveCallBackSEService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackService>().As<IPFApproveCallBackService>().InstancePerLifetimeScope();
             // EntityOrderPaged resolves IPFFormService through the service locator, so removing
             // this registration breaks that endpoint.
             builder.RegisterType<PFFormService>().As<IPFFormService>().InstancePerLifetimeScope();
@@ -67,6 +70,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<NORNEZA.BaseData.Services.Services.FM.FMAutoPrintRecordService>().As<NORNEZA.BaseData.Domain.IServices.FM.IFMAutoPrintRecordService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.Services.FM.ExtConnConfigService>().As<NORNEZA.BaseData.Domain.IServices.FM.IExtConnConfigService>().InstancePerLifetimeScope();
            
+            builder.RegisterType<NORNEZA.BaseData.Services.Services.BS.BSSafeCheckService>().As<NORNEZA.BaseData.Domain.IServices.BS.IBSSafeCheckService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.BSOperateLogService>().As<NORNEZA.BaseData.Domain.IServices.IBSOperateLogService>().InstancePerLifetimeScope();
         }
 

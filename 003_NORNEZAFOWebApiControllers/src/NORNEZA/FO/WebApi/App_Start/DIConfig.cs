@@ -1,15 +1,10 @@
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.EX;
-using NORNEZA.MS.Domain.IServices;
 using Autofac;
 using System.Web;
-using NORNEZA.MS.Domain.IServices.INI;
-using NORNEZA.MS.Domain.IServices.MT;
-using NORNEZA.MS.Domain.IServices.IN;
 using NORNEZA.BaseData.Services.Services.Platform;
 using NORNEZA.BaseData.Domain.IServices.Platform;
-using NORNEZA.MS.Domain.IServices.FO;
 
 namespace NORNEZA.FO.WebApi.App_Start
 {

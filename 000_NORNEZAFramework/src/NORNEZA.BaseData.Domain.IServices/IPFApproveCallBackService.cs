@@ -3,9 +3,9 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.IServices
 {
     /// <summary>
-    /// 系统日志服务
+    /// 审批回调服务
     /// </summary>
-    public interface IMesLog : IDomainService
+    public interface IPFApproveCallBackService : IDomainService
     {
     }
 }

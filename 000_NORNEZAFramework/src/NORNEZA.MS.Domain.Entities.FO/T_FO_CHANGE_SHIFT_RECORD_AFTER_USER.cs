@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// 【T_FO_CHANGE_SHIFT_RECORD_AFTER_USER】
+    /// </summary>
+    public class T_FO_CHANGE_SHIFT_RECORD_AFTER_USER : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// 【T_FO_CRUCIAL_LICENSE_SAFE_MEASURE】
+    /// </summary>
+    public class T_FO_CRUCIAL_LICENSE_SAFE_MEASURE : MesEntityBase
+    {
+    }
+}

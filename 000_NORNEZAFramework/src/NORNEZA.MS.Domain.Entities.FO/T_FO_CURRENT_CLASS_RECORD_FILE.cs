@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// 【T_FO_CURRENT_CLASS_RECORD_FILE】
+    /// </summary>
+    public class T_FO_CURRENT_CLASS_RECORD_FILE : MesEntityBase
+    {
+    }
+}

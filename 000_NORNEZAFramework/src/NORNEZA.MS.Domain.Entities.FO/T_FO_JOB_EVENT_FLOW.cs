@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// 【T_FO_JOB_EVENT_FLOW】
+    /// </summary>
+    public class T_FO_JOB_EVENT_FLOW : MesEntityBase
+    {
+    }
+}
