@@ -1,5 +1,4 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.Dtos;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;

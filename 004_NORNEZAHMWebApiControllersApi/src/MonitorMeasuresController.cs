@@ -1,9 +1,7 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.DM;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Services.Contract;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Cors;

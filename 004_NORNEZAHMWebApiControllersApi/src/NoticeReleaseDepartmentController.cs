@@ -1,5 +1,3 @@
-using NORNEZA.MS.Domain.Entities.CO;
-using NORNEZA.MS.Domain.Entities.CO.Extend;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 

@@ -1,9 +1,7 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.IServices;
 using NORNEZA.Utility;
-using NORNEZA.Utility.ExpressionResolverExtension;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 

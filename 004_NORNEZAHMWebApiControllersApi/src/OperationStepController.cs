@@ -1,6 +1,3 @@
-using NORNEZA.BaseData.Domain.Enum.HM;
-using NORNEZA.BaseData.ExternalInterface;
-using NORNEZA.HM.ExternalInterface;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.HM;

@@ -1,7 +1,5 @@
-using NORNEZA.BaseData.Domain.Auth;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.EF.EntityFramework.Extensions;
 using NORNEZA.MS.Domain.Entities.HM;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
@@ -12,7 +10,6 @@ using Microsoft.AspNetCore.Routing;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Web;
-using NORNEZA.MS.Services.PF;
 using NORNEZA.Utility;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api

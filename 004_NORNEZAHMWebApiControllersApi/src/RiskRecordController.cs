@@ -8,7 +8,6 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.IServices.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq.Expressions;

@@ -159,6 +159,24 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter)
             => WitEntity<T>(expression, filter);
 
+        /// <summary>
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+            => WitPaged<T>(null, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+            => WitOrderPaged<T>(null, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
+
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntities(expression, filter));
 

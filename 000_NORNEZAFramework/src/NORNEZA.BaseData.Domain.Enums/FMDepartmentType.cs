@@ -1,0 +1,25 @@
+namespace NORNEZA.BaseData.Domain.Enums
+{
+    /// <summary>
+    /// 组织层级
+    /// </summary>
+    public enum FMDepartmentType
+    {
+        /// <summary>
+        /// 部门
+        /// </summary>
+        部门 = 0,
+        /// <summary>
+        /// 车间
+        /// </summary>
+        车间 = 1,
+        /// <summary>
+        /// 班组
+        /// </summary>
+        班组 = 2,
+        /// <summary>
+        /// 公司
+        /// </summary>
+        公司 = 3,
+    }
+}

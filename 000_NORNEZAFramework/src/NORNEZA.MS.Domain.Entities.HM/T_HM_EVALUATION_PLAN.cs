@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// HM_EVALUATION_PLAN
+    /// </summary>
+    public class T_HM_EVALUATION_PLAN : MesEntityBase
+    {
+    }
+}

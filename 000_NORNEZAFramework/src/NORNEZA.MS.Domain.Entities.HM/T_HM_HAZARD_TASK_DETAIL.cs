@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// HM任务细项
+    /// </summary>
+    public class T_HM_HAZARD_TASK_DETAIL : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业任务危害辨识
+    /// </summary>
+    public class T_HM_JOBTASK_IDENTIFY_DETAIL : MesEntityBase
+    {
+    }
+}

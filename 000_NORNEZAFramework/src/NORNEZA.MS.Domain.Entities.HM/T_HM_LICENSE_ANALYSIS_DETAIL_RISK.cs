@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业活动辨识VIEW危害
+    /// </summary>
+    public class T_HM_LICENSE_ANALYSIS_DETAIL_RISK : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// HM_OCCUPATIONAL_RISK
+    /// </summary>
+    public class T_HM_OCCUPATIONAL_RISK : MesEntityBase
+    {
+    }
+}

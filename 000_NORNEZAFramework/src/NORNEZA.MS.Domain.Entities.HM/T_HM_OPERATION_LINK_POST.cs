@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业内容岗位表
+    /// </summary>
+    public class T_HM_OPERATION_LINK_POST : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业指导书作业步骤危险的处理措施表
+    /// </summary>
+    public class T_HM_OPERATION_STEP_DEAL_MEASURE : MesEntityBase
+    {
+    }
+}

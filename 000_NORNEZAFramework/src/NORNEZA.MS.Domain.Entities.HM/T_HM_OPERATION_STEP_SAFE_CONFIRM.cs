@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业步骤-安全确认表
+    /// </summary>
+    public class T_HM_OPERATION_STEP_SAFE_CONFIRM : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 作业安全分析安全措施
+    /// </summary>
+    public class T_HM_OPERATION_TASK_ANALYZE_SAFE_MEASURE : MesEntityBase
+    {
+    }
+}

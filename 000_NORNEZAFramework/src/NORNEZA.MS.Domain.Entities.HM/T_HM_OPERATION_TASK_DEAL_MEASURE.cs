@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 动火作业异动措施落实情况
+    /// </summary>
+    public class T_HM_OPERATION_TASK_DEAL_MEASURE : MesEntityBase
+    {
+    }
+}

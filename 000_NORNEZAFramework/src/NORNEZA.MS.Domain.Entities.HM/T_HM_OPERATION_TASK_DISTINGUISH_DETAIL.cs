@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// HM_OPERATION_TASK_DISTINGUISH_DETAIL
+    /// </summary>
+    public class T_HM_OPERATION_TASK_DISTINGUISH_DETAIL : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// HM_OPERATION_TASK_SAFE_CONFIRM
+    /// </summary>
+    public class T_HM_OPERATION_TASK_SAFE_CONFIRM : MesEntityBase
+    {
+    }
+}

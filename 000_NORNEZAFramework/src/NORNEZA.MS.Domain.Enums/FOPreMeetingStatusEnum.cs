@@ -1,0 +1,77 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 单据状态
+    /// </summary>
+    public enum FOPreMeetingStatusEnum
+    {
+        /// <summary>
+        /// 草稿
+        /// </summary>
+        Draft = 0,
+        /// <summary>
+        /// 未执行
+        /// </summary>
+        UnPreExecute = 0,
+        /// <summary>
+        /// 未提交
+        /// </summary>
+        UnSubmit = 0,
+        /// <summary>
+        /// 发布
+        /// </summary>
+        Publish = 1,
+        /// <summary>
+        /// 已发布
+        /// </summary>
+        ALREADY_RELEASED = 1,
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        WaitProcess = 2,
+        /// <summary>
+        /// 待办理
+        /// </summary>
+        WaitHandle = 2,
+        /// <summary>
+        /// 待办显示
+        /// </summary>
+        ShowTask = 2,
+        /// <summary>
+        /// 审批中
+        /// </summary>
+        Approve = 3,
+        /// <summary>
+        /// 待审批
+        /// </summary>
+        WaitApprove = 3,
+        /// <summary>
+        /// 审批通过
+        /// </summary>
+        Approved = 4,
+        /// <summary>
+        /// 审批未通过
+        /// </summary>
+        Nopass = 5,
+        /// <summary>
+        /// 驳回
+        /// </summary>
+        Reject = 5,
+        /// <summary>
+        /// 退回修改
+        /// </summary>
+        GoFix = 5,
+        /// <summary>
+        /// 归档
+        /// </summary>
+        Archive = 6,
+        /// <summary>
+        /// 完成
+        /// </summary>
+        Finish = 7,
+        /// <summary>
+        /// 结束
+        /// </summary>
+        End = 7,
+    }
+}

@@ -1,0 +1,41 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 人员处理状态
+    /// </summary>
+    public enum FOUserShiftStatusEnum
+    {
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        Wait = 0,
+        /// <summary>
+        /// 未签到
+        /// </summary>
+        UnAccept = 0,
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        NONE = 0,
+        /// <summary>
+        /// 待办理
+        /// </summary>
+        WaitHandle = 0,
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Approved = 1,
+        /// <summary>
+        /// 已签到
+        /// </summary>
+        Accepted = 1,
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Sure = 1,
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        Finished = 1,
+    }
+}

@@ -1,0 +1,17 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 是否状态
+    /// </summary>
+    public enum WFDisableStatusEnum
+    {
+        /// <summary>
+        /// 是
+        /// </summary>
+        Enable = 0,
+        /// <summary>
+        /// 否
+        /// </summary>
+        Disable = 1,
+    }
+}
