@@ -12,6 +12,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public string PASSWORD { get; set; }
     /// 【T_FM_USER】
+    /// 用户
     /// </summary>
     public class T_FM_USER : MesEntityBase
     {

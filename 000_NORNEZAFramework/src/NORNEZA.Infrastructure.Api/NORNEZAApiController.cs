@@ -239,6 +239,43 @@ namespace NORNEZA.Infrastructure.Api
                 action(result);
                 return result;
             });
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+            => WitPaged<T>(null, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+            => WitOrderPaged<T>(null, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntities(expression, filter));
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetOrderEntities(expression, filter));
+
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetPageEntities(expression, pageFilter));
+
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntity(expression, filter));
+
+        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UpdateEntity(entity); return true; });
+
+        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
 
         /// <summary>
         /// 软删除：置 IS_DELETED

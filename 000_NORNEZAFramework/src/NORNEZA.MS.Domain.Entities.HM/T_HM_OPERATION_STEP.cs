@@ -4,6 +4,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
     /// 【T_HM_OPERATION_STEP】
+    /// HM_OPERATION_STEP
     /// </summary>
     public class T_HM_OPERATION_STEP : MesEntityBase
     {
