@@ -4,7 +4,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【DEPARTMENT】
+    /// 【部门】
     /// </summary>
     public class T_FM_DEPARTMENT : TreeEntityBase<T_FM_DEPARTMENT>
     {

@@ -5,7 +5,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【USER】
+    /// 【用户】
     /// </summary>
     public class T_FM_USER : MesEntityBase
     {
@@ -28,5 +28,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public List<T_FM_USER_PRODUCTION_UNIT> Nav_ProdutionUnit { get; set; }
 
         public Guid? PERSON_ID { get; set; }
+
+        /// <summary>
+        /// 密码（MD5）
+        /// </summary>
+        public string PASSWORD { get; set; }
     }
 }

@@ -7,7 +7,34 @@ namespace NORNEZA.BaseData.Domain.Enums
     /// </summary>
     public enum FMTASKTYPE
     {
-        [Description("默认")]
-        Default = 0,
+        /// <summary>
+        /// 完成待办
+        /// </summary>
+        FinishTask = 0,
+
+        /// <summary>
+        /// 班前会议记录
+        /// </summary>
+        PreMeetingRecord = 1,
+
+        /// <summary>
+        /// 班前会议记录人员确认
+        /// </summary>
+        PreMeetingRecordUserApprove = 2,
+
+        /// <summary>
+        /// 通知公告创建提示
+        /// </summary>
+        通知公告创建提示 = 3,
+
+        /// <summary>
+        /// 许可分析表发布时间设置
+        /// </summary>
+        许可分析表发布时间设置 = 4,
+
+        /// <summary>
+        /// 识别作业风险
+        /// </summary>
+        识别作业风险 = 5,
     }
 }

@@ -1,0 +1,236 @@
+using System.Linq.Expressions;
+using log4net;
+using Microsoft.AspNetCore.Mvc;
+using Newtonsoft.Json;
+using NORNEZA.Infrastructure.Api.Redis;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.Infrastructure.Api
+{
+    /// <summary>
+    /// 控制器基类：任意实体的查询、保存与错误处理，作用于当前租户库
+    /// </summary>
+    public abstract class CommonApiController : Controller
+    {
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(CommonApiController));
+
+        /// <summary>
+        /// 通用服务
+        /// </summary>
+        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
+
+        #region 查询
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, include);
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var key = Guid.Parse(id);
+            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
+        }
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, include);
+
+        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, true, include);
+
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, false);
+
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, true);
+
+        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
+            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
+
+        /// <summary>
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+        /// <summary>
+        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
+            var field = RedisKeyField<TEntity>();
+            if (field != null)
+                match = match.Or(FieldEquals<TEntity>(field, key));
+            if (typeof(TEntity).GetProperty("CODE") != null)
+                match = match.Or(FieldEquals<TEntity>("CODE", key));
+            return CommonService.GetEntity(match, new BaseFilter(orgId));
+        }
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
+        }
+
+        protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => CommonService.GetCount(expression, filter);
+
+        #endregion
+
+        #region 保存与删除
+
+        protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.AddEntityNoCommit(entity);
+
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity);
+
+        protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity);
+        }
+
+        protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
+
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+
+        /// <summary>
+        /// 批量删除（置 IS_DELETED）后一次提交
+        /// </summary>
+        protected void BantchDeleteEntity<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, false));
+
+        protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => AddEntityNoCommit(entity));
+
+        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+
+        /// <summary>
+        /// 执行暂存的变更后一次提交
+        /// </summary>
+        protected void UnifiedCommit(Action action)
+        {
+            action();
+            CommonService.Commit();
+        }
+
+        #endregion
+
+        #region 错误处理
+
+        /// <summary>
+        /// 抛出业务错误，错误码作为失败结果的消息
+        /// </summary>
+        protected void ThrowError(string code)
+        {
+            throw new BusinessException(code);
+        }
+
+        /// <summary>
+        /// 抛出业务错误，消息为错误码及其参数
+        /// </summary>
+        protected void ThrowError(string code, params string[] args)
+        {
+            throw new BusinessException(args == null || args.Length == 0 ? code : code + ":" + string.Join(",", args));
+        }
+
+        /// <summary>
+        /// 执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+                result.Data = defaultValue;
+            }
+            return result;
+        }
+
+        protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
+        {
+            try
+            {
+                return func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                return new PagedActionResult<TEntity> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
+            }
+        }
+
+        private static IEnumerable<Guid> ParseIds(string ids)
+            => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
+
+        #endregion
+
+        #region 通用接口
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntities(expression, filter));
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetOrderEntities(expression, filter));
+
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetPageEntities(expression, pageFilter));
+
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntity(expression, filter));
+
+        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UpdateEntity(entity); return true; });
+
+        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
+
+        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
+
+        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
+
+        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
+            => WitRealDelete<TEntity>(ids);
+
+        #endregion
+    }
+}
