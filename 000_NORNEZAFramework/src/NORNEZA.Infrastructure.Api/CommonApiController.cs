@@ -21,20 +21,20 @@ namespace NORNEZA.Infrastructure.Api
 
         #region 查询
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, include);
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, includes);
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, include);
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
 
-        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
-        {
-            var key = Guid.Parse(id);
-            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
-        }
+        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(Guid.Parse(id), includes);
 
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, false, include);
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
 
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
@@ -88,6 +88,45 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
 
+        protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
+
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit(expression));
+
+        /// <summary>
+        /// 只保存指定字段
+        /// </summary>
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity, updateFields);
+
+        protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.AddEntityNoCommit(entity);
+        }
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity, updateFields);
+        }
+
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
+
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit(expression, false);
+
+        protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
+
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
         /// <summary>
         /// 批量删除（置 IS_DELETED）后一次提交
         /// </summary>
@@ -107,6 +146,18 @@ namespace NORNEZA.Infrastructure.Api
         {
             action();
             CommonService.Commit();
+        }
+
+        /// <summary>
+        /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
+        /// </summary>
+        protected void WitCommitTransaction(Action action)
+        {
+            using (var transaction = ServiceLocator.Instance.GetService<IRepository>().BeginTransaction())
+            {
+                action();
+                transaction.Commit();
+            }
         }
 
         #endregion
@@ -148,6 +199,17 @@ namespace NORNEZA.Infrastructure.Api
             }
             return result;
         }
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<TEntity>();
+                action(result);
+                return result;
+            });
 
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {

@@ -63,10 +63,5 @@ namespace NORNEZA.Infrastructure.Core
         /// 附加参数9
         /// </summary>
         public string Parameter9 { get; set; }
-
-        /// <summary>
-        /// 附加参数10
-        /// </summary>
-        public string Parameter10 { get; set; }
     }
 }
