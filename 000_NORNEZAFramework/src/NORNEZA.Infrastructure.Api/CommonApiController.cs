@@ -36,6 +36,18 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
 
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        /// <summary>
+        /// 按 orderBy 升序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
@@ -168,8 +180,20 @@ namespace NORNEZA.Infrastructure.Api
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+        /// <summary>
+        /// 保存树节点
+        /// </summary>
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -243,6 +267,12 @@ namespace NORNEZA.Infrastructure.Api
                 return result;
             });
 
+        /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
             try
@@ -275,7 +305,7 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
