@@ -9,10 +9,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     public class T_FM_ROLE : MesEntityBase
     {
         [NotMapped]
-        public List<string> CheckKeys { get; set; }
+        public List<string> CheckKeys { get; set; } = new List<string>();
 
         [NotMapped]
-        public List<NORNEZA.BaseData.Domain.ApiModel.OrgRuleDeptCheck> DepartmentCheckedKeys { get; set; }
+        public List<NORNEZA.BaseData.Domain.ApiModel.OrgRuleDeptCheck> DepartmentCheckedKeys { get; set; } = new List<NORNEZA.BaseData.Domain.ApiModel.OrgRuleDeptCheck>();
 
         [ForeignKey(nameof(T_FM_ROLE_MENU_PERM.ROLE_ID))]
         public List<T_FM_ROLE_MENU_PERM> Nav_MenuPermissions { get; set; }

@@ -13,6 +13,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         public Guid ROLE_ID { get; set; }
 
-        public Guid ROLE_MENU_PERMISSION_ID { get; set; }
+        public Guid? ROLE_MENU_PERMISSION_ID { get; set; }
     }
 }
