@@ -1,3 +1,4 @@
+using Microsoft.Data.Sqlite;
 using Newtonsoft.Json.Linq;
 
 namespace NORNEZA.Tests
@@ -54,6 +55,116 @@ namespace NORNEZA.Tests
                 // deleting again what is gone is refused
                 Assert.False((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"], name);
             }
+        }
+
+        private static object Where(string field, object value) => new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = field, Operate = 1, Value = value } } } };
+
+        private async Task<JArray> RowsAsync(string tenant, string name, object filter = null)
+            => (JArray)(await program.PostAsync(tenant, "api/FM/" + name + "/Entities", filter ?? new { OrgId = Org }))["Data"];
+
+        private async Task<JObject> PostAsync(string tenant, string path, object body) => await program.PostAsync(tenant, "api/FM/" + path, body);
+
+        private static string NewId() => Guid.NewGuid().ToString();
+
+        /// <summary>
+        /// Live rows of a table in the tenant's database (for controllers that have no read route).
+        /// </summary>
+        private List<Dictionary<string, object>> Table(string tenant, string table, string where = "1 = 1")
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "SELECT * FROM " + table + " WHERE IS_DELETED = 0 AND " + where;
+            using var reader = command.ExecuteReader();
+            var rows = new List<Dictionary<string, object>>();
+            while (reader.Read())
+                rows.Add(Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, reader.GetValue));
+            return rows;
+        }
+
+        [Fact]
+        public async Task UpdatePrintStatusSetsTheStatusOfTheListedRecords()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var ids = new[] { NewId(), NewId(), NewId() };
+            foreach (var id in ids)
+                Ok(await PostAsync(tenant, "AutoPrintRecord/Update", new { ID = id }));
+            Ok(await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[0] + "," + ids[1], Parameter1 = "2" }));
+            var rows = await RowsAsync(tenant, "AutoPrintRecord");
+            Assert.Equal(new[] { 2, 2, 0 }, ids.Select(id => (int)rows.First(r => (string)r["ID"] == id)["PRINT_STATUS"]));
+            Ok(await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[2] }));
+            Assert.Equal(1, (int)(await RowsAsync(tenant, "AutoPrintRecord", Where("ID", ids[2])))[0]["PRINT_STATUS"]);
+            var empty = await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org });
+            Assert.False((bool)empty["IsSuccessful"]);
+            Assert.Equal("参数为空", (string)empty["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task CompanyFormSavesItsThreePartsAndNeedsEachOfThem()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var info = NewId();
+            Ok(await PostAsync(tenant, "FMBaseInfo/PostComPanyForm", new { BaseInfo = new { ID = info, ORG_ID = Org }, BaseAdd = new { ORG_ID = Org }, BaseEnergy = new { ORG_ID = Org } }));
+            Assert.Equal(info, (string)(await PostAsync(tenant, "FMBaseInfo/GetBaseInfo", new { OrgId = Org }))["Data"]["ID"]);
+            var missing = await PostAsync(tenant, "FMBaseInfo/PostComPanyForm", new { BaseInfo = new { ORG_ID = Org }, BaseEnergy = new { ORG_ID = Org } });
+            Assert.Equal("040011", (string)missing["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task FullUpdatesSaveTheRecordWithItsDetailRows()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var cls = NewId();
+            Ok(await PostAsync(tenant, "Class/FullUpdate", new { ID = cls, ORG_ID = Org, NAME = "Day", Nav_ClassDetail = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            Assert.Equal(2, (await RowsAsync(tenant, "ClassDetail", Where("CLASS_ID", cls))).Count);
+            Assert.Equal("Day", (string)(await RowsAsync(tenant, "Class"))[0]["NAME"]);
+
+            var conn = NewId();
+            Ok(await PostAsync(tenant, "ExtConnConfig/FullUpdate", new { ID = conn, ORG_ID = Org, Nav_Details = new[] { new { ORG_ID = Org }, new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            Assert.Equal(3, (await program.PostAsync(tenant, "api/FM/ExtConnConfig/Get", new { OrgId = Org, Include = new[] { "Nav_Details" } }))["Data"]["Nav_Details"].Count());
+
+            var user1 = NewId();
+            var user2 = NewId();
+            var post = NewId();
+            Ok(await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ID = post, ORG_ID = Org, Nav_Users = new[] { new { ORG_ID = Org, DEPARTMENT_POST_ID = post, USER_ID = user1 }, new { ORG_ID = Org, DEPARTMENT_POST_ID = post, USER_ID = user2 } } }));
+            var users = Table(tenant, "T_FM_DEPARTMENT_POST_USER", $"DEPARTMENT_POST_ID = '{post.ToUpper()}'");
+            Assert.Equal(new[] { user1, user2 }.OrderBy(t => t), users.Select(t => ((string)t["USER_ID"]).ToLower()).OrderBy(t => t));
+            var noUsers = await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ORG_ID = Org });
+            Assert.Equal("请添加人员！", (string)noUsers["ErrorMessage"]);
+            var emptyUser = await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ORG_ID = Org, Nav_Users = new[] { new { USER_ID = user1 }, new { USER_ID = Guid.Empty.ToString() } } });
+            Assert.Equal("人员信息不能未空，行：2！", (string)emptyUser["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task CalendarConfigSavesDetailsAndTeamsAndFullDeleteRemovesThem()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var config = NewId();
+            var start = DateTime.Today.AddDays(3);
+            Ok(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+            {
+                ID = config, ORG_ID = Org, START_TIME = start, CURR_TIME = DateTime.Today, END_TIME = start.AddDays(30),
+                Nav_DepartmentCalendarConfigDetail = new[] { new { ORG_ID = Org, NUM = 1 }, new { ORG_ID = Org, NUM = 2 } },
+                Nav_DepartmentCalendarConfigTeam = new[] { new { ORG_ID = Org, NUM = 1 }, new { ORG_ID = Org, NUM = 2 }, new { ORG_ID = Org, NUM = 2 } },
+            }));
+            var where = $"DEPARTMENT_CALENDAR_CONFIG_ID = '{config.ToUpper()}'";
+            // the current time moves up to the start
+            Assert.Equal(start, DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
+            Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL", where).Count);
+            Assert.Equal(3, Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM", where).Count);
+            // two team numbers need two shifts
+            var mismatch = await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+            {
+                ORG_ID = Org, START_TIME = start, END_TIME = start,
+                Nav_DepartmentCalendarConfigDetail = new[] { new { NUM = 1 } },
+                Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 }, new { NUM = 2 } },
+            });
+            Assert.Equal("040003", (string)mismatch["ErrorMessage"]);
+            Assert.Equal("040002", (string)(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new { ORG_ID = Org, Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 } } }))["ErrorMessage"]);
+            Ok(await program.GetAsync(tenant, "api/FM/FMDepartmentCalendarConfig/FullDelete?id=" + config));
+            Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG"));
+            Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL"));
+            Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM"));
         }
     }
 }

@@ -7,6 +7,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// <summary>
     /// 【ROLE_MENU_PERM】
     /// </summary>
+    [RedisKey(nameof(ROLE_ID))]
     public class T_FM_ROLE_MENU_PERM : MesEntityBase
     {
         public bool IS_PERMISSION { get; set; }

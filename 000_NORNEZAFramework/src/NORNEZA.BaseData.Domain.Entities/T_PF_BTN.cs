@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// 【BTN】
     /// </summary>
+    [RedisKey(nameof(PAGE_ID))]
     public class T_PF_BTN : MesEntityBase
     {
         public int BTN_FUN_TYPE { get; set; }

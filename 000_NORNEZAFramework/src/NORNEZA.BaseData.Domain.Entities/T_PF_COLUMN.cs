@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// 【COLUMN】
     /// </summary>
+    [RedisKey(nameof(PAGE_TABLE_ID))]
     public class T_PF_COLUMN : MesEntityBase
     {
         public bool IS_RULE { get; set; }

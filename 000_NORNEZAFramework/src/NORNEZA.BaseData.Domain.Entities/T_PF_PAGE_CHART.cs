@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// 【PAGE_CHART】
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_CHART : MesEntityBase
     {
         public string LABEL { get; set; }

@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// 【PAGE_EDIT】
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_EDIT : MesEntityBase
     {
         public string LABEL_NAME { get; set; }

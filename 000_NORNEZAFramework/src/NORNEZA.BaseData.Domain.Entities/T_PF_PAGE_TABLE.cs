@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// 【PAGE_TABLE】
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_TABLE : MesEntityBase
     {
         public string CODE { get; set; }
