@@ -166,5 +166,87 @@ namespace NORNEZA.Tests
             Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL"));
             Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM"));
         }
+
+        [Fact]
+        public async Task ImportConfigIsFoundByItsNumberWithDetailsAndFields()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var config = NewId();
+            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ID = config, ORG_ID = Org, CODE = "IMP01", NAME = "Users" }));
+            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP02", NAME = "Posts" }));
+            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP03", NAME = "Off", ENABLE_STATUS = 1 }));
+            var second = NewId();
+            Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = second, ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 2, Nav_Fields = new[] { new { ORG_ID = Org } } }));
+            Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = NewId(), ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 1, Nav_Fields = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            var model = (await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org, Keyword = "IMP01" }))["Data"];
+            Assert.Equal("Users", (string)model["ImportConfig"]["NAME"]);
+            Assert.Equal(new[] { 1, 2 }, model["Details"].Select(d => (int)d["NUM"]));
+            Assert.Equal(new[] { 2, 1 }, model["Details"].Select(d => d["Nav_Fields"].Count()));
+            // only enabled configurations are listed in order, and found by number
+            Assert.Equal(2, (int)(await PostAsync(tenant, "ImportConfig/OrderPaged", new { OrgId = Org, Limit = 10 }))["TotalCount"]);
+            Assert.False((bool)(await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org, Keyword = "IMP03" }))["IsSuccessful"]);
+            Assert.Equal("导入配置编号不允许为空", (string)(await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task ImportConfigDetailFullDeletesTakeTheirFieldsAlong()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var ids = new[] { NewId(), NewId(), NewId() };
+            foreach (var id in ids)
+                Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = id, ORG_ID = Org, Nav_Fields = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            Assert.Equal(6, Table(tenant, "T_FM_IMPORT_CONFIG_FIELD").Count);
+            Ok(await program.GetAsync(tenant, "api/FM/ImportConfigDetail/FullDelete?id=" + ids[0]));
+            Assert.Equal(4, Table(tenant, "T_FM_IMPORT_CONFIG_FIELD").Count);
+            Ok(await program.GetAsync(tenant, "api/FM/ImportConfigDetail/FullBatchDelete?ids=" + ids[1] + ",," + ids[2]));
+            Assert.Empty(Table(tenant, "T_FM_IMPORT_CONFIG_FIELD"));
+            Assert.Empty(await RowsAsync(tenant, "ImportConfigDetail"));
+            Assert.False((bool)(await program.GetAsync(tenant, "api/FM/ImportConfigDetail/FullDelete?id="))["Data"]);
+            Assert.False((bool)(await program.GetAsync(tenant, "api/FM/ImportConfigDetail/FullBatchDelete?ids=x"))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task TaskAddsWorkOutTheirNextStartFromThePeriod()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var start = new DateTime(2026, 1, 1, 8, 0, 0);
+            foreach (var api in new[] { "EquipmentIntegrationTask", "SyncTask" })
+            {
+                var units = new[] { 0, 1, 2, 3 };
+                var ids = units.Select(_ => NewId()).ToArray();
+                for (int i = 0; i < units.Length; i++)
+                    Ok(await PostAsync(tenant, api + "/Add", new { ID = ids[i], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 5, SYNC_UNIT = units[i] }), api);
+                var rows = await RowsAsync(tenant, api);
+                var next = ids.Select(id => (DateTime)rows.First(r => (string)r["ID"] == id)["NEXT_START_TIME"]).ToArray();
+                Assert.Equal(new[] { start.AddSeconds(5), start.AddMinutes(5), start.AddHours(5), start.AddDays(5) }, next);
+                Ok(await PostAsync(tenant, api + "/BantchUpdate", new[] { new { ID = ids[0], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 7 }, new { ID = NewId(), ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 1 } }), api);
+                rows = await RowsAsync(tenant, api);
+                Assert.Equal(5, rows.Count);
+                Assert.Equal(7, (int)rows.First(r => (string)r["ID"] == ids[0])["PERIODIC_TIME"]);
+            }
+        }
+
+        [Fact]
+        public async Task SyncStatusIsSetFromTheParametersAndASecondSyncIsRefused()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var task = NewId();
+            Ok(await PostAsync(tenant, "SyncTask/Add", new { ID = task, ORG_ID = Org, NAME = "Users", TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 }));
+            Ok(await PostAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Later", TASK_START_TIME = DateTime.Now.AddHours(1), PERIODIC_TIME = 1 }));
+            Ok(await PostAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Off", ENABLE_STATUS = 1, TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 }));
+            // enabled tasks whose start has come
+            Assert.Equal(new[] { "Users" }, (await PostAsync(tenant, "SyncTask/RedisEntities", new { OrgId = Org }))["Data"].Select(t => (string)t["NAME"]));
+            Assert.Single((JArray)(await PostAsync(tenant, "SyncTask/RedisEntities", new { }))["Data"]);
+            var end = new DateTime(2026, 3, 1, 10, 0, 0);
+            Ok(await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "true", Parameter3 = end.ToString("s"), Parameter5 = "4" }));
+            var row = (await RowsAsync(tenant, "SyncTask", Where("ID", task)))[0];
+            Assert.True((bool)row["IS_SYNCING"]);
+            Assert.Equal(end, (DateTime)row["TASK_END_TIME"]);
+            Assert.Equal(4, (int)row["EXECUTE_NUM"]);
+            var again = await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "true" });
+            Assert.Equal("同步任务[Users]已在同步中，请稍后重试", (string)again["ErrorMessage"]);
+            Ok(await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "false" }));
+            Assert.False((bool)(await RowsAsync(tenant, "SyncTask", Where("ID", task)))[0]["IS_SYNCING"]);
+        }
     }
 }
