@@ -248,5 +248,70 @@ namespace NORNEZA.Tests
             Ok(await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "false" }));
             Assert.False((bool)(await RowsAsync(tenant, "SyncTask", Where("ID", task)))[0]["IS_SYNCING"]);
         }
+
+        [Fact]
+        public async Task NotificationTimeSetsAreMadeOnePerTaskTypeAndNeverTwice()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Ok(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org, STRTASK_TYPE = "1_2", TIME_TYPE = 2, DAYDELAY = 3, ROW_NO = 0 }));
+            var rows = Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET");
+            Assert.Equal(new long[] { 1, 2 }, rows.Select(r => (long)r["TASK_TYPE"]).OrderBy(t => t));
+            // the row number follows the task type when none is given, and a new set starts disabled
+            Assert.All(rows, r => Assert.Equal((long)r["TASK_TYPE"], (long)r["ROW_NO"]));
+            Assert.All(rows, r => Assert.Equal(1L, (long)r["ENABLE_STATUS"]));
+            Assert.All(rows, r => Assert.Equal(3L, (long)r["DAYDELAY"]));
+            var twice = await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org, STRTASK_TYPE = "2_3", TIME_TYPE = 0 });
+            Assert.StartsWith("待办类型【", (string)twice["ErrorMessage"]);
+            Assert.Equal(2, Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET").Count);
+            Assert.Equal("请选择待办类型！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org }))["ErrorMessage"]);
+            Assert.Equal("限制日期格式错误【MM-dd】！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4", TIME_TYPE = 1, LIMITDATE = "13-45" }))["ErrorMessage"]);
+            Assert.Equal("待办类型转换出错【x】！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4_x", TIME_TYPE = 0 }))["ErrorMessage"]);
+
+            var first = (string)rows.First(r => (long)r["TASK_TYPE"] == 1)["ID"];
+            Ok(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 1, TIME_TYPE = 1, LIMITDATE = "06-30" }));
+            Assert.Equal("06-30", (string)Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET", $"ID = '{first}'").Single()["LIMITDATE"]);
+            Assert.Equal("此待办类型不能重复配置！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 2, TIME_TYPE = 0 }))["ErrorMessage"]);
+            Assert.Equal("限制天数必须大于0！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, TASK_TYPE = 1, TIME_TYPE = 3, DAYDELAY = 0 }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task OrganizationsKeepTheirRootsAndListTheCallersOwn()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var other = NewId();
+            var child = NewId();
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = other, NAME = "Other root" }));
+            Ok(await PostAsync(tenant, "Organization/NWUpdate", new { ID = child, PARENT_ID = Org, NAME = "Plant" }));
+            Ok(await PostAsync(tenant, "Organization/NWUpdate", new { PARENT_ID = Org, NAME = "Mine" }));
+            Assert.Equal("该企业信息无法修改！", (string)(await PostAsync(tenant, "Organization/NWUpdate", new { ID = Org, NAME = "Renamed" }))["ErrorMessage"]);
+            Assert.Equal("无法新增与根企业同级子企业！", (string)(await PostAsync(tenant, "Organization/NWUpdate", new { NAME = "New root" }))["ErrorMessage"]);
+            Assert.Equal(4, ((JArray)(await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = other }))["Data"]).Count);
+            // asked for the top level, only the caller's own organization is given
+            var top = await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "" } } } });
+            Assert.Equal(new[] { "Root" }, top["Data"].Select(t => (string)t["NAME"]));
+            Assert.Equal("根企业不允许删除！", (string)(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + Org))["ErrorMessage"]);
+            Assert.Equal("已创建企业建议启用状态改为禁用！", (string)(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + child))["ErrorMessage"]);
+            Ok(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + NewId()));
+            Assert.Equal(4, Table(tenant, "T_FM_ORGANIZATION").Count);
+        }
+
+        [Fact]
+        public async Task HiddenTableColumnsFollowTheLastListSaved()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var user = NewId();
+            var table = NewId();
+            var columns = new[] { NewId(), NewId(), NewId() };
+            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] }));
+            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] }));
+            Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
+            Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_TAB"));
+            Assert.Equal(columns.Skip(1).Select(c => c.ToUpper()).OrderBy(c => c), Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL").Select(r => (string)r["COLUMN_ID"]).OrderBy(c => c));
+            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table }));
+            Assert.Empty(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL"));
+            Assert.Equal("用户ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Parameter1 = table }))["ErrorMessage"]);
+            Assert.Equal("表ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Keyword = user }))["ErrorMessage"]);
+        }
     }
 }
