@@ -69,6 +69,39 @@ namespace NORNEZA.Tests
         /// <summary>
         /// Live rows of a table in the tenant's database (for controllers that have no read route).
         /// </summary>
+        /// <summary>
+        /// Adds a row for data that no controller of this part writes; columns not given take their type's empty value.
+        /// </summary>
+        private string Insert(string tenant, string table, Dictionary<string, object> values)
+        {
+            values = new Dictionary<string, object>(values);
+            values.TryAdd("ID", NewId());
+            values.TryAdd("ORG_ID", Org);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using (var info = connection.CreateCommand())
+            {
+                info.CommandText = "PRAGMA table_info(" + table + ")";
+                using var reader = info.ExecuteReader();
+                while (reader.Read())
+                    if (reader.GetInt32(3) == 1 && !values.ContainsKey(reader.GetString(1)))
+                        values[reader.GetString(1)] = reader.GetString(2) == "TEXT" ? (object)"" : 0;
+            }
+            using var command = connection.CreateCommand();
+            command.CommandText = $"INSERT INTO {table} ({string.Join(",", values.Keys)}) VALUES ({string.Join(",", values.Keys.Select(k => "@" + k))})";
+            foreach (var pair in values)
+                command.Parameters.AddWithValue("@" + pair.Key, pair.Value switch
+                {
+                    string text when Guid.TryParse(text, out var guid) => guid.ToString().ToUpper(),
+                    DateTime time => time.ToString("yyyy-MM-dd HH:mm:ss"),
+                    bool flag => flag ? 1 : 0,
+                    null => DBNull.Value,
+                    _ => pair.Value,
+                });
+            command.ExecuteNonQuery();
+            return ((string)values["ID"]).ToLower();
+        }
+
         private List<Dictionary<string, object>> Table(string tenant, string table, string where = "1 = 1")
         {
             using var connection = new SqliteConnection(program.TenantConn(tenant));
@@ -312,6 +345,93 @@ namespace NORNEZA.Tests
             Assert.Empty(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL"));
             Assert.Equal("用户ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Parameter1 = table }))["ErrorMessage"]);
             Assert.Equal("表ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Keyword = user }))["ErrorMessage"]);
+        }
+
+        private static Dictionary<string, object> Row(params (string Key, object Value)[] values) => values.ToDictionary(t => t.Key, t => t.Value);
+
+        private async Task<string> DepartmentAsync(string tenant, string name, int type, string parent = null)
+        {
+            var id = NewId();
+            Ok(await PostAsync(tenant, "Department/Update", new { ID = id, ORG_ID = Org, NAME = name, DEPARTMENT_TYPE = type, PARENT_ID = parent }));
+            return id;
+        }
+
+        [Fact]
+        public async Task DepartmentFullUpdateSavesItsUsersAndGetAllListsThemWithoutAdmin()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var dept = NewId();
+            var bob = Insert(tenant, "T_FM_USER", Row(("NAME", "Bob"), ("CODE", "bob"), ("DEPARTMENT_ID", dept)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "Ann"), ("CODE", "ann"), ("DEPARTMENT_ID", dept)));
+            var admin = Insert(tenant, "T_FM_USER", Row(("NAME", "Admin"), ("CODE", "admin"), ("DEPARTMENT_ID", dept)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "Off"), ("CODE", "off"), ("DEPARTMENT_ID", dept), ("ENABLE_STATUS", 1)));
+            Ok(await PostAsync(tenant, "Department/FullUpdate", new { ID = dept, ORG_ID = Org, NAME = "Plant" }));
+            object byId = new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = dept } } } };
+            // with no department users, the department's enabled users stand in, by name
+            var all = (await PostAsync(tenant, "Department/GetAll", byId))["Data"];
+            Assert.Equal("Plant", (string)all["NAME"]);
+            Assert.Equal(new[] { "Ann", "Bob" }, all["Nav_DepartmentUser"].Select(u => (string)u["Nav_User"]["NAME"]));
+            Ok(await PostAsync(tenant, "Department/FullUpdate", new
+            {
+                ID = dept, ORG_ID = Org, NAME = "Plant 1",
+                Nav_UserDeparts = new[] { new { ORG_ID = Org, DEPARTMENT_ID = dept, USER_ID = bob }, new { ORG_ID = Org, DEPARTMENT_ID = dept, USER_ID = admin } },
+            }));
+            Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_USER").Count);
+            all = (await PostAsync(tenant, "Department/GetAll", byId))["Data"];
+            Assert.Equal("Plant 1", (string)all["NAME"]);
+            Assert.Equal(new[] { "Bob" }, all["Nav_DepartmentUser"].Select(u => (string)u["Nav_User"]["NAME"]));
+            // no department asked for: an empty one
+            var none = (await PostAsync(tenant, "Department/GetAll", new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = "" } } } }))["Data"];
+            Assert.Null((string)none["NAME"]);
+        }
+
+        [Fact]
+        public async Task WorkshopTreeHoldsTheWorkshopsOnlyWithUnselectableRoots()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var shop = await DepartmentAsync(tenant, "Shop", 1);
+            await DepartmentAsync(tenant, "Line", 1, shop);
+            await DepartmentAsync(tenant, "Team", 2, shop);
+            await DepartmentAsync(tenant, "Other shop", 1);
+            var tree = (JArray)(await PostAsync(tenant, "Department/WorkShopTreeData", new { OrgId = Org }))["Data"];
+            Assert.Equal(new[] { "Other shop", "Shop" }, tree.Select(n => (string)n["Node"]["NAME"]).OrderBy(n => n));
+            Assert.All(tree, n => Assert.False((bool)n["Selectable"]));
+            var children = tree.First(n => (string)n["Node"]["NAME"] == "Shop")["Children"];
+            Assert.Equal(new[] { "Line" }, children.Select(n => (string)n["Node"]["NAME"]));
+            Assert.True((bool)children[0]["Selectable"]);
+        }
+
+        [Fact]
+        public async Task SelectUsersTakesTheNamedUsersAndThoseOfTheNamedDepartments()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var dept = NewId();
+            var ann = Insert(tenant, "T_FM_USER", Row(("NAME", "Ann")));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "Bob"), ("DEPARTMENT_ID", dept)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "Cid"), ("DEPARTMENT_ID", dept), ("ENABLE_STATUS", 1)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "Dan")));
+            var users = (await PostAsync(tenant, "Department/GetSelectUsers", new { OrgId = Org, UserIds = new[] { ann }, DepartmentIds = new[] { dept } }))["Data"];
+            Assert.Equal(new[] { "Ann", "Bob" }, users.Select(u => (string)u["UserName"]).OrderBy(n => n));
+            Assert.Equal(ann, (string)users.First(u => (string)u["UserName"] == "Ann")["UserId"]);
+            Assert.Empty((JArray)(await PostAsync(tenant, "Department/GetSelectUsers", new { OrgId = Org }))["Data"]);
+        }
+
+        [Fact]
+        public async Task PostsOfADepartmentComeFromItsUsersPersons()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var dept = NewId();
+            var welder = Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Welder"), ("STATUS", 1)));
+            var old = Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Old"), ("STATUS", 0)));
+            Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Driver"), ("STATUS", 1)));
+            var x = Insert(tenant, "T_FM_PERSON", Row(("NAME", "X"), ("POST_ID", welder)));
+            var y = Insert(tenant, "T_FM_PERSON", Row(("NAME", "Y"), ("POST_ID", old)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "x"), ("DEPARTMENT_ID", dept), ("PERSON_ID", x)));
+            Insert(tenant, "T_FM_USER", Row(("NAME", "y"), ("DEPARTMENT_ID", dept), ("PERSON_ID", y)));
+            var page = await PostAsync(tenant, "Department/OrderPagedPost", new { OrgId = Org, Limit = 10, FilterGroup = new { Rules = new[] { new { Field = "DEPARTMENT_ID", Operate = 1, Value = dept } } } });
+            Assert.Equal(new[] { "Welder" }, page["Data"].Select(p => (string)p["NAME"]));
+            Assert.Equal(1, (int)page["TotalCount"]);
+            Assert.Empty((JArray)(await PostAsync(tenant, "Department/OrderPagedPost", new { OrgId = Org, Limit = 10 }))["Data"]);
         }
     }
 }
