@@ -85,7 +85,7 @@ namespace NORNEZA.Tests
                 using var reader = info.ExecuteReader();
                 while (reader.Read())
                     if (reader.GetInt32(3) == 1 && !values.ContainsKey(reader.GetString(1)))
-                        values[reader.GetString(1)] = reader.GetString(2) == "TEXT" ? (object)"" : 0;
+                        values[reader.GetString(1)] = reader.GetString(2) != "TEXT" ? 0 : reader.GetString(1).EndsWith("_TIME") ? "0001-01-01 00:00:00" : (object)"";
             }
             using var command = connection.CreateCommand();
             command.CommandText = $"INSERT INTO {table} ({string.Join(",", values.Keys)}) VALUES ({string.Join(",", values.Keys.Select(k => "@" + k))})";
@@ -432,6 +432,99 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "Welder" }, page["Data"].Select(p => (string)p["NAME"]));
             Assert.Equal(1, (int)page["TotalCount"]);
             Assert.Empty((JArray)(await PostAsync(tenant, "Department/OrderPagedPost", new { OrgId = Org, Limit = 10 }))["Data"]);
+        }
+
+        /// <summary>
+        /// Two teams (two persons and one), a class and a workshop.
+        /// </summary>
+        private (string Shop, string Class, string Team1, string Team2) ShiftData(string tenant, string shop)
+        {
+            var cls = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Day")));
+            var team1 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "A")));
+            var team2 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "B")));
+            foreach (var (team, person) in new[] { (team1, "P1"), (team1, "P2"), (team2, "P3") })
+                Insert(tenant, "T_FM_TEAM_PERSON", Row(("TEAM_ID", team), ("PERSON_ID", Insert(tenant, "T_FM_PERSON", Row(("NAME", person))))));
+            return (shop, cls, team1, team2);
+        }
+
+        [Fact]
+        public async Task CalendarUpdateReplacesTheDaysSchedulesWithTheTeamsPersons()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+            var day = DateTime.Today.AddDays(1);
+            object body = new
+            {
+                ID = d.Shop, ORG_ID = Org,
+                Nav_DepartmentScheduling = new[]
+                {
+                    new { DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team1, IS_DELETED = false },
+                    new { DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team2, IS_DELETED = false },
+                    new { DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team2, IS_DELETED = true },
+                },
+            };
+            Ok(await PostAsync(tenant, "Department/CalendarUpdate", body));
+            Ok(await PostAsync(tenant, "Department/CalendarUpdate", body));
+            var schedules = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
+            Assert.Equal(2, schedules.Count);
+            Assert.All(schedules, r => Assert.Equal(d.Shop.ToUpper(), (string)r["DEPARTMENT_ID"]));
+            var details = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL");
+            Assert.Equal(new[] { 1, 2 }, details.GroupBy(r => (string)r["DEPARTMENT_SCHEDULING_ID"]).Select(g => g.Count()).OrderBy(n => n));
+            Assert.Equal("040001", (string)(await PostAsync(tenant, "Department/CalendarUpdate", new { ID = d.Shop }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task ApplyAllCopiesTheDaysSchedulesToTheOtherWorkshops()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+            var shop2 = await DepartmentAsync(tenant, "Shop 2", 1);
+            var team = await DepartmentAsync(tenant, "Team", 2);
+            var day = DateTime.Today.AddDays(2);
+            var old = Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING", Row(("DEPARTMENT_ID", shop2), ("DATE_TIME", day), ("TEAM_ID", d.Team1)));
+            Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", old)));
+            Ok(await PostAsync(tenant, "Department/ApplyAll", new
+            {
+                ID = d.Shop, ORG_ID = Org,
+                Nav_DepartmentScheduling = new[]
+                {
+                    new { ID = NewId(), DEPARTMENT_ID = d.Shop, DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team1 },
+                    new { ID = NewId(), DEPARTMENT_ID = d.Shop, DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team2 },
+                },
+            }));
+            var byShop = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").GroupBy(r => ((string)r["DEPARTMENT_ID"]).ToLower()).ToDictionary(g => g.Key, g => g.ToList());
+            Assert.Equal(new[] { d.Shop, shop2 }.OrderBy(t => t), byShop.Keys.OrderBy(t => t));
+            Assert.Equal(2, byShop[d.Shop].Count);
+            Assert.Equal(new[] { d.Team1, d.Team2 }.Select(t => t.ToUpper()).OrderBy(t => t), byShop[shop2].Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
+            Assert.DoesNotContain(byShop[shop2], r => ((string)r["ID"]).ToLower() == old);
+            Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL"));
+            Assert.False(byShop.ContainsKey(team));
+            Assert.Equal("040001", (string)(await PostAsync(tenant, "Department/ApplyAll", new { ID = d.Shop, ORG_ID = Org }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task UpdateAllMakesTheTeamAndCarriesTheMineTypeDown()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var team = await DepartmentAsync(tenant, "Team A", 2);
+            var group = await DepartmentAsync(tenant, "Group", 3, team);
+            var person = Insert(tenant, "T_FM_PERSON", Row(("NAME", "Chief")));
+            var chief = Insert(tenant, "T_FM_USER", Row(("NAME", "Chief"), ("PERSON_ID", person), ("DEPARTMENT_ID", team)));
+            var worker = Insert(tenant, "T_FM_USER", Row(("NAME", "Worker"), ("DEPARTMENT_ID", group)));
+            var coal = Insert(tenant, "T_FM_ENUMS", Row(("CODE", "BSMineTypeEnum"), ("VALUE", 10)));
+            object body = new { ID = team, ORG_ID = Org, NAME = "Team A1", DEPARTMENT_TYPE = 2, USER_ID = chief, MineType = 10 };
+            Ok(await PostAsync(tenant, "Department/UpdateAll", body));
+            Ok(await PostAsync(tenant, "Department/UpdateAll", body));
+            var teams = Table(tenant, "T_FM_TEAM");
+            Assert.Single(teams);
+            Assert.Equal("Team A1", (string)teams[0]["NAME"]);
+            Assert.Equal(person.ToUpper(), (string)teams[0]["CHARGE_PERSON_ID"]);
+            Assert.All(Table(tenant, "T_FM_DEPARTMENT"), r => Assert.Equal(10L, (long)r["MineType"]));
+            var units = Table(tenant, "T_FM_DEPARTMENT_PRODUCTION_UNIT");
+            Assert.Equal(new[] { team, group }.Select(t => t.ToUpper()).OrderBy(t => t), units.Select(r => (string)r["DEPARTMENT_ID"]).OrderBy(t => t));
+            Assert.All(units, r => Assert.Equal(coal.ToUpper(), (string)r["ENUMS_ID"]));
+            Assert.Equal(new[] { chief, worker }.Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_USER_PRODUCTION_UNIT").Select(r => (string)r["USER_ID"]).OrderBy(t => t));
+            Assert.Equal("Team A1", (string)Table(tenant, "T_FM_DEPARTMENT", $"ID = '{team.ToUpper()}'").Single()["NAME"]);
         }
     }
 }
