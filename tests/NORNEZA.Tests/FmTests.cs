@@ -526,5 +526,40 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { chief, worker }.Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_USER_PRODUCTION_UNIT").Select(r => (string)r["USER_ID"]).OrderBy(t => t));
             Assert.Equal("Team A1", (string)Table(tenant, "T_FM_DEPARTMENT", $"ID = '{team.ToUpper()}'").Single()["NAME"]);
         }
+
+        [Fact]
+        public async Task RunningRotatesTheTeamsThroughTheShiftsAndResumesWhereItStopped()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var shop = await DepartmentAsync(tenant, "Shop", 1);
+            var d = ShiftData(tenant, shop);
+            var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
+            var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
+            var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
+            var today = DateTime.Today;
+            Assert.Equal("010002", (string)(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }))["ErrorMessage"]);
+            var config = NewId();
+            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ID = NewId(), ORG_ID = Org, CALENDAR_DAYS = 2 }));
+            Ok(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+            {
+                ID = config, ORG_ID = Org, DEPARTMENT_ID = shop, CALENDAR_ID = calendar, CYCLE = 1,
+                START_TIME = today, CURR_TIME = today, END_TIME = today.AddDays(30),
+                Nav_DepartmentCalendarConfigDetail = new[] { new { ORG_ID = Org, NUM = 1, CLASS_ID = d.Class }, new { ORG_ID = Org, NUM = 2, CLASS_ID = night } },
+                Nav_DepartmentCalendarConfigTeam = new[] { new { ORG_ID = Org, NUM = 1, TEAM_ID = d.Team1 }, new { ORG_ID = Org, NUM = 2, TEAM_ID = d.Team2 } },
+            }));
+            Ok(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }));
+            string Shifts(string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"TEAM_ID = '{team.ToUpper()}'")
+                .OrderBy(r => (string)r["DATE_TIME"]).Select(r => ((string)r["CLASS_ID"]).ToLower() == night ? "N" : "D"));
+            Assert.Equal("D,N,D", Shifts(d.Team1));
+            Assert.Equal("N,D,N", Shifts(d.Team2));
+            Assert.Equal(9, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
+            Assert.Equal(today.AddDays(3), DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
+            // two days more, the second a holiday: the rotation goes on from the last shift
+            Insert(tenant, "T_FM_HOLIDAY_DETAIL", Row(("HOLIDAY_ID", holiday), ("START_TIME", today.AddDays(4)), ("END_TIME", today.AddDays(4)), ("WORK", false)));
+            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ID = (string)(await RowsAsync(tenant, "BaseConfig"))[0]["ID"], ORG_ID = Org, CALENDAR_DAYS = 4 }));
+            Ok(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }));
+            Assert.Equal("D,N,D,N", Shifts(d.Team1));
+            Assert.Equal("N,D,N,D", Shifts(d.Team2));
+        }
     }
 }

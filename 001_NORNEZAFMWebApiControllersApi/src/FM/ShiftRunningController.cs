@@ -83,7 +83,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                         // Reads up to CYCLE of this setting's most recent schedule rows dated
                         // before CURR_TIME, newest first, so the rotation can resume where the
                         // previous run stopped.
-                        var shfitLastModel = GetOrderPageEntities<T_FM_DEPARTMENT_SCHEDULING>(s => s.DEPARTMENT_CALENDAR_CONFIG_ID == sh.ID && s.DATE_TIME < sh.CURR_TIME && s.TEAM_ID == fristTeam.ID, basePageFilter);
+                        var shfitLastModel = GetOrderPageEntities<T_FM_DEPARTMENT_SCHEDULING>(s => s.DEPARTMENT_CALENDAR_CONFIG_ID == sh.ID && s.DATE_TIME < sh.CURR_TIME && s.TEAM_ID == fristTeam.TEAM_ID, basePageFilter);
                         //前一日的班次romve出的班次
                         var num = 0;
                         var firstNum = 0;
