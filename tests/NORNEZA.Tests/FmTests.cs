@@ -561,5 +561,95 @@ namespace NORNEZA.Tests
             Assert.Equal("D,N,D,N", Shifts(d.Team1));
             Assert.Equal("N,D,N,D", Shifts(d.Team2));
         }
+
+        [Fact]
+        public async Task ScheduleFullUpdateSavesItsPersonsOnceEach()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+            var persons = Table(tenant, "T_FM_PERSON").Select(r => ((string)r["ID"]).ToLower()).ToArray();
+            var schedule = NewId();
+            var start = DateTime.Today.AddDays(1);
+            Ok(await PostAsync(tenant, "DepartmentScheduling/FullUpdate", new
+            {
+                ID = schedule, ORG_ID = Org, DEPARTMENT_ID = d.Shop, TEAM_ID = d.Team1, START_TIME = start, END_TIME = start.AddHours(8),
+                Nav_DepartmentSchedulingDetail = new[]
+                {
+                    new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = persons[0], IS_DELETED = false },
+                    new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = persons[1], IS_DELETED = false },
+                    new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = persons[1], IS_DELETED = true },
+                },
+            }));
+            // no date given: the start stands for it
+            Assert.Equal(start, DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Single()["DATE_TIME"]));
+            Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
+            var twice = await PostAsync(tenant, "DepartmentScheduling/FullUpdate", new
+            {
+                ID = schedule, ORG_ID = Org,
+                Nav_DepartmentSchedulingDetail = new[] { new { PERSON_ID = persons[2] }, new { PERSON_ID = persons[2] } },
+            });
+            Assert.Equal("P3重复,不允许重复添加人员!", (string)twice["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task ClearRunDropsTheConfigsFutureSchedulesAndRestartsItTomorrow()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+            var other = await DepartmentAsync(tenant, "Shop 2", 1);
+            var config = Insert(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG", Row(("DEPARTMENT_ID", d.Shop), ("CURR_TIME", DateTime.Today.AddDays(9)), ("END_TIME", DateTime.Today.AddDays(30))));
+            var keep = Insert(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG", Row(("DEPARTMENT_ID", d.Shop), ("CURR_TIME", DateTime.Today.AddDays(9)), ("END_TIME", DateTime.Today.AddDays(30))));
+            foreach (var (dept, cfg, days) in new[] { (d.Shop, config, 3), (d.Shop, config, -3), (d.Shop, keep, 3), (other, config, 3) })
+            {
+                var schedule = Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING", Row(("DEPARTMENT_ID", dept), ("DEPARTMENT_CALENDAR_CONFIG_ID", cfg), ("DATE_TIME", DateTime.Today.AddDays(days)), ("TEAM_ID", d.Team1)));
+                Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", schedule)));
+            }
+            Assert.Equal("010002", (string)(await PostAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }))["ErrorMessage"]);
+            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ORG_ID = Org, CALENDAR_DAYS = 7 }));
+            Ok(await PostAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }));
+            var left = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
+            Assert.Equal(3, left.Count);
+            Assert.DoesNotContain(left, r => (string)r["DEPARTMENT_ID"] == d.Shop.ToUpper() && (string)r["DEPARTMENT_CALENDAR_CONFIG_ID"] == config.ToUpper() && DateTime.Parse((string)r["DATE_TIME"]) > DateTime.Now);
+            Assert.Equal(3, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
+            var times = Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").ToDictionary(r => ((string)r["ID"]).ToLower(), r => DateTime.Parse((string)r["CURR_TIME"]));
+            Assert.Equal(DateTime.Today.AddDays(1), times[config]);
+            Assert.Equal(DateTime.Today.AddDays(9), times[keep]);
+        }
+
+        [Fact]
+        public async Task ImportReadsTheTeamsSchedulesFromTheUploadedWorkbook()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+            async Task<JObject> Upload(params string[][] rows)
+            {
+                var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+                var sheet = workbook.CreateSheet("Schedules");
+                var all = new[] { new[] { "Team", "Start", "End" } }.Concat(rows).ToArray();
+                for (int r = 0; r < all.Length; r++)
+                {
+                    var row = sheet.CreateRow(r);
+                    for (int c = 0; c < all[r].Length; c++)
+                        row.CreateCell(c).SetCellValue(all[r][c]);
+                }
+                var stream = new MemoryStream();
+                workbook.Write(stream, true);
+                var request = program.Request(HttpMethod.Post, tenant, "api/FM/DepartmentScheduling/GetImportData");
+                var form = new MultipartFormDataContent();
+                form.Add(new StringContent(Org), "OrgId");
+                form.Add(new ByteArrayContent(stream.ToArray()), "file", "schedules.xlsx");
+                request.Content = form;
+                var response = await program.Client.SendAsync(request);
+                return JObject.Parse(await response.Content.ReadAsStringAsync());
+            }
+            var result = await Upload(new[] { "A", "2026-05-01 08:00", "2026-05-01 16:00" }, new[] { "B", "2026-05-01 16:00", "2026-05-02 00:00" });
+            Ok(result);
+            Assert.Equal("导入成功！", (string)result["Data"]["Data"]);
+            var rows = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
+            Assert.Equal(new[] { d.Team1, d.Team2 }.Select(t => t.ToUpper()).OrderBy(t => t), rows.Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
+            Assert.Contains(rows, r => DateTime.Parse((string)r["END_TIME"]) == new DateTime(2026, 5, 2));
+            Assert.Equal("未能找到对应班组", (string)(await Upload(new[] { "C", "2026-05-01", "2026-05-02" }))["ErrorMessage"]);
+            Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Count);
+        }
     }
 }
