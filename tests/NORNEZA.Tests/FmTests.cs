@@ -651,5 +651,87 @@ namespace NORNEZA.Tests
             Assert.Equal("未能找到对应班组", (string)(await Upload(new[] { "C", "2026-05-01", "2026-05-02" }))["ErrorMessage"]);
             Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Count);
         }
+
+        private async Task<string> RoleAsync(string tenant, string name)
+        {
+            var role = NewId();
+            Ok(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = name }));
+            return role;
+        }
+
+        [Fact]
+        public async Task PermisionKeepsTheSentMenuPermissionsOnly()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var role = await RoleAsync(tenant, "Clerk");
+            var p = new[] { NewId(), NewId(), NewId() };
+            Ok(await PostAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[0], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } }));
+            Ok(await PostAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[2], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } }));
+            Assert.Equal(p.Skip(1).Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_ROLE_MENU_PERM").Select(r => (string)r["ID"]).OrderBy(t => t));
+            Assert.Equal("角色不存在", (string)(await PostAsync(tenant, "Role/Permision", new { ID = NewId() }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task RoleUpdateTurnsTheCheckedKeysIntoPermissionRows()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var role = await RoleAsync(tenant, "Clerk");
+            var (menu, btn, col, dept) = (NewId(), NewId(), NewId(), NewId());
+            var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
+            Ok(await PostAsync(tenant, "Role/Update", new
+            {
+                ID = role, ORG_ID = Org, NAME = "Clerk",
+                CheckKeys = new[] { menu, menu + "_" + form, menu + "_" + form + "_" + btn + "_BTN", menu + "_" + form + "_" + col + "_COL" },
+                DepartmentCheckedKeys = new[] { new { OrgId = Org, departmentCheckedKeys = new[] { dept } } },
+            }));
+            var perms = Table(tenant, "T_FM_ROLE_MENU_PERM");
+            Assert.Equal(2, perms.Count);
+            var formPerm = perms.Single(r => r["PERMISSION_FORM_ID"] is string);
+            Assert.Equal(form.ToUpper(), (string)formPerm["PERMISSION_FORM_ID"]);
+            Assert.Equal(1L, (long)formPerm["IS_PERMISSION"]);
+            Assert.Equal(formPerm["ID"], Table(tenant, "T_FM_ROLE_MENU_PERM_BTN").Single()["ROLE_MENU_PERMISSION_ID"]);
+            Assert.Equal(col.ToUpper(), (string)Table(tenant, "T_FM_ROLE_MENU_PERM_COL").Single()["COLUMN_ID"]);
+            Assert.Equal(dept.ToUpper(), (string)Table(tenant, "T_FM_ROLE_DEPARTMENT").Single()["DEPARTMENT_ID"]);
+            // unchecked keys take their rows away
+            Ok(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = "Clerk", CheckKeys = new[] { menu } }));
+            Assert.Single(Table(tenant, "T_FM_ROLE_MENU_PERM"));
+            Assert.Empty(Table(tenant, "T_FM_ROLE_MENU_PERM_BTN"));
+            Assert.Empty(Table(tenant, "T_FM_ROLE_MENU_PERM_COL"));
+            Assert.Empty(Table(tenant, "T_FM_ROLE_DEPARTMENT"));
+            Assert.Equal("平台类型无法更改，若需要请重新创建平台类型角色！", (string)(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, PLATFORM_TYPE = 1 }))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task RolePermissionTreeHangsFormsColumnsAndButtonsUnderTheMenusAndMarksTheGranted()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var role = await RoleAsync(tenant, "Clerk");
+            var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("NAME", "Hazards")));
+            var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", form)));
+            var name = Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table), ("LABEL", "Name"), ("IS_RULE", true)));
+            Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table), ("LABEL", "Free"), ("IS_RULE", false)));
+            var add = Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("LABEL", "Add")));
+            Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("LABEL", "Del"), ("BTN_FUN_TYPE", 1)));
+            var top = Insert(tenant, "T_PF_MENU", Row(("NAME", "Safety"), ("NUM", 1)));
+            var menu = Insert(tenant, "T_PF_MENU", Row(("NAME", "Hazard list"), ("PARENT_ID", top), ("MENU_FORM_ID", form), ("NUM", 1)));
+            Insert(tenant, "T_PF_MENU", Row(("NAME", "Off"), ("ENABLE_STATUS", 1)));
+            Insert(tenant, "T_FM_ROLE_MENU_PERM", Row(("ROLE_ID", role), ("MENU_ID", menu), ("PERMISSION_FORM_ID", form)));
+            Insert(tenant, "T_FM_ROLE_MENU_PERM_COL", Row(("ROLE_ID", role), ("MENU_ID", menu), ("COLUMN_ID", name)));
+            var result = (await PostAsync(tenant, "Role/GetRolePermissionTree", new { OrgId = Org, Keyword = role, FilterGroup = new { Rules = new[] { new { Field = "PLATFORM_TYPE", Operate = 1, Value = 0 } } } }))["Data"];
+            var tree = result["rolePermissionTreeModels"];
+            Assert.Equal(new[] { "Safety" }, tree.Select(n => (string)n["title"]));
+            var hazard = tree[0]["children"].Single();
+            Assert.Equal("Hazard list", (string)hazard["title"]);
+            var formNode = hazard["children"].Single();
+            Assert.Equal("Hazards(F01)", (string)formNode["title"]);
+            Assert.Equal(new[] { "Name", "按钮_Add", "行按钮_Del" }, formNode["children"].Select(n => (string)n["title"]).OrderBy(t => t));
+            var formKey = menu + "_" + form;
+            Assert.Equal(new[] { menu, formKey, formKey + "_" + name + "_COL" }.OrderBy(t => t), result["checks"].Select(t => (string)t).OrderBy(t => t));
+            Assert.Equal(new[] { formKey + "_" + name + "_COL" }, result["checkLastKey"].Select(t => (string)t));
+            Assert.DoesNotContain(formKey + "_" + add + "_BTN", result["checks"].Select(t => (string)t));
+            // without a role nothing is checked
+            var blank = (await PostAsync(tenant, "Role/GetRolePermissionTree", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PLATFORM_TYPE", Operate = 1, Value = 0 } } } }))["Data"];
+            Assert.Empty(blank["checks"]);
+        }
     }
 }

@@ -14,5 +14,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         public Guid? MENU_FORM_ID { get; set; }
 
         public string NAME { get; set; }
+
+        public int NUM { get; set; }
     }
 }

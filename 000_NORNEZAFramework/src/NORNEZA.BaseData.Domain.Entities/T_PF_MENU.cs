@@ -14,5 +14,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string NAME { get; set; }
 
         public int PLATFORM_CATEGORY { get; set; }
+
+        public int NUM { get; set; }
     }
 }
