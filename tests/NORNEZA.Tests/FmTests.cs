@@ -733,5 +733,68 @@ namespace NORNEZA.Tests
             var blank = (await PostAsync(tenant, "Role/GetRolePermissionTree", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PLATFORM_TYPE", Operate = 1, Value = 0 } } } }))["Data"];
             Assert.Empty(blank["checks"]);
         }
+
+        [Fact]
+        public async Task PermissionFormsListTheRuleColumnsAndEnabledButtonsOfEachForm()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var list = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("NAME", "Hazards"), ("FORM_TYPE", 0)));
+            var edit = Insert(tenant, "T_PF_FORM", Row(("CODE", "F02"), ("NAME", "Hazard"), ("FORM_TYPE", 1)));
+            var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", list), ("LABEL_NAME", "Main")));
+            var page = Insert(tenant, "T_PF_PAGE_EDIT", Row(("PAGE_FORM_ID", edit), ("LABEL_NAME", "Edit")));
+            Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table), ("LABEL", "Name"), ("IS_RULE", true)));
+            Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table), ("LABEL", "Free")));
+            Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("PAGE_TABLE_ID", table), ("LABEL", "Add"), ("IS_RULE", true)));
+            Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("PAGE_TABLE_ID", table), ("LABEL", "Del"), ("IS_RULE", true), ("BTN_FUN_TYPE", 1)));
+            Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("PAGE_TABLE_ID", table), ("LABEL", "Off"), ("IS_RULE", true), ("ENABLE_STATUS", 1)));
+            Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", page), ("PAGE_EDIT_ID", page), ("LABEL", "Save"), ("IS_RULE", true)));
+            var result = (await PostAsync(tenant, "Role/GetPermissionForms", new { OrgId = Org, Limit = 10 }))["Data"];
+            Assert.Equal(2, (int)result["TotalCount"]);
+            var forms = result["Forms"].ToDictionary(f => (string)f["Code"]);
+            Assert.Equal(new[] { "Name" }, forms["F01"]["Nav_Columns"].Select(c => (string)c["Title"]));
+            Assert.Equal(new[] { "按钮_Add", "行按钮_Del" }, forms["F01"]["Nav_Btns"].Select(c => (string)c["Title"]).OrderBy(t => t));
+            Assert.Equal(new[] { "Save" }, forms["F02"]["Nav_Btns"].Select(c => (string)c["Title"]));
+            Assert.Empty(forms["F02"]["Nav_Columns"]);
+            // with no role every grant is a fresh, unchecked one for its form
+            Assert.All(forms.Values, f => Assert.False((bool)f["IsCheck"]));
+            Assert.Equal(edit, (string)forms["F02"]["Permission"]["PERMISSION_FORM_ID"]);
+            Assert.Equal(0, (int)(await PostAsync(tenant, "Role/GetPermissionForms", new { OrgId = Org, Limit = 10, Keyword = "nothing" }))["Data"]["TotalCount"]);
+        }
+
+        [Fact]
+        public async Task DepartmentTreesAreGivenForTheOwnAndTheRuledOrganizations()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var second = NewId();
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = second, NAME = "Second" }));
+            var a = await DepartmentAsync(tenant, "A", 1);
+            await DepartmentAsync(tenant, "A1", 1, a);
+            Ok(await PostAsync(tenant, "Department/Update", new { ORG_ID = second, NAME = "B" }));
+            var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, OrgRule = new[] { second } }))["Data"];
+            Assert.Equal(new[] { "Root", "Second" }, trees.Select(t => (string)t["title"]));
+            Assert.Equal(new[] { Org, second }, trees.Select(t => (string)t["OrgId"]));
+            Assert.Equal("A", (string)trees[0]["treeDataModels"].Single()["title"]);
+            Assert.Equal("A1", (string)trees[0]["treeDataModels"][0]["children"].Single()["title"]);
+            Assert.Equal("B", (string)trees[1]["treeDataModels"].Single()["title"]);
+            Assert.All(trees, t => Assert.Empty(t["departmentCheckedKeys"]));
+            // an organization that is not there has no title to give
+            Assert.False((bool)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = NewId() }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task OrganizationPermissionTreeFollowsTheOrganizations()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var plant = NewId();
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
+            Ok(await PostAsync(tenant, "Organization/Update", new { ID = plant, PARENT_ID = Org, NAME = "Plant" }));
+            Ok(await PostAsync(tenant, "Organization/Update", new { PARENT_ID = plant, NAME = "Line" }));
+            var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org }))["Data"]["RolePermissionTree"];
+            Assert.Equal("Root", (string)tree.Single()["title"]);
+            Assert.Equal("Plant", (string)tree[0]["children"].Single()["title"]);
+            Assert.Equal("Line", (string)tree[0]["children"][0]["children"].Single()["title"]);
+            Assert.False((bool)tree[0]["IsCheck"]);
+        }
     }
 }
