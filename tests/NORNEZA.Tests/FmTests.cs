@@ -23,7 +23,7 @@ namespace NORNEZA.Tests
             "AutoPrintRecord", "BaseConfig", "Class", "ClassDetail", "CostCenter", "Department", "EquipmentIntegrationTask",
             "ExtConnConfig", "ImportConfig", "ImportConfigDetail", "Organization", "Printer", "PrinterTask", "Role", "RoleGroupBelongRole",
             "RoleGroup", "RoleMenuPermissionBtn", "RoleMenuPermissionColumn", "StageDynamic", "SyncTask", "UserBelongRole",
-            "UserBelongRoleGroup", "UserBelongUserGroup", "UserCCEdit", "UserCCTable", "UserCustomConfig", "UserCustomConfigHTab",
+            "UserBelongRoleGroup", "UserBelongUserGroup", "UserCCEdit", "UserCCQuery", "UserCCTable", "UserCustomConfig", "UserCustomConfigHTab",
             "UserGroupBelongRole", "UserGroupBelongRoleGroup", "UserGroupBelongUserGroup", "UserGroup",
         };
 
@@ -65,6 +65,12 @@ namespace NORNEZA.Tests
         private async Task<JObject> PostAsync(string tenant, string path, object body) => await program.PostAsync(tenant, "api/FM/" + path, body);
 
         private static string NewId() => Guid.NewGuid().ToString();
+
+        private async Task SaveAsync(string tenant, string path, object body) => Ok(await PostAsync(tenant, path, body), path);
+
+        private async Task<string> ErrorAsync(string tenant, string path, object body) => (string)(await PostAsync(tenant, path, body))["ErrorMessage"];
+
+        private async Task<string> GetErrorAsync(string tenant, string path) => (string)(await program.GetAsync(tenant, path))["ErrorMessage"];
 
         /// <summary>
         /// Live rows of a table in the tenant's database (for controllers that have no read route).
@@ -121,11 +127,11 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var ids = new[] { NewId(), NewId(), NewId() };
             foreach (var id in ids)
-                Ok(await PostAsync(tenant, "AutoPrintRecord/Update", new { ID = id }));
-            Ok(await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[0] + "," + ids[1], Parameter1 = "2" }));
+                await SaveAsync(tenant, "AutoPrintRecord/Update", new { ID = id });
+            await SaveAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[0] + "," + ids[1], Parameter1 = "2" });
             var rows = await RowsAsync(tenant, "AutoPrintRecord");
             Assert.Equal(new[] { 2, 2, 0 }, ids.Select(id => (int)rows.First(r => (string)r["ID"] == id)["PRINT_STATUS"]));
-            Ok(await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[2] }));
+            await SaveAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org, Keyword = ids[2] });
             Assert.Equal(1, (int)(await RowsAsync(tenant, "AutoPrintRecord", Where("ID", ids[2])))[0]["PRINT_STATUS"]);
             var empty = await PostAsync(tenant, "AutoPrintRecord/UpdatePrintStatus", new { OrgId = Org });
             Assert.False((bool)empty["IsSuccessful"]);
@@ -137,7 +143,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var info = NewId();
-            Ok(await PostAsync(tenant, "FMBaseInfo/PostComPanyForm", new { BaseInfo = new { ID = info, ORG_ID = Org }, BaseAdd = new { ORG_ID = Org }, BaseEnergy = new { ORG_ID = Org } }));
+            await SaveAsync(tenant, "FMBaseInfo/PostComPanyForm", new { BaseInfo = new { ID = info, ORG_ID = Org }, BaseAdd = new { ORG_ID = Org }, BaseEnergy = new { ORG_ID = Org } });
             Assert.Equal(info, (string)(await PostAsync(tenant, "FMBaseInfo/GetBaseInfo", new { OrgId = Org }))["Data"]["ID"]);
             var missing = await PostAsync(tenant, "FMBaseInfo/PostComPanyForm", new { BaseInfo = new { ORG_ID = Org }, BaseEnergy = new { ORG_ID = Org } });
             Assert.Equal("040011", (string)missing["ErrorMessage"]);
@@ -148,18 +154,18 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var cls = NewId();
-            Ok(await PostAsync(tenant, "Class/FullUpdate", new { ID = cls, ORG_ID = Org, NAME = "Day", Nav_ClassDetail = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            await SaveAsync(tenant, "Class/FullUpdate", new { ID = cls, ORG_ID = Org, NAME = "Day", Nav_ClassDetail = new[] { new { }, new { } } });
             Assert.Equal(2, (await RowsAsync(tenant, "ClassDetail", Where("CLASS_ID", cls))).Count);
             Assert.Equal("Day", (string)(await RowsAsync(tenant, "Class"))[0]["NAME"]);
 
             var conn = NewId();
-            Ok(await PostAsync(tenant, "ExtConnConfig/FullUpdate", new { ID = conn, ORG_ID = Org, Nav_Details = new[] { new { ORG_ID = Org }, new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            await SaveAsync(tenant, "ExtConnConfig/FullUpdate", new { ID = conn, ORG_ID = Org, Nav_Details = new[] { new { }, new { }, new { } } });
             Assert.Equal(3, (await program.PostAsync(tenant, "api/FM/ExtConnConfig/Get", new { OrgId = Org, Include = new[] { "Nav_Details" } }))["Data"]["Nav_Details"].Count());
 
             var user1 = NewId();
             var user2 = NewId();
             var post = NewId();
-            Ok(await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ID = post, ORG_ID = Org, Nav_Users = new[] { new { ORG_ID = Org, DEPARTMENT_POST_ID = post, USER_ID = user1 }, new { ORG_ID = Org, DEPARTMENT_POST_ID = post, USER_ID = user2 } } }));
+            await SaveAsync(tenant, "FMDepartmentPost/FullUpdate", new { ID = post, ORG_ID = Org, Nav_Users = new[] { new { DEPARTMENT_POST_ID = post, USER_ID = user1 }, new { DEPARTMENT_POST_ID = post, USER_ID = user2 } } });
             var users = Table(tenant, "T_FM_DEPARTMENT_POST_USER", $"DEPARTMENT_POST_ID = '{post.ToUpper()}'");
             Assert.Equal(new[] { user1, user2 }.OrderBy(t => t), users.Select(t => ((string)t["USER_ID"]).ToLower()).OrderBy(t => t));
             var noUsers = await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ORG_ID = Org });
@@ -174,12 +180,12 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var config = NewId();
             var start = DateTime.Today.AddDays(3);
-            Ok(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+            await SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
             {
                 ID = config, ORG_ID = Org, START_TIME = start, CURR_TIME = DateTime.Today, END_TIME = start.AddDays(30),
-                Nav_DepartmentCalendarConfigDetail = new[] { new { ORG_ID = Org, NUM = 1 }, new { ORG_ID = Org, NUM = 2 } },
-                Nav_DepartmentCalendarConfigTeam = new[] { new { ORG_ID = Org, NUM = 1 }, new { ORG_ID = Org, NUM = 2 }, new { ORG_ID = Org, NUM = 2 } },
-            }));
+                Nav_DepartmentCalendarConfigDetail = new[] { new { NUM = 1 }, new { NUM = 2 } },
+                Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 }, new { NUM = 2 }, new { NUM = 2 } },
+            });
             var where = $"DEPARTMENT_CALENDAR_CONFIG_ID = '{config.ToUpper()}'";
             // the current time moves up to the start
             Assert.Equal(start, DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
@@ -193,7 +199,7 @@ namespace NORNEZA.Tests
                 Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 }, new { NUM = 2 } },
             });
             Assert.Equal("040003", (string)mismatch["ErrorMessage"]);
-            Assert.Equal("040002", (string)(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new { ORG_ID = Org, Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 } } }))["ErrorMessage"]);
+            Assert.Equal("040002", await ErrorAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new { ORG_ID = Org, Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 } } }));
             Ok(await program.GetAsync(tenant, "api/FM/FMDepartmentCalendarConfig/FullDelete?id=" + config));
             Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG"));
             Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL"));
@@ -205,12 +211,12 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var config = NewId();
-            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ID = config, ORG_ID = Org, CODE = "IMP01", NAME = "Users" }));
-            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP02", NAME = "Posts" }));
-            Ok(await PostAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP03", NAME = "Off", ENABLE_STATUS = 1 }));
+            await SaveAsync(tenant, "ImportConfig/Update", new { ID = config, ORG_ID = Org, CODE = "IMP01", NAME = "Users" });
+            await SaveAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP02", NAME = "Posts" });
+            await SaveAsync(tenant, "ImportConfig/Update", new { ORG_ID = Org, CODE = "IMP03", NAME = "Off", ENABLE_STATUS = 1 });
             var second = NewId();
-            Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = second, ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 2, Nav_Fields = new[] { new { ORG_ID = Org } } }));
-            Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = NewId(), ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 1, Nav_Fields = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+            await SaveAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = second, ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 2, Nav_Fields = new[] { new { } } });
+            await SaveAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = NewId(), ORG_ID = Org, IMPORT_CONFIG_ID = config, NUM = 1, Nav_Fields = new[] { new { }, new { } } });
             var model = (await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org, Keyword = "IMP01" }))["Data"];
             Assert.Equal("Users", (string)model["ImportConfig"]["NAME"]);
             Assert.Equal(new[] { 1, 2 }, model["Details"].Select(d => (int)d["NUM"]));
@@ -218,7 +224,7 @@ namespace NORNEZA.Tests
             // only enabled configurations are listed in order, and found by number
             Assert.Equal(2, (int)(await PostAsync(tenant, "ImportConfig/OrderPaged", new { OrgId = Org, Limit = 10 }))["TotalCount"]);
             Assert.False((bool)(await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org, Keyword = "IMP03" }))["IsSuccessful"]);
-            Assert.Equal("导入配置编号不允许为空", (string)(await PostAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org }))["ErrorMessage"]);
+            Assert.Equal("导入配置编号不允许为空", await ErrorAsync(tenant, "ImportConfig/GetImportConfig", new { OrgId = Org }));
         }
 
         [Fact]
@@ -227,7 +233,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var ids = new[] { NewId(), NewId(), NewId() };
             foreach (var id in ids)
-                Ok(await PostAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = id, ORG_ID = Org, Nav_Fields = new[] { new { ORG_ID = Org }, new { ORG_ID = Org } } }));
+                await SaveAsync(tenant, "ImportConfigDetail/FullUpdate", new { ID = id, ORG_ID = Org, Nav_Fields = new[] { new { }, new { } } });
             Assert.Equal(6, Table(tenant, "T_FM_IMPORT_CONFIG_FIELD").Count);
             Ok(await program.GetAsync(tenant, "api/FM/ImportConfigDetail/FullDelete?id=" + ids[0]));
             Assert.Equal(4, Table(tenant, "T_FM_IMPORT_CONFIG_FIELD").Count);
@@ -248,11 +254,11 @@ namespace NORNEZA.Tests
                 var units = new[] { 0, 1, 2, 3 };
                 var ids = units.Select(_ => NewId()).ToArray();
                 for (int i = 0; i < units.Length; i++)
-                    Ok(await PostAsync(tenant, api + "/Add", new { ID = ids[i], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 5, SYNC_UNIT = units[i] }), api);
+                    await SaveAsync(tenant, api + "/Add", new { ID = ids[i], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 5, SYNC_UNIT = units[i] });
                 var rows = await RowsAsync(tenant, api);
                 var next = ids.Select(id => (DateTime)rows.First(r => (string)r["ID"] == id)["NEXT_START_TIME"]).ToArray();
                 Assert.Equal(new[] { start.AddSeconds(5), start.AddMinutes(5), start.AddHours(5), start.AddDays(5) }, next);
-                Ok(await PostAsync(tenant, api + "/BantchUpdate", new[] { new { ID = ids[0], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 7 }, new { ID = NewId(), ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 1 } }), api);
+                await SaveAsync(tenant, api + "/BantchUpdate", new[] { new { ID = ids[0], ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 7 }, new { ID = NewId(), ORG_ID = Org, TASK_START_TIME = start, PERIODIC_TIME = 1 } });
                 rows = await RowsAsync(tenant, api);
                 Assert.Equal(5, rows.Count);
                 Assert.Equal(7, (int)rows.First(r => (string)r["ID"] == ids[0])["PERIODIC_TIME"]);
@@ -264,21 +270,21 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var task = NewId();
-            Ok(await PostAsync(tenant, "SyncTask/Add", new { ID = task, ORG_ID = Org, NAME = "Users", TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 }));
-            Ok(await PostAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Later", TASK_START_TIME = DateTime.Now.AddHours(1), PERIODIC_TIME = 1 }));
-            Ok(await PostAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Off", ENABLE_STATUS = 1, TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 }));
+            await SaveAsync(tenant, "SyncTask/Add", new { ID = task, ORG_ID = Org, NAME = "Users", TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 });
+            await SaveAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Later", TASK_START_TIME = DateTime.Now.AddHours(1), PERIODIC_TIME = 1 });
+            await SaveAsync(tenant, "SyncTask/Add", new { ORG_ID = Org, NAME = "Off", ENABLE_STATUS = 1, TASK_START_TIME = DateTime.Now.AddHours(-1), PERIODIC_TIME = 1 });
             // enabled tasks whose start has come
             Assert.Equal(new[] { "Users" }, (await PostAsync(tenant, "SyncTask/RedisEntities", new { OrgId = Org }))["Data"].Select(t => (string)t["NAME"]));
             Assert.Single((JArray)(await PostAsync(tenant, "SyncTask/RedisEntities", new { }))["Data"]);
             var end = new DateTime(2026, 3, 1, 10, 0, 0);
-            Ok(await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "true", Parameter3 = end.ToString("s"), Parameter5 = "4" }));
+            await SaveAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "true", Parameter3 = end.ToString("s"), Parameter5 = "4" });
             var row = (await RowsAsync(tenant, "SyncTask", Where("ID", task)))[0];
             Assert.True((bool)row["IS_SYNCING"]);
             Assert.Equal(end, (DateTime)row["TASK_END_TIME"]);
             Assert.Equal(4, (int)row["EXECUTE_NUM"]);
             var again = await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "true" });
             Assert.Equal("同步任务[Users]已在同步中，请稍后重试", (string)again["ErrorMessage"]);
-            Ok(await PostAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "false" }));
+            await SaveAsync(tenant, "SyncTask/UpdateSyncStatus", new { Keyword = task, Parameter1 = "false" });
             Assert.False((bool)(await RowsAsync(tenant, "SyncTask", Where("ID", task)))[0]["IS_SYNCING"]);
         }
 
@@ -286,7 +292,7 @@ namespace NORNEZA.Tests
         public async Task NotificationTimeSetsAreMadeOnePerTaskTypeAndNeverTwice()
         {
             var tenant = await program.MigratedTenantAsync();
-            Ok(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org, STRTASK_TYPE = "1_2", TIME_TYPE = 2, DAYDELAY = 3, ROW_NO = 0 }));
+            await SaveAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org, STRTASK_TYPE = "1_2", TIME_TYPE = 2, DAYDELAY = 3, ROW_NO = 0 });
             var rows = Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET");
             Assert.Equal(new long[] { 1, 2 }, rows.Select(r => (long)r["TASK_TYPE"]).OrderBy(t => t));
             // the row number follows the task type when none is given, and a new set starts disabled
@@ -296,15 +302,15 @@ namespace NORNEZA.Tests
             var twice = await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org, STRTASK_TYPE = "2_3", TIME_TYPE = 0 });
             Assert.StartsWith("待办类型【", (string)twice["ErrorMessage"]);
             Assert.Equal(2, Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET").Count);
-            Assert.Equal("请选择待办类型！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org }))["ErrorMessage"]);
-            Assert.Equal("限制日期格式错误【MM-dd】！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4", TIME_TYPE = 1, LIMITDATE = "13-45" }))["ErrorMessage"]);
-            Assert.Equal("待办类型转换出错【x】！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4_x", TIME_TYPE = 0 }))["ErrorMessage"]);
+            Assert.Equal("请选择待办类型！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { ORG_ID = Org }));
+            Assert.Equal("限制日期格式错误【MM-dd】！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4", TIME_TYPE = 1, LIMITDATE = "13-45" }));
+            Assert.Equal("待办类型转换出错【x】！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdateList", new { STRTASK_TYPE = "4_x", TIME_TYPE = 0 }));
 
             var first = (string)rows.First(r => (long)r["TASK_TYPE"] == 1)["ID"];
-            Ok(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 1, TIME_TYPE = 1, LIMITDATE = "06-30" }));
+            await SaveAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 1, TIME_TYPE = 1, LIMITDATE = "06-30" });
             Assert.Equal("06-30", (string)Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET", $"ID = '{first}'").Single()["LIMITDATE"]);
-            Assert.Equal("此待办类型不能重复配置！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 2, TIME_TYPE = 0 }))["ErrorMessage"]);
-            Assert.Equal("限制天数必须大于0！", (string)(await PostAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, TASK_TYPE = 1, TIME_TYPE = 3, DAYDELAY = 0 }))["ErrorMessage"]);
+            Assert.Equal("此待办类型不能重复配置！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 2, TIME_TYPE = 0 }));
+            Assert.Equal("限制天数必须大于0！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, TASK_TYPE = 1, TIME_TYPE = 3, DAYDELAY = 0 }));
         }
 
         [Fact]
@@ -313,18 +319,18 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var other = NewId();
             var child = NewId();
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = other, NAME = "Other root" }));
-            Ok(await PostAsync(tenant, "Organization/NWUpdate", new { ID = child, PARENT_ID = Org, NAME = "Plant" }));
-            Ok(await PostAsync(tenant, "Organization/NWUpdate", new { PARENT_ID = Org, NAME = "Mine" }));
-            Assert.Equal("该企业信息无法修改！", (string)(await PostAsync(tenant, "Organization/NWUpdate", new { ID = Org, NAME = "Renamed" }))["ErrorMessage"]);
-            Assert.Equal("无法新增与根企业同级子企业！", (string)(await PostAsync(tenant, "Organization/NWUpdate", new { NAME = "New root" }))["ErrorMessage"]);
+            await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
+            await SaveAsync(tenant, "Organization/Update", new { ID = other, NAME = "Other root" });
+            await SaveAsync(tenant, "Organization/NWUpdate", new { ID = child, PARENT_ID = Org, NAME = "Plant" });
+            await SaveAsync(tenant, "Organization/NWUpdate", new { PARENT_ID = Org, NAME = "Mine" });
+            Assert.Equal("该企业信息无法修改！", await ErrorAsync(tenant, "Organization/NWUpdate", new { ID = Org, NAME = "Renamed" }));
+            Assert.Equal("无法新增与根企业同级子企业！", await ErrorAsync(tenant, "Organization/NWUpdate", new { NAME = "New root" }));
             Assert.Equal(4, ((JArray)(await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = other }))["Data"]).Count);
             // asked for the top level, only the caller's own organization is given
             var top = await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "" } } } });
             Assert.Equal(new[] { "Root" }, top["Data"].Select(t => (string)t["NAME"]));
-            Assert.Equal("根企业不允许删除！", (string)(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + Org))["ErrorMessage"]);
-            Assert.Equal("已创建企业建议启用状态改为禁用！", (string)(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + child))["ErrorMessage"]);
+            Assert.Equal("根企业不允许删除！", await GetErrorAsync(tenant, "api/FM/Organization/NWDelete?ids=" + Org));
+            Assert.Equal("已创建企业建议启用状态改为禁用！", await GetErrorAsync(tenant, "api/FM/Organization/NWDelete?ids=" + child));
             Ok(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + NewId()));
             Assert.Equal(4, Table(tenant, "T_FM_ORGANIZATION").Count);
         }
@@ -336,15 +342,15 @@ namespace NORNEZA.Tests
             var user = NewId();
             var table = NewId();
             var columns = new[] { NewId(), NewId(), NewId() };
-            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] }));
-            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] }));
+            await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] });
+            await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] });
             Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
             Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_TAB"));
             Assert.Equal(columns.Skip(1).Select(c => c.ToUpper()).OrderBy(c => c), Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL").Select(r => (string)r["COLUMN_ID"]).OrderBy(c => c));
-            Ok(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table }));
+            await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table });
             Assert.Empty(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL"));
-            Assert.Equal("用户ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Parameter1 = table }))["ErrorMessage"]);
-            Assert.Equal("表ID不允许为空", (string)(await PostAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Keyword = user }))["ErrorMessage"]);
+            Assert.Equal("用户ID不允许为空", await ErrorAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Parameter1 = table }));
+            Assert.Equal("表ID不允许为空", await ErrorAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Keyword = user }));
         }
 
         private static Dictionary<string, object> Row(params (string Key, object Value)[] values) => values.ToDictionary(t => t.Key, t => t.Value);
@@ -352,7 +358,7 @@ namespace NORNEZA.Tests
         private async Task<string> DepartmentAsync(string tenant, string name, int type, string parent = null)
         {
             var id = NewId();
-            Ok(await PostAsync(tenant, "Department/Update", new { ID = id, ORG_ID = Org, NAME = name, DEPARTMENT_TYPE = type, PARENT_ID = parent }));
+            await SaveAsync(tenant, "Department/Update", new { ID = id, ORG_ID = Org, NAME = name, DEPARTMENT_TYPE = type, PARENT_ID = parent });
             return id;
         }
 
@@ -365,17 +371,17 @@ namespace NORNEZA.Tests
             Insert(tenant, "T_FM_USER", Row(("NAME", "Ann"), ("CODE", "ann"), ("DEPARTMENT_ID", dept)));
             var admin = Insert(tenant, "T_FM_USER", Row(("NAME", "Admin"), ("CODE", "admin"), ("DEPARTMENT_ID", dept)));
             Insert(tenant, "T_FM_USER", Row(("NAME", "Off"), ("CODE", "off"), ("DEPARTMENT_ID", dept), ("ENABLE_STATUS", 1)));
-            Ok(await PostAsync(tenant, "Department/FullUpdate", new { ID = dept, ORG_ID = Org, NAME = "Plant" }));
+            await SaveAsync(tenant, "Department/FullUpdate", new { ID = dept, ORG_ID = Org, NAME = "Plant" });
             object byId = new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = dept } } } };
             // with no department users, the department's enabled users stand in, by name
             var all = (await PostAsync(tenant, "Department/GetAll", byId))["Data"];
             Assert.Equal("Plant", (string)all["NAME"]);
             Assert.Equal(new[] { "Ann", "Bob" }, all["Nav_DepartmentUser"].Select(u => (string)u["Nav_User"]["NAME"]));
-            Ok(await PostAsync(tenant, "Department/FullUpdate", new
+            await SaveAsync(tenant, "Department/FullUpdate", new
             {
                 ID = dept, ORG_ID = Org, NAME = "Plant 1",
-                Nav_UserDeparts = new[] { new { ORG_ID = Org, DEPARTMENT_ID = dept, USER_ID = bob }, new { ORG_ID = Org, DEPARTMENT_ID = dept, USER_ID = admin } },
-            }));
+                Nav_UserDeparts = new[] { new { DEPARTMENT_ID = dept, USER_ID = bob }, new { DEPARTMENT_ID = dept, USER_ID = admin } },
+            });
             Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_USER").Count);
             all = (await PostAsync(tenant, "Department/GetAll", byId))["Data"];
             Assert.Equal("Plant 1", (string)all["NAME"]);
@@ -463,14 +469,14 @@ namespace NORNEZA.Tests
                     new { DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team2, IS_DELETED = true },
                 },
             };
-            Ok(await PostAsync(tenant, "Department/CalendarUpdate", body));
-            Ok(await PostAsync(tenant, "Department/CalendarUpdate", body));
+            await SaveAsync(tenant, "Department/CalendarUpdate", body);
+            await SaveAsync(tenant, "Department/CalendarUpdate", body);
             var schedules = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
             Assert.Equal(2, schedules.Count);
             Assert.All(schedules, r => Assert.Equal(d.Shop.ToUpper(), (string)r["DEPARTMENT_ID"]));
             var details = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL");
             Assert.Equal(new[] { 1, 2 }, details.GroupBy(r => (string)r["DEPARTMENT_SCHEDULING_ID"]).Select(g => g.Count()).OrderBy(n => n));
-            Assert.Equal("040001", (string)(await PostAsync(tenant, "Department/CalendarUpdate", new { ID = d.Shop }))["ErrorMessage"]);
+            Assert.Equal("040001", await ErrorAsync(tenant, "Department/CalendarUpdate", new { ID = d.Shop }));
         }
 
         [Fact]
@@ -483,7 +489,7 @@ namespace NORNEZA.Tests
             var day = DateTime.Today.AddDays(2);
             var old = Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING", Row(("DEPARTMENT_ID", shop2), ("DATE_TIME", day), ("TEAM_ID", d.Team1)));
             Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", old)));
-            Ok(await PostAsync(tenant, "Department/ApplyAll", new
+            await SaveAsync(tenant, "Department/ApplyAll", new
             {
                 ID = d.Shop, ORG_ID = Org,
                 Nav_DepartmentScheduling = new[]
@@ -491,7 +497,7 @@ namespace NORNEZA.Tests
                     new { ID = NewId(), DEPARTMENT_ID = d.Shop, DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team1 },
                     new { ID = NewId(), DEPARTMENT_ID = d.Shop, DATE_TIME = day, CLASS_ID = d.Class, TEAM_ID = d.Team2 },
                 },
-            }));
+            });
             var byShop = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").GroupBy(r => ((string)r["DEPARTMENT_ID"]).ToLower()).ToDictionary(g => g.Key, g => g.ToList());
             Assert.Equal(new[] { d.Shop, shop2 }.OrderBy(t => t), byShop.Keys.OrderBy(t => t));
             Assert.Equal(2, byShop[d.Shop].Count);
@@ -499,7 +505,7 @@ namespace NORNEZA.Tests
             Assert.DoesNotContain(byShop[shop2], r => ((string)r["ID"]).ToLower() == old);
             Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL"));
             Assert.False(byShop.ContainsKey(team));
-            Assert.Equal("040001", (string)(await PostAsync(tenant, "Department/ApplyAll", new { ID = d.Shop, ORG_ID = Org }))["ErrorMessage"]);
+            Assert.Equal("040001", await ErrorAsync(tenant, "Department/ApplyAll", new { ID = d.Shop, ORG_ID = Org }));
         }
 
         [Fact]
@@ -513,8 +519,8 @@ namespace NORNEZA.Tests
             var worker = Insert(tenant, "T_FM_USER", Row(("NAME", "Worker"), ("DEPARTMENT_ID", group)));
             var coal = Insert(tenant, "T_FM_ENUMS", Row(("CODE", "BSMineTypeEnum"), ("VALUE", 10)));
             object body = new { ID = team, ORG_ID = Org, NAME = "Team A1", DEPARTMENT_TYPE = 2, USER_ID = chief, MineType = 10 };
-            Ok(await PostAsync(tenant, "Department/UpdateAll", body));
-            Ok(await PostAsync(tenant, "Department/UpdateAll", body));
+            await SaveAsync(tenant, "Department/UpdateAll", body);
+            await SaveAsync(tenant, "Department/UpdateAll", body);
             var teams = Table(tenant, "T_FM_TEAM");
             Assert.Single(teams);
             Assert.Equal("Team A1", (string)teams[0]["NAME"]);
@@ -537,17 +543,17 @@ namespace NORNEZA.Tests
             var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
             var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
             var today = DateTime.Today;
-            Assert.Equal("010002", (string)(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }))["ErrorMessage"]);
+            Assert.Equal("010002", await ErrorAsync(tenant, "Shift/Running", new { OrgId = Org }));
             var config = NewId();
-            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ID = NewId(), ORG_ID = Org, CALENDAR_DAYS = 2 }));
-            Ok(await PostAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+            await SaveAsync(tenant, "BaseConfig/Update", new { ID = NewId(), ORG_ID = Org, CALENDAR_DAYS = 2 });
+            await SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
             {
                 ID = config, ORG_ID = Org, DEPARTMENT_ID = shop, CALENDAR_ID = calendar, CYCLE = 1,
                 START_TIME = today, CURR_TIME = today, END_TIME = today.AddDays(30),
-                Nav_DepartmentCalendarConfigDetail = new[] { new { ORG_ID = Org, NUM = 1, CLASS_ID = d.Class }, new { ORG_ID = Org, NUM = 2, CLASS_ID = night } },
-                Nav_DepartmentCalendarConfigTeam = new[] { new { ORG_ID = Org, NUM = 1, TEAM_ID = d.Team1 }, new { ORG_ID = Org, NUM = 2, TEAM_ID = d.Team2 } },
-            }));
-            Ok(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }));
+                Nav_DepartmentCalendarConfigDetail = new[] { new { NUM = 1, CLASS_ID = d.Class }, new { NUM = 2, CLASS_ID = night } },
+                Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1, TEAM_ID = d.Team1 }, new { NUM = 2, TEAM_ID = d.Team2 } },
+            });
+            await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
             string Shifts(string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"TEAM_ID = '{team.ToUpper()}'")
                 .OrderBy(r => (string)r["DATE_TIME"]).Select(r => ((string)r["CLASS_ID"]).ToLower() == night ? "N" : "D"));
             Assert.Equal("D,N,D", Shifts(d.Team1));
@@ -556,8 +562,8 @@ namespace NORNEZA.Tests
             Assert.Equal(today.AddDays(3), DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
             // two days more, the second a holiday: the rotation goes on from the last shift
             Insert(tenant, "T_FM_HOLIDAY_DETAIL", Row(("HOLIDAY_ID", holiday), ("START_TIME", today.AddDays(4)), ("END_TIME", today.AddDays(4)), ("WORK", false)));
-            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ID = (string)(await RowsAsync(tenant, "BaseConfig"))[0]["ID"], ORG_ID = Org, CALENDAR_DAYS = 4 }));
-            Ok(await PostAsync(tenant, "Shift/Running", new { OrgId = Org }));
+            await SaveAsync(tenant, "BaseConfig/Update", new { ID = (string)(await RowsAsync(tenant, "BaseConfig"))[0]["ID"], ORG_ID = Org, CALENDAR_DAYS = 4 });
+            await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
             Assert.Equal("D,N,D,N", Shifts(d.Team1));
             Assert.Equal("N,D,N,D", Shifts(d.Team2));
         }
@@ -570,7 +576,7 @@ namespace NORNEZA.Tests
             var persons = Table(tenant, "T_FM_PERSON").Select(r => ((string)r["ID"]).ToLower()).ToArray();
             var schedule = NewId();
             var start = DateTime.Today.AddDays(1);
-            Ok(await PostAsync(tenant, "DepartmentScheduling/FullUpdate", new
+            await SaveAsync(tenant, "DepartmentScheduling/FullUpdate", new
             {
                 ID = schedule, ORG_ID = Org, DEPARTMENT_ID = d.Shop, TEAM_ID = d.Team1, START_TIME = start, END_TIME = start.AddHours(8),
                 Nav_DepartmentSchedulingDetail = new[]
@@ -579,7 +585,7 @@ namespace NORNEZA.Tests
                     new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = persons[1], IS_DELETED = false },
                     new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = persons[1], IS_DELETED = true },
                 },
-            }));
+            });
             // no date given: the start stands for it
             Assert.Equal(start, DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Single()["DATE_TIME"]));
             Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
@@ -604,9 +610,9 @@ namespace NORNEZA.Tests
                 var schedule = Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING", Row(("DEPARTMENT_ID", dept), ("DEPARTMENT_CALENDAR_CONFIG_ID", cfg), ("DATE_TIME", DateTime.Today.AddDays(days)), ("TEAM_ID", d.Team1)));
                 Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", schedule)));
             }
-            Assert.Equal("010002", (string)(await PostAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }))["ErrorMessage"]);
-            Ok(await PostAsync(tenant, "BaseConfig/Update", new { ORG_ID = Org, CALENDAR_DAYS = 7 }));
-            Ok(await PostAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }));
+            Assert.Equal("010002", await ErrorAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }));
+            await SaveAsync(tenant, "BaseConfig/Update", new { ORG_ID = Org, CALENDAR_DAYS = 7 });
+            await SaveAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config });
             var left = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
             Assert.Equal(3, left.Count);
             Assert.DoesNotContain(left, r => (string)r["DEPARTMENT_ID"] == d.Shop.ToUpper() && (string)r["DEPARTMENT_CALENDAR_CONFIG_ID"] == config.ToUpper() && DateTime.Parse((string)r["DATE_TIME"]) > DateTime.Now);
@@ -655,7 +661,7 @@ namespace NORNEZA.Tests
         private async Task<string> RoleAsync(string tenant, string name)
         {
             var role = NewId();
-            Ok(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = name }));
+            await SaveAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = name });
             return role;
         }
 
@@ -665,10 +671,10 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var role = await RoleAsync(tenant, "Clerk");
             var p = new[] { NewId(), NewId(), NewId() };
-            Ok(await PostAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[0], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } }));
-            Ok(await PostAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[2], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } }));
+            await SaveAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[0], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } });
+            await SaveAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[2], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } });
             Assert.Equal(p.Skip(1).Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_ROLE_MENU_PERM").Select(r => (string)r["ID"]).OrderBy(t => t));
-            Assert.Equal("角色不存在", (string)(await PostAsync(tenant, "Role/Permision", new { ID = NewId() }))["ErrorMessage"]);
+            Assert.Equal("角色不存在", await ErrorAsync(tenant, "Role/Permision", new { ID = NewId() }));
         }
 
         [Fact]
@@ -678,12 +684,12 @@ namespace NORNEZA.Tests
             var role = await RoleAsync(tenant, "Clerk");
             var (menu, btn, col, dept) = (NewId(), NewId(), NewId(), NewId());
             var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
-            Ok(await PostAsync(tenant, "Role/Update", new
+            await SaveAsync(tenant, "Role/Update", new
             {
                 ID = role, ORG_ID = Org, NAME = "Clerk",
                 CheckKeys = new[] { menu, menu + "_" + form, menu + "_" + form + "_" + btn + "_BTN", menu + "_" + form + "_" + col + "_COL" },
                 DepartmentCheckedKeys = new[] { new { OrgId = Org, departmentCheckedKeys = new[] { dept } } },
-            }));
+            });
             var perms = Table(tenant, "T_FM_ROLE_MENU_PERM");
             Assert.Equal(2, perms.Count);
             var formPerm = perms.Single(r => r["PERMISSION_FORM_ID"] is string);
@@ -693,12 +699,12 @@ namespace NORNEZA.Tests
             Assert.Equal(col.ToUpper(), (string)Table(tenant, "T_FM_ROLE_MENU_PERM_COL").Single()["COLUMN_ID"]);
             Assert.Equal(dept.ToUpper(), (string)Table(tenant, "T_FM_ROLE_DEPARTMENT").Single()["DEPARTMENT_ID"]);
             // unchecked keys take their rows away
-            Ok(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = "Clerk", CheckKeys = new[] { menu } }));
+            await SaveAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = "Clerk", CheckKeys = new[] { menu } });
             Assert.Single(Table(tenant, "T_FM_ROLE_MENU_PERM"));
             Assert.Empty(Table(tenant, "T_FM_ROLE_MENU_PERM_BTN"));
             Assert.Empty(Table(tenant, "T_FM_ROLE_MENU_PERM_COL"));
             Assert.Empty(Table(tenant, "T_FM_ROLE_DEPARTMENT"));
-            Assert.Equal("平台类型无法更改，若需要请重新创建平台类型角色！", (string)(await PostAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, PLATFORM_TYPE = 1 }))["ErrorMessage"]);
+            Assert.Equal("平台类型无法更改，若需要请重新创建平台类型角色！", await ErrorAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, PLATFORM_TYPE = 1 }));
         }
 
         [Fact]
@@ -766,11 +772,11 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var second = NewId();
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = second, NAME = "Second" }));
+            await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
+            await SaveAsync(tenant, "Organization/Update", new { ID = second, NAME = "Second" });
             var a = await DepartmentAsync(tenant, "A", 1);
             await DepartmentAsync(tenant, "A1", 1, a);
-            Ok(await PostAsync(tenant, "Department/Update", new { ORG_ID = second, NAME = "B" }));
+            await SaveAsync(tenant, "Department/Update", new { ORG_ID = second, NAME = "B" });
             var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, OrgRule = new[] { second } }))["Data"];
             Assert.Equal(new[] { "Root", "Second" }, trees.Select(t => (string)t["title"]));
             Assert.Equal(new[] { Org, second }, trees.Select(t => (string)t["OrgId"]));
@@ -787,14 +793,69 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var plant = NewId();
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" }));
-            Ok(await PostAsync(tenant, "Organization/Update", new { ID = plant, PARENT_ID = Org, NAME = "Plant" }));
-            Ok(await PostAsync(tenant, "Organization/Update", new { PARENT_ID = plant, NAME = "Line" }));
+            await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
+            await SaveAsync(tenant, "Organization/Update", new { ID = plant, PARENT_ID = Org, NAME = "Plant" });
+            await SaveAsync(tenant, "Organization/Update", new { PARENT_ID = plant, NAME = "Line" });
             var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org }))["Data"]["RolePermissionTree"];
             Assert.Equal("Root", (string)tree.Single()["title"]);
             Assert.Equal("Plant", (string)tree[0]["children"].Single()["title"]);
             Assert.Equal("Line", (string)tree[0]["children"][0]["children"].Single()["title"]);
             Assert.False((bool)tree[0]["IsCheck"]);
+        }
+
+        [Fact]
+        public async Task UserQueriesKeepTheirGroupsAndFieldsAndOneDefaultPerForm()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
+            var (q1, q2, g1, g2, f1, f2) = (NewId(), NewId(), NewId(), NewId(), NewId(), NewId());
+            await SaveAsync(tenant, "UserCCQuery/FullUpdate", new
+            {
+                ID = q1, ORG_ID = Org, PAGE_FORM_ID = form, IS_DEFAULT = true,
+                Nav_Groups = new object[] { new { ID = g1 }, new { ID = g2, PARENT_ID = g1 } },
+                Nav_Fields = new object[] { new { ID = f1, USER_C_C_QUERY_GROUP_ID = g2, DATA_TYPE = 3, ENUM_NAME = "FMTIMETYPE" }, new { ID = f2 } },
+            });
+            Assert.Equal(2, Table(tenant, "T_FM_USER_C_C_QUERY_GROUP").Count);
+            var onEnum = (await PostAsync(tenant, "UserCCQuery/OrderEntitiesOnEnum", new { OrgId = Org, Include = new[] { "Nav_Fields" } }))["Data"];
+            Assert.Equal("0:不限制,1:指定日期,2:时间范围内,3:延迟时间", (string)onEnum[0]["Nav_Fields"].Single(t => (string)t["ID"] == f1)["ENUM_NAME"]);
+            await SaveAsync(tenant, "UserCCQuery/FullUpdate", new { ID = q2, ORG_ID = Org, PAGE_FORM_ID = form, IS_DEFAULT = true });
+            bool IsDefault(string id) => (long)Table(tenant, "T_FM_USER_C_C_QUERY", $"upper(ID) = '{id.ToUpper()}'").Single()["IS_DEFAULT"] == 1;
+            Assert.False(IsDefault(q1));
+            // dropping the parent group takes its child group and the child's fields along
+            await SaveAsync(tenant, "UserCCQuery/SaveQueryFieldDefaultValue", new { ID = q1, Nav_Groups = new object[0], Nav_Fields = new object[] { new { ID = f1, USER_C_C_QUERY_GROUP_ID = g2 }, new { ID = f2 } } });
+            Assert.Empty(Table(tenant, "T_FM_USER_C_C_QUERY_GROUP"));
+            Assert.Equal(f2.ToUpper(), ((string)Table(tenant, "T_FM_USER_C_C_QUERY_FIELD").Single()["ID"]).ToUpper());
+            await SaveAsync(tenant, "UserCCQuery/UpdateIsDefault", new { Keyword = q1, Parameter1 = "true" });
+            Assert.True(IsDefault(q1));
+            Assert.False(IsDefault(q2));
+            Assert.False((bool)(await PostAsync(tenant, "UserCCQuery/UpdateIsDefault", new { Keyword = NewId(), Parameter1 = "true" }))["Data"]);
+            Ok(await program.GetAsync(tenant, "api/FM/UserCCQuery/FullDelete?id=" + q1));
+            Assert.Single(Table(tenant, "T_FM_USER_C_C_QUERY"));
+            Assert.Empty(Table(tenant, "T_FM_USER_C_C_QUERY_FIELD"));
+        }
+
+        [Fact]
+        public async Task QueryFieldsComeFromTheFormsMainTableAndItsSystemQuery()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("TABLE_NAME", "T_FM_UNIT")));
+            var query = Insert(tenant, "T_PF_FORM_QUERY", Row(("PAGE_FORM_ID", form)));
+            Insert(tenant, "T_PF_QUERY", Row(("FORM_QUERY_ID", query), ("QUERY_NAME", "NAME"), ("LABEL", "Name")));
+            Insert(tenant, "T_PF_QUERY", Row(("FORM_QUERY_ID", query), ("QUERY_NAME", "CODE"), ("LABEL", "Code")));
+            var (user, userQuery) = (NewId(), NewId());
+            var model = (await PostAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = form, Parameter1 = userQuery, Parameter2 = user, Parameter4 = "true" }))["Data"];
+            Assert.Equal(form, (string)model["Nav_UserCCQuery"]["PAGE_FORM_ID"]);
+            Assert.Equal(new[] { "CODE", "NAME" }, model["Nav_UserCCQuery"]["Nav_Fields"].Select(t => (string)t["QUERY_NAME"]).OrderBy(t => t));
+            Assert.All(model["Nav_UserCCQuery"]["Nav_Fields"], t => Assert.True((bool)t["IS_SYS_QUERY_FIELD"]));
+            Assert.Contains(model["Nav_Fields"], t => (string)t["QUERY_NAME"] == "NAME" && (int)t["DATA_TYPE"] == 0);
+            // the user's configuration is made on the way
+            Assert.Equal(user.ToUpper(), ((string)Table(tenant, "T_FM_USER_CUSTOM_CONFIG").Single()["USER_ID"]).ToUpper());
+            Assert.Equal("请选择表单ID", await ErrorAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Parameter1 = NewId() }));
+            Assert.Equal("无效表单", await ErrorAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = NewId(), Parameter1 = NewId() }));
+            var fields = (await PostAsync(tenant, "UserCCQuery/GetQueryFields", new { Parameter1 = "T_FM_DEPARTMENT_USER", Parameter3 = "U" }))["Data"];
+            Assert.Contains(fields, t => (string)t["QUERY_NAME"] == "USER_ID" && (int)t["DATA_TYPE"] == 6 && (string)t["CODE"] == "U");
+            Assert.DoesNotContain(fields, t => ((string)t["QUERY_NAME"]).StartsWith("Nav_"));
+            Assert.False((bool)(await PostAsync(tenant, "UserCCQuery/GetQueryFields", new { Parameter1 = "T_NONE" }))["IsSuccessful"]);
         }
     }
 }

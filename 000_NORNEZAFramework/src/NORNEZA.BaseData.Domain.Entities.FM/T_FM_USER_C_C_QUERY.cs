@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
@@ -7,5 +8,18 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_USER_C_C_QUERY : MesEntityBase
     {
+        public bool IS_DEFAULT { get; set; }
+
+        [ForeignKey(nameof(T_FM_USER_C_C_QUERY_FIELD.USER_C_C_QUERY_ID))]
+        public List<T_FM_USER_C_C_QUERY_FIELD> Nav_Fields { get; set; }
+
+        [ForeignKey(nameof(T_FM_USER_C_C_QUERY_GROUP.USER_C_C_QUERY_ID))]
+        public List<T_FM_USER_C_C_QUERY_GROUP> Nav_Groups { get; set; }
+
+        public Guid? PAGE_FORM_ID { get; set; }
+
+        public string TITLE { get; set; }
+
+        public Guid? USER_CUSTOM_CONFIG_ID { get; set; }
     }
 }

@@ -7,5 +7,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_USER_C_C_QUERY_GROUP : MesEntityBase
     {
+        public string CODE { get; set; }
+
+        public int NUM { get; set; }
+
+        public Guid? PARENT_ID { get; set; }
+
+        public Guid? USER_C_C_QUERY_ID { get; set; }
     }
 }

@@ -16,5 +16,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int PLATFORM_TYPE { get; set; }
 
         public int ENABLE_STATUS { get; set; }
+
+        public string TABLE_NAME { get; set; }
     }
 }
