@@ -848,4 +848,20 @@ public class FmTests
         Assert.Contains(fields, t => (string)t["QUERY_NAME"] == "USER_ID" && (int)t["DATA_TYPE"] == 6 && (string)t["CODE"] == "U");
         Assert.False((bool)(await PostAsync(tenant, "UserCCQuery/GetQueryFields", new { Parameter1 = "T_NONE" }))["IsSuccessful"]);
     }
+
+    [Fact]
+    public async Task PersonalSchedulesNameThePersonsTeamClassAndPost()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var d = ShiftData(tenant, await DepartmentAsync(tenant, "Shop", 1));
+        var schedule = Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING", Row(("DEPARTMENT_ID", d.Shop), ("TEAM_ID", d.Team1), ("CLASS_ID", d.Class), ("DATE_TIME", DateTime.Today)));
+        var post = Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Welder")));
+        foreach (var name in new[] { "Ann", "Bob" })
+            Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", schedule), ("PERSON_ID", Insert(tenant, "T_FM_PERSON", Row(("NAME", name), ("DEPARTMENT_ID", d.Shop), ("POST_ID", post))))));
+        var data = (await PostAsync(tenant, "FMPersonalSchedule/OrderPaged", new { OrgId = Org, Limit = 10, Parameter1 = "Bo" }))["Data"];
+        Assert.Equal(1, (int)data["TotalCount"]);
+        var row = data["newData"].Single();
+        Assert.Equal(new[] { "Bob", "Shop", "A", "Welder", "Day" }, new[] { "NAME", "DEPARTMENTNAME", "TEAMNAME", "POSTNAME", "CLASSNAME" }.Select(f => (string)row[f]));
+        Assert.Equal(2, (int)(await PostAsync(tenant, "FMPersonalSchedule/OrderPaged", new { OrgId = Org, Limit = 10 }))["Data"]["TotalCount"]);
+    }
 }
