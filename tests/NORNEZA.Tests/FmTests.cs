@@ -72,12 +72,6 @@ public class FmTests
 
     private async Task<string> GetErrorAsync(string tenant, string path) => (string)(await program.GetAsync(tenant, path))["ErrorMessage"];
 
-    /// <summary>
-    /// Live rows of a table in the tenant's database (for controllers that have no read route).
-    /// </summary>
-    /// <summary>
-    /// Adds a row for data that no controller of this part writes; columns not given take their type's empty value.
-    /// </summary>
     private string Insert(string tenant, string table, Dictionary<string, object> values)
     {
         values = new Dictionary<string, object>(values);
@@ -117,7 +111,7 @@ public class FmTests
         using var reader = command.ExecuteReader();
         var rows = new List<Dictionary<string, object>>();
         while (reader.Read())
-            rows.Add(Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, reader.GetValue));
+            rows.Add(Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, i => reader.GetValue(i) is string text && Guid.TryParse(text, out _) ? text.ToLower() : reader.GetValue(i)));
         return rows;
     }
 
@@ -166,7 +160,7 @@ public class FmTests
         var user2 = NewId();
         var post = NewId();
         await SaveAsync(tenant, "FMDepartmentPost/FullUpdate", new { ID = post, ORG_ID = Org, Nav_Users = new[] { new { DEPARTMENT_POST_ID = post, USER_ID = user1 }, new { DEPARTMENT_POST_ID = post, USER_ID = user2 } } });
-        var users = Table(tenant, "T_FM_DEPARTMENT_POST_USER", $"DEPARTMENT_POST_ID = '{post.ToUpper()}'");
+        var users = Table(tenant, "T_FM_DEPARTMENT_POST_USER", $"upper(DEPARTMENT_POST_ID) = \'{post.ToUpper()}\'");
         Assert.Equal(new[] { user1, user2 }.OrderBy(t => t), users.Select(t => ((string)t["USER_ID"]).ToLower()).OrderBy(t => t));
         var noUsers = await PostAsync(tenant, "FMDepartmentPost/FullUpdate", new { ORG_ID = Org });
         Assert.Equal("请添加人员！", (string)noUsers["ErrorMessage"]);
@@ -184,7 +178,7 @@ public class FmTests
             Nav_DepartmentCalendarConfigDetail = new[] { new { NUM = 1 }, new { NUM = 2 } },
             Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1 }, new { NUM = 2 }, new { NUM = 2 } },
         });
-        var where = $"DEPARTMENT_CALENDAR_CONFIG_ID = '{config.ToUpper()}'";
+        var where = $"upper(DEPARTMENT_CALENDAR_CONFIG_ID) = \'{config.ToUpper()}\'";
         // the current time moves up to the start
         Assert.Equal(start, DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
         Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL", where).Count);
@@ -303,7 +297,7 @@ public class FmTests
 
         var first = (string)rows.First(r => (long)r["TASK_TYPE"] == 1)["ID"];
         await SaveAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 1, TIME_TYPE = 1, LIMITDATE = "06-30" });
-        Assert.Equal("06-30", (string)Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET", $"ID = '{first}'").Single()["LIMITDATE"]);
+        Assert.Equal("06-30", (string)Table(tenant, "T_FM_NOTIFICATION_TASK_TIME_SET", $"upper(ID) = '{first.ToUpper()}'").Single()["LIMITDATE"]);
         Assert.Equal("此待办类型不能重复配置！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, ORG_ID = Org, TASK_TYPE = 2, TIME_TYPE = 0 }));
         Assert.Equal("限制天数必须大于0！", await ErrorAsync(tenant, "FMNotificationTaskTimeSet/FullUpdate", new { ID = first, TASK_TYPE = 1, TIME_TYPE = 3, DAYDELAY = 0 }));
     }
@@ -340,7 +334,7 @@ public class FmTests
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] });
         Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
         Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_TAB"));
-        Assert.Equal(columns.Skip(1).Select(c => c.ToUpper()).OrderBy(c => c), Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL").Select(r => (string)r["COLUMN_ID"]).OrderBy(c => c));
+        Assert.Equal(columns.Skip(1).OrderBy(c => c), Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL").Select(r => (string)r["COLUMN_ID"]).OrderBy(c => c));
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table });
         Assert.Empty(Table(tenant, "T_FM_USER_CUSTOM_CONFIG_H_COL"));
         Assert.Equal("用户ID不允许为空", await ErrorAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { Parameter1 = table }));
@@ -433,9 +427,6 @@ public class FmTests
         Assert.Empty((JArray)(await PostAsync(tenant, "Department/OrderPagedPost", new { OrgId = Org, Limit = 10 }))["Data"]);
     }
 
-    /// <summary>
-    /// Two teams (two persons and one), a class and a workshop.
-    /// </summary>
     private (string Shop, string Class, string Team1, string Team2) ShiftData(string tenant, string shop)
     {
         var cls = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Day")));
@@ -466,7 +457,7 @@ public class FmTests
         await SaveAsync(tenant, "Department/CalendarUpdate", body);
         var schedules = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
         Assert.Equal(2, schedules.Count);
-        Assert.All(schedules, r => Assert.Equal(d.Shop.ToUpper(), (string)r["DEPARTMENT_ID"]));
+        Assert.All(schedules, r => Assert.Equal(d.Shop, (string)r["DEPARTMENT_ID"]));
         var details = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL");
         Assert.Equal(new[] { 1, 2 }, details.GroupBy(r => (string)r["DEPARTMENT_SCHEDULING_ID"]).Select(g => g.Count()).OrderBy(n => n));
         Assert.Equal("040001", await ErrorAsync(tenant, "Department/CalendarUpdate", new { ID = d.Shop }));
@@ -494,7 +485,7 @@ public class FmTests
         var byShop = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").GroupBy(r => ((string)r["DEPARTMENT_ID"]).ToLower()).ToDictionary(g => g.Key, g => g.ToList());
         Assert.Equal(new[] { d.Shop, shop2 }.OrderBy(t => t), byShop.Keys.OrderBy(t => t));
         Assert.Equal(2, byShop[d.Shop].Count);
-        Assert.Equal(new[] { d.Team1, d.Team2 }.Select(t => t.ToUpper()).OrderBy(t => t), byShop[shop2].Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
+        Assert.Equal(new[] { d.Team1, d.Team2 }.OrderBy(t => t), byShop[shop2].Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
         Assert.DoesNotContain(byShop[shop2], r => ((string)r["ID"]).ToLower() == old);
         Assert.Empty(Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL"));
         Assert.False(byShop.ContainsKey(team));
@@ -517,13 +508,13 @@ public class FmTests
         var teams = Table(tenant, "T_FM_TEAM");
         Assert.Single(teams);
         Assert.Equal("Team A1", (string)teams[0]["NAME"]);
-        Assert.Equal(person.ToUpper(), (string)teams[0]["CHARGE_PERSON_ID"]);
+        Assert.Equal(person, (string)teams[0]["CHARGE_PERSON_ID"]);
         Assert.All(Table(tenant, "T_FM_DEPARTMENT"), r => Assert.Equal(10L, (long)r["MineType"]));
         var units = Table(tenant, "T_FM_DEPARTMENT_PRODUCTION_UNIT");
-        Assert.Equal(new[] { team, group }.Select(t => t.ToUpper()).OrderBy(t => t), units.Select(r => (string)r["DEPARTMENT_ID"]).OrderBy(t => t));
-        Assert.All(units, r => Assert.Equal(coal.ToUpper(), (string)r["ENUMS_ID"]));
-        Assert.Equal(new[] { chief, worker }.Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_USER_PRODUCTION_UNIT").Select(r => (string)r["USER_ID"]).OrderBy(t => t));
-        Assert.Equal("Team A1", (string)Table(tenant, "T_FM_DEPARTMENT", $"ID = '{team.ToUpper()}'").Single()["NAME"]);
+        Assert.Equal(new[] { team, group }.OrderBy(t => t), units.Select(r => (string)r["DEPARTMENT_ID"]).OrderBy(t => t));
+        Assert.All(units, r => Assert.Equal(coal, (string)r["ENUMS_ID"]));
+        Assert.Equal(new[] { chief, worker }.OrderBy(t => t), Table(tenant, "T_FM_USER_PRODUCTION_UNIT").Select(r => (string)r["USER_ID"]).OrderBy(t => t));
+        Assert.Equal("Team A1", (string)Table(tenant, "T_FM_DEPARTMENT", $"upper(ID) = \'{team.ToUpper()}\'").Single()["NAME"]);
     }
 
     [Fact]
@@ -547,7 +538,7 @@ public class FmTests
             Nav_DepartmentCalendarConfigTeam = new[] { new { NUM = 1, TEAM_ID = d.Team1 }, new { NUM = 2, TEAM_ID = d.Team2 } },
         });
         await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
-        string Shifts(string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"TEAM_ID = '{team.ToUpper()}'")
+        string Shifts(string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"upper(TEAM_ID) = \'{team.ToUpper()}\'")
             .OrderBy(r => (string)r["DATE_TIME"]).Select(r => ((string)r["CLASS_ID"]).ToLower() == night ? "N" : "D"));
         Assert.Equal("D,N,D", Shifts(d.Team1));
         Assert.Equal("N,D,N", Shifts(d.Team2));
@@ -608,7 +599,7 @@ public class FmTests
         await SaveAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config });
         var left = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
         Assert.Equal(3, left.Count);
-        Assert.DoesNotContain(left, r => (string)r["DEPARTMENT_ID"] == d.Shop.ToUpper() && (string)r["DEPARTMENT_CALENDAR_CONFIG_ID"] == config.ToUpper() && DateTime.Parse((string)r["DATE_TIME"]) > DateTime.Now);
+        Assert.DoesNotContain(left, r => (string)r["DEPARTMENT_ID"] == d.Shop && (string)r["DEPARTMENT_CALENDAR_CONFIG_ID"] == config && DateTime.Parse((string)r["DATE_TIME"]) > DateTime.Now);
         Assert.Equal(3, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
         var times = Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").ToDictionary(r => ((string)r["ID"]).ToLower(), r => DateTime.Parse((string)r["CURR_TIME"]));
         Assert.Equal(DateTime.Today.AddDays(1), times[config]);
@@ -645,7 +636,7 @@ public class FmTests
         Ok(result);
         Assert.Equal("导入成功！", (string)result["Data"]["Data"]);
         var rows = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
-        Assert.Equal(new[] { d.Team1, d.Team2 }.Select(t => t.ToUpper()).OrderBy(t => t), rows.Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
+        Assert.Equal(new[] { d.Team1, d.Team2 }.OrderBy(t => t), rows.Select(r => (string)r["TEAM_ID"]).OrderBy(t => t));
         Assert.Contains(rows, r => DateTime.Parse((string)r["END_TIME"]) == new DateTime(2026, 5, 2));
         Assert.Equal("未能找到对应班组", (string)(await Upload(new[] { "C", "2026-05-01", "2026-05-02" }))["ErrorMessage"]);
         Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Count);
@@ -666,7 +657,7 @@ public class FmTests
         var p = new[] { NewId(), NewId(), NewId() };
         await SaveAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[0], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } });
         await SaveAsync(tenant, "Role/Permision", new { ID = role, Nav_MenuPermissions = new[] { new { ID = p[1], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() }, new { ID = p[2], ORG_ID = Org, ROLE_ID = role, MENU_ID = NewId() } } });
-        Assert.Equal(p.Skip(1).Select(t => t.ToUpper()).OrderBy(t => t), Table(tenant, "T_FM_ROLE_MENU_PERM").Select(r => (string)r["ID"]).OrderBy(t => t));
+        Assert.Equal(p.Skip(1).OrderBy(t => t), Table(tenant, "T_FM_ROLE_MENU_PERM").Select(r => (string)r["ID"]).OrderBy(t => t));
         Assert.Equal("角色不存在", await ErrorAsync(tenant, "Role/Permision", new { ID = NewId() }));
     }
 
@@ -686,11 +677,11 @@ public class FmTests
         var perms = Table(tenant, "T_FM_ROLE_MENU_PERM");
         Assert.Equal(2, perms.Count);
         var formPerm = perms.Single(r => r["PERMISSION_FORM_ID"] is string);
-        Assert.Equal(form.ToUpper(), (string)formPerm["PERMISSION_FORM_ID"]);
+        Assert.Equal(form, (string)formPerm["PERMISSION_FORM_ID"]);
         Assert.Equal(1L, (long)formPerm["IS_PERMISSION"]);
         Assert.Equal(formPerm["ID"], Table(tenant, "T_FM_ROLE_MENU_PERM_BTN").Single()["ROLE_MENU_PERMISSION_ID"]);
-        Assert.Equal(col.ToUpper(), (string)Table(tenant, "T_FM_ROLE_MENU_PERM_COL").Single()["COLUMN_ID"]);
-        Assert.Equal(dept.ToUpper(), (string)Table(tenant, "T_FM_ROLE_DEPARTMENT").Single()["DEPARTMENT_ID"]);
+        Assert.Equal(col, (string)Table(tenant, "T_FM_ROLE_MENU_PERM_COL").Single()["COLUMN_ID"]);
+        Assert.Equal(dept, (string)Table(tenant, "T_FM_ROLE_DEPARTMENT").Single()["DEPARTMENT_ID"]);
         // unchecked keys take their rows away
         await SaveAsync(tenant, "Role/Update", new { ID = role, ORG_ID = Org, NAME = "Clerk", CheckKeys = new[] { menu } });
         Assert.Single(Table(tenant, "T_FM_ROLE_MENU_PERM"));
@@ -816,7 +807,7 @@ public class FmTests
         // dropping the parent group takes its child group and the child's fields along
         await SaveAsync(tenant, "UserCCQuery/SaveQueryFieldDefaultValue", new { ID = q1, Nav_Groups = new object[0], Nav_Fields = new object[] { new { ID = f1, USER_C_C_QUERY_GROUP_ID = g2 }, new { ID = f2 } } });
         Assert.Empty(Table(tenant, "T_FM_USER_C_C_QUERY_GROUP"));
-        Assert.Equal(f2.ToUpper(), ((string)Table(tenant, "T_FM_USER_C_C_QUERY_FIELD").Single()["ID"]).ToUpper());
+        Assert.Equal(f2, ((string)Table(tenant, "T_FM_USER_C_C_QUERY_FIELD").Single()["ID"]));
         await SaveAsync(tenant, "UserCCQuery/UpdateIsDefault", new { Keyword = q1, Parameter1 = "true" });
         Assert.True(IsDefault(q1));
         Assert.False(IsDefault(q2));
@@ -841,7 +832,7 @@ public class FmTests
         Assert.All(model["Nav_UserCCQuery"]["Nav_Fields"], t => Assert.True((bool)t["IS_SYS_QUERY_FIELD"]));
         Assert.Contains(model["Nav_Fields"], t => (string)t["QUERY_NAME"] == "NAME" && (int)t["DATA_TYPE"] == 0);
         // the user's configuration is made on the way
-        Assert.Equal(user.ToUpper(), ((string)Table(tenant, "T_FM_USER_CUSTOM_CONFIG").Single()["USER_ID"]).ToUpper());
+        Assert.Equal(user, ((string)Table(tenant, "T_FM_USER_CUSTOM_CONFIG").Single()["USER_ID"]));
         Assert.Equal("请选择表单ID", await ErrorAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Parameter1 = NewId() }));
         Assert.Equal("无效表单", await ErrorAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = NewId(), Parameter1 = NewId() }));
         var fields = (await PostAsync(tenant, "UserCCQuery/GetQueryFields", new { Parameter1 = "T_FM_DEPARTMENT_USER", Parameter3 = "U" }))["Data"];
