@@ -7,5 +7,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM : MesEntityBase
     {
+        public Guid? DEPARTMENT_CALENDAR_CONFIG_ID { get; set; }
+
+
+        public int NUM { get; set; }
+
+
+        public Guid? TEAM_ID { get; set; }
     }
 }

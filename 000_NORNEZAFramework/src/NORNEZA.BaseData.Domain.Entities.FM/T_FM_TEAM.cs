@@ -7,5 +7,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_TEAM : MesEntityBase
     {
+        public Guid? CHARGE_PERSON_ID { get; set; }
+
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
+
+        public string NAME { get; set; }
     }
 }

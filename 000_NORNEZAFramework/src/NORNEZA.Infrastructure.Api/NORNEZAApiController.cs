@@ -1,6 +1,7 @@
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
+using log4net;
 
 namespace NORNEZA.Infrastructure.Api
 {
@@ -90,6 +91,337 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<bool> WitRealBatchDelete(string ids)
             => WitRealDelete<T>(ids);
+
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
+
+
+        /// <summary>
+        /// 通用服务
+        /// </summary>
+        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
+
+
+        #region 查询
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, include);
+
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var key = Guid.Parse(id);
+            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
+        }
+
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, include);
+
+
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+
+        /// <summary>
+        /// 按 orderBy 升序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+
+
+        /// <summary>
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+
+        /// <summary>
+        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
+            var field = RedisKeyField<TEntity>();
+            if (field != null)
+                match = match.Or(FieldEquals<TEntity>(field, key));
+            if (typeof(TEntity).GetProperty("CODE") != null)
+                match = match.Or(FieldEquals<TEntity>("CODE", key));
+            return CommonService.GetEntity(match, new BaseFilter(orgId));
+        }
+
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
+        }
+
+
+        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, true, include);
+
+
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, false);
+
+
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, true);
+
+
+        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
+            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
+
+
+        protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => CommonService.GetCount(expression, filter);
+
+
+        #endregion
+
+        #region 保存与删除
+
+        protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.AddEntityNoCommit(entity);
+
+
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity);
+
+
+        protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity);
+        }
+
+
+        protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
+
+
+        protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => AddEntityNoCommit(entity));
+
+
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+
+        /// <summary>
+        /// 保存树节点
+        /// </summary>
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+
+        protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.AddEntityNoCommit(entity);
+        }
+
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => BantchSaveEntityNoCommit(entities);
+
+
+        protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
+
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities));
+
+
+        /// <summary>
+        /// 按主键删除（置 IS_DELETED）
+        /// </summary>
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids ?? Enumerable.Empty<Guid>(), false);
+
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
+
+
+        /// <summary>
+        /// 删除满足条件的行（置 IS_DELETED）
+        /// </summary>
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => BantchDeleteEntityNoCommit<TEntity>(CommonService.Query(expression, null, false).Select(t => t.ID).ToList());
+
+
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(id));
+
+
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit(expression));
+
+
+        /// <summary>
+        /// 执行暂存的变更后一次提交
+        /// </summary>
+        protected void UnifiedCommit(Action action)
+        {
+            action();
+            CommonService.Commit();
+        }
+
+
+        #endregion
+
+        #region 错误处理
+
+        /// <summary>
+        /// 抛出业务错误，错误码作为失败结果的消息
+        /// </summary>
+        protected void ThrowError(string code)
+        {
+            throw new BusinessException(code);
+        }
+
+
+        /// <summary>
+        /// 执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+                result.Data = defaultValue;
+            }
+            return result;
+        }
+
+
+        /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<TEntity>();
+                action(result);
+                return result;
+            });
+
+
+        private PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
+        {
+            try
+            {
+                return func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                return new PagedActionResult<TEntity> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
+            }
+        }
+
+
+        private static IEnumerable<Guid> ParseIds(string ids)
+            => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
+
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntities(expression, filter));
+
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetOrderEntities(expression, filter));
+
+
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetPageEntities(expression, pageFilter));
+
+
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntity(expression, filter));
+
+
+        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UpdateEntity(entity); return true; });
+
+
+        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
+
+
+        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
+
+
+        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
+
+
+        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
+            => WitRealDelete<TEntity>(ids);
 
         #endregion
     }

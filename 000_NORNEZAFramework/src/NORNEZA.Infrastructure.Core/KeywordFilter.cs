@@ -63,5 +63,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 附加参数9
         /// </summary>
         public string Parameter9 { get; set; }
+
+
+        /// <summary>
+        /// 另外要查看的组织
+        /// </summary>
+        public List<Guid> OrgRule { get; set; } = new List<Guid>();
     }
 }
