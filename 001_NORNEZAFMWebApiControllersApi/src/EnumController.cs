@@ -1,6 +1,4 @@
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Model;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;

@@ -1,8 +1,4 @@
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Model;
-using NORNEZA.BaseData.Services.Common;
-using NORNEZA.BaseData.Services.WebApiClient;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Autofac;

@@ -2,16 +2,10 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.ServiceDispatch;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.Infrastructure.Api.Filters;
 using System.Linq.Expressions;
 using NORNEZA.Utility;
-using NORNEZA.Domain.ServiceContracts;
-using NORNEZA.Domain.Services;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.IRepositories.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.Enums.PF;
 

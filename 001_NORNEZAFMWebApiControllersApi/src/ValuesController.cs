@@ -1,8 +1,4 @@
-using NORNEZA.Infrastructure.Api.Security;
-using NORNEZA.Infrastructure.Api.Service;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.MS.Domain.Entities.Security;
-using NORNEZA.MS.Domain.IService;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

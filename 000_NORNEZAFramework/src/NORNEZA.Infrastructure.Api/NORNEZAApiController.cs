@@ -17,6 +17,17 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
+        {
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+        }
+
         #region 查询
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
@@ -30,6 +41,9 @@ namespace NORNEZA.Infrastructure.Api
             var key = Guid.Parse(id);
             return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
         }
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
 
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, include);
@@ -67,6 +81,27 @@ namespace NORNEZA.Infrastructure.Api
 
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
+
+        /// <summary>
+        /// 批量保存并提交
+        /// </summary>
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+        /// <summary>
+        /// 物理删除满足条件的数据并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 物理删除并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true));
 
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
@@ -115,6 +150,20 @@ namespace NORNEZA.Infrastructure.Api
             return result;
         }
 
+        /// <summary>
+        /// 执行并填充分页结果；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<TEntity>();
+                action(result);
+                return result;
+            });
+
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafeGetPagedData<T>(action);
+
         private PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
             try
@@ -144,19 +193,19 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
-        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()

@@ -60,6 +60,11 @@ namespace NORNEZA.Infrastructure.Core
         public string SpecifyTenant { get; set; }
 
         /// <summary>
+        /// 查询的字段（未列出时为全部字段）
+        /// </summary>
+        public IList<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
         /// 组织
         /// </summary>
         public Guid? GetOrgId()

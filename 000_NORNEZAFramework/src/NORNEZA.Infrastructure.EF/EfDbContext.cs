@@ -51,6 +51,26 @@ namespace NORNEZA.Infrastructure.EF
                         modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany().HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                 }
             }
+            // 明细集合 Nav_Xs（List<明细>）绑定到明细的 <主表名去掉 T_XX_ 前缀>_ID 外键，如 T_FM_HOLIDAY → HOLIDAY_ID
+            foreach (var type in entityTypes)
+            {
+                foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments().Length == 1
+                        && entityTypes.Contains(p.PropertyType.GetGenericArguments()[0])
+                        && typeof(IEnumerable<>).MakeGenericType(p.PropertyType.GetGenericArguments()[0]).IsAssignableFrom(p.PropertyType)))
+                {
+                    var detail = nav.PropertyType.GetGenericArguments()[0];
+                    var parts = type.Name.Split('_');
+                    if (detail == type || parts.Length < 3)
+                        continue;
+                    var key = detail.GetProperty(string.Join("_", parts.Skip(2)) + "_ID");
+                    if (key == null || (key.PropertyType != typeof(Guid) && key.PropertyType != typeof(Guid?)))
+                        continue;
+                    var inverseName = detail.GetProperties().FirstOrDefault(p => p.PropertyType == type
+                        && string.Equals(p.Name, "Nav_" + key.Name.Substring(0, key.Name.Length - 3), StringComparison.OrdinalIgnoreCase))?.Name;
+                    modelBuilder.Entity(type).HasMany(detail, nav.Name).WithOne(inverseName).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                }
+            }
         }
     }
 }

@@ -18,7 +18,8 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
-using NORNEZA.FM.WebApi.App_Start;
+using NORNEZA.PF.WebApi;
+using NORNEZA.PF.WebApi.App_Start;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Core.Utils;
 using Newtonsoft.Json.Serialization;
@@ -28,6 +29,7 @@ using Microsoft.AspNetCore.Cors.Infrastructure;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.Infrastructure.EF.Extensions;
 using NORNEZA.Infrastructure.EF.Infrastructure;
+using ConfigurationManager = NORNEZA.Infrastructure.Api.ConfigurationManager;
 
 namespace NORNEZA.FM.WebApi
 {
@@ -39,7 +41,7 @@ namespace NORNEZA.FM.WebApi
             var repo = LogManager.GetRepository(Assembly.GetEntryAssembly());
             var fileInfo = new FileInfo("log4net.config");
             if (!fileInfo.Exists)
-                fileInfo = new FileInfo(Path.Combine(AppContext.BaseDirectory, "log4net.config"));
+                fileInfo = new FileInfo(Path.Combine(System.AppContext.BaseDirectory, "log4net.config"));
 
             XmlConfigurator.Configure(repo, fileInfo);
             ConfigurationManager.Register(configuration);

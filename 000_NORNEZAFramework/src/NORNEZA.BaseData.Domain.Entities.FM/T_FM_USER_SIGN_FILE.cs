@@ -1,0 +1,8 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    public class T_FM_USER_SIGN_FILE : MesEntityBase
+    {
+    }
+}

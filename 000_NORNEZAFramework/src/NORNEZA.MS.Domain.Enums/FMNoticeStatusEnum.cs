@@ -1,0 +1,23 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 待办状态（0 为待办）
+    /// </summary>
+    public enum FMNoticeStatusEnum
+    {
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        已完成 = 1,
+
+        /// <summary>
+        /// 已完成超时
+        /// </summary>
+        已完成超时 = 2,
+
+        /// <summary>
+        /// 已读
+        /// </summary>
+        已读 = 3,
+    }
+}
