@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -8,7 +7,7 @@ namespace NORNEZA.Infrastructure.Api
     /// <summary>
     /// 控制器基类：实体 T 的通用增删改查，作用于当前租户库
     /// </summary>
-    public abstract class NORNEZAApiController<T> : Controller where T : MesEntityBase, new()
+    public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
 
@@ -30,23 +29,25 @@ namespace NORNEZA.Infrastructure.Api
 
         #region 查询
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, include);
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, includes);
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, include);
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
 
-        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
-        {
-            var key = Guid.Parse(id);
-            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
-        }
+        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(Guid.Parse(id), includes);
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
 
         protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
 
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, include);
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
 
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
@@ -102,6 +103,49 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true));
+        /// 只保存指定字段
+        /// </summary>
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity, updateFields);
+
+        protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.AddEntityNoCommit(entity);
+        }
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity, updateFields);
+        }
+
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
+
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit(expression, false);
+
+        protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
+
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+
+        protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
+
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit(expression));
+
+        protected void DeleteEntity(Expression<Func<T, bool>> expression)
+            => DeleteEntity<T>(expression);
 
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
@@ -116,6 +160,18 @@ namespace NORNEZA.Infrastructure.Api
         {
             action();
             CommonService.Commit();
+        }
+
+        /// <summary>
+        /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
+        /// </summary>
+        protected void WitCommitTransaction(Action action)
+        {
+            using (var transaction = ServiceLocator.Instance.GetService<IRepository>().BeginTransaction())
+            {
+                action();
+                transaction.Commit();
+            }
         }
 
         #endregion
@@ -152,6 +208,7 @@ namespace NORNEZA.Infrastructure.Api
 
         /// <summary>
         /// 执行并填充分页结果；异常返回失败结果及其消息
+        /// 执行分页查询并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
             => SafePaged(() =>
@@ -208,6 +265,33 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<T>();
+                action(result);
+                return result;
+            });
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+            => WitPaged<T>(null, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+            => WitOrderPaged<T>(null, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
+
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntities(expression, filter));
 
@@ -235,17 +319,11 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<bool> WitDelete(string id)
             => WitDelete<T>(id);
 
-        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
-
         /// <summary>
         /// 物理删除
         /// </summary>
         protected JsonActionResult<bool> WitRealDelete(string id)
             => WitRealDelete<T>(id);
-
-        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
 
         /// <summary>
         /// 批量软删除，ids 以逗号分隔
@@ -258,9 +336,6 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<bool> WitRealBatchDelete(string ids)
             => WitRealDelete<T>(ids);
-
-        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
-            => WitRealDelete<TEntity>(ids);
 
         #endregion
     }

@@ -71,5 +71,11 @@ namespace NORNEZA.Infrastructure.Core
         {
             return OrgId;
         }
+
+
+        /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
     }
 }

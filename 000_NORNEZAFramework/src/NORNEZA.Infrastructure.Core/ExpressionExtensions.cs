@@ -15,6 +15,22 @@ namespace NORNEZA.Infrastructure.Core
             var parameter = left.Parameters[0];
             var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
             return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, body), parameter);
+    /// 查询条件的组合
+    /// </summary>
+    public static class ExpressionExtensions
+    {
+        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
+            => Combine(left, right, Expression.AndAlso);
+
+        public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
+            => Combine(left, right, Expression.OrElse);
+
+        private static Expression<Func<T, bool>> Combine<T>(Expression<Func<T, bool>> left, Expression<Func<T, bool>> right, Func<Expression, Expression, BinaryExpression> merge)
+        {
+            if (left == null) return right;
+            if (right == null) return left;
+            var body = new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body);
+            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), left.Parameters);
         }
 
         private class ParameterReplacer : ExpressionVisitor
@@ -30,6 +46,7 @@ namespace NORNEZA.Infrastructure.Core
 
             protected override Expression VisitParameter(ParameterExpression node)
                 => node == from ? to : base.VisitParameter(node);
+            protected override Expression VisitParameter(ParameterExpression node) => node == from ? to : base.VisitParameter(node);
         }
     }
 }
