@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         public string NAME { get; set; }
+
+        /// <summary>
+        /// 班组人员
+        /// </summary>
+        public List<T_FM_TEAM_PERSON> Nav_TeamPersons { get; set; }
     }
 }

@@ -100,6 +100,16 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
+        {
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+        }
 
         #region 查询
 
@@ -192,6 +202,13 @@ namespace NORNEZA.Infrastructure.Api
             return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
         }
 
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, include);
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
 
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
@@ -249,6 +266,26 @@ namespace NORNEZA.Infrastructure.Api
 
         /// <summary>
         /// 保存树节点
+        /// 批量保存并提交
+        /// </summary>
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+        /// <summary>
+        /// 物理删除满足条件的数据并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 物理删除并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true));
+        /// 只保存指定字段
         /// </summary>
         protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
             => UpdateEntity(entity);
@@ -356,6 +393,8 @@ namespace NORNEZA.Infrastructure.Api
 
         /// <summary>
         /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// 执行并填充分页结果；异常返回失败结果及其消息
+        /// 执行分页查询并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
             => SafePaged(() =>
