@@ -9,6 +9,20 @@ namespace NORNEZA.Infrastructure.Api
     /// </summary>
     public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
+        #region 保存与删除
+
+        protected void DeleteEntity(Expression<Func<T, bool>> expression)
+            => DeleteEntity<T>(expression);
+
+        #endregion
+
+        #region 错误处理
+
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafeGetPagedData<T>(action);
+
+        #endregion
+
         #region 通用接口
 
         protected IEnumerable<T> GetEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
@@ -35,16 +49,6 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
-        /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<T>();
-                action(result);
-                return result;
-            });
 
         /// <summary>
         /// 软删除：置 IS_DELETED

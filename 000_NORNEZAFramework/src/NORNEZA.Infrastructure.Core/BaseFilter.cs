@@ -25,6 +25,16 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreOrgRule { get; set; }
 
         /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
+        /// <summary>
+        /// 需要的字段（返回完整实体时包含它们）
+        /// </summary>
+        public SelectFieldList SelectField { get; set; } = new SelectFieldList();
+
+        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();
@@ -58,11 +68,6 @@ namespace NORNEZA.Infrastructure.Core
         /// 指定的租户
         /// </summary>
         public string SpecifyTenant { get; set; }
-
-        /// <summary>
-        /// 只取的字段；为空时取全部
-        /// </summary>
-        public string[] SelectField { get; set; }
 
         /// <summary>
         /// 组织
