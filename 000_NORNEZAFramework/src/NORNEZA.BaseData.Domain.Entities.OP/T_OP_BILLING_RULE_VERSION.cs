@@ -10,6 +10,6 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
         /// <summary>
         /// 计费规则
         /// </summary>
-        public Guid RULE_ID { get; set; }
+        public Guid? RULE_ID { get; set; }
     }
 }

@@ -10,6 +10,6 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
         /// <summary>
         /// 公告
         /// </summary>
-        public Guid NOTICE_ID { get; set; }
+        public Guid? NOTICE_ID { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
         /// <summary>
         /// 租户
         /// </summary>
-        public Guid TENANT_ID { get; set; }
+        public Guid? TENANT_ID { get; set; }
 
         /// <summary>
         /// 租户

@@ -244,7 +244,7 @@ namespace NORNEZA.PF.WebApi
                 if (!string.IsNullOrEmpty(connUrl))
                 {
                     connUrl += "?deskey=" + DesKey;
-                    encryptConns = WebUtils.Get<List<string>>(connUrl);
+                    encryptConns = WebUtils.Get<JsonActionResult<List<string>>>(connUrl)?.Data;
                 }
             }
             //解密
