@@ -26,7 +26,7 @@ namespace NORNEZA.Infrastructure.EF
                 ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()), expression, filter, order, include);
 
         /// <summary>
-        /// 未删除的行，按导航、条件、组织、关键字、过滤组、排序与所选字段
+        /// 未删除的行，按导航、条件、组织、关键字、过滤组与排序
         /// </summary>
         public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
@@ -51,10 +51,7 @@ namespace NORNEZA.Infrastructure.EF
             var group = QueryExpressions.Group<T>(filter.FilterGroup);
             if (group != null)
                 query = query.Where(group);
-            if (order)
-                query = QueryExpressions.Order(query, filter);
-            var select = QueryExpressions.Select<T>(filter.SelectField);
-            return select != null ? query.Select(select) : query;
+            return order ? QueryExpressions.Order(query, filter) : query;
         }
 
         public T GetEntity<T>(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include) where T : MesEntityBase, new()
