@@ -7,6 +7,7 @@ using System.Linq.Expressions;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

@@ -5,6 +5,7 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

@@ -3,6 +3,7 @@ using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

@@ -5,6 +5,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

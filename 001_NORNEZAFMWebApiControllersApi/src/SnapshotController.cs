@@ -8,6 +8,7 @@ using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -33,18 +34,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string PASSWORD { get; set; }
 
         public Guid? APPROVE_ROLE_ID { get; set; }
-
-
-        public string CODE { get; set; }
-
-
-        public Guid? DEPARTMENT_ID { get; set; }
-
-
-        public int ENABLE_STATUS { get; set; }
-
-
-        public string NAME { get; set; }
 
 
         [ForeignKey(nameof(APPROVE_ROLE_ID))]

@@ -71,11 +71,6 @@ namespace NORNEZA.Infrastructure.Core
 
 
         /// <summary>
-        /// 只取的字段（查询仍返回整行）
-        /// </summary>
-        public IEnumerable<string> SelectField { get; set; }
-
-        /// <summary>
         /// 树的层级，-1 为全部
         /// </summary>
         public int Level { get; set; }

@@ -3,18 +3,6 @@ using System.Linq.Expressions;
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 条件表达式的组合
-    /// </summary>
-    public static class ExpressionExtensions
-    {
-        /// <summary>
-        /// 两个条件同时满足
-        /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-        {
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, body), parameter);
     /// 查询条件的组合
     /// </summary>
     public static class ExpressionExtensions
@@ -22,19 +10,6 @@ namespace NORNEZA.Infrastructure.Core
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.AndAlso);
 
-    /// 条件表达式的组合
-    /// </summary>
-    public static class ExpressionExtensions
-    {
-        /// <summary>
-        /// 两个条件都成立
-        /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-            => Combine(left, right, Expression.AndAlso);
-
-        /// <summary>
-        /// 任一条件成立
-        /// </summary>
         public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.OrElse);
 
@@ -44,9 +19,6 @@ namespace NORNEZA.Infrastructure.Core
             if (right == null) return left;
             var body = new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body);
             return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), left.Parameters);
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), parameter);
         }
 
         private class ParameterReplacer : ExpressionVisitor
@@ -60,8 +32,6 @@ namespace NORNEZA.Infrastructure.Core
                 this.to = to;
             }
 
-            protected override Expression VisitParameter(ParameterExpression node)
-                => node == from ? to : base.VisitParameter(node);
             protected override Expression VisitParameter(ParameterExpression node) => node == from ? to : base.VisitParameter(node);
         }
     }

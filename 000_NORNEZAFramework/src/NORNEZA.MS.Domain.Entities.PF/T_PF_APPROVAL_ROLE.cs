@@ -7,5 +7,6 @@ namespace NORNEZA.MS.Domain.Entities.PF
     /// </summary>
     public class T_PF_APPROVAL_ROLE : MesEntityBase
     {
+        public string NAME { get; set; }
     }
 }
