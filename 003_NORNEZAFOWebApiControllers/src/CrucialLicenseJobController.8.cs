@@ -15,6 +15,7 @@ using NORNEZA.BaseData.Domain;
 using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Entities.OG;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -15,6 +15,7 @@ using BaseData = NORNEZA.BaseData.Domain.Entities;
 
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

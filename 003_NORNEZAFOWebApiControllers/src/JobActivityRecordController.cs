@@ -17,6 +17,7 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Principal;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

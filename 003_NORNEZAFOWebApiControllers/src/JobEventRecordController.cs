@@ -7,6 +7,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

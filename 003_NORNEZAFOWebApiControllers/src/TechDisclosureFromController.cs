@@ -13,6 +13,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+
 namespace NORNEZA.FO.WebApi.Controllers
 {
     /// <summary>  

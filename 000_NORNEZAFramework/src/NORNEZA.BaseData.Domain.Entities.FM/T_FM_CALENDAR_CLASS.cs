@@ -7,5 +7,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_CALENDAR_CLASS : MesEntityBase
     {
+
+        /// <summary>
+        /// CLASS_ID
+        /// </summary>
+        public Guid? CLASS_ID { get; set; }
+
+        /// <summary>
+        /// CALENDAR_ID
+        /// </summary>
+        public Guid? CALENDAR_ID { get; set; }
     }
 }

@@ -8,5 +8,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_DEPARTMENT : MesEntityBase
     {
+
+        /// <summary>
+        /// DEPARTMENT_TYPE
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
+
+        /// <summary>
+        /// PARENT_ID
+        /// </summary>
+        public Guid? PARENT_ID { get; set; }
     }
 }

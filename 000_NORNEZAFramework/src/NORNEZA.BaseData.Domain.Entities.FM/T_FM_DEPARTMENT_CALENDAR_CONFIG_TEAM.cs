@@ -7,5 +7,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM : MesEntityBase
     {
+
+        /// <summary>
+        /// TEAM_ID
+        /// </summary>
+        public Guid? TEAM_ID { get; set; }
+
+        /// <summary>
+        /// Nav_DepartmentCalendarConfig
+        /// </summary>
+        public T_FM_DEPARTMENT_CALENDAR_CONFIG Nav_DepartmentCalendarConfig { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -230,15 +231,6 @@ namespace NORNEZA.Infrastructure.Api
             => WitEntity<T>(expression, filter);
 
         /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<T>();
-                action(result);
-                return result;
-            });
         /// 仅按过滤条件查询（无附加表达式）
         /// </summary>
         protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)

@@ -42,14 +42,11 @@ namespace NORNEZA.Infrastructure.Core
         public string Parameter6 { get; set; }
 
         /// <summary>
-        /// 参数10
-        /// </summary>
-        public string Parameter10 { get; set; }
-
-        /// <summary>
         /// 参数11
         /// </summary>
         public string Parameter11 { get; set; }
+
+        /// <summary>
         /// 附加参数7
         /// </summary>
         public string Parameter7 { get; set; }

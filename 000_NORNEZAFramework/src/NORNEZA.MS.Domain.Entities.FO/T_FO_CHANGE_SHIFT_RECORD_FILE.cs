@@ -7,5 +7,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CHANGE_SHIFT_RECORD_FILE : MesEntityBase
     {
+
+        /// <summary>
+        /// CHANGE_SHIFT_RECORD_ID
+        /// </summary>
+        public Guid? CHANGE_SHIFT_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// IMG_FILE_ID
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -7,5 +8,60 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_JOB : MesEntityBase
     {
+
+        /// <summary>
+        /// Nav_SafeConfirms
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
+
+        /// <summary>
+        /// Nav_SafeMeasures
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
+
+        /// <summary>
+        /// Nav_DealMeasures
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_DEAL_MEASURE> Nav_DealMeasures { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// APPLY_USER_ID
+        /// </summary>
+        public Guid? APPLY_USER_ID { get; set; }
+
+        /// <summary>
+        /// SHIFT_MEETING_RECORD_ID
+        /// </summary>
+        public Guid? SHIFT_MEETING_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// IS_AUTO
+        /// </summary>
+        public int IS_AUTO { get; set; }
+
+        /// <summary>
+        /// AUDIT_LEVEL
+        /// </summary>
+        public int AUDIT_LEVEL { get; set; }
+
+        /// <summary>
+        /// JOB_SCHEME_ID
+        /// </summary>
+        public Guid? JOB_SCHEME_ID { get; set; }
     }
 }

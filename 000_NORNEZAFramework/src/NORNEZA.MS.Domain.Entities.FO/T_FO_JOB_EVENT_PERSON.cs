@@ -7,5 +7,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_JOB_EVENT_PERSON : MesEntityBase
     {
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// JOB_EVENT_RECORD_ID
+        /// </summary>
+        public Guid? JOB_EVENT_RECORD_ID { get; set; }
     }
 }

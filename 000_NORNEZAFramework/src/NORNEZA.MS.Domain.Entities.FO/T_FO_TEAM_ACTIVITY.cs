@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -7,5 +8,35 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_TEAM_ACTIVITY : MesEntityBase
     {
+
+        /// <summary>
+        /// TA_STATUS
+        /// </summary>
+        public int TA_STATUS { get; set; }
+
+        /// <summary>
+        /// Nav_Taem
+        /// </summary>
+        public T_FM_TEAM Nav_Taem { get; set; }
+
+        /// <summary>
+        /// Nav_TeamActivityUser
+        /// </summary>
+        public List<T_FO_TEAM_ACTIVITY_USER> Nav_TeamActivityUser { get; set; }
+
+        /// <summary>
+        /// Nav_TeamActivityFile
+        /// </summary>
+        public List<T_FO_TEAM_ACTIVITY_FILE> Nav_TeamActivityFile { get; set; }
+
+        /// <summary>
+        /// ACTIVITY_TIME
+        /// </summary>
+        public DateTime? ACTIVITY_TIME { get; set; }
+
+        /// <summary>
+        /// TEAM_ID
+        /// </summary>
+        public Guid? TEAM_ID { get; set; }
     }
 }

@@ -8,5 +8,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_LINK_POST : MesEntityBase
     {
+
+        /// <summary>
+        /// POST_ID
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// OPERATION_LINK_ID
+        /// </summary>
+        public Guid? OPERATION_LINK_ID { get; set; }
     }
 }

@@ -3,9 +3,9 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 通知任务
+    /// 【T_FM_POST】
     /// </summary>
-    public class T_FM_NOTIFICATION_TASK : MesEntityBase
+    public class T_FM_POST : MesEntityBase
     {
     }
 }
