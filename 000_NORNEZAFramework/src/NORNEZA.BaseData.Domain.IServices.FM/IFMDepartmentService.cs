@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMDepartmentService : IDomainService
     {
+        /// <summary>
+        /// 把 parentIds 及其全部下级部门加入 departmentIds
+        /// </summary>
+        void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds);
     }
 }

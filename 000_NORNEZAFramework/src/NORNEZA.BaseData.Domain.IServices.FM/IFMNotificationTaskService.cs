@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,39 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMNotificationTaskService : IDomainService
     {
+        /// <summary>
+        /// 一个用户的待办（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+
+        /// <summary>
+        /// 每个用户一条待办，标题相同（不保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+
+        /// <summary>
+        /// 逐个用户一条待办，标题与业务数据按位置对应（不保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+
+        /// <summary>
+        /// 待办置为已处理（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode);
+
+        /// <summary>
+        /// 按标题、业务数据、用户逐条发待办，连同 action 的变更一次提交
+        /// </summary>
+        void SendNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Action action);
+
+        /// <summary>
+        /// 发待办并办结当前待办，连同 action 的变更一次提交
+        /// </summary>
+        void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action);
+
+        /// <summary>
+        /// 办结待办，连同 action 的变更一次提交
+        /// </summary>
+        void NotificationTaskFinish(Guid taskId, Action action);
     }
 }

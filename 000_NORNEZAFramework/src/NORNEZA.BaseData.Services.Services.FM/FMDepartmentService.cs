@@ -1,4 +1,6 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.BaseData.Services.Services.FM
@@ -8,5 +10,19 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMDepartmentService : DomainServiceBase, IFMDepartmentService
     {
+        public void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds)
+        {
+            var departments = CommonService.GetEntities<T_FM_DEPARTMENT>(null, new BaseFilter(orgId), false).ToList();
+            var result = departmentIds;
+            var queue = new Queue<Guid>(parentIds ?? new List<Guid>());
+            while (queue.Count > 0)
+            {
+                var id = queue.Dequeue();
+                if (!result.Contains(id))
+                    result.Add(id);
+                foreach (var child in departments.Where(t => t.PARENT_ID == id && !result.Contains(t.ID)))
+                    queue.Enqueue(child.ID);
+            }
+        }
     }
 }

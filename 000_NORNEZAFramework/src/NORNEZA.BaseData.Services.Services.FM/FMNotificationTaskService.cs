@@ -1,4 +1,6 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.BaseData.Services.Services.FM
@@ -8,5 +10,67 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMNotificationTaskService : DomainServiceBase, IFMNotificationTaskService
     {
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        {
+            return new T_FM_NOTIFICATION_TASK
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = orgId,
+                NOTICE_TITLE = title,
+                SOURCE_DATA_ID = dataId,
+                USER_ID = userId,
+                USER_NAME = userName,
+                TASK_STARTDT = startTime,
+                TASK_ENDDT = endTime,
+                NOTICE_TYPE = noticeType,
+                NOTICE_STATUS = 0,
+                SOURCE_FORMCODE = formCode,
+            };
+        }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        }
+
+        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode)
+        {
+            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                return null;
+            task.NOTICE_STATUS = 1;
+            task.TASK_DT = DateTime.Now;
+            if (dataId != Guid.Empty)
+                task.SOURCE_DATA_ID = dataId;
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+        public void SendNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Action action)
+        {
+            foreach (var task in InsertUserNoticeTaskModels(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode))
+                CommonService.AddEntityNoCommit(task);
+            action?.Invoke();
+            CommonService.Commit();
+        }
+
+        public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
+        {
+            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
+        }
+
+        public void NotificationTaskFinish(Guid taskId, Action action)
+        {
+            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            action?.Invoke();
+            CommonService.Commit();
+        }
     }
 }

@@ -118,6 +118,8 @@ namespace NORNEZA.Infrastructure.EF
         /// </summary>
         public void UpdateEntityNoCommit<T>(T entity) where T : MesEntityBase, new()
         {
+            if (entity == null)
+                return;
             var existing = entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
             if (existing == null)
             {

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -11,7 +12,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// USER_ID
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public Guid USER_ID { get; set; }
 
         /// <summary>
         /// USER_SHIFT_STATUS
@@ -22,5 +23,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// CHANGE_SHIFT_RECORD_ID
         /// </summary>
         public Guid? CHANGE_SHIFT_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 接班人
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

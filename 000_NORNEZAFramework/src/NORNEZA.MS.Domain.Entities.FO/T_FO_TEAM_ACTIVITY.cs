@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
@@ -17,6 +18,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Taem
         /// </summary>
+        [ForeignKey(nameof(TEAM_ID))]
         public T_FM_TEAM Nav_Taem { get; set; }
 
         /// <summary>
@@ -32,11 +34,17 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// ACTIVITY_TIME
         /// </summary>
-        public DateTime? ACTIVITY_TIME { get; set; }
+        public DateTime ACTIVITY_TIME { get; set; }
 
         /// <summary>
         /// TEAM_ID
         /// </summary>
         public Guid? TEAM_ID { get; set; }
+
+        /// <summary>
+        /// 操作：0 提交，其他为保存
+        /// </summary>
+        [NotMapped]
+        public int OpType { get; set; }
     }
 }
