@@ -58,5 +58,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         public Guid? USER_ID { get; set; }
+
+
+        /// <summary>
+        /// PARENT_ID
+        /// </summary>
+        public Guid? PARENT_ID { get; set; }
     }
 }

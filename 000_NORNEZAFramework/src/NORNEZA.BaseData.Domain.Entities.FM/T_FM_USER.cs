@@ -48,5 +48,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         public Guid? PERSON_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_Department
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
     }
 }

@@ -86,5 +86,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [NotMapped]
         public string OVER_TIME { get; set; }
+
+
+        /// <summary>
+        /// 审批角色
+        /// </summary>
+        public Guid? POST_ROLE_ID { get; set; }
     }
 }
