@@ -11,7 +11,6 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Services.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.BaseData.Domain.Entities.FM;

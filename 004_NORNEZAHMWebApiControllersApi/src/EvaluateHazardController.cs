@@ -1,13 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.BaseData.Domain.ApiModel;
-using NORNEZA.BaseData.Domain.ApiModel.Filter;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.Common.Request;
-using NORNEZA.Infrastructure.Api.Polices;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Services.EF.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json.Linq;

@@ -11,8 +11,6 @@ using NORNEZA.MS.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.BS;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.IServices;
-using NORNEZA.MS.Domain.IServices.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;

@@ -385,9 +385,9 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <param name="entity">更新模型</param>
         /// <returns>批量编辑</returns>
         [HttpPost, Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody]BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
         {
-            return WitBantchUpdate(entity: entity.Data);
+            return WitBantchUpdate(entities: entity.Data);
         }
         /// <summary>
         /// 批量删除[风险评价计划]

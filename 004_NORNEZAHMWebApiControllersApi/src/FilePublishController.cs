@@ -2,25 +2,20 @@ using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.FilterModel.FM;
-using NORNEZA.BaseData.Domain.FilterModel.PF;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Domain.Parameter;
-using NORNEZA.BaseData.Domain.Parameter.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.QM;
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Enums.FM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {
@@ -430,7 +425,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 //所有发布部门
                 var departmentIds = entity.Nav_Area.Where(t => t.DEPARTMENT_ID != null).Select(x => x.DEPARTMENT_ID.Value).Distinct().ToList();
                 var departments = GetEntities<T_FM_DEPARTMENT>(t => departmentIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
-                var treamdepart = departments.Where(x => x.DEPARTMENT_TYPE == (int)DEPARTMENTENUM.Team).ToList();
+                var treamdepart = departments.Where(x => x.DEPARTMENT_TYPE == (int)FMDepartmentType.Team).ToList();
 
                 if (treamdepart != null && treamdepart.Any())
                 {
@@ -538,8 +533,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var model = GetEntities<T_HM_FILE_PUBLISH>(t => !t.IS_DELETED && t.CREATE_TIME >= DateTime.Now.Date, new BaseFilter(filter.OrgId)).OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
 
                 var year = DateTime.Now.Year;
-                var month = DateTime.Now.Month.PadLeft(2, '0');
-                var day = DateTime.Now.Day.PadLeft(2, '0');
+                var month = DateTime.Now.Month.ToString().PadLeft(2, '0');
+                var day = DateTime.Now.Day.ToString().PadLeft(2, '0');
 
                 if (model == null)
                 {

@@ -6,12 +6,11 @@ using Microsoft.AspNetCore.Mvc;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Utility.TreeNode;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.IServices;
-
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {
@@ -44,16 +43,16 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 T_FM_NOTIFICATION_TASK? finishNotice = null;
                 if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                 {
-                    entity.STATUS = FOPreMeetingStatusEnum.执行中;
+                    entity.STATUS = FOPreMeetingStatusEnum.Process;
                     var sendVals = new List<string> { };
                     var users_ids = new List<Guid>();
                     var users_names = new List<string>();
                     var taskIds = new List<Guid>();
-                    var usersWait = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.否);
+                    var usersWait = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
                     if (usersWait.Count() > 0)
                     {
                         var fmusers = GetEntities<T_FM_USER>(null, new BaseFilter(entity.ORG_ID));
-                        var waitUserIds = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.否).Select(t => t.USER_ID).Distinct();
+                        var waitUserIds = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo).Select(t => t.USER_ID).Distinct();
                         foreach (var user in waitUserIds)
                         {
                             var fmuser = fmusers.Where(t => t.ID == user).FirstOrDefault();
@@ -69,7 +68,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     }
                     else
                     {
-                        entity.STATUS = FOPreMeetingStatusEnum.已完成;
+                        entity.STATUS = FOPreMeetingStatusEnum.Finish;
                         entity.APPROVECODE = DateTime.Now.ToString("yyyyMMddHHmmss");
                         MFlowPermitService.InsertApprove(entity.APPROVECODE, "HM100", "", entity.ID, "HM099_SHOWPRINT"
                             , entity.TaskID, true, () =>
@@ -108,7 +107,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             {
 
                 var record = GetEntity<T_HM_HAZARD_RECORD>(entity.ID.ToString());
-                if (record.STATUS != FOPreMeetingStatusEnum.执行中)
+                if (record.STATUS != FOPreMeetingStatusEnum.Process)
                     return false;
 
                 var sessionOrgId = AppContext.CurrentSession.OrgId;
@@ -140,15 +139,15 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var currUsers = users.Where(t => t.USER_ID == userId);
                 foreach (var user in currUsers)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.是;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.Done;
                     user.MODIFY_TIME = DateTime.Now;
                 }
 
-                var remainUserCount = users.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.否);
+                var remainUserCount = users.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
                 if (remainUserCount == 0)
                 {
                     entity = GetEntity<T_HM_HAZARD_RECORD>(entity.ID.ToString());
-                    entity.STATUS = FOPreMeetingStatusEnum.已完成;
+                    entity.STATUS = FOPreMeetingStatusEnum.Finish;
                     MFlowPermitService.InsertApprove(DateTime.Now.ToString("yyyyMMddHHmmss"), "HM100", "", entity.ID, "HM099_SHOWPRINT", taskid, true, () =>
                     {
                         if (currUsers != null)
@@ -200,9 +199,9 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var recordUsers = GetEntities<T_HM_HAZARD_RECORD_USER>(t => t.RECORD_ID == entity.DATA_ID&&t.USER_ID!=record.NOTE_TAKER_ID, new BaseFilter(record.ORG_ID));
                 foreach (var user in recordUsers)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.否;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.UnDo;
                 }
-                record.STATUS = FOPreMeetingStatusEnum.被驳回;
+                record.STATUS = FOPreMeetingStatusEnum.Reject;
                 T_FM_NOTIFICATION_TASK sendNotice = NotificationTaskService.InsertUserNoticeTaskModel("职业危害辨识记录-驳回", entity.DATA_ID, record.ORG_ID, record.NOTE_TAKER_ID.Value, record.Nav_NoteTaker.NAME, DateTime.Now, DateTime.Parse(DateTime.Now.AddDays(1).ToShortDateString() + " 23:59:59"), 0, OpenPageConstant.HM100RESULTEPAGE);
                 UnifiedCommit(() =>
                 {

@@ -1,7 +1,4 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.DBConfig.FM;
-using NORNEZA.BaseData.Domain.DBConfig.HM;
-using NORNEZA.BaseData.Domain.DBConfig.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
@@ -319,8 +316,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 }
                 UnifiedCommit(() =>
                 {
-                    if (currUser.Any()) BantchUpdateEntity(currUser, "DEAL_STATUS");
-                    if (currDetail.Any()) BantchUpdateEntity(currDetail, "DEAL_STATUS");
+                    if (currUser.Any()) BantchUpdateEntityNoCommit(currUser, "DEAL_STATUS");
+                    if (currDetail.Any()) BantchUpdateEntityNoCommit(currDetail, "DEAL_STATUS");
                     if (entity != null)
                         UpdateEntityNoCommit(entity, "STATUS");
                     if (hazardRecords != null && hazardRecords.Any()) BantchAddEntityNoCommit(hazardRecords);

@@ -7,5 +7,19 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_CODE_RULE_SERIAL : MesEntityBase
     {
+        /// <summary>
+        /// CODE_TYPE
+        /// </summary>
+        public int CODE_TYPE { get; set; }
+
+        /// <summary>
+        /// SERIAL_DATE
+        /// </summary>
+        public string SERIAL_DATE { get; set; }
+
+        /// <summary>
+        /// SERIAL
+        /// </summary>
+        public int SERIAL { get; set; }
     }
 }

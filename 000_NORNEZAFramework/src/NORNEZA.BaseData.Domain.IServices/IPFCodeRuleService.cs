@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices
@@ -7,5 +8,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFCodeRuleService : IDomainService
     {
+        /// <summary>
+        /// 生成 filter.Count 个编码，以逗号分隔
+        /// </summary>
+        string NewGenSerial(SystemCodeFilter filter);
     }
 }

@@ -32,7 +32,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public List<string> Include { get; set; } = new List<string>();
+        public ICollection<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -62,6 +62,16 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 组织
         /// </summary>
+        /// <summary>
+        /// 只取这些字段
+        /// </summary>
+        public ICollection<string> SelectField { get; set; }
+
+        /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
         public Guid? GetOrgId()
         {
             return OrgId;

@@ -15,6 +15,7 @@ namespace NORNEZA.Infrastructure.Core
         int GetCount<T>(Expression<Func<T, bool>> expression, BaseFilter filter) where T : MesEntityBase, new();
         void AddEntityNoCommit<T>(T entity) where T : MesEntityBase, new();
         void UpdateEntityNoCommit<T>(T entity) where T : MesEntityBase, new();
+        void UpdateEntityNoCommit<T>(T entity, params string[] updateFields) where T : MesEntityBase, new();
         void DeleteEntityNoCommit<T>(IEnumerable<Guid> ids, bool real) where T : MesEntityBase, new();
         int Commit();
     }

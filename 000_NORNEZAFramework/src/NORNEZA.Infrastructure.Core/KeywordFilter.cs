@@ -9,5 +9,10 @@ namespace NORNEZA.Infrastructure.Core
         /// 关键字，匹配编号或名称
         /// </summary>
         public string Keyword { get; set; }
+
+        /// <summary>
+        /// 附加参数
+        /// </summary>
+        public string Parameter1 { get; set; }
     }
 }

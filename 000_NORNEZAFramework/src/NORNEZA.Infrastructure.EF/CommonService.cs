@@ -121,6 +121,26 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         /// <summary>
+        /// 只更新给定的字段；无字段时同整行保存，行不存在时新增
+        /// </summary>
+        public void UpdateEntityNoCommit<T>(T entity, params string[] updateFields) where T : MesEntityBase, new()
+        {
+            var existing = entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
+            if (existing == null || updateFields == null || updateFields.Length == 0)
+            {
+                UpdateEntityNoCommit(entity);
+                return;
+            }
+            if (ReferenceEquals(existing, entity))
+                return;
+            foreach (var field in updateFields)
+            {
+                var property = typeof(T).GetProperty(field) ?? throw new BusinessException("字段不存在：" + field);
+                property.SetValue(existing, property.GetValue(entity));
+            }
+        }
+
+        /// <summary>
         /// 删除：real 为物理删除，否则置 IS_DELETED；不存在的主键报错
         /// </summary>
         public void DeleteEntityNoCommit<T>(IEnumerable<Guid> ids, bool real) where T : MesEntityBase, new()

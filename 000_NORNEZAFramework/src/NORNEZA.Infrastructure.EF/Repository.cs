@@ -16,7 +16,15 @@ namespace NORNEZA.Infrastructure.EF
 
         public IQueryable<T> Query<T>() where T : MesEntityBase => context.Set<T>();
 
-        public void Add<T>(T entity) where T : MesEntityBase => context.Set<T>().Add(entity);
+        /// <summary>
+        /// 新增这一行：只取它的字段，不连同导航上的对象
+        /// </summary>
+        public void Add<T>(T entity) where T : MesEntityBase
+        {
+            var row = (T)Activator.CreateInstance(entity.GetType());
+            context.Entry(row).CurrentValues.SetValues(entity);
+            context.Entry(row).State = Microsoft.EntityFrameworkCore.EntityState.Added;
+        }
 
         public T Find<T>(Guid id) where T : MesEntityBase => context.Set<T>().Find(id);
 

@@ -41,6 +41,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<PFLabelService>().As<IPFLabelService>().InstancePerLifetimeScope();
             builder.RegisterType<PFMenuService>().As<IPFMenuService>().InstancePerLifetimeScope();
             builder.RegisterType<PFAppMenuService>().As<IPFAppMenuService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackService>().As<IPFApproveCallBackService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Sys.FMOrganizationService>().As<BaseData.Domain.IServices.IFMOrganizationService>().InstancePerLifetimeScope();
             builder.RegisterType<EntityOperateService>().As<IEntityOperateService>().InstancePerLifetimeScope();
             builder.RegisterType<MesLogService>().As<IMesLog>().InstancePerLifetimeScope();

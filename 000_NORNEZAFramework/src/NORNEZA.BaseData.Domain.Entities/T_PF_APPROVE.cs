@@ -1,0 +1,52 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_APPROVE
+    /// </summary>
+    public class T_PF_APPROVE : MesEntityBase
+    {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// APPROVE_CODE
+        /// </summary>
+        public string APPROVE_CODE { get; set; }
+
+        /// <summary>
+        /// DATA_ID
+        /// </summary>
+        public Guid DATA_ID { get; set; }
+
+        /// <summary>
+        /// TABLE_CODE
+        /// </summary>
+        public string TABLE_CODE { get; set; }
+
+        /// <summary>
+        /// APPROVE_STATUS
+        /// </summary>
+        public int APPROVE_STATUS { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveDetails
+        /// </summary>
+        [ForeignKey("APPROVE_ID")]
+        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+
+        /// <summary>
+        /// REMARK
+        /// </summary>
+        public string REMARK { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace NORNEZA.BaseData.Domain.Enums
+{
+    /// <summary>
+    /// 停用状态
+    /// </summary>
+    public enum WFDisableStatusEnum
+    {
+        /// <summary>
+        /// 正常
+        /// </summary>
+        Normal = 0,
+
+        /// <summary>
+        /// 停用
+        /// </summary>
+        Enable = 1,
+    }
+}

@@ -1,0 +1,26 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.IServices
+{
+    /// <summary>
+    /// 审批回调服务
+    /// </summary>
+    public interface IPFApproveCallBackService : IDomainService
+    {
+        /// <summary>
+        /// 审批完毕的回调：callBackName 的审批（数据 id）置为审批完毕
+        /// </summary>
+        bool CallBack(string callBackName, string id);
+
+        /// <summary>
+        /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办（不保存）
+        /// </summary>
+        bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg);
+
+        /// <summary>
+        /// 数据最近一次审批的驳回意见
+        /// </summary>
+        string RejectContent(Guid dataId);
+    }
+}

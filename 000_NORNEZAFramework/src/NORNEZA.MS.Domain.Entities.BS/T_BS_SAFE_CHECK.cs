@@ -1,0 +1,56 @@
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.BS
+{
+    /// <summary>
+    /// T_BS_SAFE_CHECK
+    /// </summary>
+    public class T_BS_SAFE_CHECK : MesEntityBase
+    {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// ENABLE_STATUS
+        /// </summary>
+        public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// CREACTTYPE
+        /// </summary>
+        public CREACTTYPEEnum CREACTTYPE { get; set; }
+
+        /// <summary>
+        /// DEPARTMENTID
+        /// </summary>
+        public Guid? DEPARTMENTID { get; set; }
+
+        /// <summary>
+        /// RISKSTATE
+        /// </summary>
+        public int RISKSTATE { get; set; }
+
+        /// <summary>
+        /// STATUCHECK
+        /// </summary>
+        public int STATUCHECK { get; set; }
+
+        /// <summary>
+        /// STATUSPLAN
+        /// </summary>
+        public int STATUSPLAN { get; set; }
+
+        /// <summary>
+        /// USERID_DOPLAN
+        /// </summary>
+        public Guid? USERID_DOPLAN { get; set; }
+    }
+}

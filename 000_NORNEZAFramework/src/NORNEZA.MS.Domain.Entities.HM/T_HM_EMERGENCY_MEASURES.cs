@@ -1,0 +1,15 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_EMERGENCY_MEASURES
+    /// </summary>
+    public class T_HM_EMERGENCY_MEASURES : MesEntityBase
+    {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_EVALUATE_RESULT_HAZARD_EMERGENCY_MEASURES
+    /// </summary>
+    public class T_HM_EVALUATE_RESULT_HAZARD_EMERGENCY_MEASURES : MesEntityBase
+    {
+        /// <summary>
+        /// EVALUATION_HAZARD_ID
+        /// </summary>
+        public Guid? EVALUATION_HAZARD_ID { get; set; }
+
+        /// <summary>
+        /// EMERGENCY_MEASURES_ID
+        /// </summary>
+        public Guid? EMERGENCY_MEASURES_ID { get; set; }
+
+        /// <summary>
+        /// Nav_EmergencyMeasures
+        /// </summary>
+        [ForeignKey("EMERGENCY_MEASURES_ID")]
+        public T_HM_EMERGENCY_MEASURES Nav_EmergencyMeasures { get; set; }
+    }
+}

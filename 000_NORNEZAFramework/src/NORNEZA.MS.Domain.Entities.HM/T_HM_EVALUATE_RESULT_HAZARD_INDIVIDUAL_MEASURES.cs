@@ -1,0 +1,27 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_EVALUATE_RESULT_HAZARD_INDIVIDUAL_MEASURES
+    /// </summary>
+    public class T_HM_EVALUATE_RESULT_HAZARD_INDIVIDUAL_MEASURES : MesEntityBase
+    {
+        /// <summary>
+        /// EVALUATION_HAZARD_ID
+        /// </summary>
+        public Guid? EVALUATION_HAZARD_ID { get; set; }
+
+        /// <summary>
+        /// INDIVIDUAL_MEASURES_ID
+        /// </summary>
+        public Guid? INDIVIDUAL_MEASURES_ID { get; set; }
+
+        /// <summary>
+        /// Nav_IndividualMeasures
+        /// </summary>
+        [ForeignKey("INDIVIDUAL_MEASURES_ID")]
+        public T_HM_INDIVIDUAL_MEASURES Nav_IndividualMeasures { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_EVALUATE_RESULT_RISK_MANAGEMENT_MEASURES
+    /// </summary>
+    public class T_HM_EVALUATE_RESULT_RISK_MANAGEMENT_MEASURES : MesEntityBase
+    {
+        /// <summary>
+        /// EVALUATION_RISK_ID
+        /// </summary>
+        public Guid? EVALUATION_RISK_ID { get; set; }
+
+        /// <summary>
+        /// MANAGEMENT_MEASURES_ID
+        /// </summary>
+        public Guid? MANAGEMENT_MEASURES_ID { get; set; }
+
+        /// <summary>
+        /// Nav_ManagementMeasures
+        /// </summary>
+        [ForeignKey("MANAGEMENT_MEASURES_ID")]
+        public T_HM_MANAGEMENT_MEASURES Nav_ManagementMeasures { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_EVALUATE_RISK_ENGINEERING_MEASURES
+    /// </summary>
+    public class T_HM_EVALUATE_RISK_ENGINEERING_MEASURES : MesEntityBase
+    {
+        /// <summary>
+        /// EVALUATION_RISK_ID
+        /// </summary>
+        public Guid? EVALUATION_RISK_ID { get; set; }
+
+        /// <summary>
+        /// ENGINEERING_MEASURES_ID
+        /// </summary>
+        public Guid? ENGINEERING_MEASURES_ID { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_HAZARD_TASK_IDENTIFYING
+    /// </summary>
+    public class T_HM_HAZARD_TASK_IDENTIFYING : MesEntityBase
+    {
+        /// <summary>
+        /// TASK_ID
+        /// </summary>
+        public Guid? TASK_ID { get; set; }
+
+        /// <summary>
+        /// IDENTIFYING_ID
+        /// </summary>
+        public Guid? IDENTIFYING_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Identifying
+        /// </summary>
+        public T_HM_IDENTIFYING Nav_Identifying { get; set; }
+
+        /// <summary>
+        /// Nav_Task
+        /// </summary>
+        [ForeignKey("TASK_ID")]
+        public T_HM_HAZARD_TASK Nav_Task { get; set; }
+    }
+}

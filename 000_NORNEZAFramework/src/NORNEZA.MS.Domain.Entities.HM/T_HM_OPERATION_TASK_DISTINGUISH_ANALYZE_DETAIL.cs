@@ -1,0 +1,49 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL
+    /// </summary>
+    public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL : MesEntityBase
+    {
+        /// <summary>
+        /// ANALYZE_ID
+        /// </summary>
+        public Guid? ANALYZE_ID { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        [ForeignKey("OPERATION_STEP_ID")]
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// WORK_PERMIT_TYPE_ID
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// Nav_WorkPermitType
+        /// </summary>
+        [ForeignKey("WORK_PERMIT_TYPE_ID")]
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// IS_MAINTASK
+        /// </summary>
+        public WFDisableStatusEnum IS_MAINTASK { get; set; }
+
+        /// <summary>
+        /// CYCLE_TYPE
+        /// </summary>
+        public int CYCLE_TYPE { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 评价等级
+    /// </summary>
+    public enum EvaluateLevelEnum
+    {
+        /// <summary>
+        /// 重大风险
+        /// </summary>
+        EvaluateLevel1 = 1,
+
+        /// <summary>
+        /// 较大风险
+        /// </summary>
+        EvaluateLevel2 = 2,
+
+        /// <summary>
+        /// 一般风险
+        /// </summary>
+        EvaluateLevel3 = 3,
+
+        /// <summary>
+        /// 低风险
+        /// </summary>
+        EvaluateLevel4 = 4,
+    }
+}

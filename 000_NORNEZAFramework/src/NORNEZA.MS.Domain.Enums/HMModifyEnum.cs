@@ -1,0 +1,23 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 修改类型
+    /// </summary>
+    public enum HMModifyEnum
+    {
+        /// <summary>
+        /// 正常
+        /// </summary>
+        Normal = 0,
+
+        /// <summary>
+        /// 新增
+        /// </summary>
+        ADD = 1,
+
+        /// <summary>
+        /// 合格（无修改）
+        /// </summary>
+        QUALIFIED = 2,
+    }
+}
