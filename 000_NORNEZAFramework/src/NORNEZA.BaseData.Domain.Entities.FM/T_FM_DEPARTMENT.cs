@@ -64,5 +64,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// PARENT_ID
         /// </summary>
         public Guid? PARENT_ID { get; set; }
+
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
     }
 }

@@ -54,5 +54,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// Nav_Department
         /// </summary>
         public T_FM_DEPARTMENT Nav_Department { get; set; }
+
+
+        /// <summary>
+        /// Nav_UserSignFiles
+        /// </summary>
+        [ForeignKey("USER_ID")]
+        public List<T_FM_USER_SIGN_FILE> Nav_UserSignFiles { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 文件路径
         /// </summary>
         public string FILE_PATH { get; set; }
+
+        /// <summary>
+        /// FILE_NAME
+        /// </summary>
+        public string FILE_NAME { get; set; }
     }
 }

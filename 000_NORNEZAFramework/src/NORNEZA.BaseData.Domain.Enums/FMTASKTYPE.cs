@@ -33,5 +33,17 @@ namespace NORNEZA.BaseData.Domain.Enums
 
         [Description("默认")]
         Default = 0,
+
+
+        /// <summary>
+        /// 业务操作任务
+        /// </summary>
+        BizOperationTask = 1,
+
+
+        /// <summary>
+        /// 流程服务任务
+        /// </summary>
+        PF_251_SERVICE_TASK = 2,
     }
 }

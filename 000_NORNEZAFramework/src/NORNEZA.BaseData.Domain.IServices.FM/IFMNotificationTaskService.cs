@@ -1,6 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
 {
@@ -54,5 +55,29 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 办结待办，连同 action 的变更一次提交
         /// </summary>
         void NotificationTaskFinish(Guid taskId, Action action);
+
+
+        /// <summary>
+        /// 待办的截止时间
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime);
+
+
+        /// <summary>
+        /// 取待办并置为完成（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId);
+
+
+        /// <summary>
+        /// 取待办并置为完成，改其打开的表单（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode);
+
+
+        /// <summary>
+        /// 发出一条待办并完成当前待办，执行 action，一并提交
+        /// </summary>
+        void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action);
     }
 }

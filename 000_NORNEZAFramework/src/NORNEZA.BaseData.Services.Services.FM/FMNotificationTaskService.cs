@@ -4,6 +4,9 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
@@ -104,6 +107,42 @@ namespace NORNEZA.BaseData.Services.Services.FM
             FOGetTaskFinishModel(taskId, Guid.Empty, null);
             action?.Invoke();
             CommonService.Commit();
+        }
+
+        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+
+
+        /// <summary>
+        /// 截止到次日结束
+        /// </summary>
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
+            => startTime.Date.AddDays(2).AddSeconds(-1);
+
+
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
+        {
+            var task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+            task.TASK_DT = DateTime.Now;
+            task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
+            return task;
+        }
+
+
+        public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)
+        {
+            var task = GetTaskFinishModel(taskId);
+            task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+
+        public void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action)
+        {
+            Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
+            NotificationTaskFinish(taskId, action);
         }
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -7,5 +8,28 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_HAZARD_TASK_IDENTIFYING : MesEntityBase
     {
+        /// <summary>
+        /// TASK_ID
+        /// </summary>
+        public Guid? TASK_ID { get; set; }
+
+
+        /// <summary>
+        /// IDENTIFYING_ID
+        /// </summary>
+        public Guid? IDENTIFYING_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_Identifying
+        /// </summary>
+        public T_HM_IDENTIFYING Nav_Identifying { get; set; }
+
+
+        /// <summary>
+        /// Nav_Task
+        /// </summary>
+        [ForeignKey("TASK_ID")]
+        public T_HM_HAZARD_TASK Nav_Task { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -7,5 +8,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS : MesEntityBase
     {
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+
+        /// <summary>
+        /// Nav_Details
+        /// </summary>
+        [ForeignKey("LICENSE_ANALYSIS_ID")]
+        public List<T_HM_LICENSE_ANALYSIS_DETAIL> Nav_Details { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_MONITOR_MEASURES : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

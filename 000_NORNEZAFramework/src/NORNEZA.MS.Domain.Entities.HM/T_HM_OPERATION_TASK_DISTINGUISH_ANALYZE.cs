@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -7,5 +8,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE : MesEntityBase
     {
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+
+        /// <summary>
+        /// Nav_AnalyzeDetails
+        /// </summary>
+        [ForeignKey("ANALYZE_ID")]
+        public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL> Nav_AnalyzeDetails { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// ORDINARY_TASK_ANALYSIS_ID
+        /// </summary>
+        public Guid? ORDINARY_TASK_ANALYSIS_ID { get; set; }
     }
 }

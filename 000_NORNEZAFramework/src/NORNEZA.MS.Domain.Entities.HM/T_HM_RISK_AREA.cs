@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -7,5 +8,21 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_AREA : TreeEntityBase<T_HM_RISK_AREA>
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+
+        /// <summary>
+        /// DEPARTMENT_ID
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_Department
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
     }
 }

@@ -37,5 +37,28 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已完成
         /// </summary>
         Finished = 1,
+
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        UnDo = 0,
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Done = 1,
+
+
+        /// <summary>
+        /// 处理中
+        /// </summary>
+        Dealing = 0,
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Dealed = 1,
     }
 }

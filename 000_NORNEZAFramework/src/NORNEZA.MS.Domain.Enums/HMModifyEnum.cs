@@ -9,5 +9,22 @@ namespace NORNEZA.MS.Domain.Enums
         /// 未修改
         /// </summary>
         UnModify = 0,
+
+        /// <summary>
+        /// 正常
+        /// </summary>
+        Normal = 0,
+
+
+        /// <summary>
+        /// 新增
+        /// </summary>
+        ADD = 1,
+
+
+        /// <summary>
+        /// 合格（无修改）
+        /// </summary>
+        QUALIFIED = 2,
     }
 }
