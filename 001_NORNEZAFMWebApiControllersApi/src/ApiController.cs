@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.BaseData.Domain.Entities;
 using System.Linq.Expressions;

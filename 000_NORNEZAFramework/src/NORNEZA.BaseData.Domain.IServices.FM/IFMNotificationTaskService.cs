@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,19 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMNotificationTaskService : IDomainService
     {
+        /// <summary>
+        /// 给每个用户发一条待办，与 action 中的保存一并提交
+        /// </summary>
+        void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
+
+        /// <summary>
+        /// 一个用户的待办（未保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode);
+
+        /// <summary>
+        /// 每个用户一条待办（未保存），userNames 与 userIds 一一对应
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode);
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFCodeRuleService : IDomainService
     {
+        /// <summary>
+        /// 按编码类型生成 Count 个编码，以逗号分隔
+        /// </summary>
+        string NewGenSerial(SystemCodeFilter filter);
     }
 }

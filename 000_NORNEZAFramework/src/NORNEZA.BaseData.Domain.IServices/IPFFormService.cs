@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFFormService : IDomainService
     {
+        /// <summary>
+        /// 实体所属模块（实体名的第二段，如 T_PF_FORM 为 PF）的编号；未知模块为 0
+        /// </summary>
+        int GetModelTypeByName(string entityName);
     }
 }

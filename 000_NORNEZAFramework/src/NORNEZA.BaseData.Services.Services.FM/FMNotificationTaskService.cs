@@ -1,12 +1,58 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
     /// <summary>
-    /// 通知任务服务
+    /// 通知任务服务：待办（T_FM_NOTIFICATION_TASK）的生成与保存
     /// </summary>
     public class FMNotificationTaskService : DomainServiceBase, IFMNotificationTaskService
     {
+        private readonly ICommonService commonService;
+
+        public FMNotificationTaskService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
+
+        public void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action)
+        {
+            var ids = (userIds ?? new List<Guid>()).Distinct().ToList();
+            var users = commonService.GetEntities<T_FM_USER>(t => ids.Contains(t.ID), null, false).ToList();
+            var names = ids.Select(id => users.FirstOrDefault(u => u.ID == id)?.NAME).ToList();
+            var tasks = InsertUserNoticeTaskModels(title, sourceDataId, orgId, ids, names, startTime, endTime, noticeType, sourceFormCode);
+            action?.Invoke();
+            foreach (var task in tasks)
+                commonService.AddEntityNoCommit(task);
+            commonService.Commit();
+        }
+
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return new T_FM_NOTIFICATION_TASK
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = orgId,
+                NOTICE_TITLE = title,
+                NOTICE_TYPE = noticeType,
+                NOTICE_STATUS = (int)FMNoticeStatusEnum.未办理,
+                SOURCE_DATA_ID = sourceDataId,
+                SOURCE_FORMCODE = sourceFormCode,
+                USER_ID = userId,
+                USER_NAME = userName,
+                TASK_STARTDT = startTime,
+                TASK_ENDDT = endTime,
+            };
+        }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
+                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
+        }
     }
 }

@@ -8,14 +8,9 @@ namespace NORNEZA.Infrastructure.Api
     /// <summary>
     /// 控制器基类：实体 T 的通用增删改查，作用于当前租户库
     /// </summary>
-    public abstract class NORNEZAApiController<T> : Controller where T : MesEntityBase, new()
+    public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
-
-        /// <summary>
-        /// 通用服务
-        /// </summary>
-        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
         #region 查询
 
@@ -30,6 +25,18 @@ namespace NORNEZA.Infrastructure.Api
             var key = Guid.Parse(id);
             return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
         }
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+        /// <summary>
+        /// 按主键取实体；isTracking 不影响结果（查询的实体都不被跟踪，保存经 Update…NoCommit）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
 
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, include);
@@ -65,6 +72,9 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity);
         }
 
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => BantchSaveEntityNoCommit(entities);
+
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
@@ -86,34 +96,6 @@ namespace NORNEZA.Infrastructure.Api
         #endregion
 
         #region 错误处理
-
-        /// <summary>
-        /// 抛出业务错误，错误码作为失败结果的消息
-        /// </summary>
-        protected void ThrowError(string code)
-        {
-            throw new BusinessException(code);
-        }
-
-        /// <summary>
-        /// 执行并包装结果；异常返回失败结果及其消息
-        /// </summary>
-        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
-        {
-            var result = new JsonActionResult<TResult>();
-            try
-            {
-                result.Data = func();
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(ex.Message, ex);
-                result.IsSuccessful = false;
-                result.ErrorMessage = ex.GetBaseException().Message;
-                result.Data = defaultValue;
-            }
-            return result;
-        }
 
         private PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
@@ -144,19 +126,19 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntities<T>(expression, filter);
 
-        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression, KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
-        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter)
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()

@@ -86,6 +86,29 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 向客户端发送一条文本消息；已断开或发送失败的客户端跳过（记录日志）
+        /// </summary>
+        /// <param name="clientInfos">客户端</param>
+        /// <param name="message">消息</param>
+        public static void SendMessage(IEnumerable<WebSocketClientInfo> clientInfos, string message)
+        {
+            var bytes = new ArraySegment<byte>(Encoding.UTF8.GetBytes(message));
+            foreach (var clientInfo in clientInfos ?? Enumerable.Empty<WebSocketClientInfo>())
+            {
+                if (clientInfo?.Socket == null || clientInfo.Socket.State != WebSocketState.Open)
+                    continue;
+                Invoke("Send", () =>
+                {
+                    // 同一连接同一时刻只能有一个发送
+                    lock (clientInfo)
+                    {
+                        clientInfo.Socket.SendAsync(bytes, WebSocketMessageType.Text, true, CancellationToken.None).GetAwaiter().GetResult();
+                    }
+                });
+            }
+        }
+
+        /// <summary>
         /// 登记客户端（WebSocketService.OnOpenWebSocket 调用）
         /// </summary>
         internal static void AddClient(WebSocketClientInfo clientInfo)

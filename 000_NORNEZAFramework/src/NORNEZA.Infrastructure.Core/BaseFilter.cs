@@ -60,6 +60,16 @@ namespace NORNEZA.Infrastructure.Core
         public string SpecifyTenant { get; set; }
 
         /// <summary>
+        /// 查询的字段；其中的导航路径（Nav_…）随之加载
+        /// </summary>
+        public List<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
+        /// 组织过滤方式
+        /// </summary>
+        public FilterOrgTypeEnum OrgType { get; set; }
+
+        /// <summary>
         /// 组织
         /// </summary>
         public Guid? GetOrgId()

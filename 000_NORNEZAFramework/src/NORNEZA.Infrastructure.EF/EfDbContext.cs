@@ -1,4 +1,6 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using NORNEZA.Infrastructure.Core;
@@ -40,17 +42,56 @@ namespace NORNEZA.Infrastructure.EF
             var entityTypes = EntityTypes.ToList();
             foreach (var type in entityTypes)
                 modelBuilder.Entity(type).ToTable(type.Name);
-            // Nav_X 导航绑定到同一实体的 X_ID 外键
+            // 集合导航 Nav_Xs（ICollection<TD> / List<TD>）绑定到明细 TD 指向本实体的外键：
+            // 本实体名去掉 T_XX_ 前缀加 _ID（T_PF_APPROVE → APPROVE_ID），或 TD 中指向本实体的 Nav_Y 的外键
+            var inverses = new HashSet<(Type, string)>();
             foreach (var type in entityTypes)
             {
                 foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                    .Where(p => p.Name.StartsWith("Nav_") && entityTypes.Contains(p.PropertyType)))
+                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.GetCustomAttribute<InversePropertyAttribute>() == null))
                 {
-                    var key = type.GetProperty(nav.Name.Substring(4).ToUpperInvariant() + "_ID");
-                    if (key != null && (key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
+                    var detail = nav.PropertyType.GetGenericArguments()[0];
+                    if (!entityTypes.Contains(detail))
+                        continue;
+                    var references = detail.GetProperties().Where(r => r.Name.StartsWith("Nav_") && r.PropertyType == type)
+                        .Select(r => (Nav: r, Key: ForeignKey(detail, r))).Where(r => r.Key != null).ToList();
+                    var name = type.Name.Split('_').Length > 2 ? string.Join("_", type.Name.Split('_').Skip(2)) : type.Name;
+                    var key = detail.GetProperty(name + "_ID");
+                    if (key == null || !(key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
+                        key = references.FirstOrDefault().Key;
+                    if (key == null)
+                    {
+                        modelBuilder.Entity(type).Ignore(nav.Name);
+                        continue;
+                    }
+                    var inverse = references.FirstOrDefault(r => r.Key.Name == key.Name).Nav;
+                    if (inverse != null)
+                        inverses.Add((detail, inverse.Name));
+                    modelBuilder.Entity(type).HasMany(detail, nav.Name).WithOne(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                }
+            }
+            // Nav_X 导航绑定到同一实体的 X_ID 外键（X 为 Nav_ 后的名称，按原样或分词大写：Nav_ApproveUser → APPROVE_USER_ID）
+            foreach (var type in entityTypes)
+            {
+                foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                    .Where(p => p.Name.StartsWith("Nav_") && entityTypes.Contains(p.PropertyType) && !inverses.Contains((type, p.Name))))
+                {
+                    var key = ForeignKey(type, nav);
+                    if (key != null)
                         modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany().HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                 }
             }
+        }
+
+        /// <summary>
+        /// 导航 Nav_X 的外键属性 X_ID（Guid / Guid?）；无则为 null
+        /// </summary>
+        private static PropertyInfo ForeignKey(Type type, PropertyInfo nav)
+        {
+            var name = nav.Name.Substring(4);
+            var snake = Regex.Replace(name, "(?<=[a-z0-9])(?=[A-Z])", "_").ToUpperInvariant();
+            var key = type.GetProperty(name.ToUpperInvariant() + "_ID") ?? type.GetProperty(snake + "_ID");
+            return key != null && (key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)) ? key : null;
         }
     }
 }

@@ -3,12 +3,10 @@ using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities.PF;
-using NORNEZA.Data.Migrations.PF;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain;
-using NORNEZA.MS.Domain.Entities.Attachment;
 using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Autofac;
@@ -25,9 +23,6 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Policy;
-using NORNEZA.Infrastructure.Core.ServiceInterface;
-using NORNEZA.MS.Domain.Entities.RL;
-using NORNEZA.PF.WebApi.AppCode;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api

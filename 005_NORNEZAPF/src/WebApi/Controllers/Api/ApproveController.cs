@@ -1,33 +1,18 @@
-using NORNEZA.BaseData.Domain.ApiModel.Admin;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.Business;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities.PF;
-using NORNEZA.BaseData.Domain.Entities.SC;
-using NORNEZA.BaseData.Domain.Entities.WX;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.Enums.Admin;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.BaseData.Domain.IRepositories;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.BaseData.Domain.IServices.Admin;
-using NORNEZA.BaseData.Domain.IServices.Business;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Domain.IServices.PF;
-using NORNEZA.Data.Migrations;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Refctor;
 using NORNEZA.MS.Domain.Entities.BS;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.SA;
 using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Entities.ST;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Refctor;
-using NORNEZA.Utility.WeChat;
 using CSRedis;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -45,6 +30,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Security.Principal;
 using System.Xml.Linq;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api
 {

@@ -1,6 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities.PF;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Filter;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;

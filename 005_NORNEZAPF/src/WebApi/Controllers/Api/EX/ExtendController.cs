@@ -9,15 +9,13 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.ApiModel.FM;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.Utility.Extensions;
 using NORNEZA.Infrastructure.Api.Filter;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using Newtonsoft.Json;
-
+using AppContext = System.AppContext;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api.EX
 {

@@ -4,7 +4,6 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.Utility;
-using NORNEZA.BaseData.Domain.ApiModel.Table;
 using NORNEZA.BaseData.Domain.Entities.BD;
 using Microsoft.AspNetCore.Mvc;
 

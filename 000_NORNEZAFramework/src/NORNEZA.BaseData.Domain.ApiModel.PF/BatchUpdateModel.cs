@@ -1,4 +1,4 @@
-namespace NORNEZA.Infrastructure.Core
+namespace NORNEZA.BaseData.Domain.ApiModel.PF
 {
     /// <summary>
     /// 批量更新的数据

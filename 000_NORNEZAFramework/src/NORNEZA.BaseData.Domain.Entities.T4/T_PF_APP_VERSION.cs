@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.T4
+{
+    /// <summary>
+    /// T_PF_APP_VERSION
+    /// </summary>
+    public class T_PF_APP_VERSION : MesEntityBase
+    {
+    }
+}

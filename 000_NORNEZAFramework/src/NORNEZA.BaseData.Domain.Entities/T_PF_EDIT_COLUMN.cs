@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_EDIT_COLUMN
+    /// </summary>
+    public class T_PF_EDIT_COLUMN : MesEntityBase
+    {
+    }
+}

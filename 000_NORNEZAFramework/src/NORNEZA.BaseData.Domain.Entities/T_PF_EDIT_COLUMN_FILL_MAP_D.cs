@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_EDIT_COLUMN_FILL_MAP_D
+    /// </summary>
+    public class T_PF_EDIT_COLUMN_FILL_MAP_D : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_FLOW_INSTANCE_TRANS_HIS
+    /// </summary>
+    public class T_PF_FLOW_INSTANCE_TRANS_HIS : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_FORM
+    /// </summary>
+    public class T_PF_FORM : MesEntityBase
+    {
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// TABLE_NAME
+        /// </summary>
+        public string TABLE_NAME { get; set; }
+
+        /// <summary>
+        /// URI
+        /// </summary>
+        public string URI { get; set; }
+    }
+}

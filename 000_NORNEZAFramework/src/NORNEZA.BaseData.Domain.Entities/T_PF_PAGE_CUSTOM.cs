@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_PAGE_CUSTOM
+    /// </summary>
+    public class T_PF_PAGE_CUSTOM : MesEntityBase
+    {
+    }
+}

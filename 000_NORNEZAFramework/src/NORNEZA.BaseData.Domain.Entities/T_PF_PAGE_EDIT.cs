@@ -1,0 +1,25 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_PAGE_EDIT
+    /// </summary>
+    public class T_PF_PAGE_EDIT : MesEntityBase
+    {
+        /// <summary>
+        /// EDIT_NAME
+        /// </summary>
+        public string EDIT_NAME { get; set; }
+
+        /// <summary>
+        /// PAGE_FORM_ID
+        /// </summary>
+        public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// PARENT_ID
+        /// </summary>
+        public Guid? PARENT_ID { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace NORNEZA.BaseData.Domain.Enums.PF
+{
+    /// <summary>
+    /// 标准单据状态
+    /// </summary>
+    public enum PFStandardStatus
+    {
+        Draft = 0,
+        Approving = 1,
+        Archived = 2,
+        驳回 = 3,
+    }
+}

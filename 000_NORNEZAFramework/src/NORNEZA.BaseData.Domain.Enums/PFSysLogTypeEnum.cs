@@ -1,0 +1,12 @@
+namespace NORNEZA.BaseData.Domain.Enums
+{
+    /// <summary>
+    /// 系统日志类型
+    /// </summary>
+    public enum PFSysLogTypeEnum
+    {
+        功能修复 = 0,
+        流程错误 = 1,
+        审批流明细减少 = 2,
+    }
+}

@@ -1,0 +1,11 @@
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 组织过滤方式
+    /// </summary>
+    public enum FilterOrgTypeEnum
+    {
+        Current = 0,
+        OnlySuperOrg = 1,
+    }
+}

@@ -1,0 +1,20 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// T_FO_CRUCIAL_LICENSE_PERSON
+    /// </summary>
+    public class T_FO_CRUCIAL_LICENSE_PERSON : MesEntityBase
+    {
+        /// <summary>
+        /// CRUCIAL_LICENSE_JOB_ID
+        /// </summary>
+        public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.PF
+{
+    /// <summary>
+    /// T_PF_APPROVAL_ROLE
+    /// </summary>
+    public class T_PF_APPROVAL_ROLE : MesEntityBase
+    {
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveDeparts
+        /// </summary>
+        public List<NORNEZA.BaseData.Domain.Entities.PF.T_PF_APPROVE_ROLE_DEPARTMENT> Nav_ApproveDeparts { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 待办状态
+    /// </summary>
+    public enum FMNoticeStatusEnum
+    {
+        未办理 = 0,
+        已办理 = 1,
+        超过期限 = 2,
+    }
+}
