@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Microsoft.Extensions.Logging;
 using NORNEZA.Infrastructure.Core;
 
@@ -41,7 +42,12 @@ namespace NORNEZA.Infrastructure.EF
         {
             var entityTypes = EntityTypes.ToList();
             foreach (var type in entityTypes)
+            {
                 modelBuilder.Entity(type).ToTable(type.Name);
+                // Guid 存为小写文本（如 SQL Server 比较 uniqueidentifier 的文本时不分大小写：ID.ToString() == "…" 与请求中的小写主键相等）
+                foreach (var property in type.GetProperties().Where(p => (p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)) && p.CanWrite && p.GetCustomAttribute<NotMappedAttribute>() == null))
+                    modelBuilder.Entity(type).Property(property.Name).HasConversion(new GuidToStringConverter());
+            }
             // 集合导航 Nav_Xs（ICollection<TD> / List<TD>）绑定到明细 TD 指向本实体的外键：
             // 本实体名去掉 T_XX_ 前缀加 _ID（T_PF_APPROVE → APPROVE_ID），或 TD 中指向本实体的 Nav_Y 的外键
             var inverses = new HashSet<(Type, string)>();

@@ -89,8 +89,8 @@ namespace NORNEZA.PF.WebApi.Controllers.Api.EX
                 // every entity type found.
                 var pfFormService = ServiceLocator.Instance.GetService<IPFFormService>();
 
-                //按版本优先级来获取文件List
-                string[] files = System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.Domain.dll");
+                //按版本优先级来获取文件List（实体与框架编译在同一个库 NORNEZA.dll 中）
+                string[] files = System.IO.Directory.GetFiles(AppContext.BaseDirectory, "NORNEZA.dll");
                 // The core infrastructure assembly is appended to the domain assemblies so entity
                 // types declared there are listed too.
                 var files1 = System.IO.Directory.GetFiles(AppContext.BaseDirectory, "NORNEZA.Infrastructure.Core.dll");

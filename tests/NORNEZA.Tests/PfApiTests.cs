@@ -1,0 +1,381 @@
+using System.Net.WebSockets;
+using System.Text;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.EF;
+
+namespace NORNEZA.Tests
+{
+    /// <summary>
+    /// Part 005's WebApi controllers: approvals, approval templates and roles, extend, values.
+    /// </summary>
+    [Collection("Program")]
+    public class PfApiTests
+    {
+        private const string UserA = "11111111-1111-1111-1111-111111111111";
+        private const string Org = "22222222-2222-2222-2222-222222222222";
+        private readonly ProgramFixture program;
+
+        public PfApiTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        private async Task<JObject> Ok(string tenant, string path, object body)
+        {
+            var result = await program.PostAsync(tenant, path, body);
+            Assert.True((bool)result["IsSuccessful"], path + " " + result);
+            return result;
+        }
+
+        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
+
+        /// <summary>
+        /// Rows of entities whose controllers are not part of this part (users, forms), written to the tenant's database.
+        /// </summary>
+        private void Seed(string tenant, params object[] entities)
+        {
+            using var db = Db(tenant);
+            db.AddRange(entities);
+            db.SaveChanges();
+        }
+
+        private List<T_FM_NOTIFICATION_TASK> Tasks(string tenant)
+        {
+            using var db = Db(tenant);
+            return db.Set<T_FM_NOTIFICATION_TASK>().ToList();
+        }
+
+        private static object IdRule(string id) => new { FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "ID", Operate = 1, Value = id } } } };
+
+        [Fact]
+        public async Task RecordsOfEveryControllerAreStoredAndRead()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var routes = new[] { "AppVersion", "AppVersionFile", "ApprovalRole", "Approve", "ApproveDetail", "ApproveOperationRole", "ApproveRejectConfig",
+                "ApproveRoleDepartment", "ApproveTemp", "ApproveTempDetail", "ClientScopes", "CodeRuleRunLog", "ComplaintLog", "DataChannel", "DataFrequency",
+                "Fddeback", "FddebackFile", "FormHomeChart", "FormHomeHmi", "FormHomeRanking", "FormHomeStatistic", "FormRelation", "MqttConfig",
+                "MqttConfigTheme", "PicFilter", "PicFilterDetail", "QuestionFeedback", "QuestionFeedbackFile", "Scopes", "VersionManage" };
+            foreach (var route in routes)
+            {
+                var api = "api/PF/" + route + "/";
+                var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() }.Select(t => t.ToString()).ToArray();
+                await Ok(tenant, api + "Update", new { ID = ids[0] });
+                await Ok(tenant, api + "BatchUpdate", new { Data = new[] { new { ID = ids[1] }, new { ID = ids[2] } } });
+                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
+                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
+                var page = await Ok(tenant, api + "Paged", new { Limit = 2 });
+                Assert.Equal(2, ((JArray)page["Data"]).Count);
+                Assert.Equal(3, (int)page["TotalCount"]);
+                Assert.Single((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]);
+                Assert.Equal(ids[1], (string)(await Ok(tenant, api + "Get", IdRule(ids[1])))["Data"]["ID"]);
+                Assert.True((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"]);
+                Assert.True((bool)(await program.GetAsync(tenant, api + "BatchDelete?ids=" + ids[1] + "," + ids[2]))["IsSuccessful"]);
+                Assert.Empty((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]);
+                Assert.False((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"], route);
+            }
+        }
+
+        [Fact]
+        public async Task ApprovalRoleFullUpdateSavesTheRoleWithItsDepartments()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var roleId = Guid.NewGuid().ToString();
+            var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
+            Seed(tenant, ids.Select(id => (object)new T_FM_DEPARTMENT { ID = id, NAME = "D" }).ToArray());
+            var departs = new object[]
+            {
+                new { ID = Guid.NewGuid(), DEPARTMENT_ID = ids[0], APPROVAL_ROLE_ID = Guid.NewGuid() },
+                new { ID = Guid.NewGuid(), DEPARTMENT_ID = ids[1] },
+                new { ID = Guid.NewGuid(), DEPARTMENT_ID = ids[2], IS_DELETED = true },
+            };
+            await Ok(tenant, "api/PF/ApprovalRole/FullUpdate", new { ID = roleId, CODE = "R1", NAME = "Safety officer", Nav_ApproveDeparts = departs });
+            Assert.Equal("Safety officer", (string)(await Ok(tenant, "api/PF/ApprovalRole/Get", IdRule(roleId)))["Data"]["NAME"]);
+            var saved = (JArray)(await Ok(tenant, "api/PF/ApproveRoleDepartment/Entities", new { }))["Data"];
+            Assert.Equal(2, saved.Count);
+            Assert.All(saved, d => Assert.Equal(roleId, (string)d["APPROVAL_ROLE_ID"]));
+        }
+
+        [Fact]
+        public async Task ApproveTempFullUpdateNamesTheLastStepsRoleAndGetDetailDraftsAnApproval()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var first = Guid.NewGuid();
+            var last = Guid.NewGuid();
+            await Ok(tenant, "api/PF/ApprovalRole/Update", new { ID = first, NAME = "Leader" });
+            await Ok(tenant, "api/PF/ApprovalRole/Update", new { ID = last, NAME = "Manager" });
+            var users = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            Seed(tenant, users.Select(id => (object)new T_FM_USER { ID = id, NAME = "U" }).ToArray());
+            var tempId = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/ApproveTemp/FullUpdate", new
+            {
+                ID = tempId, NAME = "Two steps", APPROVE_ROLE_NAME = "sent",
+                Nav_ApproveTempDetails = new[]
+                {
+                    new { ID = Guid.NewGuid(), APPROVE_TEMP_ID = tempId, NUM = 2, NAME = "Second", APPROVE_ROLE_ID = last, DEFAULT_APPROVE_USER_ID = users[1], IS_ALLOW_UPDATE = true },
+                    new { ID = Guid.NewGuid(), APPROVE_TEMP_ID = tempId, NUM = 1, NAME = "First", APPROVE_ROLE_ID = first, DEFAULT_APPROVE_USER_ID = users[0], IS_ALLOW_UPDATE = false },
+                },
+            });
+            Assert.Equal("Manager", (string)(await Ok(tenant, "api/PF/ApproveTemp/Get", IdRule(tempId)))["Data"]["APPROVE_ROLE_NAME"]);
+            var draft = (await Ok(tenant, "api/PF/ApproveTemp/GetDetail", new { Keyword = tempId }))["Data"];
+            var steps = ((JArray)draft["Nav_ApproveDetails"]).OrderBy(t => (int)t["NUM"]).ToList();
+            Assert.Equal(new[] { "First", "Second" }, steps.Select(t => (string)t["NAME"]));
+            Assert.True((bool)steps[1]["IS_ALLOW_UPDATE"]);
+            Assert.Empty((JArray)(await Ok(tenant, "api/PF/ApproveTemp/GetDetail", new { Keyword = Guid.NewGuid().ToString() }))["Data"]["Nav_ApproveDetails"]);
+        }
+
+        /// <summary>
+        /// A template with a reject interface, a form named by the approval, and an approval of two steps (user A, then user B).
+        /// </summary>
+        private async Task<(string Tenant, string ApproveId, string Node1, string Node2, string UserB)> ApprovalAsync(string rejectInterface = "PF/Form/Rejected")
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var userB = Guid.NewGuid().ToString();
+            Seed(tenant, new T_FM_USER { ID = Guid.Parse(UserA), NAME = "Alice" }, new T_FM_USER { ID = Guid.Parse(userB), NAME = "Bob" });
+            var tempId = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/ApproveTemp/Update", new { ID = tempId, NAME = "T", REJECT_INTERFACE = rejectInterface });
+            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = "PF_FORM_A", NAME = "Form A", TABLE_NAME = "T_PF_FORM", ORG_ID = Guid.Parse(Org) });
+            var approveId = Guid.NewGuid().ToString();
+            var node1 = Guid.NewGuid().ToString();
+            var node2 = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/Approve/FullUpdate", new
+            {
+                ID = approveId, NAME = "Leave审批", APPROVE_CODE = "PF_FORM_A", APPROVE_TEMP_ID = tempId, APPROVE_STATUS = 0,
+                DATA_ID = Guid.NewGuid(), CALLBACK_INTERFACE = "PF/Form/Done", CREATER_ID = UserA,
+                Nav_ApproveDetails = new object[]
+                {
+                    new { ID = node2, APPROVE_ID = approveId, NUM = 2, NAME = "B", APPROVE_USER_ID = userB, NODE_APPROVE_STATUS = 0, IS_CURRENT = false },
+                    new { ID = node1, APPROVE_ID = approveId, NUM = 1, NAME = "A", APPROVE_USER_ID = UserA, NODE_APPROVE_STATUS = 0, IS_CURRENT = true },
+                },
+            });
+            return (tenant, approveId, node1, node2, userB);
+        }
+
+        private async Task<JToken> FullGetAsync(string tenant, string approveId)
+            => (await Ok(tenant, "api/PF/Approve/FullGet", new { FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "ID", Operate = 1, Value = approveId } } }, Include = new[] { "Nav_ApproveDetails" } }))["Data"];
+
+        [Fact]
+        public async Task FullUpdateSavesDetailsAndFullGetOrdersThemWithTheRejectInterface()
+        {
+            var a = await ApprovalAsync();
+            var approve = await FullGetAsync(a.Tenant, a.ApproveId);
+            Assert.Equal(new[] { a.Node1, a.Node2 }, ((JArray)approve["Nav_ApproveDetails"]).Select(t => (string)t["ID"]));
+            Assert.Equal("PF/Form/Rejected", (string)approve["REJECT_INTERFACE"]);
+        }
+
+        [Fact]
+        public async Task SubmitPassesTheApprovalStepByStep()
+        {
+            var a = await ApprovalAsync();
+            var result = await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave审批", CurrentNode = new { ID = a.Node1, NUM = 1, APPROVE_USER_ID = UserA, NODE_APPROVE_STATUS = 1, CONTEXT = "ok" } });
+            Assert.Equal("", (string)result["Data"]);
+            var approve = await FullGetAsync(a.Tenant, a.ApproveId);
+            Assert.Equal(0, (int)approve["APPROVE_STATUS"]);
+            var nodes = (JArray)approve["Nav_ApproveDetails"];
+            Assert.Equal(1, (int)nodes[0]["NODE_APPROVE_STATUS"]);
+            Assert.Equal("ok", (string)nodes[0]["CONTEXT"]);
+            Assert.False((bool)nodes[0]["IS_CURRENT"]);
+            Assert.True((bool)nodes[1]["IS_CURRENT"]);
+            var task = Assert.Single(Tasks(a.Tenant));
+            Assert.Equal(a.UserB, task.USER_ID.ToString());
+            Assert.Equal("Bob", task.USER_NAME);
+            Assert.Equal(a.ApproveId, task.SOURCE_DATA_ID.ToString());
+
+            // the first node is no longer current
+            var again = await program.PostAsync(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, CurrentNode = new { ID = a.Node1, NUM = 1, NODE_APPROVE_STATUS = 1 } });
+            Assert.False((bool)again["IsSuccessful"]);
+            Assert.Equal("020030", (string)again["ErrorMessage"]);
+
+            result = await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave审批", CurrentNode = new { ID = a.Node2, NUM = 2, APPROVE_USER_ID = a.UserB, NODE_APPROVE_STATUS = 1, CONTEXT = "fine" } });
+            Assert.Equal("PF/Form/Done", (string)result["Data"]);
+            Assert.Equal(1, (int)(await FullGetAsync(a.Tenant, a.ApproveId))["APPROVE_STATUS"]);
+            Assert.Equal(1, Assert.Single(Tasks(a.Tenant)).NOTICE_STATUS);
+
+            // the approval is finished
+            again = await program.PostAsync(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, CurrentNode = new { ID = a.Node2, NODE_APPROVE_STATUS = 1 } });
+            Assert.Equal("020028", (string)again["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task SubmitWithRejectionNotifiesTheCreator()
+        {
+            var a = await ApprovalAsync();
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave", CurrentNode = new { ID = a.Node1, NUM = 1, NODE_APPROVE_STATUS = 2, CONTEXT = "no" } });
+            var approve = await FullGetAsync(a.Tenant, a.ApproveId);
+            Assert.Equal(2, (int)approve["APPROVE_STATUS"]);
+            var task = Assert.Single(Tasks(a.Tenant));
+            Assert.Equal(UserA, task.USER_ID.ToString());
+            Assert.Equal("Leave已被驳回,请重新新建表单提交审核", task.NOTICE_TITLE);
+        }
+
+        [Fact]
+        public async Task RejectReturnsTheTemplatesInterfaceAndReadsBackTheRejection()
+        {
+            var a = await ApprovalAsync();
+            var result = await Ok(a.Tenant, "api/PF/Approve/Reject", new { ID = a.ApproveId, CurrentNode = new { ID = a.Node1, NODE_APPROVE_STATUS = 2, CONTEXT = "missing data" } });
+            Assert.Equal("PF/Form/Rejected", (string)result["Data"]);
+            var approve = await FullGetAsync(a.Tenant, a.ApproveId);
+            Assert.Equal(2, (int)approve["APPROVE_STATUS"]);
+            var content = (string)(await program.GetAsync(a.Tenant, "api/PF/Approve/GetRejectContentByAPPID?ApproveID=" + a.ApproveId))["Data"];
+            Assert.Equal("Alice 驳回内容：missing data", content);
+            var bad = await program.GetAsync(a.Tenant, "api/PF/Approve/GetRejectContentByAPPID?ApproveID=x");
+            Assert.Equal("传参有误", (string)bad["ErrorMessage"]);
+
+            var other = await ApprovalAsync(rejectInterface: null);
+            var refused = await program.PostAsync(other.Tenant, "api/PF/Approve/Reject", new { ID = other.ApproveId, CurrentNode = new { ID = other.Node1, NODE_APPROVE_STATUS = 2 } });
+            Assert.Equal("020030", (string)refused["ErrorMessage"]);
+            Assert.Equal(0, (int)(await FullGetAsync(other.Tenant, other.ApproveId))["APPROVE_STATUS"]);
+        }
+
+        [Fact]
+        public async Task ComplaintHandsTheNodeAndTaskToAnotherUser()
+        {
+            var a = await ApprovalAsync();
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave", CurrentNode = new { ID = a.Node1, NUM = 1, APPROVE_USER_ID = UserA, NODE_APPROVE_STATUS = 1 } });
+            var carol = Guid.NewGuid().ToString();
+            Seed(a.Tenant, new T_FM_USER { ID = Guid.Parse(carol), NAME = "Carol" });
+            await Ok(a.Tenant, "api/PF/Approve/Complaint", new { Keyword = a.Node2, Parameter1 = carol });
+            var node = ((JArray)(await FullGetAsync(a.Tenant, a.ApproveId))["Nav_ApproveDetails"])[1];
+            Assert.Equal(carol, (string)node["APPROVE_USER_ID"]);
+            var task = Assert.Single(Tasks(a.Tenant));
+            Assert.Equal(carol, task.USER_ID.ToString());
+            Assert.Equal("Carol", task.USER_NAME);
+            var log = Assert.Single((JArray)(await Ok(a.Tenant, "api/PF/ComplaintLog/Entities", new { }))["Data"]);
+            Assert.Equal(a.Node2, (string)log["APPROVE_DETAIL_ID"]);
+            var missing = await program.PostAsync(a.Tenant, "api/PF/Approve/Complaint", new { Parameter1 = carol });
+            Assert.Equal("020005", (string)missing["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task ChangeStatusWithdrawsAndClosesTheCreatorsTask()
+        {
+            var a = await ApprovalAsync();
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave", CurrentNode = new { ID = a.Node1, NUM = 1, NODE_APPROVE_STATUS = 2 } });
+            var approve = await FullGetAsync(a.Tenant, a.ApproveId);
+            approve["Nav_ApproveDetails"] = null;
+            await Ok(a.Tenant, "api/PF/Approve/ChangeStatus", approve);
+            Assert.Equal(3, (int)(await FullGetAsync(a.Tenant, a.ApproveId))["APPROVE_STATUS"]);
+            Assert.Equal(1, Assert.Single(Tasks(a.Tenant)).NOTICE_STATUS);
+        }
+
+        [Fact]
+        public async Task GetDataIdAndGetApproveInfoFindTheLatestApprovalOfTheData()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var dataId = Guid.NewGuid().ToString();
+            var older = Guid.NewGuid().ToString();
+            var newer = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/Approve/Update", new { ID = older, DATA_ID = dataId, PARAM = "P1", CREATE_TIME = DateTime.Now.AddDays(-1) });
+            await Ok(tenant, "api/PF/Approve/Update", new { ID = newer, DATA_ID = dataId, PARAM = "P2", CREATE_TIME = DateTime.Now });
+            Assert.Equal(newer, (string)(await Ok(tenant, "api/PF/Approve/GetDataId", new { Keyword = dataId }))["Data"]);
+            Assert.Equal(older, (string)(await Ok(tenant, "api/PF/Approve/GetDataId", new { Keyword = dataId, Parameter1 = "P1" }))["Data"]);
+            Assert.Equal("", (string)(await Ok(tenant, "api/PF/Approve/GetDataId", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);
+            var info = (JArray)(await Ok(tenant, "api/PF/Approve/GetApproveInfo", new { Keyword = dataId }))["Data"];
+            Assert.Equal(new[] { newer, older }, info.Select(t => (string)t["ID"]));
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Approve/GetApproveInfo", new { Keyword = "not-a-guid" }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task GetRejectContentNamesWhoRejectedTheData()
+        {
+            var a = await ApprovalAsync();
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave", CurrentNode = new { ID = a.Node1, NUM = 1, NODE_APPROVE_STATUS = 1 } });
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave", CurrentNode = new { ID = a.Node2, NUM = 2, NODE_APPROVE_STATUS = 2, CONTEXT = "redo" } });
+            var dataId = (string)(await FullGetAsync(a.Tenant, a.ApproveId))["DATA_ID"];
+            var content = await program.PostAsync(a.Tenant, "api/PF/Approve/GetRejectContent?id=" + dataId, new { });
+            Assert.Equal("Bob驳回，内容：redo", (string)content["Data"]);
+        }
+
+        [Fact]
+        public async Task AddLogRecordsTheFailedCallback()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var org = Guid.NewGuid();
+            await Ok(tenant, "api/PF/Approve/AddLog", new { ID = Guid.NewGuid(), ORG_ID = org, CALLBACK_INTERFACE = "FO/X/BackUpdate" });
+            using (var db = Db(tenant))
+            {
+                var log = Assert.Single(db.Set<T_PF_SYS_LOG>());
+                Assert.StartsWith("未执行回调：FO/X/BackUpdate", log.CONTENT);
+                Assert.Equal(UserA, log.USER_ID.ToString());
+                Assert.Equal(org, log.ORG_ID);
+            }
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Approve/AddLog", new { ID = Guid.NewGuid() }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task ExtendListsEnumsEntitiesAndFields()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var values = (JArray)(await program.GetAsync(tenant, "api/PF/Extend/GetEnum?name=ApproveNodeStatus"))["Data"];
+            Assert.Equal(new[] { "未完成", "已完成", "驳回" }, values.Select(t => (string)t["NAME"]));
+            Assert.Equal("0:未完成,1:已完成,2:驳回", (string)(await program.GetAsync(tenant, "api/PF/Extend/Enum?name=ApproveNodeStatus"))["Data"]);
+            Assert.Empty((JArray)(await program.GetAsync(tenant, "api/PF/Extend/GetEnum?name=NoSuchEnum"))["Data"]);
+            var all = (JArray)(await program.GetAsync(tenant, "api/PF/Extend/GetAllEnum"))["Data"];
+            Assert.Equal(4, ((JArray)all.Single(t => (string)t["EnumName"] == "ApproveStatus")["options"]).Count);
+
+            var entities = await Ok(tenant, "api/PF/Extend/EntityOrderPaged", new { Limit = 5, FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "EntityName", Operate = 8, Value = "T_PF_APPROVE" } } } });
+            Assert.Contains(((JArray)entities["Data"]), t => (string)t["EntityName"] == "T_PF_APPROVE_DETAIL" && (int)t["ModuleType"] == 1);
+            Assert.True((int)entities["TotalCount"] >= 6);
+
+            var fields = (JArray)(await Ok(tenant, "api/PF/Extend/EntityFieldOrderPaged", new { Keyword = "T_PF_APPROVE_DETAIL", Limit = 100 }))["Data"];
+            Assert.Equal("Guid ?", (string)fields.Single(t => (string)t["Field"] == "APPROVE_ID")["FieldTypeName"]);
+            Assert.Equal(2, (int)fields.Single(t => (string)t["Field"] == "Nav_Approve")["FieldType"]);
+
+            var code = "F" + Guid.NewGuid().ToString("N");
+            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = code, NAME = "Approvals", TABLE_NAME = "T_PF_APPROVE", ORG_ID = Guid.Parse(Org) });
+            var top = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code }))["Data"];
+            Assert.False((bool)top.Single(t => (string)t["Node"]["Field"] == "Nav_ApproveDetails")["IsLeaf"]);
+            var child = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "Nav_Approve.T_PF_APPROVE" } } } }))["Data"];
+            Assert.Contains(child, t => (string)t["Node"]["NavField"] == "Nav_Approve.NAME");
+            Assert.Equal("020015", (string)(await program.PostAsync(tenant, "api/PF/Extend/EntityField", new { Keyword = "NOFORM" }))["ErrorMessage"]);
+            Assert.Equal(2, (int)(await Ok(tenant, "api/PF/Extend/TreeEntityField", new { Limit = 10 }))["TotalCount"]);
+        }
+
+        private async Task<ClientWebSocket> ClientOfAsync(Guid userId)
+        {
+            var socket = new ClientWebSocket();
+            await socket.ConnectAsync(new Uri("ws://127.0.0.1:" + program.WebSocketPort + "/"), CancellationToken.None);
+            await socket.SendAsync(Encoding.UTF8.GetBytes(userId.ToString()), WebSocketMessageType.Text, true, CancellationToken.None);
+            for (var i = 0; i < 50 && !WebSocketServiceHelper.ClintInfos.Any(t => t.UserId == userId); i++)
+                await Task.Delay(100);
+            return socket;
+        }
+
+        private static async Task<JObject> ReceiveAsync(ClientWebSocket socket)
+        {
+            var buffer = new byte[8192];
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+            var result = await socket.ReceiveAsync(buffer, timeout.Token);
+            return JObject.Parse(Encoding.UTF8.GetString(buffer, 0, result.Count));
+        }
+
+        [Fact]
+        public async Task SendInfoAndSendAlarmInfoReachTheUsersClients()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var alice = Guid.NewGuid();
+            var bob = Guid.NewGuid();
+            using var aliceSocket = await ClientOfAsync(alice);
+            using var bobSocket = await ClientOfAsync(bob);
+            await Ok(tenant, "api/PF/Extend/SendInfo", new { UserId = bob, Title = "Hello", Message = "for Bob" });
+            var message = await ReceiveAsync(bobSocket);
+            Assert.Equal("Notification", (string)message["Type"]);
+            Assert.Equal("for Bob", (string)message["Data"]["Message"]);
+            await Ok(tenant, "api/PF/Extend/SendAlarmInfo", new { UserIds = new[] { alice, bob }, Title = "Alarm" });
+            Assert.Equal("Alarm", (string)(await ReceiveAsync(aliceSocket))["Type"]);
+            Assert.Equal("Alarm", (string)(await ReceiveAsync(bobSocket))["Data"]["Title"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Extend/SendAlarmInfo", new { Title = "no users" }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task ValuesAnswers()
+        {
+            var response = await program.Client.GetStringAsync("api/Values/GetValues");
+            Assert.Equal("value", response);
+            Assert.Contains("RELEASE", await program.Client.GetStringAsync("api/Values"));
+        }
+    }
+}
