@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities.PF
     /// </summary>
     public class T_PF_FORM_RELATION : MesEntityBase
     {
+        public Guid? PAGE_FORM_ID { get; set; }
+
+
+        public string CODE { get; set; }
     }
 }

@@ -26,5 +26,14 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// URI
         /// </summary>
         public string URI { get; set; }
+
+
+        public int FORM_TYPE { get; set; }
+
+
+        public int PLATFORM_TYPE { get; set; }
+
+
+        public int ENABLE_STATUS { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PAGE_CHART : MesEntityBase
     {
+        public string LABEL { get; set; }
+
+
+        public Guid? PAGE_FORM_ID { get; set; }
     }
 }

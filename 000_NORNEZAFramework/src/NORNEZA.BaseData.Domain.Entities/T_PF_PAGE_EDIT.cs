@@ -21,5 +21,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARENT_ID
         /// </summary>
         public Guid? PARENT_ID { get; set; }
+
+        public string LABEL_NAME { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PAGE_TREE : MesEntityBase
     {
+        public Guid? PAGE_FORM_ID { get; set; }
     }
 }

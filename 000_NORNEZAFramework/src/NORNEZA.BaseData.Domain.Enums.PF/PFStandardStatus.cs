@@ -9,5 +9,16 @@ namespace NORNEZA.BaseData.Domain.Enums.PF
         Approving = 1,
         Archived = 2,
         驳回 = 3,
+
+        /// <summary>
+        /// 处理中
+        /// </summary>
+        Processing = 10,
+
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Confirmed = 20,
     }
 }

@@ -1,5 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
 {
@@ -22,5 +23,11 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 每个用户一条待办（未保存），userNames 与 userIds 一一对应
         /// </summary>
         List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode);
+
+
+        /// <summary>
+        /// 取待办并置为完成（未保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null);
     }
 }

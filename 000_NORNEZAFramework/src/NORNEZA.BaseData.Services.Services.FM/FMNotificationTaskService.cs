@@ -54,5 +54,21 @@ namespace NORNEZA.BaseData.Services.Services.FM
             return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
                 userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
         }
+
+
+        /// <summary>
+        /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码
+        /// </summary>
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null)
+        {
+            var task = commonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.TASK_DT = DateTime.Now;
+            task.NOTICE_STATUS = (int)(task.TASK_DT > task.TASK_ENDDT ? FMNoticeStatusEnum.已完成超时 : FMNoticeStatusEnum.已完成);
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
     }
 }

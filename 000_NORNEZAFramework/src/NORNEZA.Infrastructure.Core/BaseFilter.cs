@@ -76,5 +76,23 @@ namespace NORNEZA.Infrastructure.Core
         {
             return OrgId;
         }
+
+
+        /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
+
+        /// <summary>
+        /// 树的层级，-1 为全部
+        /// </summary>
+        public int Level { get; set; }
+
+
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
     }
 }

@@ -14,5 +14,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 生成个数
         /// </summary>
         public int Count { get; set; }
+
+
+        /// <summary>
+        /// 组织
+        /// </summary>
+        public Guid? OrgId { get; set; }
     }
 }
