@@ -56,5 +56,36 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// REMARK
         /// </summary>
         public string REMARK { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_TEMP_ID
+        /// </summary>
+        public Guid? APPROVE_TEMP_ID { get; set; }
+
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
+        /// </summary>
+        public string CALLBACK_INTERFACE { get; set; }
+
+
+        /// <summary>
+        /// REJECT_INTERFACE
+        /// </summary>
+        public string REJECT_INTERFACE { get; set; }
+
+
+        /// <summary>
+        /// PARAM
+        /// </summary>
+        public string PARAM { get; set; }
+
+
+        /// <summary>
+        /// CurrentNode
+        /// </summary>
+        [NotMapped]
+        public T_PF_APPROVE_DETAIL CurrentNode { get; set; }
     }
 }

@@ -17,5 +17,23 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// NAME
         /// </summary>
         public string NAME { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_ROLE_NAME
+        /// </summary>
+        public string APPROVE_ROLE_NAME { get; set; }
+
+
+        /// <summary>
+        /// REJECT_INTERFACE
+        /// </summary>
+        public string REJECT_INTERFACE { get; set; }
+
+
+        /// <summary>
+        /// Nav_ApproveTempDetails
+        /// </summary>
+        public List<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
     }
 }

@@ -29,5 +29,23 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// NUM
         /// </summary>
         public int NUM { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_ROLE_ID
+        /// </summary>
+        public Guid? APPROVE_ROLE_ID { get; set; }
+
+
+        /// <summary>
+        /// IS_ALLOW_UPDATE
+        /// </summary>
+        public bool IS_ALLOW_UPDATE { get; set; }
+
+
+        /// <summary>
+        /// Nav_DefaultApproveUser
+        /// </summary>
+        public NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER Nav_DefaultApproveUser { get; set; }
     }
 }

@@ -21,5 +21,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// SERIAL
         /// </summary>
         public int SERIAL { get; set; }
+
+
+        /// <summary>
+        /// STATUS
+        /// </summary>
+        public int STATUS { get; set; }
     }
 }

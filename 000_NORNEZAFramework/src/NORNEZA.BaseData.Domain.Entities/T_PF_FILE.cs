@@ -3,12 +3,17 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【文件】
+    /// T_PF_FILE
     /// </summary>
     public class T_PF_FILE : MesEntityBase
     {
         /// <summary>
-        /// 文件路径
+        /// FILE_NAME
+        /// </summary>
+        public string FILE_NAME { get; set; }
+
+        /// <summary>
+        /// FILE_PATH
         /// </summary>
         public string FILE_PATH { get; set; }
 

@@ -4,17 +4,17 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【图片文件】
+    /// T_PF_IMG_FILE
     /// </summary>
     public class T_PF_IMG_FILE : MesEntityBase
     {
         /// <summary>
-        /// 文件
+        /// FILE_ID
         /// </summary>
         public Guid? FILE_ID { get; set; }
 
         /// <summary>
-        /// 文件
+        /// Nav_File
         /// </summary>
         public T_PF_FILE Nav_File { get; set; }
     }

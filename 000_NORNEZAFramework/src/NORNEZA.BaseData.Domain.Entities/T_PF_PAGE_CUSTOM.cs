@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_CUSTOM】
+    /// T_PF_PAGE_CUSTOM
     /// </summary>
     public class T_PF_PAGE_CUSTOM : MesEntityBase
     {

@@ -79,5 +79,10 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 发出一条待办并完成当前待办，执行 action，一并提交
         /// </summary>
         void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action);
+
+        /// <summary>
+        /// 给每个用户发一条待办，与 action 中的保存一并提交
+        /// </summary>
+        void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
     }
 }

@@ -11,7 +11,7 @@ using NORNEZA.BaseData.Domain.Enums;
 namespace NORNEZA.BaseData.Services.Services.FM
 {
     /// <summary>
-    /// 通知任务服务
+    /// 通知任务服务：待办（T_FM_NOTIFICATION_TASK）的生成与保存
     /// </summary>
     public class FMNotificationTaskService : DomainServiceBase, IFMNotificationTaskService
     {
@@ -22,26 +22,42 @@ namespace NORNEZA.BaseData.Services.Services.FM
             this.commonService = commonService;
         }
 
-        /// <summary>
-        /// 生成一条给人员的待办（未保存），状态为待办
-        /// </summary>
-        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action)
+        {
+            var ids = (userIds ?? new List<Guid>()).Distinct().ToList();
+            var users = commonService.GetEntities<T_FM_USER>(t => ids.Contains(t.ID), null, false).ToList();
+            var names = ids.Select(id => users.FirstOrDefault(u => u.ID == id)?.NAME).ToList();
+            var tasks = InsertUserNoticeTaskModels(title, sourceDataId, orgId, ids, names, startTime, endTime, noticeType, sourceFormCode);
+            action?.Invoke();
+            foreach (var task in tasks)
+                commonService.AddEntityNoCommit(task);
+            commonService.Commit();
+        }
+
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
         {
             return new T_FM_NOTIFICATION_TASK
             {
                 ID = Guid.NewGuid(),
                 ORG_ID = orgId,
-                NOTICE_TITLE = noticeTitle,
+                NOTICE_TITLE = title,
+                NOTICE_TYPE = noticeType,
+                NOTICE_STATUS = (int)FMNoticeStatusEnum.未办理,
                 SOURCE_DATA_ID = sourceDataId,
+                SOURCE_FORMCODE = sourceFormCode,
                 USER_ID = userId,
                 USER_NAME = userName,
                 TASK_STARTDT = startTime,
                 TASK_ENDDT = endTime,
-                NOTICE_TYPE = noticeType,
-                NOTICE_STATUS = 0,
-                SOURCE_FORMCODE = formCode,
             };
         }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
+                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
+        }
+
 
         /// <summary>
         /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码

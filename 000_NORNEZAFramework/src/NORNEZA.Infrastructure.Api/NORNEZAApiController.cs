@@ -117,6 +117,17 @@ namespace NORNEZA.Infrastructure.Api
             return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
         }
 
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+        /// <summary>
+        /// 按主键取实体；isTracking 不影响结果（查询的实体都不被跟踪，保存经 Update…NoCommit）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
 
         protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
@@ -171,6 +182,8 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity);
         }
 
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => BantchSaveEntityNoCommit(entities);
 
         /// <summary>
         /// 只更新给定的字段
@@ -298,6 +311,41 @@ namespace NORNEZA.Infrastructure.Api
 
         private static IEnumerable<Guid> ParseIds(string ids)
             => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
+
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+            => WitPaged<T>(null, pageFilter);
+
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitEntities<T>(expression, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitOrderEntities<T>(expression, filter);
+
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+            => WitPaged<T>(expression, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+            => WitOrderPaged<T>(expression, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitEntity<T>(expression, filter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+            => WitOrderPaged<T>(null, pageFilter);
+
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
 
 
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()

@@ -87,5 +87,11 @@ namespace NORNEZA.Infrastructure.Core
         {
             return OrgId ?? Guid.Empty;
         }
+
+
+        /// <summary>
+        /// 组织过滤方式
+        /// </summary>
+        public FilterOrgTypeEnum OrgType { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using System.Reflection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using NORNEZA.Infrastructure.Core;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace NORNEZA.Infrastructure.EF
 {
@@ -95,6 +96,18 @@ namespace NORNEZA.Infrastructure.EF
         private static PropertyInfo GuidKey(Type type, string name)
         {
             var key = type.GetProperty(name);
+            return key != null && (key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)) ? key : null;
+        }
+
+
+        /// <summary>
+        /// 导航 Nav_X 的外键属性 X_ID（Guid / Guid?）；无则为 null
+        /// </summary>
+        private static PropertyInfo ForeignKey(Type type, PropertyInfo nav)
+        {
+            var name = nav.Name.Substring(4);
+            var snake = Regex.Replace(name, "(?<=[a-z0-9])(?=[A-Z])", "_").ToUpperInvariant();
+            var key = type.GetProperty(name.ToUpperInvariant() + "_ID") ?? type.GetProperty(snake + "_ID");
             return key != null && (key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)) ? key : null;
         }
     }

@@ -63,5 +63,41 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_SCHEME_ID
         /// </summary>
         public Guid? JOB_SCHEME_ID { get; set; }
+
+
+        /// <summary>
+        /// IS_PUBLISH
+        /// </summary>
+        public int IS_PUBLISH { get; set; }
+
+
+        /// <summary>
+        /// JOB_DATE
+        /// </summary>
+        public DateTime? JOB_DATE { get; set; }
+
+
+        /// <summary>
+        /// JOB_LOCATION
+        /// </summary>
+        public string JOB_LOCATION { get; set; }
+
+
+        /// <summary>
+        /// MONITOR_USER_ID
+        /// </summary>
+        public Guid? MONITOR_USER_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_ApplyUser
+        /// </summary>
+        public NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER Nav_ApplyUser { get; set; }
+
+
+        /// <summary>
+        /// Nav_CrucialLicensePerson
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_PERSON> Nav_CrucialLicensePerson { get; set; }
     }
 }

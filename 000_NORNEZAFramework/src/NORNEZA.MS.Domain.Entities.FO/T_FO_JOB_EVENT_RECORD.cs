@@ -53,5 +53,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_DATE
         /// </summary>
         public DateTime? JOB_DATE { get; set; }
+
+        /// <summary>
+        /// FORM_STATUS
+        /// </summary>
+        public int FORM_STATUS { get; set; }
     }
 }

@@ -8,5 +8,16 @@ namespace NORNEZA.MS.Domain.Entities.PF
     public class T_PF_APPROVAL_ROLE : MesEntityBase
     {
         public string NAME { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+
+        /// <summary>
+        /// Nav_ApproveDeparts
+        /// </summary>
+        public List<NORNEZA.BaseData.Domain.Entities.PF.T_PF_APPROVE_ROLE_DEPARTMENT> Nav_ApproveDeparts { get; set; }
     }
 }
