@@ -59,5 +59,15 @@ namespace NORNEZA.Infrastructure.Core
         /// 附加参数10
         /// </summary>
         public string Parameter10 { get; set; }
+
+        /// <summary>
+        /// 开始时间
+        /// </summary>
+        public DateTime TimeStart { get; set; }
+
+        /// <summary>
+        /// 结束时间
+        /// </summary>
+        public DateTime TimeEnd { get; set; }
     }
 }

@@ -1,9 +1,5 @@
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -17,7 +13,6 @@ using NORNEZA.Migrations;
 using System.Runtime.InteropServices;
 using System.Dynamic;
 using Newtonsoft.Json;
-using NORNEZA.MS.Domain.Entities;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Security.Policy;
@@ -806,6 +801,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 dynamic model = new ExpandoObject();
 
                 using (MigrationContext migration = new MigrationContext(ConfigurationManager.ConnectionStrings["default"]))
+using NORNEZA.BaseData.Domain.Enums;
                 {
                     var version = migration.GetEntity<NORNEZA.BaseData.Domain.Entities.OP.T_OP_VERSION>(i => i.IS_DELETED == false, new string[] { "VERSION_NO" });
 

@@ -1,21 +1,13 @@
-using NORNEZA.BaseData.Domain.Entities.BI;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.IServices.BI;
-using NORNEZA.BaseData.Domain.Services.BI;
-using NORNEZA.BaseData.Domain.Services.IM;
-using NORNEZA.BaseData.Domain.Services.SC;
-using NORNEZA.BaseData.Services.IM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.BS;
-using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

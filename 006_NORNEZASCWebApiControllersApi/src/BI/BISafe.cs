@@ -1,5 +1,5 @@
-using NORNEZA.MS.Domain.Entities.BI;
 using System.Collections.Generic;
+using NORNEZA.MS.Domain.Entities.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

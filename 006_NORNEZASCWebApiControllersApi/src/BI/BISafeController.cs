@@ -1,30 +1,15 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums.Department;
-using NORNEZA.BaseData.Services.IService.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.BA;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.BS;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Enums.BI;
-using NORNEZA.MS.Domain.Enums.BS;
-using NORNEZA.MS.Domain.Enums.Equipment;
-using NORNEZA.MS.Services.IService.BA;
-using NORNEZA.MS.Services.IService.BI;
-using NORNEZA.MS.Services.IService.BS;
-using NORNEZA.MS.Services.IService.Common;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using static NORNEZA.MS.Domain.Entities.BI.T_BI_BSHIDDENHAZARD;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Enums.BI;
 using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
-using NORNEZA.MS.Domain.Entities.OG;
-using NORNEZA.MS.Domain.Enums.Organization;
-using NORNEZA.Infrastructure.Core.Tree;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

@@ -2,18 +2,13 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.MS.Domain.Entities.PM;
-using NORNEZA.MS.Services.Contracts.IPM;
-using NORNEZA.Services.Contracts.IPM;
 using NORNEZA.Utility;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Services.resource.T4;
 using System.Linq;
 using System;
 using System.Collections.Generic;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.Linq.Expressions;
-using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI

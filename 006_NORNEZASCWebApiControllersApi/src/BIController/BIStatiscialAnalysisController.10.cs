@@ -1,10 +1,9 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.IService;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Extensions;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json.Linq;
@@ -15,7 +14,6 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 任务分析
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>

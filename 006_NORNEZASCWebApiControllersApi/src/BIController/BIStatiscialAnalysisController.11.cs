@@ -6,12 +6,8 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Utility;
-using NORNEZA.BaseData.IServices;
-using NORNEZA.BaseData.Domain.Entities.Basic;
-using NORNEZA.MS.IServices;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using Newtonsoft.Json;
-using NORNEZA.Data.Migrations;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -51,7 +47,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     if (findDepartmentbyType == null || !findDepartmentbyType.Any()) return finalDepartmentList;
                     departmentIds = findDepartmentbyType.Select(t => t.ID).ToList();
                     var filter2 = new BaseFilter(orgId);
-                    filter2.SelectField = new string[] { "ID", "DEPARTMENT_ID" };
+                    filter2.SelectField = new List<string> { "ID", "DEPARTMENT_ID" };
                     var findTeam = this.GetEntities<T_FM_TEAM>(t => !t.IS_DELETED && departmentIds.Contains(t.DEPARTMENT_ID.Value), filter2);
                     var teamIds = findTeam.Select(t => t.ID);
                     var allDepartmentCompletionList = this.GetEntities<T_FM_DEPARTMENT_COMPLETION>(t => !t.IS_DELETED, new BaseFilter(orgId)).ToList();

@@ -201,7 +201,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // MineType. Dates match by string equality, so START_TIME must use the same format
                 // the date helper produces.
                 var monthReport = GetEntities<T_FM_WORK_TICKET_COMPLETION>(t => t.MINE_CUSTOMER_ID == filter.Keyword && !t.IS_DELETED, new BaseFilter { OrgId = orgId }, "")
-                    .Where(r => r.OrgId == orgId &&  tenMonthList.Contains(r.START_TIME)).ToList();
+                    .Where(r => r.ORG_ID == orgId &&  tenMonthList.Contains(r.START_TIME)).ToList();
                 List<T_FM_WORK_TICKET_COMPLETION> monthList = new List<T_FM_WORK_TICKET_COMPLETION>();
                 // Thirty placeholder rows are numbered 1 to 30, one per day slot.
                 for (int i = 1; i <= 30; i++)

@@ -1,12 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.Infrastructure.EF.Core;
-using NORNEZA.MS.Domain.Entities.PF;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
@@ -14,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -1,16 +1,16 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -1,28 +1,11 @@
-using NORNEZA.BaseData.Domain.Dtos;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums.BI;
-using NORNEZA.BaseData.Services.IServices;
-using NORNEZA.Data.Migrations.SqlServer.Migrations;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Api.JqGridHandler;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Dtos.BI.T_BI_WORKFLOW_QUALITY;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.SCM;
-using NORNEZA.MS.Domain.Entities.WF;
-using NORNEZA.MS.Domain.IRepositories.SCM;
-using NORNEZA.MS.Domain.ViewModels;
-using NORNEZA.MS.Services.IServices;
-using NORNEZA.MS.Services.IServices.BaseData;
-using NORNEZA.MS.Services.IServices.BI;
-using NORNEZA.MS.Services.IServices.QM;
-using NORNEZA.MS.Services.IServices.SCM;
-using NORNEZA.MS.Services.Services.WF;
-using NORNEZA.SC.WebApi.Controllers.Api.SCController;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Utils;
 using AutoMapper;
 using log4net.Repository.Hierarchy;
 using Microsoft.AspNetCore.Mvc;
@@ -38,15 +21,13 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.Intrinsics.Arm;
 using System.Security.Principal;
-using static NORNEZA.SC.WebApi.Controllers.Api.BIController.BIObsolescenceAlertController;
-using static NORNEZA.Utility.SendNotifyHelper;
 using static Microsoft.EntityFrameworkCore.DbLoggerCategory.Database;
 using ValueType = System.ValueType;
+using NORNEZA.MS.Domain.Entities.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取登录信息
@@ -73,7 +54,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 baseFilter.SelectField = new List<string> { "ID", "USER_ID", "DEPARTMENT_ID", "FROM", "VERSION", "CREATE_TIME" };
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    userId = GetEntity<T_FM_USER>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)DataEnableStatusEnum.Enable && t.NAME == filter.Keyword).ID;
+                    userId = GetEntity<T_FM_USER>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.启用 && t.NAME == filter.Keyword).ID;
                 }
                 IEnumerable<T_BI_LOGIN_RECORD> logData = GetEntities<T_BI_LOGIN_RECORD>(t => t.IS_DELETED == false && t.CREATE_TIME >= startRetTime && t.CREATE_TIME <= endTime 
                 && t.USER_ID == userId, baseFilter);

@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using NORNEZA.BaseData.Domain;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController

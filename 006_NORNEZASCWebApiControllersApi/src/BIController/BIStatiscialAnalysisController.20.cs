@@ -1,13 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Services.FM;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.BIWarehouse;
-using NORNEZA.MS.Services.Constants;
-using NORNEZA.MS.Services.StatisticalAnalysis;
-using NORNEZA.MS.Services.StatisticalAnalysis.BaseCenter.Service;
-using NORNEZA.MS.Services.StatisticalAnalysis.Department;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
@@ -20,8 +15,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 报表统计分析表
     /// </summary>
-    [Route(template: "api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取部门树

@@ -1,13 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.LT;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Attributes;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Models.SC.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Builder.Extensions;
@@ -19,6 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Policy;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

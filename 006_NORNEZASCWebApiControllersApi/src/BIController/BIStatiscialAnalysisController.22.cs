@@ -3,10 +3,6 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.CallBack;
-using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Authorization;
@@ -14,11 +10,11 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NORNEZA.SC.WebApi.Controllers.Api.COM.CommonController;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>

@@ -1,21 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.BaseSet;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enum;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Api.Authorize;
-using NORNEZA.Infrastructure.Api.Filter;
-using NORNEZA.Infrastructure.Api.Log;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enum;
-using NORNEZA.MS.Services;
-using NORNEZA.SC.WebApi.Controllers.Api.QualityController;
-using NORNEZA.SC.WebApi.Utility;
-using NORNEZA.SC.WebApi.Utility.Filter;
-using NORNEZA.SC.WebApi.Utility.Log;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -24,11 +11,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static NORNEZA.MS.Domain.Entities.SC.BI.WorkDoneTimeStatistics;
-using static NORNEZA.SC.WebApi.Controllers.Api.BIController.CollectionAnalisisController;
-using static NORNEZA.SC.WebApi.Controllers.Api.BIController.ConnectionDKSCController;
-using static NORNEZA.SC.WebApi.Controllers.Api.BIController.NewSynthesizeController;
-using static NORNEZA.SC.WebApi.Controllers.Api.BIController.StreamAnalysisController;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -2,8 +2,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.ShopPlanAgg;
-using NORNEZA.MS.Services.Service.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 
@@ -12,7 +10,6 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 统计分析
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
 

@@ -1,13 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.BaseData.Domain.Enums.Wx;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Entities.SC.SC;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
@@ -15,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 
 
@@ -23,7 +17,6 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 经营信息
     /// </summary> 
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>

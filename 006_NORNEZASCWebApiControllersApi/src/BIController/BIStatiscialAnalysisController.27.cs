@@ -7,7 +7,6 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController;
 /// <summary>
 /// 统计分析 Controller
 /// </summary>
-[Route("api/BI/BIStatiscialAnalysisController")]
-public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
 {
 }

@@ -2,12 +2,12 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -1,11 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Api.Attributes;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
-using NORNEZA.Utility.ExtendAttribute;
 using Autofac;
 using Microsoft.AspNetCore.Mvc;
 using System;
@@ -17,8 +14,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 各模块通知任务统计
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
 
         /// <summary>

@@ -1,8 +1,6 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities;
-using NORNEZA.MS.Services;
 using NORNEZA.Utility;
 using Autofac;
 using AutoMapper;
@@ -10,20 +8,16 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq.Expressions;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Enum;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Services.Message;
 using System.Collections.Generic;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.BaseData.Services.ExceptionHandling;
-using NORNEZA.BaseData.Domain.Dto;
 using NORNEZA.BaseData.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

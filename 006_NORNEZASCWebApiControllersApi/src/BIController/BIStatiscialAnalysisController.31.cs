@@ -1,17 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.IRepositories.FM;
-using NORNEZA.BaseData.Services.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities.BS;
-using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.IRepositories.FO;
-using NORNEZA.MS.Domain.IRepositories.HM;
-using NORNEZA.MS.Services.BI;
-using NORNEZA.MS.Services.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -21,14 +11,13 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using NORNEZA.MS.Domain.Entities;
+using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>
     /// 统计分析
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         #region 方案未完成

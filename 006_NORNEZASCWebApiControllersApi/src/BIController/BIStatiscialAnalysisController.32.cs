@@ -1,20 +1,12 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Api.Const;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.BS;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Entities.SC.SC;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -275,18 +267,4 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         }
     }
 
-    /// <summary>
-    /// One dashboard row for a pending form. NAME and STATUS_NAME can still be null at run time,
-    /// because they come from source fields and Enum.GetName.
-    /// </summary>
-    public class UnFinishInfo {
-        public string NAME { get; set; }
-        public string? CREATE_NAME { get; set; }
-        public string? DEPARTMENT_NAME { get; set; }
-        /// <summary>
-        /// Copied from the source record's CREATE_TIME. The regions do not sort by it.
-        /// </summary>
-        public DateTime? CREATE_TIME { get; set; }
-        public string STATUS_NAME { get; set; }
-    }
 }

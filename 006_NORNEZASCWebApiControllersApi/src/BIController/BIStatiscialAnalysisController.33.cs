@@ -1,15 +1,8 @@
-using NORNEZA.SC.WebApi.Models;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.Data.Migrations.Contexts;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
-using NORNEZA.Utility.IdleBus;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;

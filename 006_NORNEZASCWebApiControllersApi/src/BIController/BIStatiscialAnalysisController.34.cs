@@ -1,15 +1,8 @@
-using NORNEZA.BaseData.Domain.DTOModel.FM;
-using NORNEZA.BaseData.Domain.DTOModel.SM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.SM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.SC.WebApi.Controllers.Api.AuthController;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -20,7 +13,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using static NORNEZA.SC.WebApi.Controllers.Api.AuthController.AuthController;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -28,8 +22,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// Statistics for critical work permits grouped by approval level; rows come back in fixed
     /// order first to fourth level, then none, for dashboard charts.
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 审批层级统计

@@ -3,25 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Services.FM.Interface;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Entities.SC.MFC;
-using NORNEZA.MS.Services.SC.Interface;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using NORNEZA.BaseData.Domain.Entities.LMES;
 using System.Dynamic;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController;
 
 /// <summary>
 /// 事业部到岗统计分析页面
 /// </summary>
-[Route("api/BI/BIStatiscialAnalysisController")]
-public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
 {
     #region 列表查询和统计接口
     /// <summary>

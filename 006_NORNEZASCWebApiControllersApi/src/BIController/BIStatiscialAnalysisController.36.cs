@@ -6,22 +6,14 @@ using System;
 using Microsoft.AspNetCore.Authorization;
 using System.Linq;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Enum;
-using NORNEZA.MS.BLL.SC;
 using System.Dynamic;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.Filter;
-using NORNEZA.MS.Domain.Enum;
-using NORNEZA.MS.Domain.Entities.SC.REP;
-using NORNEZA.MS.Domain.Entities.SC.FAM;
-using NORNEZA.BaseData.Domain.Enum.FM;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取部门整体运行情况

@@ -1,19 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Services.Interface.FM.Account;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Api.Controllers;
-using NORNEZA.Infrastructure.Api.Extend;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.IServices;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums.BI;
-using NORNEZA.MS.Domain.Enums.PM;
-using NORNEZA.MS.Domain.Interface.Queue;
-using NORNEZA.MS.Services.Implements.SC.BI;
-using NORNEZA.MS.Services.Interface.SC.BI;
-using NORNEZA.SC.WebApi.Context;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -22,7 +10,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Dynamic;
 using System.Linq;
-using static NORNEZA.Infrastructure.Core.Consts;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -154,7 +144,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     summary.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     summary.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-                    summary.DEPARTMENT_TYPE = FMDepartmentType.Factory;
+                    summary.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
 
                     double RateTemp = (summary.TOTAL_QTY) == 0 ? 0 : ((double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / (double)summary.TOTAL_QTY * 100);
                     summary.FINISH_RATE = RateTemp.ToString("0");
@@ -182,7 +172,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     summary.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     summary.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-                    summary.DEPARTMENT_TYPE = FMDepartmentType.WorkSection;
+                    summary.DEPARTMENT_TYPE = FMDepartmentType.Class;
 
                     double RateTemp = (summary.TOTAL_QTY) == 0 ? 0 : ((double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / (double)summary.TOTAL_QTY * 100);
                     summary.FINISH_RATE = RateTemp.ToString("0");

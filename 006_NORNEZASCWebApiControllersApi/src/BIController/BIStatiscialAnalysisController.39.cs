@@ -1,7 +1,5 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.Utility;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
@@ -10,14 +8,15 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>
     /// 系统运行统计分析
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取数据源列表.
@@ -87,14 +86,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     var department = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
                     obj.DEPARTMENT_NAME = department?.NAME;
                     // Every row is tagged as the year type whatever span was requested.
-                    obj.TYPE = BIEnums.FilterTimeType.year;
+                    obj.TYPE = BIEnums.FilterTimeType.Year;
                     // Every member of the group already has this key, so this equals the group
                     // size; the status counts need not sum to it when other status values exist.
                     obj.TOTAL_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value).Count();
                     obj.FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.department;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Department;
                     // Completion rate counts on-time and late finishes together. Example: 10 tasks
                     // with 6 on time and 2 late give 80; the zero check guards against dividing by
                     // an empty total.
@@ -121,12 +120,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     // Workshop and team rows record their parent so the client can nest them;
                     // department rows leave it unset.
                     obj.PARENT_DEPARTMENT_ID = department?.PARENT_ID;
-                    obj.TYPE = BIEnums.FilterTimeType.year;
+                    obj.TYPE = BIEnums.FilterTimeType.Year;
                     obj.TOTAL_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value).Count();
                     obj.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.shop;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Workshop;
                     var rate = obj.TOTAL_QTY == 0 ? 0 : ((double)(obj.FINISH_QTY + obj.OVER_FINISH_QTY) / obj.TOTAL_QTY) * 100;
                     obj.FINISH_RATE = rate.ToString("0");
                     var normalRate = obj.TOTAL_QTY == 0 ? 0 : ((double)obj.FINISH_QTY / obj.TOTAL_QTY) * 100;
@@ -145,12 +144,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     var department = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
                     obj.DEPARTMENT_NAME = department?.NAME;
                     obj.PARENT_DEPARTMENT_ID = department?.PARENT_ID;
-                    obj.TYPE = BIEnums.FilterTimeType.year;
+                    obj.TYPE = BIEnums.FilterTimeType.Year;
                     obj.TOTAL_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value).Count();
                     obj.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.classes;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Class;
                     var rate = obj.TOTAL_QTY == 0 ? 0 : ((double)(obj.FINISH_QTY + obj.OVER_FINISH_QTY) / obj.TOTAL_QTY) * 100;
                     obj.FINISH_RATE = rate.ToString("0");
                     var normalRate = obj.TOTAL_QTY == 0 ? 0 : ((double)obj.FINISH_QTY / obj.TOTAL_QTY) * 100;

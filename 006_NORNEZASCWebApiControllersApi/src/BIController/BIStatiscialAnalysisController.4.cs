@@ -1,17 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.Business.BIManage;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.FM;
-using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Enums.YH;
-using NORNEZA.MS.Domain.Models.GZ;
-using NORNEZA.MS.Domain.Models.HM;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
@@ -20,6 +11,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -1,56 +1,22 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Entities.SC.Kanban;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Enums.BI;
-using NORNEZA.MS.Domain.Enums.Kanban;
-using NORNEZA.MS.Domain.Enums.ShiftManage;
-using NORNEZA.MS.Services.SC.BI;
-using NORNEZA.MS.Services.SC.Kanban;
-using NORNEZA.SC.ViewModel;
-using NORNEZA.SC.ViewModel.BaseData;
-using NORNEZA.SC.ViewModel.BI;
-using NORNEZA.SC.ViewModel.Kanban;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.MS.Domain.Entities.SC.Pop;
-using NORNEZA.MS.Domain.Enums.Pop;
-using NORNEZA.MS.Services.SC.Pop.IPopServices;
-using NORNEZA.MS.Domain.Entities.SC.Ass;
-using NORNEZA.MS.Domain.Enums.Ass;
-using NORNEZA.MS.Domain.Entities.SC.SBR;
 using System.Collections.Generic;
 using NORNEZA.Utility;
-using NORNEZA.BaseData.Domain.Entities.MD;
 using System.Linq;
-using NORNEZA.MS.Domain.Entities.SC.ARWD;
-using NORNEZA.MS.Domain.Enums.DMR;
-using NORNEZA.MS.Domain.Entities.SC.Sop;
-using NORNEZA.ServiceContract.IService;
-using NORNEZA.BaseData.Domain.Entities.APS;
-using NORNEZA.BaseData.Domain.Enums.APS;
-using NORNEZA.BaseData.Domain.Entities.Basic;
 using Microsoft.AspNetCore.Http;
-using NORNEZA.MS.Services.SC.ARWD.IARWDServices;
-using ServiceReference_DataRead;
-using ServiceKey;
-using QW.WeChatCpApi.Workwx;
-using NORNEZA.MS.Domain.Entities.SC.EmP;
-using NORNEZA.MS.Domain.Entities.SC.Pps;
-using NORNEZA.MS.Domain.Entities.SC.scrapvw;
-using NORNEZA.MS.Domain.Enums.WEIGHREAD;
 using Newtonsoft.Json;
-using NORNEZA.BaseData.Domain.Entities.SF;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>
     /// 一览分析管理
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
@@ -80,7 +46,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var table = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
                 model.DEPARTMENT_NAME = table?.NAME;
                 // Every row is tagged as a daily figure, whatever time range the filter held.
-                model.TYPE = BIEnums.FilterTimeType.day;
+                model.TYPE = BIEnums.FilterTimeType.Today;
                 // Every task in the group already has this key, so this equals the group size.
                 // Statuses other than 0, 1 and 2 count toward the total but toward none of the
                 // three buckets.
@@ -116,7 +82,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var table = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
                 model.DEPARTMENT_NAME = table?.NAME;
                 model.PARENT_DEPARTMENT_ID = table?.PARENT_ID;
-                model.TYPE = BIEnums.FilterTimeType.day;
+                model.TYPE = BIEnums.FilterTimeType.Today;
                 model.TOTAL_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value).Count();
                 model.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                 model.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
@@ -139,7 +105,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var table = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
                 model.DEPARTMENT_NAME = table?.NAME;
                 model.PARENT_DEPARTMENT_ID = table?.PARENT_ID;
-                model.TYPE = BIEnums.FilterTimeType.day;
+                model.TYPE = BIEnums.FilterTimeType.Today;
                 model.TOTAL_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value).Count();
                 model.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                 model.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();

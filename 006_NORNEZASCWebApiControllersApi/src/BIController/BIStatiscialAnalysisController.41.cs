@@ -1,11 +1,8 @@
-using NORNEZA.BaseData.Domain.DTOModel.FM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enum.FM;
 using NORNEZA.BaseData.Services;
-using NORNEZA.BaseData.Services.FMServices;
-using NORNEZA.InfrastructureCore.Extensions;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Autofac;
@@ -18,8 +15,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// BI官方统计
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// Ranks teams by finished/total task share within the department given by Keyword (its
@@ -164,7 +160,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var conditionFilter = new BaseFilter(orgId);
             // Only the ID and DEPARTMENT_ID columns are requested for teams, since only team IDs
             // are used below.
-            conditionFilter.SelectField = new string[] { "ID", "DEPARTMENT_ID" };
+            conditionFilter.SelectField = new List<string> { "ID", "DEPARTMENT_ID" };
             // DEPARTMENT_ID.Value throws for a team without a department if this predicate is
             // evaluated in memory.
             var teamInfo = GetEntities<T_FM_TEAM>(t => t.IS_DELETED == false && departmentIds.Contains(t.DEPARTMENT_ID.Value), conditionFilter);

@@ -4,22 +4,16 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.ST;
-using NORNEZA.BaseData.Services.ST;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Numerics;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Data.Migrations.Migrations;
-using NORNEZA.BaseData.Domain.Entities.QM;
-using NORNEZA.MS.Services.FM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         #region 各班组完成情况分析
         /// <summary>
@@ -52,7 +46,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     departmentIds = departments.Select(t => t.ID).ToList();
 
                     BaseFilter teamFilter = new BaseFilter(orgid);
-                    teamFilter.SelectField = new[] { "ID", "DEPARTMENT_ID" };
+                    teamFilter.SelectField = new List<string> { "ID", "DEPARTMENT_ID" };
                     var teams = GetEntities<T_FM_TEAM>(t => !t.IS_DELETED && departmentIds.Contains(t.DEPARTMENT_ID.Value), teamFilter);
 
                     // This stays a deferred query over teams, so it is enumerated again when the

@@ -1,21 +1,14 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Extensions;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.FM;
-using NORNEZA.MS.Domain.Enum;
-using NORNEZA.MS.Services.Api.FM;
 using NORNEZA.Utility;
-using NORNEZA.Utility.ExportManager;
-using NORNEZA.Utility.Excel.Npoi.Extensions;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORNEZA.Infrastructure.Api.Attributes;
 using System.Linq.Expressions;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController

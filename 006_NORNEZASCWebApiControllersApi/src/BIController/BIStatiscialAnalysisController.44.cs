@@ -1,9 +1,8 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Services.FM;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.SC.WebApi.Filters;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;

@@ -1,10 +1,9 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities;
 using NORNEZA.Utility;
-using NORNEZA.WebApi.Entities;
 using Autofac.Core.Activators.Reflection;
 using Microsoft.AspNetCore.Mvc;
 using System;
@@ -13,7 +12,6 @@ using System.Linq;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : Utility.AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
       

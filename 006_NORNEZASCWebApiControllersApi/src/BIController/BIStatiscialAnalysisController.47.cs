@@ -1,18 +1,16 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Services.BI;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
     {
         [HttpPost("SearchCermlList")]
         public List<T_BI_DEPARTMENT_MONTH_RUN> SearchCermlList(KeywordFilter filter)

@@ -1,11 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -14,6 +10,10 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
@@ -21,8 +21,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
     /// <summary>
     /// 统计分析服务
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         #region 按知会人组织统计分析
         /// <summary>

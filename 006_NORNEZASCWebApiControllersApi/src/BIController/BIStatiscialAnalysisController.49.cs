@@ -1,59 +1,35 @@
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
-using LinqKit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic.Core;
 using Microsoft.AspNetCore.Mvc;
 using System.Data;
 using System.Net.Http;
 using System.Web;
 using Microsoft.AspNetCore.Http;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.Utility.Utilities;
-using NORNEZA.MS.Domain.Entities.BI;
-using Org.BouncyCastle.Ocsp;
-using NORNEZA.MS.Domain.Enums.BI;
 using Microsoft.AspNetCore.Authorization;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.Data.Migrations;
-using NORNEZA.Data.Migrations.Migrations;
 using log4net;
-using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel;
-using NORNEZA.MS.Dtos.SC.BI;
-using NORNEZA.MS.Domain.Enums.SC;
 using AutoMapper;
-using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.ReportAnalysis;
-using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.BIFinishAnalysis;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Consumption.Domain.Entities;
-using NORNEZA.MS.Services.Interface.IBIService;
 using System.Net.Http.Headers;
-using NORNEZA.MS.Services.Service.BIService;
-using NORNEZA.MS.Domain.Dtos.BI;
 using Microsoft.Extensions.Configuration;
-using Tea;
-using static Microsoft.Azure.Amqp.Serialization.SerializableType;
 using static System.Net.Mime.MediaTypeNames;
-using Microsoft.Azure.Amqp.Framing;
-using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.BIStatiscialAnalysis;
-using NORNEZA.MS.Domain.Entities.SC.ViewModel.BIStatiscialAnalysis;
-using NORNEZA.MS.Domain.Entities.SC.BI.ViewModel.SC;
-using Kdniao.Samples.DllSDK;
-using NORNEZA.Common;
-using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
-using static NORNEZA.MS.Domain.Enums.ApplicationPartEnum;
 using static NPOI.HSSF.Util.HSSFColor;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>
     /// 统计分析页面
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取登录记录明细和图表
@@ -156,7 +132,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 retSaveSummaryInfo.MOUDLE_NAME = item.Key;
                 retSaveSummaryInfo.ORG_ID = filter.OrgId;
-                retSaveSummaryInfo.TYPE = FilterTimeType.ALL;
+                retSaveSummaryInfo.TYPE = FilterTimeType.All;
                 retSaveSummaryInfo.TOTAL_QTY = item.Where(m => m.MOUDLE_NAME == item.Key).Count();
                 retSaveSummaryInfo.FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.Completed).Count();
                 retSaveSummaryInfo.OVER_FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.OverCompleted).Count();

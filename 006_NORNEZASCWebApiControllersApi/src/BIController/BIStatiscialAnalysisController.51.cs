@@ -2,11 +2,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities;
-using NORNEZA.MS.Domain.Entities.AM;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Services.Facade.SCFacade.BaseService;
-using NORNEZA.MS.Services.Facade.SCFacade.BIService;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json.Linq;
@@ -14,13 +9,13 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>
     /// 统计分析控制器
     /// </summary>
-    [Route("api/BI/BIStatiscialAnalysisController")]
     public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>

@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Extensions;
 using AutoMapper;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -19,8 +18,7 @@ using NORNEZA.MS.Domain.Entities.SC.BI;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         #region  根据条件获取人员绩效分析数据
         [HttpPost, Route("GetPersonAnalyze")]

@@ -1,20 +1,18 @@
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Orm.PostgreSql;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK> 
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<NORNEZA.BaseData.Domain.Entities.T_FM_NOTIFICATION_TASK> 
     {
         #region 执行状态分析（管理）
 
@@ -99,7 +97,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                                     departStatis.OVER_FINISH_QTY;
                         // Rows at this level get no PARENT_DEPARTMENT_ID. Workshops and teams take
                         // theirs from the department list.
-                        departStatis.DEPARTMENT_TYPE = FMDepartmentType.Unit;
+                        departStatis.DEPARTMENT_TYPE = FMDepartmentType.Department;
                         // The overall rate counts late finishes as done, while the normal rate
                         // below counts only on-time ones. For example, 7 on time and 2 late out of
                         // 12 gives 75 and "58". Both are formatted with no decimals. The zero
@@ -175,7 +173,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             m.CLASS_DEPARTMENT_ID == t.Key.Value &&
                             m.NOTICE_STATUS == 2).Count();
                         classStatis.UNFINISH_QTY = classStatis.TOTAL_QTY - classStatis.FINISH_QTY - classStatis.OVER_FINISH_QTY;
-                        classStatis.DEPARTMENT_TYPE = FMDepartmentType.TeamGroup;
+                        classStatis.DEPARTMENT_TYPE = FMDepartmentType.Class;
                         var classRate = classStatis.TOTAL_QTY == 0 ? 0
                             : (double)(classStatis.FINISH_QTY + classStatis.OVER_FINISH_QTY) /
                               classStatis.TOTAL_QTY * 100;

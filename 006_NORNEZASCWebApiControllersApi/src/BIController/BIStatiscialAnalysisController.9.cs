@@ -1,26 +1,15 @@
-using ClosedXML.Excel;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Utility;
 using NORNEZA.Infrastructure.Api;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq.Expressions;
-using NORNEZA.Database;
-using NORNEZA.Database.Config;
-using NORNEZA.MS.Domain.Entities.MESM;
-using NORNEZA.Utility.NPOIExcel;
-using NORNEZA.MS.Domain.Enums.BI;
-using NORNEZA.MS.Domain.Enums;
-using MySqlX.XDevAPI.Relational;
-using Microsoft.OData;
 using AutoMapper.Execution;
-using NORNEZA.BaseData.Domain.Enums;
-using NPOI.SS.UserModel;
-using NORNEZA.Utility.Misc;
-using NORNEZA.MS.Domain.Dto.BI;
-using NORNEZA.MS.Services.Interface.SC.BI;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -102,7 +91,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.部门;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.Department;
                         // Finish rate counts on-time and late completions: 6 on-time plus 2 late
                         // out of 10 gives 80.
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
@@ -135,7 +124,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.车间;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
                         entity.FINISH_RATE = finishRate.ToString("0");
 
@@ -161,7 +150,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.班组;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.Class;
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
                         entity.FINISH_RATE = finishRate.ToString("0");
 

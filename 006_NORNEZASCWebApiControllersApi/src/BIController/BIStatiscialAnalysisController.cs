@@ -1,15 +1,10 @@
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.BD;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.MS.Domain.Entities.ChangeReportForm;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.SC.BLL.ChangeService.BudgetChange;
-using NORNEZA.SC.WebApi.Controllers.Api.ChangeController.BudgetChange;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
@@ -22,25 +17,11 @@ using AutoMapper.Execution;
 using Microsoft.AspNetCore.Mvc.RazorPages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using NORNEZA.SC.BLL.ScheduleService.Schedule.ExGratiaDayWork;
-using NORNEZA.SC.BLL.ScheduleService.Schedule.ExGratiaFoodAndAccommodations;
 using System.Web;
-using NORNEZA.SC.WebApi.Controllers.Api.ScheduleController.ExGratiaDayWork;
-using NORNEZA.SC.WebApi.Controllers.Api.ProjectController;
-using NORNEZA.MS.Domain.Entities.Perform;
-using NORNEZA.MS.Domain.Dtos.Perform;
-using NORNEZA.MS.Services.Perform.PerformProjectInitiate;
-using NORNEZA.SC.WebApi.BLL.ScheduleService.ExGratiaDayWork;
-using NORNEZA.SC.WebApi.Controllers.Api.ApprovalConfigController;
-using NORNEZA.BaseData.Services.ApproveDetail;
 using System.Net.Sockets;
 using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http;
-using NORNEZA.SC.WebApi.BLL.SafetyDisclosureService.SafetyDisclosureUser;
-using NORNEZA.SC.WebApi.Controllers.Api.Other.FormChangeController;
 using System.Linq.Expressions;
-using NORNEZA.BaseData.Domain.Common;
-using NORNEZA.MS.Domain.Entities.ChangeReportForm2;
 
 
 
@@ -450,7 +431,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 // The anonymous object is serialised as is, with all twenty-six counts at the top
                 // level of the result.
-                return JsonActionResultHelper.Success(objcet);
+                return objcet;
             });
         }
 
@@ -465,11 +446,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // Recursion climbs the parent chain one fetch per level and stops at the first
             // company-type or deignType node; a company node above the start means no deignType
             // ancestor exists, so null is returned.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.CompanyType)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.deignType)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department)
             {
                 return thisOrgGroup;
             }
@@ -497,11 +478,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
             // Same rule as GetDepartmentId: a company-type node ends the walk with null, a
             // deignType node is the result.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.CompanyType)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.deignType)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department)
             {
                 return thisOrgGroup;
             }
@@ -527,11 +508,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var thisOrgGroup = GetEntity<T_FM_DEPARTMENT>(t => t.ID == DepartmentID);
             // Reaching a deignType or company node first means the start is not under a classType
             // node, so null is returned instead of climbing past the unit level.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.deignType || thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.CompanyType)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.classType)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Class)
             {
                 return thisOrgGroup;
             }
@@ -557,11 +538,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // The walk looks for the nearest subspecialtyType ancestor and gives up at the first
             // classType, deignType or company node, so only nodes below a class level can find
             // one.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.classType || thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.deignType || thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.CompanyType)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Class || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)DepartmentType.subspecialtyType)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Subspecialty)
             {
                 return thisOrgGroup;
             }

@@ -1,0 +1,90 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// 【T_FM_DEPARTMENT_COMPLETION_SORT】
+    /// </summary>
+    public class T_FM_DEPARTMENT_COMPLETION_SORT : MesEntityBase
+    {
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 部门名称
+        /// </summary>
+        public string DEPARTMENT_NAME { get; set; }
+
+        /// <summary>
+        /// 班组
+        /// </summary>
+        public Guid? TEAM_ID { get; set; }
+
+        /// <summary>
+        /// 班组名称
+        /// </summary>
+        public string TEAM_NAME { get; set; }
+
+        /// <summary>
+        /// 排名
+        /// </summary>
+        public int NUM { get; set; }
+
+        /// <summary>
+        /// 完成率
+        /// </summary>
+        public double CALC { get; set; }
+
+        /// <summary>
+        /// 许可作业完成率
+        /// </summary>
+        public double CALC_LICENSE { get; set; }
+
+        /// <summary>
+        /// 班组任务总数
+        /// </summary>
+        public int TEAM_TOTAL_COUNT { get; set; }
+
+        /// <summary>
+        /// 班组完成数
+        /// </summary>
+        public int TEAM_FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 班组按时完成数
+        /// </summary>
+        public int TEAM_ONTIME_FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 岗位任务总数
+        /// </summary>
+        public int POST_TOTAL_COUNT { get; set; }
+
+        /// <summary>
+        /// 岗位完成数
+        /// </summary>
+        public int POST_FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 岗位按时完成数
+        /// </summary>
+        public int POST_ONTIME_FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 交接班总数
+        /// </summary>
+        public int HANDOVER_TOTAL_COUNT { get; set; }
+
+        /// <summary>
+        /// 交接班完成数
+        /// </summary>
+        public int HANDOVER_FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 交接班按时完成数
+        /// </summary>
+        public int HANDOVER_ONTIME_FINISH_COUNT { get; set; }
+    }
+}

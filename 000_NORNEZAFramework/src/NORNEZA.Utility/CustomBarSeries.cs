@@ -1,0 +1,9 @@
+namespace NORNEZA.Utility
+{
+    /// <summary>
+    /// 柱状图数据系列
+    /// </summary>
+    public class CustomBarSeries
+    {
+    }
+}
