@@ -94,5 +94,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// CODE
         /// </summary>
         public string CODE { get; set; }
+
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

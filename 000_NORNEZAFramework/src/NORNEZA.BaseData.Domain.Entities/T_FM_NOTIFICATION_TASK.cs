@@ -92,5 +92,35 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 审批角色
         /// </summary>
         public Guid? POST_ROLE_ID { get; set; }
+
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+
+        /// <summary>
+        /// 部门名称
+        /// </summary>
+        public string DEPARTMENT_NAME { get; set; }
+
+
+        /// <summary>
+        /// 车间
+        /// </summary>
+        public Guid? SHOP_DEPARTMENT_ID { get; set; }
+
+
+        /// <summary>
+        /// 部门级
+        /// </summary>
+        public Guid? DEPT_DEPARTMENT_ID { get; set; }
+
+
+        /// <summary>
+        /// 班组
+        /// </summary>
+        public Guid? CLASS_DEPARTMENT_ID { get; set; }
     }
 }

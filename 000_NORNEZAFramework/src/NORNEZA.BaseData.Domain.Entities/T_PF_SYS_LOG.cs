@@ -41,5 +41,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// DATA
         /// </summary>
         public string DATA { get; set; }
+
+
+        /// <summary>
+        /// 日志内容
+        /// </summary>
+        public string LOG_DATA { get; set; }
     }
 }

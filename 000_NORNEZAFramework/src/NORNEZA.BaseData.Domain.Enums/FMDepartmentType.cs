@@ -50,5 +50,11 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 班组
         /// </summary>
         Team = 3,
+
+        /// <summary>班组</summary>
+        Class = 2,
+
+        /// <summary>子专业（班组之下）</summary>
+        Subspecialty = 4,
     }
 }

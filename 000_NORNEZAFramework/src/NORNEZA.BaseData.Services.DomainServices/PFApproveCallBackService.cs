@@ -5,6 +5,9 @@ using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace NORNEZA.BaseData.Services.DomainServices
 {

@@ -87,5 +87,17 @@ namespace NORNEZA.Infrastructure.Core
         /// 另外要查看的组织
         /// </summary>
         public List<Guid> OrgRule { get; set; } = new List<Guid>();
+
+
+        /// <summary>
+        /// 开始时间
+        /// </summary>
+        public DateTime TimeStart { get; set; }
+
+
+        /// <summary>
+        /// 结束时间
+        /// </summary>
+        public DateTime TimeEnd { get; set; }
     }
 }
