@@ -18,6 +18,7 @@ using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using NORNEZA.BaseData.Domain.Enums;
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {
     /// <summary>

@@ -95,7 +95,7 @@ namespace NORNEZA.Tests
             }
             using var command = connection.CreateCommand();
             command.CommandText = "INSERT INTO " + table + " (ID, NAME, ORG_ID" + string.Concat(columns.Select(c => ", " + c)) + ") VALUES ($id, $name, $org" + string.Concat(columns.Select(c => ", 0")) + ")";
-            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
             command.Parameters.AddWithValue("$name", name);
             command.Parameters.AddWithValue("$org", "22222222-2222-2222-2222-222222222222");
             command.ExecuteNonQuery();

@@ -128,8 +128,8 @@ namespace NORNEZA.Tests
             var redis = new CSRedis.CSRedisClient("127.0.0.1:6379");
             Assert.Equal(conn, EncryptHelper.AesDecrypt(redis.Get(ProgramFixture.TenantConnKey + code), ProgramFixture.ConnDataKey));
             // The organization of the tenant is in the platform's and in the tenant's database.
-            Assert.Equal(code, Scalar(conn, $"SELECT TENANT_CODE FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
-            Assert.Equal(code, Scalar(program.TenantConn(platform), $"SELECT TENANT_CODE FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
+            Assert.Equal(code, Scalar(conn, $"SELECT TENANT_CODE FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
+            Assert.Equal(code, Scalar(program.TenantConn(platform), $"SELECT TENANT_CODE FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
             var tenant = (JObject)Ok(await program.PostAsync(platform, "api/OP/Tenant/Get", new { Keyword = code }))["Data"];
             Assert.Equal(DateTime.Now.AddYears(1).Date, DateTime.Parse((string)tenant["EXPIRATION_TIME"]).Date);
             // A request with its Tenant header is served from its database.
@@ -138,7 +138,7 @@ namespace NORNEZA.Tests
             Assert.Equal(0L, Scalar(program.TenantConn(platform), "SELECT COUNT(*) FROM T_OP_NOTICE"));
             // An update renames the organization in both databases and keeps the expiration.
             Ok(await program.PostAsync(platform, "api/OP/Tenant/TenantUpdate", new { ID = id, CODE = code, NAME = "Renamed", DB_CONN_ID = tenant["DB_CONN_ID"], EXPIRATION_TIME = "2030-01-01 00:00:00" }));
-            Assert.Equal("Renamed", Scalar(conn, $"SELECT NAME FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
+            Assert.Equal("Renamed", Scalar(conn, $"SELECT NAME FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
             Assert.Equal("2030-01-01 00:00:00", (string)Ok(await program.PostAsync(platform, "api/OP/Tenant/Get", new { Keyword = code }))["Data"]["EXPIRATION_TIME"]);
             // An unknown connection record fails.
             Failed(await program.PostAsync(platform, "api/OP/Tenant/TenantUpdate", new { ID = Guid.NewGuid(), CODE = "x" + code, DB_CONN_ID = Guid.NewGuid() }));
@@ -151,8 +151,8 @@ namespace NORNEZA.Tests
             var (id, code, conn) = await SetUpTenantAsync(platform);
             var tenant = (JObject)Ok(await program.PostAsync(platform, "api/OP/Tenant/Get", new { Keyword = code }))["Data"];
             Ok(await program.PostAsync(platform, "api/OP/Tenant/Enable", tenant));
-            Assert.Equal(1L, Scalar(conn, $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
-            Assert.Equal(1L, Scalar(program.TenantConn(platform), $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
+            Assert.Equal(1L, Scalar(conn, $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
+            Assert.Equal(1L, Scalar(program.TenantConn(platform), $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
             Assert.Equal(1, (int)Ok(await program.PostAsync(platform, "api/OP/Tenant/Get", new { Keyword = code }))["Data"]["ENABLE_STATUS"]);
 
             tenant["ENABLE_STATUS"] = 0;
@@ -160,7 +160,7 @@ namespace NORNEZA.Tests
                 JObject.FromObject(new { ID = Guid.NewGuid(), DOMAIN_NAME = "a.example", TENANT_ID = id }),
                 JObject.FromObject(new { ID = Guid.NewGuid(), DOMAIN_NAME = "b.example", TENANT_ID = id }));
             Ok(await program.PostAsync(platform, "api/OP/TenantDomain/FullUpdate", tenant));
-            Assert.Equal(0L, Scalar(conn, $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToUpper()}'"));
+            Assert.Equal(0L, Scalar(conn, $"SELECT ENABLE_STATUS FROM T_FM_ORGANIZATION WHERE ID = '{id.ToLower()}'"));
             var domains = (JArray)Ok(await program.PostAsync(platform, "api/OP/TenantDomain/Entities", new { }))["Data"];
             Assert.Equal(new[] { "a.example", "b.example" }, domains.Select(d => (string)d["DOMAIN_NAME"]).OrderBy(d => d));
             // A tenant with no organization fails.
@@ -196,7 +196,7 @@ namespace NORNEZA.Tests
                 context.SaveChanges();
             }
             Ok(await program.PostAsync(platform, "api/OP/Tenant/ReSetPwd", new { Keyword = id }));
-            Assert.Equal("E1DB6F0379E148A24BE84916D1457BD0", Scalar(conn, $"SELECT PASSWORD FROM T_FM_USER WHERE ID = '{userId.ToString().ToUpper()}'"));
+            Assert.Equal("E1DB6F0379E148A24BE84916D1457BD0", Scalar(conn, $"SELECT PASSWORD FROM T_FM_USER WHERE ID = '{userId.ToString().ToLower()}'"));
             Assert.Equal("other", Scalar(conn, "SELECT PASSWORD FROM T_FM_USER WHERE PASSWORD <> 'E1DB6F0379E148A24BE84916D1457BD0'"));
             // A tenant without an administrator fails.
             var (other, _, _) = await SetUpTenantAsync(platform);

@@ -14,10 +14,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string NOTICE_TITLE { get; set; }
 
 
+
         /// <summary>
         /// 类型：2、7 为消息，其余为待办
         /// </summary>
         public int NOTICE_TYPE { get; set; }
+
 
 
         /// <summary>
@@ -26,10 +28,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int NOTICE_STATUS { get; set; }
 
 
+
         /// <summary>
         /// 处理人
         /// </summary>
         public Guid USER_ID { get; set; }
+
 
 
         /// <summary>
@@ -38,10 +42,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string USER_NAME { get; set; }
 
 
+
         /// <summary>
         /// 开始时间
         /// </summary>
         public DateTime TASK_STARTDT { get; set; }
+
 
 
         /// <summary>
@@ -50,10 +56,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public DateTime TASK_ENDDT { get; set; }
 
 
+
         /// <summary>
         /// 处理时间
         /// </summary>
         public DateTime? TASK_DT { get; set; }
+
 
 
         /// <summary>
@@ -62,10 +70,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string SOURCE_FORMCODE { get; set; }
 
 
+
         /// <summary>
         /// 来源数据
         /// </summary>
         public Guid? SOURCE_DATA_ID { get; set; }
+
 
 
         /// <summary>
@@ -74,11 +84,13 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public DateTime? SENDTIME { get; set; }
 
 
+
         /// <summary>
         /// 表单图标
         /// </summary>
         [NotMapped]
         public string ICON { get; set; }
+
 
 
         /// <summary>

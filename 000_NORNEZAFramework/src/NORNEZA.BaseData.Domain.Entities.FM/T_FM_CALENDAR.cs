@@ -11,6 +11,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         public T_FM_HOLIDAY Nav_Holiday { get; set; }
 
+
         /// <summary>
         /// 日历班次
         /// </summary>

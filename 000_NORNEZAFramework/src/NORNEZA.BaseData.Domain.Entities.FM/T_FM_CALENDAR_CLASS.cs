@@ -13,6 +13,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid CALENDAR_ID { get; set; }
 
 
+
         /// <summary>
         /// CLASS_ID
         /// </summary>

@@ -10,10 +10,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 部门名称
         /// </summary>
         public string DEPARTMENT_NAME { get; set; }
+
 
 
         /// <summary>
@@ -22,10 +24,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? SHOP_DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 车间名称
         /// </summary>
         public string SHOP_DEPARTMENT_NAME { get; set; }
+
 
 
         /// <summary>
@@ -34,10 +38,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? TEAM_ID { get; set; }
 
 
+
         /// <summary>
         /// 班组名称
         /// </summary>
         public string TEAM_NAME { get; set; }
+
 
 
         /// <summary>
@@ -46,10 +52,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string FORM_NAME { get; set; }
 
 
+
         /// <summary>
         /// 生产单元
         /// </summary>
         public int? MINE_TYPE { get; set; }
+
 
 
         /// <summary>
@@ -58,10 +66,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public DateTime MONTH { get; set; }
 
 
+
         /// <summary>
         /// 月份
         /// </summary>
         public string MONTHStr { get; set; }
+
 
 
         /// <summary>
@@ -70,10 +80,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public double CALC { get; set; }
 
 
+
         /// <summary>
         /// 总数
         /// </summary>
         public int TOTAL_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -82,10 +94,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int FINISH_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 按时完成数
         /// </summary>
         public int ONTIME_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -94,10 +108,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public double FINISH_RATE { get; set; }
 
 
+
         /// <summary>
         /// 按时完成率
         /// </summary>
         public double NORMAL_FINISH_RATE { get; set; }
+
 
 
         /// <summary>
@@ -106,16 +122,19 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int NUM { get; set; }
 
 
+
         /// <summary>
         /// 倒序排名
         /// </summary>
         public int OBTUSENUM { get; set; }
 
 
+
         /// <summary>
         /// 待办数
         /// </summary>
         public int WAITTING_COUNT { get; set; }
+
 
 
         /// <summary>

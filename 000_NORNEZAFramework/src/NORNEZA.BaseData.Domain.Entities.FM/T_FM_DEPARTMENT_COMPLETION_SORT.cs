@@ -10,10 +10,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 部门名称
         /// </summary>
         public string DEPARTMENT_NAME { get; set; }
+
 
 
         /// <summary>
@@ -22,10 +24,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? TEAM_ID { get; set; }
 
 
+
         /// <summary>
         /// 班组名称
         /// </summary>
         public string TEAM_NAME { get; set; }
+
 
 
         /// <summary>
@@ -34,10 +38,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int NUM { get; set; }
 
 
+
         /// <summary>
         /// 完成率
         /// </summary>
         public double CALC { get; set; }
+
 
 
         /// <summary>
@@ -46,10 +52,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public double CALC_LICENSE { get; set; }
 
 
+
         /// <summary>
         /// 班组任务总数
         /// </summary>
         public int TEAM_TOTAL_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -58,10 +66,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int TEAM_FINISH_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 班组按时完成数
         /// </summary>
         public int TEAM_ONTIME_FINISH_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -70,10 +80,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int POST_TOTAL_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 岗位完成数
         /// </summary>
         public int POST_FINISH_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -82,16 +94,19 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int POST_ONTIME_FINISH_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 交接班总数
         /// </summary>
         public int HANDOVER_TOTAL_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 交接班完成数
         /// </summary>
         public int HANDOVER_FINISH_COUNT { get; set; }
+
 
 
         /// <summary>

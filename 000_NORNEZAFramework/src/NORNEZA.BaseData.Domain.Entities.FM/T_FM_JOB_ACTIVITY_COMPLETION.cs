@@ -10,10 +10,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 车间
         /// </summary>
         public Guid? SHOP_DEPARTMENT_ID { get; set; }
+
 
 
         /// <summary>
@@ -22,10 +24,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? TEAM_ID { get; set; }
 
 
+
         /// <summary>
         /// 班组名称
         /// </summary>
         public string TEAM_NAME { get; set; }
+
 
 
         /// <summary>
@@ -34,16 +38,19 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string FORM_NAME { get; set; }
 
 
+
         /// <summary>
         /// 车间名称
         /// </summary>
         public string SHOP_DEPARTMENT_NAME { get; set; }
 
 
+
         /// <summary>
         /// 总数
         /// </summary>
         public int TOTAL_COUNT { get; set; }
+
 
 
         /// <summary>

@@ -3,39 +3,41 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【组织】
+    /// 【ORGANIZATION】
     /// </summary>
     public class T_FM_ORGANIZATION : TreeEntityBase<T_FM_ORGANIZATION>
     {
+        public string NAME { get; set; }
+
         /// <summary>
         /// 编码
         /// </summary>
         public string CODE { get; set; }
 
-        /// <summary>
-        /// 名称
-        /// </summary>
-        public string NAME { get; set; }
 
         /// <summary>
         /// 租户编码
         /// </summary>
         public string TENANT_CODE { get; set; }
 
+
         /// <summary>
         /// 启用状态（0 启用，1 停用）
         /// </summary>
         public int ENABLE_STATUS { get; set; }
+
 
         /// <summary>
         /// 组织类型
         /// </summary>
         public int ENTITY_ORG_TPYE { get; set; }
 
+
         /// <summary>
         /// 流程状态
         /// </summary>
         public int FLOW_STATUS { get; set; }
+
 
         /// <summary>
         /// 流程发送状态

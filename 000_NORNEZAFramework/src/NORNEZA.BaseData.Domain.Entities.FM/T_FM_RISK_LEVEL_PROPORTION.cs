@@ -10,6 +10,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string RISK_LEVEL { get; set; }
 
 
+
         /// <summary>
         /// 数量
         /// </summary>

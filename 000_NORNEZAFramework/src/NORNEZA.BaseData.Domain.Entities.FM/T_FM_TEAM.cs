@@ -3,17 +3,16 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【T_FM_TEAM】
+    /// 【TEAM】
     /// </summary>
     public class T_FM_TEAM : MesEntityBase
     {
         public Guid? CHARGE_PERSON_ID { get; set; }
 
-
         public Guid? DEPARTMENT_ID { get; set; }
 
-
         public string NAME { get; set; }
+
 
         /// <summary>
         /// 班组人员

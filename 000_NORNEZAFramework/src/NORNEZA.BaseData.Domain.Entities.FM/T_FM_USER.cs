@@ -1,59 +1,45 @@
-using NORNEZA.MS.Domain.Entities.PF;
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【用户】
+    /// 【USER】
     /// </summary>
     public class T_FM_USER : MesEntityBase
     {
-        /// <summary>
-        /// 编码
-        /// </summary>
-        public string CODE { get; set; }
-
-        /// <summary>
-        /// 姓名
-        /// </summary>
-        public string NAME { get; set; }
-
-        /// <summary>
-        /// 启用状态
-        /// </summary>
-        public int ENABLE_STATUS { get; set; }
-
-        /// <summary>
-        /// 部门
-        /// </summary>
-        public Guid? DEPARTMENT_ID { get; set; }
-        /// 密码（MD5）
-        /// </summary>
-        public string PASSWORD { get; set; }
-
         public Guid? APPROVE_ROLE_ID { get; set; }
 
+        public string CODE { get; set; }
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        public int ENABLE_STATUS { get; set; }
+
+        public string NAME { get; set; }
 
         [ForeignKey(nameof(APPROVE_ROLE_ID))]
         public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
 
-
         public T_FM_PERSON Nav_Person { get; set; }
-
 
         [ForeignKey(nameof(T_FM_USER_PRODUCTION_UNIT.USER_ID))]
         public List<T_FM_USER_PRODUCTION_UNIT> Nav_ProdutionUnit { get; set; }
 
-
         public Guid? PERSON_ID { get; set; }
+
+        /// 密码（MD5）
+        /// </summary>
+        public string PASSWORD { get; set; }
+
 
 
         /// <summary>
         /// Nav_Department
         /// </summary>
         public T_FM_DEPARTMENT Nav_Department { get; set; }
+
 
 
         /// <summary>

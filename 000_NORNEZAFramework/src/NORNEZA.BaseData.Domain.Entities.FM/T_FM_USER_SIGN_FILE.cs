@@ -12,10 +12,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? USER_ID { get; set; }
 
 
+
         /// <summary>
         /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
+
 
 
         /// <summary>

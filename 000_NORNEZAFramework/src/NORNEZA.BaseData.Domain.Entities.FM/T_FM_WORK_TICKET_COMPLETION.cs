@@ -10,10 +10,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 车间
         /// </summary>
         public Guid? SHOP_DEPARTMENT_ID { get; set; }
+
 
 
         /// <summary>
@@ -22,10 +24,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string SHOP_DEPARTMENT_NAME { get; set; }
 
 
+
         /// <summary>
         /// 班组
         /// </summary>
         public Guid? TEAM_ID { get; set; }
+
 
 
         /// <summary>
@@ -34,10 +38,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string TEAM_NAME { get; set; }
 
 
+
         /// <summary>
         /// 生产单元
         /// </summary>
         public string MINE_CUSTOMER_ID { get; set; }
+
 
 
         /// <summary>
@@ -46,10 +52,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string START_TIME { get; set; }
 
 
+
         /// <summary>
         /// 月份
         /// </summary>
         public DateTime MONTH { get; set; }
+
 
 
         /// <summary>
@@ -58,10 +66,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string MONTHStr { get; set; }
 
 
+
         /// <summary>
         /// 排名
         /// </summary>
         public int NUM { get; set; }
+
 
 
         /// <summary>
@@ -70,10 +80,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public double CALC { get; set; }
 
 
+
         /// <summary>
         /// 总数
         /// </summary>
         public int TOTAL_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -82,10 +94,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int FINISH_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 超期完成数
         /// </summary>
         public int OVER_FINISH_COUNT { get; set; }
+
 
 
         /// <summary>
@@ -94,16 +108,19 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int ONTIME_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 待办数
         /// </summary>
         public int WAITTING_COUNT { get; set; }
 
 
+
         /// <summary>
         /// 完成率
         /// </summary>
         public double FINISH_RATE { get; set; }
+
 
 
         /// <summary>

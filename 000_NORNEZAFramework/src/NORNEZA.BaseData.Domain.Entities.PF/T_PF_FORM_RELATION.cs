@@ -10,6 +10,7 @@ namespace NORNEZA.BaseData.Domain.Entities.PF
         public Guid? PAGE_FORM_ID { get; set; }
 
 
+
         public string CODE { get; set; }
     }
 }

@@ -10,10 +10,13 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int ENABLE_STATUS { get; set; }
 
 
+
         public string MENU_CODE { get; set; }
 
 
+
         public Guid? MENU_FORM_ID { get; set; }
+
 
 
         public string NAME { get; set; }

@@ -17,5 +17,16 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 部门类型
         /// </summary>
         public int DEPARTMENT_TYPE { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+
+        /// <summary>
+        /// Nav_ApproveDeparts
+        /// </summary>
+        public List<NORNEZA.BaseData.Domain.Entities.PF.T_PF_APPROVE_ROLE_DEPARTMENT> Nav_ApproveDeparts { get; set; }
     }
 }

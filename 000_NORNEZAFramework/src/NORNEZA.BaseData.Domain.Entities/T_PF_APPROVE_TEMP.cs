@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_APPROVE_TEMP】
+    /// T_PF_APPROVE_TEMP
     /// </summary>
     public class T_PF_APPROVE_TEMP : MesEntityBase
     {
@@ -12,24 +12,20 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         public string CODE { get; set; }
 
-
         /// <summary>
         /// NAME
         /// </summary>
         public string NAME { get; set; }
-
 
         /// <summary>
         /// APPROVE_ROLE_NAME
         /// </summary>
         public string APPROVE_ROLE_NAME { get; set; }
 
-
         /// <summary>
         /// REJECT_INTERFACE
         /// </summary>
         public string REJECT_INTERFACE { get; set; }
-
 
         /// <summary>
         /// Nav_ApproveTempDetails

@@ -10,28 +10,37 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int BTN_FUN_TYPE { get; set; }
 
 
+
         public int ENABLE_STATUS { get; set; }
+
 
 
         public string FORM_CODE { get; set; }
 
 
+
         public bool IS_RULE { get; set; }
+
 
 
         public string LABEL { get; set; }
 
 
+
         public Guid? PAGE_CUSTOM_FORM_ID { get; set; }
+
 
 
         public Guid? PAGE_EDIT_ID { get; set; }
 
 
+
         public Guid? PAGE_ID { get; set; }
 
 
+
         public Guid? PAGE_TABLE_ID { get; set; }
+
 
 
         public int NUM { get; set; }

@@ -13,19 +13,19 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int CODE_TYPE { get; set; }
 
         /// <summary>
-        /// SERIAL_DATE
-        /// </summary>
-        public string SERIAL_DATE { get; set; }
-
-        /// <summary>
         /// SERIAL
         /// </summary>
-        public int SERIAL { get; set; }
-
+        public string SERIAL { get; set; }
 
         /// <summary>
         /// STATUS
         /// </summary>
         public int STATUS { get; set; }
+
+
+        /// <summary>
+        /// SERIAL_DATE
+        /// </summary>
+        public string SERIAL_DATE { get; set; }
     }
 }

@@ -10,13 +10,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         public bool IS_RULE { get; set; }
 
 
+
         public string LABEL { get; set; }
+
 
 
         public Guid? PAGE_TABLE_ID { get; set; }
 
 
+
         public int NUM { get; set; }
+
 
 
         public string SHOW_FORM_CODE { get; set; }

@@ -10,10 +10,13 @@ namespace NORNEZA.BaseData.Domain.Entities
         public bool IS_RULE { get; set; }
 
 
+
         public Guid? PAGE_EDIT_ID { get; set; }
 
 
+
         public string LABEL { get; set; }
+
 
 
         public string SHOW_FORM_CODE { get; set; }

@@ -28,10 +28,13 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string URI { get; set; }
 
 
+
         public int FORM_TYPE { get; set; }
 
 
+
         public int PLATFORM_TYPE { get; set; }
+
 
 
         public int ENABLE_STATUS { get; set; }

@@ -9,9 +9,12 @@ namespace NORNEZA.BaseData.Domain.Entities
     {
         public int ENABLE_STATUS { get; set; }
 
+
         public Guid? MENU_FORM_ID { get; set; }
 
+
         public string NAME { get; set; }
+
 
         public int PLATFORM_CATEGORY { get; set; }
     }

@@ -10,6 +10,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string LABEL { get; set; }
 
 
+
         public Guid? PAGE_FORM_ID { get; set; }
     }
 }

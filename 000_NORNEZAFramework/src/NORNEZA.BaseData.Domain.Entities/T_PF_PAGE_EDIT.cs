@@ -22,6 +22,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         public Guid? PARENT_ID { get; set; }
 
+
         public string LABEL_NAME { get; set; }
     }
 }

@@ -10,13 +10,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string CODE { get; set; }
 
 
+
         public string LABEL_NAME { get; set; }
+
 
 
         public int NUM { get; set; }
 
 
+
         public Guid? PAGE_FORM_ID { get; set; }
+
 
 
         public Guid? PARENT_ID { get; set; }

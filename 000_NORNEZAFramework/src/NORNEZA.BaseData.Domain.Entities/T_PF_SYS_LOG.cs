@@ -43,6 +43,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string DATA { get; set; }
 
 
+
         /// <summary>
         /// 日志内容
         /// </summary>

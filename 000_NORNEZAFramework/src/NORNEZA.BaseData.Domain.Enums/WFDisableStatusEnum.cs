@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 停用
         /// </summary>
         Enable = 1,
+
+        /// <summary>
+        /// 否
+        /// </summary>
+        Disable = 1,
     }
 }

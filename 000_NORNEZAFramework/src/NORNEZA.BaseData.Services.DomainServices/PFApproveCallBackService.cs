@@ -23,15 +23,77 @@ namespace NORNEZA.BaseData.Services.DomainServices
             => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
 
 
+        /// <summary>
+        /// 正在执行的回调接口（防止接口内再次回调自身）
+        /// </summary>
+        private static readonly System.Threading.AsyncLocal<HashSet<string>> running = new System.Threading.AsyncLocal<HashSet<string>>();
+
+        /// <summary>
+        /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
+        /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
+        /// </summary>
         public bool CallBack(string callBackName, string id)
         {
+            var key = (callBackName ?? string.Empty).Trim('/');
+            var current = NORNEZA.Infrastructure.Api.HttpContext.Current?.Request.Path.Value?.Trim('/');
+            var set = running.Value ?? (running.Value = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            if (key.Length > 0 && !set.Contains(key) && !string.Equals(current, "api/" + key, StringComparison.OrdinalIgnoreCase))
+            {
+                set.Add(key);
+                try
+                {
+                    var result = InvokeAction(key, id);
+                    if (result.HasValue)
+                        return result.Value;
+                }
+                finally
+                {
+                    set.Remove(key);
+                }
+            }
             var approve = LastApprove(Guid.Parse(id));
             if (approve == null)
-                throw new BusinessException("审批不存在：" + callBackName);
+                return false;
             approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
             Common.UpdateEntityNoCommit(approve);
             Common.Commit();
             return true;
+        }
+
+        /// <summary>
+        /// 以数据 id 调用路由为 api/key 的动作；没有这样的动作时为 null
+        /// </summary>
+        private static bool? InvokeAction(string key, string dataId)
+        {
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null)
+                return null;
+            var template = "api/" + key;
+            var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+                .OfType<ControllerActionDescriptor>()
+                .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
+            var parameter = action?.MethodInfo.GetParameters();
+            if (parameter == null || parameter.Length != 1)
+                return null;
+            object argument = dataId;
+            if (parameter[0].ParameterType == typeof(Guid))
+            {
+                if (!Guid.TryParse(dataId, out var id))
+                    return false;
+                argument = id;
+            }
+            else if (parameter[0].ParameterType != typeof(string))
+                return null;
+            var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
+            switch (action.MethodInfo.Invoke(controller, new[] { argument }))
+            {
+                case bool done:
+                    return done;
+                case JsonActionResult<bool> json:
+                    return json.IsSuccessful && json.Data;
+                default:
+                    return false;
+            }
         }
 
 

@@ -1,41 +1,40 @@
-using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.IServices;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.BaseData.Services.DomainServices
 {
     /// <summary>
-    /// 编码规则服务
+    /// 编码规则服务：编码 = 规则前缀 + 日期（规则的格式，默认 yyyyMMdd）+ 流水号（规则的位数，默认 4）；
+    /// 生成的编码记入流水表（T_PF_CODE_RULE_SERIAL，状态 1 预占用），流水号接着同类型同前缀的已有编码
     /// </summary>
     public class PFCodeRuleService : DomainServiceBase, IPFCodeRuleService
     {
-        /// <summary>
-        /// 按编码类型与组织逐日流水：yyyyMMdd + 4 位序号
-        /// </summary>
-        public string NewGenSerial(SystemCodeFilter filter)
-        {
-            var common = ServiceLocator.Instance.GetService<ICommonService>();
-            var day = DateTime.Now.ToString("yyyyMMdd");
-            var orgId = filter.OrgId;
-            var serial = common.GetEntity<T_PF_CODE_RULE_SERIAL>(t => t.CODE_TYPE == filter.CodeType && t.ORG_ID == orgId && t.SERIAL_DATE == day, null)
-                ?? new T_PF_CODE_RULE_SERIAL { ID = Guid.NewGuid(), CODE_TYPE = filter.CodeType, ORG_ID = orgId, SERIAL_DATE = day };
-            var codes = new List<string>();
-            for (var i = 0; i < Math.Max(filter.Count, 1); i++)
-                codes.Add(day + (++serial.SERIAL).ToString().PadLeft(4, '0'));
-            common.UpdateEntityNoCommit(serial);
-            common.Commit();
-            return string.Join(",", codes);
-        }
-
         private readonly ICommonService commonService;
-
 
         public PFCodeRuleService(ICommonService commonService)
         {
             this.commonService = commonService;
+        }
+
+        public string NewGenSerial(SystemCodeFilter filter)
+        {
+            var codeType = filter.CodeType;
+            var rule = commonService.GetEntity<T_PF_CODE_RULE>(t => t.CODE_TYPE == codeType, new BaseFilter(filter.OrgId));
+            var head = (rule?.PREFIX ?? string.Empty) + DateTime.Now.ToString(string.IsNullOrEmpty(rule?.DATE_FORMAT) ? "yyyyMMdd" : rule.DATE_FORMAT);
+            var length = rule != null && rule.SERIAL_LEN > 0 ? rule.SERIAL_LEN : 4;
+            var used = commonService.GetEntities<T_PF_CODE_RULE_SERIAL>(t => t.CODE_TYPE == codeType && t.SERIAL.StartsWith(head), new BaseFilter(filter.OrgId), false)
+                .Select(t => int.TryParse(t.SERIAL.Substring(head.Length), out var n) ? n : 0).DefaultIfEmpty(0).Max();
+            var codes = new List<string>();
+            for (var i = 1; i <= Math.Max(filter.Count, 1); i++)
+            {
+                var code = head + (used + i).ToString().PadLeft(length, '0');
+                codes.Add(code);
+                commonService.AddEntityNoCommit(new T_PF_CODE_RULE_SERIAL { ORG_ID = filter.OrgId, CODE_TYPE = codeType, SERIAL = code, STATUS = 1 });
+            }
+            commonService.Commit();
+            return string.Join(",", codes);
         }
     }
 }

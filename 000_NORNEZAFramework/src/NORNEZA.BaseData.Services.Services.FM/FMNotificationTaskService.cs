@@ -75,11 +75,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
         }
 
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
-        {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
-        }
-
 
         public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
         {
@@ -113,14 +108,18 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
         {
-            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
         }
 
 
         public void NotificationTaskFinish(Guid taskId, Action action)
         {
-            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             action?.Invoke();
             CommonService.Commit();
         }

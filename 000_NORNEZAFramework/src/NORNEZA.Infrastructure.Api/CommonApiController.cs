@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using System.Reflection;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
@@ -9,7 +8,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.Infrastructure.Api
 {
     /// <summary>
-    /// 控制器公共基类：结果包装、错误、缓存的配置数据
+    /// 控制器基类：任意实体的查询、保存与错误处理，作用于当前租户库
     /// </summary>
     public abstract class CommonApiController : Controller
     {
@@ -29,53 +28,82 @@ namespace NORNEZA.Infrastructure.Api
             /// 当前请求的会话
             /// </summary>
             public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序目录
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
         }
 
-        /// 抛出业务错误，错误码作为失败结果的消息
+        #region 查询
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, includes);
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(Guid.Parse(id), includes);
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
+
+        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, true, include);
+
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, false);
+
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, true);
+
+        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
+            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
+
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
         /// </summary>
-        protected void ThrowError(string code)
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        /// <summary>
+        /// 按条件取一条；isTracking 不影响读取
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+        /// <summary>
+        /// 按 orderBy 升序（ascending 为 false 时降序）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy, bool ascending = true) where TEntity : MesEntityBase, new()
         {
-            throw new BusinessException(code);
+            var query = CommonService.Query(expression, filter, false);
+            return (ascending ? query.OrderBy(orderBy) : query.OrderByDescending(orderBy)).ToList();
         }
 
         /// <summary>
-        /// 执行并包装结果；异常返回失败结果及其消息
+        /// 按 orderBy 排序
         /// </summary>
-        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
-        {
-            var result = new JsonActionResult<TResult>();
-            try
-            {
-                result.Data = func();
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(ex.Message, ex);
-                result.IsSuccessful = false;
-                result.ErrorMessage = ex.GetBaseException().Message;
-                result.Data = defaultValue;
-            }
-            return result;
-        }
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => orderBy(CommonService.Query(expression, filter, false)).ToList();
 
         /// <summary>
-        /// 执行并返回分页结果：action 填写结果的数据与总数；异常返回失败结果及其消息
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
         /// </summary>
-        protected PagedActionResult<TResult> SafeGetPagedData<TResult>(Action<PagedActionResult<TResult>> action)
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
         {
-            var result = new PagedActionResult<TResult>();
-            try
-            {
-                action(result);
-            }
-            catch (Exception ex)
-            {
-                Logger.Error(ex.Message, ex);
-                result.IsSuccessful = false;
-                result.ErrorMessage = ex.GetBaseException().Message;
-            }
-            return result;
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
         }
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
 
         /// <summary>
         /// 按编号或主键取组织的配置数据，先读 Redis（键：类型名_组织_编号），无则查库后写入
@@ -108,90 +136,6 @@ namespace NORNEZA.Infrastructure.Api
         protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid? orgId) where TEntity : MesEntityBase, new()
             => GetEntityByRedis<TEntity>(key.ToString(), orgId);
 
-
-        #region 查询
-
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, includes);
-
-
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, includes);
-
-
-        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
-            => GetEntity<TEntity>(Guid.Parse(id), includes);
-
-
-        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
-
-
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, false, includeChildren);
-
-
-        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, true, include);
-
-
-        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
-            => CommonService.GetPageEntities(expression, filter, false);
-
-
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
-            => CommonService.GetPageEntities(expression, filter, true);
-
-
-        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
-            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
-
-
-        /// <summary>
-        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
-        /// </summary>
-        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
-            => GetEntity<TEntity>(id, include);
-
-        /// <summary>
-        /// 按 orderBy 升序
-        /// </summary>
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
-            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
-
-        /// <summary>
-        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
-        /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
-        {
-            var field = RedisKeyField<TEntity>();
-            if (!string.IsNullOrEmpty(key) && field != null)
-                expression = expression.And(FieldEquals<TEntity>(field, key));
-            return CommonService.GetEntities(expression, filter, true, include);
-        }
-
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
-            => GetEntitiesByRedis<TEntity>(null, filter);
-
-        /// <summary>
-        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
-        /// </summary>
-        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
-        {
-            if (string.IsNullOrEmpty(key))
-                return null;
-            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
-            var field = RedisKeyField<TEntity>();
-            if (field != null)
-                match = match.Or(FieldEquals<TEntity>(field, key));
-            if (typeof(TEntity).GetProperty("CODE") != null)
-                match = match.Or(FieldEquals<TEntity>("CODE", key));
-            return CommonService.GetEntity(match, new BaseFilter(orgId));
-        }
-
-        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
-            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
-
         private static string RedisKeyField<TEntity>()
             => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
 
@@ -206,10 +150,8 @@ namespace NORNEZA.Infrastructure.Api
             return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
         }
 
-
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
             => CommonService.GetCount(expression, filter);
-
 
         #endregion
 
@@ -218,10 +160,8 @@ namespace NORNEZA.Infrastructure.Api
         protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => CommonService.AddEntityNoCommit(entity);
 
-
         protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => CommonService.UpdateEntityNoCommit(entity);
-
 
         protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
         {
@@ -229,22 +169,17 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity);
         }
 
-
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
-
 
         protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
 
-
         protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
 
-
         protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit(expression));
-
 
         /// <summary>
         /// 只保存指定字段
@@ -252,13 +187,11 @@ namespace NORNEZA.Infrastructure.Api
         protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
             => CommonService.UpdateEntityNoCommit(entity, updateFields);
 
-
         protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
         {
             foreach (var entity in entities)
                 CommonService.AddEntityNoCommit(entity);
         }
-
 
         protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
         {
@@ -266,33 +199,26 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity, updateFields);
         }
 
-
         protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
-
 
         protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit(expression, false);
 
-
         protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
-
 
         protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
 
-
         protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
-
 
         /// <summary>
         /// 批量删除（置 IS_DELETED）后一次提交
         /// </summary>
         protected void BantchDeleteEntity<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, false));
-
 
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
@@ -312,9 +238,8 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
             => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
-
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -324,7 +249,6 @@ namespace NORNEZA.Infrastructure.Api
             action();
             CommonService.Commit();
         }
-
 
         /// <summary>
         /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
@@ -338,6 +262,17 @@ namespace NORNEZA.Infrastructure.Api
             }
         }
 
+        #endregion
+
+        #region 错误处理
+
+        /// <summary>
+        /// 抛出业务错误，错误码作为失败结果的消息
+        /// </summary>
+        protected void ThrowError(string code)
+        {
+            throw new BusinessException(code);
+        }
 
         /// <summary>
         /// 抛出业务错误，消息为错误码及其参数
@@ -347,6 +282,25 @@ namespace NORNEZA.Infrastructure.Api
             throw new BusinessException(args == null || args.Length == 0 ? code : code + ":" + string.Join(",", args));
         }
 
+        /// <summary>
+        /// 执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+                result.Data = defaultValue;
+            }
+            return result;
+        }
 
         /// <summary>
         /// 执行并包装结果；code 为调用方的操作码
@@ -365,7 +319,6 @@ namespace NORNEZA.Infrastructure.Api
                 return result;
             });
 
-
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
             try
@@ -379,10 +332,8 @@ namespace NORNEZA.Infrastructure.Api
             }
         }
 
-
         private static IEnumerable<Guid> ParseIds(string ids)
             => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
-
 
         #endregion
 
@@ -391,41 +342,33 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntities(expression, filter));
 
-
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetOrderEntities(expression, filter));
 
-
         protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetPageEntities(expression, pageFilter));
-
 
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
-
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
-
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UpdateEntity(entity); return true; });
 
-
         protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
-
 
         protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
 
-
         protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
 
-
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
     }
 }

@@ -42,7 +42,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public List<string> Include { get; set; } = new List<string>();
+        public IList<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -81,11 +81,11 @@ namespace NORNEZA.Infrastructure.Core
         public bool IsParentData { get; set; }
 
         /// <summary>
-        /// 组织；未给出时为空 Guid
+        /// 组织；未给出时为会话的组织，都没有时为空 Guid
         /// </summary>
         public Guid GetOrgId()
         {
-            return OrgId ?? Guid.Empty;
+            return OrgId ?? NORNEZA.Infrastructure.Api.AppContext.CurrentSession?.OrgId ?? Guid.Empty;
         }
 
 

@@ -65,10 +65,12 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public Guid? JOB_SCHEME_ID { get; set; }
 
 
+
         /// <summary>
         /// IS_PUBLISH
         /// </summary>
         public int IS_PUBLISH { get; set; }
+
 
 
         /// <summary>
@@ -77,10 +79,12 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public DateTime? JOB_DATE { get; set; }
 
 
+
         /// <summary>
         /// JOB_LOCATION
         /// </summary>
         public string JOB_LOCATION { get; set; }
+
 
 
         /// <summary>
@@ -89,10 +93,12 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public Guid? MONITOR_USER_ID { get; set; }
 
 
+
         /// <summary>
         /// Nav_ApplyUser
         /// </summary>
         public NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER Nav_ApplyUser { get; set; }
+
 
 
         /// <summary>

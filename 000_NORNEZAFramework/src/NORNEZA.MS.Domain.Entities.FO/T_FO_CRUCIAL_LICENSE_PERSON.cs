@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.FO
 {
     /// <summary>
-    /// T_FO_CRUCIAL_LICENSE_PERSON
+    /// 【T_FO_CRUCIAL_LICENSE_PERSON】
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_PERSON : MesEntityBase
     {
@@ -11,6 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// CRUCIAL_LICENSE_JOB_ID
         /// </summary>
         public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
+
 
         /// <summary>
         /// USER_ID

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.FO
 {
     /// <summary>
-    /// T_FO_JOB_EVENT_DETAIL
+    /// 【T_FO_JOB_EVENT_DETAIL】
     /// </summary>
     public class T_FO_JOB_EVENT_DETAIL : MesEntityBase
     {
@@ -11,6 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_EVENT_RECORD_ID
         /// </summary>
         public Guid? JOB_EVENT_RECORD_ID { get; set; }
+
 
         /// <summary>
         /// NUM

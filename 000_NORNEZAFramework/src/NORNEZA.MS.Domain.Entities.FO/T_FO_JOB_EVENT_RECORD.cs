@@ -54,6 +54,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// </summary>
         public DateTime? JOB_DATE { get; set; }
 
+
         /// <summary>
         /// FORM_STATUS
         /// </summary>

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.FO
 {
     /// <summary>
-    /// T_FO_TECH_DISCLOSURE_PERSON
+    /// 【T_FO_TECH_DISCLOSURE_PERSON】
     /// </summary>
     public class T_FO_TECH_DISCLOSURE_PERSON : MesEntityBase
     {
@@ -12,10 +12,12 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// </summary>
         public Guid? TECH_DISCLOSURE_FROM_ID { get; set; }
 
+
         /// <summary>
         /// USER_ID
         /// </summary>
         public Guid? USER_ID { get; set; }
+
 
         /// <summary>
         /// DEAL_STATUS

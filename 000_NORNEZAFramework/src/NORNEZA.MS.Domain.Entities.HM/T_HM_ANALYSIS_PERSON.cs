@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_ANALYSIS_PERSON
+    /// T_HM_ANALYSIS_PERSON
     /// </summary>
     public class T_HM_ANALYSIS_PERSON : MesEntityBase
     {

@@ -1,12 +1,12 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 风险评估表管理
+    /// T_HM_EVALUATE_RISK
     /// </summary>
     public class T_HM_EVALUATE_RISK : MesEntityBase
     {
@@ -15,102 +15,85 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public string NAME { get; set; }
 
-
         /// <summary>
         /// AREA_ID
         /// </summary>
         public Guid? AREA_ID { get; set; }
-
 
         /// <summary>
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
 
-
         /// <summary>
         /// IDENTIFYING_ID
         /// </summary>
         public Guid? IDENTIFYING_ID { get; set; }
-
 
         /// <summary>
         /// TYPE_ID
         /// </summary>
         public Guid? TYPE_ID { get; set; }
 
-
         /// <summary>
         /// RISK_PLACE
         /// </summary>
         public string RISK_PLACE { get; set; }
-
 
         /// <summary>
         /// LEVEL
         /// </summary>
         public FMDepartmentType LEVEL { get; set; }
 
-
         /// <summary>
         /// EVALUATE_L
         /// </summary>
         public decimal? EVALUATE_L { get; set; }
-
 
         /// <summary>
         /// EVALUATE_E
         /// </summary>
         public decimal? EVALUATE_E { get; set; }
 
-
         /// <summary>
         /// EVALUATE_C
         /// </summary>
         public decimal? EVALUATE_C { get; set; }
-
 
         /// <summary>
         /// EVALUATE_SCORE
         /// </summary>
         public decimal? EVALUATE_SCORE { get; set; }
 
-
         /// <summary>
         /// EVALUATE_LEVEL
         /// </summary>
         public EvaluateLevelEnum EVALUATE_LEVEL { get; set; }
-
 
         /// <summary>
         /// POST_LIABLE_ID
         /// </summary>
         public Guid? POST_LIABLE_ID { get; set; }
 
-
         /// <summary>
         /// DEPARTMENT_LIABLE_ID
         /// </summary>
         public Guid? DEPARTMENT_LIABLE_ID { get; set; }
-
 
         /// <summary>
         /// MODIFY_TYPE
         /// </summary>
         public HMModifyEnum MODIFY_TYPE { get; set; }
 
-
         /// <summary>
         /// STATUS
         /// </summary>
         public int STATUS { get; set; }
 
-
         /// <summary>
         /// Nav_Area
         /// </summary>
         public T_HM_RISK_AREA Nav_Area { get; set; }
-
 
         /// <summary>
         /// Nav_EvaluateRiskWorkduty
@@ -118,13 +101,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_WORKDUTY> Nav_EvaluateRiskWorkduty { get; set; }
 
-
         /// <summary>
         /// Nav_EvaluateRiskEquipment
         /// </summary>
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_EQUIPMENT> Nav_EvaluateRiskEquipment { get; set; }
-
 
         /// <summary>
         /// Nav_EvaluateRiskFacilities
@@ -132,13 +113,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_FACILITIES> Nav_EvaluateRiskFacilities { get; set; }
 
-
         /// <summary>
         /// Nav_EvaluateRiskIndividualMeasures
         /// </summary>
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_INDIVIDUAL_MEASURES> Nav_EvaluateRiskIndividualMeasures { get; set; }
-
 
         /// <summary>
         /// Nav_EvaluateRiskEngineeringMeasures
@@ -146,20 +125,17 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_ENGINEERING_MEASURES> Nav_EvaluateRiskEngineeringMeasures { get; set; }
 
-
         /// <summary>
         /// Nav_EvaluateRiskManagementMeasures
         /// </summary>
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_MANAGEMENT_MEASURES> Nav_EvaluateRiskManagementMeasures { get; set; }
 
-
         /// <summary>
         /// Nav_EvaluateRiskEducationMeasures
         /// </summary>
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_EDUCATION_MEASURES> Nav_EvaluateRiskEducationMeasures { get; set; }
-
 
         /// <summary>
         /// Nav_EvaluateRiskEmergencyMeasures

@@ -1,12 +1,12 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 危害辨识任务
+    /// T_HM_HAZARD_TASK
     /// </summary>
     public class T_HM_HAZARD_TASK : MesEntityBase
     {
@@ -15,42 +15,35 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public string APPROVECODE { get; set; }
 
-
         /// <summary>
         /// START_TIME
         /// </summary>
         public DateTime? START_TIME { get; set; }
-
 
         /// <summary>
         /// END_TIME
         /// </summary>
         public DateTime? END_TIME { get; set; }
 
-
         /// <summary>
         /// INITIATING_DEPARTMENT
         /// </summary>
         public Guid? INITIATING_DEPARTMENT { get; set; }
-
 
         /// <summary>
         /// LIABLE_USER_ID
         /// </summary>
         public Guid? LIABLE_USER_ID { get; set; }
 
-
         /// <summary>
         /// PLAN_ID
         /// </summary>
         public Guid? PLAN_ID { get; set; }
 
-
         /// <summary>
         /// STATUS
         /// </summary>
         public FOPreMeetingStatusEnum STATUS { get; set; }
-
 
         /// <summary>
         /// PUBLISH
@@ -58,13 +51,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [NotMapped]
         public string PUBLISH { get; set; }
 
-
         /// <summary>
         /// TaskID
         /// </summary>
         [NotMapped]
         public Guid TaskID { get; set; }
-
 
         /// <summary>
         /// Nav_LiableUser
@@ -72,13 +63,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("LIABLE_USER_ID")]
         public T_FM_USER Nav_LiableUser { get; set; }
 
-
         /// <summary>
         /// Nav_Areas
         /// </summary>
         [InverseProperty("Nav_Task")]
         public List<T_HM_HAZARD_TASK_AREA> Nav_Areas { get; set; }
-
 
         /// <summary>
         /// Nav_Detail
@@ -86,13 +75,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("TASK_ID")]
         public List<T_HM_HAZARD_TASK_DETAIL> Nav_Detail { get; set; }
 
-
         /// <summary>
         /// Nav_Files
         /// </summary>
         [ForeignKey("TASK_ID")]
         public List<T_HM_HAZARD_TASK_FILE> Nav_Files { get; set; }
-
 
         /// <summary>
         /// Nav_Identifyings

@@ -1,10 +1,10 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM任务区域
+    /// T_HM_HAZARD_TASK_AREA
     /// </summary>
     public class T_HM_HAZARD_TASK_AREA : MesEntityBase
     {
@@ -13,18 +13,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? TASK_ID { get; set; }
 
-
         /// <summary>
         /// AREA_ID
         /// </summary>
         public Guid? AREA_ID { get; set; }
 
-
         /// <summary>
         /// Nav_Area
         /// </summary>
         public T_HM_RISK_AREA Nav_Area { get; set; }
-
 
         /// <summary>
         /// Nav_Task

@@ -1,12 +1,12 @@
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM任务细项
+    /// T_HM_HAZARD_TASK_DETAIL
     /// </summary>
     public class T_HM_HAZARD_TASK_DETAIL : MesEntityBase
     {
@@ -15,12 +15,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? TASK_ID { get; set; }
 
-
         /// <summary>
         /// RECORD_USER_ID
         /// </summary>
         public Guid? RECORD_USER_ID { get; set; }
-
 
         /// <summary>
         /// Nav_Users
@@ -28,36 +26,30 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [InverseProperty("Nav_Task_Detail")]
         public List<T_HM_HAZARD_TASK_DETAIL_USER> Nav_Users { get; set; }
 
-
         /// <summary>
         /// AREA_ID
         /// </summary>
         public Guid? AREA_ID { get; set; }
-
 
         /// <summary>
         /// Nav_Area
         /// </summary>
         public T_HM_RISK_AREA Nav_Area { get; set; }
 
-
         /// <summary>
         /// USER_ID
         /// </summary>
         public Guid? USER_ID { get; set; }
-
 
         /// <summary>
         /// Nav_User
         /// </summary>
         public T_FM_USER Nav_User { get; set; }
 
-
         /// <summary>
         /// DEAL_STATUS
         /// </summary>
         public FOUserShiftStatusEnum DEAL_STATUS { get; set; }
-
 
         /// <summary>
         /// Nav_Identifyings

@@ -1,10 +1,10 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业前危害辨识-任务辨识
+    /// T_HM_HAZARD_TASK_IDENTIFYING
     /// </summary>
     public class T_HM_HAZARD_TASK_IDENTIFYING : MesEntityBase
     {
@@ -13,18 +13,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? TASK_ID { get; set; }
 
-
         /// <summary>
         /// IDENTIFYING_ID
         /// </summary>
         public Guid? IDENTIFYING_ID { get; set; }
 
-
         /// <summary>
         /// Nav_Identifying
         /// </summary>
         public T_HM_IDENTIFYING Nav_Identifying { get; set; }
-
 
         /// <summary>
         /// Nav_Task

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业任务识别表
+    /// T_HM_JOBTASK_IDENTIFY
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY : MesEntityBase
     {

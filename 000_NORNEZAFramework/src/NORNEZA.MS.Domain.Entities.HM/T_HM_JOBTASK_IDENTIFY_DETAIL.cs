@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业任务危害辨识
+    /// T_HM_JOBTASK_IDENTIFY_DETAIL
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL : MesEntityBase
     {
@@ -12,12 +12,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_ID { get; set; }
 
-
         /// <summary>
         /// AREA_ID
         /// </summary>
         public Guid? AREA_ID { get; set; }
-
 
         /// <summary>
         /// OPERATION_STEP_ID

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业任务危害辨识关系表
+    /// T_HM_JOBTASK_IDENTIFY_DETAIL_POST
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL_POST : MesEntityBase
     {
@@ -11,7 +11,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// JOBTASK_IDENTIFY_DETAIL_ID
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_DETAIL_ID { get; set; }
-
 
         /// <summary>
         /// POST_ID

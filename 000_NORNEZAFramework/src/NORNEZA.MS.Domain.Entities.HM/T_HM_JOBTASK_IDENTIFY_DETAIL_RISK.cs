@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业活动辨识作业危害表
+    /// T_HM_JOBTASK_IDENTIFY_DETAIL_RISK
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL_RISK : MesEntityBase
     {
@@ -11,7 +11,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// JOBTASK_IDENTIFY_DETAIL_ID
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_DETAIL_ID { get; set; }
-
 
         /// <summary>
         /// EVALUATE_RISK_ID

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 行政许可风险分析用的作业活动辨识VIEW
+    /// T_HM_LICENSE_ANALYSIS_DETAIL
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_DETAIL : MesEntityBase
     {

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_MONITOR_MEASURES
+    /// T_HM_MONITOR_MEASURES
     /// </summary>
     public class T_HM_MONITOR_MEASURES : MesEntityBase
     {

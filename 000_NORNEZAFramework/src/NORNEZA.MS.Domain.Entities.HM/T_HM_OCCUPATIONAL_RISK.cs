@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_OCCUPATIONAL_RISK
+    /// T_HM_OCCUPATIONAL_RISK
     /// </summary>
     public class T_HM_OCCUPATIONAL_RISK : MesEntityBase
     {

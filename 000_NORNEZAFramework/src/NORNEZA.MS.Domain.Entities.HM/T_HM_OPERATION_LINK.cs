@@ -3,7 +3,6 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【T_HM_OPERATION_LINK】
     /// 作业环节信息管理
     /// </summary>
     public class T_HM_OPERATION_LINK : MesEntityBase
@@ -14,35 +13,42 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public int CYCLE_TYPE { get; set; }
 
+
         /// <summary>
         /// STATUS
         /// </summary>
         public int STATUS { get; set; }
+
 
         /// <summary>
         /// Nav_OperationStep
         /// </summary>
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
 
+
         /// <summary>
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
+
 
         /// <summary>
         /// Nav_SafeConfirms
         /// </summary>
         public List<T_HM_OPERATION_TASK_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
 
+
         /// <summary>
         /// Nav_SafeMeasures
         /// </summary>
         public List<T_HM_OPERATION_TASK_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
 
+
         /// <summary>
         /// Nav_DealMeasures
         /// </summary>
         public List<T_HM_OPERATION_TASK_DEAL_MEASURE> Nav_DealMeasures { get; set; }
+
 
         /// <summary>
         /// AUDIT_LEVEL

@@ -3,7 +3,6 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【T_HM_OPERATION_LINK_POST】
     /// 作业内容岗位表
     /// </summary>
     public class T_HM_OPERATION_LINK_POST : MesEntityBase
@@ -13,6 +12,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// POST_ID
         /// </summary>
         public Guid? POST_ID { get; set; }
+
 
         /// <summary>
         /// OPERATION_LINK_ID

@@ -3,7 +3,6 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【T_HM_OPERATION_TASK_DEAL_MEASURE】
     /// 动火作业异动措施落实情况
     /// </summary>
     public class T_HM_OPERATION_TASK_DEAL_MEASURE : MesEntityBase

@@ -1,10 +1,10 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_OPERATION_TASK_DISTINGUISH_ANALYZE
+    /// T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE : MesEntityBase
     {
@@ -12,7 +12,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// CODE
         /// </summary>
         public string CODE { get; set; }
-
 
         /// <summary>
         /// Nav_AnalyzeDetails

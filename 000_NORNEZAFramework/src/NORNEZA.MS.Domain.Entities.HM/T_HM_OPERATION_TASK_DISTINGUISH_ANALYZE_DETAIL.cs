@@ -1,11 +1,11 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 动火作业辨识问题明细
+    /// T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL : MesEntityBase
     {
@@ -14,12 +14,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? ANALYZE_ID { get; set; }
 
-
         /// <summary>
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
-
 
         /// <summary>
         /// Nav_OperationStep
@@ -27,12 +25,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("OPERATION_STEP_ID")]
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
 
-
         /// <summary>
         /// WORK_PERMIT_TYPE_ID
         /// </summary>
         public Guid? WORK_PERMIT_TYPE_ID { get; set; }
-
 
         /// <summary>
         /// Nav_WorkPermitType
@@ -40,12 +36,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("WORK_PERMIT_TYPE_ID")]
         public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
 
-
         /// <summary>
         /// IS_MAINTASK
         /// </summary>
         public WFDisableStatusEnum IS_MAINTASK { get; set; }
-
 
         /// <summary>
         /// CYCLE_TYPE

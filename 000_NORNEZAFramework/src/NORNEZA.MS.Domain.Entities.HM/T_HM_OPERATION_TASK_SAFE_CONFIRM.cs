@@ -3,7 +3,6 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【T_HM_OPERATION_TASK_SAFE_CONFIRM】
     /// HM_OPERATION_TASK_SAFE_CONFIRM
     /// </summary>
     public class T_HM_OPERATION_TASK_SAFE_CONFIRM : MesEntityBase

@@ -1,10 +1,10 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 一般任务分析
+    /// T_HM_ORDINARY_TASK_ANALYSIS
     /// </summary>
     public class T_HM_ORDINARY_TASK_ANALYSIS : MesEntityBase
     {
@@ -12,7 +12,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// CODE
         /// </summary>
         public string CODE { get; set; }
-
 
         /// <summary>
         /// Nav_Details

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_ORDINARY_TASK_DETAIL
+    /// T_HM_ORDINARY_TASK_DETAIL
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL : MesEntityBase
     {

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_RISKSOURCE
+    /// T_HM_RISKSOURCE
     /// </summary>
     public class T_HM_RISKSOURCE : MesEntityBase
     {

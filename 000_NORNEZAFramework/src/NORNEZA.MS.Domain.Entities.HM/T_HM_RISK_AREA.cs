@@ -1,10 +1,10 @@
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 风险区
+    /// T_HM_RISK_AREA
     /// </summary>
     public class T_HM_RISK_AREA : TreeEntityBase<T_HM_RISK_AREA>
     {
@@ -13,12 +13,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public string NAME { get; set; }
 
-
         /// <summary>
         /// DEPARTMENT_ID
         /// </summary>
         public Guid? DEPARTMENT_ID { get; set; }
-
 
         /// <summary>
         /// Nav_Department

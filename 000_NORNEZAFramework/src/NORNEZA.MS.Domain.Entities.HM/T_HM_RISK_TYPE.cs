@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_RISK_TYPE
+    /// T_HM_RISK_TYPE
     /// </summary>
     public class T_HM_RISK_TYPE : MesEntityBase
     {

@@ -7,7 +7,6 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Autofac;
 using AutoMapper;
@@ -24,6 +23,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Policy;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api
 {

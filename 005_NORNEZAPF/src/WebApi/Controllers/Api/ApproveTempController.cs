@@ -44,7 +44,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                     var firstDetail = detail.OrderByDescending(t => t.NUM).FirstOrDefault();
                     if (firstDetail != null)
                     {
-                        var firstApprovalRole = this.GetEntity<MS.Domain.Entities.PF.T_PF_APPROVAL_ROLE>(t => t.ID == firstDetail.APPROVE_ROLE_ID);
+                        var firstApprovalRole = this.GetEntity<NORNEZA.BaseData.Domain.Entities.T_PF_APPROVAL_ROLE>(t => t.ID == firstDetail.APPROVE_ROLE_ID);
                         // An unknown APPROVE_ROLE_ID sets the name to null, overwriting any value
                         // sent.
                         entity.APPROVE_ROLE_NAME = firstApprovalRole?.NAME;

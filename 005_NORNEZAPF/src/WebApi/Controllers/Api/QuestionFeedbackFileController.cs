@@ -3,7 +3,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.MS.Domain.Entities.PF;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api
 {
