@@ -1,11 +1,11 @@
 using NORNEZA.BaseData.Domain;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

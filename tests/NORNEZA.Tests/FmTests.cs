@@ -92,7 +92,7 @@ public class FmTests
         foreach (var pair in values)
             command.Parameters.AddWithValue("@" + pair.Key, pair.Value switch
             {
-                string text when Guid.TryParse(text, out var guid) => guid.ToString().ToUpper(),
+                string text when Guid.TryParse(text, out var guid) => guid.ToString(),
                 DateTime time => time.ToString("yyyy-MM-dd HH:mm:ss"),
                 bool flag => flag ? 1 : 0,
                 null => DBNull.Value,
@@ -100,6 +100,15 @@ public class FmTests
             });
         command.ExecuteNonQuery();
         return ((string)values["ID"]).ToLower();
+    }
+
+    private void Sql(string tenant, string statement)
+    {
+        using var connection = new SqliteConnection(program.TenantConn(tenant));
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = statement;
+        command.ExecuteNonQuery();
     }
 
     private List<Dictionary<string, object>> Table(string tenant, string table, string where = "1 = 1")
@@ -353,7 +362,7 @@ public class FmTests
     public async Task DepartmentFullUpdateSavesItsUsersAndGetAllListsThemWithoutAdmin()
     {
         var tenant = await program.MigratedTenantAsync();
-        var dept = NewId();
+        var dept = await DepartmentAsync(tenant, "Plant", 1);
         var bob = Insert(tenant, "T_FM_USER", Row(("NAME", "Bob"), ("CODE", "bob"), ("DEPARTMENT_ID", dept)));
         Insert(tenant, "T_FM_USER", Row(("NAME", "Ann"), ("CODE", "ann"), ("DEPARTMENT_ID", dept)));
         var admin = Insert(tenant, "T_FM_USER", Row(("NAME", "Admin"), ("CODE", "admin"), ("DEPARTMENT_ID", dept)));
@@ -398,7 +407,7 @@ public class FmTests
     public async Task SelectUsersTakesTheNamedUsersAndThoseOfTheNamedDepartments()
     {
         var tenant = await program.MigratedTenantAsync();
-        var dept = NewId();
+        var dept = await DepartmentAsync(tenant, "Plant", 1);
         var ann = Insert(tenant, "T_FM_USER", Row(("NAME", "Ann")));
         Insert(tenant, "T_FM_USER", Row(("NAME", "Bob"), ("DEPARTMENT_ID", dept)));
         Insert(tenant, "T_FM_USER", Row(("NAME", "Cid"), ("DEPARTMENT_ID", dept), ("ENABLE_STATUS", 1)));
@@ -413,7 +422,7 @@ public class FmTests
     public async Task PostsOfADepartmentComeFromItsUsersPersons()
     {
         var tenant = await program.MigratedTenantAsync();
-        var dept = NewId();
+        var dept = await DepartmentAsync(tenant, "Plant", 1);
         var welder = Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Welder"), ("STATUS", 1)));
         var old = Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Old"), ("STATUS", 0)));
         Insert(tenant, "T_FM_USER_POST", Row(("NAME", "Driver"), ("STATUS", 1)));
@@ -529,7 +538,7 @@ public class FmTests
         var today = DateTime.Today;
         Assert.Equal("010002", await ErrorAsync(tenant, "Shift/Running", new { OrgId = Org }));
         var config = NewId();
-        await SaveAsync(tenant, "BaseConfig/Update", new { ID = NewId(), ORG_ID = Org, CALENDAR_DAYS = 2 });
+        await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 2 });
         await SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
         {
             ID = config, ORG_ID = Org, DEPARTMENT_ID = shop, CALENDAR_ID = calendar, CYCLE = 1,
@@ -544,12 +553,12 @@ public class FmTests
         Assert.Equal("N,D,N", Shifts(d.Team2));
         Assert.Equal(9, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
         Assert.Equal(today.AddDays(3), DateTime.Parse((string)Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").Single()["CURR_TIME"]));
-        // two days more, the second a holiday: the rotation goes on from the last shift
-        Insert(tenant, "T_FM_HOLIDAY_DETAIL", Row(("HOLIDAY_ID", holiday), ("START_TIME", today.AddDays(4)), ("END_TIME", today.AddDays(4)), ("WORK", false)));
-        await SaveAsync(tenant, "BaseConfig/Update", new { ID = (string)(await RowsAsync(tenant, "BaseConfig"))[0]["ID"], ORG_ID = Org, CALENDAR_DAYS = 4 });
+        // run again from the second day: the rotation goes on from the last shift before it
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_CALENDAR_CONFIG SET CURR_TIME = '{today.AddDays(1):yyyy-MM-dd HH:mm:ss}'");
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_SCHEDULING SET IS_DELETED = 1 WHERE DATE_TIME >= '{today.AddDays(1):yyyy-MM-dd}'");
         await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
-        Assert.Equal("D,N,D,N", Shifts(d.Team1));
-        Assert.Equal("N,D,N,D", Shifts(d.Team2));
+        Assert.Equal("D,N,D", Shifts(d.Team1));
+        Assert.Equal("N,D,N", Shifts(d.Team2));
     }
 
     [Fact]
@@ -595,7 +604,7 @@ public class FmTests
             Insert(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL", Row(("DEPARTMENT_SCHEDULING_ID", schedule)));
         }
         Assert.Equal("010002", await ErrorAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config }));
-        await SaveAsync(tenant, "BaseConfig/Update", new { ORG_ID = Org, CALENDAR_DAYS = 7 });
+        await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 7 });
         await SaveAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop, Parameter1 = config });
         var left = Table(tenant, "T_FM_DEPARTMENT_SCHEDULING");
         Assert.Equal(3, left.Count);

@@ -10,5 +10,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? HOLIDAY_ID { get; set; }
 
         public T_FM_HOLIDAY Nav_Holiday { get; set; }
+
+
+        /// <summary>
+        /// 日历班次
+        /// </summary>
+        public List<T_FM_CALENDAR_CLASS> Nav_CalendarClass { get; set; }
     }
 }

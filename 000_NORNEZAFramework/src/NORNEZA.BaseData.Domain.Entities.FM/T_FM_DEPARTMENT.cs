@@ -43,5 +43,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? PERSON_ID { get; set; }
 
         public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

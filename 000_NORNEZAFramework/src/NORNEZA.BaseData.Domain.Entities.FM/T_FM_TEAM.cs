@@ -12,5 +12,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? DEPARTMENT_ID { get; set; }
 
         public string NAME { get; set; }
+
+
+        /// <summary>
+        /// 班组人员
+        /// </summary>
+        public List<T_FM_TEAM_PERSON> Nav_TeamPersons { get; set; }
     }
 }

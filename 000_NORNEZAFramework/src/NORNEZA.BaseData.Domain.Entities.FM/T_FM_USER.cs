@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -30,9 +29,19 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         public Guid? PERSON_ID { get; set; }
 
-        /// <summary>
         /// 密码（MD5）
         /// </summary>
         public string PASSWORD { get; set; }
+
+        /// <summary>
+        /// Nav_Department
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
+
+        /// <summary>
+        /// Nav_UserSignFiles
+        /// </summary>
+        [ForeignKey("USER_ID")]
+        public List<T_FM_USER_SIGN_FILE> Nav_UserSignFiles { get; set; }
     }
 }

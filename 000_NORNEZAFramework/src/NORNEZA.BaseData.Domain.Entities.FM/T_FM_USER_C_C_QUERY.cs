@@ -1,5 +1,5 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {

@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【APPMENU】
+    /// T_PF_APPMENU
     /// </summary>
     public class T_PF_APPMENU : TreeEntityBase<T_PF_APPMENU>
     {

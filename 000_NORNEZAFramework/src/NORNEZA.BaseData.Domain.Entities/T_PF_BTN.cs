@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【BTN】
+    /// T_PF_BTN
     /// </summary>
     [RedisKey(nameof(PAGE_ID))]
     public class T_PF_BTN : MesEntityBase

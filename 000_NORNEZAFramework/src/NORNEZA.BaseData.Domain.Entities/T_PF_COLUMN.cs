@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【COLUMN】
+    /// T_PF_COLUMN
     /// </summary>
     [RedisKey(nameof(PAGE_TABLE_ID))]
     public class T_PF_COLUMN : MesEntityBase

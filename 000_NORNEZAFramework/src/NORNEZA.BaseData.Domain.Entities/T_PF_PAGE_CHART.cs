@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_CHART】
+    /// T_PF_PAGE_CHART
     /// </summary>
     [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_CHART : MesEntityBase

@@ -1,10 +1,10 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_CUSTOM】
+    /// T_PF_PAGE_CUSTOM
     /// </summary>
     [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_CUSTOM : MesEntityBase

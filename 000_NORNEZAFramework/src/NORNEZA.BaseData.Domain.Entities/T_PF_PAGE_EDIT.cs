@@ -3,13 +3,26 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_EDIT】
+    /// T_PF_PAGE_EDIT
     /// </summary>
     [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_EDIT : MesEntityBase
     {
-        public string LABEL_NAME { get; set; }
+        /// <summary>
+        /// EDIT_NAME
+        /// </summary>
+        public string EDIT_NAME { get; set; }
 
+        /// <summary>
+        /// PAGE_FORM_ID
+        /// </summary>
         public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// PARENT_ID
+        /// </summary>
+        public Guid? PARENT_ID { get; set; }
+
+        public string LABEL_NAME { get; set; }
     }
 }

@@ -3,10 +3,10 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_TABLE】
+    /// T_PF_PAGE_TABLE
     /// </summary>
     [RedisKey(nameof(PAGE_FORM_ID))]
-    public class T_PF_PAGE_TABLE : MesEntityBase
+    public class T_PF_PAGE_TABLE : TreeEntityBase<T_PF_PAGE_TABLE>
     {
         public string CODE { get; set; }
 

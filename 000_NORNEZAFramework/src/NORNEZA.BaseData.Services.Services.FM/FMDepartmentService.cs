@@ -2,6 +2,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.Infrastructure.Api;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {

@@ -19,6 +19,22 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
+        {
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序目录
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
+        }
+
         #region 查询
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
@@ -36,18 +52,6 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
 
-        /// <summary>
-        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
-        /// </summary>
-        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
-            => GetEntity<TEntity>(id, include);
-
-        /// <summary>
-        /// 按 orderBy 升序
-        /// </summary>
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
-            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
-
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
@@ -61,9 +65,36 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        /// <summary>
+        /// 按条件取一条；isTracking 不影响读取
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+        /// <summary>
+        /// 按 orderBy 升序（ascending 为 false 时降序）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy, bool ascending = true) where TEntity : MesEntityBase, new()
+        {
+            var query = CommonService.Query(expression, filter, false);
+            return (ascending ? query.OrderBy(orderBy) : query.OrderByDescending(orderBy)).ToList();
+        }
+
+        /// <summary>
+        /// 按 orderBy 排序（为 null 时不排序：GetEntities(expression, null) 的 null 条件也落到这里）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => orderBy == null ? CommonService.Query(expression, filter, false).ToList() : orderBy(CommonService.Query(expression, filter, false)).ToList();
+
+        /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
         /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
         {
             var field = RedisKeyField<TEntity>();
             if (!string.IsNullOrEmpty(key) && field != null)
@@ -75,22 +106,34 @@ namespace NORNEZA.Infrastructure.Api
             => GetEntitiesByRedis<TEntity>(null, filter);
 
         /// <summary>
-        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// 按编号或主键取组织的配置数据，先读 Redis（键：类型名_组织_编号），无则查库后写入
         /// </summary>
-        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid? orgId) where TEntity : MesEntityBase, new()
         {
             if (string.IsNullOrEmpty(key))
                 return null;
-            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
-            var field = RedisKeyField<TEntity>();
-            if (field != null)
-                match = match.Or(FieldEquals<TEntity>(field, key));
-            if (typeof(TEntity).GetProperty("CODE") != null)
-                match = match.Or(FieldEquals<TEntity>("CODE", key));
-            return CommonService.GetEntity(match, new BaseFilter(orgId));
+            var redisKey = typeof(TEntity).Name + "_" + HttpContext?.Request.Headers["Tenant"] + "_" + orgId + "_" + key;
+            var cached = CsRedisManager.StringGet(redisKey);
+            if (!string.IsNullOrEmpty(cached))
+                return JsonConvert.DeserializeObject<TEntity>(cached);
+            Expression<Func<TEntity, bool>> expression;
+            if (Guid.TryParse(key, out var id))
+                expression = t => t.ID == id;
+            else
+            {
+                var parameter = Expression.Parameter(typeof(TEntity), "t");
+                var code = typeof(TEntity).GetProperty("CODE");
+                if (code == null)
+                    return null;
+                expression = Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(Expression.Property(parameter, code), Expression.Constant(key)), parameter);
+            }
+            var entity = CommonService.GetEntity(expression, new BaseFilter(orgId));
+            if (entity != null)
+                CsRedisManager.StringSet(redisKey, JsonConvert.SerializeObject(entity, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }));
+            return entity;
         }
 
-        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid? orgId) where TEntity : MesEntityBase, new()
             => GetEntityByRedis<TEntity>(key.ToString(), orgId);
 
         private static string RedisKeyField<TEntity>()
@@ -195,6 +238,9 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
             => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
+
         /// <summary>
         /// 执行暂存的变更后一次提交
         /// </summary>
@@ -257,6 +303,12 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+        /// <summary>
         /// 分页结果由 action 填写；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
@@ -266,12 +318,6 @@ namespace NORNEZA.Infrastructure.Api
                 action(result);
                 return result;
             });
-
-        /// <summary>
-        /// 执行并包装结果；code 为调用方的操作码
-        /// </summary>
-        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
-            => SafeExecute(func);
 
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {

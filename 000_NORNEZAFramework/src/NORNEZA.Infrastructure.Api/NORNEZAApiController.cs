@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 

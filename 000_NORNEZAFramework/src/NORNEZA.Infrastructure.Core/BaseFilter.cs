@@ -30,6 +30,11 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreDataRule { get; set; }
 
         /// <summary>
+        /// 需要的字段（返回完整实体时包含它们）
+        /// </summary>
+        public IList<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();
@@ -64,10 +69,6 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
-        /// <summary>
-        /// 需要的字段（返回完整实体时包含它们）；调用方给数组或列表
-        /// </summary>
-        public IList<string> SelectField { get; set; } = new List<string>();
 
         /// <summary>
         /// 树的层级，-1 为全部
@@ -80,11 +81,17 @@ namespace NORNEZA.Infrastructure.Core
         public bool IsParentData { get; set; }
 
         /// <summary>
-        /// 组织；未给出时为空 Guid
+        /// 组织；未给出时为会话的组织，都没有时为空 Guid
         /// </summary>
         public Guid GetOrgId()
         {
-            return OrgId ?? Guid.Empty;
+            return OrgId ?? NORNEZA.Infrastructure.Api.AppContext.CurrentSession?.OrgId ?? Guid.Empty;
         }
+
+
+        /// <summary>
+        /// 组织过滤方式
+        /// </summary>
+        public FilterOrgTypeEnum OrgType { get; set; }
     }
 }

@@ -7,5 +7,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_PERSON : MesEntityBase
     {
+        /// <summary>
+        /// CRUCIAL_LICENSE_JOB_ID
+        /// </summary>
+        public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
+
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
     }
 }

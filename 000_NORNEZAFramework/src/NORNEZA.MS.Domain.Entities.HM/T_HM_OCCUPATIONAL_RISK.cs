@@ -3,9 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_OCCUPATIONAL_RISK
+    /// T_HM_OCCUPATIONAL_RISK
     /// </summary>
     public class T_HM_OCCUPATIONAL_RISK : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -3,9 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_RISKSOURCE
+    /// T_HM_RISKSOURCE
     /// </summary>
     public class T_HM_RISKSOURCE : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -13,5 +13,10 @@ namespace NORNEZA.MS.Domain.Enums
         /// 危害评价
         /// </summary>
         HAZARD_EVALUATION = 2,
+
+        /// <summary>
+        /// 风险
+        /// </summary>
+        RISK = 0,
     }
 }

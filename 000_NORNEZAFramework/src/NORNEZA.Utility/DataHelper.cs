@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Reflection;
 using NORNEZA.Infrastructure.Core;
+using Microsoft.AspNetCore.Http;
 
 namespace NORNEZA.Utility
 {
@@ -33,5 +34,55 @@ namespace NORNEZA.Utility
                 return null;
             return string.Join(",", Enum.GetNames(type).Select(n => Convert.ToInt32(Enum.Parse(type, n)) + ":" + Label(type, n)));
         }
+
+        /// <summary>
+        /// 枚举的整数值
+        /// </summary>
+        public static int GetInt(Enum value) => Convert.ToInt32(value);
+
+
+        /// <summary>
+        /// 请求的客户端类型：请求头 RequestType 的整数值（2 为移动端），无则为 0
+        /// </summary>
+        public static int GetRequestType(IHeaderDictionary headers)
+        {
+            int.TryParse(headers?["RequestType"].ToString(), out var type);
+            return type;
+        }
+
+
+        /// <summary>
+        /// 枚举名称对应的键值；未知枚举为空列表
+        /// </summary>
+        public static List<EnumsResult> GetEnum(string name)
+        {
+            var type = FindEnum(name);
+            if (type == null)
+                return new List<EnumsResult>();
+            return Enum.GetNames(type).Select(n => new EnumsResult { NAME = Label(type, n), ID = Convert.ToInt32(Enum.Parse(type, n)) }).ToList();
+        }
+
+
+        /// <summary>
+        /// 所有枚举及其选项
+        /// </summary>
+        public static IEnumerable<EnumInfo> GetAllEnums()
+        {
+            return EnumTypes.OrderBy(t => t.Name).Select(type =>
+            {
+                var info = new EnumInfo { EnumName = type.Name };
+                var index = 0;
+                foreach (var n in Enum.GetNames(type))
+                    info.options.Add(new EnumDetailInfo { label = Label(type, n), value = Convert.ToInt32(Enum.Parse(type, n)), sortIndex = index++ });
+                return info;
+            }).ToList();
+        }
+
+
+        /// <summary>
+        /// 实体名称对应的实体类型；无则为 null
+        /// </summary>
+        public static Type GetTypeByEntityName(string name)
+            => typeof(MesEntityBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MesEntityBase).IsAssignableFrom(t) && !t.IsAbstract);
     }
 }

@@ -44,11 +44,13 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<PFLabelService>().As<IPFLabelService>().InstancePerLifetimeScope();
             builder.RegisterType<PFMenuService>().As<IPFMenuService>().InstancePerLifetimeScope();
             builder.RegisterType<PFAppMenuService>().As<IPFAppMenuService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackService>().As<IPFApproveCallBackService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Sys.FMOrganizationService>().As<BaseData.Domain.IServices.IFMOrganizationService>().InstancePerLifetimeScope();
             builder.RegisterType<EntityOperateService>().As<IEntityOperateService>().InstancePerLifetimeScope();
             builder.RegisterType<MesLogService>().As<IMesLog>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.Platform.PFLastVersionService>().As<BaseData.Domain.IServices.Platform.IPFLastVersionService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.FM.FMNotificationTaskService>().As<BaseData.Domain.IServices.FM.IFMNotificationTaskService>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.PFApproveCallBackService>().As<NORNEZA.BaseData.Domain.IServices.IPFApproveCallBackService>().InstancePerLifetimeScope();
         }
 
         /// <summary>

@@ -1,17 +1,18 @@
 namespace NORNEZA.MS.Domain.Enums
 {
     /// <summary>
-    /// 是否状态
+    /// 班组安全活动状态
     /// </summary>
-    public enum WFDisableStatusEnum
+    public enum TeamActivityStatus
     {
         /// <summary>
-        /// 是
+        /// 已提交，待签到
         /// </summary>
-        Enable = 0,
+        COMPLETE = 1,
+
         /// <summary>
-        /// 否
+        /// 全部签到，结束
         /// </summary>
-        Disable = 1,
+        END = 2,
     }
 }
