@@ -57,5 +57,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 排序
         /// </summary>
         public int NUM { get; set; }
+
+        /// <summary>
+        /// 部门状态
+        /// </summary>
+        public int DEPARTMENT_STATUS { get; set; }
     }
 }

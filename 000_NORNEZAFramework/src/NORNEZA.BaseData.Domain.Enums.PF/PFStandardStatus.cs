@@ -20,5 +20,55 @@ namespace NORNEZA.BaseData.Domain.Enums.PF
         /// 已确认
         /// </summary>
         Confirmed = 20,
+
+        /// <summary>
+        /// 未开始
+        /// </summary>
+        UnStart = 0,
+
+        /// <summary>
+        /// 编辑中
+        /// </summary>
+        Editing = 0,
+
+        /// <summary>
+        /// 通过
+        /// </summary>
+        通过 = 2,
+
+        /// <summary>
+        /// 驳回
+        /// </summary>
+        Reject = 3,
+
+        /// <summary>
+        /// 待修改
+        /// </summary>
+        Modify = 4,
+
+        /// <summary>
+        /// 已审核
+        /// </summary>
+        Audited = 5,
+
+        /// <summary>
+        /// 执行中
+        /// </summary>
+        Execute = 6,
+
+        /// <summary>
+        /// 发起
+        /// </summary>
+        上下文发起 = 7,
+
+        /// <summary>
+        /// 提交
+        /// </summary>
+        提交 = 8,
+
+        /// <summary>
+        /// 结束
+        /// </summary>
+        End = 30,
     }
 }

@@ -56,5 +56,15 @@ namespace NORNEZA.BaseData.Domain.Enums
 
         /// <summary>子专业（班组之下）</summary>
         Subspecialty = 4,
+
+        /// <summary>
+        /// 集团
+        /// </summary>
+        Group = 5,
+
+        /// <summary>
+        /// 装置
+        /// </summary>
+        Device = 6,
     }
 }

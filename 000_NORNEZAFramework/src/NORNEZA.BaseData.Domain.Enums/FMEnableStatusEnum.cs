@@ -12,5 +12,10 @@ namespace NORNEZA.BaseData.Domain.Enums
 
         [Description("停用")]
         停用 = 1,
+
+        /// <summary>
+        /// 启用
+        /// </summary>
+        Enable = 0,
     }
 }

@@ -45,5 +45,15 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 流程服务任务
         /// </summary>
         PF_251_SERVICE_TASK = 2,
+
+        /// <summary>
+        /// 应急物资数量需求
+        /// </summary>
+        CM_MaterialDemand = 10,
+
+        /// <summary>
+        /// 物资库存更新
+        /// </summary>
+        CM_MaterialLibrary = 11,
     }
 }

@@ -13,7 +13,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// <summary>
         /// 生成一条给人员的待办（未保存）
         /// </summary>
-        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode = null);
 
         /// <summary>
         /// 取待办并置为完成（未保存）
@@ -30,7 +30,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// <summary>
         /// 逐个用户一条待办，标题与业务数据按位置对应（不保存）
         /// </summary>
-        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int type, string taskName);
 
 
         /// <summary>
@@ -72,7 +72,25 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// <summary>
         /// 取待办并置为完成，改其打开的表单（不保存）
         /// </summary>
-        T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode);
+        /// <summary>
+        /// 取待办并置为完成（未保存）；没有该待办时为 null
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode = "", int noticeType = 0);
+
+        /// <summary>
+        /// 给多人生成同一待办（未保存）；exceptUserId 不生成
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid? exceptUserId);
+
+        /// <summary>
+        /// 给多人生成同一待办（未保存），截止时间按待办类型
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, int type, string taskName, FMTASKTYPE taskType);
+
+        /// <summary>
+        /// 给一人按每条数据生成待办（未保存），截止时间按待办类型
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, List<Guid> dataIds, Guid? orgId, Guid userId, string userName, DateTime startTime, int type, string taskName, FMTASKTYPE taskType);
 
 
         /// <summary>

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,14 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMUserService : IDomainService
     {
+        /// <summary>
+        /// 审批角色为 roleName 的第一个启用的用户；没有时为 null，msg 说明
+        /// </summary>
+        T_FM_USER GetRoleUser(ref string msg, string roleName);
+
+        /// <summary>
+        /// 部门中岗位为 postId 的启用的用户
+        /// </summary>
+        List<T_FM_USER> GetDepPostUser(ref string msg, Guid departmentId, Guid postId);
     }
 }

@@ -34,7 +34,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
             commonService.Commit();
         }
 
-        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode = null)
         {
             return new T_FM_NOTIFICATION_TASK
             {
@@ -76,9 +76,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
 
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int type, string taskName)
         {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, type, taskName)).ToList();
         }
 
 
@@ -146,12 +146,24 @@ namespace NORNEZA.BaseData.Services.Services.FM
         }
 
 
-        public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)
+        public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode = "", int noticeType = 0)
         {
+            if (taskId == Guid.Empty || Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null) == null)
+                return null;
             var task = GetTaskFinishModel(taskId);
-            task.SOURCE_FORMCODE = formCode;
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
             return task;
         }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid? exceptUserId)
+            => InsertUserNoticeTaskModels(title, dataId, orgId, userIds, userNames, startTime, endTime, noticeType, formCode).Where(t => t.USER_ID != exceptUserId).ToList();
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, int type, string taskName, FMTASKTYPE taskType)
+            => InsertUserNoticeTaskModels(title, dataId, orgId, userIds, userNames, startTime, GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime), type, taskName);
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, List<Guid> dataIds, Guid? orgId, Guid userId, string userName, DateTime startTime, int type, string taskName, FMTASKTYPE taskType)
+            => (dataIds ?? new List<Guid>()).Select(dataId => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userName, startTime, GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime), type, taskName)).ToList();
 
 
         public void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action)

@@ -37,7 +37,7 @@ namespace NORNEZA.Infrastructure.Api
 
         #region 查询
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity(expression, filter, includes);
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()

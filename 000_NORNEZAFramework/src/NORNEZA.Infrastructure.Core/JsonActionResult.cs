@@ -21,6 +21,11 @@ namespace NORNEZA.Infrastructure.Core
         public T Data { get; set; }
 
         /// <summary>
+        /// 总数
+        /// </summary>
+        public int TotalCount { get; set; }
+
+        /// <summary>
         /// 直接返回数据时视为成功结果
         /// </summary>
         public static implicit operator JsonActionResult<T>(T data) => new JsonActionResult<T> { Data = data };

@@ -7,5 +7,19 @@ namespace NORNEZA.MS.Domain.Entities.OG
     /// </summary>
     public class T_OG_RELATED : MesEntityBase
     {
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public List<T_OG_RELATED_USER> Nav_Users { get; set; }
+
+        /// <summary>
+        /// 合同
+        /// </summary>
+        public List<T_OG_RELATED_AGREEMENT> Nav_Agreements { get; set; }
+
+        /// <summary>
+        /// 资质
+        /// </summary>
+        public List<T_OG_RELATED_QUALIFICATION> Nav_Qualifications { get; set; }
     }
 }

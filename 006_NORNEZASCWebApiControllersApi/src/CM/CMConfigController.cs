@@ -1,15 +1,12 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.Infrastructure.Api.Application.Mvc.Filters;
 using System;
 using System.Linq.Expressions;
 using Autofac;
 using NORNEZA.Utility;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.MS.Services.CM;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.BaseData.Domain.Common;
 using AutoMapper.Execution;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.CM

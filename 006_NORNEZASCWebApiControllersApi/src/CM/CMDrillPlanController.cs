@@ -8,19 +8,12 @@ using NORNEZA.Utility;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.MS.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices;
-using NORNEZA.MS.Domain.IServices;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.MS.Domain.Enums.CM;
-using NORNEZA.BaseData.Domain.Enums.FM;
-using NORNEZA.MS.Domain.Statics;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.Utility.Paged;
-using NORNEZA.Infrastructure.Core.Entities;
-using NORNEZA.MS.Domain.Enums.PF;
 namespace NORNEZA.SC.WebApi.Controllers.Api.CM
 {
     [Route("api/CM/CMDrillPlan")]

@@ -2,20 +2,14 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.MS.Domain.IServices.CM;
-using NORNEZA.MS.Services;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.Data.Migrations.SCMDB.Migrations;
 using System;
 using System.Linq;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.SM;
-using NORNEZA.BaseData.Domain.Enums.FM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.BaseData.Domain.Entities.SMSN;
 using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.CM

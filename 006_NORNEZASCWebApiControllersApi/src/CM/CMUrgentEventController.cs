@@ -5,7 +5,6 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.CM;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.SC.WebApi.Filters;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

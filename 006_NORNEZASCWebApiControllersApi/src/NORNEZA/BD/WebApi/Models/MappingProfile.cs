@@ -16,7 +16,7 @@ namespace NORNEZA.BD.WebApi.Models
         {
             // Members are matched by name, so only same-named members of the serial record reach
             // the log entry.
-            CreateMap<NORNEZA.Infrastructure.Core.T_PF_CODE_RULE_SERIAL, NORNEZA.BaseData.Domain.Entities.T_PF_CODE_RULE_SERIAL_LOG>();
+            CreateMap<NORNEZA.BaseData.Domain.Entities.T_PF_CODE_RULE_SERIAL, NORNEZA.BaseData.Domain.Entities.T_PF_CODE_RULE_SERIAL_LOG>();
         }
     } 
 }

@@ -1,0 +1,40 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.CM
+{
+    /// <summary>
+    /// 应急能力评估人员
+    /// </summary>
+    public class T_CM_ABILITY_EVALUATE_USER : MesEntityBase
+    {
+        /// <summary>
+        /// 评估
+        /// </summary>
+        public Guid EVALUATE_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 是否确认
+        /// </summary>
+        public bool ISCHECK { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 评估
+        /// </summary>
+        public T_CM_ABILITY_EVALUATE Nav_Evaluate { get; set; }
+    }
+}

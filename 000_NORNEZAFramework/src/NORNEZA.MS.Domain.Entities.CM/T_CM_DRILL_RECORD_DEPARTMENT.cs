@@ -1,0 +1,35 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.CM
+{
+    /// <summary>
+    /// 内部参与演练单位
+    /// </summary>
+    public class T_CM_DRILL_RECORD_DEPARTMENT : MesEntityBase
+    {
+        /// <summary>
+        /// 记录
+        /// </summary>
+        public Guid RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
+
+        /// <summary>
+        /// 记录
+        /// </summary>
+        public T_CM_DRILL_RECORD Nav_Record { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.OG
+{
+    /// <summary>
+    /// 相关方评价
+    /// </summary>
+    public class T_OG_RELATED_ESTIMATE : MesEntityBase
+    {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public List<T_OG_RELATED_ESTIMATE_DETAIL> Nav_Details { get; set; }
+    }
+}

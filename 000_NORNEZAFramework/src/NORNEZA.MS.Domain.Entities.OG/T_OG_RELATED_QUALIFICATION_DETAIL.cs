@@ -1,0 +1,25 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.OG
+{
+    /// <summary>
+    /// 相关方资质明细
+    /// </summary>
+    public class T_OG_RELATED_QUALIFICATION_DETAIL : MesEntityBase
+    {
+        /// <summary>
+        /// 资质
+        /// </summary>
+        public Guid RELATED_QUALIFICATION_ID { get; set; }
+
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public List<T_OG_RELATED_QUALIFICATION_DETAIL_FILE> Nav_Files { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.OG
+{
+    /// <summary>
+    /// 相关方人员保险
+    /// </summary>
+    public class T_OG_RELATED_USER_INSURANCE : MesEntityBase
+    {
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid RELATED_USER_ID { get; set; }
+    }
+}
