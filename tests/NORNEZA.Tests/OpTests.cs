@@ -240,7 +240,7 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task NoticeFullUpdateSavesTheDetailsAndSendNoteAnswers()
+        public async Task NoticeFullUpdateSavesTheDetailsAndSendNoteAndTenantRoleUpdateAnswer()
         {
             var tenant = await program.MigratedTenantAsync();
             var notice = Guid.NewGuid();
@@ -256,6 +256,8 @@ namespace NORNEZA.Tests
             Failed(await program.PostAsync(tenant, "api/OP/OPNotice/FullUpdate", new { ID = Guid.NewGuid(), Nav_NoticeDetails = new[] { new { NOTICE_ID = Guid.NewGuid() } } }));
             Assert.Single((JArray)Ok(await program.PostAsync(tenant, "api/OP/Notice/Entities", new { }))["Data"]);
             Assert.True((bool)Ok(await program.PostAsync(tenant, "api/OP/OPNotic/SendNote", new { Keyword = "x" }))["Data"]);
+            // TenantRole's Update, like SendNote, only answers.
+            Assert.True((bool)Ok(await program.PostAsync(tenant, "api/OP/TenantRole/Update", new { ID = Guid.NewGuid() }))["Data"]);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public string TENANT_CODE { get; set; }
 
         /// <summary>
-        /// 启用状态（0 启用，1 停用）
+        /// 启用状态
         /// </summary>
         public int ENABLE_STATUS { get; set; }
 

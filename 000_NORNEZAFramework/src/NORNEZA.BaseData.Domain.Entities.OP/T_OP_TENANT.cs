@@ -24,7 +24,7 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
         public bool IS_TEMPLATE { get; set; }
 
         /// <summary>
-        /// 启用状态（0 启用，1 停用）
+        /// 启用状态
         /// </summary>
         public int ENABLE_STATUS { get; set; }
 

@@ -14,7 +14,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
 	/// </summary>
 	/// <exclude/>
 	[Route("api/OP/TenantRole")]
-	public class TenantRoleController : AuthorizeApiController<T_OP_TENANT>
+	public partial class TenantRoleController : AuthorizeApiController<T_OP_TENANT>
 	{
 		#region [ Methods ]
 		/// <summary>

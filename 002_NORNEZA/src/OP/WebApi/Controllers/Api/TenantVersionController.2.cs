@@ -1,21 +1,13 @@
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Filter;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.OP.Domain.IRepository;
-using NORNEZA.Data.Repository.Implement;
-using NORNEZA.BaseData.Services.Interface;
 using NORNEZA.OP.WebApi.Models;
-using static NORNEZA.Utility.CityHelper;
 using Newtonsoft.Json.Linq;
-using NORNEZA.BaseData.Domain.Entities.Commission;
-using NORNEZA.OP.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using System.Transactions;
-using NORNEZA.OP.Domain.ViewModels;
 
 namespace NORNEZA.OP.WebApi.Controllers.Api
 {
