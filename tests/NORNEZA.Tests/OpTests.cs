@@ -333,6 +333,9 @@ namespace NORNEZA.Tests
             var orgs = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", byDomain))["Data"];
             Assert.Equal(code, (string)orgs["Tenant"]);
             Assert.Equal(id, (string)((JArray)orgs["Data"]).Single()["Node"]["ID"]);
+            // Parameter11 other than 0 reads the organizations of the caller's own database.
+            var own = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", new { Parameter10 = "any", Parameter11 = "1" }))["Data"];
+            Assert.Equal(id, (string)((JArray)own["Data"]).Single()["Node"]["ID"]);
         }
     }
 }
