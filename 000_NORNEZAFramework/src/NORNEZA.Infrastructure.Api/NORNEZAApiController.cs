@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -9,20 +10,6 @@ namespace NORNEZA.Infrastructure.Api
     /// </summary>
     public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
-        #region 保存与删除
-
-        protected void DeleteEntity(Expression<Func<T, bool>> expression)
-            => DeleteEntity<T>(expression);
-
-        #endregion
-
-        #region 错误处理
-
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafeGetPagedData<T>(action);
-
-        #endregion
-
         #region 通用接口
 
         protected IEnumerable<T> GetEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
@@ -49,6 +36,37 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
+        /// <summary>
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter filter)
+            => WitPaged<T>(null, filter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter filter)
+            => WitOrderPaged<T>(null, filter);
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
+
+        protected void DeleteEntity(Expression<Func<T, bool>> expression)
+            => DeleteEntity<T>(expression);
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<T>();
+                action(result);
+                return result;
+            });
 
         /// <summary>
         /// 软删除：置 IS_DELETED

@@ -32,7 +32,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 需要的字段（返回完整实体时包含它们）
         /// </summary>
-        public SelectFieldList SelectField { get; set; } = new SelectFieldList();
+        public IList<string> SelectField { get; set; } = new List<string>();
 
         /// <summary>
         /// 过滤组
@@ -42,7 +42,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public List<string> Include { get; set; } = new List<string>();
+        public IList<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -69,12 +69,29 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
+
         /// <summary>
-        /// 组织
+        /// 树的层级，-1 为全部
         /// </summary>
-        public Guid? GetOrgId()
+        public int Level { get; set; }
+
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
+
+        /// <summary>
+        /// 组织；未给出时为会话的组织，都没有时为空 Guid
+        /// </summary>
+        public Guid GetOrgId()
         {
-            return OrgId;
+            return OrgId ?? NORNEZA.Infrastructure.Api.AppContext.CurrentSession?.OrgId ?? Guid.Empty;
         }
+
+
+        /// <summary>
+        /// 组织过滤方式
+        /// </summary>
+        public FilterOrgTypeEnum OrgType { get; set; }
     }
 }

@@ -35,17 +35,22 @@ namespace NORNEZA.PF.WebApi.App_Start
             // scope share that instance.
             builder.RegisterType<PFCodeRuleSerialService>().As<IPFCodeRuleSerialService>().InstancePerLifetimeScope();
             builder.RegisterType<PFCodeRuleService>().As<IPFCodeRuleService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackMTService>().As<IPFApproveCallBackMTService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackSEService>().As<IPFApproveCallBackSEService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackService>().As<IPFApproveCallBackService>().InstancePerLifetimeScope();
             // EntityOrderPaged resolves IPFFormService through the service locator, so removing
             // this registration breaks that endpoint.
             builder.RegisterType<PFFormService>().As<IPFFormService>().InstancePerLifetimeScope();
             builder.RegisterType<PFLabelService>().As<IPFLabelService>().InstancePerLifetimeScope();
             builder.RegisterType<PFMenuService>().As<IPFMenuService>().InstancePerLifetimeScope();
             builder.RegisterType<PFAppMenuService>().As<IPFAppMenuService>().InstancePerLifetimeScope();
+            builder.RegisterType<PFApproveCallBackService>().As<IPFApproveCallBackService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Sys.FMOrganizationService>().As<BaseData.Domain.IServices.IFMOrganizationService>().InstancePerLifetimeScope();
             builder.RegisterType<EntityOperateService>().As<IEntityOperateService>().InstancePerLifetimeScope();
             builder.RegisterType<MesLogService>().As<IMesLog>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.Platform.PFLastVersionService>().As<BaseData.Domain.IServices.Platform.IPFLastVersionService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.FM.FMNotificationTaskService>().As<BaseData.Domain.IServices.FM.IFMNotificationTaskService>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.PFApproveCallBackService>().As<NORNEZA.BaseData.Domain.IServices.IPFApproveCallBackService>().InstancePerLifetimeScope();
         }
 
         /// <summary>
@@ -67,6 +72,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<NORNEZA.BaseData.Services.Services.FM.FMAutoPrintRecordService>().As<NORNEZA.BaseData.Domain.IServices.FM.IFMAutoPrintRecordService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.Services.FM.ExtConnConfigService>().As<NORNEZA.BaseData.Domain.IServices.FM.IExtConnConfigService>().InstancePerLifetimeScope();
            
+            builder.RegisterType<NORNEZA.BaseData.Services.Services.BS.BSSafeCheckService>().As<NORNEZA.BaseData.Domain.IServices.BS.IBSSafeCheckService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.BSOperateLogService>().As<NORNEZA.BaseData.Domain.IServices.IBSOperateLogService>().InstancePerLifetimeScope();
         }
 
