@@ -240,7 +240,7 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task NoticeFullUpdateSavesTheDetailsAndSendNoteAnswers()
+        public async Task NoticeFullUpdateSavesTheDetailsAndSendNoteAndTenantRoleUpdateAnswer()
         {
             var tenant = await program.MigratedTenantAsync();
             var notice = Guid.NewGuid();
@@ -256,6 +256,8 @@ namespace NORNEZA.Tests
             Failed(await program.PostAsync(tenant, "api/OP/OPNotice/FullUpdate", new { ID = Guid.NewGuid(), Nav_NoticeDetails = new[] { new { NOTICE_ID = Guid.NewGuid() } } }));
             Assert.Single((JArray)Ok(await program.PostAsync(tenant, "api/OP/Notice/Entities", new { }))["Data"]);
             Assert.True((bool)Ok(await program.PostAsync(tenant, "api/OP/OPNotic/SendNote", new { Keyword = "x" }))["Data"]);
+            // TenantRole's Update, like SendNote, only answers.
+            Assert.True((bool)Ok(await program.PostAsync(tenant, "api/OP/TenantRole/Update", new { ID = Guid.NewGuid() }))["Data"]);
         }
 
         [Fact]
@@ -331,6 +333,9 @@ namespace NORNEZA.Tests
             var orgs = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", byDomain))["Data"];
             Assert.Equal(code, (string)orgs["Tenant"]);
             Assert.Equal(id, (string)((JArray)orgs["Data"]).Single()["Node"]["ID"]);
+            // Parameter11 other than 0 reads the organizations of the caller's own database.
+            var own = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", new { Parameter10 = "any", Parameter11 = "1" }))["Data"];
+            Assert.Equal(id, (string)((JArray)own["Data"]).Single()["Node"]["ID"]);
         }
     }
 }
