@@ -4,6 +4,7 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api;
 

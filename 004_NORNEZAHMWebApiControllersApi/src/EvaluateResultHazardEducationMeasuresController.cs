@@ -5,6 +5,7 @@ using AutoMapper.Execution;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api;
 

@@ -20,6 +20,7 @@ using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {

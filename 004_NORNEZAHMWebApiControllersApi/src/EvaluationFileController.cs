@@ -3,6 +3,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {

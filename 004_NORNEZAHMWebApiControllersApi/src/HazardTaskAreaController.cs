@@ -3,6 +3,7 @@ using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 
 

@@ -59,22 +59,26 @@ namespace NORNEZA.Tests
                 "ApproveRoleDepartment", "ApproveTemp", "ApproveTempDetail", "ClientScopes", "CodeRuleRunLog", "ComplaintLog", "DataChannel", "DataFrequency",
                 "Fddeback", "FddebackFile", "FormHomeChart", "FormHomeHmi", "FormHomeRanking", "FormHomeStatistic", "FormRelation", "MqttConfig",
                 "MqttConfigTheme", "PicFilter", "PicFilterDetail", "QuestionFeedback", "QuestionFeedbackFile", "Scopes", "VersionManage" };
+            // a detail names its approval
+            var approve = Guid.NewGuid().ToString();
+            Seed(tenant, new T_PF_APPROVE { ID = Guid.Parse(approve), NAME = "A" });
+            JObject Row(string route, string id) => route == "ApproveDetail" ? JObject.FromObject(new { ID = id, APPROVE_ID = approve }) : JObject.FromObject(new { ID = id });
             foreach (var route in routes)
             {
                 var api = "api/PF/" + route + "/";
                 var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() }.Select(t => t.ToString()).ToArray();
-                await Ok(tenant, api + "Update", new { ID = ids[0] });
-                await Ok(tenant, api + "BatchUpdate", new { Data = new[] { new { ID = ids[1] }, new { ID = ids[2] } } });
-                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
-                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
+                await Ok(tenant, api + "Update", Row(route, ids[0]));
+                await Ok(tenant, api + "BatchUpdate", new { Data = new[] { Row(route, ids[1]), Row(route, ids[2]) } });
+                Assert.Equal(route == "Approve" ? 4 : 3, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
+                Assert.Equal(route == "Approve" ? 4 : 3, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
                 var page = await Ok(tenant, api + "Paged", new { Limit = 2 });
                 Assert.Equal(2, ((JArray)page["Data"]).Count);
-                Assert.Equal(3, (int)page["TotalCount"]);
-                Assert.Single((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]);
+                Assert.Equal(route == "Approve" ? 4 : 3, (int)page["TotalCount"]);
+                Assert.Equal(route == "Approve" ? 2 : 1, ((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]).Count);
                 Assert.Equal(ids[1], (string)(await Ok(tenant, api + "Get", IdRule(ids[1])))["Data"]["ID"]);
                 Assert.True((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"]);
                 Assert.True((bool)(await program.GetAsync(tenant, api + "BatchDelete?ids=" + ids[1] + "," + ids[2]))["IsSuccessful"]);
-                Assert.Empty((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]);
+                Assert.Equal(route == "Approve" ? 1 : 0, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
                 Assert.False((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"], route);
             }
         }
@@ -321,16 +325,16 @@ namespace NORNEZA.Tests
             Assert.True((int)entities["TotalCount"] >= 6);
 
             var fields = (JArray)(await Ok(tenant, "api/PF/Extend/EntityFieldOrderPaged", new { Keyword = "T_PF_APPROVE_DETAIL", Limit = 100 }))["Data"];
-            Assert.Equal("Guid ?", (string)fields.Single(t => (string)t["Field"] == "APPROVE_ID")["FieldTypeName"]);
+            Assert.Equal("Guid ?", (string)fields.Single(t => (string)t["Field"] == "APPROVE_USER_ID")["FieldTypeName"]);
             Assert.Equal(2, (int)fields.Single(t => (string)t["Field"] == "Nav_Approve")["FieldType"]);
 
             var code = "F" + Guid.NewGuid().ToString("N");
             Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = code, NAME = "Approvals", TABLE_NAME = "T_PF_APPROVE", ORG_ID = Guid.Parse(Org) });
-            var top = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code }))["Data"];
+            var top = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, OrgId = Org }))["Data"];
             Assert.False((bool)top.Single(t => (string)t["Node"]["Field"] == "Nav_ApproveDetails")["IsLeaf"]);
-            var child = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "Nav_Approve.T_PF_APPROVE" } } } }))["Data"];
+            var child = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, OrgId = Org, FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "Nav_Approve.T_PF_APPROVE" } } } }))["Data"];
             Assert.Contains(child, t => (string)t["Node"]["NavField"] == "Nav_Approve.NAME");
-            Assert.Equal("020015", (string)(await program.PostAsync(tenant, "api/PF/Extend/EntityField", new { Keyword = "NOFORM" }))["ErrorMessage"]);
+            Assert.Equal("020015", (string)(await program.PostAsync(tenant, "api/PF/Extend/EntityField", new { Keyword = "NOFORM", OrgId = Org }))["ErrorMessage"]);
             Assert.Equal(2, (int)(await Ok(tenant, "api/PF/Extend/TreeEntityField", new { Limit = 10 }))["TotalCount"]);
         }
 

@@ -18,10 +18,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public string NAME { get; set; }
 
-        /// <summary>
-        /// PARENT_ID
-        /// </summary>
-        public Guid? PARENT_ID { get; set; }
 
         public Guid? CHARGE_USER_ID { get; set; }
 
@@ -84,16 +80,8 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? USER_ID { get; set; }
 
 
-        /// <summary>
-        /// PARENT_ID
-        /// </summary>
-        public Guid? PARENT_ID { get; set; }
 
 
-        /// <summary>
-        /// CODE
-        /// </summary>
-        public string CODE { get; set; }
 
 
         /// <summary>

@@ -17,9 +17,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         public string FILE_PATH { get; set; }
 
-        /// <summary>
-        /// FILE_NAME
-        /// </summary>
-        public string FILE_NAME { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
@@ -23,15 +24,42 @@ namespace NORNEZA.BaseData.Services.DomainServices
             => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
 
 
+        /// <summary>
+        /// 执行回调接口：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，
+        /// 以数据 id 调用该动作；找不到接口或接口失败时返回 false
+        /// </summary>
         public bool CallBack(string callBackName, string id)
         {
-            var approve = LastApprove(Guid.Parse(id));
-            if (approve == null)
-                throw new BusinessException("审批不存在：" + callBackName);
-            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
-            Common.UpdateEntityNoCommit(approve);
-            Common.Commit();
-            return true;
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null || string.IsNullOrEmpty(callBackName))
+                return false;
+            var template = "api/" + callBackName.Trim('/');
+            var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+                .OfType<ControllerActionDescriptor>()
+                .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
+            var parameter = action?.MethodInfo.GetParameters();
+            if (parameter == null || parameter.Length != 1)
+                return false;
+            object argument = id;
+            if (parameter[0].ParameterType == typeof(Guid))
+            {
+                if (!Guid.TryParse(id, out var key))
+                    return false;
+                argument = key;
+            }
+            else if (parameter[0].ParameterType != typeof(string))
+                return false;
+            var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
+            var result = action.MethodInfo.Invoke(controller, new[] { argument });
+            switch (result)
+            {
+                case bool done:
+                    return done;
+                case JsonActionResult<bool> json:
+                    return json.IsSuccessful && json.Data;
+                default:
+                    return false;
+            }
         }
 
 

@@ -52,12 +52,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
             };
         }
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
-        {
-            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
-                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
-        }
-
 
         /// <summary>
         /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码

@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using System.Reflection;
 using log4net;
@@ -29,6 +30,11 @@ namespace NORNEZA.Infrastructure.Api
             /// 当前请求的会话
             /// </summary>
             public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序的目录（System.AppContext.BaseDirectory）
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
         }
 
         /// 抛出业务错误，错误码作为失败结果的消息
@@ -148,16 +154,19 @@ namespace NORNEZA.Infrastructure.Api
 
 
         /// <summary>
-        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// 按主键取，实体不被跟踪（如缓存中取出的实体；缓存与库一致，都读库）
         /// </summary>
         protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
-            => GetEntity<TEntity>(id, include);
+        {
+            var key = Guid.Parse(id);
+            return GetEntity<TEntity>(t => t.ID == key, false, include);
+        }
 
         /// <summary>
         /// 按 orderBy 升序
         /// </summary>
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
-            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy, string include = null) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false, include == null ? new string[0] : new[] { include }).OrderBy(orderBy).ToList();
 
         /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
@@ -229,6 +238,18 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity);
         }
 
+
+        /// <summary>
+        /// 软删除（置 IS_DELETED）
+        /// </summary>
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
+
+        /// <summary>
+        /// 按条件取，实体不被跟踪（其导航的改动不影响保存；保存经 Update…NoCommit）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, null, true, include).AsNoTracking().FirstOrDefault();
 
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
@@ -312,9 +333,6 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
             => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
-
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -353,17 +371,6 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
             => SafeExecute(func);
-
-        /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<TEntity>();
-                action(result);
-                return result;
-            });
 
 
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
@@ -404,8 +411,6 @@ namespace NORNEZA.Infrastructure.Api
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
-
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
 
 
@@ -427,5 +432,7 @@ namespace NORNEZA.Infrastructure.Api
 
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
     }
 }

@@ -10,5 +10,10 @@ namespace NORNEZA.Infrastructure.Core
         /// 启用
         /// </summary>
         Enable = 0,
+
+        /// <summary>
+        /// 停用
+        /// </summary>
+        Disabled = 1,
     }
 }

@@ -16,9 +16,5 @@ namespace NORNEZA.Infrastructure.Core
         public int Count { get; set; }
 
 
-        /// <summary>
-        /// 组织
-        /// </summary>
-        public Guid? OrgId { get; set; }
     }
 }

@@ -24,8 +24,8 @@ namespace NORNEZA.Infrastructure.EF
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
             var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
-                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).AsNoTracking().Where(t => !t.IS_DELETED);
-            // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
+                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).Where(t => !t.IS_DELETED);
+            // SelectField 中的导航路径（Nav_…）随之加载
             var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.Contains("Nav_"));
             foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);

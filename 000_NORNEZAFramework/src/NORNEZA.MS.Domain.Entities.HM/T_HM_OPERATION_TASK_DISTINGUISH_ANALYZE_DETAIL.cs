@@ -1,6 +1,7 @@
 using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {

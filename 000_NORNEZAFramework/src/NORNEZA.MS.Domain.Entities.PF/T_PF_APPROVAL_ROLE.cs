@@ -19,5 +19,10 @@ namespace NORNEZA.MS.Domain.Entities.PF
         /// Nav_ApproveDeparts
         /// </summary>
         public List<NORNEZA.BaseData.Domain.Entities.PF.T_PF_APPROVE_ROLE_DEPARTMENT> Nav_ApproveDeparts { get; set; }
+
+        /// <summary>
+        /// DEPARTMENT_TYPE
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
     }
 }

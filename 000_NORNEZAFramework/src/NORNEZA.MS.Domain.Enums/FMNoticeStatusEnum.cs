@@ -5,6 +5,12 @@ namespace NORNEZA.MS.Domain.Enums
     /// </summary>
     public enum FMNoticeStatusEnum
     {
+        HaveInHand = 0,
+
+        Pending = 1,
+
+        OverTask = 2,
+
         未办理 = 0,
         已办理 = 1,
         超过期限 = 2,

@@ -5,6 +5,8 @@ namespace NORNEZA.MS.Domain.Enums
     /// </summary>
     public enum WFDisableStatusEnum
     {
+        Normal = 0,
+
         /// <summary>
         /// 是
         /// </summary>

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController

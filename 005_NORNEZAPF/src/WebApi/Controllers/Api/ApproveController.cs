@@ -30,7 +30,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Security.Principal;
 using System.Xml.Linq;
-using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api
 {

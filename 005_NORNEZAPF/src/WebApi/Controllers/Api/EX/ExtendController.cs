@@ -15,7 +15,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using Newtonsoft.Json;
-using AppContext = System.AppContext;
 
 namespace NORNEZA.PF.WebApi.Controllers.Api.EX
 {
