@@ -21,5 +21,10 @@ namespace NORNEZA.BaseData.Domain.Entities.BD
         /// Nav_PictureFiles
         /// </summary>
         public List<T_BD_PICTURE_FILE> Nav_PictureFiles { get; set; }
+
+        /// <summary>
+        /// ENUM_ID
+        /// </summary>
+        public Guid? ENUM_ID { get; set; }
     }
 }

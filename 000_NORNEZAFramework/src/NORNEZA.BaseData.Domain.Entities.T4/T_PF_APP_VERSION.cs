@@ -7,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.Entities.T4
     /// </summary>
     public class T_PF_APP_VERSION : MesEntityBase
     {
+        /// <summary>
+        /// UPGRADE
+        /// </summary>
+        public int UPGRADE { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        public List<T_PF_APP_VERSION_FILE> Nav_Files { get; set; }
     }
 }

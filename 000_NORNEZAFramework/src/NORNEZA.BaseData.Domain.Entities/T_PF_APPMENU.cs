@@ -17,5 +17,20 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public string NAME { get; set; }
+
+        /// <summary>
+        /// HAS_CHILDREN
+        /// </summary>
+        public bool HAS_CHILDREN { get; set; }
+
+        /// <summary>
+        /// IS_LEAF
+        /// </summary>
+        public bool IS_LEAF { get; set; }
+
+        /// <summary>
+        /// MENU_LEVEL
+        /// </summary>
+        public int MENU_LEVEL { get; set; }
     }
 }

@@ -7,5 +7,19 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_CLIENT_MENU : TreeEntityBase<T_PF_CLIENT_MENU>
     {
+        /// <summary>
+        /// HAS_CHILDREN
+        /// </summary>
+        public bool HAS_CHILDREN { get; set; }
+
+        /// <summary>
+        /// IS_LEAF
+        /// </summary>
+        public bool IS_LEAF { get; set; }
+
+        /// <summary>
+        /// MENU_LEVEL
+        /// </summary>
+        public int MENU_LEVEL { get; set; }
     }
 }

@@ -20,5 +20,15 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public string SHOW_FORM_CODE { get; set; }
+
+        /// <summary>
+        /// IS_DEFAULT
+        /// </summary>
+        public bool IS_DEFAULT { get; set; }
+
+        /// <summary>
+        /// PAGE_TABLE_PANEL_ID
+        /// </summary>
+        public Guid? PAGE_TABLE_PANEL_ID { get; set; }
     }
 }

@@ -17,5 +17,20 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public string SHOW_FORM_CODE { get; set; }
+
+        /// <summary>
+        /// ENUM
+        /// </summary>
+        public string ENUM { get; set; }
+
+        /// <summary>
+        /// IS_DEFAULT
+        /// </summary>
+        public bool IS_DEFAULT { get; set; }
+
+        /// <summary>
+        /// PAGE_EDIT_PANEL_ID
+        /// </summary>
+        public Guid? PAGE_EDIT_PANEL_ID { get; set; }
     }
 }

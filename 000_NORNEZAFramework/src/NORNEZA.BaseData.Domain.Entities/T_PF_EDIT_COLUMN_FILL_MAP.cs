@@ -7,5 +7,19 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_EDIT_COLUMN_FILL_MAP : MesEntityBase
     {
+        /// <summary>
+        /// EDIT_COLUMN_ID
+        /// </summary>
+        public Guid? EDIT_COLUMN_ID { get; set; }
+
+        /// <summary>
+        /// PAGE_EDIT_ID
+        /// </summary>
+        public Guid? PAGE_EDIT_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Details
+        /// </summary>
+        public List<T_PF_EDIT_COLUMN_FILL_MAP_D> Nav_Details { get; set; }
     }
 }

@@ -7,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_EDIT_COLUMN_FILL_MAP_D : MesEntityBase
     {
+        /// <summary>
+        /// EDIT_COLUMN_FILL_MAP_ID
+        /// </summary>
+        public Guid EDIT_COLUMN_FILL_MAP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_EditColumnFillMap
+        /// </summary>
+        public T_PF_EDIT_COLUMN_FILL_MAP Nav_EditColumnFillMap { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string NAME { get; set; }
 
         public int PLATFORM_CATEGORY { get; set; }
+
+        /// <summary>
+        /// IS_PERMISSION_MENU
+        /// </summary>
+        public bool IS_PERMISSION_MENU { get; set; }
     }
 }

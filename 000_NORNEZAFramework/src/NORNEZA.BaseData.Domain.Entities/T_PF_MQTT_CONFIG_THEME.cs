@@ -7,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_MQTT_CONFIG_THEME : MesEntityBase
     {
+        /// <summary>
+        /// MQTT_CONFIG_ID
+        /// </summary>
+        public Guid? MQTT_CONFIG_ID { get; set; }
+
+        /// <summary>
+        /// THEME
+        /// </summary>
+        public string THEME { get; set; }
     }
 }

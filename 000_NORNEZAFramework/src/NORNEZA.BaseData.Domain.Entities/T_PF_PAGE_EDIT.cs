@@ -23,5 +23,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         public Guid? PARENT_ID { get; set; }
 
         public string LABEL_NAME { get; set; }
+
+        /// <summary>
+        /// PARAM_SCHEME_ID
+        /// </summary>
+        public Guid? PARAM_SCHEME_ID { get; set; }
     }
 }

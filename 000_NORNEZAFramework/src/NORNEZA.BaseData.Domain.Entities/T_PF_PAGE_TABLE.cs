@@ -20,5 +20,10 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public Guid? PARENT_ID { get; set; }
+
+        /// <summary>
+        /// PARAM_SCHEME_ID
+        /// </summary>
+        public Guid? PARAM_SCHEME_ID { get; set; }
     }
 }

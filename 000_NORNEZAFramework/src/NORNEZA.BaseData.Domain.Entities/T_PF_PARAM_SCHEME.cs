@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PARAM_SCHEME : MesEntityBase
     {
+        /// <summary>
+        /// Nav_Details
+        /// </summary>
+        public List<T_PF_PARAM_SCHEME_DETAIL> Nav_Details { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PARAM_SCHEME_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// PARAM_SCHEME_ID
+        /// </summary>
+        public Guid PARAM_SCHEME_ID { get; set; }
     }
 }

@@ -7,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_QUERY_APP : MesEntityBase
     {
+        /// <summary>
+        /// DATA_TYPE
+        /// </summary>
+        public int DATA_TYPE { get; set; }
+
+        /// <summary>
+        /// DATA_VALUE
+        /// </summary>
+        public string DATA_VALUE { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_TREE_COLUMN : MesEntityBase
     {
+        /// <summary>
+        /// ENUM
+        /// </summary>
+        public string ENUM { get; set; }
     }
 }

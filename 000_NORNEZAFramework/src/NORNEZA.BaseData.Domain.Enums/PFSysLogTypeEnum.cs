@@ -8,5 +8,9 @@ namespace NORNEZA.BaseData.Domain.Enums
         功能修复 = 0,
         流程错误 = 1,
         审批流明细减少 = 2,
+        新增 = 10,
+        修改 = 11,
+        删除 = 12,
+        其他 = 13,
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.ApiModel.Flow;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IPFFlowService : IDomainService
     {
+        /// <summary>
+        /// 流程模板：Keyword 为模板主键；不存在时报错
+        /// </summary>
+        FlowSchemeResponse GetFlowScheme(KeywordFilter filter);
     }
 }

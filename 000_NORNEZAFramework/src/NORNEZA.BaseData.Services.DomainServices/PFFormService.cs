@@ -1,3 +1,5 @@
+using NORNEZA.Infrastructure.Api.Redis;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 
@@ -17,6 +19,14 @@ namespace NORNEZA.BaseData.Services.DomainServices
         {
             var parts = (entityName ?? string.Empty).Split('_');
             return parts.Length > 2 ? Array.IndexOf(Modules, parts[1]) + 1 : 0;
+        }
+
+        /// <summary>
+        /// Redis 中各种配置的版本号：键 FormConfigVersion_种类，值为改动次数；客户端据此判断缓存的配置是否过期
+        /// </summary>
+        public void CreateFormConfigVersion(PFFormConfigVersionEnum configType, string ids)
+        {
+            CsRedisManager.GetClient().IncrBy("FormConfigVersion_" + configType);
         }
     }
 }

@@ -255,8 +255,11 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
 
-        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+        protected bool DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+            return true;
+        }
 
 
         protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
@@ -432,6 +435,45 @@ namespace NORNEZA.Infrastructure.Api
 
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
+
+        #region 树与指定字段的保存
+
+        /// <summary>
+        /// 物理删除满足条件的树节点及其所有下级节点并提交
+        /// </summary>
+        protected void TreeDeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            var parents = ids.ToList();
+            while (parents.Any())
+            {
+                var level = parents;
+                parents = GetEntities<TEntity>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value)).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
+                ids.AddRange(parents);
+            }
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 只保存指定字段并提交
+        /// </summary>
+        protected bool UpdateEntity<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity, updateFields));
+            return true;
+        }
+
+        /// <summary>
+        /// 排序分页并加载导航 include
+        /// </summary>
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            foreach (var path in include ?? new string[0])
+                filter.Include.Add(path);
+            return CommonService.GetPageEntities(expression, filter, true);
+        }
 
         #endregion
     }

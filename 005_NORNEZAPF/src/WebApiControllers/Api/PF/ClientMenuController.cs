@@ -1,6 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Extensions;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -3,7 +3,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Extensions;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.Data.Migrations;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
@@ -15,7 +14,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using static NORNEZA.Infrastructure.Api.Constants;
 
 namespace NORNEZA.PF.WebApiControllers.Api.PF
 {
@@ -123,7 +121,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 if (string.IsNullOrEmpty(connStr))
                     ThrowError("20002");
 
-                DbConnection dbConn = InitDbConnection(DataBaseType.PgSql, connStr);
+                DbConnection dbConn = InitDbConnection(DataBaseType.PostgreSQL, connStr);
 
                 #region OAUTH2
                 //修改授权信息
@@ -145,10 +143,10 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
 
                     // Dependent rows go before the Clients row, and only the final delete passes
                     // true.
-                    ExecuteNonQueryByConn(DataBaseType.PgSql,dbConn, CommandType.Text, clientScopesDeleteSql, null, false);
-                    ExecuteNonQueryByConn(DataBaseType.PgSql, dbConn, CommandType.Text, clientSecretsDeleteSql, null, false);
-                    ExecuteNonQueryByConn(DataBaseType.PgSql, dbConn, CommandType.Text, clientGrantTypesDeleteSql, null, false);
-                    ExecuteNonQueryByConn(DataBaseType.PgSql, dbConn, CommandType.Text, clientDeleteSql, null, true);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL,dbConn, CommandType.Text, clientScopesDeleteSql, null, false);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, dbConn, CommandType.Text, clientSecretsDeleteSql, null, false);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, dbConn, CommandType.Text, clientGrantTypesDeleteSql, null, false);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, dbConn, CommandType.Text, clientDeleteSql, null, true);
                 }
                 #endregion
                 // The OAuth deletes run before and apart from this commit. Local scopes and the
@@ -167,7 +165,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
         {
             bool update = false;
             int id = 0;
-            ExecuteReaderPageByConn(DataBaseType.PgSql, dbConn, CommandType.Text, sql, parameters, 0, 1, reader =>
+            ExecuteReaderPageByConn(DataBaseType.PostgreSQL, dbConn, CommandType.Text, sql, parameters, 0, 1, reader =>
             {
                 while (reader.Read())
                 {

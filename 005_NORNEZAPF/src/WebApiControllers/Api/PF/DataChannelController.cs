@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities;
-using NORNEZA.MS.Domain.IServices.WM;
 using NORNEZA.Utility;
 using IdentityModel;
 using Microsoft.AspNetCore.Authorization;
@@ -51,7 +50,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     ThrowError("20002");
 
                 //授权服务
-                var conn = InitDbConnection(DataBaseType.PGSql, pconn);
+                var conn = InitDbConnection(DataBaseType.PostgreSQL, pconn);
 
                 // Only ENABLE_STATUS 0 enables the client; any other value writes it as disabled.
                 var bEnable = data.ENABLE_STATUS == 0 ? true : false;
@@ -90,7 +89,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                                 $"true,false,false," +
                                 $"'client_',null,300," +
                                 $"false,true,true,'{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")}')";
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eClientUp,
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eClientUp,
                         new[] { CreateParameter(conn, "@appId", data.APP_ID), CreateParameter(conn, "@name", data.NAME) });
                     // Read the row again to get the Id the database generated, since the scope,
                     // secret and grant type rows need it.
@@ -147,15 +146,15 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
 
                 // Statements run in this order: client, scope delete, scope insert, secret, then
                 // grant type.
-                ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eClientUp,
+                ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eClientUp,
                     new[] { CreateParameter(conn, "@appId", data.APP_ID), CreateParameter(conn, "@name", data.NAME) });
-                ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eScopeDelete);
+                ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eScopeDelete);
                 if(!string.IsNullOrEmpty(s_eClientInsert))
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eClientInsert, scopeParameters.ToArray());
-                ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eClientSecret);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eClientInsert, scopeParameters.ToArray());
+                ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eClientSecret);
                 if (bInsert)
                 {
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eClientSecretFlag, null, true);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eClientSecretFlag, null, true);
                 }
 
 
@@ -180,7 +179,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
         {
             bool update = false;
             int id = 0;
-            ExecuteReaderPageByConn(DataBaseType.PGSql, dbConn, System.Data.CommandType.Text, sql, parameters, 0, 1, (DbDataReader reader) =>
+            ExecuteReaderPageByConn(DataBaseType.PostgreSQL, dbConn, System.Data.CommandType.Text, sql, parameters, 0, 1, (DbDataReader reader) =>
             {
                 while (reader.Read())
                 {
@@ -226,7 +225,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 string pconn = param["Conn"];
                 if (string.IsNullOrEmpty(pconn))
                     ThrowError("20002");
-                var conn = InitDbConnection(DataBaseType.PGSql, pconn);
+                var conn = InitDbConnection(DataBaseType.PostgreSQL, pconn);
                 var bEnable = data.ENABLE_STATUS == 0 ? true : false;
                 string sql = "SELECT \"Id\", \"Enabled\", \"ClientId\", \"ClientName\"  FROM public.\"Clients\" where  \"ClientId\"=@appId";//查询是否存在
                 bool bIsUpdate;
@@ -240,10 +239,10 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     string s_eSecretyDel = $"delete from \"ClientSecrets\"  where \"ClientId\"='{iClientId}'";
                     string s_eGrantTypesDel = $"delete from \"ClientGrantTypes\" where \"ClientId\"='{iClientId}'";
 
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eScopeDel);
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eSecretyDel);
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eGrantTypesDel);
-                    ExecuteNonQueryByConn(DataBaseType.PGSql, conn, System.Data.CommandType.Text, s_eDel, null, true);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eScopeDel);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eSecretyDel);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eGrantTypesDel);
+                    ExecuteNonQueryByConn(DataBaseType.PostgreSQL, conn, System.Data.CommandType.Text, s_eDel, null, true);
                 }
                 // The local records are deleted even when no matching client was found in the
                 // token database.

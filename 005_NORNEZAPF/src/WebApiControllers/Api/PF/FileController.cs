@@ -14,7 +14,6 @@ using System.IO;
 using NORNEZA.Infrastructure.Api;
 using Microsoft.AspNetCore.Http;
 using NORNEZA.Utility;
-using NORNEZA.MS.Services.Interface.FM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using Autofac;
 

@@ -1,13 +1,10 @@
 using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.BaseData.Domain.ApiModel.Flow;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Enum;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.BaseData.Services.FM.Flow;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Utility.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Http;

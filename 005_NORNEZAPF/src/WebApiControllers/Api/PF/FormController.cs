@@ -7,7 +7,6 @@ using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.Refctor;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

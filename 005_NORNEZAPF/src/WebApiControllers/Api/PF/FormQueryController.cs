@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using static NORNEZA.Infrastructure.Core.ControllerHelper;
 
 namespace NORNEZA.PF.WebApiControllers.Api.PF
 {

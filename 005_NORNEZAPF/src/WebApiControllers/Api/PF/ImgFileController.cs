@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using NORNEZA.BaseData.Domain.Entities;

@@ -99,7 +99,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 // throws, this step is skipped and the file stays.
                 try
                 {
-                    File.Delete(filePath);
+                    System.IO.File.Delete(filePath);
                 }
                 catch
                 {

@@ -13,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Dynamic;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.EF.Context;
 
 namespace NORNEZA.PF.WebApiControllers.Api.PF
 {

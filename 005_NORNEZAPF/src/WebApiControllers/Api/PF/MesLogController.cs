@@ -4,7 +4,6 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
-using NORNEZA.Infrastructure.EF.Context;
 
 namespace NORNEZA.PF.WebApiControllers.Api.PF
 {

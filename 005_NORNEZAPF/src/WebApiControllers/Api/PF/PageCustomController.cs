@@ -9,7 +9,6 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
-using NORNEZA.BaseData.Services.DBService;
 using System.Linq;
 using System.Linq.Expressions;
 

@@ -11,7 +11,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using StackExchange.Redis;
 using NORNEZA.BaseData.Domain.ApiModel;
 using System.Linq.Expressions;
-using NORNEZA.BaseData.Domain.ApiModel.FM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
 

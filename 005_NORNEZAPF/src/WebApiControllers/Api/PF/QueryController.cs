@@ -2,12 +2,9 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Services;
 using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.IRepositories;
-using NORNEZA.BaseData.Domain.IRepositories.EX;
 using NORNEZA.BaseData.Domain.IServices.EX;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.IServices;
 using NORNEZA.Utility;
 using Autofac;
 using Microsoft.AspNetCore.Mvc;
@@ -19,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.IModelServices;
 
 namespace NORNEZA.PF.WebApiControllers.Api.PF
 {

@@ -1,11 +1,9 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.IRepositories;
 using System;
 using NORNEZA.Utility;
 using System.Linq.Expressions;
-using NORNEZA.Infrastructure.Core.AutoProperty;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

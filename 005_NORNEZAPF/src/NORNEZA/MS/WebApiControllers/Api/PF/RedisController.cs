@@ -39,7 +39,7 @@ namespace NORNEZA.MS.WebApiControllers.Api.PF
         [HttpPost]
         public PagedActionResult<RedisModel> Paged([FromBody] KeywordPageFilter pageFilter)
         {
-            return SafeGetPagedData(result =>
+            return SafeGetPagedData<RedisModel>(result =>
             {
                 var redisMgr = ServiceLocator.Instance.GetService<RedisManager>();
 

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// ChartDataModel
+    /// </summary>
+    public class ChartDataModel
+    {
+    }
+}

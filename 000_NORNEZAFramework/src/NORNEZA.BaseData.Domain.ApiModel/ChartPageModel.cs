@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// ChartPageModel
+    /// </summary>
+    public class ChartPageModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// CustomPageModel
+    /// </summary>
+    public class CustomPageModel
+    {
+    }
+}

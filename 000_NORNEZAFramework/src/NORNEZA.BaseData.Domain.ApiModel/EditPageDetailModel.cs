@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// EditPageDetailModel
+    /// </summary>
+    public class EditPageDetailModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// EditPageModel
+    /// </summary>
+    public class EditPageModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// EditUserCustomInfoModel
+    /// </summary>
+    public class EditUserCustomInfoModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// EntityFieldByQueryFieldModel
+    /// </summary>
+    public class EntityFieldByQueryFieldModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// ExecuteSqlResult
+    /// </summary>
+    public class ExecuteSqlResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// FlowLoadResult
+    /// </summary>
+    public class FlowLoadResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// FlowResponse
+    /// </summary>
+    public class FlowResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// SaveEditUserCustomInfoModel
+    /// </summary>
+    public class SaveEditUserCustomInfoModel
+    {
+    }
+}

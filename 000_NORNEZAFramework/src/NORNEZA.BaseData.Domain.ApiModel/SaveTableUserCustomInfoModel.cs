@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// SaveTableUserCustomInfoModel
+    /// </summary>
+    public class SaveTableUserCustomInfoModel
+    {
+    }
+}

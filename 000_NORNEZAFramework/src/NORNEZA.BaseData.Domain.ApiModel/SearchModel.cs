@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// SearchModel
+    /// </summary>
+    public class SearchModel
+    {
+    }
+}

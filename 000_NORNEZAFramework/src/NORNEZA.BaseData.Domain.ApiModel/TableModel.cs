@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// TableModel
+    /// </summary>
+    public class TableModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// TablePageModel
+    /// </summary>
+    public class TablePageModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// TableUserCustomInfoModel
+    /// </summary>
+    public class TableUserCustomInfoModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// TreePageModel
+    /// </summary>
+    public class TreePageModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// VerificationPassBatchReq
+    /// </summary>
+    public class VerificationPassBatchReq
+    {
+    }
+}

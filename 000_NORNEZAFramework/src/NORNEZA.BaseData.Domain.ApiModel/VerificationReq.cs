@@ -1,0 +1,9 @@
+namespace NORNEZA.BaseData.Domain.ApiModel
+{
+    /// <summary>
+    /// VerificationReq
+    /// </summary>
+    public class VerificationReq
+    {
+    }
+}

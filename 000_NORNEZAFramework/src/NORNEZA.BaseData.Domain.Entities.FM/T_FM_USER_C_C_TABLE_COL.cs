@@ -1,0 +1,11 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities.FM
+{
+    /// <summary>
+    /// T_FM_USER_C_C_TABLE_COL
+    /// </summary>
+    public class T_FM_USER_C_C_TABLE_COL : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace NORNEZA.BaseData.Domain.Enums
+{
+    /// <summary>
+    /// 短信通知的发送状态
+    /// </summary>
+    public enum FMNoticeStatus
+    {
+        No = 0,
+        Yes = 1,
+    }
+}
