@@ -381,5 +381,123 @@ namespace NORNEZA.Tests
             Assert.Equal("value", response);
             Assert.Contains("RELEASE", await program.Client.GetStringAsync("api/Values"));
         }
+
+        [Fact]
+        public async Task RecordsOfThePfControllersAreStoredAndRead()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var routes = new[] { "AppMenu", "Btn", "ClientMenu", "ColumnFilter", "EditColumnFillMap", "EditColumnFillMapDetail", "EditColumnFilter",
+                "FIOperationHistory", "ImgFile", "MesLog", "PageChartParam", "PageEditPanel", "PageTablePanel", "ParamItem", "ParamScheme", "QueryApp",
+                "SysLog", "TableParams", "TreeColumn", "FlowSchemes", "Menu" };
+            // the edit column that fill maps and filters name
+            var column = Guid.NewGuid();
+            var map = Guid.NewGuid();
+            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column });
+            foreach (var route in routes)
+            {
+                var api = "api/PF/" + route + "/";
+                var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() }.Select(t => t.ToString()).ToArray();
+                foreach (var id in ids)
+                {
+                    if (route == "FlowSchemes")
+                        await Ok(tenant, api + "Update?model=" + Uri.EscapeDataString(JObject.FromObject(new { ID = id }).ToString()), null);
+                    else
+                        await Ok(tenant, api + "Update", route == "EditColumnFillMapDetail" ? new { ID = id, EDIT_COLUMN_FILL_MAP_ID = map }
+                            : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org } : new { ID = id });
+                }
+                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
+                if (route != "PageChartParam")
+                    Assert.Equal(3, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
+                var page = await Ok(tenant, api + "Paged", new { Limit = 2 });
+                Assert.Equal(2, ((JArray)page["Data"]).Count);
+                Assert.Equal(3, (int)page["TotalCount"]);
+                Assert.Single((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]);
+                Assert.Equal(ids[1], (string)(await Ok(tenant, api + "Get", IdRule(ids[1])))["Data"]["ID"]);
+                Assert.True((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"], route);
+                Assert.True((bool)(await program.GetAsync(tenant, api + "BatchDelete?ids=" + ids[1] + "," + ids[2]))["IsSuccessful"], route);
+                Assert.Empty((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]);
+            }
+        }
+
+        [Fact]
+        public async Task FullUpdatesSaveTheirDetails()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var scheme = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/ParamScheme/FullUpdate", new { ID = scheme, Nav_Details = new[] { new { ID = Guid.NewGuid(), PARAM_SCHEME_ID = scheme }, new { ID = Guid.NewGuid(), PARAM_SCHEME_ID = scheme } } });
+            using (var db = Db(tenant))
+                Assert.Equal(2, db.Set<T_PF_PARAM_SCHEME_DETAIL>().Count(t => t.PARAM_SCHEME_ID == Guid.Parse(scheme)));
+            var filter = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/PFPicFilter/FullUpdate", new { ID = filter, Nav_PicFilterDetail = new[] { new { ID = Guid.NewGuid(), PIC_FILTER_ID = filter }, new { ID = Guid.NewGuid(), PIC_FILTER_ID = filter } } });
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/PF/PicFilterDetail/Entities", new { }))["Data"]).Count);
+            var config = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/PFMqttConfig/FullUpdate", new { ID = config, CODE = "M1", Nav_MqttConfigTheme = new[] { new { ID = Guid.NewGuid(), MQTT_CONFIG_ID = config, THEME = "a" }, new { ID = Guid.NewGuid(), MQTT_CONFIG_ID = config, THEME = "b" } } });
+            var configs = (JArray)(await Ok(tenant, "api/PF/PFMqttConfig/Redis", new { }))["Data"];
+            Assert.Equal(new[] { "a", "b" }, ((JArray)Assert.Single(configs)["Nav_MqttConfigTheme"]).Select(t => (string)t["THEME"]).OrderBy(t => t));
+
+            var version = Guid.NewGuid().ToString();
+            await Ok(tenant, "api/PF/AppVersion/FullUpdate", new { ID = version, UPGRADE = 0, Nav_Files = new[] { new { ID = Guid.NewGuid(), APP_VERSION_ID = version }, new { ID = Guid.NewGuid(), APP_VERSION_ID = version } } });
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/PF/AppVersionFile/Entities", new { }))["Data"]).Count);
+            Assert.True((bool)(await program.GetAsync(tenant, "api/PF/AppVersion/DeleteRelation?id=" + version))["IsSuccessful"]);
+            Assert.Empty((JArray)(await Ok(tenant, "api/PF/AppVersionFile/Entities", new { }))["Data"]);
+            Assert.Empty((JArray)(await Ok(tenant, "api/PF/AppVersion/Entities", new { }))["Data"]);
+            Assert.False((bool)(await program.GetAsync(tenant, "api/PF/AppVersion/DeleteRelation?id=x"))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task SysLogRecordsTheOperationsOfAUser()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var form = Guid.NewGuid();
+            Seed(tenant, new T_PF_FORM { ID = form, CODE = "PF_FORM_LOG", NAME = "F" });
+            await Ok(tenant, "api/PF/SysLog/AddAddLog", new { Keyword = UserA, Parameter2 = form.ToString(), Parameter3 = "add", Parameter4 = "one", Parameter5 = "api/x" });
+            await Ok(tenant, "api/PF/SysLog/AddEditLog", new { Keyword = UserA, Parameter1 = "T_PF_MENU", Parameter3 = "edit" });
+            await Ok(tenant, "api/PF/SysLog/AddDeleteLog", new { Keyword = UserA, Parameter1 = "T_PF_MENU", Parameter3 = "delete" });
+            await Ok(tenant, "api/PF/SysLog/AddOtherLog", new { Keyword = UserA, Parameter1 = "T_PF_MENU", Parameter3 = "print" });
+            await Ok(tenant, "api/PF/SysLog/AddLoginOut", new { Keyword = UserA, Parameter1 = "2" });
+            await Ok(tenant, "api/PF/SysLog/AddAddLog", new { Parameter1 = "no user" });
+            var logs = (JArray)(await Ok(tenant, "api/PF/SysLog/Entities", new { }))["Data"];
+            Assert.Equal(5, logs.Count);
+            var added = logs.Single(t => (int)t["LOG_TYPE"] == 10);
+            Assert.Equal("PF_FORM_LOG", (string)added["FORM_CODE"]);
+            Assert.Equal("add", (string)added["TITLE"]);
+            Assert.Equal(new[] { 2, 10, 11, 12, 13 }, logs.Select(t => (int)t["LOG_TYPE"]).OrderBy(t => t));
+        }
+
+        [Fact]
+        public async Task RedisKeepsStylesValuesAndClearsListedCaches()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var key = "k" + Guid.NewGuid().ToString("N");
+            await Ok(tenant, "api/PF/Redis/SetStyle", new { Keyword = key, Parameter1 = "3" });
+            Assert.Equal(3, (int)(await Ok(tenant, "api/PF/Redis/GetStyle", new { Keyword = key }))["Data"]);
+            Assert.Equal(0, (int)(await Ok(tenant, "api/PF/Redis/GetStyle", new { Keyword = key + "x" }))["Data"]);
+            Assert.Equal("020023", (string)(await program.PostAsync(tenant, "api/PF/Redis/SetStyle", new { Parameter1 = "3" }))["ErrorMessage"]);
+            await Ok(tenant, "api/PF/Redis/SetValue", new { Keyword = key, OrgId = Org, Parameter1 = "v1" });
+            Assert.Equal("v1", (string)(await Ok(tenant, "api/PF/Redis/GetValue", new { Keyword = key, OrgId = Org }))["Data"]);
+
+            var redis = new CSRedis.CSRedisClient("127.0.0.1:6379");
+            var org = Guid.NewGuid();
+            redis.HSet("RedisListKeys_" + org, "forms", key + "_cache");
+            redis.HSet("RedisListKeys_" + org, "menus", key + "_menus");
+            redis.Set(key + "_cache", "x");
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/PF/Redis/Entities", new { OrgId = org }))["Data"]).Count);
+            await Ok(tenant, "api/PF/Redis/Clear", new { OrgId = org, Keyword = "forms" });
+            Assert.False(redis.Exists(key + "_cache"));
+            Assert.Equal("menus", (string)Assert.Single((JArray)(await Ok(tenant, "api/PF/Redis/Entities", new { OrgId = org }))["Data"])["ID"]);
+        }
+
+        [Fact]
+        public async Task GetFlowSchemeReturnsTheScheme()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var id = Guid.NewGuid().ToString();
+            foreach (var scheme in new[] { id, Guid.NewGuid().ToString() })
+                await Ok(tenant, "api/PF/FlowSchemes/Update?model=" + Uri.EscapeDataString(JObject.FromObject(new { ID = scheme }).ToString()), null);
+            var found = await program.GetAsync(tenant, "api/PF/FlowSchemes/GetFlowScheme?id=" + id);
+            Assert.True((bool)found["IsSuccessful"], found.ToString());
+            Assert.Equal(id, (string)found["Data"]["Scheme"]["ID"]);
+            Assert.False((bool)(await program.GetAsync(tenant, "api/PF/FlowSchemes/GetFlowScheme?id=" + Guid.NewGuid()))["IsSuccessful"]);
+        }
     }
 }
