@@ -16,6 +16,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// FILE_PATH
         /// </summary>
         public string FILE_PATH { get; set; }
-
     }
 }

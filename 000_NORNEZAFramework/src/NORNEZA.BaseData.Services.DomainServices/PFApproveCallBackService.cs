@@ -2,7 +2,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
@@ -25,33 +24,68 @@ namespace NORNEZA.BaseData.Services.DomainServices
 
 
         /// <summary>
-        /// 执行回调接口：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，
-        /// 以数据 id 调用该动作；找不到接口或接口失败时返回 false
+        /// 正在执行的回调接口（防止接口内再次回调自身）
+        /// </summary>
+        private static readonly System.Threading.AsyncLocal<HashSet<string>> running = new System.Threading.AsyncLocal<HashSet<string>>();
+
+        /// <summary>
+        /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
+        /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
         /// </summary>
         public bool CallBack(string callBackName, string id)
         {
-            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
-            if (services == null || string.IsNullOrEmpty(callBackName))
+            var key = (callBackName ?? string.Empty).Trim('/');
+            var current = NORNEZA.Infrastructure.Api.HttpContext.Current?.Request.Path.Value?.Trim('/');
+            var set = running.Value ?? (running.Value = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            if (key.Length > 0 && !set.Contains(key) && !string.Equals(current, "api/" + key, StringComparison.OrdinalIgnoreCase))
+            {
+                set.Add(key);
+                try
+                {
+                    var result = InvokeAction(key, id);
+                    if (result.HasValue)
+                        return result.Value;
+                }
+                finally
+                {
+                    set.Remove(key);
+                }
+            }
+            var approve = LastApprove(Guid.Parse(id));
+            if (approve == null)
                 return false;
-            var template = "api/" + callBackName.Trim('/');
+            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+            Common.UpdateEntityNoCommit(approve);
+            Common.Commit();
+            return true;
+        }
+
+        /// <summary>
+        /// 以数据 id 调用路由为 api/key 的动作；没有这样的动作时为 null
+        /// </summary>
+        private static bool? InvokeAction(string key, string dataId)
+        {
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null)
+                return null;
+            var template = "api/" + key;
             var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
                 .OfType<ControllerActionDescriptor>()
                 .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
             var parameter = action?.MethodInfo.GetParameters();
             if (parameter == null || parameter.Length != 1)
-                return false;
-            object argument = id;
+                return null;
+            object argument = dataId;
             if (parameter[0].ParameterType == typeof(Guid))
             {
-                if (!Guid.TryParse(id, out var key))
+                if (!Guid.TryParse(dataId, out var id))
                     return false;
-                argument = key;
+                argument = id;
             }
             else if (parameter[0].ParameterType != typeof(string))
-                return false;
+                return null;
             var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
-            var result = action.MethodInfo.Invoke(controller, new[] { argument });
-            switch (result)
+            switch (action.MethodInfo.Invoke(controller, new[] { argument }))
             {
                 case bool done:
                     return done;

@@ -52,6 +52,12 @@ namespace NORNEZA.BaseData.Services.Services.FM
             };
         }
 
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
+                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
+        }
+
 
         /// <summary>
         /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码
@@ -68,11 +74,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
             return task;
         }
 
-
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
-        {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
-        }
 
 
         public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
@@ -107,14 +108,18 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
         {
-            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
         }
 
 
         public void NotificationTaskFinish(Guid taskId, Action action)
         {
-            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             action?.Invoke();
             CommonService.Commit();
         }

@@ -11,6 +11,7 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         Enable = 0,
 
+
         /// <summary>
         /// 停用
         /// </summary>

@@ -3,19 +3,13 @@ using System.Linq.Expressions;
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 条件表达式的组合
+    /// 查询条件的组合
     /// </summary>
     public static class ExpressionExtensions
     {
-        /// <summary>
-        /// 两个条件都成立；一方为 null 时取另一方
-        /// </summary>
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.AndAlso);
 
-        /// <summary>
-        /// 任一条件成立；一方为 null 时取另一方
-        /// </summary>
         public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.OrElse);
 
@@ -23,9 +17,8 @@ namespace NORNEZA.Infrastructure.Core
         {
             if (left == null) return right;
             if (right == null) return left;
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), parameter);
+            var body = new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body);
+            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), left.Parameters);
         }
 
         private class ParameterReplacer : ExpressionVisitor

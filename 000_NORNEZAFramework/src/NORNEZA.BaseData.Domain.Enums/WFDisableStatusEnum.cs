@@ -1,16 +1,20 @@
-namespace NORNEZA.MS.Domain.Enums
+namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 是否状态
+    /// 停用状态
     /// </summary>
     public enum WFDisableStatusEnum
     {
+        /// <summary>
+        /// 正常
+        /// </summary>
         Normal = 0,
 
         /// <summary>
-        /// 是
+        /// 停用
         /// </summary>
-        Enable = 0,
+        Enable = 1,
+
         /// <summary>
         /// 否
         /// </summary>

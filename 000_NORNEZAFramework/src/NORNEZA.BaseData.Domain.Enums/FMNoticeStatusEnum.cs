@@ -1,19 +1,31 @@
-namespace NORNEZA.MS.Domain.Enums
+namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 待办状态
+    /// 通知任务状态
     /// </summary>
     public enum FMNoticeStatusEnum
     {
+        /// <summary>
+        /// 进行中
+        /// </summary>
         HaveInHand = 0,
 
+        /// <summary>
+        /// 待处理
+        /// </summary>
         Pending = 1,
 
+        /// <summary>
+        /// 已完成
+        /// </summary>
         OverTask = 2,
 
         未办理 = 0,
+
         已办理 = 1,
+
         超过期限 = 2,
+
 
         /// <summary>
         /// 已完成
@@ -21,10 +33,12 @@ namespace NORNEZA.MS.Domain.Enums
         已完成 = 1,
 
 
+
         /// <summary>
         /// 已完成超时
         /// </summary>
         已完成超时 = 2,
+
 
 
         /// <summary>
