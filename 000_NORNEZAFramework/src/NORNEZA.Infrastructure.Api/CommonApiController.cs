@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -65,16 +66,19 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
-        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// 按主键取，实体不被跟踪（缓存中取出的实体也是如此；缓存与库一致，都读库）
         /// </summary>
         protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
-            => GetEntity<TEntity>(id, include);
+        {
+            var key = Guid.Parse(id);
+            return GetEntity<TEntity>(t => t.ID == key, false, include);
+        }
 
         /// <summary>
-        /// 按条件取一条；isTracking 不影响读取
+        /// 按条件取一条，实体不被跟踪（如审批流置空其导航后保存，导航的改动不影响库中的明细；保存经 Update…NoCommit）
         /// </summary>
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, include);
+            => CommonService.Query(expression, null, true, include).AsNoTracking().FirstOrDefault();
 
         /// <summary>
         /// 按 orderBy 升序（ascending 为 false 时降序）
@@ -172,8 +176,11 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
-        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+        protected bool DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+            return true;
+        }
 
         protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
@@ -368,6 +375,36 @@ namespace NORNEZA.Infrastructure.Api
 
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
+
+        #region 树、指定字段与带导航的分页
+
+        /// <summary>
+        /// 物理删除满足条件的树节点及其所有下级节点并提交
+        /// </summary>
+        protected void TreeDeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            var parents = ids.ToList();
+            while (parents.Any())
+            {
+                var level = parents;
+                parents = GetEntities<TEntity>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value)).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
+                ids.AddRange(parents);
+            }
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 排序分页并加载导航 include
+        /// </summary>
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            foreach (var path in include ?? new string[0])
+                filter.Include.Add(path);
+            return CommonService.GetPageEntities(expression, filter, true);
+        }
 
         #endregion
     }
