@@ -1,11 +1,11 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.BaseData.Domain.Entities;
 using System.Linq.Expressions;
 using NORNEZA.Utility;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api

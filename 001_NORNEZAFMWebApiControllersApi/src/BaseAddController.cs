@@ -5,8 +5,10 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.BaseData.Domain.Entities;
 using System.Linq.Expressions;
 using NORNEZA.Utility;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.BaseData.Domain.Enums.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

@@ -113,7 +113,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_COMPLETION> entity)
+            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_COMPLETION> entity)
         {
             // The null-conditional means a missing body hands null to the helper instead of
             // throwing here. Only Data is used; any other field of BatchUpdateModel is ignored.

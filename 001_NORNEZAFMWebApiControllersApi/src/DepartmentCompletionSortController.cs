@@ -111,7 +111,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_COMPLETION_SORT> entity)
+            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_COMPLETION_SORT> entity)
         {
             // The null-conditional passes null rather than throwing when the body is missing. Only
             // the Data member of the batch model is used.

@@ -110,7 +110,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_POST> entity)
+            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_POST> entity)
         {
             // A missing body yields null through the null-conditional instead of an exception
             // here. Only Data is passed on.

@@ -109,7 +109,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_POST_USER> entity)
+            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_POST_USER> entity)
         {
             // The null-conditional turns a missing body into a null argument rather than an
             // exception. Only the Data member of the batch model is forwarded.

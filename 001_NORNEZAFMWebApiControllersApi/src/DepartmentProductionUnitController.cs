@@ -110,7 +110,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_PRODUCTION_UNIT> entity)
+            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_PRODUCTION_UNIT> entity)
         {
             // Because of the null-conditional, a missing body gives the helper null instead of
             // throwing here. Members of the batch model other than Data are ignored.

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;

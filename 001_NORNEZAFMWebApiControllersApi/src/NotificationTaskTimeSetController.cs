@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Core;

@@ -1,6 +1,7 @@
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 

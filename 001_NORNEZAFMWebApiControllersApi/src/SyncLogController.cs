@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;

@@ -3,6 +3,7 @@ using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Utility;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {

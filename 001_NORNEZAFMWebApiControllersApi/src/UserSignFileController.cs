@@ -92,7 +92,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         /// <param name="entity">数据</param>
         /// <returns></returns>
         [HttpPost, Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_FM_USER_SIGN_FILE> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_USER_SIGN_FILE> entity)
         {
             // The null-conditional hands a null list to the base method when the body is missing,
             // instead of throwing here. Each item must carry its primary key.

@@ -26,13 +26,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 部门
         /// </summary>
         public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
         /// 密码（MD5）
         /// </summary>
         public string PASSWORD { get; set; }
-    /// 【T_FM_USER】
-    /// 用户
-    /// </summary>
-    public class T_FM_USER : MesEntityBase
-    {
     }
 }

@@ -1,4 +1,4 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM

@@ -1,4 +1,4 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;

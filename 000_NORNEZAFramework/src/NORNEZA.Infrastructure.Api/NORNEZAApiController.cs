@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -41,11 +42,6 @@ namespace NORNEZA.Infrastructure.Api
         protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
 
-        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
-
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, false, include);
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
 
@@ -84,25 +80,6 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
         /// <summary>
-        /// 批量保存并提交
-        /// </summary>
-        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
-
-        /// <summary>
-        /// 物理删除满足条件的数据并提交
-        /// </summary>
-        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
-        {
-            var ids = GetEntities(expression).Select(t => t.ID).ToList();
-            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
-        }
-
-        /// <summary>
-        /// 物理删除并提交
-        /// </summary>
-        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true));
         /// 只保存指定字段
         /// </summary>
         protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
@@ -207,7 +184,6 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
-        /// 执行并填充分页结果；异常返回失败结果及其消息
         /// 执行分页查询并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
@@ -265,16 +241,6 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
-        /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<T>();
-                action(result);
-                return result;
-            });
         /// 仅按过滤条件查询（无附加表达式）
         /// </summary>
         protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)

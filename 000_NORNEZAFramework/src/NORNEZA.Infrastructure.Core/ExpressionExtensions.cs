@@ -3,18 +3,6 @@ using System.Linq.Expressions;
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 条件表达式的组合
-    /// </summary>
-    public static class ExpressionExtensions
-    {
-        /// <summary>
-        /// 两个条件同时满足
-        /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-        {
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, body), parameter);
     /// 查询条件的组合
     /// </summary>
     public static class ExpressionExtensions
@@ -44,8 +32,6 @@ namespace NORNEZA.Infrastructure.Core
                 this.to = to;
             }
 
-            protected override Expression VisitParameter(ParameterExpression node)
-                => node == from ? to : base.VisitParameter(node);
             protected override Expression VisitParameter(ParameterExpression node) => node == from ? to : base.VisitParameter(node);
         }
     }

@@ -11,68 +11,55 @@ namespace NORNEZA.Infrastructure.Core
         public string Keyword { get; set; }
 
         /// <summary>
-        /// 参数1
+        /// 参数6
+        /// 附加参数1
         /// </summary>
         public string Parameter1 { get; set; }
-
 
         /// <summary>
         /// 附加参数2
         /// </summary>
         public string Parameter2 { get; set; }
 
-
         /// <summary>
         /// 附加参数3
         /// </summary>
         public string Parameter3 { get; set; }
-
 
         /// <summary>
         /// 附加参数4
         /// </summary>
         public string Parameter4 { get; set; }
 
-
         /// <summary>
         /// 附加参数5
         /// </summary>
         public string Parameter5 { get; set; }
-
 
         /// <summary>
         /// 附加参数6
         /// </summary>
         public string Parameter6 { get; set; }
 
-
-        /// <summary>
-        /// 参数10
-        /// </summary>
-        public string Parameter10 { get; set; }
-
-
         /// <summary>
         /// 参数11
         /// </summary>
         public string Parameter11 { get; set; }
 
+        /// <summary>
         /// 附加参数7
         /// </summary>
         public string Parameter7 { get; set; }
-
 
         /// <summary>
         /// 附加参数8
         /// </summary>
         public string Parameter8 { get; set; }
 
-
         /// <summary>
         /// 附加参数9
         /// </summary>
         public string Parameter9 { get; set; }
-
 
         /// <summary>
         /// 附加参数10
