@@ -4,5 +4,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     public class T_FM_DEPARTMENT_PRODUCTION_UNIT : MesEntityBase
     {
+        public Guid? DEPARTMENT_ID { get; set; }
+
+
+        public Guid? ENUMS_ID { get; set; }
+
+
+        public T_FM_ENUMS Nav_Enums { get; set; }
     }
 }

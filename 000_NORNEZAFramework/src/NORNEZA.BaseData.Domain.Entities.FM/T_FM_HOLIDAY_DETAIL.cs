@@ -3,13 +3,16 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【节假日明细】
+    /// 【HOLIDAY_DETAIL】
     /// </summary>
     public class T_FM_HOLIDAY_DETAIL : MesEntityBase
     {
-        /// <summary>
-        /// 节假日
-        /// </summary>
-        public Guid HOLIDAY_ID { get; set; }
+        public DateTime END_TIME { get; set; }
+
+        public Guid? HOLIDAY_ID { get; set; }
+
+        public DateTime START_TIME { get; set; }
+
+        public bool WORK { get; set; }
     }
 }

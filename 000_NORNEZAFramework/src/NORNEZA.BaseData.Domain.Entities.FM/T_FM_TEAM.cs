@@ -3,10 +3,18 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【班组】
+    /// 【T_FM_TEAM】
     /// </summary>
     public class T_FM_TEAM : MesEntityBase
     {
+        public Guid? CHARGE_PERSON_ID { get; set; }
+
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
+
+        public string NAME { get; set; }
+
         /// <summary>
         /// 班组人员
         /// </summary>

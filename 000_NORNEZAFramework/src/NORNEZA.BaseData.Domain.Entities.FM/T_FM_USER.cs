@@ -1,4 +1,6 @@
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
@@ -31,5 +33,26 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 密码（MD5）
         /// </summary>
         public string PASSWORD { get; set; }
+
+
+        public Guid? APPROVE_ROLE_ID { get; set; }
+
+
+
+        [ForeignKey(nameof(APPROVE_ROLE_ID))]
+        public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
+
+
+
+        public T_FM_PERSON Nav_Person { get; set; }
+
+
+
+        [ForeignKey(nameof(T_FM_USER_PRODUCTION_UNIT.USER_ID))]
+        public List<T_FM_USER_PRODUCTION_UNIT> Nav_ProdutionUnit { get; set; }
+
+
+
+        public Guid? PERSON_ID { get; set; }
     }
 }

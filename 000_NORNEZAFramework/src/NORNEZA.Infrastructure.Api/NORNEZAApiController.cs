@@ -2,6 +2,7 @@ using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
+using log4net;
 
 namespace NORNEZA.Infrastructure.Api
 {
@@ -10,7 +11,104 @@ namespace NORNEZA.Infrastructure.Api
     /// </summary>
     public abstract class NORNEZAApiController<T> : CommonApiController where T : MesEntityBase, new()
     {
+        #region 保存与删除
+
+        protected void DeleteEntity(Expression<Func<T, bool>> expression)
+            => DeleteEntity<T>(expression);
+
+        #endregion
+
+        #region 错误处理
+
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafeGetPagedData<T>(action);
+
+        #endregion
+
+        #region 通用接口
+
+        protected IEnumerable<T> GetEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
+            => GetEntities<T>(expression, filter, include);
+
+        protected IEnumerable<T> GetOrderEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
+            => GetOrderEntities<T>(expression, filter, include);
+
+        protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
+            => GetOrderPageEntities<T>(expression, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitEntities<T>(expression, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitOrderEntities<T>(expression, filter);
+
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+            => WitPaged<T>(expression, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+            => WitOrderPaged<T>(expression, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
+            => WitEntity<T>(expression, filter);
+
+        /// <summary>
+        /// 仅按过滤条件查询（无附加表达式）
+        /// </summary>
+        protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
+            => WitEntities<T>(null, filter);
+
+        protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
+            => WitOrderEntities<T>(null, filter);
+
+        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+            => WitPaged<T>(null, pageFilter);
+
+        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+            => WitOrderPaged<T>(null, pageFilter);
+
+        protected JsonActionResult<T> WitEntity(KeywordFilter filter)
+            => WitEntity<T>(null, filter);
+
+        protected void DeleteEntity(Expression<Func<T, bool>> expression)
+            => DeleteEntity<T>(expression);
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<T>();
+                action(result);
+                return result;
+            });
+
+        /// <summary>
+        /// 软删除：置 IS_DELETED
+        /// </summary>
+        protected JsonActionResult<bool> WitDelete(string id)
+            => WitDelete<T>(id);
+
+        /// <summary>
+        /// 物理删除
+        /// </summary>
+        protected JsonActionResult<bool> WitRealDelete(string id)
+            => WitRealDelete<T>(id);
+
+        /// <summary>
+        /// 批量软删除，ids 以逗号分隔
+        /// </summary>
+        protected JsonActionResult<bool> WitBatchDelete(string ids)
+            => WitDelete<T>(ids);
+
+        /// <summary>
+        /// 批量物理删除，ids 以逗号分隔
+        /// </summary>
+        protected JsonActionResult<bool> WitRealBatchDelete(string ids)
+            => WitRealDelete<T>(ids);
+
         private static readonly ILog Logger = LogManager.GetLogger(typeof(NORNEZAApiController<T>));
+
 
         /// <summary>
         /// 通用服务
@@ -30,35 +128,136 @@ namespace NORNEZA.Infrastructure.Api
 
         #region 查询
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, includes);
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, include);
+
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var key = Guid.Parse(id);
+            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
+        }
+
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, include);
+
+
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+
+        /// <summary>
+        /// 按 orderBy 升序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+
+
+        /// <summary>
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+
+        /// <summary>
+        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
+            var field = RedisKeyField<TEntity>();
+            if (field != null)
+                match = match.Or(FieldEquals<TEntity>(field, key));
+            if (typeof(TEntity).GetProperty("CODE") != null)
+                match = match.Or(FieldEquals<TEntity>("CODE", key));
+            return CommonService.GetEntity(match, new BaseFilter(orgId));
+        }
+
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
+        }
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, include);
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, include);
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity(expression, null, includes);
 
+
         protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
             => GetEntity<TEntity>(Guid.Parse(id), includes);
+
 
         protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
 
+
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
+
 
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
+
         protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, false);
+
 
         protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, true);
 
+
         protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
+
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
             => CommonService.GetCount(expression, filter);
+
 
         #endregion
 
@@ -67,8 +266,10 @@ namespace NORNEZA.Infrastructure.Api
         protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => CommonService.AddEntityNoCommit(entity);
 
+
         protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => CommonService.UpdateEntityNoCommit(entity);
+
 
         protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
         {
@@ -76,14 +277,49 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.UpdateEntityNoCommit(entity);
         }
 
+
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
+
+        protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => AddEntityNoCommit(entity));
+
+
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+
         /// <summary>
+        /// 保存树节点
+        /// 批量保存并提交
+        /// </summary>
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+        /// <summary>
+        /// 物理删除满足条件的数据并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 物理删除并提交
+        /// </summary>
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true));
         /// 只保存指定字段
         /// </summary>
-        protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
-            => CommonService.UpdateEntityNoCommit(entity, updateFields);
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+
 
         protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
         {
@@ -91,44 +327,79 @@ namespace NORNEZA.Infrastructure.Api
                 CommonService.AddEntityNoCommit(entity);
         }
 
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => BantchSaveEntityNoCommit(entities);
+
+
         protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
         {
             foreach (var entity in entities)
                 CommonService.UpdateEntityNoCommit(entity, updateFields);
         }
 
+
         protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
+
 
         protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit(expression, false);
 
+
         protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
 
         protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
 
+
         protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
 
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities));
+
+
+        /// <summary>
+        /// 按主键删除（置 IS_DELETED）
+        /// </summary>
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids ?? Enumerable.Empty<Guid>(), false);
+
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
+
+
+        /// <summary>
+        /// 删除满足条件的行（置 IS_DELETED）
+        /// </summary>
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => BantchDeleteEntityNoCommit<TEntity>(CommonService.Query(expression, null, false).Select(t => t.ID).ToList());
+
+
         protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(id));
+
 
         protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
 
+
         protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => DeleteEntityNoCommit(expression));
 
-        protected void DeleteEntity(Expression<Func<T, bool>> expression)
-            => DeleteEntity<T>(expression);
 
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
 
+
         protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -138,6 +409,7 @@ namespace NORNEZA.Infrastructure.Api
             action();
             CommonService.Commit();
         }
+
 
         /// <summary>
         /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
@@ -151,6 +423,7 @@ namespace NORNEZA.Infrastructure.Api
             }
         }
 
+
         #endregion
 
         #region 错误处理
@@ -162,6 +435,7 @@ namespace NORNEZA.Infrastructure.Api
         {
             throw new BusinessException(code);
         }
+
 
         /// <summary>
         /// 执行并包装结果；异常返回失败结果及其消息
@@ -183,7 +457,17 @@ namespace NORNEZA.Infrastructure.Api
             return result;
         }
 
+
         /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// 执行并填充分页结果；异常返回失败结果及其消息
         /// 执行分页查询并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
@@ -194,8 +478,6 @@ namespace NORNEZA.Infrastructure.Api
                 return result;
             });
 
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafeGetPagedData<T>(action);
 
         private PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
@@ -209,6 +491,7 @@ namespace NORNEZA.Infrastructure.Api
                 return new PagedActionResult<TEntity> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
             }
         }
+
 
         private static IEnumerable<Guid> ParseIds(string ids)
             => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
@@ -246,62 +529,62 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
             => WitEntities<T>(null, filter);
 
+
         protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
             => WitOrderEntities<T>(null, filter);
+
 
         protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
             => WitPaged<T>(null, pageFilter);
 
+
         protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
             => WitOrderPaged<T>(null, pageFilter);
+
 
         protected JsonActionResult<T> WitEntity(KeywordFilter filter)
             => WitEntity<T>(null, filter);
 
+
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntities(expression, filter));
+
 
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetOrderEntities(expression, filter));
 
+
         protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetPageEntities(expression, pageFilter));
+
 
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
+
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UpdateEntity(entity); return true; });
 
+
         protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
 
-        /// <summary>
-        /// 软删除：置 IS_DELETED
-        /// </summary>
-        protected JsonActionResult<bool> WitDelete(string id)
-            => WitDelete<T>(id);
 
-        /// <summary>
-        /// 物理删除
-        /// </summary>
-        protected JsonActionResult<bool> WitRealDelete(string id)
-            => WitRealDelete<T>(id);
+        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
 
-        /// <summary>
-        /// 批量软删除，ids 以逗号分隔
-        /// </summary>
-        protected JsonActionResult<bool> WitBatchDelete(string ids)
-            => WitDelete<T>(ids);
 
-        /// <summary>
-        /// 批量物理删除，ids 以逗号分隔
-        /// </summary>
-        protected JsonActionResult<bool> WitRealBatchDelete(string ids)
-            => WitRealDelete<T>(ids);
+        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
+
+
+        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
+            => WitRealDelete<TEntity>(ids);
 
         #endregion
     }

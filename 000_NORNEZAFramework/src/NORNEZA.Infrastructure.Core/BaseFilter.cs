@@ -25,6 +25,16 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreOrgRule { get; set; }
 
         /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
+        /// <summary>
+        /// 需要的字段（返回完整实体时包含它们）
+        /// </summary>
+        public IList<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();
@@ -59,23 +69,28 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
-        /// <summary>
-        /// 查询的字段（未列出时为全部字段）
-        /// </summary>
-        public IList<string> SelectField { get; set; } = new List<string>();
 
         /// <summary>
-        /// 组织
+        /// 只取的字段（查询仍返回整行）
         /// </summary>
-        public Guid? GetOrgId()
+        public IEnumerable<string> SelectField { get; set; }
+
+        /// <summary>
+        /// 树的层级，-1 为全部
+        /// </summary>
+        public int Level { get; set; }
+
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
+
+        /// <summary>
+        /// 组织；未给出时为空 Guid
+        /// </summary>
+        public Guid GetOrgId()
         {
-            return OrgId;
+            return OrgId ?? Guid.Empty;
         }
-
-
-        /// <summary>
-        /// 忽略数据权限
-        /// </summary>
-        public bool IgnoreDataRule { get; set; }
     }
 }

@@ -62,8 +62,8 @@ namespace NORNEZA.Infrastructure.Core
         public string Parameter9 { get; set; }
 
         /// <summary>
-        /// 附加参数10
+        /// 另外要查看的组织
         /// </summary>
-        public string Parameter10 { get; set; }
+        public List<Guid> OrgRule { get; set; } = new List<Guid>();
     }
 }
