@@ -7,7 +7,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// 【T_FM_DEPARTMENT】
     /// 部门
     /// </summary>
-    public class T_FM_DEPARTMENT : MesEntityBase
+    public class T_FM_DEPARTMENT : TreeEntityBase<T_FM_DEPARTMENT>
     {
         public Guid? CHARGE_USER_ID { get; set; }
 

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -19,6 +19,17 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
+        {
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+        }
+
         #region 查询
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
@@ -36,6 +47,18 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
 
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        /// <summary>
+        /// 按 orderBy 升序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
@@ -49,18 +72,50 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
-        /// 经 Redis 缓存的查询：同一租户、实体与条件的结果缓存 60 秒，期间从 Redis 读取
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
         /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, string key = null, params string[] include) where TEntity : MesEntityBase, new()
         {
-            var condition = expression?.ToString() + JsonConvert.SerializeObject(filter);
-            var hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(condition)));
-            var key = "Entities_" + typeof(TEntity).Name + "_" + HttpContext?.Request.Headers["Tenant"] + "_" + hash;
-            if (CsRedisManager.KeyExists(key))
-                return CsRedisManager.StringGet<List<TEntity>>(key);
-            var list = GetEntities(expression, filter).ToList();
-            CsRedisManager.StringSet(key, list, 60);
-            return list;
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+        /// <summary>
+        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
+            var field = RedisKeyField<TEntity>();
+            if (field != null)
+                match = match.Or(FieldEquals<TEntity>(field, key));
+            if (typeof(TEntity).GetProperty("CODE") != null)
+                match = match.Or(FieldEquals<TEntity>("CODE", key));
+            return CommonService.GetEntity(match, new BaseFilter(orgId));
+        }
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
         }
 
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
@@ -136,8 +191,20 @@ namespace NORNEZA.Infrastructure.Api
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+        /// <summary>
+        /// 保存树节点
+        /// </summary>
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -211,6 +278,12 @@ namespace NORNEZA.Infrastructure.Api
                 return result;
             });
 
+        /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
             try
@@ -243,7 +316,7 @@ namespace NORNEZA.Infrastructure.Api
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()

@@ -30,11 +30,6 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreDataRule { get; set; }
 
         /// <summary>
-        /// 需要的字段（返回完整实体时包含它们）
-        /// </summary>
-        public IList<string> SelectField { get; set; } = new List<string>();
-
-        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();
@@ -42,7 +37,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public List<string> Include { get; set; } = new List<string>();
+        public IList<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -69,11 +64,10 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
-
         /// <summary>
-        /// 只取的字段（查询仍返回整行）
+        /// 需要的字段（返回完整实体时包含它们）；调用方给数组或列表
         /// </summary>
-        public IEnumerable<string> SelectField { get; set; }
+        public IList<string> SelectField { get; set; } = new List<string>();
 
         /// <summary>
         /// 树的层级，-1 为全部

@@ -10,19 +10,6 @@ namespace NORNEZA.Infrastructure.Core
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.AndAlso);
 
-    /// 条件表达式的组合
-    /// </summary>
-    public static class ExpressionExtensions
-    {
-        /// <summary>
-        /// 两个条件都成立
-        /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-            => Combine(left, right, Expression.AndAlso);
-
-        /// <summary>
-        /// 任一条件成立
-        /// </summary>
         public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.OrElse);
 
@@ -32,9 +19,6 @@ namespace NORNEZA.Infrastructure.Core
             if (right == null) return left;
             var body = new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body);
             return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), left.Parameters);
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), parameter);
         }
 
         private class ParameterReplacer : ExpressionVisitor
