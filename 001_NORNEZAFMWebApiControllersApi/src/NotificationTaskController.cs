@@ -3,7 +3,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities.T4;
-using NORNEZA.BaseData.Domain.Interface;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;

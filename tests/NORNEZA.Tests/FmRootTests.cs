@@ -45,7 +45,7 @@ namespace NORNEZA.Tests
                 "Person", "RiskLevelProportion", "RiskTypeProportion", "RoleDepartment", "Snapshot", "SyncLog",
                 "SyncLogDetail", "Team", "UserDepartment", "UserPost", "UserProductionUnit", "UserProductionUnitSet",
                 "UserSignFile", "UserTest", "WorkTicketCompletion", "Holiday", "Panel", "PanelBelongRole",
-                "Calendar", "Info", "HolidayDetail", "CalendarClass", "EnumItem", "TeamPerson", "SnapshotFile", "DepartmentSchedulingDetail",
+                "Calendar", "NotificationTask", "Info", "HolidayDetail", "CalendarClass", "EnumItem", "TeamPerson", "SnapshotFile", "DepartmentSchedulingDetail",
             };
             // Detail records name their parent: field and the parent's controller.
             var parents = new Dictionary<string, (string Field, string Route)>

@@ -16,5 +16,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int PLATFORM_TYPE { get; set; }
 
         public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// 图标
+        /// </summary>
+        public string ICON { get; set; }
     }
 }

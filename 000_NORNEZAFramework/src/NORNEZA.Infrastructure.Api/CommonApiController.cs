@@ -38,6 +38,12 @@ namespace NORNEZA.Infrastructure.Api
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity(expression, null, includes);
 
+        /// <summary>
+        /// 按条件取一条（isTracking 为是否跟踪，保存时同样可用）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
         protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
             => GetEntity<TEntity>(Guid.Parse(id), includes);
 
