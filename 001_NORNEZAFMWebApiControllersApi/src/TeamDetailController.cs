@@ -57,8 +57,11 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
                 Expression<Func<T_FM_TEAM, bool>> exp = t => true;
                 // An empty keyword or the all-zero Guid text means no ID filter, so every team is
                 // paged.
-                if (!string.IsNullOrEmpty(filter.Keyword) && filter.Keyword != Guid.Empty.ToString())
-                    exp = exp.And(i => i.ID == new Guid(filter.Keyword));
+                // The keyword is the team's ID, not a code or name that the paging should match too.
+                var keyword = filter.Keyword;
+                filter.Keyword = null;
+                if (!string.IsNullOrEmpty(keyword) && keyword != Guid.Empty.ToString())
+                    exp = exp.And(i => i.ID == new Guid(keyword));
                 // Ordering and paging come from the filter; only the ID condition is built here.
                 var data = GetOrderPageEntities(exp, filter);
                 result.Data = data.Data;
