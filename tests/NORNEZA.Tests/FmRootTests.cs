@@ -17,6 +17,7 @@ namespace NORNEZA.Tests
     public class FmRootTests
     {
         private const string UserId = "11111111-1111-1111-1111-111111111111";
+        private static readonly Guid OrgId = Guid.Parse("22222222-2222-2222-2222-222222222222");
         private readonly ProgramFixture program;
 
         public FmRootTests(ProgramFixture program)
@@ -35,10 +36,12 @@ namespace NORNEZA.Tests
         /// Rows that no controller of this part writes (users, departments, forms, app versions), stored in the
         /// tenant's database as the program stores them.
         /// </summary>
+        private EfDbContext Db(string tenant)
+            => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
+
         private void Seed(string tenant, params MesEntityBase[] rows)
         {
-            var options = new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options;
-            using var db = new EfDbContext(options);
+            using var db = Db(tenant);
             db.AddRange(rows);
             db.SaveChanges();
         }
@@ -223,6 +226,167 @@ namespace NORNEZA.Tests
             var paged = await program.PostAsync(tenant, "api/FM/Snapshot/FullOrderPaged", new { Limit = 10 });
             Assert.Equal(2, (int)paged["TotalCount"]);
             Assert.All((JArray)paged["Data"], s => Assert.Equal("Tester", (string)s["CREATER_NAME"]));
+        }
+
+        /// <summary>
+        /// Me (the request's user) in D1, a colleague in D2 under D1, a stranger in D3, and tasks for each.
+        /// </summary>
+        private async Task<(string Tenant, Dictionary<string, Guid> Ids)> TasksAsync()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var ids = new Dictionary<string, Guid>
+            {
+                ["me"] = Guid.Parse(UserId), ["colleague"] = Guid.NewGuid(), ["stranger"] = Guid.NewGuid(),
+                ["d1"] = Guid.NewGuid(), ["d2"] = Guid.NewGuid(), ["d3"] = Guid.NewGuid(),
+            };
+            Seed(tenant,
+                new T_FM_DEPARTMENT { ID = ids["d1"], ORG_ID = OrgId }, new T_FM_DEPARTMENT { ID = ids["d2"], PARENT_ID = ids["d1"], ORG_ID = OrgId },
+                new T_FM_DEPARTMENT { ID = ids["d3"], ORG_ID = OrgId },
+                new T_FM_USER { ID = ids["me"], CODE = "tester", NAME = "Tester", DEPARTMENT_ID = ids["d1"] },
+                new T_FM_USER { ID = ids["colleague"], CODE = "u2", NAME = "Wang", DEPARTMENT_ID = ids["d2"] },
+                new T_FM_USER { ID = ids["stranger"], CODE = "u3", NAME = "Zhao", DEPARTMENT_ID = ids["d3"] },
+                new T_FM_USER { ID = Guid.NewGuid(), CODE = "admin", NAME = "Admin" },
+                new T_PF_FORM { ID = Guid.NewGuid(), CODE = "PF119", ICON = "approve.png" },
+                new T_PF_APPROVE_REJECT_CONFIG { ID = Guid.NewGuid(), FORM_CODE = "PF119", ARCHIVE_INTERFACE = "api/PF/Approve/Archive" });
+            var now = DateTime.Now;
+            async Task Add(string name, string user, int type, int status, DateTime end, string form = "PF119")
+            {
+                ids[name] = Guid.NewGuid();
+                await OkAsync(tenant, "api/FM/NotificationTask/Update", new
+                {
+                    ID = ids[name], USER_ID = ids[user], USER_NAME = user, NOTICE_TYPE = type, NOTICE_STATUS = status, SOURCE_FORMCODE = form,
+                    SOURCE_DATA_ID = Guid.NewGuid(), TASK_STARTDT = now.AddDays(-1), TASK_ENDDT = end,
+                });
+            }
+            await Add("todo", "me", 0, 0, now.AddDays(1));
+            await Add("overdue", "me", 0, 0, now.AddMonths(-4));
+            await Add("done", "me", 0, 1, now.AddDays(1));
+            await Add("message", "me", 2, 0, now.AddDays(1));
+            await Add("colleagueTodo", "colleague", 0, 0, now.AddDays(1), "BS073");
+            await Add("colleagueMessage", "colleague", 2, 0, now.AddDays(1));
+            await Add("strangerTodo", "stranger", 0, 0, now.AddDays(1));
+            return (tenant, ids);
+        }
+
+        private async Task<JObject> TaskAsync(string tenant, Guid id)
+            => (JObject)(await OkAsync(tenant, "api/FM/NotificationTask/Get", ById(id)))["Data"];
+
+        [Fact]
+        public async Task HomeOrderPagedCountsTheUsersTasksAndPagesTheChosenKind()
+        {
+            var (tenant, ids) = await TasksAsync();
+            var home = (await OkAsync(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "1", Limit = 10 }))["Data"];
+            Assert.Equal(1, (int)home["todoCount"]);
+            Assert.Equal(1, (int)home["todayNewCount"]);
+            Assert.Equal(1, (int)home["doneCount"]);
+            Assert.Equal(1, (int)home["timeOverCount"]);
+            var todo = ((JArray)home["newData"]).Single();
+            Assert.Equal(ids["todo"].ToString(), (string)todo["ID"]);
+            Assert.Equal("approve.png", (string)todo["ICON"]);
+            Assert.Equal("正常", (string)todo["OVER_TIME"]);
+            var overdue = ((JArray)(await OkAsync(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "4", Limit = 10 }))["Data"]["newData"]).Single();
+            Assert.Equal("超期", (string)overdue["OVER_TIME"]);
+            // From the mobile client (RequestType 2) overdue tasks aren't counted apart.
+            var request = program.Request(HttpMethod.Post, tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "1", Limit = 10 });
+            request.Headers.Add("RequestType", "2");
+            var mobile = JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync())["Data"];
+            Assert.Equal(0, (int)mobile["timeOverCount"]);
+            Assert.Single((JArray)mobile["newData"]);
+        }
+
+        [Fact]
+        public async Task UserNotificationCountGivesTheLatestAppVersionOfTheTenant()
+        {
+            var (tenant, ids) = await TasksAsync();
+            var orgId = OrgId;
+            var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_PATH = "files/app-2.apk" };
+            var img = new T_PF_IMG_FILE { ID = Guid.NewGuid(), FILE_ID = file.ID };
+            var latest = new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "2.0", REMARK = "new", UPGRADE = true, CREATE_TIME = DateTime.Now };
+            Seed(tenant, file, img, latest,
+                new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "1.0", CREATE_TIME = DateTime.Now.AddDays(-30) },
+                new T_PF_APP_VERSION_FILE { ID = Guid.NewGuid(), APP_VERSION_ID = latest.ID, IMG_FILE_ID = img.ID });
+            var counts = (await OkAsync(tenant, "api/FM/NotificationTask/UserNotificationCount", new { OrgId = orgId }))["Data"];
+            Assert.Equal(2, (int)counts["Task"]);
+            Assert.Equal(1, (int)counts["Msg"]);
+            Assert.Equal("2.0", (string)counts["AppVersion"]["code"]);
+            Assert.True((bool)counts["AppVersion"]["upgrade"]);
+            Assert.Equal("files/app-2.apk", (string)counts["AppVersion"]["dowloadUrl"]);
+        }
+
+        [Fact]
+        public async Task StatusChangesCompleteOrReadATask()
+        {
+            var (tenant, ids) = await TasksAsync();
+            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["todo"].ToString() });
+            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["overdue"].ToString() });
+            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["message"].ToString() });
+            await OkAsync(tenant, "api/FM/NotificationTask/ChangeReadStatus", new { Keyword = ids["colleagueMessage"].ToString() });
+            Assert.Equal(1, (int)(await TaskAsync(tenant, ids["todo"]))["NOTICE_STATUS"]);
+            Assert.Equal(2, (int)(await TaskAsync(tenant, ids["overdue"]))["NOTICE_STATUS"]);
+            Assert.Equal(1, (int)(await TaskAsync(tenant, ids["message"]))["NOTICE_STATUS"]);
+            Assert.Equal(3, (int)(await TaskAsync(tenant, ids["colleagueMessage"]))["NOTICE_STATUS"]);
+            Assert.NotNull((await TaskAsync(tenant, ids["todo"]))["TASK_DT"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = "x" }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task FullOrderPagedGivesTheOpenTasksOfTheUsersDepartmentAndBelow()
+        {
+            var (tenant, ids) = await TasksAsync();
+            var page = await program.PostAsync(tenant, "api/FM/NotificationTask/FullOrderPaged", new { Limit = 10 });
+            var found = ((JArray)page["Data"]).Select(t => Guid.Parse((string)t["ID"])).ToHashSet();
+            Assert.Equal(new HashSet<Guid> { ids["todo"], ids["overdue"], ids["colleagueTodo"] }, found);
+        }
+
+        [Fact]
+        public async Task ArchiveCompletesTheTaskAndGivesTheFormsArchiveInterface()
+        {
+            var (tenant, ids) = await TasksAsync();
+            var archived = await program.GetAsync(tenant, "api/FM/NotificationTask/Archive?id=" + ids["todo"]);
+            Assert.Equal("api/PF/Approve/Archive", (string)archived["Data"]);
+            Assert.Equal(1, (int)(await TaskAsync(tenant, ids["todo"]))["NOTICE_STATUS"]);
+            // No archive configured for the task's form: nothing is saved.
+            var refused = await program.GetAsync(tenant, "api/FM/NotificationTask/Archive?id=" + ids["colleagueTodo"]);
+            Assert.False((bool)refused["IsSuccessful"]);
+            Assert.Equal("020030", (string)refused["ErrorMessage"]);
+            Assert.Equal(0, (int)(await TaskAsync(tenant, ids["colleagueTodo"]))["NOTICE_STATUS"]);
+        }
+
+        [Fact]
+        public async Task ComplaintHandsAnOpenTaskToAnotherUser()
+        {
+            var (tenant, ids) = await TasksAsync();
+            var approve = new T_PF_APPROVE { ID = Guid.NewGuid() };
+            var current = new T_PF_APPROVE_DETAIL { ID = Guid.NewGuid(), APPROVE_ID = approve.ID, IS_CURRENT = true, APPROVE_USER_ID = ids["me"] };
+            Seed(tenant, approve, current, new T_PF_APPROVE_DETAIL { ID = Guid.NewGuid(), APPROVE_ID = approve.ID, APPROVE_USER_ID = ids["me"] });
+            await OkAsync(tenant, "api/FM/NotificationTask/Update", new { ID = ids["todo"], USER_ID = ids["me"], SOURCE_FORMCODE = "PF119", SOURCE_DATA_ID = approve.ID, TASK_ENDDT = DateTime.Now.AddDays(1) });
+
+            await OkAsync(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["todo"].ToString(), Parameter1 = ids["stranger"].ToString() });
+            var task = await TaskAsync(tenant, ids["todo"]);
+            Assert.Equal(ids["stranger"].ToString(), (string)task["USER_ID"]);
+            Assert.Equal("Zhao", (string)task["USER_NAME"]);
+            using (var db = Db(tenant))
+            {
+                // Only the current approval step moves to the new user; the transfer is logged.
+                Assert.Equal(ids["stranger"], db.Set<T_PF_APPROVE_DETAIL>().Single(d => d.ID == current.ID).APPROVE_USER_ID);
+                Assert.Equal(ids["me"], db.Set<T_PF_APPROVE_DETAIL>().Single(d => d.ID != current.ID).APPROVE_USER_ID);
+                var log = db.Set<T_PF_SYS_LOG>().Single();
+                Assert.Equal(90, log.LOG_TYPE);
+                Assert.Equal(current.ID.ToString(), log.LOG_DATA);
+            }
+
+            await OkAsync(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["colleagueTodo"].ToString(), Parameter1 = ids["me"].ToString() });
+            Assert.Equal(ids["me"].ToString(), (string)(await TaskAsync(tenant, ids["colleagueTodo"]))["USER_ID"]);
+
+            async Task Refused(object body, string message)
+            {
+                var result = await program.PostAsync(tenant, "api/FM/NotificationTask/Complaint", body);
+                Assert.False((bool)result["IsSuccessful"]);
+                Assert.Contains(message, (string)result["ErrorMessage"]);
+            }
+            await Refused(new { Keyword = ids["overdue"].ToString() }, "020024");
+            await Refused(new { Keyword = ids["overdue"].ToString(), Parameter1 = ids["me"].ToString() }, "一致");
+            await Refused(new { Keyword = ids["done"].ToString(), Parameter1 = ids["stranger"].ToString() }, "只有待办事项");
         }
     }
 }
