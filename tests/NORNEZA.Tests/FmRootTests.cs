@@ -1,4 +1,6 @@
 using System.Net;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
@@ -387,6 +389,39 @@ namespace NORNEZA.Tests
             await Refused(new { Keyword = ids["overdue"].ToString() }, "020024");
             await Refused(new { Keyword = ids["overdue"].ToString(), Parameter1 = ids["me"].ToString() }, "一致");
             await Refused(new { Keyword = ids["done"].ToString(), Parameter1 = ids["stranger"].ToString() }, "只有待办事项");
+        }
+
+        [Fact]
+        public async Task FmProgramServesItsOwnHomeAndThePartsControllers()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            using var host = NORNEZA.FM.WebApi.Program.CreateWebHostBuilder(new[]
+            {
+                "--urls", "http://127.0.0.1:0",
+                "--AppSettings:IdentityServer=" + program.IssuerUrl,
+                "--AppSettings:Env=" + program.Env,
+                "--AppSettings:WebSocketPort=" + program.WebSocketPort,
+                "--ConnectionStrings:default=" + program.TenantConn("default"),
+            }).Build();
+            await host.StartAsync();
+            try
+            {
+                var client = new HttpClient { BaseAddress = new Uri(host.ServerFeatures.Get<IServerAddressesFeature>().Addresses.First()) };
+                // One HomeController in each program: FM's here, 005's in the PF program.
+                Assert.Equal("APT接口平台", await client.GetStringAsync("Home/Index"));
+                Assert.Equal("APT接口平台", await program.Client.GetStringAsync("Home/Index"));
+                foreach (var team in new[] { Guid.NewGuid(), Guid.NewGuid() })
+                    await client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/FM/Team/Update", new { ID = team }));
+                var teams = JObject.Parse(await (await client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/FM/Team/Entities", new { }))).Content.ReadAsStringAsync());
+                Assert.Equal(2, ((JArray)teams["Data"]).Count);
+                // Values/{id} takes a token.
+                Assert.Equal(HttpStatusCode.Unauthorized, (await client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/Values/5", withToken: false))).StatusCode);
+                Assert.Equal("value", await (await client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/Values/5"))).Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                await host.StopAsync();
+            }
         }
     }
 }

@@ -30,13 +30,15 @@ namespace NORNEZA.Tests
         public string Token { get; private set; }
         public string BootTenant => "boot" + runId;
         public int WebSocketPort { get; } = FreePort();
+        public string IssuerUrl { get; private set; }
+        public string Env => "test" + runId;
 
         public async Task InitializeAsync()
         {
             Directory.CreateDirectory(DataDir);
             redis = new CSRedis.CSRedisClient("127.0.0.1:6379");
             issuer = TokenIssuerApp.Start("http://127.0.0.1:0");
-            var issuerUrl = issuer.Urls.First();
+            var issuerUrl = IssuerUrl = issuer.Urls.First();
             var env = "test" + runId;
             // Startup migrates every tenant database named in the list of all connections.
             redis.Set(TenantConnKey + "_All_" + env, new List<string> { EncryptHelper.AesEncrypt(TenantConn(BootTenant), ConnDataKey) }, 600);

@@ -2,6 +2,9 @@ using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
+    /// <summary>
+    /// 【T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM】
+    /// </summary>
     public class T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM : MesEntityBase
     {
         public Guid? DEPARTMENT_CALENDAR_CONFIG_ID { get; set; }

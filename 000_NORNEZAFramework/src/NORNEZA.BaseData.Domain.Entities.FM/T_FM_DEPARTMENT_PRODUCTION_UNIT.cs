@@ -2,6 +2,9 @@ using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
+    /// <summary>
+    /// 【T_FM_DEPARTMENT_PRODUCTION_UNIT】
+    /// </summary>
     public class T_FM_DEPARTMENT_PRODUCTION_UNIT : MesEntityBase
     {
         public Guid? DEPARTMENT_ID { get; set; }

@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.Extensions.DependencyInjection;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace NORNEZA.FM.WebApi
@@ -23,7 +25,7 @@ namespace NORNEZA.FM.WebApi
         }
 
         /// <summary>
-        /// 建立主机配置：控制器为库中的与本程序的 HomeController（005 的 HomeController 属 PF 程序）
+        /// 建立主机配置：控制器为库中的与本程序的；本程序自有同名控制器（HomeController、ValuesController）时不取库中的
         /// </summary>
         /// <param name="args"></param>
         /// <returns></returns>
@@ -37,17 +39,19 @@ namespace NORNEZA.FM.WebApi
             var parts = new ApplicationPartManager();
             parts.ApplicationParts.Add(new AssemblyPart(typeof(Startup).Assembly));
             parts.ApplicationParts.Add(new AssemblyPart(typeof(NORNEZA.Infrastructure.Api.AppContext).Assembly));
-            parts.FeatureProviders.Add(new OwnHomeControllerProvider());
+            parts.FeatureProviders.Add(new OwnControllersFirst());
             return parts;
         }
 
         /// <summary>
-        /// 控制器：除 PF 程序的 HomeController 外
+        /// 控制器：库中与本程序控制器同名的（PF 程序的）不取
         /// </summary>
-        private class OwnHomeControllerProvider : ControllerFeatureProvider
+        private class OwnControllersFirst : ControllerFeatureProvider
         {
+            private static readonly HashSet<string> Own = new HashSet<string>(typeof(Startup).Assembly.GetTypes().Where(t => t.Name.EndsWith("Controller")).Select(t => t.Name));
+
             protected override bool IsController(TypeInfo typeInfo)
-                => base.IsController(typeInfo) && typeInfo.AsType() != typeof(NORNEZA.PF.WebApi.Controllers.HomeController);
+                => base.IsController(typeInfo) && (typeInfo.Assembly == typeof(Startup).Assembly || !Own.Contains(typeInfo.Name));
         }
     }
 }
