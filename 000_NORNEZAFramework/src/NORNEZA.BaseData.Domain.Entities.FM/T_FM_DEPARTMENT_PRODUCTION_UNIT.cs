@@ -3,15 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【T_FM_DEPARTMENT_PRODUCTION_UNIT】
+    /// 【DEPARTMENT_PRODUCTION_UNIT】
     /// </summary>
     public class T_FM_DEPARTMENT_PRODUCTION_UNIT : MesEntityBase
     {
         public Guid? DEPARTMENT_ID { get; set; }
 
-
         public Guid? ENUMS_ID { get; set; }
-
 
         public T_FM_ENUMS Nav_Enums { get; set; }
     }

@@ -11,7 +11,7 @@ namespace NORNEZA.BaseData.Domain.Entities.T4
         /// <summary>
         /// 版本
         /// </summary>
-        public Guid APP_VERSION_ID { get; set; }
+        public Guid? APP_VERSION_ID { get; set; }
 
         /// <summary>
         /// 文件

@@ -1,5 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
 {
@@ -17,5 +19,70 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 取待办并置为完成（未保存）
         /// </summary>
         T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null);
+
+
+        /// <summary>
+        /// 每个用户一条待办，标题相同（不保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+
+
+        /// <summary>
+        /// 逐个用户一条待办，标题与业务数据按位置对应（不保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+
+
+        /// <summary>
+        /// 待办置为已处理（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode);
+
+
+        /// <summary>
+        /// 按标题、业务数据、用户逐条发待办，连同 action 的变更一次提交
+        /// </summary>
+        void SendNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Action action);
+
+
+        /// <summary>
+        /// 发待办并办结当前待办，连同 action 的变更一次提交
+        /// </summary>
+        void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action);
+
+
+        /// <summary>
+        /// 办结待办，连同 action 的变更一次提交
+        /// </summary>
+        void NotificationTaskFinish(Guid taskId, Action action);
+
+
+        /// <summary>
+        /// 待办的截止时间
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime);
+
+
+        /// <summary>
+        /// 取待办并置为完成（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId);
+
+
+        /// <summary>
+        /// 取待办并置为完成，改其打开的表单（不保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode);
+
+
+        /// <summary>
+        /// 发出一条待办并完成当前待办，执行 action，一并提交
+        /// </summary>
+        void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action);
+
+        /// <summary>
+        /// 给每个用户发一条待办，与 action 中的保存一并提交
+        /// </summary>
+        void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
     }
 }

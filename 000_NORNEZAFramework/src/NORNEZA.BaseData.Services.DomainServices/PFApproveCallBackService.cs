@@ -1,5 +1,13 @@
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.Core;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace NORNEZA.BaseData.Services.DomainServices
 {
@@ -8,5 +16,121 @@ namespace NORNEZA.BaseData.Services.DomainServices
     /// </summary>
     public class PFApproveCallBackService : DomainServiceBase, IPFApproveCallBackService
     {
+        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+
+
+        private T_PF_APPROVE LastApprove(Guid dataId)
+            => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+
+
+        /// <summary>
+        /// 正在执行的回调接口（防止接口内再次回调自身）
+        /// </summary>
+        private static readonly System.Threading.AsyncLocal<HashSet<string>> running = new System.Threading.AsyncLocal<HashSet<string>>();
+
+        /// <summary>
+        /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
+        /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
+        /// </summary>
+        public bool CallBack(string callBackName, string id)
+        {
+            var key = (callBackName ?? string.Empty).Trim('/');
+            var current = NORNEZA.Infrastructure.Api.HttpContext.Current?.Request.Path.Value?.Trim('/');
+            var set = running.Value ?? (running.Value = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            if (key.Length > 0 && !set.Contains(key) && !string.Equals(current, "api/" + key, StringComparison.OrdinalIgnoreCase))
+            {
+                set.Add(key);
+                try
+                {
+                    var result = InvokeAction(key, id);
+                    if (result.HasValue)
+                        return result.Value;
+                }
+                finally
+                {
+                    set.Remove(key);
+                }
+            }
+            var approve = LastApprove(Guid.Parse(id));
+            if (approve == null)
+                return false;
+            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+            Common.UpdateEntityNoCommit(approve);
+            Common.Commit();
+            return true;
+        }
+
+        /// <summary>
+        /// 以数据 id 调用路由为 api/key 的动作；没有这样的动作时为 null
+        /// </summary>
+        private static bool? InvokeAction(string key, string dataId)
+        {
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null)
+                return null;
+            var template = "api/" + key;
+            var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+                .OfType<ControllerActionDescriptor>()
+                .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
+            var parameter = action?.MethodInfo.GetParameters();
+            if (parameter == null || parameter.Length != 1)
+                return null;
+            object argument = dataId;
+            if (parameter[0].ParameterType == typeof(Guid))
+            {
+                if (!Guid.TryParse(dataId, out var id))
+                    return false;
+                argument = id;
+            }
+            else if (parameter[0].ParameterType != typeof(string))
+                return null;
+            var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
+            switch (action.MethodInfo.Invoke(controller, new[] { argument }))
+            {
+                case bool done:
+                    return done;
+                case JsonActionResult<bool> json:
+                    return json.IsSuccessful && json.Data;
+                default:
+                    return false;
+            }
+        }
+
+
+        public bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg)
+        {
+            var approveId = model.ID;
+            approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null, "Nav_ApproveDetails")
+                ?? (model.DATA_ID != Guid.Empty ? LastApprove(model.DATA_ID) : null);
+            if (approve == null)
+            {
+                msg = "审批不存在";
+                return false;
+            }
+            var userId = AppContext.CurrentSession?.UserID;
+            details = approve.Nav_ApproveDetails?.OrderBy(t => t.NUM).ToList() ?? new List<T_PF_APPROVE_DETAIL>();
+            var current = details.FirstOrDefault(t => t.IS_CURRENT && t.APPROVE_USER_ID == userId) ?? details.FirstOrDefault(t => t.IS_CURRENT);
+            var context = model.Nav_ApproveDetails?.FirstOrDefault(t => !string.IsNullOrEmpty(t.CONTEXT))?.CONTEXT;
+            if (current != null)
+            {
+                current.NODE_APPROVE_STATUS = (int)ApproveStatus.驳回;
+                current.CONTEXT = context ?? current.CONTEXT;
+                current.IS_CURRENT = false;
+            }
+            approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
+            var approveKey = approve.ID;
+            task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
+            if (task != null)
+            {
+                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+                task.TASK_DT = DateTime.Now;
+            }
+            msg = approve.NAME;
+            return true;
+        }
+
+
+        public string RejectContent(Guid dataId)
+            => LastApprove(dataId)?.Nav_ApproveDetails?.Where(t => t.NODE_APPROVE_STATUS == (int)ApproveStatus.驳回).OrderByDescending(t => t.NUM).FirstOrDefault()?.CONTEXT;
     }
 }

@@ -1,9 +1,9 @@
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 取系统编码的条件：编码类型、个数、组织
+    /// 编码生成条件
     /// </summary>
-    public class SystemCodeFilter
+    public class SystemCodeFilter : BaseFilter
     {
         /// <summary>
         /// 编码类型
@@ -11,9 +11,10 @@ namespace NORNEZA.Infrastructure.Core
         public int CodeType { get; set; }
 
         /// <summary>
-        /// 取编码的个数
+        /// 生成个数
         /// </summary>
         public int Count { get; set; }
+
 
         /// <summary>
         /// 组织

@@ -1,14 +1,14 @@
 using NORNEZA.Infrastructure.Core;
 
-namespace NORNEZA.MS.Domain.Entities.PF
+namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【审批角色】
+    /// T_HM_INDIVIDUAL_MEASURES
     /// </summary>
-    public class T_PF_APPROVAL_ROLE : MesEntityBase
+    public class T_HM_INDIVIDUAL_MEASURES : MesEntityBase
     {
         /// <summary>
-        /// 名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
     }

@@ -1,23 +1,23 @@
 namespace NORNEZA.MS.Domain.Enums
 {
     /// <summary>
-    /// 待办状态（0 为待办）
+    /// 意见
     /// </summary>
-    public enum FMNoticeStatusEnum
+    public enum HMOpinionEnmu
     {
         /// <summary>
-        /// 已完成
+        /// 待处理
         /// </summary>
-        已完成 = 1,
+        Wait = 0,
 
         /// <summary>
-        /// 已完成超时
+        /// 同意
         /// </summary>
-        已完成超时 = 2,
+        Approved = 1,
 
         /// <summary>
-        /// 已读
+        /// 不同意
         /// </summary>
-        已读 = 3,
+        Disapproved = 2,
     }
 }
