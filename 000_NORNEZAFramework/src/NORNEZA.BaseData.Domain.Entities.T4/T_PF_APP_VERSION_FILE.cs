@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.BaseData.Domain.Entities.T4
 {

@@ -63,5 +63,15 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// APPROVE_ID
         /// </summary>
         public Guid? APPROVE_ID { get; set; }
+
+        /// <summary>
+        /// 检查状态
+        /// </summary>
+        public STATECHECK STATECHECK { get; set; }
+
+        /// <summary>
+        /// 检查人员
+        /// </summary>
+        public string CheckUsers { get; set; }
     }
 }
