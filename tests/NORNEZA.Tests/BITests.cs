@@ -1,7 +1,10 @@
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Migrations;
+using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.Tests
@@ -61,7 +64,7 @@ namespace NORNEZA.Tests
 
         private async Task RetriesCallBacksAsync(Func<string, Task<JObject>> run)
         {
-            var unit = new NORNEZA.BaseData.Domain.Entities.FM.T_FM_UNIT { ID = Guid.NewGuid(), CODE = "KG", NAME = "Kilogram" };
+            var unit = new T_FM_UNIT { ID = Guid.NewGuid(), CODE = "KG", NAME = "Kilogram" };
             var done = CallBackLog("FM/Unit/Delete", unit.ID.ToString());
             var unknown = CallBackLog("FM/Nothing/BackUpdate", Guid.NewGuid().ToString());
             var unparsed = new T_PF_SYS_LOG { LOG_TYPE = 80, LOG_DATA = "未执行回调 without separators" };
@@ -78,7 +81,7 @@ namespace NORNEZA.Tests
             Assert.StartsWith("未执行回调且跑批失败：", logs[unknown.ID].LOG_DATA);
             Assert.Equal(80, logs[unparsed.ID].LOG_TYPE);
             Assert.Equal(other.LOG_DATA, logs[other.ID].LOG_DATA);
-            Assert.Empty(db.Set<NORNEZA.BaseData.Domain.Entities.FM.T_FM_UNIT>());
+            Assert.Empty(db.Set<T_FM_UNIT>());
         }
 
         [Fact]
@@ -98,5 +101,81 @@ namespace NORNEZA.Tests
                 Assert.Equal("true", await response.Content.ReadAsStringAsync());
                 return null;
             });
+
+        private const string Api = "api/BI/BIStatiscialAnalysisController/";
+        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
+
+        [Fact]
+        public async Task LoginInfosGroupTheLastMonthsLoginsOfTheUser()
+        {
+            var now = DateTime.Now;
+            var tenant = await TenantWithAsync(
+                new T_BI_LOGIN_RECORD { USER_ID = Me, FROM = "APP", VERSION = "1", CREATE_TIME = now.AddHours(-1) },
+                new T_BI_LOGIN_RECORD { USER_ID = Me, FROM = "APP", VERSION = "2", CREATE_TIME = now.AddDays(-3) },
+                new T_BI_LOGIN_RECORD { USER_ID = Me, FROM = "PC", VERSION = "3", CREATE_TIME = now.AddDays(-3) },
+                new T_BI_LOGIN_RECORD { USER_ID = Me, FROM = "PC", CREATE_TIME = now.AddMonths(-2) },
+                new T_BI_LOGIN_RECORD { USER_ID = Guid.NewGuid(), FROM = "PC", CREATE_TIME = now.AddHours(-1) },
+                new T_FM_USER { ID = Me, NAME = "tester", ENABLE_STATUS = 0 });
+
+            var data = (await program.PostAsync(tenant, Api + "GetLoginInfos", new { }))["Data"];
+            Assert.Equal(new[] { "1", "2", "3" }, data["retDetailData"].Select(t => (string)t["VERSION"]).OrderBy(v => v));
+            Assert.Equal("1", (string)data["retDetailData"][0]["VERSION"]);
+            Assert.Equal(2, (int)data["groupData"].Single(t => (string)t["FROM"] == "APP")["QTY"]);
+            Assert.Equal(1, (int)data["groupData"].Single(t => (string)t["FROM"] == "PC")["QTY"]);
+            Assert.Equal(3, data["retChartData"].Sum(t => (int)t["QTY"]));
+            Assert.Equal(2, (int)data["retChartData"].Single(t => ((DateTime)t["CREATE_TIME"]).Date == now.AddDays(-3).Date)["QTY"]);
+
+            // Another user named by Keyword: the same rules over that user's logins.
+            Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, Api + "GetLoginInfos", new { Keyword = "tester" }))["Data"]["retDetailData"]).Count);
+            var unknown = await program.PostAsync(tenant, Api + "GetLoginInfos", new { Keyword = "nobody" });
+            Assert.False((bool)unknown["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task CermlListCarriesTheLastRateIntoLaterEmptyMonths()
+        {
+            T_BI_DEPARTMENT_MONTH_RUN Month(string name, int month, string rate, string normal)
+                => new T_BI_DEPARTMENT_MONTH_RUN { DEPARTMENT_NAME = name, MONTH = new DateTime(2026, month, 1), FINISH_RATE = rate, NORMAL_FINISH_RATE = normal };
+            var tenant = await TenantWithAsync(Month("Shop", 1, "80", "70"), Month("Shop", 2, "0", "0"), Month("Shop", 3, "0", "0"),
+                Month("Shop", 4, "90", "90"), Month("Other", 2, "10", "10"));
+
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "SearchCermlList?Parameter1=2026-01-01&Parameter2=2026-04-01&Keyword=Shop", new { }));
+            var rows = JArray.Parse(await response.Content.ReadAsStringAsync());
+            Assert.Equal(new[] { "80", "80", "80" }, rows.Select(t => (string)t["FINISH_RATE"]));
+            Assert.Equal(new[] { "70", "70", "70" }, rows.Select(t => (string)t["NORMAL_FINISH_RATE"]));
+
+            response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "SearchCermlList?Parameter1=2026-01-01&Parameter2=2026-04-01", new { }));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        [Fact]
+        public async Task DepartmentMonthRunRatesEachUsersTasksByMonth()
+        {
+            var a = new T_FM_USER { NAME = "A", CODE = "a", ENABLE_STATUS = 0 };
+            var b = new T_FM_USER { NAME = "B", CODE = "b", ENABLE_STATUS = 0 };
+            var admin = new T_FM_USER { NAME = "Admin", CODE = "admin", ENABLE_STATUS = 0 };
+            a.ID = Guid.NewGuid(); b.ID = Guid.NewGuid(); admin.ID = Guid.NewGuid();
+            T_FM_NOTIFICATION_TASK Task(T_FM_USER user, int month, int status, int type = 0)
+                => new T_FM_NOTIFICATION_TASK { USER_ID = user.ID, TASK_STARTDT = new DateTime(2026, month, 10), TASK_ENDDT = new DateTime(2026, month, 20), NOTICE_STATUS = status, NOTICE_TYPE = type };
+            var tenant = await TenantWithAsync(a, b, admin, Task(a, 1, 1), Task(a, 1, 0), Task(a, 2, 2), Task(b, 2, 1),
+                Task(b, 2, 0, type: 2), Task(admin, 1, 1), Task(a, 3, 1));
+
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "LoadDepartmentMonthRunData?Parameter1=2026-01-01&Parameter2=2026-02-28&OrgId=" + Org, new { }));
+            var text = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, response.StatusCode + text);
+            var rows = JObject.Parse(text)["groupData"];
+            Assert.True(rows != null, text);
+            string Row(string name, int month) => rows.Where(t => (string)t["DEPARTMENT_NAME"] == name && ((DateTime)t["MONTH"]).Month == month)
+                .Select(t => t["TOTAL_QTY"] + "/" + t["FINISH_RATE"] + "/" + t["NORMAL_FINISH_RATE"]).Single();
+            Assert.Equal(4, rows.Count());
+            Assert.Equal(2, ((DateTime)rows[0]["MONTH"]).Month);
+            Assert.Equal("2/50.0/50.0", Row("A", 1));
+            Assert.Equal("1/100.0/0.0", Row("A", 2));
+            Assert.Equal("0/0/0", Row("B", 1));
+            Assert.Equal("1/100.0/100.0", Row("B", 2));
+
+            response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "LoadDepartmentMonthRunData?Parameter1=2026-01-01&Parameter2=2026-07-01", new { }));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
+        }
     }
 }

@@ -1,13 +1,17 @@
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 启用状态（ENABLE_STATUS）
+    /// 启用状态
     /// </summary>
     public enum FMEnableStatus
     {
-        /// <summary>启用</summary>
-        启用 = 0,
-        /// <summary>禁用</summary>
-        禁用 = 1,
+        /// <summary>
+        /// 启用
+        /// </summary>
+        Enable = 0,
+        /// <summary>
+        /// 停用
+        /// </summary>
+        Disable = 1,
     }
 }

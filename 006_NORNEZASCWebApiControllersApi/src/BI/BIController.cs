@@ -9,6 +9,7 @@ using System;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Migrations;
 using System.Runtime.InteropServices;
 using System.Dynamic;
@@ -16,6 +17,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Security.Policy;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {
@@ -801,7 +803,6 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 dynamic model = new ExpandoObject();
 
                 using (MigrationContext migration = new MigrationContext(ConfigurationManager.ConnectionStrings["default"]))
-using NORNEZA.BaseData.Domain.Enums;
                 {
                     var version = migration.GetEntity<NORNEZA.BaseData.Domain.Entities.OP.T_OP_VERSION>(i => i.IS_DELETED == false, new string[] { "VERSION_NO" });
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.MS.Domain.Enums;
 using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI

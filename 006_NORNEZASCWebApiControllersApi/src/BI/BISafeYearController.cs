@@ -10,6 +10,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

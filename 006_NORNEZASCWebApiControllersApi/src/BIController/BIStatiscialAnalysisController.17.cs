@@ -115,7 +115,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             workShopSummary.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                             //超时未完成
                             workShopSummary.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                            workShopSummary.DEPARTMENT_TYPE = FMDepartmentType.Department;
+                            workShopSummary.DEPARTMENT_TYPE = FMDepartmentType.部门;
                             // The overall rate counts on-time and late completions. For 7 on time
                             // and 2 late out of 12 it gives 75; "0" rounds it to a whole number
                             // with no percent sign. A zero total gives "0" rather than dividing by

@@ -54,7 +54,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 baseFilter.SelectField = new List<string> { "ID", "USER_ID", "DEPARTMENT_ID", "FROM", "VERSION", "CREATE_TIME" };
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    userId = GetEntity<T_FM_USER>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.启用 && t.NAME == filter.Keyword).ID;
+                    userId = GetEntity<T_FM_USER>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.Enable && t.NAME == filter.Keyword).ID;
                 }
                 IEnumerable<T_BI_LOGIN_RECORD> logData = GetEntities<T_BI_LOGIN_RECORD>(t => t.IS_DELETED == false && t.CREATE_TIME >= startRetTime && t.CREATE_TIME <= endTime 
                 && t.USER_ID == userId, baseFilter);

@@ -14,6 +14,7 @@ using System.Linq;
 using System.Security.Policy;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

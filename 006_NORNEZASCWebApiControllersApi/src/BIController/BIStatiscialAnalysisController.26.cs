@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums;
 
 
 

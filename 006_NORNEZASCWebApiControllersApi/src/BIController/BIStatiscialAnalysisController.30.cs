@@ -5,6 +5,7 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.IdentityModel.Tokens;
 using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

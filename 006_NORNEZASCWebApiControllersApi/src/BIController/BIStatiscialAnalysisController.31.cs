@@ -12,6 +12,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

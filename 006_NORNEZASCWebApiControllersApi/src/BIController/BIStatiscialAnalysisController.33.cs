@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -78,7 +78,7 @@ public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_F
                 // 2024-02-10 gives 2024-02-29. The time part is then changed to 23:59:59 by
                 // rewriting the date's default string. This only works where that string shows
                 // midnight as "0:00:00".
-                DateTime monthEnd = Convert.ToDateTime(i.AddDays(1 - i.Day).AddMonths(1).AddDays(-1).ToString().Replace("0:00:00", "23:59:59"));
+                DateTime monthEnd = Convert.ToDateTime(i.AddDays(1 - i.Day).AddMonths(1).AddDays(-1).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                 // The filter runs over tasks again for each month rather than over newData. The
                 // bounds are inclusive, so a task exactly at monthEnd counts in that month.
                 var dataList = tasks.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();

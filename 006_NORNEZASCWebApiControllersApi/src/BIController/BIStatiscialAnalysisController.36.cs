@@ -71,7 +71,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         // This is the last day of i's month at 23:59:59. The final bucket can run
                         // past endTime, but tasks after endTime were already excluded by the
                         // query.
-                        DateTime monthEnd = Convert.ToDateTime((i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day) - 1)).ToString().Replace("0:00:00", "23:59:59")); //每个月的月末
+                        DateTime monthEnd = Convert.ToDateTime((i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day) - 1)).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59")); //每个月的月末
 
                         var tempordertask = userTask.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();
 

@@ -112,7 +112,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     summary.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     // Unfinished means any status other than 1 (finished) or 2 (finished overdue).
                     summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-                    summary.DEPARTMENT_TYPE = FMDepartmentType.Department;
+                    summary.DEPARTMENT_TYPE = FMDepartmentType.部门;
 
                     // Both rates are percentages with a guard against division by zero. For
                     // example, 10 tasks with 6 finished and 2 overdue give a finish rate of 80 and
@@ -144,7 +144,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     summary.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     summary.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-                    summary.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
+                    summary.DEPARTMENT_TYPE = FMDepartmentType.车间;
 
                     double RateTemp = (summary.TOTAL_QTY) == 0 ? 0 : ((double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / (double)summary.TOTAL_QTY * 100);
                     summary.FINISH_RATE = RateTemp.ToString("0");
@@ -172,7 +172,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     summary.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     summary.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-                    summary.DEPARTMENT_TYPE = FMDepartmentType.Class;
+                    summary.DEPARTMENT_TYPE = FMDepartmentType.班组;
 
                     double RateTemp = (summary.TOTAL_QTY) == 0 ? 0 : ((double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / (double)summary.TOTAL_QTY * 100);
                     summary.FINISH_RATE = RateTemp.ToString("0");

@@ -43,7 +43,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             summary.OVER_FINISH_QTY = group.Count(m => m.SHOP_DEPARTMENT_ID == departmentId && m.NOTICE_STATUS == 2);
             // Every status other than 1 or 2 counts as unfinished.
             summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-            summary.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
+            summary.DEPARTMENT_TYPE = FMDepartmentType.车间;
             // Overall rate counts on-time (status 1) and late (status 2) finishes together; e.g. 6
             // on time, 2 late of 10 gives 80.
             double finishRate = summary.TOTAL_QTY == 0 ? 0d : (double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / summary.TOTAL_QTY * 100d;
@@ -75,7 +75,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             summary.FINISH_QTY = group.Count(m => m.CLASS_DEPARTMENT_ID == departmentId && m.NOTICE_STATUS == 1);
             summary.OVER_FINISH_QTY = group.Count(m => m.CLASS_DEPARTMENT_ID == departmentId && m.NOTICE_STATUS == 2);
             summary.UNFINISH_QTY = summary.TOTAL_QTY - summary.FINISH_QTY - summary.OVER_FINISH_QTY;
-            summary.DEPARTMENT_TYPE = FMDepartmentType.Class;
+            summary.DEPARTMENT_TYPE = FMDepartmentType.班组;
             // A zero total yields rates of 0 rather than dividing by zero.
             double finishRate = summary.TOTAL_QTY == 0 ? 0d : (double)(summary.FINISH_QTY + summary.OVER_FINISH_QTY) / summary.TOTAL_QTY * 100d;
             summary.FINISH_RATE = finishRate.ToString("0");

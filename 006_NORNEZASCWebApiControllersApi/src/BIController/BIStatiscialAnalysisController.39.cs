@@ -93,7 +93,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     obj.FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Department;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.部门;
                     // Completion rate counts on-time and late finishes together. Example: 10 tasks
                     // with 6 on time and 2 late give 80; the zero check guards against dividing by
                     // an empty total.
@@ -125,7 +125,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     obj.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Workshop;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.车间;
                     var rate = obj.TOTAL_QTY == 0 ? 0 : ((double)(obj.FINISH_QTY + obj.OVER_FINISH_QTY) / obj.TOTAL_QTY) * 100;
                     obj.FINISH_RATE = rate.ToString("0");
                     var normalRate = obj.TOTAL_QTY == 0 ? 0 : ((double)obj.FINISH_QTY / obj.TOTAL_QTY) * 100;
@@ -149,7 +149,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     obj.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                     obj.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                     obj.UNFINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Class;
+                    obj.DEPARTMENT_TYPE = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.班组;
                     var rate = obj.TOTAL_QTY == 0 ? 0 : ((double)(obj.FINISH_QTY + obj.OVER_FINISH_QTY) / obj.TOTAL_QTY) * 100;
                     obj.FINISH_RATE = rate.ToString("0");
                     var normalRate = obj.TOTAL_QTY == 0 ? 0 : ((double)obj.FINISH_QTY / obj.TOTAL_QTY) * 100;

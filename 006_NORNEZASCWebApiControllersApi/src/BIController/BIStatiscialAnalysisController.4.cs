@@ -13,6 +13,7 @@ using System.Linq.Expressions;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -11,6 +11,7 @@ using Newtonsoft.Json;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -56,7 +57,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 model.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
                 // Top-level rows set no parent; workshop and team rows below take the parent from
                 // the department list.
-                model.DEPARTMENT_TYPE = FMDepartmentType.Company;
+                model.DEPARTMENT_TYPE = FMDepartmentType.公司;
                 // Completion rate counts on-time (status 1) and late (status 2) finishes together.
                 // With 10 tasks, 6 on time and 2 late, this gives (6 + 2) / 10 * 100 = 80; a unit
                 // with no tasks gets 0 instead of a division by zero.
@@ -87,7 +88,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 model.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                 model.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                 model.UNFINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                model.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
+                model.DEPARTMENT_TYPE = FMDepartmentType.车间;
                 var Rate = model.TOTAL_QTY == 0 ? 0 : (double)(model.FINISH_QTY + model.OVER_FINISH_QTY) / model.TOTAL_QTY * 100;
                 model.FINISH_RATE = Rate.ToString("0");
                 var NFRate = model.TOTAL_QTY == 0 ? 0 : (double)(model.FINISH_QTY) / model.TOTAL_QTY * 100;
@@ -110,7 +111,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 model.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                 model.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                 model.UNFINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                model.DEPARTMENT_TYPE = FMDepartmentType.Class;
+                model.DEPARTMENT_TYPE = FMDepartmentType.班组;
                 var Rate = model.TOTAL_QTY == 0 ? 0 : (double)(model.FINISH_QTY + model.OVER_FINISH_QTY) / model.TOTAL_QTY * 100;
                 model.FINISH_RATE = Rate.ToString("0");
                 var NFRate = model.TOTAL_QTY == 0 ? 0 : (double)(model.FINISH_QTY) / model.TOTAL_QTY * 100;

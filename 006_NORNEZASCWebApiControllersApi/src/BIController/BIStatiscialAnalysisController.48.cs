@@ -108,7 +108,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         summary.FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();
                         summary.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();
                         summary.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();
-                        summary.DEPARTMENT_TYPE = FMDepartmentType.Department;
+                        summary.DEPARTMENT_TYPE = FMDepartmentType.部门;
 
                         // Completion rate counts on-time and late finishes together; e.g. 3 on
                         // time, 1 late out of 8 gives 50. Formatting with "0" rounds to a whole

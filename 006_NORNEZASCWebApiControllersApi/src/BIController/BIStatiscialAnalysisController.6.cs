@@ -72,7 +72,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         // Turns the month end's midnight into 23:59:59 by replacing text in its
                         // default string form, then parses it back, so tasks starting late on the
                         // last day still fall inside the month.
-                        DateTime newmonthend = Convert.ToDateTime(monthEnd.ToString().Replace("0:00:00", "23:59:59"));
+                        DateTime newmonthend = Convert.ToDateTime(monthEnd.ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                         var monthtask = task.Where(t => t.TASK_STARTDT >= time && t.TASK_STARTDT <= newmonthend).ToList();
                         if (monthtask.Any())
                         {

@@ -70,7 +70,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             // This relies on the current culture's default DateTime text ending in
                             // "0:00:00" at midnight, so that the result parses back as the last
                             // day at 23:59:59.
-                            DateTime monthEnd = Convert.ToDateTime(monthStart.ToString().Replace("0:00:00", "23:59:59"));
+                            DateTime monthEnd = Convert.ToDateTime(monthStart.ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                             var usertask = userTask.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();
                             if (usertask.Any())
                             {

@@ -97,7 +97,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                                     departStatis.OVER_FINISH_QTY;
                         // Rows at this level get no PARENT_DEPARTMENT_ID. Workshops and teams take
                         // theirs from the department list.
-                        departStatis.DEPARTMENT_TYPE = FMDepartmentType.Department;
+                        departStatis.DEPARTMENT_TYPE = FMDepartmentType.部门;
                         // The overall rate counts late finishes as done, while the normal rate
                         // below counts only on-time ones. For example, 7 on time and 2 late out of
                         // 12 gives 75 and "58". Both are formatted with no decimals. The zero
@@ -137,7 +137,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             m.SHOP_DEPARTMENT_ID == t.Key.Value &&
                             m.NOTICE_STATUS == 2).Count();
                         shopStatis.UNFINISH_QTY = shopStatis.TOTAL_QTY - shopStatis.FINISH_QTY - shopStatis.OVER_FINISH_QTY;
-                        shopStatis.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
+                        shopStatis.DEPARTMENT_TYPE = FMDepartmentType.车间;
                         var shopRate = shopStatis.TOTAL_QTY == 0 ? 0
                             : (double)(shopStatis.FINISH_QTY + shopStatis.OVER_FINISH_QTY) /
                               shopStatis.TOTAL_QTY * 100;
@@ -173,7 +173,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             m.CLASS_DEPARTMENT_ID == t.Key.Value &&
                             m.NOTICE_STATUS == 2).Count();
                         classStatis.UNFINISH_QTY = classStatis.TOTAL_QTY - classStatis.FINISH_QTY - classStatis.OVER_FINISH_QTY;
-                        classStatis.DEPARTMENT_TYPE = FMDepartmentType.Class;
+                        classStatis.DEPARTMENT_TYPE = FMDepartmentType.班组;
                         var classRate = classStatis.TOTAL_QTY == 0 ? 0
                             : (double)(classStatis.FINISH_QTY + classStatis.OVER_FINISH_QTY) /
                               classStatis.TOTAL_QTY * 100;

@@ -10,6 +10,7 @@ using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -61,7 +62,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 f.SelectField = new List<string> { "ID", "PARENT_ID", "NAME", "Nav_Parent", "DEPARTMENT_TYPE" };  
                 // Only enabled departments are loaded, so a group whose ID is missing here gets a
                 // null name and parent instead of an error.
-                var departmentInfos = GetEntities<T_FM_DEPARTMENT>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.启用, filter:f).ToList();//部门集合
+                var departmentInfos = GetEntities<T_FM_DEPARTMENT>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.Enable, filter:f).ToList();//部门集合
                 // One task can carry a department, workshop and team ID together, so it is counted
                 // once at each level it names.
                 var deptList = taskList.Where(t => t.DEPT_DEPARTMENT_ID != null).ToList();
@@ -91,7 +92,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.DEPT_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.Department;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.部门;
                         // Finish rate counts on-time and late completions: 6 on-time plus 2 late
                         // out of 10 gives 80.
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
@@ -124,7 +125,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.SHOP_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.Workshop;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.车间;
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
                         entity.FINISH_RATE = finishRate.ToString("0");
 
@@ -150,7 +151,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         entity.FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 1).Count();//正常完工数量
                         entity.OVER_FINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 2).Count();//超期完工数量
                         entity.UNFINISH_QTY = t.Where(m => m.CLASS_DEPARTMENT_ID == t.Key.Value && m.NOTICE_STATUS == 0).Count();//未完工数量
-                        entity.DEPARTMENT_TYPE = FMDepartmentType.Class;
+                        entity.DEPARTMENT_TYPE = FMDepartmentType.班组;
                         var finishRate = entity.TOTAL_QTY == 0 ? 0 : (decimal)(entity.FINISH_QTY + entity.OVER_FINISH_QTY) / entity.TOTAL_QTY * 100;
                         entity.FINISH_RATE = finishRate.ToString("0");
 

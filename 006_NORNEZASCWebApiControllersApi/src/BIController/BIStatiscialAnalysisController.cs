@@ -22,6 +22,7 @@ using System.Net.Sockets;
 using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http;
 using System.Linq.Expressions;
+using NORNEZA.MS.Domain.Enums;
 
 
 
@@ -446,11 +447,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // Recursion climbs the parent chain one fetch per level and stops at the first
             // company-type or deignType node; a company node above the start means no deignType
             // ancestor exists, so null is returned.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.公司)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.部门)
             {
                 return thisOrgGroup;
             }
@@ -478,11 +479,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
             // Same rule as GetDepartmentId: a company-type node ends the walk with null, a
             // deignType node is the result.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.公司)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.部门)
             {
                 return thisOrgGroup;
             }
@@ -508,11 +509,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var thisOrgGroup = GetEntity<T_FM_DEPARTMENT>(t => t.ID == DepartmentID);
             // Reaching a deignType or company node first means the start is not under a classType
             // node, so null is returned instead of climbing past the unit level.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.部门 || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.公司)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Class)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.班组)
             {
                 return thisOrgGroup;
             }
@@ -538,11 +539,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // The walk looks for the nearest subspecialtyType ancestor and gives up at the first
             // classType, deignType or company node, so only nodes below a class level can find
             // one.
-            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Class || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Department || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Company)
+            if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.班组 || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.部门 || thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.公司)
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Subspecialty)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.子专业)
             {
                 return thisOrgGroup;
             }
