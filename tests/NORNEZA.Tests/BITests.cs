@@ -177,5 +177,85 @@ namespace NORNEZA.Tests
             response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "LoadDepartmentMonthRunData?Parameter1=2026-01-01&Parameter2=2026-07-01", new { }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
         }
+
+        private static T_BI_NOTIFICATION_TASK_NEW BiTask(int status, Guid? dept = null, Guid? shop = null, Guid? cls = null, string mould = null, int daysAgo = 1)
+            => new T_BI_NOTIFICATION_TASK_NEW { NOTICE_STATUS = status, DEPT_DEPARTMENT_ID = dept, SHOP_DEPARTMENT_ID = shop, CLASS_DEPARTMENT_ID = cls, MOUDLE_NAME = mould, USER_ID = Me, CREATE_DATE = DateTime.Now.AddDays(-daysAgo) };
+
+        private static string Rates(JToken row) => row["TOTAL_QTY"] + "/" + row["FINISH_QTY"] + "/" + row["OVER_FINISH_QTY"] + "/" + row["UNFINISH_QTY"] + "/" + row["FINISH_RATE"] + "/" + row["NORMAL_FINISH_RATE"];
+
+        [Fact]
+        public async Task SystemRunSummaryCountsTasksAtEachDepartmentLevel()
+        {
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Dept", DEPARTMENT_TYPE = 0 };
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Shop", DEPARTMENT_TYPE = 1, PARENT_ID = dept.ID };
+            var team = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Team", DEPARTMENT_TYPE = 2, PARENT_ID = shop.ID };
+            var tenant = await TenantWithAsync(dept, shop, team, BiTask(1, dept.ID, shop.ID, team.ID), BiTask(2, dept.ID, shop.ID),
+                BiTask(0, dept.ID), BiTask(1, dept.ID, daysAgo: 40));
+            var range = "?Parameter1=" + DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetEntities" + range, new { }));
+            var rows = JArray.Parse(await response.Content.ReadAsStringAsync());
+            JToken Row(T_FM_DEPARTMENT d) => rows.Single(t => (string)t["DEPARTMENT_ID"] == d.ID.ToString());
+            Assert.Equal(3, rows.Count);
+            Assert.Equal("3/1/1/1/67/33", Rates(Row(dept)));
+            Assert.Equal("2/1/1/0/100/50", Rates(Row(shop)));
+            Assert.Equal("1/1/0/0/100/100", Rates(Row(team)));
+            Assert.Equal(new[] { "Dept", "Shop", "Team" }, new[] { Row(dept), Row(shop), Row(team) }.Select(t => (string)t["DEPARTMENT_NAME"]));
+            Assert.Equal(new[] { 0, 1, 2 }, new[] { Row(dept), Row(shop), Row(team) }.Select(t => (int)t["DEPARTMENT_TYPE"]));
+            Assert.Equal(shop.ID.ToString(), (string)Row(team)["PARENT_DEPARTMENT_ID"]);
+
+            var tooOld = "?Parameter1=" + DateTime.Now.AddMonths(-7).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.ToString("yyyy-MM-dd");
+            response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetEntities" + tooOld, new { }));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        [Fact]
+        public async Task DepartStatisticalInfoSummarisesDepartmentsAndModulesButNotTheCompany()
+        {
+            var company = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Company", DEPARTMENT_TYPE = 3 };
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Dept", DEPARTMENT_TYPE = 0, PARENT_ID = company.ID };
+            var tenant = await TenantWithAsync(company, dept, BiTask(1, dept.ID, mould: "M1"), BiTask(2, dept.ID, mould: "M1"),
+                BiTask(3, dept.ID, mould: "M2"), BiTask(1, company.ID, mould: "M1"), BiTask(1, mould: "M1"));
+            var range = "?Parameter1=" + DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+
+            var result = await program.GetAsync(tenant, Api + "GetDepartStatisticalInfo_New" + range);
+            Assert.Equal("3/1/1/0/67/33", Rates(((JArray)result["departData"]).Single()));
+            Assert.Equal("Dept", (string)result["departData"][0]["DEPARTMENT_NAME"]);
+            Assert.Equal("2/1/1/0/100/50", Rates(result["mouldData"].Single(t => (string)t["MOUDLE_NAME"] == "M1")));
+            Assert.Equal("1/0/0/1/0/0", Rates(result["mouldData"].Single(t => (string)t["MOUDLE_NAME"] == "M2")));
+
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Get, tenant, Api + "GetDepartStatisticalInfo_New?Parameter1=2026-01-01"));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
+        }
+
+        [Fact]
+        public async Task FormTaskAndNotificationDataCountTasksByModule()
+        {
+            var other = new T_FM_USER { ID = Guid.NewGuid(), NAME = "Off", ENABLE_STATUS = 1 };
+            var off = BiTask(1, mould: "M1");
+            off.USER_ID = other.ID;
+            var tenant = await TenantWithAsync(new T_PF_FORM { CODE = "F1", NAME = "Form 1" }, new T_PF_FORM { CODE = "F2", NAME = "Form 2" },
+                new T_PF_FORM { CODE = "F3", NAME = "Off", ENABLE_STATUS = 1 }, new T_FM_USER { ID = Me, NAME = "tester" }, other,
+                BiTask(1, mould: "M1"), BiTask(2, mould: "M1"), BiTask(0, mould: "M2"), off, BiTask(1, mould: "M2", daysAgo: 40));
+            var from = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd");
+            var to = DateTime.Now.ToString("yyyy-MM-dd");
+
+            void Check(JToken data)
+            {
+                Assert.Equal(2, data["formData"].Count());
+                Assert.Equal("tester", (string)data["userData"].Single()["NAME"]);
+                Assert.Equal("4/2/1", data["TotalCount"] + "/" + data["doneCount"] + "/" + data["timeOverCount"]);
+                var groups = data["groupData"].ToDictionary(t => (string)t["mouldName"], t => t["totalCount"] + "/" + t["doneCount"] + "/" + t["timeOverCount"]);
+                Assert.Equal("3/2/1", groups["M1"]);
+                Assert.Equal("1/0/0", groups["M2"]);
+            }
+            Check((await program.PostAsync(tenant, Api + "GetFormTask", new { Parameter1 = from, Parameter2 = to }))["Data"]);
+            Check(await program.GetAsync(tenant, Api + "GetNotificationData?Parameter1=" + from + "&Parameter2=" + to));
+
+            var missing = await program.PostAsync(tenant, Api + "GetFormTask", new { Parameter1 = from });
+            Assert.False((bool)missing["IsSuccessful"]);
+            var tooLong = await program.PostAsync(tenant, Api + "GetFormTask", new { Parameter1 = "2026-01-01", Parameter2 = "2026-06-29" });
+            Assert.Contains("6", (string)tooLong["ErrorMessage"]);
+        }
     }
 }
