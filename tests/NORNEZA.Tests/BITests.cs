@@ -174,6 +174,12 @@ namespace NORNEZA.Tests
             Assert.Equal("0/0/0", Row("B", 1));
             Assert.Equal("1/100.0/100.0", Row("B", 2));
 
+            // GetAllPersonAnalyze gives the same rows per user and month.
+            var all = (await program.PostAsync(tenant, Api + "GetAllPersonAnalyze", new { Parameter1 = "2026-01-01", Parameter2 = "2026-02-28", OrgId = Org }))["Data"]["groupData"];
+            Assert.Equal(rows.Select(t => t["DEPARTMENT_NAME"] + "/" + t["MONTH"] + "/" + t["TOTAL_QTY"] + "/" + t["FINISH_RATE"] + "/" + t["NORMAL_FINISH_RATE"]).OrderBy(t => t),
+                all.Select(t => t["DEPARTMENT_NAME"] + "/" + t["MONTH"] + "/" + t["TOTAL_QTY"] + "/" + t["FINISH_RATE"] + "/" + t["NORMAL_FINISH_RATE"]).OrderBy(t => t));
+            Assert.False((bool)(await program.PostAsync(tenant, Api + "GetAllPersonAnalyze", new { Parameter1 = "2026-01-01" }))["IsSuccessful"]);
+
             response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "LoadDepartmentMonthRunData?Parameter1=2026-01-01&Parameter2=2026-07-01", new { }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
         }
@@ -256,6 +262,27 @@ namespace NORNEZA.Tests
             Assert.False((bool)missing["IsSuccessful"]);
             var tooLong = await program.PostAsync(tenant, Api + "GetFormTask", new { Parameter1 = "2026-01-01", Parameter2 = "2026-06-29" });
             Assert.Contains("6", (string)tooLong["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task PersonAnalyzeCountsOneUsersTasksAndMonths()
+        {
+            var me = new T_FM_USER { ID = Me, NAME = "tester", CODE = "T1" };
+            T_FM_NOTIFICATION_TASK Task(int month, int status, int type = 0, Guid? user = null)
+                => new T_FM_NOTIFICATION_TASK { USER_ID = user ?? Me, TASK_STARTDT = new DateTime(2026, month, 10), TASK_ENDDT = new DateTime(2026, month, 20), NOTICE_STATUS = status, NOTICE_TYPE = type };
+            var tenant = await TenantWithAsync(me, Task(1, 1), Task(1, 4), Task(1, 0), Task(2, 2), Task(2, 1, type: 7), Task(1, 1, user: Guid.NewGuid()));
+
+            void Check(JToken data)
+            {
+                Assert.Equal("1/2/1/1/4", data["unfinishCount"] + "/" + data["doneCount"] + "/" + data["timeOverCount"] + "/" + data["timeOverWaitCount"] + "/" + data["TotalCount"]);
+                Assert.Equal(new[] { "3/33.3/33.3", "1/100.0/0.0" }, data["groupDataLine"].Select(t => t["TOTAL_QTY"] + "/" + t["FINISH_RATE"] + "/" + t["NORMAL_FINISH_RATE"]));
+                Assert.Equal(2, ((DateTime)data["groupData"][0]["MONTH"]).Month);
+            }
+            Check((await program.PostAsync(tenant, Api + "GetPersonAnalyze", new { Parameter1 = "2026-01-01", Parameter2 = "2026-02-28", Keyword = " T1 " }))["Data"]);
+            Check(await program.PostAsync(tenant, Api + "GetListAndStatisticsData", new { Parameter1 = "2026-01-01", Parameter2 = "2026-02-28", Keyword = "tester" }));
+
+            var unknown = await program.PostAsync(tenant, Api + "GetPersonAnalyze", new { Parameter1 = "2026-01-01", Parameter2 = "2026-02-28", Keyword = "nobody" });
+            Assert.Equal("该人员或工号不存在或已被禁用，请核对", (string)unknown["ErrorMessage"]);
         }
     }
 }

@@ -76,8 +76,7 @@ public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_F
             {
                 // Start of the next month minus one day gives this month's last day, for example
                 // 2024-02-10 gives 2024-02-29. The time part is then changed to 23:59:59 by
-                // rewriting the date's default string. This only works where that string shows
-                // midnight as "0:00:00".
+                // rewriting the date's yyyy/M/d H:mm:ss text, which shows midnight as "0:00:00".
                 DateTime monthEnd = Convert.ToDateTime(i.AddDays(1 - i.Day).AddMonths(1).AddDays(-1).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                 // The filter runs over tasks again for each month rather than over newData. The
                 // bounds are inclusive, so a task exactly at monthEnd counts in that month.

@@ -70,7 +70,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         // 15th gives the last day of that same month.
                         DateTime monthEnd = time.AddDays(1 - time.Day).AddMonths(time.Month - time.Month + 1).AddDays(-1);
                         // Turns the month end's midnight into 23:59:59 by replacing text in its
-                        // default string form, then parses it back, so tasks starting late on the
+                        // yyyy/M/d H:mm:ss form, then parses it back, so tasks starting late on the
                         // last day still fall inside the month.
                         DateTime newmonthend = Convert.ToDateTime(monthEnd.ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                         var monthtask = task.Where(t => t.TASK_STARTDT >= time && t.TASK_STARTDT <= newmonthend).ToList();

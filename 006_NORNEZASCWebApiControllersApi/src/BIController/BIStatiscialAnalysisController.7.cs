@@ -67,9 +67,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             // Despite its name, this is the last day of month i at midnight; for
                             // January it is Jan 31 00:00:00.
                             DateTime monthStart = new DateTime(i.Year, i.Month, 1).AddMonths(1).AddDays(-1);
-                            // This relies on the current culture's default DateTime text ending in
-                            // "0:00:00" at midnight, so that the result parses back as the last
-                            // day at 23:59:59.
+                            // The yyyy/M/d H:mm:ss text ends in "0:00:00" at midnight, so the
+                            // result parses back as the last day at 23:59:59.
                             DateTime monthEnd = Convert.ToDateTime(monthStart.ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59"));
                             var usertask = userTask.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();
                             if (usertask.Any())
