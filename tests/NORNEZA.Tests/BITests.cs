@@ -210,6 +210,10 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { 0, 1, 2 }, new[] { Row(dept), Row(shop), Row(team) }.Select(t => (int)t["DEPARTMENT_TYPE"]));
             Assert.Equal(shop.ID.ToString(), (string)Row(team)["PARENT_DEPARTMENT_ID"]);
 
+            // GetDepartmentAnalyzeNew: the same counts at each level.
+            var analyze = (await program.PostAsync(tenant, Api + "GetDepartmentAnalyzeNew", new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") }))["Data"];
+            Assert.Equal(rows.Select(t => t["DEPARTMENT_ID"] + Rates(t)).OrderBy(t => t), analyze.Select(t => t["DEPARTMENT_ID"] + Rates(t)).OrderBy(t => t));
+
             var tooOld = "?Parameter1=" + DateTime.Now.AddMonths(-7).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.ToString("yyyy-MM-dd");
             response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetEntities" + tooOld, new { }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
@@ -283,6 +287,30 @@ namespace NORNEZA.Tests
 
             var unknown = await program.PostAsync(tenant, Api + "GetPersonAnalyze", new { Parameter1 = "2026-01-01", Parameter2 = "2026-02-28", Keyword = "nobody" });
             Assert.Equal("该人员或工号不存在或已被禁用，请核对", (string)unknown["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task DepartmentAnalyzeCountsOneDepartmentsModuleTasks()
+        {
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Dept", DEPARTMENT_TYPE = 0 };
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Shop", DEPARTMENT_TYPE = 1, PARENT_ID = dept.ID };
+            var team = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Team", DEPARTMENT_TYPE = 2, PARENT_ID = shop.ID };
+            T_BI_NOTIFICATION_TASK Task(int status, Guid? d, Guid? s, Guid? c, string mould)
+                => new T_BI_NOTIFICATION_TASK { NOTICE_STATUS = status, DEPT_DEPARTMENT_ID = d, SHOP_DEPARTMENT_ID = s, CLASS_DEPARTMENT_ID = c, MOUDLE_NAME = mould, CREATE_DATE = DateTime.Now.AddDays(-1) };
+            var tenant = await TenantWithAsync(dept, shop, team, Task(1, dept.ID, shop.ID, team.ID, "M1"), Task(2, dept.ID, shop.ID, null, "M1"),
+                Task(1, dept.ID, null, null, null), Task(1, Guid.NewGuid(), shop.ID, team.ID, "M1"));
+            var body = new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), Keyword = dept.ID.ToString() };
+
+            var rows = (await program.PostAsync(tenant, Api + "GetDepartmentAnalyze", body))["Data"];
+            JToken Row(T_FM_DEPARTMENT d) => rows.Single(t => (string)t["DEPARTMENT_ID"] == d.ID.ToString());
+            Assert.Equal(3, rows.Count());
+            Assert.Equal("2/1/1/0/100/50", Rates(Row(dept)));
+            Assert.Equal("2/1/1/0/100/50", Rates(Row(shop)));
+            Assert.Equal("1/1/0/0/100/100", Rates(Row(team)));
+            Assert.Equal(dept.ID.ToString(), (string)Row(shop)["PARENT_DEPARTMENT_ID"]);
+
+            var noDept = await program.PostAsync(tenant, Api + "GetDepartmentAnalyze", new { body.Parameter1, body.Parameter2 });
+            Assert.Equal("部门未传入，请联系管理员", (string)noDept["ErrorMessage"]);
         }
     }
 }
