@@ -312,5 +312,30 @@ namespace NORNEZA.Tests
             var noDept = await program.PostAsync(tenant, Api + "GetDepartmentAnalyze", new { body.Parameter1, body.Parameter2 });
             Assert.Equal("部门未传入，请联系管理员", (string)noDept["ErrorMessage"]);
         }
+
+        [Fact]
+        public async Task DepartmentAnalysisRatesAYearByMonthAndUser()
+        {
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Shop", DEPARTMENT_TYPE = 1 };
+            T_BI_NOTIFICATION_TASK_NEW Task(int status, string user, int month, Guid? shopId = null, int year = 2025)
+                => new T_BI_NOTIFICATION_TASK_NEW { NOTICE_STATUS = status, USER_NAME = user, SHOP_DEPARTMENT_ID = shopId ?? shop.ID, CREATE_DATE = new DateTime(year, month, 5) };
+            var tenant = await TenantWithAsync(shop, Task(1, "A", 3), Task(2, "A", 3), Task(0, "B", 5), Task(3, "B", 5),
+                Task(1, "C", 3, Guid.NewGuid()), Task(1, "A", 3, year: 2024));
+
+            var data = (await program.PostAsync(tenant, Api + "GetDepartmentAnalysis", new { Keyword = shop.ID.ToString(), Parameter1 = "2025" }))["Data"];
+            Assert.Equal("3/1/2/2", data["TotalCount"] + "/" + data["UnfinishCount"] + "/" + data["finishCount"] + "/" + data["UserCount"]);
+            Assert.Equal(66.67, Math.Round((double)data["FinishRate"], 2));
+            Assert.Equal(33.33, Math.Round((double)data["NormalFinishRate"], 2));
+            Assert.Equal(12, data["LineChart"].Count());
+            var march = data["LineChart"].Single(t => (string)t["month"] == "2025-3");
+            Assert.Equal("100/50", march["teamDoneRate"] + "/" + march["teamOverDoneRate"]);
+            Assert.Equal("0/0", data["LineChart"].Single(t => (string)t["month"] == "2025-5")["teamDoneRate"] + "/" + data["LineChart"].Single(t => (string)t["month"] == "2025-5")["teamOverDoneRate"]);
+            Assert.Equal(new[] { "A", "B" }, data["BarAsc"].Select(t => (string)t["name"]));
+            Assert.Equal("B", (string)data["UnfinishData"].Single()["USER_NAME"]);
+
+            // A department that does not exist adds no department condition.
+            var all = (await program.PostAsync(tenant, Api + "GetDepartmentAnalysis", new { Keyword = Guid.NewGuid().ToString(), Parameter1 = "2025" }))["Data"];
+            Assert.Equal(4, (int)all["TotalCount"]);
+        }
     }
 }
