@@ -337,5 +337,54 @@ namespace NORNEZA.Tests
             var all = (await program.PostAsync(tenant, Api + "GetDepartmentAnalysis", new { Keyword = Guid.NewGuid().ToString(), Parameter1 = "2025" }))["Data"];
             Assert.Equal(4, (int)all["TotalCount"]);
         }
+
+        [Fact]
+        public async Task AllTaskGivesTheFixedCounts()
+        {
+            var data = (await program.PostAsync(await program.MigratedTenantAsync(), Api + "GetAllTask", new { }))["Data"];
+            Assert.Equal("4/4/3/1", data["contractChange"] + "/" + data["contractChangeSpecial"] + "/" + data["item_base"] + "/" + data["item_visa"]);
+        }
+
+        private static T_FM_DEPARTMENT_COMPLETION Completion(Guid team, string form, int total, int finish, int ontime, string dept = "Dept", int mine = 1, double calc = 0)
+            => new T_FM_DEPARTMENT_COMPLETION { TEAM_ID = team, TEAM_NAME = "T" + total, DEPARTMENT_NAME = dept, FORM_NAME = form, TOTAL_COUNT = total, FINISH_COUNT = finish, ONTIME_COUNT = ontime, MINE_TYPE = mine, CALC = calc };
+
+        [Fact]
+        public async Task DepartmentSortRanksTeamsByOnTimeShiftForms()
+        {
+            Guid t1 = Guid.NewGuid(), t2 = Guid.NewGuid(), t3 = Guid.NewGuid();
+            var tenant = await TenantWithAsync(Completion(t1, "班前会议", 10, 9, 8), Completion(t1, "岗位当班", 10, 6, 5),
+                Completion(t2, "班前会议", 4, 4, 4), Completion(t3, "班前会议", 5, 5, 5, dept: "Other"));
+
+            var rows = (await program.PostAsync(tenant, Api + "GetDepartmentSort", new { Keyword = "Dept", OrgId = Org }))["Data"];
+            Assert.Equal(new[] { t2.ToString(), t1.ToString() }, rows.Select(t => (string)t["TEAM_ID"]));
+            Assert.Equal(new[] { 1, 2 }, rows.Select(t => (int)t["NUM"]));
+            Assert.Equal(0.65, (double)rows[1]["CALC"], 3);
+            Assert.Equal("10/9/8/10/6/5/0", string.Join("/", new[] { "TEAM_TOTAL_COUNT", "TEAM_FINISH_COUNT", "TEAM_ONTIME_FINISH_COUNT", "POST_TOTAL_COUNT", "POST_FINISH_COUNT", "POST_ONTIME_FINISH_COUNT", "HANDOVER_TOTAL_COUNT" }.Select(f => (string)rows[1][f])));
+            Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, Api + "GetDepartmentSort", new { OrgId = Org }))["Data"]).Count);
+        }
+
+        [Fact]
+        public async Task CompletionSortsRankTheTeamsOfAProductionUnit()
+        {
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Dept", MineType = 1 };
+            var t1 = new T_FM_TEAM { ID = Guid.NewGuid(), NAME = "T1", DEPARTMENT_ID = dept.ID };
+            var t2 = new T_FM_TEAM { ID = Guid.NewGuid(), NAME = "T2", DEPARTMENT_ID = dept.ID };
+            var elsewhere = Guid.NewGuid();
+            var tenant = await TenantWithAsync(dept, t1, t2, Completion(t1.ID, "A", 10, 5, 5, calc: 0.5), Completion(t1.ID, "B", 10, 10, 10, calc: 1),
+                Completion(t2.ID, "A", 4, 4, 4, calc: 1), Completion(elsewhere, "A", 4, 1, 1, mine: 2, calc: 0.25));
+
+            var teams = (await program.PostAsync(tenant, Api + "GetDepartmentCompletionSort", new { Keyword = "1" }))["Data"];
+            Assert.Equal(new[] { t2.ID.ToString(), t1.ID.ToString() }, teams.Select(t => (string)t["TEAM_ID"]));
+            Assert.Equal("15/20/0.75/2", teams[1]["TEAM_FINISH_COUNT"] + "/" + teams[1]["TEAM_TOTAL_COUNT"] + "/" + teams[1]["CALC"] + "/" + teams[1]["NUM"]);
+            Assert.Single((await program.PostAsync(tenant, Api + "GetDepartmentCompletionSort", new { Keyword = "1", Parameter1 = "1" }))["Data"]);
+            Assert.Empty((await program.PostAsync(tenant, Api + "GetDepartmentCompletionSort", new { Keyword = "9" }))["Data"]);
+
+            var classes = (await program.PostAsync(tenant, Api + "GetClassCompletionSort", new { Keyword = "1", Parameter2 = "false" }))["Data"];
+            Assert.Equal(new[] { 1.0, 1.0, 0.5 }, classes.Select(t => (double)t["CALC"]));
+            Assert.Equal(new[] { 1, 2, 3 }, classes.Select(t => (int)t["NUM"]));
+            var reversed = (await program.PostAsync(tenant, Api + "GetClassCompletionSort", new { Keyword = "1" }))["Data"];
+            Assert.Equal(new[] { 1, 2, 3 }, reversed.Select(t => (int)t["OBTUSENUM"]));
+            Assert.All(reversed, t => Assert.Equal(0, (int)t["NUM"]));
+        }
     }
 }
