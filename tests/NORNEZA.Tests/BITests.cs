@@ -386,5 +386,51 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { 1, 2, 3 }, reversed.Select(t => (int)t["OBTUSENUM"]));
             Assert.All(reversed, t => Assert.Equal(0, (int)t["NUM"]));
         }
+
+        [Fact]
+        public async Task JobCompletionSortsRankTeamsAndShopsByFinishedTickets()
+        {
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1, MineType = 1 };
+            var a = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "A", DEPARTMENT_TYPE = 2, MineType = 1, PARENT_ID = shop.ID };
+            var b = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "B", DEPARTMENT_TYPE = 2, MineType = 1, PARENT_ID = shop.ID };
+            var c = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "C", DEPARTMENT_TYPE = 2, MineType = 2 };
+            T_FM_WORK_TICKET_COMPLETION Ticket(T_FM_DEPARTMENT s, T_FM_DEPARTMENT team, int total, int ontime, int over)
+                => new T_FM_WORK_TICKET_COMPLETION { SHOP_DEPARTMENT_ID = s?.ID, SHOP_DEPARTMENT_NAME = s?.NAME, TEAM_ID = team.ID, TEAM_NAME = team.NAME, TOTAL_COUNT = total, ONTIME_COUNT = ontime, OVER_FINISH_COUNT = over };
+            var tenant = await TenantWithAsync(shop, a, b, c, Ticket(shop, a, 10, 6, 2), Ticket(shop, a, 5, 5, 0), Ticket(shop, b, 10, 2, 0), Ticket(null, c, 4, 4, 0));
+            string Team(JToken t) => t["TEAM_NAME"] + ":" + t["TOTAL_COUNT"] + "/" + t["FINISH_COUNT"] + "/" + t["OVER_FINISH_COUNT"] + "/" + t["WAITTING_COUNT"] + "/" + Math.Round((double)t["CALC"], 2) + "/" + t["NUM"];
+            var teams = new[] { "A:15/11/2/2/0.87/1", "B:10/2/0/8/0.2/2" };
+
+            Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSort", new { Keyword = "1" }))["Data"].Select(Team));
+            Assert.Equal(new[] { "S:25/13/2/10/0.6/1" }, (await program.PostAsync(tenant, Api + "GetJobShopCompletionSort", new { Keyword = "1" }))["Data"].Select(Team));
+            Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = shop.ID.ToString() }))["Data"].Select(Team));
+            Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = a.ID.ToString() }))["Data"].Select(Team));
+            Assert.Empty((await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);
+            Assert.Empty((await program.PostAsync(tenant, Api + "GetJobCompletionSort", new { Keyword = "7" }))["Data"]);
+
+            var detail = (await program.PostAsync(tenant, Api + "GetJobCompletionDetail", new { Keyword = "1" }))["Data"]["data"];
+            Assert.Equal(Enumerable.Range(1, 30), detail.Select(t => (int)t["NUM"]));
+        }
+
+        [Fact]
+        public async Task JobActivitySortsRateGeneralAndLicensedJobs()
+        {
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1 };
+            Guid a = Guid.NewGuid(), b = Guid.NewGuid();
+            T_FM_JOB_ACTIVITY_COMPLETION Job(Guid team, string name, string form, int total, int finish)
+                => new T_FM_JOB_ACTIVITY_COMPLETION { SHOP_DEPARTMENT_ID = shop.ID, SHOP_DEPARTMENT_NAME = "S", TEAM_ID = team, TEAM_NAME = name, FORM_NAME = form, TOTAL_COUNT = total, FINISH_COUNT = finish };
+            var elsewhere = Job(Guid.NewGuid(), "X", "一般作业活动记录", 3, 3);
+            elsewhere.SHOP_DEPARTMENT_ID = Guid.NewGuid();
+            var tenant = await TenantWithAsync(shop, Job(a, "A", "一般作业活动记录", 10, 8), Job(a, "A", "关键/许可作业活动记录", 4, 2),
+                Job(b, "B", "一般作业活动记录", 5, 5), elsewhere);
+            string Row(JToken t) => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + "/" + t["POST_FINISH_COUNT"] + "/" + t["POST_TOTAL_COUNT"] + "/" + t["CALC"] + "/" + t["CALC_LICENSE"];
+
+            var sorted = (await program.PostAsync(tenant, Api + "GetJobDepartmentCompletionSort", new { Keyword = shop.ID.ToString() }))["Data"];
+            Assert.Equal(new[] { "A:8/10/2/4/0.8/0.5", "B:5/5/0/0/1/0" }, sorted.Select(Row));
+            Assert.Equal(new[] { 1, 2 }, sorted.Select(t => (int)t["NUM"]));
+            Assert.Empty((await program.PostAsync(tenant, Api + "GetJobDepartmentCompletionSort", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);
+
+            Assert.Equal(new[] { "A:8/10/2/4/0.8/0.5" }, (await program.PostAsync(tenant, Api + "GetJobClassCompletionSort", new { Keyword = "A" }))["Data"].Select(Row));
+            Assert.False((bool)(await program.PostAsync(tenant, Api + "GetJobClassCompletionSort", new { }))["IsSuccessful"]);
+        }
     }
 }
