@@ -234,6 +234,12 @@ namespace NORNEZA.Tests
             Assert.Equal("2/1/1/0/100/50", Rates(result["mouldData"].Single(t => (string)t["MOUDLE_NAME"] == "M1")));
             Assert.Equal("1/0/0/1/0/0", Rates(result["mouldData"].Single(t => (string)t["MOUDLE_NAME"] == "M2")));
 
+            // GetDepartMouldInfos: the same summaries.
+            var mould = (await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") }))["Data"];
+            Assert.Equal(result["departData"].Select(Rates), mould["departData"].Select(Rates));
+            Assert.Equal(result["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t), mould["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t));
+            Assert.False((bool)(await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = "2026-01-01", Parameter2 = "2027-01-01" }))["IsSuccessful"]);
+
             var response = await program.Client.SendAsync(program.Request(HttpMethod.Get, tenant, Api + "GetDepartStatisticalInfo_New?Parameter1=2026-01-01"));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
         }
