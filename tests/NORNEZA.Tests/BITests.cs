@@ -438,5 +438,39 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "A:8/10/2/4/0.8/0.5" }, (await program.PostAsync(tenant, Api + "GetJobClassCompletionSort", new { Keyword = "A" }))["Data"].Select(Row));
             Assert.False((bool)(await program.PostAsync(tenant, Api + "GetJobClassCompletionSort", new { }))["IsSuccessful"]);
         }
+
+        [Fact]
+        public async Task FormRunRatesTasksByTheUsersDepartment()
+        {
+            var company = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Co", DEPARTMENT_TYPE = 3 };
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "D", DEPARTMENT_TYPE = 0, PARENT_ID = company.ID };
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1, PARENT_ID = dept.ID };
+            var t1 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "T1", DEPARTMENT_TYPE = 2, PARENT_ID = shop.ID, NUM = 1 };
+            var t2 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "T2", DEPARTMENT_TYPE = 2, PARENT_ID = shop.ID, NUM = 2 };
+            var u1 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U1", DEPARTMENT_ID = t1.ID };
+            var u2 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U2", DEPARTMENT_ID = t2.ID };
+            var u3 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U3", DEPARTMENT_ID = shop.ID };
+            T_FM_NOTIFICATION_TASK Task(T_FM_USER user, int status, int daysAgo = 0)
+                => new T_FM_NOTIFICATION_TASK { USER_ID = user.ID, NOTICE_STATUS = status, CREATE_TIME = DateTime.Now.AddDays(-daysAgo) };
+            var tenant = await TenantWithAsync(company, dept, shop, t1, t2, u1, u2, u3, Task(u1, 1), Task(u1, 2), Task(u2, 0), Task(u3, 1), Task(u3, 3), Task(u1, 1, daysAgo: 60));
+            string Row(JToken t) => t["MOUDLE_NAME"] + ":" + t["TOTAL_QTY"] + "/" + t["FINISH_QTY"] + "/" + t["OVER_FINISH_QTY"] + "/" + t["UNFINISH_QTY"] + "/" + t["FINISH_RATE"] + "/" + t["NORMAL_FINISH_RATE"];
+            var from = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd");
+            var to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+
+            var teams = new[] { "T1:2/1/1/0/100%/50%", "T2:1/0/0/1/0%/0%" };
+            Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetFormRunDay", new { Parameter1 = from, Parameter2 = to }))["Data"].Select(Row));
+            Assert.Equal(new[] { "S:4/2/1/1/75%/50%" }, (await program.PostAsync(tenant, Api + "GetFormRunDay", new { Parameter1 = from, Parameter2 = to, Keyword = "1" }))["Data"].Select(Row));
+            Assert.Equal("查询时间不能超过32天!", (string)(await program.PostAsync(tenant, Api + "GetFormRunDay", new { Parameter1 = "2026-01-01", Parameter2 = "2026-03-01" }))["ErrorMessage"]);
+
+            // GetFormRun: the months of "start,end", here the last one.
+            Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetFormRun", new { Parameter1 = DateTime.Now.ToString("yyyy-MM-dd") + "," + to }))["Data"].Select(Row));
+            Assert.Equal(new[] { "S:5/3/1/1/80%/60%" }, (await program.PostAsync(tenant, Api + "GetFormRun", new { Parameter1 = DateTime.Now.AddMonths(-3).ToString("yyyy-MM-dd") + "," + to, Keyword = "1" }))["Data"].Select(Row));
+
+            // GetFormRunSix: this year's tasks by user and status, from the raw SQL.
+            var six = (await program.PostAsync(tenant, Api + "GetFormRunSix", new { OrgId = Org }))["Data"];
+            var u1Done = DateTime.Now.AddDays(-60).Year == DateTime.Now.Year ? "2/2/0" : "1/1/0";
+            Assert.Equal(new[] { "U1:" + u1Done, "U1:1/0/1", "U2:1/0/0", "U3:1/1/0", "U3:1/0/0" }.OrderBy(t => t),
+                six.Select(t => t["MOUDLE_NAME"] + ":" + t["TOTAL_QTY"] + "/" + t["FINISH_QTY"] + "/" + t["OVER_FINISH_QTY"]).OrderBy(t => t));
+        }
     }
 }

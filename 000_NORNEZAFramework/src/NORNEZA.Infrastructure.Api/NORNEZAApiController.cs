@@ -1,3 +1,4 @@
+using NORNEZA.Infrastructure.EF;
 using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -16,6 +17,11 @@ namespace NORNEZA.Infrastructure.Api
         /// 通用服务
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
+
+        /// <summary>
+        /// 租户库上的直接查询（Db.Queryable、ExecuteDataset）
+        /// </summary>
+        protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
         #region 查询
 

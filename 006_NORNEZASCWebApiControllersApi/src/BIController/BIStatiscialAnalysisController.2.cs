@@ -1,5 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
@@ -59,15 +61,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // Only the three review statuses are counted, so every task in the list is
                 // pending, passed or rejected. SelectField narrows the columns read, and
                 // IgnoreDataRule makes the query ignore the caller's data rule.
-                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && (t.NOTICE_STATUS == (int)NotificationTaskStatus.TO_REVIEW || t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_PASS || t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_REJECT), baseFilter).ToList();
+                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时), baseFilter).ToList();
                 var userIds = list.Select(t => t.USER_ID).Distinct().ToList();
                 // Only enabled users and departments are loaded. Tasks of disabled users find no
                 // user below, get no DEPARTMENT_ID and are dropped at the HasValue filter.
-                var users = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)IsEnable.Enable, new BaseFilter(filter.OrgId), "Nav_Department");
-                var departments = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == (int)IsEnable.Enable, new BaseFilter(filter.OrgId), "Nav_Parent");
+                var users = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable, new BaseFilter(filter.OrgId), "Nav_Department");
+                var departments = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable, new BaseFilter(filter.OrgId), "Nav_Parent");
                 if (list.Any())
                 {
-                    var company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.COMPANY);
+                    var company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.公司);
                     foreach (var item in list)
                     {
                         var user = users.FirstOrDefault(t => t.ID == item.USER_ID);
@@ -86,28 +88,28 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             // loaded, so the keyword filters below depend on what the entity held.
                             switch (user.Nav_Department?.DEPARTMENT_TYPE)
                             {
-                                case (int)DepartmentTypeFilter.DEPT:
+                                case (int)FMDepartmentType.部门:
                                     {
                                         item.DEPT_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         item.SHOP_DEPARTMENT_ID = null;
                                         item.CLASS_DEPARTMENT_ID = null;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.SHOP:
+                                case (int)FMDepartmentType.车间:
                                     {
                                         item.DEPT_DEPARTMENT_ID = parent.ID;
                                         item.SHOP_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         item.CLASS_DEPARTMENT_ID = null;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.CLASS:
+                                case (int)FMDepartmentType.班组:
                                     {
                                         item.DEPT_DEPARTMENT_ID = parent.PARENT_ID;
                                         item.SHOP_DEPARTMENT_ID = parent.ID;
                                         item.CLASS_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.COMPANY:
+                                case (int)FMDepartmentType.公司:
                                     {
                                         item.DEPT_DEPARTMENT_ID = null;
                                         item.SHOP_DEPARTMENT_ID = null;
@@ -128,7 +130,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     });
                     // Team level is the default grouping. It matches the no-keyword branch, which
                     // also keeps only tasks with a team.
-                    var shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.CLASS).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                    var shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                     if (!string.IsNullOrEmpty(filter.Keyword))
                     {
                         switch (filter.Keyword.ToString())
@@ -143,7 +145,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.DEPT_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.DEPT).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.部门).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "1":
@@ -153,7 +155,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.SHOP_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.SHOP).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.车间).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "2":
@@ -163,14 +165,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.CLASS_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.CLASS).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "3":
                                 {
                                     // Keyword 3 keeps all tasks and the company names set above,
                                     // and lists the company departments.
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.COMPANY).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.公司).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             default:
@@ -198,8 +200,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             // departments with the same name at the chosen level get the same
                             // counts.
                             var total = list.Where(t => t.DEPARTMENT_NAME == item.NAME).Count();
-                            var finish = list.Count(t => t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_PASS && t.DEPARTMENT_NAME == item.NAME);
-                            var overFinish = list.Count(t => t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_REJECT && t.DEPARTMENT_NAME == item.NAME);
+                            var finish = list.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 && t.DEPARTMENT_NAME == item.NAME);
+                            var overFinish = list.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时 && t.DEPARTMENT_NAME == item.NAME);
                             // Since only three statuses were loaded, the remainder is the number
                             // of pending tasks.
                             var unFinish = total - finish - overFinish;
@@ -264,15 +266,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 baseFilter.SelectField = new List<string> { "USER_ID", "NOTICE_STATUS" };
                 // This uses the same status, column and data-rule settings as the daily query.
                 // Only the window differs.
-                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= StartTime && t.CREATE_TIME <= endTime && (t.NOTICE_STATUS == (int)NotificationTaskStatus.TO_REVIEW || t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_PASS || t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_REJECT), baseFilter).ToList();
+                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= StartTime && t.CREATE_TIME <= endTime && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时), baseFilter).ToList();
                 var userIds = list.Select(t => t.USER_ID).Distinct().ToList();
-                var users = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)IsEnable.Enable, new BaseFilter(filter.OrgId), "Nav_Department");
-                var departments = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == (int)IsEnable.Enable, new BaseFilter(filter.OrgId), "Nav_Parent");
+                var users = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable, new BaseFilter(filter.OrgId), "Nav_Department");
+                var departments = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable, new BaseFilter(filter.OrgId), "Nav_Parent");
                 if (list.Any())
                 {
                     // The grouping below follows the same rules as the daily query, so a change to
                     // one should be mirrored in the other.
-                    var company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.COMPANY);
+                    var company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.公司);
                     foreach (var item in list)
                     {
                         var user = users.FirstOrDefault(t => t.ID == item.USER_ID);
@@ -283,28 +285,28 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             var parent = departments.FirstOrDefault(t => t.ID == user.Nav_Department?.PARENT_ID);
                             switch (user.Nav_Department?.DEPARTMENT_TYPE)
                             {
-                                case (int)DepartmentTypeFilter.DEPT:
+                                case (int)FMDepartmentType.部门:
                                     {
                                         item.DEPT_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         item.SHOP_DEPARTMENT_ID = null;
                                         item.CLASS_DEPARTMENT_ID = null;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.SHOP:
+                                case (int)FMDepartmentType.车间:
                                     {
                                         item.DEPT_DEPARTMENT_ID = parent.ID;
                                         item.SHOP_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         item.CLASS_DEPARTMENT_ID = null;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.CLASS:
+                                case (int)FMDepartmentType.班组:
                                     {
                                         item.DEPT_DEPARTMENT_ID = parent.PARENT_ID;
                                         item.SHOP_DEPARTMENT_ID = parent.ID;
                                         item.CLASS_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                         break;
                                     }
-                                case (int)DepartmentTypeFilter.COMPANY:
+                                case (int)FMDepartmentType.公司:
                                     {
                                         item.DEPT_DEPARTMENT_ID = null;
                                         item.SHOP_DEPARTMENT_ID = null;
@@ -321,7 +323,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     {
                         m.DEPARTMENT_NAME = company?.NAME;
                     });
-                    var shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.CLASS).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                    var shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                     if (!string.IsNullOrEmpty(filter.Keyword))
                     {
                         switch (filter.Keyword.ToString())
@@ -333,7 +335,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.DEPT_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.DEPT).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.部门).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "1":
@@ -343,7 +345,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.SHOP_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.SHOP).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.车间).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "2":
@@ -353,12 +355,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                     {
                                         m.DEPARTMENT_NAME = departments.FirstOrDefault(t => t.ID == m.CLASS_DEPARTMENT_ID)?.NAME;
                                     });
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.CLASS).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             case "3":
                                 {
-                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)DepartmentTypeFilter.COMPANY).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
+                                    shopList = departments.Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.公司).OrderBy(m => m.PARENT_ID).ThenBy(k => k.NUM).ToList();
                                     break;
                                 }
                             default:
@@ -384,8 +386,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         foreach (var item in shopList)
                         {
                             var total = list.Where(t => t.DEPARTMENT_NAME == item.NAME).Count();
-                            var finish = list.Count(t => t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_PASS && t.DEPARTMENT_NAME == item.NAME);
-                            var overFinish = list.Count(t => t.NOTICE_STATUS == (int)NotificationTaskStatus.CHECK_REJECT && t.DEPARTMENT_NAME == item.NAME);
+                            var finish = list.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 && t.DEPARTMENT_NAME == item.NAME);
+                            var overFinish = list.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时 && t.DEPARTMENT_NAME == item.NAME);
                             var unFinish = total - finish - overFinish;
                             var normalRate = (total == 0 ? 100d : (double)(finish + overFinish) / total * 100d).ToString("0") + "%";
                             var finishRate = (total == 0 ? 100d : (double)finish / total * 100d).ToString("0") + "%";
