@@ -342,6 +342,11 @@ namespace NORNEZA.Tests
             // A department that does not exist adds no department condition.
             var all = (await program.PostAsync(tenant, Api + "GetDepartmentAnalysis", new { Keyword = Guid.NewGuid().ToString(), Parameter1 = "2025" }))["Data"];
             Assert.Equal(4, (int)all["TotalCount"]);
+
+            // GetNoticeStatusAnalysis: the same year analysis.
+            var notice = await program.PostAsync(tenant, Api + "GetNoticeStatusAnalysis?Parameter1=2025&Keyword=" + shop.ID, new { });
+            foreach (var field in new[] { "TotalCount", "UnfinishCount", "finishCount", "FinishRate", "NormalFinishRate", "UserCount", "LineChart", "BarAsc" })
+                Assert.Equal(data[field].ToString(), notice[field].ToString());
         }
 
         [Fact]
@@ -471,6 +476,32 @@ namespace NORNEZA.Tests
             var u1Done = DateTime.Now.AddDays(-60).Year == DateTime.Now.Year ? "2/2/0" : "1/1/0";
             Assert.Equal(new[] { "U1:" + u1Done, "U1:1/0/1", "U2:1/0/0", "U3:1/1/0", "U3:1/0/0" }.OrderBy(t => t),
                 six.Select(t => t["MOUDLE_NAME"] + ":" + t["TOTAL_QTY"] + "/" + t["FINISH_QTY"] + "/" + t["OVER_FINISH_QTY"]).OrderBy(t => t));
+        }
+
+        [Fact]
+        public async Task NotificationAndFunctionStatisticsGroupTasksByDepartmentFormAndModule()
+        {
+            var company = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Co", DEPARTMENT_TYPE = 3 };
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "D", DEPARTMENT_TYPE = 0, PARENT_ID = company.ID };
+            var team = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "T", DEPARTMENT_TYPE = 2, PARENT_ID = dept.ID };
+            var u1 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U1", DEPARTMENT_ID = team.ID };
+            var u2 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U2", DEPARTMENT_ID = company.ID };
+            T_BI_NOTIFICATION_TASK_NEW Task(T_FM_USER user, string form, int status, string mould)
+                => new T_BI_NOTIFICATION_TASK_NEW { USER_ID = user.ID, SOURCE_FORMCODE = form, NOTICE_STATUS = status, MOUDLE_NAME = mould, CREATE_DATE = DateTime.Now };
+            var tenant = await TenantWithAsync(company, dept, team, u1, u2, new T_PF_FORM { CODE = "F1", NAME = "Form 1" },
+                Task(u1, "F1", 1, "M1"), Task(u1, "F1", 2, "M1"), Task(u1, "F2", 0, "M2"), Task(u2, "F1", 1, "M1"));
+            var query = "?Limit=100&Parameter1=" + DateTime.Now.AddDays(-5).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.ToString("yyyy-MM-dd");
+
+            var byForm = JObject.Parse(await (await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetNotificationStatistics" + query, new { }))).Content.ReadAsStringAsync());
+            Assert.Equal("4/2/1", byForm["TotalCount"] + "/" + byForm["doneCount"] + "/" + byForm["timeOverCount"]);
+            Assert.Equal(new[] { ":F1:Form 1:1/1/0", "D:F1:Form 1:2/1/1", "D:F2::1/0/0" },
+                byForm["groupData"].Select(t => t["departmentName"] + ":" + t["formCode"] + ":" + t["formName"] + ":" + t["TotalCount"] + "/" + t["doneCount"] + "/" + t["timeOverCount"]).OrderBy(t => t));
+
+            var byModule = JObject.Parse(await (await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetFunctionStatistics" + query, new { }))).Content.ReadAsStringAsync());
+            Assert.Equal(new[] { "M1:3/2/1", "M2:1/0/0" }, byModule["groupData"].Select(t => t["mouldName"] + ":" + t["totalCount"] + "/" + t["doneCount"] + "/" + t["timeOverCount"]).OrderBy(t => t));
+
+            var tooLong = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetFunctionStatistics?Parameter1=2026-01-01&Parameter2=2026-07-01", new { }));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, tooLong.StatusCode);
         }
     }
 }

@@ -13,11 +13,6 @@ namespace NORNEZA.MS.Domain.Entities.SC.BI
         public string MOUDLE_NAME { get; set; }
 
         /// <summary>
-        /// 模块名称
-        /// </summary>
-        public string MODULE_NAME { get; set; }
-
-        /// <summary>
         /// 来源表单编码
         /// </summary>
         public string SOURCE_FORMCODE { get; set; }

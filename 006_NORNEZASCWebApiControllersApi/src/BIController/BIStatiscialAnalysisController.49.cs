@@ -18,7 +18,6 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using System.Net.Http.Headers;
 using Microsoft.Extensions.Configuration;
 using static System.Net.Mime.MediaTypeNames;
-using static NPOI.HSSF.Util.HSSFColor;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Enums.BI;
@@ -134,8 +133,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 retSaveSummaryInfo.ORG_ID = filter.OrgId;
                 retSaveSummaryInfo.TYPE = FilterTimeType.All;
                 retSaveSummaryInfo.TOTAL_QTY = item.Where(m => m.MOUDLE_NAME == item.Key).Count();
-                retSaveSummaryInfo.FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.Completed).Count();
-                retSaveSummaryInfo.OVER_FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)NotificationTaskStatus.OverCompleted).Count();
+                retSaveSummaryInfo.FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成).Count();
+                retSaveSummaryInfo.OVER_FINISH_QTY = item.Where(m => m.MOUDLE_NAME == item.Key && m.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时).Count();
                 retSaveSummaryInfo.UNFINISH_QTY = retSaveSummaryInfo.TOTAL_QTY - retSaveSummaryInfo.FINISH_QTY - retSaveSummaryInfo.OVER_FINISH_QTY;
                 double rateInfo = retSaveSummaryInfo.TOTAL_QTY == 0 ? 0 : ((double)(retSaveSummaryInfo.FINISH_QTY + retSaveSummaryInfo.OVER_FINISH_QTY) / (double)retSaveSummaryInfo.TOTAL_QTY) * 100;
                 retSaveSummaryInfo.FINISH_RATE = rateInfo.ToString("0");

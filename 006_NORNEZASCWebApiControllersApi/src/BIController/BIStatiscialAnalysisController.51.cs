@@ -1,5 +1,7 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
@@ -70,7 +72,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // the user query.
                 filter.SelectField = new List<string>() { "ID", "DEPARTMENT_ID", "Nav_Department" };
                 //获取部门信息
-                var userInfos =this.GetEntities<T_FM_USER>(t => userIds.Contains(t.ID) && t.ENABLE_STATUS == (int)Status.Valid, filter);
+                var userInfos =this.GetEntities<T_FM_USER>(t => userIds.Contains(t.ID) && t.ENABLE_STATUS == (int)FMEnableStatus.Enable, filter);
 
                 newPageData.ForEach(t =>
                 {
@@ -87,9 +89,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 newData.TotalCount = newPageData.Count();
 
-                newData.doneCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)NoticeStatus.Processed); //已办数
+                newData.doneCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理); //已办数
 
-                newData.timeOverCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)NoticeStatus.OverTime); //超时未处理
+                newData.timeOverCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限); //超时未处理
 
                 // Each group is keyed on department ID, department name and form code. The extra
                 // ID and form code checks inside each Count always match the key, null included,
@@ -101,8 +103,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     formCode = m.Key.SOURCE_FORMCODE,
                     formName= formInfo.FirstOrDefault(p => p.CODE == m.Key.SOURCE_FORMCODE)?.NAME,
                     TotalCount = m.Count(p=>p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
-                    doneCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)NoticeStatus.Processed && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
-                    timeOverCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)NoticeStatus.OverTime && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE)
+                    doneCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
+                    timeOverCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE)
                 }).ToList();
 
                 newData.groupData = groupData;
@@ -154,7 +156,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 filter.SelectField = new List<string>() { "ID", "DEPARTMENT_ID", "Nav_Department" };
                 //获取部门信息
-                var userInfos = this.GetEntities<T_FM_USER>(t => userIds.Contains(t.ID) && t.ENABLE_STATUS == (int)Status.Valid, filter);
+                var userInfos = this.GetEntities<T_FM_USER>(t => userIds.Contains(t.ID) && t.ENABLE_STATUS == (int)FMEnableStatus.Enable, filter);
 
                 newPageData.ForEach(t =>
                 {
@@ -168,18 +170,18 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 newData.TotalCount = newPageData.Count();
 
-                newData.doneCount = newPageData.Count(t => t.NOTICE_STATUS == (int)NoticeStatus.Processed); //已办数
+                newData.doneCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理); //已办数
 
-                newData.timeOverCount = newPageData.Count(t => t.NOTICE_STATUS == (int)NoticeStatus.OverTime); //超时未处理
+                newData.timeOverCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限); //超时未处理
 
                 // Tasks are grouped by module name only, and tasks whose module name is null form
                 // one group. The name checks inside each Count always match the key.
-                List<GroupbyMouldName> groupData = newPageData.GroupBy(t => new { t.MODULE_NAME }).Select(m => new GroupbyMouldName()
+                List<GroupbyMouldName> groupData = newPageData.GroupBy(t => new { t.MOUDLE_NAME }).Select(m => new GroupbyMouldName()
                 {
-                    moduleName = m.Key.MODULE_NAME,
-                    TotalCount = m.Count(),
-                    doneCount = m.Count(p =>p.MODULE_NAME == m.Key.MODULE_NAME  && p.NOTICE_STATUS == (int)NoticeStatus.Processed),
-                    timeOverCount = m.Count(p => p.MODULE_NAME == m.Key.MODULE_NAME && p.NOTICE_STATUS == (int)NoticeStatus.OverTime)
+                    mouldName = m.Key.MOUDLE_NAME,
+                    totalCount = m.Count(),
+                    doneCount = m.Count(p =>p.MOUDLE_NAME == m.Key.MOUDLE_NAME  && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理),
+                    timeOverCount = m.Count(p => p.MOUDLE_NAME == m.Key.MOUDLE_NAME && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限)
                 }).ToList();
 
                 newData.groupData = groupData;
