@@ -413,6 +413,8 @@ namespace NORNEZA.Tests
 
             Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSort", new { Keyword = "1" }))["Data"].Select(Team));
             Assert.Equal(new[] { "S:25/13/2/10/0.6/1" }, (await program.PostAsync(tenant, Api + "GetJobShopCompletionSort", new { Keyword = "1" }))["Data"].Select(Team));
+            var top8 = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetStationStandardTimeTop8?Keyword=1", new { }));
+            Assert.Equal(new[] { "S:25/13/2/10/0.6/1" }, JArray.Parse(await top8.Content.ReadAsStringAsync()).Select(Team));
             Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = shop.ID.ToString() }))["Data"].Select(Team));
             Assert.Equal(teams, (await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = a.ID.ToString() }))["Data"].Select(Team));
             Assert.Empty((await program.PostAsync(tenant, Api + "GetJobCompletionSortOld", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);

@@ -3,6 +3,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.SC.WebApi.Filters;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
@@ -58,16 +59,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 if (departmentIds != null && departmentIds.Any())
                 {
                     // Rows are grouped by station ID and name, so one ID stored under two names
-                    // yields two separate entries. Only rows whose TEAM_ID equals the station ID
-                    // are summed, so team-level rows add nothing to the counts.
+                    // yields two separate entries.
                     list = lists.Where(m => m.SHOP_DEPARTMENT_ID.HasValue && departmentIds.Contains(m.SHOP_DEPARTMENT_ID.Value)).GroupBy(t => new { t.SHOP_DEPARTMENT_ID, t.SHOP_DEPARTMENT_NAME })
                                                                                             .Select(group => new GroupbyDepartmentId
                                                                                             {
                                                                                                 departmentId = group.Key.SHOP_DEPARTMENT_ID,
                                                                                                 departmentName = group.Key.SHOP_DEPARTMENT_NAME,
-                                                                                                doneCount = group.Where(i => i.TEAM_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.ONTIME_COUNT),
-                                                                                                timeOverCount = group.Where(i => i.TEAM_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.OVER_FINISH_COUNT),
-                                                                                                TotalCount = group.Where(i => i.TEAM_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.TOTAL_COUNT)
+                                                                                                doneCount = group.Where(i => i.SHOP_DEPARTMENT_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.ONTIME_COUNT),
+                                                                                                timeOverCount = group.Where(i => i.SHOP_DEPARTMENT_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.OVER_FINISH_COUNT),
+                                                                                                TotalCount = group.Where(i => i.SHOP_DEPARTMENT_ID == group.Key.SHOP_DEPARTMENT_ID).Sum(m => m.TOTAL_COUNT)
                                                                                             }).ToList();
                 }
 
@@ -123,13 +123,5 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             });
         }
 
-        public class GroupbyDepartmentId
-        {
-            public Guid? departmentId { get; set; }
-            public string departmentName { get; set; }
-            public int doneCount { get; set; }
-            public int timeOverCount { get; set; }
-            public int TotalCount { get; set; }
-        }
     }
 }
