@@ -5,6 +5,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Migrations;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.MS.Domain.Entities.FO;
 
 namespace NORNEZA.Tests
@@ -504,6 +505,70 @@ namespace NORNEZA.Tests
 
             var tooLong = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetFunctionStatistics?Parameter1=2026-01-01&Parameter2=2026-07-01", new { }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, tooLong.StatusCode);
+        }
+
+        [Fact]
+        public async Task DepartmentEntitiesNestFourLevelsUnderTheCompany()
+        {
+            var co = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Co", DEPARTMENT_TYPE = 3 };
+            var d1 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "D1", DEPARTMENT_TYPE = 0, PARENT_ID = co.ID, NUM = 2 };
+            var d2 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "D2", DEPARTMENT_TYPE = 0, PARENT_ID = co.ID, NUM = 1 };
+            var s1 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S1", DEPARTMENT_TYPE = 1, PARENT_ID = d1.ID };
+            var t1 = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "T1", DEPARTMENT_TYPE = 2, PARENT_ID = s1.ID };
+            var x = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "X", DEPARTMENT_TYPE = 4, PARENT_ID = t1.ID };
+            var tenant = await TenantWithAsync(co, d1, d2, s1, t1, x);
+
+            var tree = (await program.PostAsync(tenant, Api + "GetDepartmentEntities", new { }))["Data"];
+            Assert.Equal("Co", (string)tree["departmentName"]);
+            Assert.Equal(new[] { "D2", "D1" }, tree["deptInfos"].Select(t => (string)t["departmentName"]));
+            var team = tree["deptInfos"][1]["deptInfos"].Single()["deptInfos"].Single();
+            Assert.Equal("T1/" + s1.ID, team["departmentName"] + "/" + team["parent_departmentId"]);
+            Assert.False(team["deptInfos"]?.HasValues ?? false);
+
+            var none = (await program.PostAsync(await program.MigratedTenantAsync(), Api + "GetDepartmentEntities", new { }))["Data"];
+            Assert.Null((string)none["departmentName"]);
+        }
+
+        private static T_BI_BSSAFECHECK_YEAR SafeYear(string name, int row, int? january, int? february, int total, int year = 0)
+            => new T_BI_BSSAFECHECK_YEAR { NAME = name, ROW_NO = row, COUNTJANUARY = january, COUNTFEBRUARY = february, COUNTTOTAL = total, YEAR = year == 0 ? DateTime.Now.Year : year };
+
+        [Fact]
+        public async Task SafeYearShowAddsATotalsRow()
+        {
+            var year = DateTime.Now.Year;
+            var tenant = await TenantWithAsync(SafeYear("B", 1, 1, 1, 2), SafeYear("A", 0, 2, null, 2), SafeYear("Old", 0, 9, 9, 18, year - 1),
+                new T_BI_SUMMARY { CODE = "BI051_BSCOMPANYYEAR", Count1 = 5 }, new T_BI_SUMMARY { CODE = "OTHER" },
+                new T_BI_BSCHECKTYPE_YEAR { YEAR = year, MONTH = 1, ALLCOUNT = 4 }, new T_BI_BSCHECKTYPE_YEAR { YEAR = year, MONTH = 1, ALLCOUNT = 7, MineType = BSMineTypeEnum.datongqu },
+                new T_BI_BSCHECKTYPE_YEAR { YEAR = year - 1, MONTH = 1, ALLCOUNT = 3 }, new T_FM_DEPARTMENT { NAME = "Root" });
+
+            var data = (await program.PostAsync(tenant, "api/BI/BISafeYear/BISafeYearShow", new { }))["Data"];
+            Assert.Equal(new[] { "A:0:2::2", "B:1:1:1:2", "合计:2:3:1:4" }, data["listSafeCheckYear"].Select(t => t["NAME"] + ":" + t["ROW_NO"] + ":" + t["COUNTJANUARY"] + ":" + t["COUNTFEBRUARY"] + ":" + t["COUNTTOTAL"]));
+            Assert.Equal(5, (int)data["listSummary"].Single()["Count1"]);
+            Assert.Equal(4, (int)data["listCheckTypeYear"].Single()["ALLCOUNT"]);
+            Assert.Equal("Root", (string)data["NAME"]);
+        }
+
+        [Fact]
+        public async Task DepartmentSafeYearShowSumsTheChosenProductionUnits()
+        {
+            var year = DateTime.Now.Year;
+            T_BI_BSSAFECHECKTYPE_YEAR Row(int mine, int january) => new T_BI_BSSAFECHECKTYPE_YEAR { MineType = (BSMineTypeEnum)mine, YEAR = year, NAME = "M" + mine, COUNTJANUARY = january, COUNTTOTAL = january };
+            var tenant = await TenantWithAsync(Row(1, 2), Row(2, 3), Row(3, 4),
+                new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)1, NUM = 1, PART = 1, Count1 = 10, Count2 = 4, Count3 = 1 },
+                new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)2, NUM = 1, PART = 1, Count1 = 10, Count2 = 1, Count4 = 2 },
+                new T_BI_BSCHECKTYPE_YEAR { MineType = (BSMineTypeEnum)1, YEAR = year, MONTH = 1, ALLCOUNT = 4, INTTIMECOUNT = 2, OUTTIMECOUNT = 1, NOTFINISHCOUN = 1 },
+                new T_BI_BSCHECKTYPE_YEAR { MineType = (BSMineTypeEnum)2, YEAR = year, MONTH = 1, ALLCOUNT = 6, INTTIMECOUNT = 3, NOTFINISHCOUN = 3 });
+
+            var data = (await program.PostAsync(tenant, "api/BI/BISafeYear/BIDepartmentSafeYearShow", new { Keyword = "type=1_2" }))["Data"];
+            Assert.Equal(new[] { "M1:2", "M2:3", "合计:5" }, data["listSafeCheckTypeYear"].Select(t => t["NAME"] + ":" + t["COUNTJANUARY"]));
+            var summary = data["listSummary"].Single();
+            Assert.Equal("20/5/1/2/0.3%/0.25%", string.Join("/", new[] { "Count1", "Count2", "Count3", "Count4", "Parameter7", "Parameter8" }.Select(f => (string)summary[f])));
+            var month = data["listCheckTypeYear"].Single();
+            Assert.Equal("10/5/1/4/60", month["ALLCOUNT"] + "/" + month["INTTIMECOUNT"] + "/" + month["OUTTIMECOUNT"] + "/" + month["NOTFINISHCOUN"] + "/" + month["FINISHPERCENT"]);
+
+            var bad = (await program.PostAsync(tenant, "api/BI/BISafeYear/BIDepartmentSafeYearShow", new { Keyword = "type" }))["Data"];
+            Assert.Empty(bad["listSafeCheckTypeYear"]);
+            Assert.Empty(bad["listCheckTypeYear"]);
         }
     }
 }

@@ -147,6 +147,12 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+        /// <summary>
         /// 执行并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
