@@ -570,5 +570,18 @@ namespace NORNEZA.Tests
             Assert.Empty(bad["listSafeCheckTypeYear"]);
             Assert.Empty(bad["listCheckTypeYear"]);
         }
+
+        [Fact]
+        public async Task DepartmentCompletionSortOldRanksTheTeamsOfAShop()
+        {
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1 };
+            T_FM_DEPARTMENT_COMPLETION Row(Guid? shopId, string team, int total, int finish)
+                => new T_FM_DEPARTMENT_COMPLETION { SHOP_DEPARTMENT_ID = shopId, TEAM_ID = Guid.NewGuid(), TEAM_NAME = team, TOTAL_COUNT = total, FINISH_COUNT = finish };
+            var tenant = await TenantWithAsync(shop, Row(shop.ID, "A", 10, 8), Row(shop.ID, "B", 4, 4), Row(Guid.NewGuid(), "C", 5, 5));
+
+            var rows = (await program.PostAsync(tenant, Api + "GetDepartmentCompletionSortOld", new { Keyword = shop.ID.ToString() }))["Data"];
+            Assert.Equal(new[] { "B:4/4:1:1", "A:8/10:0.8:2" }, rows.Select(t => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + ":" + t["CALC"] + ":" + t["NUM"]));
+            Assert.Empty((await program.PostAsync(tenant, Api + "GetDepartmentCompletionSortOld", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);
+        }
     }
 }
