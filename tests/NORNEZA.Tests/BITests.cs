@@ -583,5 +583,56 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "B:4/4:1:1", "A:8/10:0.8:2" }, rows.Select(t => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + ":" + t["CALC"] + ":" + t["NUM"]));
             Assert.Empty((await program.PostAsync(tenant, Api + "GetDepartmentCompletionSortOld", new { Keyword = Guid.NewGuid().ToString() }))["Data"]);
         }
+
+        [Fact]
+        public async Task PlatformDisplayCountsThisYearsRecords()
+        {
+            var year = DateTime.Now.Year;
+            var jan = new DateTime(year, 1, 1);
+            var lastYear = jan.AddYears(-1);
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1 };
+            var a = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "A", DEPARTMENT_TYPE = 2, PARENT_ID = shop.ID };
+            var b = Guid.NewGuid();
+            T_FM_WORK_TICKET_COMPLETION Ticket(Guid team, string name, int finish, int ontime, int waiting, int total, DateTime month)
+                => new T_FM_WORK_TICKET_COMPLETION { SHOP_DEPARTMENT_ID = shop.ID, SHOP_DEPARTMENT_NAME = "S", TEAM_ID = team, TEAM_NAME = name, FINISH_COUNT = finish, ONTIME_COUNT = ontime, WAITTING_COUNT = waiting, TOTAL_COUNT = total, MONTH = month };
+            T_FM_JOB_ACTIVITY_COMPLETION Job(Guid team, string name, string form, int finish, int total, DateTime month)
+                => new T_FM_JOB_ACTIVITY_COMPLETION { SHOP_DEPARTMENT_ID = shop.ID, SHOP_DEPARTMENT_NAME = "S", TEAM_ID = team, TEAM_NAME = name, FORM_NAME = form, FINISH_COUNT = finish, TOTAL_COUNT = total, MONTH = month };
+            T_BI_DEPARTMENT_MONTH_RUN Run(string team, int duty, string rate)
+                => new T_BI_DEPARTMENT_MONTH_RUN { TEAM_NAME = team, TB_DUTY_COUNT = duty, FINISH_RATE = rate, NORMAL_FINISH_RATE = "1.005", POST_LICENSE_FINISH_RATE = "0", PATROL_RATE = "0", PROMPT_RATE = "0", HANDLERATE = "0", MONTH = jan };
+            T_BI_NOTIFICATION_TASK_NEW Task(string user, int status, int type = 0)
+                => new T_BI_NOTIFICATION_TASK_NEW { USER_ID = user == "U1" ? Me : Guid.Empty, USER_NAME = user, NOTICE_STATUS = status, NOTICE_TYPE = type, CREATE_DATE = DateTime.Now };
+            var tenant = await TenantWithAsync(shop, a,
+                Ticket(a.ID, "A", 3, 2, 1, 4, jan), Ticket(a.ID, "A", 1, 1, 0, 1, jan.AddMonths(1)), Ticket(b, "B", 2, 2, 0, 2, jan), Ticket(a.ID, "A", 9, 9, 9, 9, lastYear),
+                Job(a.ID, "A", "一般作业活动记录", 8, 10, jan), Job(a.ID, "A", "关键/许可作业活动记录", 2, 4, jan), Job(b, "B", "一般作业活动记录", 5, 5, jan), Job(b, "B", "一般作业活动记录", 1, 1, lastYear),
+                Run("A", 1, "80"), Run("B", 2, "60"), Run("总合计", 3, "70"),
+                new T_BI_LOGIN_RECORD { FROM = "APP", CREATE_TIME = DateTime.Now }, new T_BI_LOGIN_RECORD { FROM = "APP", CREATE_TIME = DateTime.Now },
+                new T_BI_LOGIN_RECORD { FROM = "PC", CREATE_TIME = DateTime.Now }, new T_BI_LOGIN_RECORD { FROM = "PC", CREATE_TIME = lastYear },
+                Task("U1", 0), Task("U1", 1), Task("U1", 2), Task("U2", 1), Task("U3", 1, type: 1));
+            async Task<JToken> Get(string action) => (await program.GetAsync(tenant, Api + action))["Result"];
+            string Group(JToken t) => t["departmentName"] + ":" + t["formName"] + ":" + t["doneCount"] + "/" + t["TotalCount"];
+            string Sort(JToken t) => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + ":" + t["POST_FINISH_COUNT"] + "/" + t["POST_TOTAL_COUNT"];
+
+            Assert.Equal(new[] { "A:4/3/1/5", "B:2/2/0/2" }, (await Get("getGroupbyDepartmentCompletion")).Select(t => t["teamName"] + ":" + t["teamDoneCount"] + "/" + t["teamOntimeCount"] + "/" + t["teamUndoneCount"] + "/" + t["teamTotalCount"]).OrderBy(t => t));
+            Assert.Equal(new[] { "S:一般作业活动记录:13/15", "S:关键/许可作业活动记录:2/4" }, (await Get("getGroupbyDepartmentId")).Select(Group).OrderBy(t => t));
+            Assert.Equal(new[] { "A:一般作业活动记录:8/10", "A:关键/许可作业活动记录:2/4", "B:一般作业活动记录:5/5" }, (await Get("getGroupbyTeamId")).Select(Group).OrderBy(t => t));
+            Assert.Equal(new[] { "A:8/10:2/4" }, (await Get("getDepartmentSort")).Select(Sort));
+            Assert.Equal(new[] { "A:8/10:2/4", "B:5/5:0/0" }, (await Get("getTeamSort")).Select(Sort).OrderBy(t => t));
+
+            var runs = await Get("getDepartmentMonthRun");
+            Assert.Equal(4, runs.Count());
+            var total = runs.Last();
+            Assert.Equal("总合计:6:210:3.00", total["TEAM_NAME"] + ":" + total["TB_DUTY_COUNT"] + ":" + total["FINISH_RATE"] + ":" + total["NORMAL_FINISH_RATE"]);
+            Assert.Equal("1.00", (string)runs.First(t => (string)t["TEAM_NAME"] == "A")["NORMAL_FINISH_RATE"]);
+            Assert.Equal(new[] { "总合计:70" }, (await Get("getMonthRun")).Select(t => t["TEAM_NAME"] + ":" + t["FINISH_RATE"]));
+
+            Assert.Equal(new[] { "APP:2", "PC:1" }, (await Get("getLoginInfo?modoulId=" + Guid.NewGuid())).Select(t => t["FROM"] + ":" + t["QTY"]).OrderBy(t => t));
+
+            var count = await Get("getTaskCount");
+            Assert.Equal("5/1/1/3/1/4", string.Join("/", new[] { "AllT", "SumbmitT", "ReceiveT", "TodoT", "OverTimeTodoT", "FinishT" }.Select(f => (string)count[f])));
+            var table = (await Get("getTaskTableInfo")).ToDictionary(t => (string)t["UserName"], t => string.Join("/", new[] { "AllT", "SumbmitT", "ReceiveT", "TodoT", "OverTimeTodoT", "FinishT", "DoneT" }.Select(f => (string)t[f])));
+            Assert.Equal("3/1/1/1/1/2/1", table["U1"]);
+            Assert.Equal("1/0/0/1/0/1/1", table["U2"]);
+            Assert.Equal(2, table.Count);
+        }
     }
 }

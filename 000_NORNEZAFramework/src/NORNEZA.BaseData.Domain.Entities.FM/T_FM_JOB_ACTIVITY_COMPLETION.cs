@@ -46,5 +46,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 完成数
         /// </summary>
         public int FINISH_COUNT { get; set; }
+
+        /// <summary>
+        /// 月份
+        /// </summary>
+        public DateTime MONTH { get; set; }
     }
 }

@@ -61,5 +61,10 @@ namespace NORNEZA.MS.Domain.Entities.SC.BI
         /// 班组
         /// </summary>
         public Guid? CLASS_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 通知类型
+        /// </summary>
+        public int NOTICE_TYPE { get; set; }
     }
 }

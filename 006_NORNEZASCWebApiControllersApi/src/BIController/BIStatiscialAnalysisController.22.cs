@@ -4,6 +4,8 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.Utility;
+using NORNEZA.BaseData.Domain.Enums;
+using static NORNEZA.SC.WebApi.Controllers.Api.COM.CommonController;
 using AutoMapper;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -103,7 +105,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var resultModel = new ResultModel<List<T_FM_DEPARTMENT_COMPLETION_SORT>>();
 
             // 获取班组信息
-            var departmentTeam = DbContext.Db.Queryable<T_FM_DEPARTMENT>().Where(t => t.DEPARTMENT_TYPE == (int)DepartmentType.TEAM).ToList().Select(m => m.ID).ToList();
+            var departmentTeam = DbContext.Db.Queryable<T_FM_DEPARTMENT>().Where(t => t.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).ToList().Select(m => m.ID).ToList();
             // 获取作业活动记录信息
             var jobActivityCompletiondata = DbContext.Db.Queryable<T_FM_JOB_ACTIVITY_COMPLETION>().Where(t => t.MONTH >= BeginDate && t.MONTH <= EndDate)
                 .Where(m=>departmentTeam.Contains((Guid)m.TEAM_ID)).ToList().GroupBy(t => new { t.TEAM_NAME, t.FORM_NAME }).Select(group => new GroupbyDepartmentId
