@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api
 {
@@ -385,9 +386,9 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <param name="entity">更新模型</param>
         /// <returns>批量编辑</returns>
         [HttpPost, Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody]BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
         {
-            return WitBantchUpdate(entity: entity.Data);
+            return WitBantchUpdate(entities: entity.Data);
         }
         /// <summary>
         /// 批量删除[风险评价计划]

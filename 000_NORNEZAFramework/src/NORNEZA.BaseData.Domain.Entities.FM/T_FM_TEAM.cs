@@ -3,18 +3,20 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【T_FM_TEAM】
+    /// 【TEAM】
     /// </summary>
     public class T_FM_TEAM : MesEntityBase
     {
-        /// <summary>
-        /// 名称
-        /// </summary>
+        public Guid? CHARGE_PERSON_ID { get; set; }
+
+        public Guid? DEPARTMENT_ID { get; set; }
+
         public string NAME { get; set; }
 
+
         /// <summary>
-        /// 部门
+        /// 班组人员
         /// </summary>
-        public Guid? DEPARTMENT_ID { get; set; }
+        public List<T_FM_TEAM_PERSON> Nav_TeamPersons { get; set; }
     }
 }

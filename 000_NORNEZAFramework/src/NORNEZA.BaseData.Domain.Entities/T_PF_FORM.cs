@@ -3,23 +3,40 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_FORM】
+    /// T_PF_FORM
     /// </summary>
     public class T_PF_FORM : MesEntityBase
     {
         /// <summary>
-        /// 编码
+        /// CODE
         /// </summary>
         public string CODE { get; set; }
 
         /// <summary>
-        /// 名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
 
         /// <summary>
-        /// 启用状态
+        /// TABLE_NAME
         /// </summary>
+        public string TABLE_NAME { get; set; }
+
+        /// <summary>
+        /// URI
+        /// </summary>
+        public string URI { get; set; }
+
+
+
+        public int FORM_TYPE { get; set; }
+
+
+
+        public int PLATFORM_TYPE { get; set; }
+
+
+
         public int ENABLE_STATUS { get; set; }
     }
 }

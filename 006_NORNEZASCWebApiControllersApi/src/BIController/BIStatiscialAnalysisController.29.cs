@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -543,7 +543,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             {
                 return null;
             }
-            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.子专业)
+            else if (thisOrgGroup.DEPARTMENT_TYPE == (int)FMDepartmentType.Subspecialty)
             {
                 return thisOrgGroup;
             }
