@@ -18,6 +18,8 @@ using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Security.Policy;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

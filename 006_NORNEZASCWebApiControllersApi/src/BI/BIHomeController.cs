@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.BS;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

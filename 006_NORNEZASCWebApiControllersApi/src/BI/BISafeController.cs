@@ -10,6 +10,8 @@ using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.BS;
+using NORNEZA.MS.Domain.Entities.OG;
 using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI

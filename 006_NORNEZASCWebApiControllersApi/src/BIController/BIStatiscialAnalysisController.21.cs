@@ -15,6 +15,7 @@ using System.Security.Policy;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

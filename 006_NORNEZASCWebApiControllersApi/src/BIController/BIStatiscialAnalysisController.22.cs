@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

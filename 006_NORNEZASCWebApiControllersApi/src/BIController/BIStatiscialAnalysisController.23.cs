@@ -12,6 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.Infrastructure.Api.Filter;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

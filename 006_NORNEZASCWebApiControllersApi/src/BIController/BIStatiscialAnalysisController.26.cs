@@ -10,6 +10,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.MS.Domain.Entities.SE;
 
 
 

@@ -13,6 +13,8 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.BS;
+using NORNEZA.MS.Domain.Entities.HM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -8,6 +8,11 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Entities.BS;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -11,6 +11,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

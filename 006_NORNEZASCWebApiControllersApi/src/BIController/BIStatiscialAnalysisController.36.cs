@@ -10,6 +10,7 @@ using System.Dynamic;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.BaseData.Domain.Enum.FM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

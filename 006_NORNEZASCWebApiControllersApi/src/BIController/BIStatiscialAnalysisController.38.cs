@@ -11,6 +11,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

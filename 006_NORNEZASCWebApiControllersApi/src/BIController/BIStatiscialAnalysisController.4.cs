@@ -14,6 +14,7 @@ using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.HM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

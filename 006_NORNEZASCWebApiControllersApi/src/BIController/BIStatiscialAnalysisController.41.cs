@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using System.Collections;
+using NORNEZA.BaseData.Domain.Enum.FM;
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
     /// <summary>

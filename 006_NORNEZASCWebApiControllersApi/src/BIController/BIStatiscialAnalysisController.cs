@@ -23,6 +23,7 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http;
 using System.Linq.Expressions;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.BD;
 
 
 
