@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using NORNEZA.Infrastructure.EF;
 using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -19,6 +20,11 @@ namespace NORNEZA.Infrastructure.Api
         /// 通用服务
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
+
+        /// <summary>
+        /// 租户库上的直接查询（Db.Queryable、ExecuteDataset）
+        /// </summary>
+        protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
         /// <summary>
         /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
