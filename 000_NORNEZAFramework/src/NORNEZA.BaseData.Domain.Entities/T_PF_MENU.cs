@@ -16,5 +16,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         public int PLATFORM_CATEGORY { get; set; }
 
         public int NUM { get; set; }
+
+
+        /// <summary>
+        /// IS_PERMISSION_MENU
+        /// </summary>
+        public bool IS_PERMISSION_MENU { get; set; }
     }
 }

@@ -48,5 +48,15 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 日志内容
         /// </summary>
         public string LOG_DATA { get; set; }
+
+        /// <summary>
+        /// 扩展数据
+        /// </summary>
+        public string EXT_DATA { get; set; }
+
+        /// <summary>
+        /// 日志标题
+        /// </summary>
+        public string LOG_TITLE { get; set; }
     }
 }
