@@ -359,7 +359,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         {
             return SafeExecute(() =>
             {
-                var entity = GetEntity<T_HM_CRUCIAL_TASK_ANALYSIS>(t => t.ID.ToString() == id, false, "Nav_CrucialAnalysisPerson", "Nav_Details", "Nav_Files", "Nav_Details.Nav_DetailRisk");
+                var entity = GetEntity<T_HM_CRUCIAL_TASK_ANALYSIS>(t => t.ID.ToString() == id, false, "Nav_CrucialAnalysisPerson", "Nav_Details", "Nav_Details.Nav_Files", "Nav_Details.Nav_DetailRisk");
 
                 List<Guid> userIds = new List<Guid>();
                 List<Guid> fileIds = new List<Guid>();

@@ -40,6 +40,11 @@ namespace NORNEZA.Infrastructure.EF
             var entityTypes = EntityTypes.ToList();
             foreach (var type in entityTypes)
                 modelBuilder.Entity(type).ToTable(type.Name);
+            // 主键与外键的 Guid 以文本存放；比较不分大小写（如 t.ID.ToString() == id），同 SQL Server 的默认排序规则
+            foreach (var type in entityTypes)
+                foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)))
+                    if (property.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.NotMappedAttribute>() == null)
+                        modelBuilder.Entity(type).Property(property.Name).UseCollation("NOCASE");
             // Nav_X 导航绑定到同一实体的 X_ID 外键
             foreach (var type in entityTypes)
             {

@@ -10,11 +10,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
     public class T_HM_CRUCIAL_ANALYSIS_FILE : MesEntityBase
     {
         /// <summary>
-        /// CRUCIAL_TASK_ANALYSIS_ID
-        /// </summary>
-        public Guid? CRUCIAL_TASK_ANALYSIS_ID { get; set; }
-
-        /// <summary>
         /// CRUCIAL_TASK_ANALYSIS_DETAIL_ID
         /// </summary>
         public Guid? CRUCIAL_TASK_ANALYSIS_DETAIL_ID { get; set; }

@@ -94,10 +94,5 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [ForeignKey("OPERATION_ANALYZE_ID")]
         public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE Nav_OperationAnalyze { get; set; }
 
-        /// <summary>
-        /// Nav_Files
-        /// </summary>
-        [ForeignKey("CRUCIAL_TASK_ANALYSIS_ID")]
-        public List<T_HM_CRUCIAL_ANALYSIS_FILE> Nav_Files { get; set; }
     }
 }
