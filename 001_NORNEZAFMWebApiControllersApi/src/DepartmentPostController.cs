@@ -5,6 +5,7 @@ using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {
@@ -110,7 +111,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         [HttpPost]
         [Route("BatchUpdate")]
         public JsonActionResult<bool> BatchUpdate(
-            [FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_DEPARTMENT_POST> entity)
+            [FromBody]BatchUpdateModel<T_FM_DEPARTMENT_POST> entity)
         {
             // A missing body yields null through the null-conditional instead of an exception
             // here. Only Data is passed on.

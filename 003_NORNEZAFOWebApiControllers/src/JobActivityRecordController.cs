@@ -1,10 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.FU;
-using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.Enums.FM;
-using NORNEZA.BaseData.Domain.IBLL.FM;
-using NORNEZA.BaseData.Domain.IBLL.FU;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
@@ -12,13 +7,6 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.OG;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Entities.WP;
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Enums.FO;
-using NORNEZA.MS.Domain.IBLL.FO;
-using NORNEZA.MS.Domain.IBLL.OG;
-using NORNEZA.MS.Domain.IBLL.OM;
-using NORNEZA.MS.Domain.IBLL.WP;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -29,6 +17,7 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Principal;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

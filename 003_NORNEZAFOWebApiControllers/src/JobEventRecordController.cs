@@ -1,6 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
@@ -8,6 +7,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -1,12 +1,9 @@
+using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
-    /// <summary>
-    /// T_FM_USER_SIGN_FILE
-    /// </summary>
     public class T_FM_USER_SIGN_FILE : MesEntityBase
     {
         /// <summary>
@@ -14,10 +11,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public Guid? USER_ID { get; set; }
 
+
         /// <summary>
         /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
+
 
         /// <summary>
         /// Nav_ImgFile

@@ -11,5 +11,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// NAME
         /// </summary>
         public string NAME { get; set; }
+
+
+        /// <summary>
+        /// 部门类型
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
     }
 }

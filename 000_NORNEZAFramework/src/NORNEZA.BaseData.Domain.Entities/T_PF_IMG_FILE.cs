@@ -1,5 +1,5 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
@@ -16,7 +16,6 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// Nav_File
         /// </summary>
-        [ForeignKey("FILE_ID")]
         public T_PF_FILE Nav_File { get; set; }
     }
 }

@@ -1,33 +1,60 @@
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 部门层级
+    /// 组织层级
     /// </summary>
     public enum FMDepartmentType
     {
         /// <summary>
+        /// 部门
+        /// </summary>
+        部门 = 0,
+        /// <summary>
+        /// 车间
+        /// </summary>
+        车间 = 1,
+        /// <summary>
+        /// 班组
+        /// </summary>
+        班组 = 2,
+        /// <summary>
+        /// 公司
+        /// </summary>
+        公司 = 3,
+
+        /// <summary>
         /// 公司
         /// </summary>
         Company = 0,
+
 
         /// <summary>
         /// 一级（公司）
         /// </summary>
         One = 0,
 
+
         /// <summary>
         /// 部门
         /// </summary>
         Department = 1,
+
 
         /// <summary>
         /// 车间
         /// </summary>
         Workshop = 2,
 
+
         /// <summary>
         /// 班组
         /// </summary>
         Team = 3,
+
+        /// <summary>班组</summary>
+        Class = 2,
+
+        /// <summary>子专业（班组之下）</summary>
+        Subspecialty = 4,
     }
 }

@@ -1,10 +1,13 @@
+using NORNEZA.BaseData.Domain.IServices;
+using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.EF;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace NORNEZA.BaseData.Services.DomainServices
 {
@@ -15,8 +18,10 @@ namespace NORNEZA.BaseData.Services.DomainServices
     {
         private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
 
+
         private T_PF_APPROVE LastApprove(Guid dataId)
             => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+
 
         public bool CallBack(string callBackName, string id)
         {
@@ -28,6 +33,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             Common.Commit();
             return true;
         }
+
 
         public bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg)
         {
@@ -60,6 +66,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             msg = approve.NAME;
             return true;
         }
+
 
         public string RejectContent(Guid dataId)
             => LastApprove(dataId)?.Nav_ApproveDetails?.Where(t => t.NODE_APPROVE_STATUS == (int)ApproveStatus.驳回).OrderByDescending(t => t.NUM).FirstOrDefault()?.CONTEXT;

@@ -29,5 +29,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
             common.Commit();
             return string.Join(",", codes);
         }
+
+        private readonly ICommonService commonService;
+
+
+        public PFCodeRuleService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
     }
 }

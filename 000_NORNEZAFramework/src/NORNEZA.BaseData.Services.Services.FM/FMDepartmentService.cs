@@ -1,8 +1,8 @@
-using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.Infrastructure.Api;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
@@ -11,18 +11,26 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMDepartmentService : DomainServiceBase, IFMDepartmentService
     {
-        public void GetDepartmentIds(Guid orgId, List<Guid> departmentIds, ref List<Guid> allDepartmentIds)
+        private readonly ICommonService commonService;
+
+        public FMDepartmentService(ICommonService commonService)
         {
-            var common = ServiceLocator.Instance.GetService<ICommonService>();
-            var all = allDepartmentIds;
-            var parents = departmentIds.Distinct().ToList();
-            while (parents.Any())
+            this.commonService = commonService;
+        }
+
+        /// <summary>
+        /// 逐层取下级部门，已在 departmentIds 中的不再加入
+        /// </summary>
+        public void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds)
+        {
+            var all = commonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID != null, new BaseFilter(orgId), false).ToList();
+            var known = new HashSet<Guid>(departmentIds);
+            var level = parentIds.ToList();
+            while (level.Any())
             {
-                var current = parents;
-                var children = common.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID != null && current.Contains(t.PARENT_ID.Value), new BaseFilter(orgId), false)
-                    .Select(t => t.ID).ToList();
-                parents = children.Where(t => !all.Contains(t)).Distinct().ToList();
-                all.AddRange(parents);
+                var children = all.Where(t => level.Contains(t.PARENT_ID.Value) && known.Add(t.ID)).Select(t => t.ID).ToList();
+                departmentIds.AddRange(children);
+                level = children;
             }
         }
     }

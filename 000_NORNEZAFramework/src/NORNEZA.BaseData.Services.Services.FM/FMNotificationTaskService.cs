@@ -1,49 +1,139 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.Infrastructure.EF;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
-using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
     /// <summary>
-    /// 通知任务服务
+    /// 通知任务服务：待办（T_FM_NOTIFICATION_TASK）的生成与保存
     /// </summary>
     public class FMNotificationTaskService : DomainServiceBase, IFMNotificationTaskService
     {
-        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+        private readonly ICommonService commonService;
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string noticeTitle, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
-            => (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        public FMNotificationTaskService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> noticeTitles, List<Guid> sourceDataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
-            => (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(noticeTitles[i], sourceDataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        public void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action)
+        {
+            var ids = (userIds ?? new List<Guid>()).Distinct().ToList();
+            var users = commonService.GetEntities<T_FM_USER>(t => ids.Contains(t.ID), null, false).ToList();
+            var names = ids.Select(id => users.FirstOrDefault(u => u.ID == id)?.NAME).ToList();
+            var tasks = InsertUserNoticeTaskModels(title, sourceDataId, orgId, ids, names, startTime, endTime, noticeType, sourceFormCode);
+            action?.Invoke();
+            foreach (var task in tasks)
+                commonService.AddEntityNoCommit(task);
+            commonService.Commit();
+        }
 
-        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
         {
             return new T_FM_NOTIFICATION_TASK
             {
                 ID = Guid.NewGuid(),
                 ORG_ID = orgId,
-                NOTICE_TITLE = noticeTitle,
+                NOTICE_TITLE = title,
+                NOTICE_TYPE = noticeType,
+                NOTICE_STATUS = (int)FMNoticeStatusEnum.未办理,
                 SOURCE_DATA_ID = sourceDataId,
-                SOURCE_FORMCODE = formCode,
+                SOURCE_FORMCODE = sourceFormCode,
                 USER_ID = userId,
                 USER_NAME = userName,
-                NOTICE_TYPE = noticeType,
-                NOTICE_STATUS = (int)FMNoticeStatusEnum.Pending,
                 TASK_STARTDT = startTime,
                 TASK_ENDDT = endTime,
             };
         }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
+                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
+        }
+
+
+        /// <summary>
+        /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码
+        /// </summary>
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null)
+        {
+            var task = commonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.TASK_DT = DateTime.Now;
+            task.NOTICE_STATUS = (int)(task.TASK_DT > task.TASK_ENDDT ? FMNoticeStatusEnum.已完成超时 : FMNoticeStatusEnum.已完成);
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        }
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+        }
+
+
+        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode)
+        {
+            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                return null;
+            task.NOTICE_STATUS = 1;
+            task.TASK_DT = DateTime.Now;
+            if (dataId != Guid.Empty)
+                task.SOURCE_DATA_ID = dataId;
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+
+        public void SendNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Action action)
+        {
+            foreach (var task in InsertUserNoticeTaskModels(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode))
+                CommonService.AddEntityNoCommit(task);
+            action?.Invoke();
+            CommonService.Commit();
+        }
+
+
+        public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
+        {
+            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
+        }
+
+
+        public void NotificationTaskFinish(Guid taskId, Action action)
+        {
+            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            action?.Invoke();
+            CommonService.Commit();
+        }
+
+        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+
 
         /// <summary>
         /// 截止到次日结束
         /// </summary>
         public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
             => startTime.Date.AddDays(2).AddSeconds(-1);
+
 
         public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
         {
@@ -56,25 +146,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
             return task;
         }
 
-        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid sourceDataId, string formCode)
-        {
-            T_FM_NOTIFICATION_TASK task;
-            if (taskId != Guid.Empty)
-                task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
-            else
-            {
-                var userId = AppContext.CurrentSession?.UserID;
-                task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == sourceDataId && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
-            }
-            if (task == null)
-                return null;
-            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
-            task.TASK_DT = DateTime.Now;
-            task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
-            if (!string.IsNullOrEmpty(formCode))
-                task.SOURCE_FORMCODE = formCode;
-            return task;
-        }
 
         public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)
         {
@@ -83,13 +154,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
             return task;
         }
 
-        public void NotificationTaskFinish(Guid taskId, Action action)
-        {
-            if (taskId != Guid.Empty)
-                Common.UpdateEntityNoCommit(GetTaskFinishModel(taskId));
-            action?.Invoke();
-            Common.Commit();
-        }
 
         public void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action)
         {

@@ -25,6 +25,16 @@ namespace NORNEZA.Infrastructure.Core
         public bool IgnoreOrgRule { get; set; }
 
         /// <summary>
+        /// 忽略数据权限
+        /// </summary>
+        public bool IgnoreDataRule { get; set; }
+
+        /// <summary>
+        /// 需要的字段（返回完整实体时包含它们）
+        /// </summary>
+        public IList<string> SelectField { get; set; } = new List<string>();
+
+        /// <summary>
         /// 过滤组
         /// </summary>
         public FilterGroup FilterGroup { get; set; } = new FilterGroup();
@@ -32,7 +42,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public ICollection<string> Include { get; set; } = new List<string>();
+        public List<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -59,22 +69,29 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
-        /// <summary>
-        /// 组织
-        /// </summary>
-        /// <summary>
-        /// 只取这些字段
-        /// </summary>
-        public ICollection<string> SelectField { get; set; }
 
         /// <summary>
-        /// 忽略数据权限
+        /// 树的层级，-1 为全部
         /// </summary>
-        public bool IgnoreDataRule { get; set; }
+        public int Level { get; set; }
 
-        public Guid? GetOrgId()
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
+
+        /// <summary>
+        /// 组织；未给出时为空 Guid
+        /// </summary>
+        public Guid GetOrgId()
         {
-            return OrgId;
+            return OrgId ?? Guid.Empty;
         }
+
+
+        /// <summary>
+        /// 组织过滤方式
+        /// </summary>
+        public FilterOrgTypeEnum OrgType { get; set; }
     }
 }

@@ -52,5 +52,16 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// USERID_DOPLAN
         /// </summary>
         public Guid? USERID_DOPLAN { get; set; }
+
+        /// <summary>
+        /// APPROVE_CHECKAUDIT_ID
+        /// </summary>
+        public Guid? APPROVE_CHECKAUDIT_ID { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_ID
+        /// </summary>
+        public Guid? APPROVE_ID { get; set; }
     }
 }

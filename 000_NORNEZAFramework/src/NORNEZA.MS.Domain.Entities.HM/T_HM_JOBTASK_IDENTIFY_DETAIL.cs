@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_JOBTASK_IDENTIFY_DETAIL
+    /// 作业任务危害辨识
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL : MesEntityBase
     {
@@ -12,10 +12,12 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_ID { get; set; }
 
+
         /// <summary>
         /// AREA_ID
         /// </summary>
         public Guid? AREA_ID { get; set; }
+
 
         /// <summary>
         /// OPERATION_STEP_ID

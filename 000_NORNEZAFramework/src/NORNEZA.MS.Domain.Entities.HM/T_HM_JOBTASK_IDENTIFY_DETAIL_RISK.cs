@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_JOBTASK_IDENTIFY_DETAIL_RISK
+    /// 作业活动辨识作业危害表
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL_RISK : MesEntityBase
     {
@@ -11,6 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// JOBTASK_IDENTIFY_DETAIL_ID
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_DETAIL_ID { get; set; }
+
 
         /// <summary>
         /// EVALUATE_RISK_ID

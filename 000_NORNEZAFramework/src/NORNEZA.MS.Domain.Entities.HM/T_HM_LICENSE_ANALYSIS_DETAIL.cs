@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_LICENSE_ANALYSIS_DETAIL
+    /// 行政许可风险分析用的作业活动辨识VIEW
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_DETAIL : MesEntityBase
     {

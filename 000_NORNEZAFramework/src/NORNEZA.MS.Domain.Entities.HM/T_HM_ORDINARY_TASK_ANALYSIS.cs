@@ -1,10 +1,10 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_ORDINARY_TASK_ANALYSIS
+    /// 一般任务分析
     /// </summary>
     public class T_HM_ORDINARY_TASK_ANALYSIS : MesEntityBase
     {
@@ -12,6 +12,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// CODE
         /// </summary>
         public string CODE { get; set; }
+
 
         /// <summary>
         /// Nav_Details

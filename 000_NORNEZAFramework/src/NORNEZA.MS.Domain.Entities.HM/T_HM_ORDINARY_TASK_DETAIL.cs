@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_ORDINARY_TASK_DETAIL
+    /// HM_ORDINARY_TASK_DETAIL
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL : MesEntityBase
     {

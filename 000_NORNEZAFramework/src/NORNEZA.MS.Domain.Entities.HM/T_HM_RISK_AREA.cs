@@ -1,22 +1,24 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_RISK_AREA
+    /// 风险区
     /// </summary>
-    public class T_HM_RISK_AREA : MesEntityBase
+    public class T_HM_RISK_AREA : TreeEntityBase<T_HM_RISK_AREA>
     {
         /// <summary>
         /// NAME
         /// </summary>
         public string NAME { get; set; }
 
+
         /// <summary>
         /// DEPARTMENT_ID
         /// </summary>
         public Guid? DEPARTMENT_ID { get; set; }
+
 
         /// <summary>
         /// Nav_Department

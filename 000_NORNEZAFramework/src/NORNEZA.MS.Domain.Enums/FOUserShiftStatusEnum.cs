@@ -5,20 +5,66 @@ namespace NORNEZA.MS.Domain.Enums
     /// </summary>
     public enum FOUserShiftStatusEnum
     {
+        未完成 = 0,
+        切换中 = 1,
+
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        Wait = 0,
+
+        /// <summary>
+        /// 未签到
+        /// </summary>
+        UnAccept = 0,
+
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        NONE = 0,
+
+        /// <summary>
+        /// 待办理
+        /// </summary>
+        WaitHandle = 0,
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Approved = 1,
+
+        /// <summary>
+        /// 已签到
+        /// </summary>
+        Accepted = 1,
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Sure = 1,
+
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        Finished = 1,
+
         /// <summary>
         /// 未处理
         /// </summary>
         UnDo = 0,
+
 
         /// <summary>
         /// 已处理
         /// </summary>
         Done = 1,
 
+
         /// <summary>
         /// 处理中
         /// </summary>
         Dealing = 0,
+
 
         /// <summary>
         /// 已处理

@@ -6,13 +6,17 @@ namespace NORNEZA.MS.Domain.Enums
     public enum HMRiskTypeEnmu
     {
         /// <summary>
+        /// 风险评价
+        /// </summary>
+        RISK_EVALUATION = 1,
+        /// <summary>
+        /// 危害评价
+        /// </summary>
+        HAZARD_EVALUATION = 2,
+
+        /// <summary>
         /// 风险
         /// </summary>
         RISK = 0,
-
-        /// <summary>
-        /// 职业危害
-        /// </summary>
-        HAZARD_EVALUATION = 1,
     }
 }

@@ -1,13 +1,14 @@
+
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 批量更新的数据
+    /// 启用状态
     /// </summary>
-    public class BatchUpdateModel<T>
+    public enum EnableStatusEnum
     {
         /// <summary>
-        /// 数据
+        /// 启用
         /// </summary>
-        public List<T> Data { get; set; }
+        Enable = 0,
     }
 }

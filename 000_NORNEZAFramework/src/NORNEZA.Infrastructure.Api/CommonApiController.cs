@@ -1,0 +1,431 @@
+using System.Linq.Expressions;
+using System.Reflection;
+using log4net;
+using Microsoft.AspNetCore.Mvc;
+using Newtonsoft.Json;
+using NORNEZA.Infrastructure.Api.Redis;
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.Infrastructure.Api
+{
+    /// <summary>
+    /// 控制器公共基类：结果包装、错误、缓存的配置数据
+    /// </summary>
+    public abstract class CommonApiController : Controller
+    {
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(CommonApiController));
+
+        /// <summary>
+        /// 通用服务
+        /// </summary>
+        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
+
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
+        {
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+        }
+
+        /// 抛出业务错误，错误码作为失败结果的消息
+        /// </summary>
+        protected void ThrowError(string code)
+        {
+            throw new BusinessException(code);
+        }
+
+        /// <summary>
+        /// 执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+                result.Data = defaultValue;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 执行并返回分页结果：action 填写结果的数据与总数；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TResult> SafeGetPagedData<TResult>(Action<PagedActionResult<TResult>> action)
+        {
+            var result = new PagedActionResult<TResult>();
+            try
+            {
+                action(result);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 按编号或主键取组织的配置数据，先读 Redis（键：类型名_组织_编号），无则查库后写入
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid? orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            var redisKey = typeof(TEntity).Name + "_" + orgId + "_" + key;
+            var cached = CsRedisManager.StringGet(redisKey);
+            if (!string.IsNullOrEmpty(cached))
+                return JsonConvert.DeserializeObject<TEntity>(cached);
+            Expression<Func<TEntity, bool>> expression;
+            if (Guid.TryParse(key, out var id))
+                expression = t => t.ID == id;
+            else
+            {
+                var parameter = Expression.Parameter(typeof(TEntity), "t");
+                var code = typeof(TEntity).GetProperty("CODE");
+                if (code == null)
+                    return null;
+                expression = Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(Expression.Property(parameter, code), Expression.Constant(key)), parameter);
+            }
+            var entity = CommonService.GetEntity(expression, new BaseFilter(orgId));
+            if (entity != null)
+                CsRedisManager.StringSet(redisKey, JsonConvert.SerializeObject(entity, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }));
+            return entity;
+        }
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid? orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+
+        #region 查询
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, includes);
+
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
+
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(Guid.Parse(id), includes);
+
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
+
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
+
+
+        protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, true, include);
+
+
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, false);
+
+
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+            => CommonService.GetPageEntities(expression, filter, true);
+
+
+        protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
+            => CommonService.GetTreeEntities(expression, filter, rootSelectable);
+
+
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id, include);
+
+        /// <summary>
+        /// 按 orderBy 升序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+
+        /// <summary>
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+        /// <summary>
+        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
+            var field = RedisKeyField<TEntity>();
+            if (field != null)
+                match = match.Or(FieldEquals<TEntity>(field, key));
+            if (typeof(TEntity).GetProperty("CODE") != null)
+                match = match.Or(FieldEquals<TEntity>("CODE", key));
+            return CommonService.GetEntity(match, new BaseFilter(orgId));
+        }
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
+        }
+
+
+        protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => CommonService.GetCount(expression, filter);
+
+
+        #endregion
+
+        #region 保存与删除
+
+        protected void AddEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.AddEntityNoCommit(entity);
+
+
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity);
+
+
+        protected void BantchSaveEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity);
+        }
+
+
+        protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
+
+
+        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+
+
+        protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
+
+
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit(expression));
+
+
+        /// <summary>
+        /// 只保存指定字段
+        /// </summary>
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity, updateFields);
+
+
+        protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.AddEntityNoCommit(entity);
+        }
+
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity, updateFields);
+        }
+
+
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
+
+
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit(expression, false);
+
+
+        protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
+
+
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
+
+
+        /// <summary>
+        /// 批量删除（置 IS_DELETED）后一次提交
+        /// </summary>
+        protected void BantchDeleteEntity<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, false));
+
+
+        protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => AddEntityNoCommit(entity));
+
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+        /// <summary>
+        /// 保存树节点
+        /// </summary>
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
+
+        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+
+
+        /// <summary>
+        /// 执行暂存的变更后一次提交
+        /// </summary>
+        protected void UnifiedCommit(Action action)
+        {
+            action();
+            CommonService.Commit();
+        }
+
+
+        /// <summary>
+        /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
+        /// </summary>
+        protected void WitCommitTransaction(Action action)
+        {
+            using (var transaction = ServiceLocator.Instance.GetService<IRepository>().BeginTransaction())
+            {
+                action();
+                transaction.Commit();
+            }
+        }
+
+
+        /// <summary>
+        /// 抛出业务错误，消息为错误码及其参数
+        /// </summary>
+        protected void ThrowError(string code, params string[] args)
+        {
+            throw new BusinessException(args == null || args.Length == 0 ? code : code + ":" + string.Join(",", args));
+        }
+
+
+        /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<TEntity>();
+                action(result);
+                return result;
+            });
+
+
+        protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
+        {
+            try
+            {
+                return func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                return new PagedActionResult<TEntity> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
+            }
+        }
+
+
+        private static IEnumerable<Guid> ParseIds(string ids)
+            => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
+
+
+        #endregion
+
+        #region 通用接口
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntities(expression, filter));
+
+
+        protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetOrderEntities(expression, filter));
+
+
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetPageEntities(expression, pageFilter));
+
+
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
+
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => GetEntity(expression, filter));
+
+
+        protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UpdateEntity(entity); return true; });
+
+
+        protected JsonActionResult<bool> WitBantchUpdate<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => BantchSaveEntityNoCommit(entities ?? Enumerable.Empty<TEntity>())); return true; });
+
+
+        protected JsonActionResult<bool> WitDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), false)); return true; });
+
+
+        protected JsonActionResult<bool> WitRealDelete<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => SafeExecute(() => { UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ParseIds(id), true)); return true; });
+
+
+        protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
+            => WitRealDelete<TEntity>(ids);
+    }
+}

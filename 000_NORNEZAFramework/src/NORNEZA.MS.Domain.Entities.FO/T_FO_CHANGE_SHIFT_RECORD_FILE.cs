@@ -1,0 +1,21 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.FO
+{
+    /// <summary>
+    /// 【T_FO_CHANGE_SHIFT_RECORD_FILE】
+    /// </summary>
+    public class T_FO_CHANGE_SHIFT_RECORD_FILE : MesEntityBase
+    {
+
+        /// <summary>
+        /// CHANGE_SHIFT_RECORD_ID
+        /// </summary>
+        public Guid? CHANGE_SHIFT_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// IMG_FILE_ID
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.MS.Domain.Entities.HM
+{
+    /// <summary>
+    /// 【T_HM_OPERATION_LINK_POST】
+    /// 作业内容岗位表
+    /// </summary>
+    public class T_HM_OPERATION_LINK_POST : MesEntityBase
+    {
+
+        /// <summary>
+        /// POST_ID
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// OPERATION_LINK_ID
+        /// </summary>
+        public Guid? OPERATION_LINK_ID { get; set; }
+    }
+}
