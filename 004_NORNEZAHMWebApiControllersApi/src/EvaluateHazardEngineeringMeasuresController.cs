@@ -111,7 +111,7 @@ public class EvaluateHazardEngineeringMeasuresController : AuthorizeApiControlle
     /// <returns>成功或失败</returns>
     /// <response code="200">成功或失败</response>
     [HttpPost("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_HAZARD_ENGINEERING_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_HAZARD_ENGINEERING_MEASURES> entity)
     {
         // The null-conditional passes null to the base method when the body has no wrapper, rather
         // than throwing here on an empty request.

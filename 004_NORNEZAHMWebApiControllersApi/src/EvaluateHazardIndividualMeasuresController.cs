@@ -109,7 +109,7 @@ public class EvaluateHazardIndividualMeasuresController : AuthorizeApiController
     /// <returns>成功或失败</returns>
     /// <response code="200">成功或失败</response>
     [HttpPost("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_HAZARD_INDIVIDUAL_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_HAZARD_INDIVIDUAL_MEASURES> entity)
     {
         // A body without a wrapper sends null on to the base method through the null-conditional
         // instead of failing here.

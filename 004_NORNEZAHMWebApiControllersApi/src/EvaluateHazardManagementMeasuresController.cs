@@ -108,7 +108,7 @@ public class EvaluateHazardManagementMeasuresController : AuthorizeApiController
     /// <returns>成功或失败</returns>
     /// <response code="200">成功或失败</response>
     [HttpPost("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_HAZARD_MANAGEMENT_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_HAZARD_MANAGEMENT_MEASURES> entity)
     {
         // When the wrapper is missing, null reaches the base method instead of a null access
         // failing here.

@@ -108,7 +108,7 @@ public class EvaluateRequirementController : AuthorizeApiController<T_HM_EVALUAT
     /// <returns>成功或失败</returns>
     /// <response code="200">成功或失败</response>
     [HttpPost("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_REQUIREMENT> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_REQUIREMENT> entity)
     {
         // A missing wrapper sends null to the base method instead of failing on the null access
         // here.

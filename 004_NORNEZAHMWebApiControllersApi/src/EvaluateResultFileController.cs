@@ -106,7 +106,7 @@ public class EvaluateResultFileController : AuthorizeApiController<T_HM_EVALUATE
     /// <returns>成功或失败</returns>
     /// <response code="200">成功或失败</response>
     [HttpPost("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_RESULT_FILE> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_RESULT_FILE> entity)
     {
         // A null wrapper passes null on to the base method through the null-conditional.
         return WitBantchUpdate(entity?.Data);

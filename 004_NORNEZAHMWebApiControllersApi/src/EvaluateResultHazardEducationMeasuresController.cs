@@ -101,7 +101,7 @@ public class EvaluateResultHazardEducationMeasuresController : AuthorizeApiContr
     /// <returns>返回状态</returns>
     [HttpPost]
     [Route("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_EDUCATION_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_EDUCATION_MEASURES> entity)
     {
         // The null-conditional passes null instead of throwing when the body or its wrapper is
         // missing.

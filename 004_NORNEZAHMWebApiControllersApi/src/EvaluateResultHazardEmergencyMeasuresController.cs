@@ -97,7 +97,7 @@ public class EvaluateResultHazardEmergencyMeasuresController : AuthorizeApiContr
     /// <returns>返回状态</returns>
     [HttpPost]
     [Route("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_EMERGENCY_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_EMERGENCY_MEASURES> entity)
     {
         // The null-conditional passes null rather than throwing when the request body is missing.
         return WitBantchUpdate(entity?.Data);

@@ -98,7 +98,7 @@ public class EvaluateResultHazardEngineeringMeasuresController : AuthorizeApiCon
     /// <returns>返回状态</returns>
     [HttpPost]
     [Route("BatchUpdate")]
-    public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_ENGINEERING_MEASURES> entity)
+    public JsonActionResult<bool> BatchUpdate([FromBody] BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_RESULT_HAZARD_ENGINEERING_MEASURES> entity)
     {
         // The null-conditional passes null rather than throwing when the body or its wrapper is
         // absent.

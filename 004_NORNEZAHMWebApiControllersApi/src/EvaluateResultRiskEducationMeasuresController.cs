@@ -66,7 +66,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// </summary>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATE_RESULT_RISK_EDUCATION_MEASURES> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATE_RESULT_RISK_EDUCATION_MEASURES> entity)
         {
             return base.WitBantchUpdate(entity?.Data);
         }

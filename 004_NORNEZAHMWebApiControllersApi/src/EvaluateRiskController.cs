@@ -17,8 +17,8 @@ using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.HM.WebApi.Controllers.Api

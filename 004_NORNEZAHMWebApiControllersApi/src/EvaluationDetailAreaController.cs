@@ -102,7 +102,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回修改结果</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATION_DETAIL_AREA>? entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_DETAIL_AREA>? entity)
         {
             // The null-conditional keeps a missing body from throwing here and forwards null to
             // the base helper instead.

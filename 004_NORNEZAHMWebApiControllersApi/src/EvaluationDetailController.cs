@@ -101,7 +101,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回修改结果</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATION_DETAIL>? entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_DETAIL>? entity)
         {
             // When the body is missing, entity?.Data evaluates to null and the base helper
             // receives null instead of this line throwing.

@@ -102,7 +102,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回修改结果</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATION_DETAIL_IDENTIFYING>? entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_DETAIL_IDENTIFYING>? entity)
         {
             // If the request body is missing, entity?.Data is null, so the base helper receives
             // null rather than this line throwing.

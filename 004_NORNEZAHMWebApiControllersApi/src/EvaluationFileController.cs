@@ -102,7 +102,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回修改结果</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_EVALUATION_FILE>? entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_FILE>? entity)
         {
             // The null-conditional passes null to the base helper when the body is missing, rather
             // than throwing NullReferenceException in this method.

@@ -385,7 +385,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <param name="entity">更新模型</param>
         /// <returns>批量编辑</returns>
         [HttpPost, Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody]BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody]NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_EVALUATION_PLAN> entity)
         {
             return WitBantchUpdate(entities: entity.Data);
         }

@@ -112,7 +112,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回更新结果成功True，失败False</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_HAZARD_TASK_AREA> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_AREA> entity)
         {
             // A missing or empty request body leaves entity null, so the null-conditional passes
             // null rather than throwing here; the base helper receives null Data in that case.

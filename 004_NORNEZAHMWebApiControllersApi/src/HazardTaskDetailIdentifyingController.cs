@@ -113,7 +113,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回更新结果成功True，失败False</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_DETAIL_IDENTIFYING> entity)
         {
             // An absent or empty request body leaves entity null, and the null-conditional then
             // passes null Data to the base helper instead of throwing here. Each verification

@@ -112,7 +112,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回更新结果成功True，失败False</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_HAZARD_TASK_DETAIL_USER> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_DETAIL_USER> entity)
         {
             // If the body is missing or empty, entity is null and the null-conditional passes null
             // Data to the base helper rather than throwing here. Each surveyor row is updated when

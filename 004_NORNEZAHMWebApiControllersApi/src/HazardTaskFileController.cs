@@ -112,7 +112,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         /// <returns>返回更新结果成功True，失败False</returns>
         [HttpPost]
         [Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_HM_HAZARD_TASK_FILE> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_HM_HAZARD_TASK_FILE> entity)
         {
             // A missing or empty body leaves entity null, so the null-conditional hands null Data
             // to the base helper instead of throwing here. Each file record is updated when its ID

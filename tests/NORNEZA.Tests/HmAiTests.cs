@@ -1,6 +1,7 @@
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.Tests
 {
@@ -163,7 +164,7 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(id, "SaveAndNotify")))["IsSuccessful"]);
             var edit = (JObject)(await Post(tenant, api + "GetEdit", ById(id)))["Data"];
-            Assert.Equal(3, (int)edit["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)edit["IS_PUBLISH"]);
             Assert.Equal(2, ((JArray)edit["Nav_Details"]).Count);
             Assert.Equal(2, ((JArray)edit["Nav_CrucialAnalysisPerson"]).Count);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM115'", id.ToString(), UserA));
@@ -172,14 +173,14 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await Post(tenant, api + "IdentityUpdate", new { ID = id }, UserA))["IsSuccessful"]);
             Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
             Assert.True((bool)(await Post(tenant, api + "IdentityUpdate", new { ID = id }, UserB))["IsSuccessful"]);
-            Assert.Equal(7, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Finish, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             var approveId = (string)Scalar(tenant, "SELECT ID FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM109'", id.ToString());
             Assert.NotNull(approveId);
 
             Assert.True((bool)(await Post(tenant, api + "RejectUpdate", new { ID = approveId, DATA_ID = id }))["IsSuccessful"]);
-            Assert.Equal(10, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Reject, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM110'", id.ToString(), UserA));
-            Assert.Equal(2, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
         }
 
         [Fact]
@@ -190,7 +191,7 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(id, null)))["IsSuccessful"]);
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(Guid.NewGuid(), null)))["IsSuccessful"]);
-            Assert.Equal(1, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Save, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK"));
 
             var page = await Post(tenant, api + "FullOrderPaged", new { OrgId = Org, Limit = 10, Include = new[] { "Nav_User" } });
@@ -198,7 +199,7 @@ namespace NORNEZA.Tests
             Assert.All((JArray)page["Data"], t => Assert.Equal("true", (string)t["PUBLISH"]));
 
             Assert.True((bool)(await Get(tenant, api + "PublishToIdentify?id=" + id))["IsSuccessful"]);
-            Assert.Equal(3, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND SOURCE_FORMCODE = 'HM115'", id.ToString()));
 
             var deleted = await Get(tenant, api + "FullDelete?id=" + id);

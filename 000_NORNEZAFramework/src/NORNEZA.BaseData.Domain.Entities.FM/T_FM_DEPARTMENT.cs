@@ -18,11 +18,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public string NAME { get; set; }
 
-        /// <summary>
-        /// PARENT_ID
-        /// </summary>
-        public Guid? PARENT_ID { get; set; }
-
         public Guid? CHARGE_USER_ID { get; set; }
 
 
@@ -83,17 +78,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         public Guid? USER_ID { get; set; }
 
-
-        /// <summary>
-        /// PARENT_ID
-        /// </summary>
-        public Guid? PARENT_ID { get; set; }
-
-
-        /// <summary>
-        /// CODE
-        /// </summary>
-        public string CODE { get; set; }
 
 
         /// <summary>

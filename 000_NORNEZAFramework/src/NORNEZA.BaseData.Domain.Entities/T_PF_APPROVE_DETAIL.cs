@@ -11,7 +11,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// APPROVE_ID
         /// </summary>
-        public Guid APPROVE_ID { get; set; }
+        public Guid? APPROVE_ID { get; set; }
 
 
         /// <summary>

@@ -16,10 +16,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// FILE_PATH
         /// </summary>
         public string FILE_PATH { get; set; }
-
-        /// <summary>
-        /// FILE_NAME
-        /// </summary>
-        public string FILE_NAME { get; set; }
     }
 }

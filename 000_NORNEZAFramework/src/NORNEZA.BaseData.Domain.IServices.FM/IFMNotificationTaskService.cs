@@ -63,10 +63,6 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime);
 
 
-        /// <summary>
-        /// 取待办并置为完成（不保存）
-        /// </summary>
-        T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId);
 
 
         /// <summary>

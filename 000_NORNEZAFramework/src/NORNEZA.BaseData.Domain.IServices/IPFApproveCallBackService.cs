@@ -11,7 +11,7 @@ namespace NORNEZA.BaseData.Domain.IServices
     public interface IPFApproveCallBackService : IDomainService
     {
         /// <summary>
-        /// 审批完毕的回调：callBackName 的审批（数据 id）置为审批完毕
+        /// 执行回调接口（程序中动作的路由，去掉 "api/"），以数据 id 调用；回调接口就是当前请求的动作时，该数据最近的审批置为审批完毕
         /// </summary>
         bool CallBack(string callBackName, string id);
 

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
@@ -23,15 +24,54 @@ namespace NORNEZA.BaseData.Services.DomainServices
             => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
 
 
-        public bool CallBack(string callBackName, string id)
+        /// <summary>
+        /// 执行回调接口：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，
+        /// 以数据 id 调用该动作；找不到接口或接口失败时返回 false。
+        /// 回调接口就是当前请求的动作时（审批待办直接进入该动作），不再调用自身，而是把该数据最近的审批置为审批完毕
+        /// </summary>
+        public bool CallBack(string callBackInterface, string dataId)
         {
-            var approve = LastApprove(Guid.Parse(id));
-            if (approve == null)
-                throw new BusinessException("审批不存在：" + callBackName);
-            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
-            Common.UpdateEntityNoCommit(approve);
-            Common.Commit();
-            return true;
+            var context = NORNEZA.Infrastructure.Api.HttpContext.Current;
+            var services = context?.RequestServices;
+            if (services == null || string.IsNullOrEmpty(callBackInterface))
+                return false;
+            var template = "api/" + callBackInterface.Trim('/');
+            if (string.Equals(context.Request.Path.Value?.Trim('/'), template, StringComparison.OrdinalIgnoreCase))
+            {
+                var approve = Guid.TryParse(dataId, out var key) ? LastApprove(key) : null;
+                if (approve == null)
+                    throw new BusinessException("审批不存在：" + callBackInterface);
+                approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+                Common.UpdateEntityNoCommit(approve);
+                Common.Commit();
+                return true;
+            }
+            var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+                .OfType<ControllerActionDescriptor>()
+                .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
+            var parameter = action?.MethodInfo.GetParameters();
+            if (parameter == null || parameter.Length != 1)
+                return false;
+            object argument = dataId;
+            if (parameter[0].ParameterType == typeof(Guid))
+            {
+                if (!Guid.TryParse(dataId, out var id))
+                    return false;
+                argument = id;
+            }
+            else if (parameter[0].ParameterType != typeof(string))
+                return false;
+            var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
+            var result = action.MethodInfo.Invoke(controller, new[] { argument });
+            switch (result)
+            {
+                case bool done:
+                    return done;
+                case JsonActionResult<bool> json:
+                    return json.IsSuccessful && json.Data;
+                default:
+                    return false;
+            }
         }
 
 
@@ -60,7 +100,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
             {
-                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
             }
             msg = approve.NAME;

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;

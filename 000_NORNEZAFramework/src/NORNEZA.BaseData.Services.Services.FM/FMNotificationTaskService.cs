@@ -75,12 +75,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
         }
 
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
-        {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
-        }
-
-
         public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
         {
             return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
@@ -113,14 +107,18 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
         {
-            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
         }
 
 
         public void NotificationTaskFinish(Guid taskId, Action action)
         {
-            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             action?.Invoke();
             CommonService.Commit();
         }
@@ -133,18 +131,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
         /// </summary>
         public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
             => startTime.Date.AddDays(2).AddSeconds(-1);
-
-
-        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
-        {
-            var task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
-            if (task == null)
-                throw new BusinessException("待办不存在：" + taskId);
-            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
-            task.TASK_DT = DateTime.Now;
-            task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
-            return task;
-        }
 
 
         public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)

@@ -29,6 +29,11 @@ namespace NORNEZA.Infrastructure.Api
             /// 当前请求的会话
             /// </summary>
             public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序目录（System.AppContext.BaseDirectory）
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
         }
 
         /// 抛出业务错误，错误码作为失败结果的消息
@@ -126,6 +131,12 @@ namespace NORNEZA.Infrastructure.Api
         protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
 
+
+        /// <summary>
+        /// 按条件取一条；isTracking 为 false 时与 true 相同地读取
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
 
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, false, includeChildren);
@@ -230,6 +241,12 @@ namespace NORNEZA.Infrastructure.Api
         }
 
 
+        /// <summary>
+        /// 物理删除这一行
+        /// </summary>
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(new[] { entity.ID }, true);
+
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
@@ -312,9 +329,6 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
             => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
-
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -353,17 +367,6 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
             => SafeExecute(func);
-
-        /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<TEntity>();
-                action(result);
-                return result;
-            });
 
 
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
@@ -404,8 +407,6 @@ namespace NORNEZA.Infrastructure.Api
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
-
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
 
 
@@ -427,5 +428,7 @@ namespace NORNEZA.Infrastructure.Api
 
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
     }
 }

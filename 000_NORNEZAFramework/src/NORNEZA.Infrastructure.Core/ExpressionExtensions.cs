@@ -11,31 +11,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 两个条件同时成立；另一个条件为 null 时返回原条件
         /// </summary>
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-        {
-            if (right == null)
-                return left;
-            if (left == null)
-                return right;
-            var parameter = left.Parameters[0];
-            var body = new ReplaceParameter(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, body), parameter);
-        }
-
-        private class ReplaceParameter : ExpressionVisitor
-        /// 两个条件同时满足
-        /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
-        {
-            var parameter = left.Parameters[0];
-            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(Expression.AndAlso(left.Body, body), parameter);
-    /// 查询条件的组合
-    /// </summary>
-    public static class ExpressionExtensions
-    {
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.AndAlso);
 
+        /// <summary>
+        /// 任一条件成立；另一个条件为 null 时返回原条件
+        /// </summary>
         public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.OrElse);
 
@@ -43,8 +23,9 @@ namespace NORNEZA.Infrastructure.Core
         {
             if (left == null) return right;
             if (right == null) return left;
-            var body = new ParameterReplacer(right.Parameters[0], left.Parameters[0]).Visit(right.Body);
-            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), left.Parameters);
+            var parameter = left.Parameters[0];
+            var body = new ParameterReplacer(right.Parameters[0], parameter).Visit(right.Body);
+            return Expression.Lambda<Func<T, bool>>(merge(left.Body, body), parameter);
         }
 
         private class ParameterReplacer : ExpressionVisitor
@@ -52,14 +33,14 @@ namespace NORNEZA.Infrastructure.Core
             private readonly ParameterExpression from;
             private readonly ParameterExpression to;
 
-            public ReplaceParameter(ParameterExpression from, ParameterExpression to)
             public ParameterReplacer(ParameterExpression from, ParameterExpression to)
             {
                 this.from = from;
                 this.to = to;
             }
 
-            protected override Expression VisitParameter(ParameterExpression node) => node == from ? to : base.VisitParameter(node);
+            protected override Expression VisitParameter(ParameterExpression node)
+                => node == from ? to : base.VisitParameter(node);
         }
     }
 }

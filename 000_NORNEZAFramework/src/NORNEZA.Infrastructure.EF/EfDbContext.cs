@@ -59,7 +59,8 @@ namespace NORNEZA.Infrastructure.EF
                     if (key != null)
                     {
                         // 对方以 [InverseProperty] 指向本导航的集合为其反向导航
-                        var inverse = nav.PropertyType.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<InversePropertyAttribute>()?.Property == nav.Name);
+                        var inverse = nav.PropertyType.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<InversePropertyAttribute>()?.Property == nav.Name
+                            && p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments()[0] == type);
                         modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                     }
                 }

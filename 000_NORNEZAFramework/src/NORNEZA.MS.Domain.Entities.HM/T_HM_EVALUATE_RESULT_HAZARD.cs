@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.PF;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;

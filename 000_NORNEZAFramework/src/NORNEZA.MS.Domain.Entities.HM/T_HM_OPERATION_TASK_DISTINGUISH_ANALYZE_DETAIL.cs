@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;

@@ -14,6 +14,11 @@ namespace NORNEZA.MS.Domain.Entities.PF
         /// </summary>
         public string CODE { get; set; }
 
+        /// <summary>
+        /// 部门层级
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
+
 
         /// <summary>
         /// Nav_ApproveDeparts

@@ -25,5 +25,20 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已读
         /// </summary>
         已读 = 3,
+
+        /// <summary>
+        /// 待处理（未办理）
+        /// </summary>
+        Pending = 0,
+
+        /// <summary>
+        /// 期限内已处理
+        /// </summary>
+        HaveInHand = 1,
+
+        /// <summary>
+        /// 超过期限处理
+        /// </summary>
+        OverTask = 2,
     }
 }

@@ -13,5 +13,10 @@ namespace NORNEZA.MS.Domain.Enums
         /// 否
         /// </summary>
         Disable = 1,
+
+        /// <summary>
+        /// 正常（启用）
+        /// </summary>
+        Normal = 0,
     }
 }

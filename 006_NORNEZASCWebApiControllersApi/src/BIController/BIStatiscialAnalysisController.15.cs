@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.PF;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

@@ -22,7 +22,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 			return SafeExecute((Func<List<T_FM_DEPARTMENT_COMPLETION_SORT>>)(() =>
 			{
 				List<T_FM_DEPARTMENT_COMPLETION_SORT> list = new List<T_FM_DEPARTMENT_COMPLETION_SORT>();
-                var models = GetEntities<T_FM_DEPARTMENT_COMPLETION>(t => true , new BaseFilter(filter.OrgId),null);
+                var models = GetEntities<T_FM_DEPARTMENT_COMPLETION>(t => true , new BaseFilter(filter.OrgId),(string[])null);
 
 				// Keyword matches the department name exactly, not as a substring.
 				if (!string.IsNullOrEmpty(filter.Keyword))
