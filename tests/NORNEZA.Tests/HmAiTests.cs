@@ -208,5 +208,159 @@ namespace NORNEZA.Tests
             Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_ANALYSIS_PERSON WHERE CRUCIAL_TASK_ANALYSIS_ID = $0", id.ToString()));
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_TASK_ANALYSIS"));
         }
+
+        /// <summary>
+        /// The approval template of formCode: one step whose approver is user.
+        /// </summary>
+        private void Template(string tenant, string formCode, string user)
+        {
+            var temp = Guid.NewGuid();
+            Insert(tenant, "T_PF_APPROVE_TEMP", new Dictionary<string, object> { ["ID"] = temp, ["CODE"] = formCode, ["NAME"] = formCode, ["ORG_ID"] = Org.ToUpperInvariant() });
+            Insert(tenant, "T_PF_APPROVE_TEMP_DETAIL", new Dictionary<string, object> { ["ID"] = Guid.NewGuid(), ["APPROVE_TEMP_ID"] = temp, ["NAME"] = "审核", ["NUM"] = 1, ["DEFAULT_APPROVE_USER_ID"] = user.ToUpperInvariant(), ["ORG_ID"] = Org.ToUpperInvariant() });
+        }
+
+        [Fact]
+        public async Task HazardRecordIsConfirmedByItsUsersApprovedAndRejectedWithItsReason()
+        {
+            var tenant = await TenantWithUsersAsync();
+            Template(tenant, "HM100", UserB);
+            var api = "api/HM/HazardRecord/";
+            var id = Guid.NewGuid();
+            var record = new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", NOTE_TAKER_ID = Me,
+                Nav_Users = new[] { new { ID = Guid.NewGuid(), RECORD_ID = id, USER_ID = Me, DEAL_STATUS = 1 }, new { ID = Guid.NewGuid(), RECORD_ID = id, USER_ID = UserA, DEAL_STATUS = 0 } },
+                Nav_Details = new[] { new { ID = Guid.NewGuid(), RECORD_ID = id, HAZARD_POSITION = "粉碎车间" }, new { ID = Guid.NewGuid(), RECORD_ID = id, HAZARD_POSITION = "包装车间" } },
+            };
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", record))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", id.ToString()));
+            var taskA = (string)Scalar(tenant, "SELECT ID FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM099_SHOWPRINT'", id.ToString(), UserA);
+            Assert.NotNull(taskA);
+
+            // only a user who has not confirmed yet is asked
+            Assert.True((bool)(await Post(tenant, api + "GetHazardRecord", new { ID = id }, UserA))["Data"]);
+            Assert.False((bool)(await Post(tenant, api + "GetHazardRecord", new { ID = id }, UserB))["Data"]);
+
+            Assert.True((bool)(await Post(tenant, api + "PersonalAgree", new { ID = id, TaskID = taskA }, UserA))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Finish, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.NotEqual(0L, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE ID = $0", taskA));
+            var approveId = (string)Scalar(tenant, "SELECT ID FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM100'", id.ToString());
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", approveId, UserB));
+
+            var reject = new { ID = approveId, DATA_ID = id, Nav_ApproveDetails = new[] { new { CONTEXT = "接触人数不全" } } };
+            Assert.True((bool)(await Post(tenant, api + "RejectUpdate", reject, UserB))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Reject, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND NOTICE_TITLE = '职业危害辨识记录-驳回'", id.ToString(), Me));
+            Assert.Equal(0, Count(tenant, "SELECT DEAL_STATUS FROM T_HM_HAZARD_RECORD_USER WHERE RECORD_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
+            Assert.Equal("李四驳回，内容：接触人数不全", (string)(await Post(tenant, api + "GetRejectContent", new { ID = id }))["Data"]);
+            // a reject of an approval that does not exist is refused
+            Assert.Equal("驳回失败！", (string)(await Post(tenant, api + "RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() }, UserB))["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task EvaluationPlanGoesToTheLeadersWhoAgreeOrSendItBack()
+        {
+            var tenant = await TenantWithUsersAsync();
+            Template(tenant, "HM043", UserB);
+            var api = "api/HM/EvaluationPlan/";
+            object Plan(Guid id, string deputy) => new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", EVALUATION_DATE = "2026-03-01", DEPUTY_GROUP_LEADER_ID = deputy, GROUP_LEADER_ID = UserB,
+                Nav_Details = new[]
+                {
+                    new { ID = Guid.NewGuid(), PLAN_ID = id, CHARGE_USER_ID = UserA, START_TIME = "2026-03-02", END_TIME = "2026-03-05", Nav_Areas = new[] { new { ID = Guid.NewGuid() } } },
+                    new { ID = Guid.NewGuid(), PLAN_ID = id, CHARGE_USER_ID = UserB, START_TIME = "2026-03-03", END_TIME = "2026-03-06", Nav_Areas = new[] { new { ID = Guid.NewGuid() } } },
+                },
+            };
+            Assert.Equal("组长或副组长未填写", (string)(await Post(tenant, api + "FullUpdate", Plan(Guid.NewGuid(), null)))["ErrorMessage"]);
+
+            var id = Guid.NewGuid();
+            var saved = await Post(tenant, api + "FullUpdate", Plan(id, UserA));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal((int)FOPreMeetingStatusEnum.STATUS_9, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND NOTICE_TITLE = '2026年度风险评价计划审核表'", id.ToString(), UserA));
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATION_DETAIL_AREA"));
+            Assert.True((bool)(await Post(tenant, api + "GetEvaluationPlan", new { ID = id }, UserA))["Data"]);
+            Assert.False((bool)(await Post(tenant, api + "GetEvaluationPlan", new { ID = id }, Me))["Data"]);
+
+            // the deputy agrees: the leader gets the review
+            Assert.True((bool)(await Post(tenant, api + "ChargeUserAgree", new { ID = id, CHECK_STATUS = 1 }, UserA))["IsSuccessful"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", id.ToString(), UserB));
+            // the leader sends it back without an opinion: refused; with one: back to its author
+            Assert.Equal("驳回时,请填写审核意见!", (string)(await Post(tenant, api + "ChargeUserAgree", new { ID = id, CHECK_STATUS = 0 }, UserB))["ErrorMessage"]);
+            Assert.True((bool)(await Post(tenant, api + "ChargeUserAgree", new { ID = id, CHECK_STATUS = 0, AUDIT_OPINION = "时间太紧" }, UserB))["IsSuccessful"]);
+            var plan = (await Post(tenant, api + "Get", ById(id)))["Data"];
+            Assert.Equal((int)FOPreMeetingStatusEnum.STATUS_11, (int)plan["STATUS"]);
+            Assert.Equal("时间太紧", (string)plan["AUDIT_OPINION"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM043'", id.ToString(), Me));
+
+            // the persons in charge sign in; the last one closes the plan with its approval
+            Assert.True((bool)(await Post(tenant, api + "GetUserDealStatus", new { ID = id }, UserA))["Data"]);
+            Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserA))["IsSuccessful"]);
+            Assert.False((bool)(await Post(tenant, api + "GetUserDealStatus", new { ID = id }, UserA))["Data"]);
+            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
+            Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM043'", id.ToString()));
+            Assert.Equal((int)FOPreMeetingStatusEnum.STATUS_9, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+        }
+
+        [Fact]
+        public async Task RiskImportFromExcelIsCountedByAreaAndLevel()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = workbook.CreateSheet("风险");
+            string[][] rows =
+            {
+                new[] { "区域", "辨识对象", "设备", "岗位", "风险源", "类型", "部位", "L", "E", "C", "D", "等级", "工程", "管理", "个体", "教育", "应急", "层级", "责任部门", "责任岗位" },
+                new[] { "一号区", "设备设施", "泵、阀", "巡检工", "泄漏", "物理", "", "3", "6", "7", "126", "较大风险", "围堰", "巡检", "", "", "", "车间级", "", "" },
+                new[] { "一号区", "作业活动", "", "巡检工", "高处坠落", "物理", "", "1", "6", "3", "18", "低风险", "", "", "安全带", "", "", "班组级", "", "" },
+                new[] { "二号区", "设备设施", "泵", "", "爆炸", "化学", "", "6", "6", "40", "1440", "重大风险", "", "", "", "", "预案", "公司级", "", "" },
+            };
+            for (var r = 0; r < rows.Length; r++)
+            {
+                var row = sheet.CreateRow(r);
+                for (var c = 0; c < rows[r].Length; c++)
+                    row.CreateCell(c).SetCellValue(rows[r][c]);
+            }
+            using var excel = new MemoryStream();
+            workbook.Write(excel, true);
+            var form = new MultipartFormDataContent { { new StringContent(Org), "OrgId" }, { new ByteArrayContent(excel.ToArray()), "file", "risks.xlsx" } };
+            var request = program.Request(HttpMethod.Post, tenant, "api/HM/EvaluateRisk/GetImportData");
+            request.Content = form;
+            var imported = JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
+            Assert.True((bool)imported["IsSuccessful"], imported.ToString());
+            Assert.Equal("导入成功！", (string)imported["Data"]["Data"]);
+            Assert.Equal(3, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK"));
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_RISK_AREA"));
+            Assert.Equal(3, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_EQUIPMENT"));
+
+            var counts = (JArray)(await Post(tenant, "api/HM/EvaluateRisk/getRiskLevelCountData", new { OrgId = Org }))["Data"]["RISKLEVELCOUNTS"];
+            var one = counts.Single(t => (string)t["NAME"] == "一号区");
+            Assert.Equal(new[] { 2, 0, 1, 0, 1 }, new[] { (int)one["LEVEL"], (int)one["LEVEL1"], (int)one["LEVEL2"], (int)one["LEVEL3"], (int)one["LEVEL4"] });
+            Assert.Equal(1, (int)counts.Single(t => (string)t["NAME"] == "二号区")["LEVEL"]);
+
+            // an upload without rows is refused
+            var empty = new XSSFEmpty();
+            request = program.Request(HttpMethod.Post, tenant, "api/HM/EvaluateRisk/GetImportData");
+            request.Content = new MultipartFormDataContent { { new StringContent(Org), "OrgId" }, { new ByteArrayContent(empty.Bytes), "file", "empty.xlsx" } };
+            Assert.Equal("未获取到导入数据", (string)JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync())["ErrorMessage"]);
+        }
+
+        private class XSSFEmpty
+        {
+            public byte[] Bytes
+            {
+                get
+                {
+                    var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+                    workbook.CreateSheet("风险").CreateRow(0).CreateCell(0).SetCellValue("区域");
+                    using var stream = new MemoryStream();
+                    workbook.Write(stream, true);
+                    return stream.ToArray();
+                }
+            }
+        }
     }
 }

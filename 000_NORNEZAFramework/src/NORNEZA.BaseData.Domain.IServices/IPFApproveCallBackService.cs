@@ -17,7 +17,7 @@ namespace NORNEZA.BaseData.Domain.IServices
 
 
         /// <summary>
-        /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办（不保存）
+        /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办，并保存
         /// </summary>
         bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg);
 

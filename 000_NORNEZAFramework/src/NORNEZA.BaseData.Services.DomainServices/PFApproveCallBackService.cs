@@ -103,6 +103,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
             }
+            // 驳回即保存：有的调用方随后再保存这些对象，有的不再保存
+            Common.UpdateEntityNoCommit(approve);
+            foreach (var detail in details)
+                Common.UpdateEntityNoCommit(detail);
+            if (task != null)
+                Common.UpdateEntityNoCommit(task);
+            Common.Commit();
             msg = approve.NAME;
             return true;
         }
