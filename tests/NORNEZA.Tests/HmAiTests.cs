@@ -65,7 +65,7 @@ namespace NORNEZA.Tests
             using var command = connection.CreateCommand();
             command.CommandText = sql;
             for (var i = 0; i < args.Length; i++)
-                command.Parameters.AddWithValue("$" + i, args[i] is string text && Guid.TryParse(text, out var g) ? g.ToString().ToUpperInvariant() : args[i]);
+                command.Parameters.AddWithValue("$" + i, args[i] is string text && Guid.TryParse(text, out var g) ? g.ToString() : args[i]);
             return command.ExecuteScalar();
         }
 
@@ -76,7 +76,7 @@ namespace NORNEZA.Tests
             using var command = connection.CreateCommand();
             command.CommandText = sql;
             for (var i = 0; i < args.Length; i++)
-                command.Parameters.AddWithValue("$" + i, args[i] is string text && Guid.TryParse(text, out var g) ? g.ToString().ToUpperInvariant() : args[i]);
+                command.Parameters.AddWithValue("$" + i, args[i] is string text && Guid.TryParse(text, out var g) ? g.ToString() : args[i]);
             return (long)command.ExecuteScalar();
         }
 
@@ -86,7 +86,7 @@ namespace NORNEZA.Tests
         private async Task<string> TenantWithUsersAsync()
         {
             var tenant = await program.MigratedTenantAsync();
-            Insert(tenant, "T_FM_DEPARTMENT", new Dictionary<string, object> { ["ID"] = Dept.ToUpperInvariant(), ["NAME"] = "安环部", ["ORG_ID"] = Org.ToUpperInvariant() });
+            Insert(tenant, "T_FM_DEPARTMENT", new Dictionary<string, object> { ["ID"] = Dept, ["NAME"] = "安环部", ["ORG_ID"] = Org });
             User(tenant, Me, "tester", Dept);
             User(tenant, UserA, "张三", Dept);
             User(tenant, UserB, "李四", Dept);
@@ -112,12 +112,12 @@ namespace NORNEZA.Tests
             using var command = connection.CreateCommand();
             command.CommandText = "INSERT INTO " + table + " (" + string.Join(",", row.Keys) + ") VALUES (" + string.Join(",", row.Keys.Select(k => "$" + k)) + ")";
             foreach (var pair in row)
-                command.Parameters.AddWithValue("$" + pair.Key, pair.Value is Guid g ? g.ToString().ToUpperInvariant() : pair.Value ?? DBNull.Value);
+                command.Parameters.AddWithValue("$" + pair.Key, pair.Value is Guid g ? g.ToString() : pair.Value ?? DBNull.Value);
             command.ExecuteNonQuery();
         }
 
         private void User(string tenant, string id, string name, string department = null)
-            => Insert(tenant, "T_FM_USER", new Dictionary<string, object> { ["ID"] = id.ToUpperInvariant(), ["NAME"] = name, ["ORG_ID"] = Org.ToUpperInvariant(), ["DEPARTMENT_ID"] = department?.ToUpperInvariant() });
+            => Insert(tenant, "T_FM_USER", new Dictionary<string, object> { ["ID"] = id, ["NAME"] = name, ["ORG_ID"] = Org, ["DEPARTMENT_ID"] = department });
 
         private static object ById(object id) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id } } } };
 
@@ -163,7 +163,9 @@ namespace NORNEZA.Tests
 
             var id = Guid.NewGuid();
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(id, "SaveAndNotify")))["IsSuccessful"]);
-            var edit = (JObject)(await Post(tenant, api + "GetEdit", ById(id)))["Data"];
+            var got = await Post(tenant, api + "GetEdit", ById(id));
+            Assert.True((bool)got["IsSuccessful"], got.ToString());
+            var edit = (JObject)got["Data"];
             Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)edit["IS_PUBLISH"]);
             Assert.Equal(2, ((JArray)edit["Nav_Details"]).Count);
             Assert.Equal(2, ((JArray)edit["Nav_CrucialAnalysisPerson"]).Count);
@@ -204,9 +206,10 @@ namespace NORNEZA.Tests
 
             var deleted = await Get(tenant, api + "FullDelete?id=" + id);
             Assert.True((bool)deleted["IsSuccessful"], deleted.ToString());
-            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_TASK_DETAIL WHERE CRUCIAL_TASK_ANALYSIS_ID = $0", id.ToString()));
-            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_ANALYSIS_PERSON WHERE CRUCIAL_TASK_ANALYSIS_ID = $0", id.ToString()));
-            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_TASK_ANALYSIS"));
+            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_TASK_DETAIL WHERE CRUCIAL_TASK_ANALYSIS_ID = $0 AND IS_DELETED = 0", id.ToString()));
+            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_ANALYSIS_PERSON WHERE CRUCIAL_TASK_ANALYSIS_ID = $0 AND IS_DELETED = 0", id.ToString()));
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_CRUCIAL_ANALYSIS_FILE WHERE IS_DELETED = 0")); // the other analysis keeps its file
+            Assert.Single((JArray)(await Post(tenant, api + "Entities", new { }))["Data"]);
         }
 
         /// <summary>
@@ -215,8 +218,8 @@ namespace NORNEZA.Tests
         private void Template(string tenant, string formCode, string user)
         {
             var temp = Guid.NewGuid();
-            Insert(tenant, "T_PF_APPROVE_TEMP", new Dictionary<string, object> { ["ID"] = temp, ["CODE"] = formCode, ["NAME"] = formCode, ["ORG_ID"] = Org.ToUpperInvariant() });
-            Insert(tenant, "T_PF_APPROVE_TEMP_DETAIL", new Dictionary<string, object> { ["ID"] = Guid.NewGuid(), ["APPROVE_TEMP_ID"] = temp, ["NAME"] = "审核", ["NUM"] = 1, ["DEFAULT_APPROVE_USER_ID"] = user.ToUpperInvariant(), ["ORG_ID"] = Org.ToUpperInvariant() });
+            Insert(tenant, "T_PF_APPROVE_TEMP", new Dictionary<string, object> { ["ID"] = temp, ["CODE"] = formCode, ["NAME"] = formCode, ["ORG_ID"] = Org });
+            Insert(tenant, "T_PF_APPROVE_TEMP_DETAIL", new Dictionary<string, object> { ["ID"] = Guid.NewGuid(), ["APPROVE_TEMP_ID"] = temp, ["NAME"] = "审核", ["NUM"] = 1, ["DEFAULT_APPROVE_USER_ID"] = user, ["ORG_ID"] = Org });
         }
 
         [Fact]

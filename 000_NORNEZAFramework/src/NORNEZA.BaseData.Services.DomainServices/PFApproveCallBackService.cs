@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
@@ -25,33 +24,57 @@ namespace NORNEZA.BaseData.Services.DomainServices
 
 
         /// <summary>
-        /// 执行回调接口：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，
-        /// 以数据 id 调用该动作；找不到接口或接口失败时返回 false。
-        /// 回调接口就是当前请求的动作时（审批待办直接进入该动作），不再调用自身，而是把该数据最近的审批置为审批完毕
+        /// 正在执行的回调接口（防止接口内再次回调自身）
         /// </summary>
-        public bool CallBack(string callBackInterface, string dataId)
+        private static readonly System.Threading.AsyncLocal<HashSet<string>> running = new System.Threading.AsyncLocal<HashSet<string>>();
+
+        /// <summary>
+        /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
+        /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
+        /// </summary>
+        public bool CallBack(string callBackName, string id)
         {
-            var context = NORNEZA.Infrastructure.Api.HttpContext.Current;
-            var services = context?.RequestServices;
-            if (services == null || string.IsNullOrEmpty(callBackInterface))
-                return false;
-            var template = "api/" + callBackInterface.Trim('/');
-            if (string.Equals(context.Request.Path.Value?.Trim('/'), template, StringComparison.OrdinalIgnoreCase))
+            var key = (callBackName ?? string.Empty).Trim('/');
+            var current = NORNEZA.Infrastructure.Api.HttpContext.Current?.Request.Path.Value?.Trim('/');
+            var set = running.Value ?? (running.Value = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            if (key.Length > 0 && !set.Contains(key) && !string.Equals(current, "api/" + key, StringComparison.OrdinalIgnoreCase))
             {
-                var approve = Guid.TryParse(dataId, out var key) ? LastApprove(key) : null;
-                if (approve == null)
-                    throw new BusinessException("审批不存在：" + callBackInterface);
-                approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
-                Common.UpdateEntityNoCommit(approve);
-                Common.Commit();
-                return true;
+                set.Add(key);
+                try
+                {
+                    var result = InvokeAction(key, id);
+                    if (result.HasValue)
+                        return result.Value;
+                }
+                finally
+                {
+                    set.Remove(key);
+                }
             }
+            var approve = LastApprove(Guid.Parse(id));
+            if (approve == null)
+                return false;
+            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+            Common.UpdateEntityNoCommit(approve);
+            Common.Commit();
+            return true;
+        }
+
+        /// <summary>
+        /// 以数据 id 调用路由为 api/key 的动作；没有这样的动作时为 null
+        /// </summary>
+        private static bool? InvokeAction(string key, string dataId)
+        {
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null)
+                return null;
+            var template = "api/" + key;
             var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
                 .OfType<ControllerActionDescriptor>()
                 .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
             var parameter = action?.MethodInfo.GetParameters();
             if (parameter == null || parameter.Length != 1)
-                return false;
+                return null;
             object argument = dataId;
             if (parameter[0].ParameterType == typeof(Guid))
             {
@@ -60,10 +83,9 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 argument = id;
             }
             else if (parameter[0].ParameterType != typeof(string))
-                return false;
+                return null;
             var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
-            var result = action.MethodInfo.Invoke(controller, new[] { argument });
-            switch (result)
+            switch (action.MethodInfo.Invoke(controller, new[] { argument }))
             {
                 case bool done:
                     return done;

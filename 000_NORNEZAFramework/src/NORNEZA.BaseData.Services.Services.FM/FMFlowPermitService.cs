@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;

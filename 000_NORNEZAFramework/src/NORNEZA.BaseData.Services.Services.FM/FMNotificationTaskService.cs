@@ -75,6 +75,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
         }
 
 
+
         public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
         {
             return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
@@ -131,6 +132,18 @@ namespace NORNEZA.BaseData.Services.Services.FM
         /// </summary>
         public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
             => startTime.Date.AddDays(2).AddSeconds(-1);
+
+
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
+        {
+            var task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+            task.TASK_DT = DateTime.Now;
+            task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
+            return task;
+        }
 
 
         public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)

@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Entities.PF;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;

@@ -1,18 +1,37 @@
-namespace NORNEZA.MS.Domain.Enums
+namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 待办状态
+    /// 通知任务状态
     /// </summary>
     public enum FMNoticeStatusEnum
     {
+        /// <summary>
+        /// 期限内已处理
+        /// </summary>
+        HaveInHand = 1,
+
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        Pending = 0,
+
+        /// <summary>
+        /// 超过期限处理
+        /// </summary>
+        OverTask = 2,
+
         未办理 = 0,
+
         已办理 = 1,
+
         超过期限 = 2,
+
 
         /// <summary>
         /// 已完成
         /// </summary>
         已完成 = 1,
+
 
 
         /// <summary>
@@ -21,24 +40,10 @@ namespace NORNEZA.MS.Domain.Enums
         已完成超时 = 2,
 
 
+
         /// <summary>
         /// 已读
         /// </summary>
         已读 = 3,
-
-        /// <summary>
-        /// 待处理（未办理）
-        /// </summary>
-        Pending = 0,
-
-        /// <summary>
-        /// 期限内已处理
-        /// </summary>
-        HaveInHand = 1,
-
-        /// <summary>
-        /// 超过期限处理
-        /// </summary>
-        OverTask = 2,
     }
 }

@@ -1,23 +1,27 @@
 using NORNEZA.Infrastructure.Core;
 
-namespace NORNEZA.MS.Domain.Entities.PF
+namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_APPROVAL_ROLE】
+    /// T_PF_APPROVAL_ROLE
     /// </summary>
     public class T_PF_APPROVAL_ROLE : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
         public string NAME { get; set; }
+
+
+        /// <summary>
+        /// 部门类型
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
 
         /// <summary>
         /// CODE
         /// </summary>
         public string CODE { get; set; }
-
-        /// <summary>
-        /// 部门层级
-        /// </summary>
-        public int DEPARTMENT_TYPE { get; set; }
 
 
         /// <summary>

@@ -1,22 +1,23 @@
-namespace NORNEZA.MS.Domain.Enums
+namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 是否状态
+    /// 停用状态
     /// </summary>
     public enum WFDisableStatusEnum
     {
         /// <summary>
-        /// 是
+        /// 正常
         /// </summary>
-        Enable = 0,
+        Normal = 0,
+
+        /// <summary>
+        /// 停用
+        /// </summary>
+        Enable = 1,
+
         /// <summary>
         /// 否
         /// </summary>
         Disable = 1,
-
-        /// <summary>
-        /// 正常（启用）
-        /// </summary>
-        Normal = 0,
     }
 }
