@@ -365,5 +365,58 @@ namespace NORNEZA.Tests
                 }
             }
         }
+
+        [Fact]
+        public async Task HazardTaskSignInsMakeTheHazardRecordsOfTheirAreas()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var area = Guid.NewGuid().ToString();
+            var dust = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_RISK_AREA", new Dictionary<string, object> { ["ID"] = area, ["NAME"] = "一号区", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_RISK_AREA", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["NAME"] = "二号区", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_IDENTIFYING", new Dictionary<string, object> { ["ID"] = dust, ["NAME"] = "粉尘", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_EVALUATE_HAZARD", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["AREA_ID"] = area, ["IDENTIFYING_ID"] = dust, ["HAZARD_POSITION"] = "破碎机", ["EXPOSURE_NUMBER"] = 3, ["ORG_ID"] = Org });
+            var api = "api/HM/HazardTask/";
+            var id = Guid.NewGuid();
+            object Detail(string user)
+            {
+                var detail = Guid.NewGuid();
+                return new
+                {
+                    ID = detail, TASK_ID = id, AREA_ID = area, USER_ID = user, RECORD_USER_ID = user,
+                    Nav_Users = new[] { new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, USER_ID = user } },
+                    Nav_Identifyings = new[] { new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, IDENTIFYING_ID = dust } },
+                };
+            }
+            var task = new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", LIABLE_USER_ID = Me,
+                Nav_Areas = new[] { new { ID = Guid.NewGuid(), TASK_ID = id, AREA_ID = area } },
+                Nav_Identifyings = new[] { new { ID = Guid.NewGuid(), TASK_ID = id, IDENTIFYING_ID = dust } },
+                Nav_Detail = new[] { Detail(UserA), Detail(UserB) },
+            };
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", task))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM102'", id.ToString()));
+            var areas = await Post(tenant, api + "OrderPagedArea", new { Parameter1 = id.ToString(), PageIndex = 1, Limit = 10 });
+            Assert.Equal("一号区", (string)((JArray)areas["Data"]).Single()["NAME"]);
+            Assert.Equal(2, (int)(await Post(tenant, api + "OrderPagedArea", new { PageIndex = 1, Limit = 10 }))["TotalCount"]);
+
+            Assert.True((bool)(await Post(tenant, api + "GetUserDealStatus", new { ID = id }, UserA))["Data"]);
+            Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserA))["IsSuccessful"]);
+            Assert.False((bool)(await Post(tenant, api + "GetUserDealStatus", new { ID = id }, UserA))["Data"]);
+            var recordId = (string)Scalar(tenant, "SELECT ID FROM T_HM_HAZARD_RECORD WHERE NOTE_TAKER_ID = $0", UserA);
+            var record = (await Post(tenant, "api/HM/HazardRecord/Get", ById(recordId)))["Data"];
+            Assert.Equal("一号区", (string)record["AREAS"]);
+            Assert.Equal("粉尘", (string)record["IDENTIFYINGS"]);
+            Assert.Equal("破碎机", (string)Scalar(tenant, "SELECT HAZARD_POSITION FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", recordId));
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM100'", recordId, UserA));
+            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+
+            // the last one to sign in finishes the task
+            Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_HAZARD_RECORD"));
+            Assert.Equal((int)FOPreMeetingStatusEnum.Finish, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+        }
     }
 }
