@@ -418,5 +418,56 @@ namespace NORNEZA.Tests
             Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_HAZARD_RECORD"));
             Assert.Equal((int)FOPreMeetingStatusEnum.Finish, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
         }
+
+        [Fact]
+        public async Task EvaluateResultIsSubmittedReadWithItsMeasuresAndItsNewRisksTakenIn()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var area = Guid.NewGuid().ToString();
+            var equipment = Guid.NewGuid().ToString();
+            var measure = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_RISK_AREA", new Dictionary<string, object> { ["ID"] = area, ["NAME"] = "一号区", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_IDENTIFYING", new Dictionary<string, object> { ["ID"] = equipment, ["NAME"] = "设备设施", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_IDENTIFYING", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["NAME"] = "作业活动", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_ENGINEERING_MEASURES", new Dictionary<string, object> { ["ID"] = measure, ["NAME"] = "围堰", ["ORG_ID"] = Org });
+            var api = "api/HM/EvaluateResult/";
+            var id = Guid.NewGuid();
+            object Result(bool withMeasures)
+            {
+                var added = Guid.NewGuid();
+                return new
+                {
+                    ID = id, ORG_ID = Org, EVALUATE_TYPE = (int)HMRiskTypeEnmu.RISK, PUBLISH = "SaveAndNotify",
+                    Nav_Risks = new object[]
+                    {
+                        new
+                        {
+                            ID = added, EVALUATE_RESULT_ID = id, NAME = "泄漏", AREA_ID = area, IDENTIFYING_ID = equipment, MODIFY_TYPE = (int)HMModifyEnum.ADD, EVALUATE_SCORE = 126,
+                            Nav_EvaluateRiskEngineeringMeasures = withMeasures ? new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = added, ENGINEERING_MEASURES_ID = measure } } : null,
+                        },
+                        new { ID = Guid.NewGuid(), EVALUATE_RESULT_ID = id, NAME = "噪声", AREA_ID = area, IDENTIFYING_ID = equipment, MODIFY_TYPE = (int)HMModifyEnum.QUALIFIED, EVALUATE_SCORE = 18 },
+                    },
+                };
+            }
+            Assert.Equal("五项管控措施请至少选择一项!", (string)(await Post(tenant, api + "FullUpdate", Result(false)))["ErrorMessage"]);
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", Result(true)))["IsSuccessful"]);
+            Assert.Equal("已提交审批不能修改!", (string)(await Post(tenant, api + "FullUpdate", Result(true)))["ErrorMessage"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM122'", id.ToString()));
+
+            var full = await Post(tenant, api + "FullGet", ById(id));
+            Assert.Equal((int)FOPreMeetingStatusEnum.APPROVEDING, (int)full["Data"]["STATUS"]);
+            var risks = (JArray)full["Data"]["Nav_Risks"];
+            Assert.Equal(new[] { "噪声", "泄漏" }, risks.Select(t => (string)t["NAME"]));
+            Assert.Equal("围堰", (string)risks[1]["Nav_EvaluateRiskEngineeringMeasures"][0]["Nav_EngineeringMeasures"]["NAME"]);
+            Assert.Equal("一号区", (string)risks[0]["Nav_Area"]["NAME"]);
+
+            // approval: the added risk becomes an evaluated risk with its measure; the qualified one does not
+            Assert.True((bool)(await Get(tenant, api + "PersonalApprove1?id=" + id))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.ENABLED, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            var evaluated = (JArray)(await Post(tenant, "api/HM/EvaluateRisk/Entities", new { }))["Data"];
+            Assert.Equal("泄漏", (string)evaluated.Single()["NAME"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_ENGINEERING_MEASURES WHERE EVALUATION_RISK_ID = $0 AND ENGINEERING_MEASURES_ID = $1", (string)evaluated.Single()["ID"], measure));
+            Assert.Equal((string)evaluated.Single()["ID"], (string)Scalar(tenant, "SELECT EVALUATE_RISK_ID FROM T_HM_EVALUATE_RESULT_RISK WHERE NAME = '泄漏'"));
+        }
     }
 }
