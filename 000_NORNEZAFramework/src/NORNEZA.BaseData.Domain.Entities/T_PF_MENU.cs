@@ -17,5 +17,10 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public int PLATFORM_CATEGORY { get; set; }
+
+        /// <summary>
+        /// IS_PERMISSION_MENU
+        /// </summary>
+        public bool IS_PERMISSION_MENU { get; set; }
     }
 }
