@@ -6,17 +6,17 @@ namespace NORNEZA.BaseData.Domain.Enums
     public enum FMNoticeStatusEnum
     {
         /// <summary>
-        /// 进行中
+        /// 期限内已处理
         /// </summary>
-        HaveInHand = 0,
+        HaveInHand = 1,
 
         /// <summary>
         /// 待处理
         /// </summary>
-        Pending = 1,
+        Pending = 0,
 
         /// <summary>
-        /// 已完成
+        /// 超过期限处理
         /// </summary>
         OverTask = 2,
 
