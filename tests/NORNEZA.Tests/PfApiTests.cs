@@ -499,5 +499,118 @@ namespace NORNEZA.Tests
             Assert.Equal(id, (string)found["Data"]["Scheme"]["ID"]);
             Assert.False((bool)(await program.GetAsync(tenant, "api/PF/FlowSchemes/GetFlowScheme?id=" + Guid.NewGuid()))["IsSuccessful"]);
         }
+
+        /// <summary>
+        /// The OAuth client database of the data channels: Debian's PostgreSQL made by stubs/oauth-db.sh.
+        /// </summary>
+        private static string OAuthConn => Environment.GetEnvironmentVariable("NORNEZA_OAUTH_CONN") ?? "Host=localhost;Port=5432;Database=norneza_oauth;Username=norneza;Password=norneza";
+
+        private static List<object[]> OAuthRows(string sql, string appId)
+        {
+            using var connection = new Npgsql.NpgsqlConnection(OAuthConn);
+            connection.Open();
+            using var command = new Npgsql.NpgsqlCommand(sql, connection);
+            command.Parameters.AddWithValue("appId", appId);
+            using var reader = command.ExecuteReader();
+            var rows = new List<object[]>();
+            while (reader.Read())
+            {
+                var row = new object[reader.FieldCount];
+                reader.GetValues(row);
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// A tenant whose organization names the OAuth database (external connection D001) and has two scopes.
+        /// </summary>
+        private async Task<(string Tenant, Guid Scope1, Guid Scope2)> ChannelTenantAsync()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var config = Guid.NewGuid();
+            var scopes = (Guid.NewGuid(), Guid.NewGuid());
+            Seed(tenant, new T_FM_EXT_CONN_CONFIG { ID = config, CODE = "D001", ORG_ID = Guid.Parse(Org) },
+                new T_FM_EXT_CONN_CONFIG_DETAIL { ID = Guid.NewGuid(), EXT_CONN_CONFIG_ID = config, NAME = "Conn", VALUE = OAuthConn },
+                new T_PF_SCOPES { ID = scopes.Item1, NAME = "api.read" }, new T_PF_SCOPES { ID = scopes.Item2, NAME = "api.write" });
+            return (tenant, scopes.Item1, scopes.Item2);
+        }
+
+        private const string ClientOf = "SELECT c.\"Enabled\", c.\"AccessTokenLifetime\", c.\"ClientName\", (SELECT string_agg(s.\"Scope\", ',' ORDER BY s.\"Scope\") FROM \"ClientScopes\" s WHERE s.\"ClientId\" = c.\"Id\"), "
+            + "(SELECT min(k.\"Value\") FROM \"ClientSecrets\" k WHERE k.\"ClientId\" = c.\"Id\"), (SELECT count(*) FROM \"ClientGrantTypes\" g WHERE g.\"ClientId\" = c.\"Id\") FROM \"Clients\" c WHERE c.\"ClientId\" = @appId";
+
+        [Fact]
+        public async Task JoinAddWritesTheOAuthClientAndJobDeleteRemovesIt()
+        {
+            var (tenant, read, write) = await ChannelTenantAsync();
+            var id = Guid.NewGuid().ToString();
+            var appId = "app-" + Guid.NewGuid().ToString("N");
+            object Channel(int lifeTime, params Guid[] scopes) => new
+            {
+                ID = id, ORG_ID = Org, NAME = "Plant data", APP_ID = appId, SECURITY_KEY = "s3cret", LIFE_TIME = lifeTime, ENABLE_STATUS = 0,
+                Nav_ClientScopes = scopes.Select(t => new { ID = Guid.NewGuid(), SCOPE_ID = t }).ToArray(),
+            };
+            await Ok(tenant, "api/PF/DataChannel/JoinAdd", Channel(3600, read, write));
+            var client = Assert.Single(OAuthRows(ClientOf, appId));
+            Assert.Equal(new object[] { true, 3600, "Plant data", "api.read,api.write", IdentityModel.StringExtensions.ToSha256("s3cret"), 1L }, client);
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/PF/ClientScopes/Entities", new { }))["Data"]).Count(t => (string)t["DATA_CHANNEL_ID"] == id));
+
+            // saved again: the client is updated, its scopes replaced
+            await Ok(tenant, "api/PF/DataChannel/JoinAdd", Channel(60, write));
+            client = Assert.Single(OAuthRows(ClientOf, appId));
+            Assert.Equal(60, client[1]);
+            Assert.Equal("api.write", client[3]);
+
+            Assert.True((bool)(await program.GetAsync(tenant, "api/PF/DataChannel/JobDelete?id=" + id))["IsSuccessful"]);
+            Assert.Empty(OAuthRows(ClientOf, appId));
+            Assert.Empty((JArray)(await Ok(tenant, "api/PF/DataChannel/Entities", new { }))["Data"]);
+            Assert.Empty((JArray)(await Ok(tenant, "api/PF/ClientScopes/Entities", new { }))["Data"]);
+
+            // an organization without the OAuth connection
+            var refused = await program.PostAsync(tenant, "api/PF/DataChannel/JoinAdd", new { ID = Guid.NewGuid(), ORG_ID = Guid.NewGuid(), APP_ID = appId });
+            Assert.Equal("20002", (string)refused["ErrorMessage"]);
+            Assert.Empty(OAuthRows(ClientOf, appId));
+        }
+
+        [Fact]
+        public async Task ConnectAndWebSocketInfoJobDeleteRemoveTheirClients()
+        {
+            var (tenant, read, _) = await ChannelTenantAsync();
+            foreach (var route in new[] { "api/PF/Connect/JobDelete", "api/PF/WebSocketInfo/JobDelete" })
+            {
+                var id = Guid.NewGuid().ToString();
+                var appId = "app-" + Guid.NewGuid().ToString("N");
+                await Ok(tenant, "api/PF/DataChannel/JoinAdd", new { ID = id, ORG_ID = Org, NAME = "C", APP_ID = appId, SECURITY_KEY = "k", LIFE_TIME = 10, Nav_ClientScopes = new[] { new { ID = Guid.NewGuid(), SCOPE_ID = read } } });
+                Assert.Single(OAuthRows(ClientOf, appId));
+                Assert.True((bool)(await program.GetAsync(tenant, route + "?id=" + id))["IsSuccessful"], route);
+                Assert.Empty(OAuthRows(ClientOf, appId));
+                Assert.Empty((JArray)(await Ok(tenant, "api/PF/DataChannel/Entities", new { }))["Data"]);
+                Assert.Equal("20002", (string)(await program.GetAsync(tenant, route + "?id=" + Guid.NewGuid()))["ErrorMessage"]);
+            }
+            Assert.Equal(WebSocketServiceHelper.ClintInfos.Count, (int)(await Ok(tenant, "api/PF/WebSocketInfo/ConcurrencyNum", new { }))["Data"]);
+        }
+
+        [Fact]
+        public async Task JudgeNoticesAnInterruptedCollectionAtMostThreeTimes()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Seed(tenant, new T_FM_BASE_CONFIG { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), SYS_NAME = "Plant", TEL = "13800000000" });
+            var redis = new CSRedis.CSRedisClient("127.0.0.1:6379");
+            var old = DateTime.Now.AddMinutes(-40).ToString("yyyy-MM-dd HH:mm:ss");
+            redis.Set("Last_ConnetTime", old);
+            redis.Set("Last_NoticeTime", old);
+            redis.Set("Last_NoticeCount", 2);
+            Assert.True((bool)(await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org }))["Data"]);
+            using (var db = Db(tenant))
+                Assert.StartsWith("[Plant]系统数据采集已中断", Assert.Single(db.Set<T_FM_NOTICE>()).MESSAGE);
+            Assert.Equal(3, redis.Get<int>("Last_NoticeCount"));
+            // the third notice was the last
+            redis.Set("Last_NoticeTime", old);
+            await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org });
+            using (var db = Db(tenant))
+                Assert.Single(db.Set<T_FM_NOTICE>());
+            redis.Del("Last_ConnetTime");
+            Assert.False((bool)(await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org }))["Data"]);
+        }
     }
 }

@@ -8,5 +8,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     public class T_FM_BASE_CONFIG : MesEntityBase
     {
         public int CALENDAR_DAYS { get; set; }
+
+        /// <summary>
+        /// SYS_NAME
+        /// </summary>
+        public string SYS_NAME { get; set; }
+
+        /// <summary>
+        /// TEL
+        /// </summary>
+        public string TEL { get; set; }
     }
 }

@@ -10,5 +10,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     {
         [ForeignKey(nameof(T_FM_EXT_CONN_CONFIG_DETAIL.EXT_CONN_CONFIG_ID))]
         public List<T_FM_EXT_CONN_CONFIG_DETAIL> Nav_Details { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

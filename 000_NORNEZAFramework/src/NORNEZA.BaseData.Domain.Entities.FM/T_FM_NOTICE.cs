@@ -16,5 +16,35 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 人员
         /// </summary>
         public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// MESSAGE
+        /// </summary>
+        public string MESSAGE { get; set; }
+
+        /// <summary>
+        /// NOTICE_TYPE
+        /// </summary>
+        public int NOTICE_TYPE { get; set; }
+
+        /// <summary>
+        /// TRYCOUNT
+        /// </summary>
+        public int TRYCOUNT { get; set; }
+
+        /// <summary>
+        /// TEL
+        /// </summary>
+        public string TEL { get; set; }
+
+        /// <summary>
+        /// NOTICE_STATUS
+        /// </summary>
+        public NORNEZA.BaseData.Domain.Enums.FMNoticeStatus NOTICE_STATUS { get; set; }
+
+        /// <summary>
+        /// Message_TYPE
+        /// </summary>
+        public int Message_TYPE { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IExtConnConfigService : IDomainService
     {
+        /// <summary>
+        /// 组织的外部连接配置（按编号）的参数：参数名 → 参数值；无该配置时为 null
+        /// </summary>
+        Dictionary<string, string> GetConfigParam(Guid orgId, string code);
     }
 }

@@ -1,3 +1,5 @@
+using System.Data.Common;
+using System.Data;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
 using log4net;
@@ -404,6 +406,94 @@ namespace NORNEZA.Infrastructure.Api
             foreach (var path in include ?? new string[0])
                 filter.Include.Add(path);
             return CommonService.GetPageEntities(expression, filter, true);
+        }
+
+        #endregion
+
+        #region 外部数据库
+
+        /// <summary>
+        /// 外部数据库的连接（已打开）：PostgreSQL 用 Npgsql；SqlServer 为其替身 SQLite 库；其他类型（如 Oracle）此处无驱动，报错
+        /// </summary>
+        protected DbConnection InitDbConnection(DataBaseType dataBaseType, string connectionString)
+        {
+            DbConnection connection;
+            switch (dataBaseType)
+            {
+                case DataBaseType.PostgreSQL:
+                    connection = new Npgsql.NpgsqlConnection(connectionString);
+                    break;
+                case DataBaseType.SqlServer:
+                    connection = new Microsoft.Data.Sqlite.SqliteConnection(connectionString);
+                    break;
+                default:
+                    throw new BusinessException("不支持的数据库类型：" + dataBaseType);
+            }
+            connection.Open();
+            return connection;
+        }
+
+        private static DbCommand Command(DbConnection connection, CommandType commandType, string sql, IEnumerable<DbParameter> parameters)
+        {
+            if (connection.State != ConnectionState.Open)
+                connection.Open();
+            var command = connection.CreateCommand();
+            command.CommandType = commandType;
+            command.CommandText = sql;
+            foreach (var parameter in parameters ?? Enumerable.Empty<DbParameter>())
+                command.Parameters.Add(parameter);
+            return command;
+        }
+
+        /// <summary>
+        /// 在连接上执行语句，返回影响的行数；closeConnection 为 true 时执行后关闭连接
+        /// </summary>
+        protected int ExecuteNonQueryByConn(DataBaseType dataBaseType, DbConnection connection, CommandType commandType, string sql, DbParameter[] parameters = null, bool closeConnection = false)
+        {
+            try
+            {
+                using (var command = Command(connection, commandType, sql, parameters))
+                    return command.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (closeConnection)
+                    connection.Close();
+            }
+        }
+
+        /// <summary>
+        /// 分页读取：跳过 start 行取 limit 行（limit 不大于 0 时取全部），每页的结果交给 read
+        /// </summary>
+        protected void ExecuteReaderPageByConn(DataBaseType dataBaseType, DbConnection connection, CommandType commandType, string sql, DbParameter[] parameters, int start, int limit, Action<DbDataReader> read, bool closeConnection = false)
+        {
+            var all = (parameters ?? new DbParameter[0]).ToList();
+            if (limit > 0)
+            {
+                sql = "SELECT * FROM (" + sql + ") page_query LIMIT @page_limit OFFSET @page_start";
+                using (var command = connection.CreateCommand())
+                {
+                    var limitParameter = command.CreateParameter();
+                    limitParameter.ParameterName = "@page_limit";
+                    limitParameter.Value = limit;
+                    var startParameter = command.CreateParameter();
+                    startParameter.ParameterName = "@page_start";
+                    startParameter.Value = start;
+                    all.Add(limitParameter);
+                    all.Add(startParameter);
+                }
+            }
+            try
+            {
+                using (var command = Command(connection, commandType, sql, all))
+                using (var reader = command.ExecuteReader())
+                    read(reader);
+            }
+            finally
+            {
+                if (closeConnection)
+                    connection.Close();
+            }
         }
 
         #endregion

@@ -93,5 +93,17 @@ namespace NORNEZA.Infrastructure.Api
             => WitRealDelete<T>(ids);
 
         #endregion
+
+        /// <summary>
+        /// 按主键取 T
+        /// </summary>
+        protected T GetEntity(string id, params string[] include)
+            => GetEntity<T>(id, include);
+
+        /// <summary>
+        /// 按主键软删除 T（不提交）
+        /// </summary>
+        protected void DeleteEntityNoCommit(string id)
+            => DeleteEntityNoCommit<T>(id);
     }
 }
