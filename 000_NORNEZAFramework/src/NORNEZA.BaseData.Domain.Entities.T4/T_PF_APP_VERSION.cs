@@ -16,5 +16,16 @@ namespace NORNEZA.BaseData.Domain.Entities.T4
         /// Nav_Files
         /// </summary>
         public List<T_PF_APP_VERSION_FILE> Nav_Files { get; set; }
+
+        /// <summary>
+        /// 版本号
+        /// </summary>
+        public string CODE { get; set; }
+
+
+        /// <summary>
+        /// 更新内容
+        /// </summary>
+        public string REMARK { get; set; }
     }
 }

@@ -38,5 +38,10 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// 图标
+        /// </summary>
+        public string ICON { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Data.Common;
 using System.Data;
 using Microsoft.EntityFrameworkCore;
+using NORNEZA.Infrastructure.EF;
 using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -23,6 +24,11 @@ namespace NORNEZA.Infrastructure.Api
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
         /// <summary>
+        /// 租户库上的直接查询（Db.Queryable、ExecuteDataset）
+        /// </summary>
+        protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
+
+        /// <summary>
         /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
         /// </summary>
         protected static class AppContext
@@ -40,7 +46,7 @@ namespace NORNEZA.Infrastructure.Api
 
         #region 查询
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity(expression, filter, includes);
 
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()

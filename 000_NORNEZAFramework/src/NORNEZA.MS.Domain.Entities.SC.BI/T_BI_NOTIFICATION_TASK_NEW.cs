@@ -13,11 +13,6 @@ namespace NORNEZA.MS.Domain.Entities.SC.BI
         public string MOUDLE_NAME { get; set; }
 
         /// <summary>
-        /// 模块名称
-        /// </summary>
-        public string MODULE_NAME { get; set; }
-
-        /// <summary>
         /// 来源表单编码
         /// </summary>
         public string SOURCE_FORMCODE { get; set; }
@@ -66,5 +61,10 @@ namespace NORNEZA.MS.Domain.Entities.SC.BI
         /// 班组
         /// </summary>
         public Guid? CLASS_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 通知类型
+        /// </summary>
+        public int NOTICE_TYPE { get; set; }
     }
 }
