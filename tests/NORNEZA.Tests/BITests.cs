@@ -634,5 +634,25 @@ namespace NORNEZA.Tests
             Assert.Equal("1/0/0/1/0/1/1", table["U2"]);
             Assert.Equal(2, table.Count);
         }
+
+        [Fact]
+        public async Task DepartmentInfosListDepartmentsAndWhoHoldsEachApprovalRole()
+        {
+            var boss = new T_FM_USER { ID = Guid.NewGuid(), NAME = "Boss" };
+            var chief = new T_FM_USER { ID = Guid.NewGuid(), NAME = "Chief" };
+            var co = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "Co", DEPARTMENT_TYPE = 3, USER_ID = boss.ID };
+            var dept = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "D", DEPARTMENT_TYPE = 0, PARENT_ID = co.ID, CHARGE_USER_ID = chief.ID };
+            var shop = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "S", DEPARTMENT_TYPE = 1, PARENT_ID = dept.ID };
+            var r1 = new T_PF_APPROVAL_ROLE { ID = Guid.NewGuid(), NAME = "Role1", DEPARTMENT_TYPE = 0 };
+            var r2 = new T_PF_APPROVAL_ROLE { ID = Guid.NewGuid(), NAME = "Role2", DEPARTMENT_TYPE = 1 };
+            var holder = new T_FM_USER { ID = Guid.NewGuid(), NAME = "U3", DEPARTMENT_ID = dept.ID, APPROVE_ROLE_ID = r1.ID };
+            var tenant = await TenantWithAsync(boss, chief, co, dept, shop, r1, r2, holder);
+
+            var result = await program.PostAsync(tenant, Api + "GetDepartmentInfos", new { });
+            var data = result["Data"];
+            Assert.True((bool)result["IsSuccessful"], result.ToString());
+            Assert.Equal(new[] { "Co:3:Boss:", "D:0::Chief", "S:1::" }, data["retData"].Select(t => t["NAME"] + ":" + t["DEPARTMENT_TYPE"] + ":" + t["USER_NAME"] + ":" + t["CHARGE_NAME"]));
+            Assert.Equal(new[] { "Role1:D：U3<br/>", "Role2:S：未设置当前角色<br/>" }, data["retDataApprove"].Select(t => t["APPROVE_ROLE_NAME"] + ":" + t["USER_INFO"]));
+        }
     }
 }

@@ -26,7 +26,9 @@ namespace NORNEZA.Infrastructure.EF
             var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
                 ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).AsNoTracking().Where(t => !t.IS_DELETED);
             // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
-            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.Contains("Nav_"));
+            // "Nav_User.NAME" 加载导航 Nav_User，其后的字段名不属于加载路径
+            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.StartsWith("Nav_"))
+                .Select(f => string.Join(".", f.Split('.').TakeWhile(p => p.StartsWith("Nav_"))));
             foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
