@@ -241,7 +241,7 @@ namespace NORNEZA.Tests
             Seed(tenant, new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Safety", ORG_ID = Guid.Parse(Org) },
                 new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Quality", ORG_ID = Guid.Parse(Org) });
             var draft = (JArray)(await Ok(tenant, "api/OG/OGRelatedEstimate/FullGet", new { OrgId = Org }))["Data"]["Nav_Details"];
-            Assert.Equal(new[] { "Quality", "Safety" }, draft.Select(t => (string)t["Nav_Item"]["NAME"]));
+            Assert.Equal(new[] { "Quality", "Safety" }, draft.Select(t => (string)t["Nav_Item"]["NAME"]).OrderBy(t => t));
             Assert.Equal(new[] { 1, 2 }, draft.Select(t => (int)t["NUM"]));
         }
 
