@@ -303,7 +303,7 @@ namespace NORNEZA.Tests
             var orgId = OrgId;
             var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_PATH = "files/app-2.apk" };
             var img = new T_PF_IMG_FILE { ID = Guid.NewGuid(), FILE_ID = file.ID };
-            var latest = new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "2.0", REMARK = "new", UPGRADE = true, CREATE_TIME = DateTime.Now };
+            var latest = new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "2.0", REMARK = "new", UPGRADE = 1, CREATE_TIME = DateTime.Now };
             Seed(tenant, file, img, latest,
                 new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "1.0", CREATE_TIME = DateTime.Now.AddDays(-30) },
                 new T_PF_APP_VERSION_FILE { ID = Guid.NewGuid(), APP_VERSION_ID = latest.ID, IMG_FILE_ID = img.ID });

@@ -49,6 +49,8 @@ namespace NORNEZA.Tests
             return db.Set<T_FM_NOTIFICATION_TASK>().ToList();
         }
 
+        private static bool NoData(JObject result) => result["Data"] == null || result["Data"].Type == JTokenType.Null;
+
         private static object IdRule(string id) => new { FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "ID", Operate = 1, Value = id } } } };
 
         [Fact]
@@ -611,6 +613,47 @@ namespace NORNEZA.Tests
                 Assert.Single(db.Set<T_FM_NOTICE>());
             redis.Del("Last_ConnetTime");
             Assert.False((bool)(await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org }))["Data"]);
+        }
+
+        [Fact]
+        public async Task VersionManageNotifiesTheUserAndReadsTheNewestVersion()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            using var socket = await ClientOfAsync(Guid.Parse(UserA));
+            await Ok(tenant, "api/PF/VersionManage/FullUpdateToNotifice", new { ID = Guid.NewGuid(), VERSION = "2.0", VERSION_NO = "200", VERSION_ZH = "二", CONTENT = "fixes", CREATE_TIME = DateTime.Now.AddDays(-1) });
+            var message = await ReceiveAsync(socket);
+            Assert.Equal("tester发布了新的系统版本,更新内容：fixes,最新版本为2.0,请知悉！", (string)message["Data"]["Message"]);
+            await Ok(tenant, "api/PF/VersionManage/FullUpdateToNotifice", new { ID = Guid.NewGuid(), VERSION = "2.1", VERSION_NO = "210", VERSION_ZH = "二点一", CONTENT = "more" });
+            Assert.Equal("2.1", (string)(await Ok(tenant, "api/PF/VersionManage/GetLastVersion", new { OrgId = Org }))["Data"]);
+            var current = (await Ok(tenant, "api/PF/VersionManage/GetCurrVer", new { OrgId = Org }))["Data"];
+            Assert.Equal("210", (string)current["Version"]);
+            Assert.Equal("二点一", (string)current["Version_ZH"]);
+            Assert.Null((string)(await Ok(tenant, "api/PF/VersionManage/GetLastVersion", new { OrgId = Guid.NewGuid() }))["Data"]);
+        }
+
+        [Fact]
+        public async Task SearchAndCustomPageConfigsComeWithTheirForm()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var form = Guid.NewGuid();
+            var code = "F" + Guid.NewGuid().ToString("N");
+            var link1 = Guid.NewGuid();
+            var link2 = Guid.NewGuid();
+            var org = Guid.Parse(Org);
+            Seed(tenant, new T_PF_FORM { ID = form, CODE = code, ORG_ID = org },
+                new T_PF_FORM_QUERY { ID = link1, PAGE_FORM_ID = form, NUM = 2, ORG_ID = org }, new T_PF_FORM_QUERY { ID = link2, PAGE_FORM_ID = form, NUM = 1, ORG_ID = org },
+                new T_PF_QUERY { ID = Guid.NewGuid(), PAGE_FORM_QUERY_ID = link1, CODE = "Q1", ORG_ID = org }, new T_PF_QUERY { ID = Guid.NewGuid(), PAGE_FORM_QUERY_ID = link1, CODE = "Q2", ORG_ID = org },
+                new T_PF_PAGE_CUSTOM { ID = Guid.NewGuid(), PAGE_FORM_ID = form, ORG_ID = org });
+            var search = (await Ok(tenant, "api/PF/FormQuery/GetSearchConfigInfo", new { Keyword = code, OrgId = Org, Parameter2 = "Q2" }))["Data"];
+            Assert.Equal(code, (string)search["Nav_Form"]["CODE"]);
+            var links = (JArray)search["Nav_FormQuery"];
+            Assert.Equal(new[] { link2.ToString(), link1.ToString() }, links.Select(t => (string)t["ID"]));
+            Assert.Equal("Q2", (string)Assert.Single((JArray)links[1]["Nav_Querys"])["CODE"]);
+            Assert.True(NoData(await Ok(tenant, "api/PF/FormQuery/GetSearchConfigInfo", new { Keyword = "NOFORM" + code, OrgId = Org, Parameter1 = Guid.NewGuid().ToString() })));
+
+            var custom = (await Ok(tenant, "api/PF/PageCustom/GetCustomPageConfigInfo", new { Keyword = code, OrgId = Org }))["Data"];
+            Assert.Equal(form.ToString(), (string)custom["Nav_PageCustom"]["PAGE_FORM_ID"]);
+            Assert.True(NoData(await Ok(tenant, "api/PF/PageCustom/GetCustomPageConfigInfo", new { Keyword = "NOFORM", OrgId = Org })));
         }
     }
 }

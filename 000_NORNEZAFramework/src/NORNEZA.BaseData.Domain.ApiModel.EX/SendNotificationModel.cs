@@ -29,5 +29,20 @@ namespace NORNEZA.BaseData.Domain.ApiModel.EX
         /// 组织
         /// </summary>
         public Guid? OrgId { get; set; }
+
+        /// <summary>
+        /// CheckOrgType
+        /// </summary>
+        public int CheckOrgType { get; set; }
+
+        /// <summary>
+        /// ShowInfoType
+        /// </summary>
+        public int ShowInfoType { get; set; }
+
+        /// <summary>
+        /// NotificatoinType
+        /// </summary>
+        public int NotificatoinType { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
@@ -7,5 +8,20 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_FORM_QUERY : MesEntityBase
     {
+        /// <summary>
+        /// PAGE_FORM_ID
+        /// </summary>
+        public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// NUM
+        /// </summary>
+        public int NUM { get; set; }
+
+        /// <summary>
+        /// Nav_Querys
+        /// </summary>
+        [ForeignKey(nameof(T_PF_QUERY.PAGE_FORM_QUERY_ID))]
+        public List<T_PF_QUERY> Nav_Querys { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace NORNEZA.Infrastructure.Core
     {
         Current = 0,
         OnlySuperOrg = 1,
+        NoFilter = 2,
+        Main = 3,
     }
 }

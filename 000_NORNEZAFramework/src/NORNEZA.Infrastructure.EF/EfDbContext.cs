@@ -62,7 +62,8 @@ namespace NORNEZA.Infrastructure.EF
                     var references = detail.GetProperties().Where(r => r.Name.StartsWith("Nav_") && r.PropertyType == type)
                         .Select(r => (Nav: r, Key: ForeignKey(detail, r))).Where(r => r.Key != null).ToList();
                     var name = type.Name.Split('_').Length > 2 ? string.Join("_", type.Name.Split('_').Skip(2)) : type.Name;
-                    var key = detail.GetProperty(name + "_ID");
+                    // 集合上的 [ForeignKey] 指明明细的外键
+                    var key = detail.GetProperty(nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name ?? name + "_ID");
                     if (key == null || !(key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
                         key = references.FirstOrDefault().Key;
                     if (key == null)
