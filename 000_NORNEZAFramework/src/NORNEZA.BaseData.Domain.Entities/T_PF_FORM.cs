@@ -27,15 +27,9 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         public string URI { get; set; }
 
-
-
         public int FORM_TYPE { get; set; }
 
-
-
         public int PLATFORM_TYPE { get; set; }
-
-
 
         public int ENABLE_STATUS { get; set; }
 

@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
@@ -9,5 +10,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     public class T_PF_PAGE_CUSTOM : MesEntityBase
     {
         public Guid? PAGE_FORM_ID { get; set; }
+
+
+        [ForeignKey(nameof(PAGE_FORM_ID))]
+        public T_PF_FORM Nav_PageForm { get; set; }
     }
 }

@@ -5,23 +5,16 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_PAGE_TABLE
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_TABLE : TreeEntityBase<T_PF_PAGE_TABLE>
     {
         public string CODE { get; set; }
 
-
-
         public string LABEL_NAME { get; set; }
-
-
 
         public int NUM { get; set; }
 
-
-
         public Guid? PAGE_FORM_ID { get; set; }
-
-
 
         public Guid? PARENT_ID { get; set; }
 

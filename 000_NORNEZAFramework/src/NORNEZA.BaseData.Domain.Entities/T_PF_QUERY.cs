@@ -22,5 +22,23 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         public string NAME { get; set; }
 
+
+        public int DATA_TYPE { get; set; }
+
+
+        public string ENUM_NAME { get; set; }
+
+
+        public Guid? FORM_QUERY_ID { get; set; }
+
+
+        public string LABEL { get; set; }
+
+
+        public int NUM { get; set; }
+
+
+        public string QUERY_NAME { get; set; }
+
     }
 }

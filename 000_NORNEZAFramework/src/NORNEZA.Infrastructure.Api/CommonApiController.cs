@@ -98,10 +98,10 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
-        /// 按 orderBy 排序
+        /// 按 orderBy 排序（为 null 时不排序：GetEntities(expression, null) 的 null 条件也落到这里）
         /// </summary>
         protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy, BaseFilter filter = null) where TEntity : MesEntityBase, new()
-            => orderBy(CommonService.Query(expression, filter, false)).ToList();
+            => orderBy == null ? CommonService.Query(expression, filter, false).ToList() : orderBy(CommonService.Query(expression, filter, false)).ToList();
 
         /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
@@ -124,7 +124,7 @@ namespace NORNEZA.Infrastructure.Api
         {
             if (string.IsNullOrEmpty(key))
                 return null;
-            var redisKey = typeof(TEntity).Name + "_" + orgId + "_" + key;
+            var redisKey = typeof(TEntity).Name + "_" + HttpContext?.Request.Headers["Tenant"] + "_" + orgId + "_" + key;
             var cached = CsRedisManager.StringGet(redisKey);
             if (!string.IsNullOrEmpty(cached))
                 return JsonConvert.DeserializeObject<TEntity>(cached);
