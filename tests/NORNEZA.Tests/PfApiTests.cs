@@ -655,5 +655,66 @@ namespace NORNEZA.Tests
             Assert.Equal(form.ToString(), (string)custom["Nav_PageCustom"]["PAGE_FORM_ID"]);
             Assert.True(NoData(await Ok(tenant, "api/PF/PageCustom/GetCustomPageConfigInfo", new { Keyword = "NOFORM", OrgId = Org })));
         }
+
+        private async Task<JObject> ImportAsync(string tenant, string action, bool delFlag, params string[][] rows)
+        {
+            var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+            var sheet = workbook.CreateSheet("Rules");
+            var header = sheet.CreateRow(0);
+            new[] { "Code", "Name", "Type" }.Select((t, c) => header.CreateCell(c)).Zip(new[] { "Code", "Name", "Type" }).ToList().ForEach(t => t.First.SetCellValue(t.Second));
+            for (var r = 0; r < rows.Length; r++)
+            {
+                var row = sheet.CreateRow(r + 1);
+                for (var c = 0; c < rows[r].Length; c++)
+                    row.CreateCell(c).SetCellValue(rows[r][c]);
+            }
+            using var stream = new MemoryStream();
+            workbook.Write(stream, true);
+            var content = new MultipartFormDataContent
+            {
+                { new StringContent(Org), "OrgId" },
+                { new StringContent("IMP_RULES"), "ImportConfigCode" },
+                { new StringContent(delFlag.ToString().ToLower()), "delFlag" },
+                { new ByteArrayContent(stream.ToArray()), "file", "rules.xlsx" },
+            };
+            var request = program.Request(HttpMethod.Post, tenant, "api/PF/Import/" + action);
+            request.Content = content;
+            var response = await program.Client.SendAsync(request);
+            return JObject.Parse(await response.Content.ReadAsStringAsync());
+        }
+
+        [Fact]
+        public async Task ImportReadsTheUploadedExcelByItsConfig()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var org = Guid.Parse(Org);
+            var config = Guid.NewGuid();
+            var detail = Guid.NewGuid();
+            Seed(tenant, new T_FM_IMPORT_CONFIG { ID = config, CODE = "IMP_RULES", ORG_ID = org },
+                new T_FM_IMPORT_CONFIG_DETAIL { ID = detail, IMPORT_CONFIG_ID = config, NUM = 1, ENTITY_NAME = "T_PF_CODE_RULE", START_ROW = 1, ORG_ID = org },
+                new T_FM_IMPORT_CONFIG_FIELD { ID = Guid.NewGuid(), IMPORT_CONFIG_DETAIL_ID = detail, COLUMN_INDEX = 0, FIELD_NAME = "CODE" },
+                new T_FM_IMPORT_CONFIG_FIELD { ID = Guid.NewGuid(), IMPORT_CONFIG_DETAIL_ID = detail, COLUMN_INDEX = 1, FIELD_NAME = "NAME" },
+                new T_FM_IMPORT_CONFIG_FIELD { ID = Guid.NewGuid(), IMPORT_CONFIG_DETAIL_ID = detail, COLUMN_INDEX = 2, FIELD_NAME = "CODE_TYPE" });
+
+            var preview = await ImportAsync(tenant, "GetImportData", false, new[] { "R1", "Rule 1", "5" }, new[] { "R2", "Rule 2", "7" });
+            Assert.True((bool)preview["IsSuccessful"], preview.ToString());
+            Assert.Equal(new[] { "R1", "R2" }, ((JArray)preview["Data"]["Data"]).Select(t => (string)t["CODE"]));
+            using (var db = Db(tenant))
+                Assert.Empty(db.Set<T_PF_CODE_RULE>());
+
+            var saved = await ImportAsync(tenant, "ImportAndUpdate", false, new[] { "R1", "Rule 1", "5" }, new[] { "R2", "Rule 2", "x" });
+            Assert.Contains("CODE_TYPE格式不正确：x", (string)Assert.Single((JArray)saved["Data"]["MessageList"]));
+            using (var db = Db(tenant))
+                Assert.Equal(5, Assert.Single(db.Set<T_PF_CODE_RULE>()).CODE_TYPE);
+
+            await ImportAsync(tenant, "ImportAndUpdate", true, new[] { "R3", "Rule 3", "1" }, new[] { "R4", "Rule 4", "2" });
+            using (var db = Db(tenant))
+                Assert.Equal(new[] { "R3", "R4" }, db.Set<T_PF_CODE_RULE>().Where(t => !t.IS_DELETED).Select(t => t.CODE).OrderBy(t => t).ToArray());
+
+            var template = await Ok(tenant, "api/PF/Import/DownLoadFile", new { OrgId = Org, Keyword = "IMP_RULES" });
+            Assert.Equal("files/import-templates/IMP_RULES.xlsx", (string)template["Data"]);
+            var unknown = await program.PostAsync(tenant, "api/PF/Import/DownLoadFile", new { OrgId = Org, Keyword = "NONE" });
+            Assert.Equal("导入配置不存在：NONE", (string)unknown["ErrorMessage"]);
+        }
     }
 }

@@ -14,5 +14,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? IMPORT_CONFIG_ID { get; set; }
 
         public int NUM { get; set; }
+
+        /// <summary>
+        /// ENTITY_NAME
+        /// </summary>
+        public string ENTITY_NAME { get; set; }
+
+        /// <summary>
+        /// START_ROW
+        /// </summary>
+        public int START_ROW { get; set; }
     }
 }

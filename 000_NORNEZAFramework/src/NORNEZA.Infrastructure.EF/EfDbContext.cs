@@ -54,7 +54,7 @@ namespace NORNEZA.Infrastructure.EF
             foreach (var type in entityTypes)
             {
                 foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.GetCustomAttribute<InversePropertyAttribute>() == null))
+                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.GetCustomAttribute<InversePropertyAttribute>() == null && p.GetCustomAttribute<NotMappedAttribute>() == null))
                 {
                     var detail = nav.PropertyType.GetGenericArguments()[0];
                     if (!entityTypes.Contains(detail))
@@ -71,7 +71,8 @@ namespace NORNEZA.Infrastructure.EF
                         modelBuilder.Entity(type).Ignore(nav.Name);
                         continue;
                     }
-                    var inverse = references.FirstOrDefault(r => r.Key.Name == key.Name).Nav;
+                    // 反向导航只配给同一外键的第一个集合（如 Nav_DepartmentUser 与 Nav_UserDeparts 同为部门的人员）
+                    var inverse = references.FirstOrDefault(r => r.Key.Name == key.Name && !inverses.Contains((detail, r.Nav.Name))).Nav;
                     if (inverse != null)
                         inverses.Add((detail, inverse.Name));
                     modelBuilder.Entity(type).HasMany(detail, nav.Name).WithOne(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
@@ -81,7 +82,7 @@ namespace NORNEZA.Infrastructure.EF
             foreach (var type in entityTypes)
             {
                 foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                    .Where(p => p.Name.StartsWith("Nav_") && entityTypes.Contains(p.PropertyType) && !inverses.Contains((type, p.Name))))
+                    .Where(p => p.Name.StartsWith("Nav_") && entityTypes.Contains(p.PropertyType) && !inverses.Contains((type, p.Name)) && p.GetCustomAttribute<NotMappedAttribute>() == null))
                 {
                     var key = ForeignKey(type, nav);
                     if (key == null)
