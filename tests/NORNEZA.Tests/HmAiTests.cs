@@ -469,5 +469,42 @@ namespace NORNEZA.Tests
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_ENGINEERING_MEASURES WHERE EVALUATION_RISK_ID = $0 AND ENGINEERING_MEASURES_ID = $1", (string)evaluated.Single()["ID"], measure));
             Assert.Equal((string)evaluated.Single()["ID"], (string)Scalar(tenant, "SELECT EVALUATE_RISK_ID FROM T_HM_EVALUATE_RESULT_RISK WHERE NAME = '泄漏'"));
         }
+
+        [Fact]
+        public async Task FilePublishIsCodedPublishedToTheDepartmentReadByAllAndDeleted()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var api = "api/HM/FilePublish/";
+            var day = DateTime.Now.ToString("yyyyMMdd");
+            Assert.Equal("RWFX" + day + "00001", (string)(await Post(tenant, api + "GetFileCode", new { OrgId = Org }))["Data"]);
+            var id = Guid.NewGuid();
+            object File(bool withArea) => new
+            {
+                ID = id, ORG_ID = Org, CODE = "RWFX" + day + "00001", PUBLISH = "SaveAndNotify",
+                Nav_Area = withArea ? new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = Dept } } : new object[0],
+            };
+            Assert.Equal("030015", (string)(await Post(tenant, api + "FullUpdate", File(false)))["ErrorMessage"]);
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", File(true)))["IsSuccessful"]);
+            Assert.Equal("RWFX" + day + "00002", (string)(await Post(tenant, api + "GetFileCode", new { OrgId = Org }))["Data"]);
+            var got = await Post(tenant, api + "GetEdit", ById(id));
+            Assert.True((bool)got["IsSuccessful"], got.ToString());
+            var edit = got["Data"];
+            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)edit["IS_PUBLISH"]);
+            Assert.Equal("安环部", (string)edit["Nav_Area"][0]["Nav_Department"]["NAME"]);
+            Assert.Equal(3, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND SOURCE_FORMCODE = 'HM123_SHOWPRINT'", id.ToString()));
+            Assert.Equal(1, (int)(await Post(tenant, api + "FullOrderPaged", new { OrgId = Org, Limit = 10 }))["TotalCount"]);
+
+            // each reader closes its task; the last one marks the file read
+            foreach (var user in new[] { UserA, UserB })
+                Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }, user))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.FMNoticeStatusEnum.HaveInHand, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
+            Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.ReadComplete, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+
+            Assert.True((bool)(await Get(tenant, api + "FullDelete?id=" + id))["IsSuccessful"]);
+            Assert.Empty((JArray)(await Post(tenant, api + "Entities", new { }))["Data"]);
+            Assert.Empty((JArray)(await Post(tenant, "api/HM/FilePublishArea/Entities", new { }))["Data"]);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -11,5 +12,49 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// LICENSE_ANALYSIS_ID
         /// </summary>
         public Guid? LICENSE_ANALYSIS_ID { get; set; }
+
+        /// <summary>
+        /// AREA_ID
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Area
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        [ForeignKey("OPERATION_STEP_ID")]
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// WORK_PERMIT_TYPE_ID
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// Nav_WorkPermitType
+        /// </summary>
+        [ForeignKey("WORK_PERMIT_TYPE_ID")]
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// Nav_DetailRisk
+        /// </summary>
+        [ForeignKey("LICENSE_ANALYSIS_DETAIL_ID")]
+        public List<T_HM_LICENSE_ANALYSIS_DETAIL_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        [ForeignKey("LICENSE_ANALYSIS_DETAIL_ID")]
+        public List<T_HM_LICENSE_ANALYSIS_FILE> Nav_Files { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +9,20 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_FILE : MesEntityBase
     {
+        /// <summary>
+        /// LICENSE_ANALYSIS_DETAIL_ID
+        /// </summary>
+        public Guid? LICENSE_ANALYSIS_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// IMG_FILE_ID
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// Nav_ImgFile
+        /// </summary>
+        [ForeignKey("IMG_FILE_ID")]
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

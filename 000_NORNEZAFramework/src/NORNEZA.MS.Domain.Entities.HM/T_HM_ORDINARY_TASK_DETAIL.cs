@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -11,5 +12,38 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// ORDINARY_TASK_ANALYSIS_ID
         /// </summary>
         public Guid? ORDINARY_TASK_ANALYSIS_ID { get; set; }
+
+        /// <summary>
+        /// AREA_ID
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Area
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        [ForeignKey("OPERATION_STEP_ID")]
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// Nav_DetailRisk
+        /// </summary>
+        [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
+        public List<T_HM_ORDINARY_TASK_DETAIL_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
+        public List<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
     }
 }
