@@ -506,5 +506,48 @@ namespace NORNEZA.Tests
             Assert.Empty((JArray)(await Post(tenant, api + "Entities", new { }))["Data"]);
             Assert.Empty((JArray)(await Post(tenant, "api/HM/FilePublishArea/Entities", new { }))["Data"]);
         }
+
+        [Fact]
+        public async Task EvaluateHazardAndEvaluateRiskAreSavedWithTheirMeasureRows()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var hazard = Guid.NewGuid();
+            var saved = await Post(tenant, "api/HM/EvaluateHazard/FullUpdate", new
+            {
+                ID = hazard, ORG_ID = Org, HAZARD_POSITION = "破碎机",
+                Nav_EvaluateHazardIndividualMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() }, new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() } },
+                Nav_EvaluateHazardEmergencyMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, EMERGENCY_MEASURES_ID = Guid.NewGuid() } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal("破碎机", (string)(await Post(tenant, "api/HM/EvaluateHazard/Get", ById(hazard)))["Data"]["HAZARD_POSITION"]);
+            Assert.Equal(2, ((JArray)(await Post(tenant, "api/HM/EvaluateHazardIndividualMeasures/Entities", new { }))["Data"]).Count);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_HAZARD_EMERGENCY_MEASURES WHERE EVALUATION_HAZARD_ID = $0", hazard.ToString()));
+
+            var risk = Guid.NewGuid();
+            saved = await Post(tenant, "api/HM/EvaluateRisk/FullUpdate", new
+            {
+                ID = risk, ORG_ID = Org, NAME = "泄漏",
+                Nav_EvaluateRiskWorkduty = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, POST_ID = Guid.NewGuid() } },
+                Nav_EvaluateRiskEquipment = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, EQUIPMENT_ID = Guid.NewGuid() }, new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, EQUIPMENT_ID = Guid.NewGuid() } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal("泄漏", (string)(await Post(tenant, "api/HM/EvaluateRisk/Get", ById(risk)))["Data"]["NAME"]);
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_EQUIPMENT WHERE EVALUATION_RISK_ID = $0", risk.ToString()));
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_WORKDUTY WHERE EVALUATION_RISK_ID = $0", risk.ToString()));
+        }
+
+        [Fact]
+        public async Task PersonalApproveFromTheTaskFinishesTheApprovalOfTheRecord()
+        {
+            var tenant = await TenantWithUsersAsync();
+            Template(tenant, "HM100", UserB);
+            var id = Guid.NewGuid();
+            var record = new { ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", NOTE_TAKER_ID = Me, Nav_Users = new[] { new { ID = Guid.NewGuid(), RECORD_ID = id, USER_ID = Me, DEAL_STATUS = 1 } } };
+            Assert.True((bool)(await Post(tenant, "api/HM/HazardRecord/FullUpdate", record))["IsSuccessful"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.等待审批, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
+            Assert.True((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + id, UserB))["Data"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.审批完毕, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
+            Assert.False((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + Guid.NewGuid(), UserB))["Data"]);
+        }
     }
 }
