@@ -14,30 +14,25 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public string CODE { get; set; }
 
-
         /// <summary>
         /// 租户编码
         /// </summary>
         public string TENANT_CODE { get; set; }
-
 
         /// <summary>
         /// 启用状态
         /// </summary>
         public int ENABLE_STATUS { get; set; }
 
-
         /// <summary>
         /// 组织类型
         /// </summary>
         public int ENTITY_ORG_TPYE { get; set; }
 
-
         /// <summary>
         /// 流程状态
         /// </summary>
         public int FLOW_STATUS { get; set; }
-
 
         /// <summary>
         /// 流程发送状态

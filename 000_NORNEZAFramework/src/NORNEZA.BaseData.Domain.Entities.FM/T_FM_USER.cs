@@ -5,7 +5,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【USER】
+    /// 【用户】
     /// </summary>
     public class T_FM_USER : MesEntityBase
     {
@@ -33,14 +33,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public string PASSWORD { get; set; }
 
-
-
         /// <summary>
         /// Nav_Department
         /// </summary>
         public T_FM_DEPARTMENT Nav_Department { get; set; }
-
-
 
         /// <summary>
         /// Nav_UserSignFiles

@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_PAGE_EDIT
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_EDIT : MesEntityBase
     {
         /// <summary>
@@ -21,7 +22,6 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARENT_ID
         /// </summary>
         public Guid? PARENT_ID { get; set; }
-
 
         public string LABEL_NAME { get; set; }
 

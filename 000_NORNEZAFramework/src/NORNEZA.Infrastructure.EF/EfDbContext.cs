@@ -49,12 +49,12 @@ namespace NORNEZA.Infrastructure.EF
                     modelBuilder.Entity(type).Property(property.Name).HasConversion(new GuidToStringConverter());
             }
             // 集合导航 Nav_Xs（ICollection<TD> / List<TD>）绑定到明细 TD 指向本实体的外键：
-            // 集合上 [ForeignKey] 所指的外键，或本实体名去掉 T_XX_ 前缀加 _ID（T_PF_APPROVE → APPROVE_ID），或 TD 中指向本实体的 Nav_Y 的外键
+            // 本实体名去掉 T_XX_ 前缀加 _ID（T_PF_APPROVE → APPROVE_ID），或 TD 中指向本实体的 Nav_Y 的外键
             var inverses = new HashSet<(Type, string)>();
             foreach (var type in entityTypes)
             {
                 foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.GetCustomAttribute<InversePropertyAttribute>() == null))
+                    .Where(p => p.Name.StartsWith("Nav_") && p.PropertyType.IsGenericType && p.GetCustomAttribute<InversePropertyAttribute>() == null && p.GetCustomAttribute<NotMappedAttribute>() == null))
                 {
                     var detail = nav.PropertyType.GetGenericArguments()[0];
                     if (!entityTypes.Contains(detail))
@@ -62,9 +62,8 @@ namespace NORNEZA.Infrastructure.EF
                     var references = detail.GetProperties().Where(r => r.Name.StartsWith("Nav_") && r.PropertyType == type)
                         .Select(r => (Nav: r, Key: ForeignKey(detail, r))).Where(r => r.Key != null).ToList();
                     var name = type.Name.Split('_').Length > 2 ? string.Join("_", type.Name.Split('_').Skip(2)) : type.Name;
-                    // 集合上的 [ForeignKey] 指明明细中的外键时，以它为准
-                    var named = nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name;
-                    var key = detail.GetProperty(named ?? name + "_ID");
+                    // 集合上 [ForeignKey] 写明的外键优先
+                    var key = detail.GetProperty(nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name ?? name + "_ID");
                     if (key == null || !(key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
                         key = references.FirstOrDefault().Key;
                     if (key == null)

@@ -183,8 +183,6 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                         DeleteEntityNoCommit<T_FM_ROLE_DEPARTMENT>(x => x.ROLE_ID == role.ID);
                         if (roleDepartments.Any())
                             BantchAddEntityNoCommit<T_FM_ROLE_DEPARTMENT>(roleDepartments);
-                        if (roleDepartments.Any())
-                            BantchAddEntityNoCommit<T_FM_ROLE_DEPARTMENT>(roleDepartments);
                     }
                     );
                 }
