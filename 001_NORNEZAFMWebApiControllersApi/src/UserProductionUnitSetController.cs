@@ -2,6 +2,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {
@@ -94,7 +95,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         /// <param name="entity">数据</param>
         /// <returns></returns>
         [HttpPost, Route("BatchUpdate")]
-        public JsonActionResult<bool> BatchUpdate([FromBody] NORNEZA.BaseData.Domain.ApiModel.PF.BatchUpdateModel<T_FM_USER_PRODUCTION_UNIT_SET> entity)
+        public JsonActionResult<bool> BatchUpdate([FromBody] BatchUpdateModel<T_FM_USER_PRODUCTION_UNIT_SET> entity)
         {
             // The null-conditional hands a null list to the base method when the body is missing,
             // instead of throwing here. Each item must carry its primary key.

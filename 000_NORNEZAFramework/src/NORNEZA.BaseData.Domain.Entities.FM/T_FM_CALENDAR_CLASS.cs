@@ -3,19 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【T_FM_CALENDAR_CLASS】
+    /// 【日历班次】
     /// </summary>
     public class T_FM_CALENDAR_CLASS : MesEntityBase
     {
-
         /// <summary>
-        /// CLASS_ID
+        /// 日历
         /// </summary>
-        public Guid? CLASS_ID { get; set; }
-
-        /// <summary>
-        /// CALENDAR_ID
-        /// </summary>
-        public Guid? CALENDAR_ID { get; set; }
+        public Guid CALENDAR_ID { get; set; }
     }
 }

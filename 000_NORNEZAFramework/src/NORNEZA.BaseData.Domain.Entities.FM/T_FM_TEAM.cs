@@ -7,15 +7,17 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_TEAM : MesEntityBase
     {
+        public Guid? CHARGE_PERSON_ID { get; set; }
 
-        /// <summary>
-        /// DEPARTMENT_ID
-        /// </summary>
+
         public Guid? DEPARTMENT_ID { get; set; }
 
-        /// <summary>
-        /// NAME
-        /// </summary>
+
         public string NAME { get; set; }
+
+        /// <summary>
+        /// 班组人员
+        /// </summary>
+        public List<T_FM_TEAM_PERSON> Nav_TeamPersons { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
@@ -9,48 +11,47 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     public class T_FM_USER : MesEntityBase
     {
         /// <summary>
-        /// 密码（MD5）
-        /// </summary>
-        public string PASSWORD { get; set; }
-
-        /// <summary>
-        /// ENABLE_STATUS
-        /// </summary>
-        public int ENABLE_STATUS { get; set; }
-
-        /// <summary>
-        /// CODE
+        /// 编码
         /// </summary>
         public string CODE { get; set; }
 
         /// <summary>
-        /// Nav_ApproveRole
+        /// 姓名
         /// </summary>
-        public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
+        public string NAME { get; set; }
 
         /// <summary>
-        /// Nav_Department
+        /// 启用状态
         /// </summary>
-        public T_FM_DEPARTMENT Nav_Department { get; set; }
+        public int ENABLE_STATUS { get; set; }
 
         /// <summary>
-        /// DEPARTMENT_ID
+        /// 部门
         /// </summary>
         public Guid? DEPARTMENT_ID { get; set; }
-
-        /// <summary>
-        /// Nav_Person
+        /// 密码（MD5）
         /// </summary>
+        public string PASSWORD { get; set; }
+
+        public Guid? APPROVE_ROLE_ID { get; set; }
+
+
+        [ForeignKey(nameof(APPROVE_ROLE_ID))]
+        public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
+
+
         public T_FM_PERSON Nav_Person { get; set; }
 
-        /// <summary>
-        /// PERSON_ID
-        /// </summary>
+
+        [ForeignKey(nameof(T_FM_USER_PRODUCTION_UNIT.USER_ID))]
+        public List<T_FM_USER_PRODUCTION_UNIT> Nav_ProdutionUnit { get; set; }
+
+
         public Guid? PERSON_ID { get; set; }
 
         /// <summary>
-        /// NAME
+        /// 部门
         /// </summary>
-        public string NAME { get; set; }
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
     }
 }

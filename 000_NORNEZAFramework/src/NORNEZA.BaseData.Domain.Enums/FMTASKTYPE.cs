@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
@@ -29,5 +30,8 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 识别作业风险
         /// </summary>
         识别作业风险 = 5,
+
+        [Description("默认")]
+        Default = 0,
     }
 }

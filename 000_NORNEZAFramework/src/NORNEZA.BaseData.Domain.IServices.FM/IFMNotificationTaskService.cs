@@ -1,5 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
 {
@@ -42,5 +43,11 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 办结待办，连同 action 的变更一次提交
         /// </summary>
         void NotificationTaskFinish(Guid taskId, Action action);
+
+
+        /// <summary>
+        /// 取待办并置为完成（未保存）
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null);
     }
 }

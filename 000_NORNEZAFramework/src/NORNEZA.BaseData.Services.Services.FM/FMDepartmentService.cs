@@ -24,5 +24,13 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     queue.Enqueue(child.ID);
             }
         }
+
+        private readonly ICommonService commonService;
+
+
+        public FMDepartmentService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
     }
 }

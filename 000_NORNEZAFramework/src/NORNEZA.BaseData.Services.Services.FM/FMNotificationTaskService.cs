@@ -2,6 +2,8 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
@@ -71,6 +73,30 @@ namespace NORNEZA.BaseData.Services.Services.FM
             FOGetTaskFinishModel(taskId, Guid.Empty, null);
             action?.Invoke();
             CommonService.Commit();
+        }
+
+        private readonly ICommonService commonService;
+
+
+        public FMNotificationTaskService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
+
+
+        /// <summary>
+        /// 取待办并置为完成（未保存）：超过截止时间为已完成超时；给出表单编码时改为该编码
+        /// </summary>
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId, string formCode = null)
+        {
+            var task = commonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.TASK_DT = DateTime.Now;
+            task.NOTICE_STATUS = (int)(task.TASK_DT > task.TASK_ENDDT ? FMNoticeStatusEnum.已完成超时 : FMNoticeStatusEnum.已完成);
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
         }
     }
 }

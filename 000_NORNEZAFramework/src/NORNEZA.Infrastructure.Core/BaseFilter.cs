@@ -69,12 +69,23 @@ namespace NORNEZA.Infrastructure.Core
         /// </summary>
         public string SpecifyTenant { get; set; }
 
+
         /// <summary>
-        /// 组织
+        /// 树的层级，-1 为全部
         /// </summary>
-        public Guid? GetOrgId()
+        public int Level { get; set; }
+
+        /// <summary>
+        /// 树查询是否带出父节点
+        /// </summary>
+        public bool IsParentData { get; set; }
+
+        /// <summary>
+        /// 组织；未给出时为空 Guid
+        /// </summary>
+        public Guid GetOrgId()
         {
-            return OrgId;
+            return OrgId ?? Guid.Empty;
         }
     }
 }

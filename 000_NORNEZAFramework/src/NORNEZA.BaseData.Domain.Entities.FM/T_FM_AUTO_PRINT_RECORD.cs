@@ -3,9 +3,10 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【T_FM_POST】
+    /// 【AUTO_PRINT_RECORD】
     /// </summary>
-    public class T_FM_POST : MesEntityBase
+    public class T_FM_AUTO_PRINT_RECORD : MesEntityBase
     {
+        public int PRINT_STATUS { get; set; }
     }
 }
