@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.Linq.Expressions;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -10,6 +10,8 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using NORNEZA.Infrastructure.Api;
 using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

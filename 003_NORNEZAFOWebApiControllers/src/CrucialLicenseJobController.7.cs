@@ -20,7 +20,8 @@ using System.Collections.Generic;
 using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Linq.Expressions;
-
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -16,6 +16,8 @@ using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Entities.OG;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

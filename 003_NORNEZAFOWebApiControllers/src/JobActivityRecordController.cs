@@ -18,6 +18,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Principal;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

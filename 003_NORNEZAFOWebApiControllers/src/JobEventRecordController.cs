@@ -8,6 +8,7 @@ using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

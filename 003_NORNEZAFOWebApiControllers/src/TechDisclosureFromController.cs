@@ -14,6 +14,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 日历
         /// </summary>
         public Guid CALENDAR_ID { get; set; }
+
+        /// <summary>
+        /// CLASS_ID
+        /// </summary>
+        public Guid? CLASS_ID { get; set; }
     }
 }

@@ -29,5 +29,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public T_FM_CALENDAR Nav_Calendar { get; set; }
 
         public Guid? CALENDAR_ID { get; set; }
+
+        /// <summary>
+        /// IS_HANDOVER
+        /// </summary>
+        public bool IS_HANDOVER { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         public Guid? TEAM_ID { get; set; }
+
+        /// <summary>
+        /// Nav_DepartmentCalendarConfig
+        /// </summary>
+        public T_FM_DEPARTMENT_CALENDAR_CONFIG Nav_DepartmentCalendarConfig { get; set; }
     }
 }

@@ -18,5 +18,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         [ForeignKey(nameof(DEPARTMENT_ID))]
         public T_FM_DEPARTMENT Nav_DepartMent { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

@@ -7,5 +7,20 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_CODE_RULE_SERIAL : MesEntityBase
     {
+
+        /// <summary>
+        /// CODE_TYPE
+        /// </summary>
+        public int CODE_TYPE { get; set; }
+
+        /// <summary>
+        /// SERIAL
+        /// </summary>
+        public string SERIAL { get; set; }
+
+        /// <summary>
+        /// STATUS
+        /// </summary>
+        public int STATUS { get; set; }
     }
 }

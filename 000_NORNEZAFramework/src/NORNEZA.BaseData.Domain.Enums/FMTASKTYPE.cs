@@ -33,5 +33,30 @@ namespace NORNEZA.BaseData.Domain.Enums
 
         [Description("默认")]
         Default = 0,
+
+        /// <summary>
+        /// 预操作方案发布
+        /// </summary>
+        W = 101,
+
+        /// <summary>
+        /// 安全技术交底确认
+        /// </summary>
+        FO019 = 102,
+
+        /// <summary>
+        /// 外包作业票审批
+        /// </summary>
+        _252 = 103,
+
+        /// <summary>
+        /// 审批
+        /// </summary>
+        APPROVE = 104,
+
+        /// <summary>
+        /// 作业活动记录
+        /// </summary>
+        BUSINESS_FO001_16 = 105,
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
 
@@ -12,22 +13,27 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// <summary>
         /// 一个用户的待办（不保存）
         /// </summary>
-        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null);
 
         /// <summary>
         /// 每个用户一条待办，标题相同（不保存）
         /// </summary>
-        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null);
 
         /// <summary>
         /// 逐个用户一条待办，标题与业务数据按位置对应（不保存）
         /// </summary>
-        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode);
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null);
 
         /// <summary>
         /// 待办置为已处理（不保存）
         /// </summary>
-        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode);
+        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string baseformcode);
+
+        /// <summary>
+        /// 待办截止时间：按该类型的时间设置（延后天数、截止时刻），没有设置时为一天后
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, string tableName = null, string tableKey = null, string tableTime = null);
 
         /// <summary>
         /// 按标题、业务数据、用户逐条发待办，连同 action 的变更一次提交

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFCodeRuleService : IDomainService
     {
+        /// <summary>
+        /// 取 Count 个该编码类型的空闲流水号（置为预占用），以逗号连接
+        /// </summary>
+        string NewGenSerial(SystemCodeFilter filter);
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
@@ -12,7 +13,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMNotificationTaskService : DomainServiceBase, IFMNotificationTaskService
     {
-        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null)
         {
             return new T_FM_NOTIFICATION_TASK
             {
@@ -26,31 +27,40 @@ namespace NORNEZA.BaseData.Services.Services.FM
                 TASK_ENDDT = endTime,
                 NOTICE_TYPE = noticeType,
                 NOTICE_STATUS = 0,
-                SOURCE_FORMCODE = formCode,
+                SOURCE_FORMCODE = baseformcode,
             };
         }
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null)
         {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, baseformcode)).ToList();
         }
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode)
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null)
         {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCode)).ToList();
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, baseformcode)).ToList();
         }
 
-        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode)
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, string tableName = null, string tableKey = null, string tableTime = null)
         {
-            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
-            if (task == null)
+            var start = startTime ?? DateTime.Now;
+            var set = CommonService.GetEntity<T_FM_NOTIFICATION_TASK_TIME_SET>(t => t.TASK_TYPE == taskType && t.ENABLE_STATUS == FMEnableStatusEnum.启用, new BaseFilter(orgId));
+            if (set == null || set.DAYDELAY == null)
+                return start.AddDays(1);
+            var end = start.Date.AddDays(set.DAYDELAY.Value);
+            return TimeSpan.TryParse(set.LIMITDATE, out var time) ? end.Add(time) : end.AddDays(1).AddSeconds(-1);
+        }
+
+        /// <summary>
+        /// 取待办并置为完成（未保存），没有该待办时为 null；给出业务数据、表单编码时改为它们
+        /// </summary>
+        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string baseformcode)
+        {
+            if (CommonService.GetCount<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null) == 0)
                 return null;
-            task.NOTICE_STATUS = 1;
-            task.TASK_DT = DateTime.Now;
+            var task = GetTaskFinishModel(taskId, baseformcode);
             if (dataId != Guid.Empty)
                 task.SOURCE_DATA_ID = dataId;
-            if (!string.IsNullOrEmpty(formCode))
-                task.SOURCE_FORMCODE = formCode;
             return task;
         }
 

@@ -74,7 +74,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// RECORD_DATE
         /// </summary>
-        public DateTime? RECORD_DATE { get; set; }
+        public DateTime RECORD_DATE { get; set; }
 
         /// <summary>
         /// AUDIT_DATE
@@ -170,5 +170,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// Nav_Team
         /// </summary>
         public T_FM_TEAM Nav_Team { get; set; }
+
+        /// <summary>
+        /// Nav_Class
+        /// </summary>
+        public T_FM_CLASS Nav_Class { get; set; }
     }
 }

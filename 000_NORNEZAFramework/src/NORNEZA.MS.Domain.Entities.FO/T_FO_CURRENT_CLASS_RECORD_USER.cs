@@ -16,7 +16,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// USER_ID
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public Guid USER_ID { get; set; }
 
         /// <summary>
         /// USER_SHIFT_STATUS

@@ -7,5 +7,25 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_JOB_EVENT_FLOW : MesEntityBase
     {
+
+        /// <summary>
+        /// JOB_EVENT_RECORD_ID
+        /// </summary>
+        public Guid? JOB_EVENT_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// NUM
+        /// </summary>
+        public int NUM { get; set; }
+
+        /// <summary>
+        /// IS_CONFIRM
+        /// </summary>
+        public bool IS_CONFIRM { get; set; }
+
+        /// <summary>
+        /// SafeMeasuresStr
+        /// </summary>
+        public string SafeMeasuresStr { get; set; }
     }
 }

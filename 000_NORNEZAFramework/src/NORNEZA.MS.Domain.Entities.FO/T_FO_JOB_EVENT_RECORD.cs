@@ -52,6 +52,6 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// JOB_DATE
         /// </summary>
-        public DateTime? JOB_DATE { get; set; }
+        public string JOB_DATE { get; set; }
     }
 }

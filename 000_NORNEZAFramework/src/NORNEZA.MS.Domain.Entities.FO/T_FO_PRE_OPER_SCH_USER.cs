@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -21,11 +22,16 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// USER_ID
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public Guid USER_ID { get; set; }
 
         /// <summary>
         /// REAL_DEPARTMENT_POST_ID
         /// </summary>
         public Guid? REAL_DEPARTMENT_POST_ID { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

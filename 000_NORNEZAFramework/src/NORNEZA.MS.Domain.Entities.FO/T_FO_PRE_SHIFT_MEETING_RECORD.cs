@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -24,27 +25,27 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// START_TIME
         /// </summary>
-        public DateTime? START_TIME { get; set; }
+        public DateTime START_TIME { get; set; }
 
         /// <summary>
         /// MEETING_TIME
         /// </summary>
-        public DateTime? MEETING_TIME { get; set; }
+        public DateTime MEETING_TIME { get; set; }
 
         /// <summary>
         /// PRE_MEETING_STATUS
         /// </summary>
-        public int PRE_MEETING_STATUS { get; set; }
+        public FOPreMeetingStatusEnum PRE_MEETING_STATUS { get; set; }
 
         /// <summary>
         /// IS_RUN
         /// </summary>
-        public int IS_RUN { get; set; }
+        public WFDisableStatusEnum IS_RUN { get; set; }
 
         /// <summary>
         /// END_TIME
         /// </summary>
-        public DateTime? END_TIME { get; set; }
+        public DateTime END_TIME { get; set; }
 
         /// <summary>
         /// Nav_Users

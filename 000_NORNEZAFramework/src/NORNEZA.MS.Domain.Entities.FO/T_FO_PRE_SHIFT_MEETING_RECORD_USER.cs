@@ -11,7 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// USER_ID
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public Guid USER_ID { get; set; }
 
         /// <summary>
         /// DEAL_STATUS

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -12,7 +13,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// CYCLE_TYPE
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
         /// <summary>
         /// STATUS
@@ -48,5 +49,20 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// AUDIT_LEVEL
         /// </summary>
         public int AUDIT_LEVEL { get; set; }
+
+        /// <summary>
+        /// Nav_WorkPermitType
+        /// </summary>
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// WORK_PERMIT_TYPE_ID
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// IS_IMPORTANT
+        /// </summary>
+        public int IS_IMPORTANT { get; set; }
     }
 }

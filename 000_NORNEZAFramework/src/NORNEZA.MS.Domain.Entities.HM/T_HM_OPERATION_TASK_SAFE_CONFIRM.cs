@@ -8,5 +8,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_SAFE_CONFIRM : MesEntityBase
     {
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// NUM
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

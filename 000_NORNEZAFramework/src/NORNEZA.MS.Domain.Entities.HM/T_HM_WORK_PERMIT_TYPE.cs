@@ -7,5 +7,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_WORK_PERMIT_TYPE : MesEntityBase
     {
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -19,5 +19,10 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已读
         /// </summary>
         已读 = 3,
+
+        /// <summary>
+        /// 进行中（未处理）
+        /// </summary>
+        进行中 = 0,
     }
 }

@@ -73,5 +73,20 @@ namespace NORNEZA.MS.Domain.Enums
         /// 结束
         /// </summary>
         End = 7,
+
+        /// <summary>
+        /// 保存
+        /// </summary>
+        保存 = 0,
+
+        /// <summary>
+        /// 提交，等待参会人员签到
+        /// </summary>
+        提交 = 1,
+
+        /// <summary>
+        /// 参会人员全部签到
+        /// </summary>
+        已阅 = 7,
     }
 }

@@ -13,5 +13,10 @@ namespace NORNEZA.MS.Domain.Enums
         /// 否
         /// </summary>
         Disable = 1,
+
+        /// <summary>
+        /// 脱机，不再运行
+        /// </summary>
+        脱机 = 1,
     }
 }

@@ -13,6 +13,7 @@ using System.Linq.Expressions;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.BaseData.Domain.Enum.FM;
 
 namespace NORNEZA.FO.WebApi.Controllers.Api.FO
 {

@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Mvc;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers.Api.FO
 {

@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.FM.WebApi.Controllers.Api.FO
 {
@@ -119,8 +120,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FO
                         applyUser.PRE_OPER_SCH_ID = entity.ID;
                         var userItem = GetEntity<T_FM_USER>(t => t.ID == applyUser.USER_ID && t.ENABLE_STATUS == (int)BaseConstants.ValidStatus.VALID, "Nav_Person");
                         applyUser.REAL_DEPARTMENT_POST_ID = userItem.Nav_Person.POST_ID;
-                        var user = users.FirstOrDefault(t => t.USER_ID == applyUser.USER_ID);
-                        if (user == null)
+                        var applyUserItem = users.FirstOrDefault(t => t.USER_ID == applyUser.USER_ID);
+                        if (applyUserItem == null)
                         {
                             users.Add(applyUser);
                         }
