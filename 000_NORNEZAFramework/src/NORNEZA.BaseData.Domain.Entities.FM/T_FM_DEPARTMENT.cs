@@ -58,5 +58,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// CHARGEUSER_ID
+        /// </summary>
+        public Guid? CHARGEUSER_ID { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
@@ -7,5 +8,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_IMGFILE : MesEntityBase
     {
+
+        /// <summary>
+        /// Nav_File
+        /// </summary>
+        public T_PF_FILE Nav_File { get; set; }
+
+        /// <summary>
+        /// FILE_ID
+        /// </summary>
+        public Guid? FILE_ID { get; set; }
     }
 }

@@ -53,5 +53,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 部门
         /// </summary>
         public T_FM_DEPARTMENT Nav_Department { get; set; }
+
+        /// <summary>
+        /// IS_IN_DETAIL
+        /// </summary>
+        public bool IS_IN_DETAIL { get; set; }
+
+        /// <summary>
+        /// Nav_UserSignFiles
+        /// </summary>
+        public List<T_FM_USER_SIGNFILE> Nav_UserSignFiles { get; set; }
     }
 }

@@ -8,5 +8,55 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_APPROVE : MesEntityBase
     {
+
+        /// <summary>
+        /// DATA_ID
+        /// </summary>
+        public Guid? DATA_ID { get; set; }
+
+        /// <summary>
+        /// APPROVE_STATUS
+        /// </summary>
+        public int APPROVE_STATUS { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveDetails
+        /// </summary>
+        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+
+        /// <summary>
+        /// APPROVE_TEMP_ID
+        /// </summary>
+        public Guid? APPROVE_TEMP_ID { get; set; }
+
+        /// <summary>
+        /// APPROVE_CODE
+        /// </summary>
+        public string APPROVE_CODE { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// APPROVE_DEPARTMENT_ID
+        /// </summary>
+        public Guid? APPROVE_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// APPROVE_USER_ID
+        /// </summary>
+        public Guid? APPROVE_USER_ID { get; set; }
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
+        /// </summary>
+        public string CALLBACK_INTERFACE { get; set; }
     }
 }

@@ -7,5 +7,40 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_APPROVE_TEMP : MesEntityBase
     {
+
+        /// <summary>
+        /// Nav_ApproveTempDetails
+        /// </summary>
+        public List<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// ENABLE_STATUS
+        /// </summary>
+        public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// FORM_CODE
+        /// </summary>
+        public string FORM_CODE { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// PARAM
+        /// </summary>
+        public string PARAM { get; set; }
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
+        /// </summary>
+        public string CALLBACK_INTERFACE { get; set; }
     }
 }

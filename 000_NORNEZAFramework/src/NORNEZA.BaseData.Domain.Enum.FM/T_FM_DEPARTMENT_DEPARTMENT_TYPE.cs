@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 namespace NORNEZA.BaseData.Domain.Enum.FM
 {
     /// <summary>

@@ -58,5 +58,10 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 作业活动记录
         /// </summary>
         BUSINESS_FO001_16 = 105,
+
+        /// <summary>
+        /// 作业活动记录表（一般作业）
+        /// </summary>
+        人危作业活动记录表 = 106,
     }
 }

@@ -1,3 +1,6 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Infrastructure.Core;
 
@@ -63,5 +66,100 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_SCHEME_ID
         /// </summary>
         public Guid? JOB_SCHEME_ID { get; set; }
+
+        /// <summary>
+        /// PUBLISH
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// JOB_DATE
+        /// </summary>
+        public DateTime? JOB_DATE { get; set; }
+
+        /// <summary>
+        /// IS_PUBLISH
+        /// </summary>
+        public int IS_PUBLISH { get; set; }
+
+        /// <summary>
+        /// Nav_ApplyUser
+        /// </summary>
+        public T_FM_USER Nav_ApplyUser { get; set; }
+
+        /// <summary>
+        /// Nav_MonitorUser
+        /// </summary>
+        public T_FM_USER Nav_MonitorUser { get; set; }
+
+        /// <summary>
+        /// Nav_CrucialLicensePerson
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_PERSON> Nav_CrucialLicensePerson { get; set; }
+
+        /// <summary>
+        /// DEPARTMENT_ID
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// MONITOR_USER_ID
+        /// </summary>
+        public Guid? MONITOR_USER_ID { get; set; }
+
+        /// <summary>
+        /// JOB_END_DATE
+        /// </summary>
+        public DateTime? JOB_END_DATE { get; set; }
+
+        /// <summary>
+        /// STATUS
+        /// </summary>
+        public int STATUS { get; set; }
+
+        /// <summary>
+        /// PARENT_NAME
+        /// </summary>
+        [NotMapped]
+        public string PARENT_NAME { get; set; }
+
+        /// <summary>
+        /// ApproveTemp
+        /// </summary>
+        [NotMapped]
+        public T_PF_APPROVE_TEMP ApproveTemp { get; set; }
+
+        /// <summary>
+        /// APPROVE_ID
+        /// </summary>
+        public Guid? APPROVE_ID { get; set; }
+
+        /// <summary>
+        /// SAFETY_MEASURES_USER_ID
+        /// </summary>
+        public Guid? SAFETY_MEASURES_USER_ID { get; set; }
+
+        /// <summary>
+        /// ApproveTempDetail
+        /// </summary>
+        [NotMapped]
+        public T_PF_APPROVE_TEMP_DETAIL ApproveTempDetail { get; set; }
+
+        /// <summary>
+        /// Nav_JobScheme
+        /// </summary>
+        public T_FO_PRE_OPER_SCH Nav_JobScheme { get; set; }
+
+        /// <summary>
+        /// Nav_PreOperSchFile
+        /// </summary>
+        public List<T_FO_PRE_OPER_SCH_FILE> Nav_PreOperSchFile { get; set; }
+
+        /// <summary>
+        /// CONTEXT
+        /// </summary>
+        [NotMapped]
+        public string CONTEXT { get; set; }
     }
 }

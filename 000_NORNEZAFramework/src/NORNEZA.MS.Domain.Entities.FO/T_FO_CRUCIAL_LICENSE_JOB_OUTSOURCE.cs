@@ -1,3 +1,5 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -7,5 +9,97 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_JOB_OUTSOURCE : MesEntityBase
     {
+
+        /// <summary>
+        /// Nav_CrucialLicensePerson
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_PERSON> Nav_CrucialLicensePerson { get; set; }
+
+        /// <summary>
+        /// Nav_SafeConfirms
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
+
+        /// <summary>
+        /// Nav_SafeMeasures
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
+
+        /// <summary>
+        /// Nav_DealMeasures
+        /// </summary>
+        public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_DEAL_MEASURE> Nav_DealMeasures { get; set; }
+
+        /// <summary>
+        /// IS_PUBLISH
+        /// </summary>
+        public int IS_PUBLISH { get; set; }
+
+        /// <summary>
+        /// APPLY_USER_ID
+        /// </summary>
+        public Guid? APPLY_USER_ID { get; set; }
+
+        /// <summary>
+        /// DEPARTMENT_ID
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// MONITOR_USER_ID
+        /// </summary>
+        public Guid? MONITOR_USER_ID { get; set; }
+
+        /// <summary>
+        /// JOB_DATE
+        /// </summary>
+        public DateTime? JOB_DATE { get; set; }
+
+        /// <summary>
+        /// JOB_END_DATE
+        /// </summary>
+        public DateTime? JOB_END_DATE { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// PUBLISH
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// AUDIT_LEVEL
+        /// </summary>
+        public int AUDIT_LEVEL { get; set; }
+
+        /// <summary>
+        /// Nav_ApplyUser
+        /// </summary>
+        public T_FM_USER Nav_ApplyUser { get; set; }
+
+        /// <summary>
+        /// PARENT_NAME
+        /// </summary>
+        [NotMapped]
+        public string PARENT_NAME { get; set; }
+
+        /// <summary>
+        /// JOB_SCHEME_ID
+        /// </summary>
+        public Guid? JOB_SCHEME_ID { get; set; }
+
+        /// <summary>
+        /// Nav_JobScheme
+        /// </summary>
+        public T_FO_PRE_OPER_SCH Nav_JobScheme { get; set; }
+
+        /// <summary>
+        /// Nav_PreOperSchFile
+        /// </summary>
+        public List<T_FO_PRE_OPER_SCH_FILE> Nav_PreOperSchFile { get; set; }
     }
 }

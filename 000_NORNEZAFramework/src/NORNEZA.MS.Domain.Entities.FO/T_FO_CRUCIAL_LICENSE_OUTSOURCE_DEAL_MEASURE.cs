@@ -7,5 +7,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_OUTSOURCE_DEAL_MEASURE : MesEntityBase
     {
+
+        /// <summary>
+        /// CRUCIAL_LICENSE_JOB_ID
+        /// </summary>
+        public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

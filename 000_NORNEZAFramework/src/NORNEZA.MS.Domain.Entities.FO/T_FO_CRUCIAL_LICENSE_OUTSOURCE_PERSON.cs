@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -7,5 +8,25 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_OUTSOURCE_PERSON : MesEntityBase
     {
+
+        /// <summary>
+        /// CRUCIAL_LICENSE_JOB_ID
+        /// </summary>
+        public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
+
+        /// <summary>
+        /// CERTIFICATE_CODE
+        /// </summary>
+        public string CERTIFICATE_CODE { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// CERTIFICATE_NAME
+        /// </summary>
+        public string CERTIFICATE_NAME { get; set; }
     }
 }

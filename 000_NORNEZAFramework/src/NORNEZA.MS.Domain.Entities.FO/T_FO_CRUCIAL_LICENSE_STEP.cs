@@ -7,5 +7,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_CRUCIAL_LICENSE_STEP : MesEntityBase
     {
+
+        /// <summary>
+        /// CRUCIAL_LICENSE_JOB_ID
+        /// </summary>
+        public Guid? CRUCIAL_LICENSE_JOB_ID { get; set; }
     }
 }

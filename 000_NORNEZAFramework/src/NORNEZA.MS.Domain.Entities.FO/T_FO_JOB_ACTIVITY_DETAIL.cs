@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -7,5 +8,31 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_JOB_ACTIVITY_DETAIL : MesEntityBase
     {
+
+        /// <summary>
+        /// JOB_ACTIVITY_RECORD_ID
+        /// </summary>
+        public Guid? JOB_ACTIVITY_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// NUM
+        /// </summary>
+        public int NUM { get; set; }
+
+        /// <summary>
+        /// SafeConfirmsStr
+        /// </summary>
+        [NotMapped]
+        public string SafeConfirmsStr { get; set; }
+
+        /// <summary>
+        /// IS_CONFIRM
+        /// </summary>
+        public int IS_CONFIRM { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        public List<T_FO_JOB_ACTIVITY_FILE> Nav_Files { get; set; }
     }
 }

@@ -27,5 +27,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// SafeConfirmsStr
         /// </summary>
         public string SafeConfirmsStr { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        public List<T_FO_JOB_EVENT_FILE> Nav_Files { get; set; }
     }
 }

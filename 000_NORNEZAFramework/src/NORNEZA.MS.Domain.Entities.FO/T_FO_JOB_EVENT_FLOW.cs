@@ -27,5 +27,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// SafeMeasuresStr
         /// </summary>
         public string SafeMeasuresStr { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        public List<T_FO_JOB_EVENT_FLOW_FILE> Nav_Files { get; set; }
     }
 }

@@ -27,5 +27,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// DealMeasuresStr
         /// </summary>
         public string DealMeasuresStr { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        public List<T_FO_JOB_EVENT_MEASURE_FILE> Nav_Files { get; set; }
     }
 }

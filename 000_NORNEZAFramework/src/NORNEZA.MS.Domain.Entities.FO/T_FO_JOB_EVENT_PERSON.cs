@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -17,5 +18,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_EVENT_RECORD_ID
         /// </summary>
         public Guid? JOB_EVENT_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// DEAL_STATUS
+        /// </summary>
+        public int DEAL_STATUS { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Infrastructure.Core;
 
@@ -53,5 +55,43 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_DATE
         /// </summary>
         public string JOB_DATE { get; set; }
+
+        /// <summary>
+        /// Nav_CreateUser
+        /// </summary>
+        public T_FM_USER Nav_CreateUser { get; set; }
+
+        /// <summary>
+        /// Nav_Meeting
+        /// </summary>
+        public T_FO_PRE_SHIFT_MEETING_RECORD Nav_Meeting { get; set; }
+
+        /// <summary>
+        /// FORM_STATUS
+        /// </summary>
+        public int FORM_STATUS { get; set; }
+
+        /// <summary>
+        /// CONTEXT
+        /// </summary>
+        [NotMapped]
+        public string CONTEXT { get; set; }
+
+        /// <summary>
+        /// DEPARTMENT_ID
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// PUBLISH
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// PARENT_NAME
+        /// </summary>
+        [NotMapped]
+        public string PARENT_NAME { get; set; }
     }
 }

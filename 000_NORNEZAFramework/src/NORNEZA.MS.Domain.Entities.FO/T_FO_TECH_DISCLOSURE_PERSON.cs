@@ -7,5 +7,25 @@ namespace NORNEZA.MS.Domain.Entities.FO
     /// </summary>
     public class T_FO_TECH_DISCLOSURE_PERSON : MesEntityBase
     {
+
+        /// <summary>
+        /// TECH_DISCLOSURE_FROM_ID
+        /// </summary>
+        public Guid? TECH_DISCLOSURE_FROM_ID { get; set; }
+
+        /// <summary>
+        /// DEAL_STATUS
+        /// </summary>
+        public int DEAL_STATUS { get; set; }
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// RELATED_USER_ID
+        /// </summary>
+        public Guid? RELATED_USER_ID { get; set; }
     }
 }

@@ -64,5 +64,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// IS_IMPORTANT
         /// </summary>
         public int IS_IMPORTANT { get; set; }
+
+        /// <summary>
+        /// MineType
+        /// </summary>
+        public int MineType { get; set; }
     }
 }

@@ -13,5 +13,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// NAME
         /// </summary>
         public string NAME { get; set; }
+
+        /// <summary>
+        /// STATUS
+        /// </summary>
+        public int STATUS { get; set; }
     }
 }

@@ -7,5 +7,10 @@ namespace NORNEZA.MS.Domain.Entities.OG
     /// </summary>
     public class T_OG_RELATED : MesEntityBase
     {
+
+        /// <summary>
+        /// Nav_Users
+        /// </summary>
+        public List<T_OG_RELATED_USER> Nav_Users { get; set; }
     }
 }

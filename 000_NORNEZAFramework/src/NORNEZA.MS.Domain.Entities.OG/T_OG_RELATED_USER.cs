@@ -7,5 +7,15 @@ namespace NORNEZA.MS.Domain.Entities.OG
     /// </summary>
     public class T_OG_RELATED_USER : MesEntityBase
     {
+
+        /// <summary>
+        /// CERTIFICATE_NUMBER
+        /// </summary>
+        public string CERTIFICATE_NUMBER { get; set; }
+
+        /// <summary>
+        /// CERTIFICATE_NAME
+        /// </summary>
+        public string CERTIFICATE_NAME { get; set; }
     }
 }

@@ -7,5 +7,20 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TRAIN_NOTIFY_PERSONS : MesEntityBase
     {
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// NOTIFY_ID
+        /// </summary>
+        public Guid? NOTIFY_ID { get; set; }
+
+        /// <summary>
+        /// IS_LEAVE
+        /// </summary>
+        public int IS_LEAVE { get; set; }
     }
 }

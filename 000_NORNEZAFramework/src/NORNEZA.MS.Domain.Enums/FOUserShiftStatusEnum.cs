@@ -37,5 +37,25 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已完成
         /// </summary>
         Finished = 1,
+
+        /// <summary>
+        /// 未完成
+        /// </summary>
+        未完成 = 0,
+
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        已完成 = 1,
+
+        /// <summary>
+        /// 已签字
+        /// </summary>
+        已签字 = 1,
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        已处理 = 1,
     }
 }
