@@ -257,7 +257,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         Guid? relatedId = null;//关联任务ID
                         Action action = null;
                         Action actionBefore = null;
-                        JobInsertApprove(taskType, taskKey, comment, taskID, appName, TaskID, newTask, operationer, saveEntityAction, relatedId, null, action, actionBefore, "", "FO017_SHOWPRINT", personnel);
+                        JobInsertApprove(taskType, taskKey, comment, taskID, appName, TaskID, newTask, operationer, saveEntityAction, relatedId, null, null, null, "", "FO017_SHOWPRINT", personnel);
                         #endregion
                         return true;
                     }

@@ -63,5 +63,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// Nav_UserSignFiles
         /// </summary>
         public List<T_FM_USER_SIGNFILE> Nav_UserSignFiles { get; set; }
+
+        /// <summary>
+        /// CERTIFICATE_NUMBER
+        /// </summary>
+        public string CERTIFICATE_NUMBER { get; set; }
+
+        /// <summary>
+        /// CERTIFICATE_NAME
+        /// </summary>
+        public string CERTIFICATE_NAME { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
@@ -8,55 +9,88 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_APPROVE : MesEntityBase
     {
-
-        /// <summary>
-        /// DATA_ID
-        /// </summary>
-        public Guid? DATA_ID { get; set; }
-
-        /// <summary>
-        /// APPROVE_STATUS
-        /// </summary>
-        public int APPROVE_STATUS { get; set; }
-
         /// <summary>
         /// NAME
         /// </summary>
         public string NAME { get; set; }
 
-        /// <summary>
-        /// Nav_ApproveDetails
-        /// </summary>
-        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
-
-        /// <summary>
-        /// APPROVE_TEMP_ID
-        /// </summary>
-        public Guid? APPROVE_TEMP_ID { get; set; }
-
-        /// <summary>
-        /// APPROVE_CODE
-        /// </summary>
-        public string APPROVE_CODE { get; set; }
 
         /// <summary>
         /// CODE
         /// </summary>
         public string CODE { get; set; }
 
-        /// <summary>
-        /// APPROVE_DEPARTMENT_ID
-        /// </summary>
-        public Guid? APPROVE_DEPARTMENT_ID { get; set; }
 
         /// <summary>
-        /// APPROVE_USER_ID
+        /// APPROVE_CODE
         /// </summary>
-        public Guid? APPROVE_USER_ID { get; set; }
+        public string APPROVE_CODE { get; set; }
+
+
+        /// <summary>
+        /// DATA_ID
+        /// </summary>
+        public Guid DATA_ID { get; set; }
+
+
+        /// <summary>
+        /// TABLE_CODE
+        /// </summary>
+        public string TABLE_CODE { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_STATUS
+        /// </summary>
+        public int APPROVE_STATUS { get; set; }
+
+
+        /// <summary>
+        /// Nav_ApproveDetails
+        /// </summary>
+        [ForeignKey("APPROVE_ID")]
+        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+
+
+        /// <summary>
+        /// REMARK
+        /// </summary>
+        public string REMARK { get; set; }
+
+
+        /// <summary>
+        /// APPROVE_TEMP_ID
+        /// </summary>
+        public Guid? APPROVE_TEMP_ID { get; set; }
+
 
         /// <summary>
         /// CALLBACK_INTERFACE
         /// </summary>
         public string CALLBACK_INTERFACE { get; set; }
+
+
+        /// <summary>
+        /// REJECT_INTERFACE
+        /// </summary>
+        public string REJECT_INTERFACE { get; set; }
+
+
+        /// <summary>
+        /// PARAM
+        /// </summary>
+        public string PARAM { get; set; }
+
+
+        /// <summary>
+        /// CurrentNode
+        /// </summary>
+        [NotMapped]
+        public T_PF_APPROVE_DETAIL CurrentNode { get; set; }
+
+        /// <summary>
+        /// APPROVE_DEPARTMENT_ID
+        /// </summary>
+        public Guid? APPROVE_DEPARTMENT_ID { get; set; }
     }
 }

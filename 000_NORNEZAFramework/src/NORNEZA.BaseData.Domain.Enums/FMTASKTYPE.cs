@@ -63,5 +63,10 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 作业活动记录表（一般作业）
         /// </summary>
         人危作业活动记录表 = 106,
+
+        /// <summary>
+        /// 关键作业/许可作业工作票确认
+        /// </summary>
+        重大许可工作票确认 = 107,
     }
 }

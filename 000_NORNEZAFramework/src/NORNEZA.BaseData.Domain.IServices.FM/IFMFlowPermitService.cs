@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,12 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IFMFlowPermitService : IDomainService
     {
+        /// <summary>
+        /// 发起审批：按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕），
+        /// 完成当前待办，执行 action，一并提交
+        /// </summary>
+        bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
+            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, string showPrintUrlType = null, FMTASKTYPE? sourceFormType = null);
     }
 }

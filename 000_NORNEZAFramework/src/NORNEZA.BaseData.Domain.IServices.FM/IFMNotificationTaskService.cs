@@ -16,9 +16,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid dataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null);
 
         /// <summary>
-        /// 每个用户一条待办，标题相同（不保存）
+        /// 每个用户一条待办，标题相同（不保存）；表单为 baseformcode，没有时为 sourceAppId
         /// </summary>
-        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null);
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null, string sourceAppId = null);
 
         /// <summary>
         /// 逐个用户一条待办，标题与业务数据按位置对应（不保存）

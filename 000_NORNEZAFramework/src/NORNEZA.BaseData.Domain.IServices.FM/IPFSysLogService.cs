@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.FM
@@ -7,5 +8,9 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     /// </summary>
     public interface IPFSysLogService : IDomainService
     {
+        /// <summary>
+        /// 记一条系统日志并保存
+        /// </summary>
+        void AddLog(Guid orgId, Guid userId, PFSysLogTypeEnum logType, string formCode, string title, string content, string data);
     }
 }

@@ -10,5 +10,26 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFApproveCallBackService : IDomainService
     {
+        /// <summary>
+        /// 审批完毕的回调：callBackName 的审批（数据 id）置为审批完毕
+        /// </summary>
+        bool CallBack(string callBackName, string id);
+
+        /// <summary>
+        /// 审批完毕的回调：审批记录由调用方给出（按其主键，没有时按其业务数据取最近一次审批）
+        /// </summary>
+        bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish);
+
+
+        /// <summary>
+        /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办（不保存）
+        /// </summary>
+        bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg);
+
+
+        /// <summary>
+        /// 数据最近一次审批的驳回意见
+        /// </summary>
+        string RejectContent(Guid dataId);
     }
 }

@@ -1,3 +1,9 @@
+using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.EF;
 
@@ -8,5 +14,57 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
+            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, string showPrintUrlType = null, FMTASKTYPE? sourceFormType = null)
+        {
+            var common = ServiceLocator.Instance.GetService<ICommonService>();
+            var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
+            var orgId = AppContext.CurrentSession?.OrgId;
+            var approve = new T_PF_APPROVE
+            {
+                ID = approveId ?? Guid.NewGuid(),
+                ORG_ID = orgId,
+                CODE = approveCode,
+                NAME = title,
+                APPROVE_CODE = formCode,
+                DATA_ID = dataId,
+                TABLE_CODE = reportFormCode,
+                REMARK = remark,
+            };
+            var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
+            var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
+                : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
+            var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = orgId,
+                APPROVE_ID = approve.ID,
+                APPROVE_USER_ID = t.DEFAULT_APPROVE_USER_ID,
+                NUM = i + 1,
+                IS_CURRENT = i == 0,
+                NODE_APPROVE_STATUS = (int)ApproveStatus.等待审批,
+            }).ToList();
+            approve.APPROVE_STATUS = (int)(details.Any() ? ApproveStatus.等待审批 : ApproveStatus.审批完毕);
+            common.AddEntityNoCommit(approve);
+            details.ForEach(t => common.AddEntityNoCommit(t));
+            if (details.Any())
+            {
+                var first = details[0];
+                var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
+                common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
+                    DateTime.Now, sourceFormType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(sourceFormType.Value, orgId.Value) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, showPrintUrlType ?? "PF_APPROVE"));
+            }
+            if (isFinishTask && taskId.HasValue && taskId.Value != Guid.Empty)
+            {
+                var task = notices.GetTaskFinishModel(taskId.Value);
+                if (!string.IsNullOrEmpty(sourceFormCode))
+                    task.SOURCE_FORMCODE = sourceFormCode;
+                common.UpdateEntityNoCommit(task);
+            }
+            action?.Invoke();
+            common.Commit();
+            return true;
+        }
     }
 }

@@ -31,9 +31,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
             };
         }
 
-        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null)
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null, string sourceAppId = null)
         {
-            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, baseformcode)).ToList();
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, baseformcode ?? sourceAppId)).ToList();
         }
 
         public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType = 0, string baseformcode = null)

@@ -4,6 +4,8 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.Infrastructure.Api
 {
@@ -62,6 +64,72 @@ namespace NORNEZA.Infrastructure.Api
         /// <summary>
         /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
         /// </summary>
+        /// <summary>
+        /// 在当前工作单元中暂存实体
+        /// </summary>
+        protected OrmSession Orm => new OrmSession(CommonService);
+
+        /// <summary>
+        /// 审批节点：按模板节点建一条审批明细，审批人为该节点角色的第一个用户
+        /// </summary>
+        protected T_PF_APPROVE_DETAIL UnifiedApproveDetailModel(List<T_FM_USER> approveUsers, T_PF_APPROVE approve, string tempCode, T_PF_APPROVE_TEMP_DETAIL tempDetail)
+        {
+            var user = approveUsers.FirstOrDefault();
+            return new T_PF_APPROVE_DETAIL
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = approve.ORG_ID,
+                APPROVE_ID = approve.ID,
+                NAME = tempDetail.NAME,
+                NUM = tempDetail.NUM,
+                APPROVE_NOTE_EXCUTE_SEQ = tempDetail.NUM,
+                APPROVE_ROLE_ID = tempDetail.APPROVE_ROLE_ID,
+                APPROVE_ROLE_NAME = tempDetail.Nav_ApproveRole?.NAME,
+                APPROVE_USER_ID = user?.ID,
+                APPROVE_USER_NAME = user?.NAME,
+                APPROVE_DEPARTMENT_ID = user?.DEPARTMENT_ID,
+                APPROVE_DEPARTMENT_NAME = user?.Nav_Department?.NAME,
+                IS_ALLOW_UPDATE = tempDetail.IS_ALLOW_UPDATE,
+                REMARK = tempCode,
+                NODE_APPROVE_STATUS = 0,
+            };
+        }
+
+        /// <summary>
+        /// 按条件取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
+            => GetEntity(expression, include);
+
+        /// <summary>
+        /// 按可空主键取；主键为空时为 null
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Guid? id, params string[] includes) where TEntity : MesEntityBase, new()
+            => id.HasValue ? GetEntity<TEntity>(id.Value, includes) : null;
+
+        /// <summary>
+        /// 排序分页，加载 includes 导航
+        /// </summary>
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] includes) where TEntity : MesEntityBase, new()
+        {
+            foreach (var include in includes ?? new string[0])
+                if (!filter.Include.Contains(include))
+                    filter.Include.Add(include);
+            return GetOrderPageEntities(expression, filter);
+        }
+
+        /// <summary>
+        /// 删除实体（软删除）
+        /// </summary>
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
+
+        /// <summary>
+        /// 保存并提交；code 为调用方的结果码
+        /// </summary>
+        protected bool UpdateEntity<TEntity>(TEntity entity, NORNEZA.BaseData.Domain.Enums.APIResultCode code) where TEntity : MesEntityBase, new()
+            => UpdateEntity(entity);
+
         protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
             => GetEntity<TEntity>(id, include);
 

@@ -5,9 +5,5 @@ namespace NORNEZA.Infrastructure.Core
     /// </summary>
     public class PagedActionResult<T> : JsonActionResult<IEnumerable<T>>
     {
-        /// <summary>
-        /// 总行数
-        /// </summary>
-        public int TotalCount { get; set; }
     }
 }

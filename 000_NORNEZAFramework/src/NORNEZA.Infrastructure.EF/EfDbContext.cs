@@ -57,14 +57,14 @@ namespace NORNEZA.Infrastructure.EF
                         modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                     }
                 }
-                // Nav_X 明细集合（List<子表>）绑定到子表中指向本表的 主表名_ID（主表名去掉 T_XX_ 前缀，或其开头部分）
+                // Nav_X 明细集合（List<子表>）绑定到子表中指向本表的 主表名_ID（主表名去掉 T_XX_ 前缀或不去，或其开头部分）
                 foreach (var nav in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
                     .Where(p => p.Name.StartsWith("Nav_") && p.GetCustomAttribute<InversePropertyAttribute>() == null && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && entityTypes.Contains(p.PropertyType.GetGenericArguments()[0])))
                 {
                     var child = nav.PropertyType.GetGenericArguments()[0];
                     var parentName = type.Name.Length > 5 ? type.Name.Substring(5) : type.Name;
                     var key = child.GetProperties().Where(p => p.Name.EndsWith("_ID") && (p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)))
-                        .Where(p => parentName == p.Name.Substring(0, p.Name.Length - 3) || parentName.StartsWith(p.Name.Substring(0, p.Name.Length - 3) + "_"))
+                        .Where(p => parentName == p.Name.Substring(0, p.Name.Length - 3) || type.Name == p.Name.Substring(0, p.Name.Length - 3) || parentName.StartsWith(p.Name.Substring(0, p.Name.Length - 3) + "_"))
                         .OrderByDescending(p => p.Name.Length).FirstOrDefault();
                     if (key != null)
                         modelBuilder.Entity(type).HasMany(child, nav.Name).WithOne().HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);

@@ -161,5 +161,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// </summary>
         [NotMapped]
         public string CONTEXT { get; set; }
+
+        /// <summary>
+        /// JOB_LOCATION
+        /// </summary>
+        public string JOB_LOCATION { get; set; }
     }
 }

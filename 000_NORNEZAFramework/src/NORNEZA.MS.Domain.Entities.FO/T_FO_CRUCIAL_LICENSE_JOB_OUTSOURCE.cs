@@ -101,5 +101,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// Nav_PreOperSchFile
         /// </summary>
         public List<T_FO_PRE_OPER_SCH_FILE> Nav_PreOperSchFile { get; set; }
+
+        /// <summary>
+        /// JOB_LOCATION
+        /// </summary>
+        public string JOB_LOCATION { get; set; }
     }
 }

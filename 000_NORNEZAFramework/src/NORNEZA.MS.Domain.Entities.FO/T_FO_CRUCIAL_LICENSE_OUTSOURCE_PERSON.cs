@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
@@ -28,5 +29,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// CERTIFICATE_NAME
         /// </summary>
         public string CERTIFICATE_NAME { get; set; }
+
+        /// <summary>
+        /// DEAL_STATUS
+        /// </summary>
+        public FOUserShiftStatusEnum DEAL_STATUS { get; set; }
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
     }
 }

@@ -10,9 +10,9 @@ namespace NORNEZA.MS.Domain.Entities.FO
     {
 
         /// <summary>
-        /// JOB_ACTIVITY_FLOW_ID
+        /// T_FO_JOB_ACTIVITY_FLOW_ID
         /// </summary>
-        public Guid? JOB_ACTIVITY_FLOW_ID { get; set; }
+        public Guid? T_FO_JOB_ACTIVITY_FLOW_ID { get; set; }
 
         /// <summary>
         /// Nav_ImgFile

@@ -28,7 +28,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// IS_CONFIRM
         /// </summary>
-        public int IS_CONFIRM { get; set; }
+        public bool IS_CONFIRM { get; set; }
 
         /// <summary>
         /// Nav_Files

@@ -1,3 +1,5 @@
+using NORNEZA.MS.Domain.Entities.OG;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -32,5 +34,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_DOCUMENT
         /// </summary>
         public string JOB_DOCUMENT { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// Nav_RelatedUser
+        /// </summary>
+        public T_OG_RELATED_USER Nav_RelatedUser { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -16,7 +17,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// DEAL_STATUS
         /// </summary>
-        public int DEAL_STATUS { get; set; }
+        public FOUserShiftStatusEnum DEAL_STATUS { get; set; }
 
         /// <summary>
         /// USER_ID

@@ -18,7 +18,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// STATUS
         /// </summary>
-        public int STATUS { get; set; }
+        public CommonStatusEnum STATUS { get; set; }
 
         /// <summary>
         /// Nav_OperationStep

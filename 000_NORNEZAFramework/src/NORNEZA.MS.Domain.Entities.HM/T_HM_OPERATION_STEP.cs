@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -17,6 +18,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// STATUS
         /// </summary>
-        public int STATUS { get; set; }
+        public CommonStatusEnum STATUS { get; set; }
     }
 }

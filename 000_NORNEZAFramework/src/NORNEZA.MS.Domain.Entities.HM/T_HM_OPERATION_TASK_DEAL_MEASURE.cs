@@ -18,5 +18,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// NUM
         /// </summary>
         public int NUM { get; set; }
+
+        /// <summary>
+        /// OPERATION_LINK_ID
+        /// </summary>
+        public Guid? OPERATION_LINK_ID { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
     }
 }

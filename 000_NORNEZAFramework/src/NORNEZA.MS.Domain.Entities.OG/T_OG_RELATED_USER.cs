@@ -17,5 +17,10 @@ namespace NORNEZA.MS.Domain.Entities.OG
         /// CERTIFICATE_NAME
         /// </summary>
         public string CERTIFICATE_NAME { get; set; }
+
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.SE
@@ -36,6 +37,6 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// <summary>
         /// STATUS
         /// </summary>
-        public int STATUS { get; set; }
+        public SETrainNotifyStatus STATUS { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.SE
@@ -21,6 +22,6 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// <summary>
         /// IS_LEAVE
         /// </summary>
-        public int IS_LEAVE { get; set; }
+        public SETrainYesNoEnum IS_LEAVE { get; set; }
     }
 }

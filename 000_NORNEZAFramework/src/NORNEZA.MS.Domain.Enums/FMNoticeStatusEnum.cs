@@ -24,5 +24,15 @@ namespace NORNEZA.MS.Domain.Enums
         /// 进行中（未处理）
         /// </summary>
         进行中 = 0,
+
+        /// <summary>
+        /// 待办（未处理）
+        /// </summary>
+        Pending = 0,
+
+        /// <summary>
+        /// 已办结
+        /// </summary>
+        OverTask = 1,
     }
 }

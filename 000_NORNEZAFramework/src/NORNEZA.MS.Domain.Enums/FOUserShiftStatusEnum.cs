@@ -57,5 +57,15 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已处理
         /// </summary>
         已处理 = 1,
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Confirm = 1,
+
+        /// <summary>
+        /// 未签字
+        /// </summary>
+        未签字 = 0,
     }
 }
