@@ -202,5 +202,74 @@ namespace NORNEZA.Tests
             Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/ChangeShiftRecord/Get", ById(id)))["Data"]["SHIFT_STATUS"]);
             Assert.False((bool)(await PostAsAsync(tenant, b, "api/FO/FOChangeShiftRecord/GetChangeShiftRecord", new { ID = id }))["Data"]);
         }
+
+        private const string Org = "22222222-2222-2222-2222-222222222222";
+
+        private static object Job(string id, string monitor, params object[] persons) => new
+        {
+            ID = id, ORG_ID = Org, CODE = "JOB-1", MONITOR_USER_ID = monitor, JOB_DATE = "2026-12-01 08:00", JOB_END_DATE = "2026-12-01 17:00",
+            Nav_CrucialLicensePerson = persons,
+            Nav_SafeConfirms = new[] { new { NAME = "gas checked", NUM = 2 }, new { NAME = "permit posted", NUM = 1 } },
+            Nav_SafeMeasures = new[] { new { NAME = "guard rail", NUM = 1 } },
+            Nav_DealMeasures = new[] { new { NAME = "clean up", NUM = 1 } },
+        };
+
+        [Fact]
+        public async Task CrucialLicenseJobSavesWithDetailsAndReadsThemBack()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var worker = Guid.NewGuid().ToString();
+            var monitor = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, worker, "Worker");
+            AddUser(tenant, monitor, "Monitor");
+            var id = Guid.NewGuid().ToString();
+            var persons = new object[] { new { USER_ID = Me, JOB_DOCUMENT = "C-1", CRUCIAL_LICENSE_JOB_ID = id }, new { USER_ID = worker, JOB_DOCUMENT = "C-2", CRUCIAL_LICENSE_JOB_ID = id } };
+            // a job without a monitor is refused
+            var refused = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", Job(id, null, persons));
+            Assert.Equal("监护人必须填写！", (string)refused["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", Job(id, monitor, persons));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var job = (await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullGet", ById(id)))["Data"];
+            Assert.Equal(0, (int)job["IS_PUBLISH"]);
+            Assert.Equal(Me, ((string)job["APPLY_USER_ID"]).ToLowerInvariant());
+            Assert.Equal(2, ((JArray)job["Nav_CrucialLicensePerson"]).Count);
+            Assert.Equal(new[] { "permit posted", "gas checked" }, ((JArray)job["Nav_SafeConfirms"]).Select(t => (string)t["NAME"]));
+            Assert.Single((JArray)job["Nav_DealMeasures"]);
+            var editResult = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/GetEdit", ById(id));
+            Assert.True((bool)editResult["IsSuccessful"], editResult.ToString());
+            var edit = editResult["Data"];
+            Assert.True(edit["Nav_MonitorUser"]?.Type == JTokenType.Object, edit.ToString());
+            Assert.Equal("Monitor", (string)edit["Nav_MonitorUser"]["NAME"]);
+        }
+
+        [Fact]
+        public async Task CrucialLicenseJobPublishedWaitsForEachWorkerToConfirm()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var worker = Guid.NewGuid().ToString();
+            var monitor = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, worker, "Worker");
+            AddUser(tenant, monitor, "Monitor");
+            var id = Guid.NewGuid().ToString();
+            var job = JObject.FromObject(Job(id, monitor, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { USER_ID = worker, JOB_DOCUMENT = "C-2" }));
+            job["PUBLISH"] = "SaveAndNotify";
+            var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", job);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal(worker, task.user.ToLowerInvariant());
+            Assert.StartsWith("关键作业/许可作业工作票确认", task.title);
+            var confirmed = await PostAsAsync(tenant, worker, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id, TaskID = task.id });
+            Assert.True((bool)confirmed["IsSuccessful"], confirmed.ToString());
+            Assert.Equal(5, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.NotEqual(0, Notices(connection).Single().status);
+            // someone who is not on the job has nothing to confirm
+            var stranger = await PostAsAsync(tenant, monitor, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id });
+            Assert.False((bool)stranger["IsSuccessful"]);
+        }
     }
 }

@@ -63,5 +63,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// CHARGEUSER_ID
         /// </summary>
         public Guid? CHARGEUSER_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Parent
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Parent { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -17,5 +18,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// Nav_ImgFile
+        /// </summary>
+        public T_FM_IMGFILE Nav_ImgFile { get; set; }
     }
 }

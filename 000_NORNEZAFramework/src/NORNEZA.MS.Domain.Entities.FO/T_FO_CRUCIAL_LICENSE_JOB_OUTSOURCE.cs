@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.OG;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -106,5 +107,15 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_LOCATION
         /// </summary>
         public string JOB_LOCATION { get; set; }
+
+        /// <summary>
+        /// Nav_Related
+        /// </summary>
+        public T_OG_RELATED Nav_Related { get; set; }
+
+        /// <summary>
+        /// RELATED_ID
+        /// </summary>
+        public Guid? RELATED_ID { get; set; }
     }
 }

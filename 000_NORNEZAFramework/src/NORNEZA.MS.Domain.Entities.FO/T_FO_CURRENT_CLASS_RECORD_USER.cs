@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -22,5 +23,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// USER_SHIFT_STATUS
         /// </summary>
         public int USER_SHIFT_STATUS { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -22,5 +23,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// PRE_SHIFT_MEETING_RECORD_ID
         /// </summary>
         public Guid? PRE_SHIFT_MEETING_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using NORNEZA.MS.Domain.Entities.OG;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
@@ -28,5 +30,25 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// RELATED_USER_ID
         /// </summary>
         public Guid? RELATED_USER_ID { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// Nav_Post
+        /// </summary>
+        public T_FM_USER_POST Nav_Post { get; set; }
+
+        /// <summary>
+        /// POST_ID
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// Nav_RelatedUser
+        /// </summary>
+        public T_OG_RELATED_USER Nav_RelatedUser { get; set; }
     }
 }

@@ -18,5 +18,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// OPERATION_LINK_ID
         /// </summary>
         public Guid? OPERATION_LINK_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationLink
+        /// </summary>
+        public T_HM_OPERATION_LINK Nav_OperationLink { get; set; }
     }
 }

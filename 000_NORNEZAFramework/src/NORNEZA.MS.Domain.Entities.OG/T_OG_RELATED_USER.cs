@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.OG
@@ -22,5 +23,25 @@ namespace NORNEZA.MS.Domain.Entities.OG
         /// NAME
         /// </summary>
         public string NAME { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// USER_ID
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// RELATED_ID
+        /// </summary>
+        public Guid? RELATED_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Signs
+        /// </summary>
+        public List<T_OG_RELATED_USER_SIGN> Nav_Signs { get; set; }
     }
 }
