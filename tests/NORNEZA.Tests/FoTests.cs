@@ -150,6 +150,24 @@ namespace NORNEZA.Tests
             Assert.False((bool)noTask["IsSuccessful"]);
         }
 
+
+        /// <summary>
+        /// A user with its person record (the FM data every user has).
+        /// </summary>
+        private void AddUserWithPerson(string tenant, string id, string name)
+        {
+            var person = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_FM_PERSON", person, name);
+            AddUser(tenant, id, name);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "UPDATE T_FM_USER SET PERSON_ID = $person WHERE ID = $id";
+            command.Parameters.AddWithValue("$person", person.ToUpperInvariant());
+            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.ExecuteNonQuery();
+        }
+
         private static List<(string id, string user, string title, int status)> Notices(SqliteConnection connection)
         {
             using var command = connection.CreateCommand();
@@ -270,6 +288,50 @@ namespace NORNEZA.Tests
             // someone who is not on the job has nothing to confirm
             var stranger = await PostAsAsync(tenant, monitor, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id });
             Assert.False((bool)stranger["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task PreShiftMeetingNotifiesAttendeesAndEndsWhenAllAgree()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            var b = Guid.NewGuid().ToString();
+            var team = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUserWithPerson(tenant, a, "A");
+            AddUserWithPerson(tenant, b, "B");
+            AddRow(tenant, "T_FM_TEAM", team, "Team 1");
+            var id = Guid.NewGuid().ToString();
+            object Meeting(DateTime start) => new
+            {
+                ID = id, ORG_ID = Org, TEAM_ID = team, RATE = "SaveAndNotify", START_TIME = start, END_TIME = start.AddHours(1),
+                Nav_Users = new[] { Me, a, b }.Select(u => new { USER_ID = u, PRE_SHIFT_MEETING_RECORD_ID = id }).ToArray(),
+            };
+            // too early: the meeting is submitted from 15 minutes before its start
+            var early = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddHours(2)));
+            Assert.StartsWith("班前会议需等到", (string)early["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var record = (await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecord/Get", ById(id)))["Data"];
+            Assert.Equal(1, (int)record["PRE_MEETING_STATUS"]);
+            Assert.EndsWith("Team 1-班前会议", (string)record["NAME"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var notices = Notices(connection);
+            Assert.Equal(2, notices.Count);
+            Assert.True((bool)(await PostAsAsync(tenant, b, "api/FO/FOPreShiftMeetingRecord/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            foreach (var user in new[] { a, b })
+            {
+                var task = notices.Single(n => n.user.Equals(user, StringComparison.OrdinalIgnoreCase));
+                var agreed = await PostAsAsync(tenant, user, "api/FO/FOPreShiftMeetingRecord/PersonalAgree", new { ID = id, TaskID = task.id });
+                Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+                var status = (int)(await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecord/Get", ById(id)))["Data"]["PRE_MEETING_STATUS"];
+                Assert.Equal(user == b ? 7 : 1, status);
+            }
+            Assert.False((bool)(await PostAsAsync(tenant, b, "api/FO/FOPreShiftMeetingRecord/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            // submitting again is refused
+            var again = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
+            Assert.Equal("你已提交,请勿重复提交!", (string)again["ErrorMessage"]);
         }
     }
 }
