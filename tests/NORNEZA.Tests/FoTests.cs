@@ -66,11 +66,13 @@ namespace NORNEZA.Tests
         /// <summary>
         /// A request as another user (the userid header the session reads).
         /// </summary>
-        private async Task<JObject> PostAsAsync(string tenant, string userId, string path, object body)
+        private async Task<JObject> PostAsAsync(string tenant, string userId, string path, object body, string departmentId = null)
         {
             var request = program.Request(HttpMethod.Post, tenant, path, body);
             request.Headers.Remove("userid");
             request.Headers.Add("userid", userId);
+            if (departmentId != null)
+                request.Headers.Add("departmentId", departmentId);
             var response = await program.Client.SendAsync(request);
             return JObject.Parse(await response.Content.ReadAsStringAsync());
         }
@@ -332,6 +334,62 @@ namespace NORNEZA.Tests
             // submitting again is refused
             var again = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
             Assert.Equal("你已提交,请勿重复提交!", (string)again["ErrorMessage"]);
+        }
+
+        private void AddSerial(string tenant, int codeType, string serial)
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "INSERT INTO T_PF_CODE_RULE_SERIAL (ID, ORG_ID, IS_DELETED, CODE_TYPE, SERIAL, STATUS) VALUES ($id, $org, 0, $type, $serial, 0)";
+            command.Parameters.AddWithValue("$id", Guid.NewGuid().ToString().ToUpperInvariant());
+            command.Parameters.AddWithValue("$org", Org);
+            command.Parameters.AddWithValue("$type", codeType);
+            command.Parameters.AddWithValue("$serial", serial);
+            command.ExecuteNonQuery();
+        }
+
+        [Fact]
+        public async Task JobEventRecordSignsInAndGoesToApprovalWhenAllAgree()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddSerial(tenant, 1, "XK-002");
+            AddSerial(tenant, 1, "XK-001");
+            var department = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Workshop");
+            var id = Guid.NewGuid().ToString();
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Update", new { ID = id, ORG_ID = Org }))["IsSuccessful"]);
+            var detail = Guid.NewGuid().ToString();
+            object Record(bool confirmed) => new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify",
+                Nav_JobEventPerson = new[] { new { USER_ID = Me }, new { USER_ID = a } },
+                Nav_Details = new[] { new { ID = detail, SafeConfirmsStr = "gas checked", IS_CONFIRM = confirmed, NUM = 1, Nav_Files = new[] { new { IMG_FILE_ID = (string)null } } } },
+                Nav_Flow = new[] { new { SafeMeasuresStr = "guard rail", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Measure = new[] { new { DealMeasuresStr = "clean up", IS_CONFIRM = true, NUM = 1 } },
+            };
+            // every safety confirmation must be ticked before it is sent
+            Assert.Equal("060001", (string)(await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(false)))["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(true));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var edit = (await program.PostAsync(tenant, "api/FO/FOJobEventRecord/GetEdit", ById(id)))["Data"];
+            Assert.Equal(1, (int)edit["FORM_STATUS"]);
+            Assert.Single((JArray)edit["Nav_Details"][0]["Nav_Files"]);
+            Assert.Equal("guard rail", (string)edit["Nav_Flow"][0]["SafeMeasuresStr"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal(a, task.user.ToLowerInvariant());
+            Assert.EndsWith("签到", task.title);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobEventRecord/PersonalAgree", new { ID = id, TaskID = task.id }, department);
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            using var command = connection.CreateCommand();
+            command.CommandText = "SELECT CODE FROM T_PF_APPROVE";
+            Assert.Equal("XK-001", (string)command.ExecuteScalar());
         }
     }
 }

@@ -28,10 +28,32 @@ namespace NORNEZA.Infrastructure.EF
         /// <summary>
         /// 未删除的行，按导航、条件、组织、关键字、过滤组与排序
         /// </summary>
+        /// <summary>
+        /// 需要的字段中的导航（"Nav_X.NAME"、"Nav_X.Nav_Y"）：返回完整实体时连同这些导航一起加载
+        /// </summary>
+        private static IEnumerable<string> SelectedNavigations<T>(BaseFilter filter)
+        {
+            foreach (var field in filter?.SelectField ?? Enumerable.Empty<string>())
+            {
+                var type = typeof(T);
+                var path = new List<string>();
+                foreach (var segment in (field ?? string.Empty).Split('.'))
+                {
+                    var property = type.GetProperty(segment);
+                    if (property == null || !segment.StartsWith("Nav_"))
+                        break;
+                    path.Add(segment);
+                    type = property.PropertyType.IsGenericType ? property.PropertyType.GetGenericArguments()[0] : property.PropertyType;
+                }
+                if (path.Any())
+                    yield return string.Join(".", path);
+            }
+        }
+
         public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
             var query = source.Where(t => !t.IS_DELETED);
-            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
+            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(SelectedNavigations<T>(filter)).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
                 query = query.Where(expression);
