@@ -391,5 +391,38 @@ namespace NORNEZA.Tests
             command.CommandText = "SELECT CODE FROM T_PF_APPROVE";
             Assert.Equal("XK-001", (string)command.ExecuteScalar());
         }
+
+        [Fact]
+        public async Task PreOperationScheduleAgreedByAllStartsAJobTicket()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddSerial(tenant, 509, "ZY-001");
+            var id = Guid.NewGuid().ToString();
+            var saved = await program.PostAsync(tenant, "api/FO/FOPreOperSch/FullUpdate", new
+            {
+                ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning", PUBLISH = "SaveAndNotify",
+                Nav_PreOperSchUser = new[] { new { USER_ID = a } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/FO/PreOperSchUser/Entities", new { }))["Data"]).Count);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal("作业方案讨论记录表", task.title);
+            Assert.True((bool)(await PostAsAsync(tenant, a, "api/FO/FOPreOperSch/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            // someone not asked has nothing to discuss
+            Assert.False((bool)(await PostAsAsync(tenant, Guid.NewGuid().ToString(), "api/FO/FOPreOperSch/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOPreOperSch/PersonalAgree", new { ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning", TaskID = task.id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            var job = (JObject)((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Entities", new { }))["Data"]).Single();
+            Assert.Equal("ZY-001", (string)job["CODE"]);
+            Assert.Equal(id, ((string)job["JOB_SCHEME_ID"]).ToLowerInvariant());
+            Assert.Contains(Notices(connection), n => n.title == "Tank cleaning关键作业/许可作业工作票" && n.user.Equals(Me, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }
