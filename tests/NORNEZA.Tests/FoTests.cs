@@ -424,5 +424,60 @@ namespace NORNEZA.Tests
             Assert.Equal(id, ((string)job["JOB_SCHEME_ID"]).ToLowerInvariant());
             Assert.Contains(Notices(connection), n => n.title == "Tank cleaning关键作业/许可作业工作票" && n.user.Equals(Me, StringComparison.OrdinalIgnoreCase));
         }
+
+        private void SetGuid(string tenant, string table, string id, string column, string value)
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "UPDATE " + table + " SET " + column + " = $value WHERE ID = $id";
+            command.Parameters.AddWithValue("$value", value.ToUpperInvariant());
+            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.ExecuteNonQuery();
+        }
+
+        [Fact]
+        public async Task JobActivityRecordNotifiesWorkersAndTheDepartmentForTraining()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            var chief = Guid.NewGuid().ToString();
+            var department = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddUser(tenant, chief, "Chief");
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Workshop");
+            SetGuid(tenant, "T_FM_DEPARTMENT", department, "USER_ID", chief);
+            var id = Guid.NewGuid().ToString();
+            object Record(bool confirmed) => new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", IS_NEED = 0,
+                Nav_JobActivityPerson = new[] { new { USER_ID = Me }, new { USER_ID = a } },
+                Nav_Details = new[] { new { SafeConfirmsStr = "gas checked", IS_CONFIRM = confirmed, NUM = 1 } },
+                Nav_Flow = new[] { new { SafeMeasuresStr = "guard rail", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Measure = new[] { new { DealMeasuresStr = "clean up", IS_CONFIRM = true, NUM = 1 } },
+            };
+            var refused = await PostAsAsync(tenant, Me, "api/FO/FOJobActivityRecord/FullUpdate", Record(false), department);
+            Assert.False((bool)refused["IsSuccessful"]);
+            Assert.StartsWith("0600", (string)refused["ErrorMessage"]);
+            var saved = await PostAsAsync(tenant, Me, "api/FO/FOJobActivityRecord/FullUpdate", Record(true), department);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var notices = Notices(connection);
+            Assert.Equal(2, notices.Count);
+            Assert.Contains(notices, n => n.user.Equals(chief, StringComparison.OrdinalIgnoreCase) && n.title == "关键许可作业活动记录培训通知");
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT COUNT(*) FROM T_SE_TRAIN_NOTIFY_PERSONS";
+                Assert.Equal(2L, (long)command.ExecuteScalar());
+            }
+            var task = notices.Single(n => n.user.Equals(a, StringComparison.OrdinalIgnoreCase));
+            Assert.Equal("作业活动记录表单(关键和许可作业)", task.title);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobActivityRecord/PersonalAgree", new { ID = id, TaskID = task.id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+        }
     }
 }
