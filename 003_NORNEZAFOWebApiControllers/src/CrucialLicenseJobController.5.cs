@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System;

@@ -6,7 +6,6 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Autofac;
 using Autofac.Core;

@@ -12,7 +12,6 @@ using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
 using log4net.Util;
 using NORNEZA.BaseData.Domain;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Entities.OG;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;

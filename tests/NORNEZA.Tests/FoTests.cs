@@ -97,7 +97,7 @@ namespace NORNEZA.Tests
             }
             using var command = connection.CreateCommand();
             command.CommandText = "INSERT INTO " + table + " (ID, NAME, ORG_ID" + string.Concat(columns.Select(c => ", " + c)) + ") VALUES ($id, $name, $org" + string.Concat(columns.Select(c => ", 0")) + ")";
-            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
             command.Parameters.AddWithValue("$name", name);
             command.Parameters.AddWithValue("$org", "22222222-2222-2222-2222-222222222222");
             command.ExecuteNonQuery();
@@ -165,8 +165,8 @@ namespace NORNEZA.Tests
             connection.Open();
             using var command = connection.CreateCommand();
             command.CommandText = "UPDATE T_FM_USER SET PERSON_ID = $person WHERE ID = $id";
-            command.Parameters.AddWithValue("$person", person.ToUpperInvariant());
-            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.Parameters.AddWithValue("$person", person.ToLowerInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
             command.ExecuteNonQuery();
         }
 
@@ -342,7 +342,7 @@ namespace NORNEZA.Tests
             connection.Open();
             using var command = connection.CreateCommand();
             command.CommandText = "INSERT INTO T_PF_CODE_RULE_SERIAL (ID, ORG_ID, IS_DELETED, CODE_TYPE, SERIAL, STATUS) VALUES ($id, $org, 0, $type, $serial, 0)";
-            command.Parameters.AddWithValue("$id", Guid.NewGuid().ToString().ToUpperInvariant());
+            command.Parameters.AddWithValue("$id", Guid.NewGuid().ToString().ToLowerInvariant());
             command.Parameters.AddWithValue("$org", Org);
             command.Parameters.AddWithValue("$type", codeType);
             command.Parameters.AddWithValue("$serial", serial);
@@ -375,7 +375,9 @@ namespace NORNEZA.Tests
             Assert.Equal("060001", (string)(await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(false)))["ErrorMessage"]);
             var saved = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(true));
             Assert.True((bool)saved["IsSuccessful"], saved.ToString());
-            var edit = (await program.PostAsync(tenant, "api/FO/FOJobEventRecord/GetEdit", ById(id)))["Data"];
+            var editResult = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/GetEdit", ById(id));
+            Assert.True((bool)editResult["IsSuccessful"], editResult.ToString());
+            var edit = editResult["Data"];
             Assert.Equal(1, (int)edit["FORM_STATUS"]);
             Assert.Single((JArray)edit["Nav_Details"][0]["Nav_Files"]);
             Assert.Equal("guard rail", (string)edit["Nav_Flow"][0]["SafeMeasuresStr"]);
@@ -431,8 +433,8 @@ namespace NORNEZA.Tests
             connection.Open();
             using var command = connection.CreateCommand();
             command.CommandText = "UPDATE " + table + " SET " + column + " = $value WHERE ID = $id";
-            command.Parameters.AddWithValue("$value", value.ToUpperInvariant());
-            command.Parameters.AddWithValue("$id", id.ToUpperInvariant());
+            command.Parameters.AddWithValue("$value", value.ToLowerInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
             command.ExecuteNonQuery();
         }
 

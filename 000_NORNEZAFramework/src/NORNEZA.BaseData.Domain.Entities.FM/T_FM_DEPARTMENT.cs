@@ -68,5 +68,21 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// Nav_Parent
         /// </summary>
         public T_FM_DEPARTMENT Nav_Parent { get; set; }
+
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
+
+
+
+
+
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;

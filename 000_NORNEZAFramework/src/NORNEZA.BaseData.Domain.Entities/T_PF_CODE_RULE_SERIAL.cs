@@ -22,5 +22,12 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// STATUS
         /// </summary>
         public int STATUS { get; set; }
+
+
+
+        /// <summary>
+        /// SERIAL_DATE
+        /// </summary>
+        public string SERIAL_DATE { get; set; }
     }
 }

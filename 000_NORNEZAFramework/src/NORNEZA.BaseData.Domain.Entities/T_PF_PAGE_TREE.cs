@@ -3,7 +3,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【PAGE_TREE】
+    /// T_PF_PAGE_TREE
     /// </summary>
     public class T_PF_PAGE_TREE : MesEntityBase
     {

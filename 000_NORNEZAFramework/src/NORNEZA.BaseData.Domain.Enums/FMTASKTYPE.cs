@@ -68,5 +68,19 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 关键作业/许可作业工作票确认
         /// </summary>
         重大许可工作票确认 = 107,
+
+
+
+        /// <summary>
+        /// 业务操作任务
+        /// </summary>
+        BizOperationTask = 1,
+
+
+
+        /// <summary>
+        /// 流程服务任务
+        /// </summary>
+        PF_251_SERVICE_TASK = 2,
     }
 }

@@ -14,5 +14,7 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 审批流明细减少
         /// </summary>
         审批流明细减少 = 1,
+
+        功能修复 = 0,
     }
 }

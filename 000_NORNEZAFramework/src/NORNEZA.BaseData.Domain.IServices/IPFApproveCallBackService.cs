@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Domain.IServices
         bool CallBack(string callBackName, string id);
 
         /// <summary>
-        /// 审批完毕的回调：审批记录由调用方给出（按其主键，没有时按其业务数据取最近一次审批）
+        /// 审批完毕的回调：审批记录由调用方给出（按其主键取其业务数据，没有时用给出的业务数据）
         /// </summary>
         bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish);
 

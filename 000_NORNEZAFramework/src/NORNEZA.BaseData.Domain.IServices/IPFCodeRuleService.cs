@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.BaseData.Domain.IServices
 {

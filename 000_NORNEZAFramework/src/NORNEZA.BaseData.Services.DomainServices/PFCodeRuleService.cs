@@ -24,5 +24,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
             }
             return string.Join(",", serials.Select(t => t.SERIAL));
         }
+
+        private readonly ICommonService commonService;
+
+
+        public PFCodeRuleService(ICommonService commonService)
+        {
+            this.commonService = commonService;
+        }
     }
 }

@@ -5,6 +5,8 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
@@ -74,13 +76,17 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public void SendAndFinishNotificationTask(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid finishTaskId, Action action)
         {
-            FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            var finish = FOGetTaskFinishModel(finishTaskId, Guid.Empty, null);
+            if (finish != null)
+                CommonService.UpdateEntityNoCommit(finish);
             SendNotificationTask(titles, dataIds, orgId, userIds, userNames, startTime, endTime, noticeType, formCode, action);
         }
 
         public void NotificationTaskFinish(Guid taskId, Action action)
         {
-            FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            var task = FOGetTaskFinishModel(taskId, Guid.Empty, null);
+            if (task != null)
+                CommonService.UpdateEntityNoCommit(task);
             action?.Invoke();
             CommonService.Commit();
         }
@@ -107,6 +113,67 @@ namespace NORNEZA.BaseData.Services.Services.FM
             if (!string.IsNullOrEmpty(formCode))
                 task.SOURCE_FORMCODE = formCode;
             return task;
+        }
+
+
+        public void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action)
+        {
+            var ids = (userIds ?? new List<Guid>()).Distinct().ToList();
+            var users = commonService.GetEntities<T_FM_USER>(t => ids.Contains(t.ID), null, false).ToList();
+            var names = ids.Select(id => users.FirstOrDefault(u => u.ID == id)?.NAME).ToList();
+            var tasks = InsertUserNoticeTaskModels(title, sourceDataId, orgId, ids, names, startTime, endTime, noticeType, sourceFormCode);
+            action?.Invoke();
+            foreach (var task in tasks)
+                commonService.AddEntityNoCommit(task);
+            commonService.Commit();
+        }
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode)
+        {
+            return (userIds ?? new List<Guid>()).Select((userId, i) => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId,
+                userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, sourceFormCode)).ToList();
+        }
+
+
+        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+
+
+
+        /// <summary>
+        /// 截止到次日结束
+        /// </summary>
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
+            => startTime.Date.AddDays(2).AddSeconds(-1);
+
+
+
+        public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
+        {
+            var task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            if (task == null)
+                throw new BusinessException("待办不存在：" + taskId);
+            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+            task.TASK_DT = DateTime.Now;
+            task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
+            return task;
+        }
+
+
+
+        public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode)
+        {
+            var task = GetTaskFinishModel(taskId);
+            task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+
+
+        public void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action)
+        {
+            Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
+            NotificationTaskFinish(taskId, action);
         }
     }
 }

@@ -4,8 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using NORNEZA.Infrastructure.Api.Redis;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.Infrastructure.Api
 {
@@ -30,6 +28,11 @@ namespace NORNEZA.Infrastructure.Api
             /// 当前请求的会话
             /// </summary>
             public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序目录
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
         }
 
         #region 查询
@@ -62,8 +65,28 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
-        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// 按可空主键取；主键为空时为 null
         /// </summary>
+        protected TEntity GetEntity<TEntity>(Guid? id, params string[] includes) where TEntity : MesEntityBase, new()
+            => id.HasValue ? GetEntity<TEntity>(id.Value, includes) : null;
+
+        /// <summary>
+        /// 排序分页，加载 includes 导航
+        /// </summary>
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] includes) where TEntity : MesEntityBase, new()
+        {
+            foreach (var include in includes ?? new string[0])
+                if (!filter.Include.Contains(include))
+                    filter.Include.Add(include);
+            return GetOrderPageEntities(expression, filter);
+        }
+
+        /// <summary>
+        /// 保存并提交；code 为调用方的结果码
+        /// </summary>
+        protected bool UpdateEntity<TEntity>(TEntity entity, NORNEZA.BaseData.Domain.Enums.APIResultCode code) where TEntity : MesEntityBase, new()
+            => UpdateEntity(entity);
+
         /// <summary>
         /// 在当前工作单元中暂存实体
         /// </summary>
@@ -72,10 +95,10 @@ namespace NORNEZA.Infrastructure.Api
         /// <summary>
         /// 审批节点：按模板节点建一条审批明细，审批人为该节点角色的第一个用户
         /// </summary>
-        protected T_PF_APPROVE_DETAIL UnifiedApproveDetailModel(List<T_FM_USER> approveUsers, T_PF_APPROVE approve, string tempCode, T_PF_APPROVE_TEMP_DETAIL tempDetail)
+        protected NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_DETAIL UnifiedApproveDetailModel(List<NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER> approveUsers, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE approve, string tempCode, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_TEMP_DETAIL tempDetail)
         {
             var user = approveUsers.FirstOrDefault();
-            return new T_PF_APPROVE_DETAIL
+            return new NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_DETAIL
             {
                 ID = Guid.NewGuid(),
                 ORG_ID = approve.ORG_ID,
@@ -96,48 +119,31 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
-        /// 按条件取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
         /// </summary>
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
-            => GetEntity(expression, include);
-
-        /// <summary>
-        /// 按可空主键取；主键为空时为 null
-        /// </summary>
-        protected TEntity GetEntity<TEntity>(Guid? id, params string[] includes) where TEntity : MesEntityBase, new()
-            => id.HasValue ? GetEntity<TEntity>(id.Value, includes) : null;
-
-        /// <summary>
-        /// 排序分页，加载 includes 导航
-        /// </summary>
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] includes) where TEntity : MesEntityBase, new()
-        {
-            foreach (var include in includes ?? new string[0])
-                if (!filter.Include.Contains(include))
-                    filter.Include.Add(include);
-            return GetOrderPageEntities(expression, filter);
-        }
-
-        /// <summary>
-        /// 删除实体（软删除）
-        /// </summary>
-        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => DeleteEntityNoCommit<TEntity>(entity.ID);
-
-        /// <summary>
-        /// 保存并提交；code 为调用方的结果码
-        /// </summary>
-        protected bool UpdateEntity<TEntity>(TEntity entity, NORNEZA.BaseData.Domain.Enums.APIResultCode code) where TEntity : MesEntityBase, new()
-            => UpdateEntity(entity);
-
         protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
             => GetEntity<TEntity>(id, include);
 
         /// <summary>
-        /// 按 orderBy 升序
+        /// 按条件取一条；isTracking 不影响读取
         /// </summary>
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy) where TEntity : MesEntityBase, new()
-            => CommonService.Query(expression, filter, false).OrderBy(orderBy).ToList();
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, include);
+
+        /// <summary>
+        /// 按 orderBy 升序（ascending 为 false 时降序）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy, bool ascending = true) where TEntity : MesEntityBase, new()
+        {
+            var query = CommonService.Query(expression, filter, false);
+            return (ascending ? query.OrderBy(orderBy) : query.OrderByDescending(orderBy)).ToList();
+        }
+
+        /// <summary>
+        /// 按 orderBy 排序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => orderBy(CommonService.Query(expression, filter, false)).ToList();
 
         /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
@@ -154,22 +160,34 @@ namespace NORNEZA.Infrastructure.Api
             => GetEntitiesByRedis<TEntity>(null, filter);
 
         /// <summary>
-        /// 缓存的实体：key 为主键、[RedisKey] 列或编号的值，在组织 orgId 内
+        /// 按编号或主键取组织的配置数据，先读 Redis（键：类型名_组织_编号），无则查库后写入
         /// </summary>
-        protected TEntity GetEntityByRedis<TEntity>(string key, Guid orgId) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid? orgId) where TEntity : MesEntityBase, new()
         {
             if (string.IsNullOrEmpty(key))
                 return null;
-            Expression<Func<TEntity, bool>> match = Guid.TryParse(key, out var id) ? t => t.ID == id : t => false;
-            var field = RedisKeyField<TEntity>();
-            if (field != null)
-                match = match.Or(FieldEquals<TEntity>(field, key));
-            if (typeof(TEntity).GetProperty("CODE") != null)
-                match = match.Or(FieldEquals<TEntity>("CODE", key));
-            return CommonService.GetEntity(match, new BaseFilter(orgId));
+            var redisKey = typeof(TEntity).Name + "_" + orgId + "_" + key;
+            var cached = CsRedisManager.StringGet(redisKey);
+            if (!string.IsNullOrEmpty(cached))
+                return JsonConvert.DeserializeObject<TEntity>(cached);
+            Expression<Func<TEntity, bool>> expression;
+            if (Guid.TryParse(key, out var id))
+                expression = t => t.ID == id;
+            else
+            {
+                var parameter = Expression.Parameter(typeof(TEntity), "t");
+                var code = typeof(TEntity).GetProperty("CODE");
+                if (code == null)
+                    return null;
+                expression = Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(Expression.Property(parameter, code), Expression.Constant(key)), parameter);
+            }
+            var entity = CommonService.GetEntity(expression, new BaseFilter(orgId));
+            if (entity != null)
+                CsRedisManager.StringSet(redisKey, JsonConvert.SerializeObject(entity, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }));
+            return entity;
         }
 
-        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid orgId) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid? orgId) where TEntity : MesEntityBase, new()
             => GetEntityByRedis<TEntity>(key.ToString(), orgId);
 
         private static string RedisKeyField<TEntity>()
@@ -273,6 +291,9 @@ namespace NORNEZA.Infrastructure.Api
 
         protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
             => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
+
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
 
         /// <summary>
         /// 执行暂存的变更后一次提交

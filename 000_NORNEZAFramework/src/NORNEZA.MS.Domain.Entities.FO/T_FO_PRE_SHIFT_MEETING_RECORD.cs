@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -85,5 +85,26 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// Nav_DisclosurePerson
         /// </summary>
         public T_FM_USER Nav_DisclosurePerson { get; set; }
+
+
+
+        /// <summary>
+        /// DISCLOSURE_PERSON_ID
+        /// </summary>
+        public Guid? DISCLOSURE_PERSON_ID { get; set; }
+
+
+
+        /// <summary>
+        /// IS_AUTO
+        /// </summary>
+        public int IS_AUTO { get; set; }
+
+
+
+        /// <summary>
+        /// JOB_LOCATION
+        /// </summary>
+        public string JOB_LOCATION { get; set; }
     }
 }

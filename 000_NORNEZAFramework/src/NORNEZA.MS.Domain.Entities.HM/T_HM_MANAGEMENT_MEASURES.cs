@@ -3,9 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_MANAGEMENT_MEASURES
+    /// T_HM_MANAGEMENT_MEASURES
     /// </summary>
     public class T_HM_MANAGEMENT_MEASURES : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -67,5 +67,34 @@ namespace NORNEZA.MS.Domain.Enums
         /// 未签字
         /// </summary>
         未签字 = 0,
+
+        切换中 = 1,
+
+
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        UnDo = 0,
+
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Done = 1,
+
+
+
+        /// <summary>
+        /// 处理中
+        /// </summary>
+        Dealing = 0,
+
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Dealed = 1,
     }
 }

@@ -1,22 +1,23 @@
 namespace NORNEZA.MS.Domain.Enums
 {
     /// <summary>
-    /// 是否状态
+    /// 意见
     /// </summary>
-    public enum WFDisableStatusEnum
+    public enum HMOpinionEnmu
     {
         /// <summary>
-        /// 是
+        /// 待处理
         /// </summary>
-        Enable = 0,
-        /// <summary>
-        /// 否
-        /// </summary>
-        Disable = 1,
+        Wait = 0,
 
         /// <summary>
-        /// 脱机，不再运行
+        /// 同意
         /// </summary>
-        脱机 = 1,
+        Approved = 1,
+
+        /// <summary>
+        /// 不同意
+        /// </summary>
+        Disapproved = 2,
     }
 }

@@ -1,19 +1,45 @@
-namespace NORNEZA.MS.Domain.Enums
+namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 待办状态（0 为待办）
+    /// 通知任务状态
     /// </summary>
     public enum FMNoticeStatusEnum
     {
+        /// <summary>
+        /// 进行中
+        /// </summary>
+        HaveInHand = 0,
+
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        Pending = 1,
+
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        OverTask = 2,
+
+        未办理 = 0,
+
+        已办理 = 1,
+
+        超过期限 = 2,
+
+
         /// <summary>
         /// 已完成
         /// </summary>
         已完成 = 1,
 
+
+
         /// <summary>
         /// 已完成超时
         /// </summary>
         已完成超时 = 2,
+
+
 
         /// <summary>
         /// 已读
@@ -24,15 +50,5 @@ namespace NORNEZA.MS.Domain.Enums
         /// 进行中（未处理）
         /// </summary>
         进行中 = 0,
-
-        /// <summary>
-        /// 待办（未处理）
-        /// </summary>
-        Pending = 0,
-
-        /// <summary>
-        /// 已办结
-        /// </summary>
-        OverTask = 1,
     }
 }
