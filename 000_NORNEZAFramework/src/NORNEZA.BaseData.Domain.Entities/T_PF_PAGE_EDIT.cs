@@ -24,5 +24,10 @@ namespace NORNEZA.BaseData.Domain.Entities
 
 
         public string LABEL_NAME { get; set; }
+
+        /// <summary>
+        /// PARAM_SCHEME_ID
+        /// </summary>
+        public Guid? PARAM_SCHEME_ID { get; set; }
     }
 }

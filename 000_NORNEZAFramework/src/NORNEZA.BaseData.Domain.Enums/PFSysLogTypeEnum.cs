@@ -16,5 +16,13 @@ namespace NORNEZA.BaseData.Domain.Enums
         审批流明细减少 = 1,
 
         功能修复 = 0,
+
+        新增 = 10,
+
+        修改 = 11,
+
+        删除 = 12,
+
+        其他 = 13,
     }
 }

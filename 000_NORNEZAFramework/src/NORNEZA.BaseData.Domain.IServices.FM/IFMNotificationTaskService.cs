@@ -96,5 +96,33 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 给每个用户发一条待办，与 action 中的保存一并提交
         /// </summary>
         void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
+
+
+
+        /// <summary>
+        /// 取待办并置为完成，改其打开的表单（不保存）
+        /// </summary>
+        /// <summary>
+        /// 取待办并置为完成（未保存）；没有该待办时为 null
+        /// </summary>
+        T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode = "", int noticeType = 0);
+
+
+        /// <summary>
+        /// 给多人生成同一待办（未保存）；exceptUserId 不生成
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid? exceptUserId);
+
+
+        /// <summary>
+        /// 给多人生成同一待办（未保存），截止时间按待办类型
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, int type, string taskName, FMTASKTYPE taskType);
+
+
+        /// <summary>
+        /// 给一人按每条数据生成待办（未保存），截止时间按待办类型
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, List<Guid> dataIds, Guid? orgId, Guid userId, string userName, DateTime startTime, int type, string taskName, FMTASKTYPE taskType);
     }
 }

@@ -175,5 +175,29 @@ namespace NORNEZA.BaseData.Services.Services.FM
             Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
             NotificationTaskFinish(taskId, action);
         }
+
+
+
+        public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode = "", int noticeType = 0)
+        {
+            if (taskId == Guid.Empty || Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null) == null)
+                return null;
+            var task = GetTaskFinishModel(taskId);
+            if (!string.IsNullOrEmpty(formCode))
+                task.SOURCE_FORMCODE = formCode;
+            return task;
+        }
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid? exceptUserId)
+            => InsertUserNoticeTaskModels(title, dataId, orgId, userIds, userNames, startTime, endTime, noticeType, formCode).Where(t => t.USER_ID != exceptUserId).ToList();
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, int type, string taskName, FMTASKTYPE taskType)
+            => InsertUserNoticeTaskModels(title, dataId, orgId, userIds, userNames, startTime, GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime), type, taskName);
+
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, List<Guid> dataIds, Guid? orgId, Guid userId, string userName, DateTime startTime, int type, string taskName, FMTASKTYPE taskType)
+            => (dataIds ?? new List<Guid>()).Select(dataId => InsertUserNoticeTaskModel(title, dataId, orgId, userId, userName, startTime, GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime), type, taskName)).ToList();
     }
 }

@@ -12,5 +12,17 @@ namespace NORNEZA.MS.Domain.Entities.OG
         /// Nav_Users
         /// </summary>
         public List<T_OG_RELATED_USER> Nav_Users { get; set; }
+
+
+        /// <summary>
+        /// 合同
+        /// </summary>
+        public List<T_OG_RELATED_AGREEMENT> Nav_Agreements { get; set; }
+
+
+        /// <summary>
+        /// 资质
+        /// </summary>
+        public List<T_OG_RELATED_QUALIFICATION> Nav_Qualifications { get; set; }
     }
 }

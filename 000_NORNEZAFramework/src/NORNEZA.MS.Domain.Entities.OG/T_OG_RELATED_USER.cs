@@ -43,5 +43,17 @@ namespace NORNEZA.MS.Domain.Entities.OG
         /// Nav_Signs
         /// </summary>
         public List<T_OG_RELATED_USER_SIGN> Nav_Signs { get; set; }
+
+
+        /// <summary>
+        /// 保险
+        /// </summary>
+        public List<T_OG_RELATED_USER_INSURANCE> Nav_Insurances { get; set; }
+
+
+        /// <summary>
+        /// 体检
+        /// </summary>
+        public List<T_OG_RELATED_USER_HEALTH> Nav_Healths { get; set; }
     }
 }
