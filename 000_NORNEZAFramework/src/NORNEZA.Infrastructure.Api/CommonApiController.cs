@@ -78,17 +78,6 @@ namespace NORNEZA.Infrastructure.Api
             => id.HasValue ? GetEntity<TEntity>(id.Value, includes) : null;
 
         /// <summary>
-        /// 排序分页，加载 includes 导航
-        /// </summary>
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] includes) where TEntity : MesEntityBase, new()
-        {
-            foreach (var include in includes ?? new string[0])
-                if (!filter.Include.Contains(include))
-                    filter.Include.Add(include);
-            return GetOrderPageEntities(expression, filter);
-        }
-
-        /// <summary>
         /// 保存并提交；code 为调用方的结果码
         /// </summary>
         protected bool UpdateEntity<TEntity>(TEntity entity, NORNEZA.BaseData.Domain.Enums.APIResultCode code) where TEntity : MesEntityBase, new()

@@ -29,10 +29,5 @@ namespace NORNEZA.Infrastructure.Core
         /// 直接返回数据时视为成功结果
         /// </summary>
         public static implicit operator JsonActionResult<T>(T data) => new JsonActionResult<T> { Data = data };
-
-        /// <summary>
-        /// 总行数
-        /// </summary>
-        public int TotalCount { get; set; }
     }
 }

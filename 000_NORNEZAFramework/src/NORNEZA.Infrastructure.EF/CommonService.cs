@@ -21,34 +21,13 @@ namespace NORNEZA.Infrastructure.EF
             this.sessionProvider = sessionProvider;
         }
 
-        /// <summary>
-        /// 需要的字段中的导航路径：到最后一个导航为止（"Nav_User.NAME" 加载 Nav_User）
-        /// </summary>
-        private static IEnumerable<string> SelectedNavigations<T>(BaseFilter filter)
-        {
-            foreach (var field in filter?.SelectField ?? Enumerable.Empty<string>())
-            {
-                var type = typeof(T);
-                var path = new List<string>();
-                foreach (var segment in (field ?? string.Empty).Split('.'))
-                {
-                    var property = type.GetProperty(segment);
-                    if (property == null || !segment.StartsWith("Nav_"))
-                        break;
-                    path.Add(segment);
-                    type = property.PropertyType.IsGenericType ? property.PropertyType.GetGenericArguments()[0] : property.PropertyType;
-                }
-                if (path.Any())
-                    yield return string.Join(".", path);
-            }
-        }
-
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
             var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
                 ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).AsNoTracking().Where(t => !t.IS_DELETED);
             // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
-            var selectNavs = SelectedNavigations<T>(filter);
+            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.StartsWith("Nav_"))
+                .Select(f => string.Join(".", f.Split('.').TakeWhile(p => p.StartsWith("Nav_"))));
             foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
