@@ -4,12 +4,13 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using NORNEZA.Infrastructure.Api;
 using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

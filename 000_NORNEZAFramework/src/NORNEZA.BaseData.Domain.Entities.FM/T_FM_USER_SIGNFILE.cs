@@ -3,14 +3,15 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// T_FM_USER_SIGNFILE
+    /// 【T_FM_USER_SIGNFILE】
     /// </summary>
     public class T_FM_USER_SIGNFILE : MesEntityBase
     {
+
         /// <summary>
-        /// USER_ID
+        /// Nav_ImgFile
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public T_FM_IMGFILE Nav_ImgFile { get; set; }
 
         /// <summary>
         /// IMG_FILE_ID
@@ -18,8 +19,8 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? IMG_FILE_ID { get; set; }
 
         /// <summary>
-        /// Nav_ImgFile
+        /// USER_ID
         /// </summary>
-        public NORNEZA.BaseData.Domain.Entities.T_PF_IMG_FILE Nav_ImgFile { get; set; }
+        public Guid? USER_ID { get; set; }
     }
 }

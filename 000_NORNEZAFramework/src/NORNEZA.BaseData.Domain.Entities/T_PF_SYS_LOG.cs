@@ -43,7 +43,6 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string DATA { get; set; }
 
 
-
         /// <summary>
         /// 日志内容
         /// </summary>

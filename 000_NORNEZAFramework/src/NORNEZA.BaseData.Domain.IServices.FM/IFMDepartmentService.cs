@@ -8,7 +8,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IFMDepartmentService : IDomainService
     {
         /// <summary>
-        /// 把 parentIds 各部门的全部下级部门加入 departmentIds
+        /// 把 parentIds 及其全部下级部门加入 departmentIds
         /// </summary>
         void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds);
     }

@@ -15,6 +15,11 @@ namespace NORNEZA.BaseData.Domain.IServices
         /// </summary>
         bool CallBack(string callBackName, string id);
 
+        /// <summary>
+        /// 审批完毕的回调：审批记录由调用方给出（按其主键取其业务数据，没有时用给出的业务数据）
+        /// </summary>
+        bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish);
+
 
         /// <summary>
         /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办，并保存

@@ -32,6 +32,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
         /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
         /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
         /// </summary>
+        public bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish)
+        {
+            var approveId = entity.ID;
+            var approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null);
+            return CallBack(callBackName, (approve?.DATA_ID ?? entity.DATA_ID).ToString());
+        }
+
         public bool CallBack(string callBackName, string id)
         {
             var key = (callBackName ?? string.Empty).Trim('/');

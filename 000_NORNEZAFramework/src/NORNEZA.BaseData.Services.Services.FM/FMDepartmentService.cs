@@ -11,27 +11,27 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMDepartmentService : DomainServiceBase, IFMDepartmentService
     {
+        public void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds)
+        {
+            var departments = CommonService.GetEntities<T_FM_DEPARTMENT>(null, new BaseFilter(orgId), false).ToList();
+            var result = departmentIds;
+            var queue = new Queue<Guid>(parentIds ?? new List<Guid>());
+            while (queue.Count > 0)
+            {
+                var id = queue.Dequeue();
+                if (!result.Contains(id))
+                    result.Add(id);
+                foreach (var child in departments.Where(t => t.PARENT_ID == id && !result.Contains(t.ID)))
+                    queue.Enqueue(child.ID);
+            }
+        }
+
         private readonly ICommonService commonService;
+
 
         public FMDepartmentService(ICommonService commonService)
         {
             this.commonService = commonService;
-        }
-
-        /// <summary>
-        /// 逐层取下级部门，已在 departmentIds 中的不再加入
-        /// </summary>
-        public void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds)
-        {
-            var all = commonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID != null, new BaseFilter(orgId), false).ToList();
-            var known = new HashSet<Guid>(departmentIds);
-            var level = parentIds.ToList();
-            while (level.Any())
-            {
-                var children = all.Where(t => level.Contains(t.PARENT_ID.Value) && known.Add(t.ID)).Select(t => t.ID).ToList();
-                departmentIds.AddRange(children);
-                level = children;
-            }
         }
     }
 }

@@ -74,6 +74,50 @@ namespace NORNEZA.Infrastructure.Api
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
+        /// 按可空主键取；主键为空时为 null
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Guid? id, params string[] includes) where TEntity : MesEntityBase, new()
+            => id.HasValue ? GetEntity<TEntity>(id.Value, includes) : null;
+
+        /// <summary>
+        /// 保存并提交；code 为调用方的结果码
+        /// </summary>
+        protected bool UpdateEntity<TEntity>(TEntity entity, NORNEZA.BaseData.Domain.Enums.APIResultCode code) where TEntity : MesEntityBase, new()
+            => UpdateEntity(entity);
+
+        /// <summary>
+        /// 在当前工作单元中暂存实体
+        /// </summary>
+        protected OrmSession Orm => new OrmSession(CommonService);
+
+        /// <summary>
+        /// 审批节点：按模板节点建一条审批明细，审批人为该节点角色的第一个用户
+        /// </summary>
+        protected NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_DETAIL UnifiedApproveDetailModel(List<NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER> approveUsers, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE approve, string tempCode, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_TEMP_DETAIL tempDetail)
+        {
+            var user = approveUsers.FirstOrDefault();
+            return new NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_DETAIL
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = approve.ORG_ID,
+                APPROVE_ID = approve.ID,
+                NAME = tempDetail.NAME,
+                NUM = tempDetail.NUM,
+                APPROVE_NOTE_EXCUTE_SEQ = tempDetail.NUM,
+                APPROVE_ROLE_ID = tempDetail.APPROVE_ROLE_ID,
+                APPROVE_ROLE_NAME = tempDetail.Nav_ApproveRole?.NAME,
+                APPROVE_USER_ID = user?.ID,
+                APPROVE_USER_NAME = user?.NAME,
+                APPROVE_DEPARTMENT_ID = user?.DEPARTMENT_ID,
+                APPROVE_DEPARTMENT_NAME = user?.Nav_Department?.NAME,
+                IS_ALLOW_UPDATE = tempDetail.IS_ALLOW_UPDATE,
+                REMARK = tempCode,
+                NODE_APPROVE_STATUS = 0,
+            };
+        }
+
+        /// <summary>
+        /// 按主键取；fromRedis 为 true 时走缓存（缓存与库一致，都读库）
         /// 按主键取，实体不被跟踪（缓存中取出的实体也是如此；缓存与库一致，都读库）
         /// </summary>
         protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 

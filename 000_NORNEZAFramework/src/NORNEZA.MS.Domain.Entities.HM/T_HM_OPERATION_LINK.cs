@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -11,13 +12,13 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// CYCLE_TYPE
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
 
         /// <summary>
         /// STATUS
         /// </summary>
-        public int STATUS { get; set; }
+        public CommonStatusEnum STATUS { get; set; }
 
 
         /// <summary>
@@ -54,5 +55,25 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// AUDIT_LEVEL
         /// </summary>
         public int AUDIT_LEVEL { get; set; }
+
+        /// <summary>
+        /// Nav_WorkPermitType
+        /// </summary>
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// WORK_PERMIT_TYPE_ID
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// IS_IMPORTANT
+        /// </summary>
+        public int IS_IMPORTANT { get; set; }
+
+        /// <summary>
+        /// MineType
+        /// </summary>
+        public int MineType { get; set; }
     }
 }

@@ -74,11 +74,28 @@ namespace NORNEZA.MS.Domain.Enums
         /// </summary>
         End = 7,
 
+        /// <summary>
+        /// 保存
+        /// </summary>
+        保存 = 0,
+
+        /// <summary>
+        /// 提交，等待参会人员签到
+        /// </summary>
+        提交 = 1,
+
+        /// <summary>
+        /// 参会人员全部签到
+        /// </summary>
+        已阅 = 7,
+
+
 
         /// <summary>
         /// 保存
         /// </summary>
         Save = 1,
+
 
 
         /// <summary>
@@ -87,10 +104,12 @@ namespace NORNEZA.MS.Domain.Enums
         Edited = 2,
 
 
+
         /// <summary>
         /// 流转中
         /// </summary>
         Process = 3,
+
 
 
         /// <summary>
@@ -99,10 +118,12 @@ namespace NORNEZA.MS.Domain.Enums
         APPROVEDING = 4,
 
 
+
         /// <summary>
         /// 审核中
         /// </summary>
         AuditProcess = 6,
+
 
 
         /// <summary>
@@ -111,10 +132,12 @@ namespace NORNEZA.MS.Domain.Enums
         ENABLED = 8,
 
 
+
         /// <summary>
         /// 状态9
         /// </summary>
         STATUS_9 = 9,
+
 
 
         /// <summary>
@@ -123,10 +146,12 @@ namespace NORNEZA.MS.Domain.Enums
         STATUS_11 = 11,
 
 
+
         /// <summary>
         /// 已驳回
         /// </summary>
         Rejected = 12,
+
 
 
         /// <summary>
@@ -135,10 +160,12 @@ namespace NORNEZA.MS.Domain.Enums
         NotPublished = 13,
 
 
+
         /// <summary>
         /// 已发布
         /// </summary>
         Published = 14,
+
 
 
         /// <summary>
