@@ -827,7 +827,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 List<T_PF_APPROVE_DETAIL> listAppDetail = null;
                 T_FM_NOTIFICATION_TASK taskFinish = null;
                 var rejectContext = string.Empty;
-                var isOk = ApproveCallBackService.GetApproject(model, out modelApp, out listAppDetail, out taskFinish, out rejectContext);
+                var isOk = ApproveCallBackService.GetApproject(model, ref modelApp, ref listAppDetail, ref taskFinish, ref rejectContext);
                 if (!isOk)
                     throw new Exception("驳回失败！");
 

@@ -10,6 +10,7 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Utility;
 using Newtonsoft.Json;

@@ -65,7 +65,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         [Route("Entities")]
         public JsonActionResult<IEnumerable<T_HM_RISK_AREA>> Entities([FromBody] KeywordFilter filter)
         {
-            return WitEntities<KeywordFilter>(null, filter);
+            return WitEntities(null, filter);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         [Route("OrderEntities")]
         public JsonActionResult<IEnumerable<T_HM_RISK_AREA>> OrderEntities([FromBody] KeywordFilter filter)
         {
-            return WitOrderEntities<KeywordFilter>(null, filter);
+            return WitOrderEntities(null, filter);
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         [Route("Get")]
         public JsonActionResult<T_HM_RISK_AREA> Get([FromBody] KeywordFilter filter)
         {
-            return WitEntity<KeywordFilter>(null, filter);
+            return WitEntity(null, filter);
         }
         #endregion
 
@@ -190,8 +190,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         [Route("TreeData")]
         public JsonActionResult<IEnumerable<TreeNode<T_HM_RISK_AREA>>> TreeData([FromBody] KeywordFilter filter)
         {
-            // comboTreeBind is turned off here even though the tree feeds drop-down pickers.
-            return WitTreeOrderEntities(null, filter, comboTreeBind: false);
+            return WitTreeOrderEntities(null, filter);
         }
         #endregion
     }

@@ -680,8 +680,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 // The task is loaded with its responsible user, whose name goes on the rejection
                 // notice. A task without LIABLE_USER_ID throws at .Value.
                 var record = GetEntity<T_HM_RISK_TASK>(entity.DATA_ID, new string[] { "Nav_LiableUser" });
-                var result = ApproveCallBackService.GetApproject(entity, out approveEntity, out details, out noticeEntity,
-                    out currAssginee);
+                var result = ApproveCallBackService.GetApproject(entity, ref approveEntity, ref details, ref noticeEntity,
+                    ref currAssginee);
                 // If the approval service reports failure, the method throws before anything is
                 // saved.
                 if (!result) throw new Exception("驳回失败！");

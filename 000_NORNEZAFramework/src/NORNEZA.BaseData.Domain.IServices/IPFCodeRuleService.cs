@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.IServices
     /// </summary>
     public interface IPFCodeRuleService : IDomainService
     {
+        /// <summary>
+        /// 取 filter.Count 个新编码，以逗号分隔
+        /// </summary>
+        string NewGenSerial(SystemCodeFilter filter);
     }
 }

@@ -1,3 +1,4 @@
+using log4net;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
@@ -24,6 +25,12 @@ namespace NORNEZA.Infrastructure.Api
         protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
             => CommonService.GetEntity(expression, null, includes);
 
+        /// <summary>
+        /// 按条件取一个实体；isTrack 为是否跟踪（查询总是新取，不影响结果）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTrack, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
+
         protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
             => GetEntity<TEntity>(Guid.Parse(id), includes);
 
@@ -36,10 +43,10 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
-        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, false);
 
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, true);
 
         protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
@@ -63,6 +70,9 @@ namespace NORNEZA.Infrastructure.Api
             foreach (var entity in entities)
                 CommonService.UpdateEntityNoCommit(entity);
         }
+
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
 
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
@@ -211,7 +221,7 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<T> GetOrderEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
             => GetOrderEntities<T>(expression, filter, include);
 
-        protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
+        protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, BasePageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
         protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
@@ -220,25 +230,16 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, BasePageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, BasePageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitEntity<T>(expression, filter);
 
         /// <summary>
-        /// 分页结果由 action 填写；异常返回失败结果及其消息
-        /// </summary>
-        protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<T>();
-                action(result);
-                return result;
-            });
         /// 仅按过滤条件查询（无附加表达式）
         /// </summary>
         protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)
@@ -247,10 +248,10 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
             => WitOrderEntities<T>(null, filter);
 
-        protected PagedActionResult<T> WitPaged(KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitPaged(BasePageFilter pageFilter)
             => WitPaged<T>(null, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter pageFilter)
+        protected PagedActionResult<T> WitOrderPaged(BasePageFilter pageFilter)
             => WitOrderPaged<T>(null, pageFilter);
 
         protected JsonActionResult<T> WitEntity(KeywordFilter filter)
@@ -262,10 +263,10 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetOrderEntities(expression, filter));
 
-        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetPageEntities(expression, pageFilter));
 
-        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()

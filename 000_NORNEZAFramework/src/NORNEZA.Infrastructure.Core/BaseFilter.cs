@@ -32,7 +32,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 需要的字段（返回完整实体时包含它们）
         /// </summary>
-        public List<string> SelectField { get; set; } = new List<string>();
+        public IList<string> SelectField { get; set; } = new List<string>();
 
         /// <summary>
         /// 过滤组
@@ -42,7 +42,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public List<string> Include { get; set; } = new List<string>();
+        public IList<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段
@@ -68,11 +68,6 @@ namespace NORNEZA.Infrastructure.Core
         /// 指定的租户
         /// </summary>
         public string SpecifyTenant { get; set; }
-
-        /// <summary>
-        /// 只取的字段；为空时取全部
-        /// </summary>
-        public string[] SelectField { get; set; }
 
         /// <summary>
         /// 组织

@@ -7,6 +7,11 @@ namespace NORNEZA.Infrastructure.Core
     /// </summary>
     public static class ExpressionExtensions
     {
+        /// <summary>
+        /// 恒真的条件，用作拼接的起点
+        /// </summary>
+        public static Expression<Func<T, bool>> True<T>() => t => true;
+
         public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
             => Combine(left, right, Expression.AndAlso);
 

@@ -10,7 +10,7 @@ namespace NORNEZA.Infrastructure.Core
         IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new();
         T GetEntity<T>(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include) where T : MesEntityBase, new();
         IEnumerable<T> GetEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new();
-        PagedActionResult<T> GetPageEntities<T>(Expression<Func<T, bool>> expression, KeywordPageFilter filter, bool order) where T : MesEntityBase, new();
+        PagedActionResult<T> GetPageEntities<T>(Expression<Func<T, bool>> expression, BasePageFilter filter, bool order) where T : MesEntityBase, new();
         IEnumerable<TreeNode<T>> GetTreeEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool rootSelectable) where T : TreeEntityBase<T>, new();
         int GetCount<T>(Expression<Func<T, bool>> expression, BaseFilter filter) where T : MesEntityBase, new();
         void AddEntityNoCommit<T>(T entity) where T : MesEntityBase, new();

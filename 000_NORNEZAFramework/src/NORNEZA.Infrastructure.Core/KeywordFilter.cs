@@ -11,7 +11,6 @@ namespace NORNEZA.Infrastructure.Core
         public string Keyword { get; set; }
 
         /// <summary>
-        /// 参数6
         /// 附加参数1
         /// </summary>
         public string Parameter1 { get; set; }
@@ -42,14 +41,6 @@ namespace NORNEZA.Infrastructure.Core
         public string Parameter6 { get; set; }
 
         /// <summary>
-        /// 参数10
-        /// </summary>
-        public string Parameter10 { get; set; }
-
-        /// <summary>
-        /// 参数11
-        /// </summary>
-        public string Parameter11 { get; set; }
         /// 附加参数7
         /// </summary>
         public string Parameter7 { get; set; }
@@ -68,5 +59,10 @@ namespace NORNEZA.Infrastructure.Core
         /// 附加参数10
         /// </summary>
         public string Parameter10 { get; set; }
+
+        /// <summary>
+        /// 附加参数11
+        /// </summary>
+        public string Parameter11 { get; set; }
     }
 }

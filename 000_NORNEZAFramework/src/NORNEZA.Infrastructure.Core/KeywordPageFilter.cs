@@ -1,23 +1,9 @@
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 分页查询条件
+    /// 带关键字的分页查询条件
     /// </summary>
-    public class KeywordPageFilter : KeywordFilter
+    public class KeywordPageFilter : BasePageFilter
     {
-        /// <summary>
-        /// 起始行
-        /// </summary>
-        public int Start { get; set; }
-
-        /// <summary>
-        /// 每页行数，0 为不分页
-        /// </summary>
-        public int Limit { get; set; }
-
-        /// <summary>
-        /// 页码，从 1 开始；给出时优先于 Start
-        /// </summary>
-        public int PageIndex { get; set; }
     }
 }

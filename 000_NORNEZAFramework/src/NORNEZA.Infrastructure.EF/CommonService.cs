@@ -63,7 +63,7 @@ namespace NORNEZA.Infrastructure.EF
         public IEnumerable<T> GetEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
             => Query(expression, filter, order, include).ToList();
 
-        public PagedActionResult<T> GetPageEntities<T>(Expression<Func<T, bool>> expression, KeywordPageFilter filter, bool order) where T : MesEntityBase, new()
+        public PagedActionResult<T> GetPageEntities<T>(Expression<Func<T, bool>> expression, BasePageFilter filter, bool order) where T : MesEntityBase, new()
         {
             var query = Query(expression, filter, order);
             var result = new PagedActionResult<T> { TotalCount = query.Count() };

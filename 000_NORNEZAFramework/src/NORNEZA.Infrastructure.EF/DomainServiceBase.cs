@@ -7,5 +7,9 @@ namespace NORNEZA.Infrastructure.EF
     /// </summary>
     public class DomainServiceBase : IDomainService
     {
+        /// <summary>
+        /// 通用服务（当前租户库）
+        /// </summary>
+        protected ICommonService CommonService => NORNEZA.Infrastructure.Api.ServiceLocator.Instance.GetService<ICommonService>();
     }
 }

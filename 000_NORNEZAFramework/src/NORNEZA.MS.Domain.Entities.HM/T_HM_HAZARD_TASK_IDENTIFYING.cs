@@ -7,5 +7,14 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_HAZARD_TASK_IDENTIFYING : MesEntityBase
     {
+        /// <summary>
+        /// 任务
+        /// </summary>
+        public Guid? TASK_ID { get; set; }
+
+        /// <summary>
+        /// 辨识对象
+        /// </summary>
+        public Guid? IDENTIFYING_ID { get; set; }
     }
 }

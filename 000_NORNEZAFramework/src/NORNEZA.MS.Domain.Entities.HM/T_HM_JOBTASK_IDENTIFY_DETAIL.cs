@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +8,56 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// 作业任务识别
+        /// </summary>
+        public Guid? JOBTASK_IDENTIFY_ID { get; set; }
+
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// 周期
+        /// </summary>
+        public int CYCLE_TYPE { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public List<T_HM_JOBTASK_IDENTIFY_DETAIL_POST> Nav_DetailPost { get; set; }
+
+        /// <summary>
+        /// 危害
+        /// </summary>
+        public List<T_HM_JOBTASK_IDENTIFY_DETAIL_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// 岗位名称
+        /// </summary>
+        [NotMapped]
+        public string DetailPost { get; set; }
+
+        /// <summary>
+        /// 作业步骤名称
+        /// </summary>
+        [NotMapped]
+        public string OperationStepName { get; set; }
     }
 }

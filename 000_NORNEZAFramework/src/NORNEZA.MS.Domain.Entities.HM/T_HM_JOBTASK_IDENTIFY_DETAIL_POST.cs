@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +8,19 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL_POST : MesEntityBase
     {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? JOBTASK_IDENTIFY_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_Post { get; set; }
     }
 }

@@ -1,3 +1,7 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +11,69 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS : MesEntityBase
     {
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public FOPreMeetingStatusEnum IS_PUBLISH { get; set; }
+
+        /// <summary>
+        /// 创建人
+        /// </summary>
+        public T_FM_USER Nav_CreateUser { get; set; }
+
+        /// <summary>
+        /// 保存方式（SaveAndNotify 保存并通知）
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+
+        /// <summary>
+        /// 驳回意见
+        /// </summary>
+        [NotMapped]
+        public string CONTEXT { get; set; }
+
+        /// <summary>
+        /// 审批明细
+        /// </summary>
+        [NotMapped]
+        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+
+        /// <summary>
+        /// 完成日期
+        /// </summary>
+        public DateTime? COMPLETE_DATE { get; set; }
+
+        /// <summary>
+        /// 负责人
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// 负责人
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public List<T_HM_LICENSE_ANALYSIS_DETAIL> Nav_Details { get; set; }
+
+        /// <summary>
+        /// 分析人员
+        /// </summary>
+        public List<T_HM_ANALYSIS_PERSON> Nav_AnalysisPerson { get; set; }
+
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +8,52 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// 周期
+        /// </summary>
+        public int CYCLE_TYPE { get; set; }
+
+        /// <summary>
+        /// 许可分析
+        /// </summary>
+        public Guid? LICENSE_ANALYSIS_ID { get; set; }
+
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public ICollection<T_HM_LICENSE_ANALYSIS_FILE> Nav_Files { get; set; }
+
+        /// <summary>
+        /// 危害
+        /// </summary>
+        public ICollection<T_HM_LICENSE_ANALYSIS_DETAIL_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// 安全确认（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string SafeConfirmsStr { get; set; }
+
+        /// <summary>
+        /// 安全措施（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string SafeMeasuresStr { get; set; }
+
+        /// <summary>
+        /// 处置措施（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string DealMeasuresStr { get; set; }
     }
 }

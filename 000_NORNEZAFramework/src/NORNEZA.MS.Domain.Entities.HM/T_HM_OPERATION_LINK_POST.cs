@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -8,5 +9,19 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_LINK_POST : MesEntityBase
     {
+        /// <summary>
+        /// 作业环节
+        /// </summary>
+        public Guid? OPERATION_LINK_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_Post { get; set; }
     }
 }

@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK : MesEntityBase
     {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID { get; set; }
     }
 }

@@ -7,5 +7,14 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_ORDINARY_ANALYSIS_FILE : MesEntityBase
     {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? ORDINARY_TASK_ANALYSIS_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// 图片文件
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
     }
 }

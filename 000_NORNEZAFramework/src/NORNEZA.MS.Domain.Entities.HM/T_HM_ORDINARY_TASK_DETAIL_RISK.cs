@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL_RISK : MesEntityBase
     {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? ORDINARY_TASK_DETAIL_ID { get; set; }
     }
 }

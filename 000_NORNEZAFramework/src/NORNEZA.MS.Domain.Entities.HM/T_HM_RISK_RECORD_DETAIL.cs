@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -7,5 +8,84 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// 辨识记录
+        /// </summary>
+        public Guid? RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// 辨识对象
+        /// </summary>
+        public Guid? IDENTIFYING_ID { get; set; }
+
+        /// <summary>
+        /// 风险类型
+        /// </summary>
+        public Guid TYPE_ID { get; set; }
+
+        /// <summary>
+        /// 风险名称
+        /// </summary>
+        public string RISK_NAME { get; set; }
+
+        /// <summary>
+        /// 风险位置
+        /// </summary>
+        public string RISK_PLACE { get; set; }
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public Guid? EVALUATE_RISK_ID { get; set; }
+
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public HMOperationStepEnum RISK_STATUS { get; set; }
+
+        /// <summary>
+        /// 修改类型
+        /// </summary>
+        public HMModifyEnum MODIFY_TYPE { get; set; }
+
+        /// <summary>
+        /// 责任部门
+        /// </summary>
+        public Guid? DEPARTMENT_LIABLE_ID { get; set; }
+
+        /// <summary>
+        /// 责任岗位
+        /// </summary>
+        public Guid? POST_LIABLE_ID { get; set; }
+
+        /// <summary>
+        /// 责任人
+        /// </summary>
+        public Guid? LIABLE_USER_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public ICollection<T_HM_RISK_RECORD_DETAIL_WORKDUTY> Nav_EvaluateRiskRecordWorkduty { get; set; }
+
+        /// <summary>
+        /// 设备
+        /// </summary>
+        public ICollection<T_HM_RISK_RECORD_DETAIL_EQUIPMENT> Nav_EvaluateRiskRecordEquipment { get; set; }
+
+        /// <summary>
+        /// 设施
+        /// </summary>
+        public ICollection<T_HM_RISK_RECORD_DETAIL_FACILITIES> Nav_EvaluateRiskRecordFacilities { get; set; }
     }
 }

@@ -7,5 +7,14 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_DETAIL_EQUIPMENT : MesEntityBase
     {
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? RISK_RECORD_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// 设备
+        /// </summary>
+        public Guid? EQUIPMENT_ID { get; set; }
     }
 }

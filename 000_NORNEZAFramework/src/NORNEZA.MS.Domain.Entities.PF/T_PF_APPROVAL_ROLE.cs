@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.PF
     /// </summary>
     public class T_PF_APPROVAL_ROLE : MesEntityBase
     {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -73,5 +73,42 @@ namespace NORNEZA.MS.Domain.Enums
         /// 结束
         /// </summary>
         End = 7,
+    
+        /// <summary>
+        /// 草稿
+        /// </summary>
+        草稿 = 0,
+        /// <summary>
+        /// 待提交
+        /// </summary>
+        待提交 = 0,
+        /// <summary>
+        /// 已发布
+        /// </summary>
+        已发布 = 1,
+        /// <summary>
+        /// 待审批
+        /// </summary>
+        待审批 = 3,
+        /// <summary>
+        /// 审批中
+        /// </summary>
+        审批中 = 3,
+        /// <summary>
+        /// 已审批
+        /// </summary>
+        已审批 = 4,
+        /// <summary>
+        /// 审批完成
+        /// </summary>
+        审批完成 = 4,
+        /// <summary>
+        /// 已驳回
+        /// </summary>
+        已驳回 = 5,
+        /// <summary>
+        /// 退回
+        /// </summary>
+        退回 = 5,
     }
 }

@@ -37,5 +37,22 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已完成
         /// </summary>
         Finished = 1,
+    
+        /// <summary>
+        /// 初始
+        /// </summary>
+        初始 = 0,
+        /// <summary>
+        /// 待办
+        /// </summary>
+        待办 = 0,
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        已完成 = 1,
+        /// <summary>
+        /// 已提交
+        /// </summary>
+        已提交 = 1,
     }
 }
