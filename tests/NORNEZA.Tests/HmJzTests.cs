@@ -1,6 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
@@ -61,30 +63,265 @@ namespace NORNEZA.Tests
         public async Task RecordsOfEveryControllerAreStoredReadAndDeleted()
         {
             var tenant = await program.MigratedTenantAsync();
-            var user = Guid.NewGuid();
+            var user = Guid.Parse(User);
             Seed(tenant, new T_FM_USER { ID = user, NAME = "U", ORG_ID = Guid.Parse(Org) });
+            var request = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            var type = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskType/Update", new { ID = type }));
             foreach (var name in Records)
             {
                 var api = "api/HM/" + name + "/";
                 var a = Guid.NewGuid().ToString();
                 var b = Guid.NewGuid().ToString();
                 var withUser = UserRecords.Contains(name);
-                Ok(await program.PostAsync(tenant, api + "Update", withUser ? new { ID = a, USER_ID = user } : (object)new { ID = a }), name);
-                Ok(await program.PostAsync(tenant, api + "BatchUpdate", new { Data = new[] { withUser ? new { ID = b, USER_ID = user } : (object)new { ID = b } } }), name);
-                Assert.True(2 == ((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]).Count, name);
-                Assert.True(2 == ((JArray)(await program.PostAsync(tenant, api + "OrderEntities", new { }))["Data"]).Count, name);
+                object Row(string id) => withUser ? new { ID = id, USER_ID = user } : name == "RiskRecord" ? new { ID = id, REQUEST_ID = request }
+                    : name == "RiskRecordDetail" ? new { ID = id, TYPE_ID = type } : (object)new { ID = id };
+                Ok(await program.PostAsync(tenant, api + "Update", Row(a)), name);
+                Ok(await program.PostAsync(tenant, api + "BatchUpdate", new { Data = new[] { Row(b) } }), name);
+                var count = name == "Request" || name == "RiskType" ? 3 : 2;
+                Assert.True(count == ((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]).Count, name);
+                Assert.True(count == ((JArray)(await program.PostAsync(tenant, api + "OrderEntities", new { }))["Data"]).Count, name);
                 foreach (var paged in new[] { "Paged", "OrderPaged" })
                 {
                     var page = await program.PostAsync(tenant, api + paged, new { Limit = 1 });
                     Ok(page);
-                    Assert.True(2 == (int)page["TotalCount"] && ((JArray)page["Data"]).Count == 1, name + " " + paged);
+                    Assert.True(count == (int)page["TotalCount"] && ((JArray)page["Data"]).Count == 1, name + " " + paged);
                 }
                 Assert.Equal(b, (string)(await program.PostAsync(tenant, api + "Get", ById(b)))["Data"]["ID"]);
                 Assert.False((bool)(await program.GetAsync(tenant, api + "Delete?id=not-a-key"))["IsSuccessful"]);
                 Ok(await program.GetAsync(tenant, api + "Delete?id=" + a));
                 Ok(await program.GetAsync(tenant, api + "BatchDelete?ids=" + b));
-                Assert.True(0 == ((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]).Count, name);
+                Assert.True((name == "Request" || name == "RiskType" ? 1 : 0) == ((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]).Count, name);
             }
+        }
+        /// <summary>
+        /// A request made by another user (and department) than the fixture's.
+        /// </summary>
+        private async Task<JObject> AsUser(string tenant, HttpMethod method, string path, object body, Guid user, Guid? department = null)
+        {
+            var request = program.Request(method, tenant, path, body);
+            request.Headers.Remove("userid");
+            request.Headers.Add("userid", user.ToString());
+            if (department != null)
+                request.Headers.Add("departmentId", department.ToString());
+            var response = await program.Client.SendAsync(request);
+            return JObject.Parse(await response.Content.ReadAsStringAsync());
+        }
+
+        private T Read<T>(string tenant, Func<IQueryable<T>, T> read) where T : class
+        {
+            using var db = Db(tenant);
+            return read(db.Set<T>());
+        }
+
+        private List<T> Rows<T>(string tenant) where T : class
+        {
+            using var db = Db(tenant);
+            return db.Set<T>().ToList();
+        }
+
+        /// <summary>
+        /// Two users of one department (the fixture's user heads it), two posts and two operation steps.
+        /// </summary>
+        private async Task<(string tenant, Guid other, Guid department, Guid[] posts, Guid[] steps)> PeopleAndStepsAsync()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var org = Guid.Parse(Org);
+            var department = Guid.NewGuid();
+            var other = Guid.NewGuid();
+            var posts = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", DEPARTMENT_TYPE = 0, USER_ID = Guid.Parse(User), ORG_ID = org });
+            Seed(tenant,
+                new T_FM_USER { ID = Guid.Parse(User), CODE = "u1", NAME = "Ann", DEPARTMENT_ID = department, ORG_ID = org },
+                new T_FM_USER { ID = other, CODE = "u2", NAME = "Bob", DEPARTMENT_ID = department, ORG_ID = org },
+                new T_FM_USER_POST { ID = posts[0], NAME = "Welder", ORG_ID = org },
+                new T_FM_USER_POST { ID = posts[1], NAME = "Fitter", ORG_ID = org });
+            var steps = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[0], NAME = "Cutting" }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[1], NAME = "Assembling" }));
+            return (tenant, other, department, posts, steps);
+        }
+
+        private static object Post(Guid post) => new { ID = Guid.NewGuid(), POST_ID = post };
+
+        [Fact]
+        public async Task OperationStepFullUpdateSavesItsMeasuresAndRefusesAThirdStepOfOneName()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var step = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new
+            {
+                ID = step, NAME = "Hot work",
+                Nav_SafeConfirms = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } },
+                Nav_SafeMeasures = new[] { new { ID = Guid.NewGuid() } },
+                Nav_DealMeasures = new[] { new { ID = Guid.NewGuid() } },
+            }));
+            var confirms = Rows<T_HM_OPERATION_STEP_SAFE_CONFIRM>(tenant);
+            Assert.Equal(2, confirms.Count);
+            Assert.All(confirms, t => Assert.Equal(step, t.OPERATION_STEP_ID));
+            Assert.Equal(step, Rows<T_HM_OPERATION_STEP_SAFE_MEASURE>(tenant).Single().OPERATION_STEP_ID);
+            Assert.Equal(step, Rows<T_HM_OPERATION_STEP_DEAL_MEASURE>(tenant).Single().OPERATION_STEP_ID);
+            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Hot work", ORG_ID = Org }));
+            var refused = await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Hot work", ORG_ID = Org });
+            Assert.False((bool)refused["IsSuccessful"]);
+            Assert.Equal("030019", (string)refused["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task OperationLinkSavesPostsAndMeasuresShowsThemAndRefusesASecondLinkOfAStep()
+        {
+            var (tenant, _, _, posts, steps) = await PeopleAndStepsAsync();
+            var link = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new
+            {
+                ID = link, OPERATION_STEP_ID = steps[0], CYCLE_TYPE = 2,
+                Nav_LinkPost = new[] { Post(posts[0]), Post(posts[1]) },
+                Nav_SafeConfirms = new[] { new { ID = Guid.NewGuid() } },
+                Nav_SafeMeasures = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } },
+            }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[1], Nav_LinkPost = new[] { Post(posts[1]) } }));
+            var edit = (JObject)(await program.PostAsync(tenant, "api/HM/OperationLink/GetEdit", ById(link.ToString())))["Data"];
+            Assert.Equal("Cutting", (string)edit["Nav_OperationStep"]["NAME"]);
+            Assert.Equal(new[] { "Fitter", "Welder" }, ((string)edit["POST"]).Split(',').OrderBy(t => t));
+            Assert.Equal(2, ((JArray)edit["Nav_SafeMeasures"]).Count);
+            Assert.Single((JArray)edit["Nav_SafeConfirms"]);
+            var page = await program.PostAsync(tenant, "api/HM/OperationLink/FullOrderPaged", new
+            {
+                Limit = 10, Include = new[] { "Nav_LinkPost.Nav_Post" },
+                FilterGroup = new { Rules = new[] { new { Field = "POST", Operate = 7, Value = "Welder" } } },
+            });
+            Assert.Equal(link.ToString(), (string)((JArray)page["Data"]).Single()["ID"]);
+            var twice = await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[0] });
+            Assert.False((bool)twice["IsSuccessful"]);
+            Assert.Contains("Cutting", (string)twice["ErrorMessage"]);
+            var missing = await program.PostAsync(tenant, "api/HM/OperationLink/GetEdit", ById(""));
+            Assert.Equal("030017", (string)missing["ErrorMessage"]);
+        }
+
+        private static object Identify(Guid id, Guid[] posts, Guid[] steps, string publish, params Guid[] users) => new
+        {
+            ID = id, ORG_ID = Org, PUBLISH = publish,
+            Nav_Details = new object[]
+            {
+                new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[0], Nav_DetailPost = new[] { Post(posts[0]) } },
+                new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[1], Nav_DetailPost = new[] { Post(posts[0]), Post(posts[1]) } },
+            },
+            Nav_IdentifyUser = users.Select(u => new { ID = Guid.NewGuid(), USER_ID = u }).ToArray(),
+        };
+
+        [Fact]
+        public async Task JobtaskIdentifySaveNotifiesTheOtherIdentifiersAndShowsItsDetails()
+        {
+            var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
+            var id = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, "SaveAndNotify", Guid.Parse(User), other)));
+            var saved = Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single());
+            Assert.Equal(2, (int)saved.IS_PUBLISH);
+            Assert.StartsWith("504" + DateTime.Now.ToString("yyyyMMdd"), saved.CODE);
+            var notice = Rows<T_FM_NOTIFICATION_TASK>(tenant).Single();
+            Assert.Equal(other, notice.USER_ID);
+            Assert.Equal(id, notice.SOURCE_DATA_ID);
+            var users = Rows<T_HM_JOBTASK_IDENTIFY_USER>(tenant);
+            Assert.Equal(1, (int)users.Single(t => t.USER_ID == Guid.Parse(User)).DEAL_STATUS);
+            Assert.True(users.Single(t => t.USER_ID == Guid.Parse(User)).IS_FIRST);
+
+            var edit = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/GetEdit", ById(id.ToString())))["Data"];
+            var details = (JArray)edit["Nav_Details"];
+            Assert.Equal(new[] { "Assembling", "Cutting" }, details.Select(t => (string)t["OperationStepName"]));
+            Assert.Equal(new[] { "Fitter", "Welder" }, ((string)details[0]["DetailPost"]).Split(',').OrderBy(t => t));
+            Assert.Equal(2, ((JArray)edit["Nav_IdentifyUser"]).Count);
+
+            var refused = await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(Guid.NewGuid(), posts, steps, "SaveAndNotify"));
+            Assert.Equal("030018", (string)refused["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task JobtaskIdentifyIsApprovedWhenTheLastIdentifierConfirmsThenArchived()
+        {
+            var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
+            var id = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, "SaveAndNotify", Guid.Parse(User), other)));
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/IdentityUpdate", new { ID = id }, other));
+            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.All(Rows<T_HM_JOBTASK_IDENTIFY_USER>(tenant), t => Assert.Equal(1, (int)t.DEAL_STATUS));
+            Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/ArchiveUpdate?id=" + id));
+            Assert.Equal(6, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+        }
+
+        [Fact]
+        public async Task JobtaskIdentifyPublishedByTheDepartmentHeadIsApprovedAtOnce()
+        {
+            var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
+            var id = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, null, Guid.Parse(User), other)));
+            Assert.Equal(0, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/PublishToIdentify?id=" + id));
+            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+        }
+
+        [Fact]
+        public async Task JobtaskIdentifyPublishedBySomeoneElseWaitsForItsIdentifiers()
+        {
+            var (tenant, other, department, posts, steps) = await PeopleAndStepsAsync();
+            var id = Guid.NewGuid();
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, null, Guid.Parse(User), other), other, department));
+            Ok(await AsUser(tenant, HttpMethod.Get, "api/HM/JobtaskIdentify/PublishToIdentify?id=" + id, null, other));
+            Assert.Equal(2, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal(new[] { Guid.Parse(User), other }.OrderBy(t => t), Rows<T_FM_NOTIFICATION_TASK>(tenant).Select(t => t.USER_ID.Value).OrderBy(t => t));
+        }
+
+        [Fact]
+        public async Task JobtaskIdentifyOffersTheStepsOfTheUsersDepartmentAndThePostsOfAStep()
+        {
+            var (tenant, other, department, posts, steps) = await PeopleAndStepsAsync();
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[0], CYCLE_TYPE = 3, Nav_LinkPost = new[] { Post(posts[0]), Post(posts[1]) } }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[1], CYCLE_TYPE = 1, Nav_LinkPost = new[] { Post(posts[1]) } }));
+            Seed(tenant,
+                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[0] },
+                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[1], STATUS = 1 });
+            var full = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullGet", new { Keyword = other.ToString() }))["Data"];
+            var detail = ((JArray)full["Nav_Details"]).Single();
+            Assert.Equal("Cutting", (string)detail["OperationStepName"]);
+            Assert.Equal(3, (int)detail["CYCLE_TYPE"]);
+            Assert.Equal(2, ((JArray)detail["Nav_DetailPost"]).Count);
+
+            var post = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/GetRiskPost", new { Keyword = steps[1].ToString() }))["Data"];
+            Assert.Equal(1, (int)post["CYCLE_TYPE"]);
+            Assert.Equal(posts[1].ToString(), (string)((JArray)post["Nav_DetailPost"]).Single()["POST_ID"]);
+        }
+
+        [Fact]
+        public async Task JobtaskIdentifyListsTheRecordsOfTheUsersDepartments()
+        {
+            var (tenant, other, department, posts, steps) = await PeopleAndStepsAsync();
+            var mine = Guid.NewGuid();
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/FullUpdate", Identify(mine, posts, steps, null, Guid.Parse(User), other), Guid.Parse(User), department));
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/FullUpdate", Identify(Guid.NewGuid(), posts, steps, null, other), other, Guid.NewGuid()));
+            var page = await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/FullOrderPaged", new { OrgId = Org, Limit = 10, Include = new[] { "Nav_CreateUser" } }, Guid.Parse(User), department);
+            var row = ((JArray)page["Data"]).Single();
+            Assert.Equal(mine.ToString(), (string)row["ID"]);
+            Assert.Equal("true", (string)row["PUBLISH"]);
+        }
+
+        [Fact]
+        public async Task RiskAreasArePagedWithoutTheDeletedAndGivenAsATree()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var root = Guid.NewGuid();
+            var child = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = root, NAME = "Plant" }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = child, NAME = "Furnace", PARENT_ID = root }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Yard" }));
+            var tree = (JArray)(await program.PostAsync(tenant, "api/HM/RiskArea/TreeData", new { }))["Data"];
+            Assert.Equal(2, tree.Count);
+            Assert.Equal(child.ToString(), (string)tree.Single(t => (string)t["Node"]["NAME"] == "Plant")["Children"].Single()["Node"]["ID"]);
+            Ok(await program.GetAsync(tenant, "api/HM/RiskArea/Delete?id=" + child));
+            var page = await program.PostAsync(tenant, "api/HM/RiskArea/OrderPagedArea", new { Limit = 1 });
+            Assert.Equal(2, (int)page["TotalCount"]);
+            Assert.Single((JArray)page["Data"]);
+            var bad = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/HM/RiskArea/OrderPagedArea", new { Keyword = root + ",", Limit = 10 }));
+            Assert.Equal(System.Net.HttpStatusCode.InternalServerError, bad.StatusCode);
         }
     }
 }

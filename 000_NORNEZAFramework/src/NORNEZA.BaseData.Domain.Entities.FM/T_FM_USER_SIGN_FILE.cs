@@ -1,20 +1,27 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
-    /// <summary>
-    /// 用户签名文件
-    /// </summary>
     public class T_FM_USER_SIGN_FILE : MesEntityBase
     {
         /// <summary>
-        /// 用户
+        /// USER_ID
         /// </summary>
         public Guid? USER_ID { get; set; }
 
+
         /// <summary>
-        /// 图片文件
+        /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_ImgFile
+        /// </summary>
+        [ForeignKey("IMG_FILE_ID")]
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

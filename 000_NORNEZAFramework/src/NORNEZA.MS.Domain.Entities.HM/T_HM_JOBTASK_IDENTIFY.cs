@@ -29,6 +29,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 创建人
         /// </summary>
+        [ForeignKey(nameof(CREATER_ID))]
         public T_FM_USER Nav_CreateUser { get; set; }
 
         /// <summary>

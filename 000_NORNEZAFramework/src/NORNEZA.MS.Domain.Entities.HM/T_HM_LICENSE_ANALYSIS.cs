@@ -29,6 +29,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 创建人
         /// </summary>
+        [ForeignKey(nameof(CREATER_ID))]
         public T_FM_USER Nav_CreateUser { get; set; }
 
         /// <summary>
@@ -75,5 +76,14 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         public List<T_HM_ANALYSIS_PERSON> Nav_AnalysisPerson { get; set; }
 
+        /// <summary>
+        /// 作业任务分析
+        /// </summary>
+        public Guid? OPERATION_ANALYZE_ID { get; set; }
+
+        /// <summary>
+        /// 作业任务分析
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE Nav_OperationAnalyze { get; set; }
     }
 }

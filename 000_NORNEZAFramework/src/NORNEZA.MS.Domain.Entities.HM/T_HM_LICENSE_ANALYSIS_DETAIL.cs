@@ -55,5 +55,25 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string DealMeasuresStr { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// 作业许可类型
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// 作业许可类型
+        /// </summary>
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
     }
 }

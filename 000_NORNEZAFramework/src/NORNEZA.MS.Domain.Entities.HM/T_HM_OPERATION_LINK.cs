@@ -32,7 +32,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 岗位名称
         /// </summary>
-        [NotMapped]
         public string POST { get; set; }
 
         /// <summary>
@@ -59,5 +58,20 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 处置措施
         /// </summary>
         public List<T_HM_OPERATION_STEP_DEAL_MEASURE> Nav_DealMeasures { get; set; }
+
+        /// <summary>
+        /// 作业许可类型
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// 作业许可类型
+        /// </summary>
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// 作业指导书附件
+        /// </summary>
+        public ICollection<T_HM_OPERATION_INSTRUCTION_FILE> Nav_Files { get; set; }
     }
 }

@@ -47,5 +47,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 危害
         /// </summary>
         public ICollection<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// 分值
+        /// </summary>
+        public decimal? SCORE { get; set; }
     }
 }

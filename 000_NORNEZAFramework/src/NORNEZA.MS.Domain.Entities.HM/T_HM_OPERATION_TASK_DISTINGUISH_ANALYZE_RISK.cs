@@ -11,5 +11,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 明细
         /// </summary>
         public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public Guid? EVALUATE_RISK_ID { get; set; }
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public T_HM_EVALUATE_RISK Nav_EvaluateRisk { get; set; }
     }
 }

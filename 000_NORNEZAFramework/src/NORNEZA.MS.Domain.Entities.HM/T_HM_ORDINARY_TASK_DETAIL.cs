@@ -55,5 +55,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string DealMeasuresStr { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
     }
 }

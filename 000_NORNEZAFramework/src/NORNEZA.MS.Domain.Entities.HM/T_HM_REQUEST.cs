@@ -7,5 +7,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_REQUEST : MesEntityBase
     {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

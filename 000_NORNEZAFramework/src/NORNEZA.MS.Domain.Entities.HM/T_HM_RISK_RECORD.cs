@@ -102,5 +102,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [NotMapped]
         public string PUBLISH { get; set; }
 
+        /// <summary>
+        /// 辨识要求
+        /// </summary>
+        public T_HM_REQUEST Nav_Request { get; set; }
+
+        /// <summary>
+        /// 发起部门
+        /// </summary>
+        [ForeignKey(nameof(INITIATING_DEPARTMENT))]
+        public T_FM_DEPARTMENT Nav_InitiatingDepartment { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
@@ -87,5 +88,40 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 设施
         /// </summary>
         public ICollection<T_HM_RISK_RECORD_DETAIL_FACILITIES> Nav_EvaluateRiskRecordFacilities { get; set; }
+
+        /// <summary>
+        /// 区域
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// 辨识对象
+        /// </summary>
+        public T_HM_IDENTIFYING Nav_Identifying { get; set; }
+
+        /// <summary>
+        /// 风险类型
+        /// </summary>
+        public T_HM_RISK_TYPE Nav_Type { get; set; }
+
+        /// <summary>
+        /// 作业步骤
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// 责任人
+        /// </summary>
+        public T_FM_USER Nav_LiableUser { get; set; }
+
+        /// <summary>
+        /// 责任部门
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_DepartmentLiable { get; set; }
+
+        /// <summary>
+        /// 责任岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_PostLiable { get; set; }
     }
 }

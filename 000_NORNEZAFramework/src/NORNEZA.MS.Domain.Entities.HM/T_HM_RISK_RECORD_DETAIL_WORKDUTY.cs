@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -16,5 +17,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 岗位
         /// </summary>
         public Guid? WORKDUTY_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_Workduty { get; set; }
     }
 }

@@ -16,5 +16,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 辨识对象
         /// </summary>
         public Guid? IDENTIFYING_ID { get; set; }
+
+        /// <summary>
+        /// 辨识对象
+        /// </summary>
+        public T_HM_IDENTIFYING Nav_Identifying { get; set; }
     }
 }

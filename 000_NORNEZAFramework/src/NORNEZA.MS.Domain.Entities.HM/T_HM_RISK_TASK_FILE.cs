@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -16,5 +17,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 图片文件
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// 图片文件
+        /// </summary>
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }
