@@ -323,5 +323,54 @@ namespace NORNEZA.Tests
             var bad = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/HM/RiskArea/OrderPagedArea", new { Keyword = root + ",", Limit = 10 }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, bad.StatusCode);
         }
+        /// <summary>
+        /// The three analysis forms share one flow: save and notify, confirm by each analyst, publish to the first analyst.
+        /// Statuses: the number each step leaves in IS_PUBLISH.
+        /// </summary>
+        public static IEnumerable<object[]> Analyses => new[]
+        {
+            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", 3, 4, 1 },
+            new object[] { "OrdinaryTaskAnalysis", "FullUpdate", "Nav_Details", "Nav_OrdinaryAnalysisPerson", 2, 7, 1 },
+            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", 3, 4, 3 },
+        };
+
+        private static JObject Analysis(Guid id, string detailNav, string personNav, Guid[] steps, string publish, params Guid[] users)
+        {
+            var body = JObject.FromObject(new { ID = id, ORG_ID = Org, PUBLISH = publish });
+            body[detailNav] = JArray.FromObject(steps.Select(s => new { ID = Guid.NewGuid(), OPERATION_STEP_ID = s }));
+            body[personNav] = JArray.FromObject(users.Select(u => new { ID = Guid.NewGuid(), USER_ID = u }));
+            return body;
+        }
+
+        [Theory]
+        [MemberData(nameof(Analyses))]
+        public async Task AnalysisIsSavedWithNoticesAndApprovedWhenTheLastAnalystConfirms(string route, string save, string detailNav, string personNav, int notified, int confirmed, int published)
+        {
+            var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
+            var api = "api/HM/" + route + "/";
+            var id = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, api + save, Analysis(id, detailNav, personNav, steps, "SaveAndNotify", Guid.Parse(User), other)));
+            var saved = (JObject)(await program.PostAsync(tenant, api + "Get", ById(id.ToString())))["Data"];
+            Assert.Equal(notified, (int)saved["IS_PUBLISH"]);
+            Assert.Equal(other, Rows<T_FM_NOTIFICATION_TASK>(tenant).Single().USER_ID);
+            if (route != "OperationTaskDistinguishAnalyze")
+            {
+                var edit = await program.PostAsync(tenant, api + "GetEdit", ById(id.ToString()));
+                Ok(edit, route);
+                Assert.Equal(2, ((JArray)edit["Data"][detailNav]).Count);
+            }
+
+            Ok(await AsUser(tenant, HttpMethod.Post, api + "IdentityUpdate", new { ID = id }, other));
+            Assert.Equal(confirmed, (int)(await program.PostAsync(tenant, api + "Get", ById(id.ToString())))["Data"]["IS_PUBLISH"]);
+
+            var second = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, api + save, Analysis(second, detailNav, personNav, steps, null, other, Guid.Parse(User))));
+            Ok(await program.GetAsync(tenant, api + "PublishToIdentify?id=" + second));
+            Assert.Equal(published, (int)(await program.PostAsync(tenant, api + "Get", ById(second.ToString())))["Data"]["IS_PUBLISH"]);
+            Assert.Contains(Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.SOURCE_DATA_ID == second).USER_ID.Value, new[] { other, Guid.Parse(User) });
+
+            var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
+            Assert.Equal("030015", (string)refused["ErrorMessage"]);
+        }
     }
 }
