@@ -372,5 +372,81 @@ namespace NORNEZA.Tests
             var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
             Assert.Equal("030015", (string)refused["ErrorMessage"]);
         }
+        [Fact]
+        public async Task NoticeReleaseNotifiesItsRangeMakesTheIdentificationTasksOfThePlanAndIsAgreed()
+        {
+            var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            using (var db = Db(tenant))
+            {
+                var head = db.Set<T_FM_DEPARTMENT>().Single();
+                head.USER_ID = other;
+                db.SaveChanges();
+            }
+            var area = Guid.NewGuid();
+            var identifying = Guid.NewGuid();
+            var plan = Guid.NewGuid();
+            var riskDetail = Guid.NewGuid();
+            var hazardDetail = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = Guid.NewGuid(), NAME = "Yearly" }));
+            Seed(tenant,
+                new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
+                new T_HM_EVALUATION_PLAN { ID = plan, ORG_ID = org },
+                new T_HM_EVALUATION_DETAIL { ID = riskDetail, PLAN_ID = plan, ORG_ID = org, RISK_TYPE = MS.Domain.Enums.HMRiskTypeEnmu.RISK_EVALUATION, CHARGE_USER_ID = Guid.Parse(User), LEVEL = "0_1", START_TIME = DateTime.Today, END_TIME = DateTime.Today.AddDays(7) },
+                new T_HM_EVALUATION_DETAIL { ID = hazardDetail, PLAN_ID = plan, ORG_ID = org, RISK_TYPE = MS.Domain.Enums.HMRiskTypeEnmu.HAZARD_EVALUATION, CHARGE_USER_ID = other, START_TIME = DateTime.Today, END_TIME = DateTime.Today.AddDays(7) },
+                new T_HM_EVALUATION_DETAIL_AREA { ID = Guid.NewGuid(), EVALUATION_DETAIL_ID = riskDetail, AREA_ID = area, ORG_ID = org },
+                new T_HM_EVALUATION_DETAIL_AREA { ID = Guid.NewGuid(), EVALUATION_DETAIL_ID = hazardDetail, AREA_ID = area, ORG_ID = org },
+                new T_HM_EVALUATION_DETAIL_IDENTIFYING { ID = Guid.NewGuid(), EVALUATION_DETAIL_ID = riskDetail, IDENTIFYING_ID = identifying, ORG_ID = org },
+                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = org, AREA_ID = area, DEPARTMENT_LIABLE_ID = department });
+            var release = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/HMNoticeRelease/FullUpdate", new
+            {
+                ID = release, ORG_ID = Org, PLAN_ID = plan, PUBLISH = "SaveAndNotify",
+                Nav_ReleaseRange = new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = department } },
+            }));
+            Assert.Equal(1, (int)Read<T_HM_NOTICE_RELEASE>(tenant, q => q.Single()).RELEASE_STATUS);
+            var notices = Rows<T_FM_NOTIFICATION_TASK>(tenant);
+            Assert.Equal(2, notices.Count(t => t.SOURCE_DATA_ID == release));
+            var task = Read<T_HM_RISK_TASK>(tenant, q => q.Single());
+            Assert.Equal("0_1", task.LEVEL);
+            Assert.Equal(department, task.INITIATING_DEPARTMENT);
+            Assert.Equal(Guid.Parse(User), notices.Single(t => t.SOURCE_DATA_ID == task.ID).USER_ID);
+            var detail = Read<T_HM_RISK_TASK_DETAIL>(tenant, q => q.Single());
+            Assert.Equal(other, detail.RECORD_USER_ID);
+            Assert.Equal(other, Read<T_HM_RISK_TASK_USER>(tenant, q => q.Single()).USER_ID);
+            Assert.Equal(identifying, Read<T_HM_RISK_TASK_IDENTIFYING>(tenant, q => q.Single()).IDENTIFYING_ID);
+            var hazard = Read<T_HM_HAZARD_TASK>(tenant, q => q.Single());
+            Assert.Equal(other, notices.Single(t => t.SOURCE_DATA_ID == hazard.ID).USER_ID);
+            Assert.Equal(area, Read<T_HM_HAZARD_TASK_DETAIL>(tenant, q => q.Single()).AREA_ID);
+
+            var mine = notices.Single(t => t.SOURCE_DATA_ID == release && t.USER_ID == Guid.Parse(User));
+            Ok(await program.PostAsync(tenant, "api/HM/HMNoticeRelease/PersonalAgree", new { ID = release, TaskID = mine.ID }));
+            var agreed = Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.ID == mine.ID);
+            Assert.NotEqual(mine.NOTICE_STATUS, agreed.NOTICE_STATUS);
+            Assert.NotNull(agreed.TASK_DT);
+        }
+
+        [Fact]
+        public async Task NoticeReleaseGivesTheUsersOfADepartmentAndItsChildrenOrOfTheWholeCompany()
+        {
+            var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var child = Guid.NewGuid();
+            var company = Guid.NewGuid();
+            var third = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = child, PARENT_ID = department, NAME = "Shift", DEPARTMENT_TYPE = 2, ORG_ID = org },
+                new T_FM_DEPARTMENT { ID = company, NAME = "Works", DEPARTMENT_TYPE = 3, ORG_ID = org });
+            Seed(tenant, new T_FM_USER { ID = third, CODE = "u3", NAME = "Cy", DEPARTMENT_ID = child, ORG_ID = org },
+                new T_FM_USER { ID = Guid.NewGuid(), CODE = "u4", NAME = "Di", ORG_ID = org, ENABLE_STATUS = 1 });
+            async Task<List<Guid>> Users(Guid dep)
+            {
+                var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, $"api/HM/HMNoticeRelease/GetDepartmentUsers?departmentIDs={dep}&orgId={Org}"));
+                return JArray.Parse(await response.Content.ReadAsStringAsync()).Select(t => Guid.Parse((string)t)).OrderBy(t => t).ToList();
+            }
+            Assert.Equal(new[] { Guid.Parse(User), other, third }.OrderBy(t => t), await Users(department));
+            Assert.Equal(new[] { third }, await Users(child));
+            Assert.Equal(new[] { Guid.Parse(User), other, third }.OrderBy(t => t), await Users(company));
+        }
     }
 }
