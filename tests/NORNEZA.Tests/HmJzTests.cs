@@ -448,5 +448,93 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { third }, await Users(child));
             Assert.Equal(new[] { Guid.Parse(User), other, third }.OrderBy(t => t), await Users(company));
         }
+        private static object RiskTask(Guid id, Guid request, Guid area, Guid identifying, Guid detail, Guid recorder, string publish, params Guid[] users) => new
+        {
+            ID = id, ORG_ID = Org, LEVEL = "0", REQUEST_ID = request, PUBLISH = publish,
+            Nav_Identifyings = identifying == Guid.Empty ? new object[0] : new object[] { new { ID = Guid.NewGuid(), TASK_ID = id, IDENTIFYING_ID = identifying } },
+            Nav_Areas = new[] { new { ID = Guid.NewGuid(), TASK_ID = id, AREA_ID = area } },
+            Nav_Detail = new[]
+            {
+                new
+                {
+                    ID = detail, TASK_ID = id, AREA_ID = area, RECORD_USER_ID = recorder == Guid.Empty ? (Guid?)null : recorder, LEVEL = 0,
+                    Nav_Users = users.Select(u => new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, USER_ID = u }).ToArray(),
+                },
+            },
+        };
+
+        [Fact]
+        public async Task RiskTaskIsSubmittedSignedInAndMakesTheRecordOfItsRisks()
+        {
+            var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var area = Guid.NewGuid();
+            var identifying = Guid.NewGuid();
+            var request = Guid.NewGuid();
+            var type = Guid.NewGuid();
+            var role = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskType/Update", new { ID = type }));
+            Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
+                new NORNEZA.MS.Domain.Entities.PF.T_PF_APPROVAL_ROLE { ID = role, NAME = "Furnace keeper", ORG_ID = org });
+            using (var db = Db(tenant))
+            {
+                db.Set<T_FM_USER>().Single(t => t.ID == other).APPROVE_ROLE_ID = role;
+                db.Add(new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = org, NAME = "Hot slag", AREA_ID = area, IDENTIFYING_ID = identifying, TYPE_ID = type, DEPARTMENT_LIABLE_ID = department, POST_LIABLE_ID = role });
+                db.SaveChanges();
+            }
+            var id = Guid.NewGuid();
+            var detail = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(id, request, area, identifying, detail, Guid.Parse(User), "SaveAndNotify", Guid.Parse(User), other)));
+            var task = Read<T_HM_RISK_TASK>(tenant, q => q.Single());
+            Assert.Equal(3, (int)task.STATUS);
+            Assert.NotNull(task.APPROVECODE);
+            Assert.Equal(999, Rows<T_HM_RISK_TASK_USER>(tenant).Single(t => t.USER_ID == other).ROW_NO);
+            Assert.True((bool)(await program.PostAsync(tenant, "api/HM/RiskTask/GetUserDealStatus", new { ID = id }))["Data"]);
+
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/UserSignin", new { ID = id }));
+            Assert.False((bool)(await program.PostAsync(tenant, "api/HM/RiskTask/GetUserDealStatus", new { ID = id }))["Data"]);
+            var record = Read<T_HM_RISK_RECORD>(tenant, q => q.Single());
+            Assert.Equal(id, record.TASK_ID);
+            Assert.Equal(Guid.Parse(User), record.NOTE_TAKER_ID);
+            Assert.StartsWith("510", record.CODE);
+            var risk = Read<T_HM_RISK_RECORD_DETAIL>(tenant, q => q.Single());
+            Assert.Equal("Hot slag", risk.RISK_NAME);
+            Assert.Equal(other, risk.LIABLE_USER_ID);
+            var recordUsers = Rows<T_HM_RISK_RECORD_USER>(tenant);
+            Assert.Equal(1, (int)recordUsers.Single(t => t.USER_ID == Guid.Parse(User)).DEAL_STATUS);
+            Assert.Equal(0, (int)recordUsers.Single(t => t.USER_ID == other).DEAL_STATUS);
+            Assert.Equal(identifying, Read<T_HM_RISK_RECORD_IDENTIFYING>(tenant, q => q.Single()).IDENTIFYING_ID);
+            Assert.Equal(record.ID, Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.SOURCE_FORMCODE == "HM064").SOURCE_DATA_ID);
+
+            var noObject = await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(Guid.NewGuid(), request, area, Guid.Empty, Guid.NewGuid(), Guid.Parse(User), null));
+            Assert.Equal("请选择辨识对象!", (string)noObject["ErrorMessage"]);
+            var noRecorder = await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(Guid.NewGuid(), request, area, identifying, Guid.NewGuid(), Guid.Empty, null));
+            Assert.Equal("请选择记录人员!", (string)noRecorder["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task RiskTaskPagesTheAreasOfTheDepartmentsOfAMineType()
+        {
+            var (tenant, _, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var mine = Guid.NewGuid();
+            var otherDepartment = Guid.NewGuid();
+            Seed(tenant, new T_FM_ENUMS { ID = mine, NAME = "Open pit", VALUE = 5, ORG_ID = org },
+                new T_FM_DEPARTMENT { ID = otherDepartment, NAME = "Shaft", MineType = 7, ORG_ID = org });
+            Seed(tenant, new T_FM_DEPARTMENT_PRODUCTION_UNIT { ID = Guid.NewGuid(), DEPARTMENT_ID = department, ENUMS_ID = mine, ORG_ID = org });
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Pit", DEPARTMENT_ID = department }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Shaft top", DEPARTMENT_ID = otherDepartment }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Road" }));
+            var page = await program.PostAsync(tenant, "api/HM/RiskTask/OrderPagedAreaMineType", new
+            {
+                Limit = 10,
+                FilterGroup = new { Groups = new[] { new { Rules = new[] { new { Field = "CHECKOBJECT", Operate = 1, Value = "5" } } } } },
+            });
+            Assert.Equal(new[] { "Pit", "Road" }, ((JArray)page["Data"]).Select(t => (string)t["NAME"]).OrderBy(t => t));
+            var all = await program.PostAsync(tenant, "api/HM/RiskTask/OrderPagedAreaMineType", new { Limit = 10 });
+            Assert.Equal(3, (int)all["TotalCount"]);
+        }
     }
 }

@@ -14,16 +14,17 @@ namespace NORNEZA.BaseData.Services.DomainServices
     public class PFApproveCallBackService : DomainServiceBase, IPFApproveCallBackService
     {
         /// <summary>
-        /// 审批完毕：回调接口对应单据的状态置为完成
+        /// 审批完毕：单据（id）最近的审批置为审批完毕，回调接口对应单据的状态置为完成
         /// </summary>
         public bool CallBack(string callBackInterface, string id)
         {
-            var approveId = Guid.Parse(id);
-            var approve = CommonService.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, new BaseFilter { IgnoreOrgRule = true });
-            if (approve == null)
-                throw new Exception("审批单不存在！");
-            var dataId = approve.DATA_ID;
+            var dataId = Guid.Parse(id);
             var filter = new BaseFilter { IgnoreOrgRule = true };
+            var approve = CommonService.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, filter, false).OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+            if (approve == null)
+                throw new Exception("审批不存在：" + callBackInterface);
+            approve.APPROVE_STATUS = 1;
+            CommonService.UpdateEntityNoCommit(approve);
             switch (callBackInterface)
             {
                 case "HM/HMJobtaskIdentify/BackUpdate":
@@ -44,9 +45,8 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 case "HM/HMRiskRecord/PersonalApprove":
                     Finish(CommonService.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, filter), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
-                default:
-                    throw new Exception("未知的回调接口：" + callBackInterface);
             }
+            CommonService.Commit();
             return true;
         }
 
@@ -56,7 +56,6 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 throw new Exception("审批的单据不存在！");
             setStatus(entity);
             CommonService.UpdateEntityNoCommit(entity);
-            CommonService.Commit();
         }
 
         /// <summary>

@@ -51,6 +51,10 @@ namespace NORNEZA.Infrastructure.EF
                 {
                     var name = nav.Name.Substring(4);
                     var key = GuidKey(type, name.ToUpperInvariant() + "_ID") ?? GuidKey(type, Regex.Replace(name, "(?<=[a-z0-9])(?=[A-Z])", "_").ToUpperInvariant() + "_ID");
+                    // 已由对方的明细集合以同一外键绑定为反向导航的，保留该绑定
+                    var bound = modelBuilder.Entity(type).Metadata.FindNavigation(nav.Name);
+                    if (key != null && bound?.Inverse != null && bound.ForeignKey.Properties.Any(p => p.Name == key.Name))
+                        continue;
                     if (key != null)
                     {
                         // 对方以 [InverseProperty] 指向本导航的集合为其反向导航
@@ -67,8 +71,10 @@ namespace NORNEZA.Infrastructure.EF
                     var key = child.GetProperties().Where(p => p.Name.EndsWith("_ID") && (p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)))
                         .Where(p => parentName == p.Name.Substring(0, p.Name.Length - 3) || parentName.StartsWith(p.Name.Substring(0, p.Name.Length - 3) + "_") || parentName.EndsWith("_" + p.Name.Substring(0, p.Name.Length - 3)))
                         .OrderByDescending(p => p.Name.Length).FirstOrDefault();
+                    // 子表指向本表、外键同为该键的导航（Nav_X → X_ID）为其反向导航
+                    var inverse = key == null ? null : child.GetProperties().FirstOrDefault(p => p.PropertyType == type && p.Name.StartsWith("Nav_") && ForeignKey(child, p)?.Name == key.Name);
                     if (key != null)
-                        modelBuilder.Entity(type).HasMany(child, nav.Name).WithOne().HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                        modelBuilder.Entity(type).HasMany(child, nav.Name).WithOne(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                 }
             }
             // 明细集合 Nav_Xs（List<明细>）绑定到明细的 <主表名去掉 T_XX_ 前缀>_ID 外键，如 T_FM_HOLIDAY → HOLIDAY_ID

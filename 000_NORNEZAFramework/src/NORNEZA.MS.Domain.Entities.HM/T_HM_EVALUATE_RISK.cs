@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
@@ -67,7 +68,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 责任岗位
         /// </summary>
-        public T_FM_USER_POST Nav_PostLiable { get; set; }
+        public T_PF_APPROVAL_ROLE Nav_PostLiable { get; set; }
 
         /// <summary>
         /// 岗位

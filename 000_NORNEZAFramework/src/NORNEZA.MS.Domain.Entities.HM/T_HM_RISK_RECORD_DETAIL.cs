@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
@@ -122,6 +123,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 责任岗位
         /// </summary>
-        public T_FM_USER_POST Nav_PostLiable { get; set; }
+        public T_PF_APPROVAL_ROLE Nav_PostLiable { get; set; }
     }
 }
