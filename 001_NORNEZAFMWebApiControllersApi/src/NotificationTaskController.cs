@@ -3,7 +3,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities.T4;
-using NORNEZA.BaseData.Domain.Interface;
 using NORNEZA.BaseData.Services;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
@@ -18,6 +17,7 @@ using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using NORNEZA.BaseData.Domain.Enums;
 namespace NORNEZA.FM.WebApi.Controllers.Api
 {
     /// <summary>

@@ -253,7 +253,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         UpdateEntityNoCommit(riskRecord, new string[] { "STATUS" });
 
                         if (recordUsers != null && recordUsers.Any()) BantchUpdateEntityNoCommit(recordUsers, new string[] { "DEAL_STATUS" });
-                    }, recordedBy: userId);
+                    }, userId: userId);
             }
             else
             {

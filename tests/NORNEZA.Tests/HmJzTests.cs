@@ -131,12 +131,17 @@ namespace NORNEZA.Tests
             var department = Guid.NewGuid();
             var other = Guid.NewGuid();
             var posts = new[] { Guid.NewGuid(), Guid.NewGuid() };
-            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", DEPARTMENT_TYPE = 0, USER_ID = Guid.Parse(User), ORG_ID = org });
+            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", DEPARTMENT_TYPE = 0, ORG_ID = org });
             Seed(tenant,
                 new T_FM_USER { ID = Guid.Parse(User), CODE = "u1", NAME = "Ann", DEPARTMENT_ID = department, ORG_ID = org },
                 new T_FM_USER { ID = other, CODE = "u2", NAME = "Bob", DEPARTMENT_ID = department, ORG_ID = org },
                 new T_FM_USER_POST { ID = posts[0], NAME = "Welder", ORG_ID = org },
                 new T_FM_USER_POST { ID = posts[1], NAME = "Fitter", ORG_ID = org });
+            using (var db = Db(tenant))
+            {
+                db.Set<T_FM_DEPARTMENT>().Single().USER_ID = Guid.Parse(User);
+                db.SaveChanges();
+            }
             var steps = new[] { Guid.NewGuid(), Guid.NewGuid() };
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[0], NAME = "Cutting" }));
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[1], NAME = "Assembling" }));
@@ -218,7 +223,7 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, "SaveAndNotify", Guid.Parse(User), other)));
             var saved = Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single());
             Assert.Equal(2, (int)saved.IS_PUBLISH);
-            Assert.StartsWith("504" + DateTime.Now.ToString("yyyyMMdd"), saved.CODE);
+            Assert.StartsWith(DateTime.Now.ToString("yyyyMMdd"), saved.CODE);
             var notice = Rows<T_FM_NOTIFICATION_TASK>(tenant).Single();
             Assert.Equal(other, notice.USER_ID);
             Assert.Equal(id, notice.SOURCE_DATA_ID);
@@ -268,7 +273,7 @@ namespace NORNEZA.Tests
             Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, null, Guid.Parse(User), other), other, department));
             Ok(await AsUser(tenant, HttpMethod.Get, "api/HM/JobtaskIdentify/PublishToIdentify?id=" + id, null, other));
             Assert.Equal(2, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
-            Assert.Equal(new[] { Guid.Parse(User), other }.OrderBy(t => t), Rows<T_FM_NOTIFICATION_TASK>(tenant).Select(t => t.USER_ID.Value).OrderBy(t => t));
+            Assert.Equal(new[] { Guid.Parse(User), other }.OrderBy(t => t), Rows<T_FM_NOTIFICATION_TASK>(tenant).Select(t => t.USER_ID).OrderBy(t => t));
         }
 
         [Fact]
@@ -367,7 +372,7 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, api + save, Analysis(second, detailNav, personNav, steps, null, other, Guid.Parse(User))));
             Ok(await program.GetAsync(tenant, api + "PublishToIdentify?id=" + second));
             Assert.Equal(published, (int)(await program.PostAsync(tenant, api + "Get", ById(second.ToString())))["Data"]["IS_PUBLISH"]);
-            Assert.Contains(Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.SOURCE_DATA_ID == second).USER_ID.Value, new[] { other, Guid.Parse(User) });
+            Assert.Contains(Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.SOURCE_DATA_ID == second).USER_ID, new[] { other, Guid.Parse(User) });
 
             var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
             Assert.Equal("030015", (string)refused["ErrorMessage"]);
@@ -477,7 +482,7 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
             Ok(await program.PostAsync(tenant, "api/HM/RiskType/Update", new { ID = type }));
             Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
-                new NORNEZA.MS.Domain.Entities.PF.T_PF_APPROVAL_ROLE { ID = role, NAME = "Furnace keeper", ORG_ID = org });
+                new T_PF_APPROVAL_ROLE { ID = role, NAME = "Furnace keeper", ORG_ID = org });
             using (var db = Db(tenant))
             {
                 db.Set<T_FM_USER>().Single(t => t.ID == other).APPROVE_ROLE_ID = role;
@@ -498,7 +503,7 @@ namespace NORNEZA.Tests
             var record = Read<T_HM_RISK_RECORD>(tenant, q => q.Single());
             Assert.Equal(id, record.TASK_ID);
             Assert.Equal(Guid.Parse(User), record.NOTE_TAKER_ID);
-            Assert.StartsWith("510", record.CODE);
+            Assert.StartsWith(DateTime.Now.ToString("yyyyMMdd"), record.CODE);
             var risk = Read<T_HM_RISK_RECORD_DETAIL>(tenant, q => q.Single());
             Assert.Equal("Hot slag", risk.RISK_NAME);
             Assert.Equal(other, risk.LIABLE_USER_ID);

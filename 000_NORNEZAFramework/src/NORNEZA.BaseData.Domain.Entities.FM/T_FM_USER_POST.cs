@@ -3,13 +3,12 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 岗位
+    /// 【USER_POST】
     /// </summary>
     public class T_FM_USER_POST : MesEntityBase
     {
-        /// <summary>
-        /// 名称
-        /// </summary>
+        public int STATUS { get; set; }
+
         public string NAME { get; set; }
     }
 }

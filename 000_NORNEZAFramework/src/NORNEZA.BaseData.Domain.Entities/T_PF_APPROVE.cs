@@ -1,46 +1,81 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_APPROVE】
-    /// 审批流表
+    /// T_PF_APPROVE
     /// </summary>
     public class T_PF_APPROVE : MesEntityBase
     {
         /// <summary>
-        /// 业务数据
-        /// </summary>
-        public Guid DATA_ID { get; set; }
-
-        /// <summary>
-        /// 审批编号
+        /// CODE
         /// </summary>
         public string CODE { get; set; }
 
         /// <summary>
-        /// 审批名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
 
         /// <summary>
-        /// 审批表单
+        /// APPROVE_CODE
         /// </summary>
         public string APPROVE_CODE { get; set; }
 
         /// <summary>
-        /// 审批状态（0 等待审批 1 审批完毕 2 驳回）
+        /// APPROVE_STATUS
         /// </summary>
         public int APPROVE_STATUS { get; set; }
 
         /// <summary>
-        /// 回调接口
+        /// APPROVE_TEMP_ID
+        /// </summary>
+        public Guid? APPROVE_TEMP_ID { get; set; }
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
         /// </summary>
         public string CALLBACK_INTERFACE { get; set; }
 
         /// <summary>
-        /// 审批明细
+        /// REJECT_INTERFACE
         /// </summary>
-        public ICollection<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+        public string REJECT_INTERFACE { get; set; }
+
+        /// <summary>
+        /// DATA_ID
+        /// </summary>
+        public Guid DATA_ID { get; set; }
+
+        /// <summary>
+        /// PARAM
+        /// </summary>
+        public string PARAM { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveDetails
+        /// </summary>
+        public List<T_PF_APPROVE_DETAIL> Nav_ApproveDetails { get; set; }
+
+        /// <summary>
+        /// CurrentNode
+        /// </summary>
+        [NotMapped]
+        public T_PF_APPROVE_DETAIL CurrentNode { get; set; }
+
+
+
+        /// <summary>
+        /// TABLE_CODE
+        /// </summary>
+        public string TABLE_CODE { get; set; }
+
+
+
+        /// <summary>
+        /// REMARK
+        /// </summary>
+        public string REMARK { get; set; }
     }
 }

@@ -3,54 +3,68 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_APPROVE_DETAIL】
-    /// 审批明细
+    /// T_PF_APPROVE_DETAIL
     /// </summary>
     public class T_PF_APPROVE_DETAIL : MesEntityBase
     {
         /// <summary>
-        /// 审批
+        /// APPROVE_ID
         /// </summary>
         public Guid? APPROVE_ID { get; set; }
 
         /// <summary>
-        /// 审批
-        /// </summary>
-        public T_PF_APPROVE Nav_Approve { get; set; }
-
-        /// <summary>
-        /// 节点序号
+        /// NUM
         /// </summary>
         public int NUM { get; set; }
 
         /// <summary>
-        /// 节点名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
 
         /// <summary>
-        /// 审批人
+        /// APPROVE_USER_ID
         /// </summary>
         public Guid? APPROVE_USER_ID { get; set; }
 
         /// <summary>
-        /// 是否当前节点
+        /// CONTEXT
         /// </summary>
-        public bool IS_CURRENT { get; set; }
+        public string CONTEXT { get; set; }
 
         /// <summary>
-        /// 节点状态（0 未完成 1 已完成 2 驳回）
+        /// NODE_APPROVE_STATUS
         /// </summary>
         public int NODE_APPROVE_STATUS { get; set; }
 
         /// <summary>
-        /// 审批时间
+        /// NODE_APPROVE_TIME
         /// </summary>
         public DateTime? NODE_APPROVE_TIME { get; set; }
 
         /// <summary>
-        /// 审批意见
+        /// IS_CURRENT
         /// </summary>
-        public string CONTEXT { get; set; }
+        public bool IS_CURRENT { get; set; }
+
+        /// <summary>
+        /// ISCANCEL
+        /// </summary>
+        public bool ISCANCEL { get; set; }
+
+        /// <summary>
+        /// IS_ALLOW_UPDATE
+        /// </summary>
+        public bool IS_ALLOW_UPDATE { get; set; }
+
+        /// <summary>
+        /// Nav_Approve
+        /// </summary>
+        public T_PF_APPROVE Nav_Approve { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveUser
+        /// </summary>
+        public NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER Nav_ApproveUser { get; set; }
     }
 }

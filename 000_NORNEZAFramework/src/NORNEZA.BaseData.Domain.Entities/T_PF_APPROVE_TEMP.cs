@@ -3,19 +3,34 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities
 {
     /// <summary>
-    /// 【T_PF_APPROVE_TEMP】
+    /// T_PF_APPROVE_TEMP
     /// </summary>
     public class T_PF_APPROVE_TEMP : MesEntityBase
     {
         /// <summary>
-        /// 审批模板编码
+        /// CODE
         /// </summary>
         public string CODE { get; set; }
 
         /// <summary>
-        /// 名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
+
+        /// <summary>
+        /// APPROVE_ROLE_NAME
+        /// </summary>
+        public string APPROVE_ROLE_NAME { get; set; }
+
+        /// <summary>
+        /// REJECT_INTERFACE
+        /// </summary>
+        public string REJECT_INTERFACE { get; set; }
+
+        /// <summary>
+        /// Nav_ApproveTempDetails
+        /// </summary>
+        public List<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
 
         /// <summary>
         /// 参数（组织层级）
@@ -26,10 +41,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 回调接口
         /// </summary>
         public string CALLBACK_INTERFACE { get; set; }
-
-        /// <summary>
-        /// 模板节点
-        /// </summary>
-        public ICollection<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
     }
 }

@@ -8,18 +8,24 @@ namespace NORNEZA.BaseData.Domain.Entities
     public class T_PF_CODE_RULE_SERIAL : MesEntityBase
     {
         /// <summary>
-        /// 编码类型
+        /// CODE_TYPE
         /// </summary>
         public int CODE_TYPE { get; set; }
 
         /// <summary>
-        /// 日期（yyyyMMdd）
+        /// SERIAL
         /// </summary>
-        public string SERIAL_DATE { get; set; }
+        public string SERIAL { get; set; }
 
         /// <summary>
-        /// 当日已用流水号
+        /// STATUS
         /// </summary>
-        public int SERIAL { get; set; }
+        public int STATUS { get; set; }
+
+
+        /// <summary>
+        /// SERIAL_DATE
+        /// </summary>
+        public string SERIAL_DATE { get; set; }
     }
 }

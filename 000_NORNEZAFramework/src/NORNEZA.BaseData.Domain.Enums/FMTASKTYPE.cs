@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
@@ -29,5 +30,30 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 识别作业风险
         /// </summary>
         识别作业风险 = 5,
+
+        [Description("默认")]
+        Default = 0,
+
+
+        /// <summary>
+        /// 业务操作任务
+        /// </summary>
+        BizOperationTask = 1,
+
+
+        /// <summary>
+        /// 流程服务任务
+        /// </summary>
+        PF_251_SERVICE_TASK = 2,
+
+        /// <summary>
+        /// 应急物资数量需求
+        /// </summary>
+        CM_MaterialDemand = 10,
+
+        /// <summary>
+        /// 物资库存更新
+        /// </summary>
+        CM_MaterialLibrary = 11,
     }
 }

@@ -8,8 +8,8 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IFMDepartmentService : IDomainService
     {
         /// <summary>
-        /// 把 departmentIds 的全部下级部门加入 result
+        /// 把 parentIds 各部门的全部下级部门加入 departmentIds
         /// </summary>
-        void GetDepartmentIds(Guid orgId, List<Guid> departmentIds, ref List<Guid> result);
+        void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds);
     }
 }

@@ -9,11 +9,11 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IFMFlowPermitService : IDomainService
     {
         /// <summary>
-        /// 发起审批：按审批模板 approveTempCode（与 param 对应的层级）生成审批单与节点，通知首个节点，
-        /// 完成待办 taskId，与 action 的变更一同提交。模板不存在或无需审批时只执行 action 并提交。
+        /// 发起审批：按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕），
+        /// 完成当前待办，执行 action，一并提交；taskType 给出时审批人待办的期限按该类待办计算
         /// </summary>
-        bool InsertApprove(string code, string approveTempCode, string param, Guid dataId, string formCode, Guid? taskId, bool isNeedApprove, Action action,
-            Guid? departmentId = null, Guid? recordedBy = null, List<Guid> userIds = null, Guid? orgId = null, string title = null,
-            string sourceFormCode = null, Guid? taskUserId = null, string remark = "", FMTASKTYPE taskType = FMTASKTYPE.FinishTask);
+        bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
+            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null);
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices
@@ -8,7 +9,7 @@ namespace NORNEZA.BaseData.Domain.IServices
     public interface IPFCodeRuleService : IDomainService
     {
         /// <summary>
-        /// 取 filter.Count 个新编码，以逗号分隔
+        /// 生成 filter.Count 个编码，以逗号分隔
         /// </summary>
         string NewGenSerial(SystemCodeFilter filter);
     }

@@ -1,10 +1,15 @@
-using NORNEZA.MS.Domain.Enums;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.Infrastructure.Api;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Enums;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace NORNEZA.BaseData.Services.DomainServices
 {
@@ -13,94 +18,158 @@ namespace NORNEZA.BaseData.Services.DomainServices
     /// </summary>
     public class PFApproveCallBackService : DomainServiceBase, IPFApproveCallBackService
     {
+        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
+
+
+        private T_PF_APPROVE LastApprove(Guid dataId)
+            => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+
+
         /// <summary>
-        /// 审批完毕：单据（id）最近的审批置为审批完毕，回调接口对应单据的状态置为完成
+        /// 正在执行的回调接口（防止接口内再次回调自身）
         /// </summary>
-        public bool CallBack(string callBackInterface, string id)
+        private static readonly System.Threading.AsyncLocal<HashSet<string>> running = new System.Threading.AsyncLocal<HashSet<string>>();
+
+        /// <summary>
+        /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
+        /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
+        /// </summary>
+        public bool CallBack(string callBackName, string id)
         {
-            var dataId = Guid.Parse(id);
-            var filter = new BaseFilter { IgnoreOrgRule = true };
-            var approve = CommonService.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, filter, false).OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+            var key = (callBackName ?? string.Empty).Trim('/');
+            var current = NORNEZA.Infrastructure.Api.HttpContext.Current?.Request.Path.Value?.Trim('/');
+            var set = running.Value ?? (running.Value = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            if (key.Length > 0 && !set.Contains(key) && !string.Equals(current, "api/" + key, StringComparison.OrdinalIgnoreCase))
+            {
+                set.Add(key);
+                try
+                {
+                    var result = InvokeAction(key, id);
+                    if (result.HasValue)
+                        return result.Value;
+                }
+                finally
+                {
+                    set.Remove(key);
+                }
+            }
+            var approve = LastApprove(Guid.Parse(id));
             if (approve == null)
-                throw new Exception("审批不存在：" + callBackInterface);
-            approve.APPROVE_STATUS = 1;
-            CommonService.UpdateEntityNoCommit(approve);
-            switch (callBackInterface)
+                return false;
+            approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+            Common.UpdateEntityNoCommit(approve);
+            FinishRecord(key, approve.DATA_ID);
+            Common.Commit();
+            return true;
+        }
+
+        /// <summary>
+        /// 审批完毕：回调接口对应的 HM 单据状态置为完成
+        /// </summary>
+        private void FinishRecord(string key, Guid dataId)
+        {
+            switch (key)
             {
                 case "HM/HMJobtaskIdentify/BackUpdate":
-                    Finish(CommonService.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, filter), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMLicenseAnalysis/BackUpdate":
-                    Finish(CommonService.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, filter), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMOperationTaskDistinguishAnalyze/BackUpdate":
-                    Finish(CommonService.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, filter), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMOrdinaryTaskAnalysis/BackUpdate":
-                    Finish(CommonService.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, filter), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMRiskTask/PersonalApprove":
-                    Finish(CommonService.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, filter), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMRiskRecord/PersonalApprove":
-                    Finish(CommonService.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, filter), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    Finish(Common.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
             }
-            CommonService.Commit();
-            return true;
         }
 
         private void Finish<T>(T entity, Action<T> setStatus) where T : MesEntityBase, new()
         {
             if (entity == null)
-                throw new Exception("审批的单据不存在！");
+                return;
             setStatus(entity);
-            CommonService.UpdateEntityNoCommit(entity);
+            Common.UpdateEntityNoCommit(entity);
         }
 
         /// <summary>
-        /// 单据最近一次驳回的节点意见
+        /// 以数据 id 调用路由为 api/key 的动作；没有这样的动作时为 null
         /// </summary>
-        public string RejectContent(Guid dataId)
+        private static bool? InvokeAction(string key, string dataId)
         {
-            var approve = CommonService.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId && t.APPROVE_STATUS == 2, new BaseFilter { IgnoreOrgRule = true }, false, "Nav_ApproveDetails")
-                .OrderByDescending(t => t.MODIFY_TIME ?? t.CREATE_TIME).FirstOrDefault();
-            return approve?.Nav_ApproveDetails?.Where(t => t.NODE_APPROVE_STATUS == 2).Select(t => t.CONTEXT).FirstOrDefault() ?? string.Empty;
+            var services = NORNEZA.Infrastructure.Api.HttpContext.Current?.RequestServices;
+            if (services == null)
+                return null;
+            var template = "api/" + key;
+            var action = services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+                .OfType<ControllerActionDescriptor>()
+                .FirstOrDefault(a => string.Equals(a.AttributeRouteInfo?.Template, template, StringComparison.OrdinalIgnoreCase));
+            var parameter = action?.MethodInfo.GetParameters();
+            if (parameter == null || parameter.Length != 1)
+                return null;
+            object argument = dataId;
+            if (parameter[0].ParameterType == typeof(Guid))
+            {
+                if (!Guid.TryParse(dataId, out var id))
+                    return false;
+                argument = id;
+            }
+            else if (parameter[0].ParameterType != typeof(string))
+                return null;
+            var controller = ActivatorUtilities.CreateInstance(services, action.ControllerTypeInfo.AsType());
+            switch (action.MethodInfo.Invoke(controller, new[] { argument }))
+            {
+                case bool done:
+                    return done;
+                case JsonActionResult<bool> json:
+                    return json.IsSuccessful && json.Data;
+                default:
+                    return false;
+            }
         }
 
-        /// <summary>
-        /// 驳回：审批单置驳回，当前节点记下意见并结束，审批人的待办置已办
-        /// </summary>
-        public bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE modelApp, ref List<T_PF_APPROVE_DETAIL> listAppDetail, ref T_FM_NOTIFICATION_TASK taskFinish, ref string rejectContext)
+
+        public bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg)
         {
             var approveId = model.ID;
-            var approve = CommonService.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, new BaseFilter { IgnoreOrgRule = true }, "Nav_ApproveDetails");
-            if (approve == null || approve.APPROVE_STATUS != 0)
+            approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null, "Nav_ApproveDetails")
+                ?? (model.DATA_ID != Guid.Empty ? LastApprove(model.DATA_ID) : null);
+            if (approve == null)
+            {
+                msg = "审批不存在";
                 return false;
-            var details = approve.Nav_ApproveDetails?.ToList() ?? new List<T_PF_APPROVE_DETAIL>();
-            var node = details.FirstOrDefault(t => t.IS_CURRENT);
-            if (node == null)
-                return false;
-            var context = model.Nav_ApproveDetails?.FirstOrDefault(t => t.ID == node.ID)?.CONTEXT;
-            node.IS_CURRENT = false;
-            node.NODE_APPROVE_STATUS = 2;
-            node.NODE_APPROVE_TIME = DateTime.Now;
-            node.CONTEXT = context;
-            approve.APPROVE_STATUS = 2;
-            approve.Nav_ApproveDetails = null;
-            details.ForEach(t => t.Nav_Approve = null);
-            var userId = node.APPROVE_USER_ID;
-            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveId && t.USER_ID == userId && t.NOTICE_STATUS == 0, new BaseFilter { IgnoreOrgRule = true });
+            }
+            var userId = AppContext.CurrentSession?.UserID;
+            details = approve.Nav_ApproveDetails?.OrderBy(t => t.NUM).ToList() ?? new List<T_PF_APPROVE_DETAIL>();
+            var current = details.FirstOrDefault(t => t.IS_CURRENT && t.APPROVE_USER_ID == userId) ?? details.FirstOrDefault(t => t.IS_CURRENT);
+            var context = model.Nav_ApproveDetails?.FirstOrDefault(t => !string.IsNullOrEmpty(t.CONTEXT))?.CONTEXT;
+            if (current != null)
+            {
+                current.NODE_APPROVE_STATUS = (int)ApproveStatus.驳回;
+                current.CONTEXT = context ?? current.CONTEXT;
+                current.IS_CURRENT = false;
+            }
+            approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
+            var approveKey = approve.ID;
+            task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
             {
+                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
                 task.TASK_DT = DateTime.Now;
-                task.NOTICE_STATUS = 1;
             }
-            modelApp = approve;
-            listAppDetail = details;
-            taskFinish = task;
-            rejectContext = context;
+            msg = approve.NAME;
             return true;
         }
+
+
+        public string RejectContent(Guid dataId)
+            => LastApprove(dataId)?.Nav_ApproveDetails?.Where(t => t.NODE_APPROVE_STATUS == (int)ApproveStatus.驳回).OrderByDescending(t => t.NUM).FirstOrDefault()?.CONTEXT;
     }
 }

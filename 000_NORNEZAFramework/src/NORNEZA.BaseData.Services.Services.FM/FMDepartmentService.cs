@@ -1,7 +1,8 @@
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.Infrastructure.Api;
 
 namespace NORNEZA.BaseData.Services.Services.FM
 {
@@ -10,19 +11,27 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMDepartmentService : DomainServiceBase, IFMDepartmentService
     {
-        /// <summary>
-        /// 逐级取下级部门加入 result
-        /// </summary>
-        public void GetDepartmentIds(Guid orgId, List<Guid> departmentIds, ref List<Guid> result)
+        private readonly ICommonService commonService;
+
+        public FMDepartmentService(ICommonService commonService)
         {
-            var parents = departmentIds.ToList();
-            var children = CommonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID != null && parents.Contains(t.PARENT_ID.Value), new BaseFilter(orgId), false)
-                .Select(t => t.ID).Where(t => !parents.Contains(t)).ToList();
-            var known = result;
-            var added = children.Where(t => !known.Contains(t)).ToList();
-            result.AddRange(added);
-            if (added.Any())
-                GetDepartmentIds(orgId, added, ref result);
+            this.commonService = commonService;
+        }
+
+        /// <summary>
+        /// 逐层取下级部门，已在 departmentIds 中的不再加入
+        /// </summary>
+        public void GetDepartmentIds(Guid orgId, List<Guid> parentIds, ref List<Guid> departmentIds)
+        {
+            var all = commonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID != null, new BaseFilter(orgId), false).ToList();
+            var known = new HashSet<Guid>(departmentIds);
+            var level = parentIds.ToList();
+            while (level.Any())
+            {
+                var children = all.Where(t => level.Contains(t.PARENT_ID.Value) && known.Add(t.ID)).Select(t => t.ID).ToList();
+                departmentIds.AddRange(children);
+                level = children;
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using NORNEZA.Infrastructure.Api;
+using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
@@ -12,79 +14,60 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
-        public bool InsertApprove(string code, string approveTempCode, string param, Guid dataId, string formCode, Guid? taskId, bool isNeedApprove, Action action,
-            Guid? departmentId = null, Guid? recordedBy = null, List<Guid> userIds = null, Guid? orgId = null, string title = null,
-            string sourceFormCode = null, Guid? taskUserId = null, string remark = "", FMTASKTYPE taskType = FMTASKTYPE.FinishTask)
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
+            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null)
         {
-            var session = NORNEZA.Infrastructure.Api.AppContext.CurrentSession;
-            orgId = orgId ?? session?.OrgId;
-            if (taskId != null && taskId != Guid.Empty)
+            var common = ServiceLocator.Instance.GetService<ICommonService>();
+            var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
+            var orgId = AppContext.CurrentSession?.OrgId;
+            var approve = new T_PF_APPROVE
             {
-                var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, new BaseFilter { IgnoreOrgRule = true });
-                if (task != null)
-                {
-                    task.TASK_DT = DateTime.Now;
-                    task.NOTICE_STATUS = task.TASK_ENDDT != null && DateTime.Now > task.TASK_ENDDT ? 2 : 1;
-                    if (!string.IsNullOrEmpty(sourceFormCode))
-                        task.SOURCE_FORMCODE = sourceFormCode;
-                    CommonService.UpdateEntityNoCommit(task);
-                }
+                ID = approveId ?? Guid.NewGuid(),
+                ORG_ID = orgId,
+                CODE = approveCode,
+                NAME = title,
+                APPROVE_CODE = formCode,
+                DATA_ID = dataId,
+                TABLE_CODE = reportFormCode,
+                REMARK = remark,
+                PARAM = param,
+            };
+            var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
+            // 审批完毕后由模板的回调接口回写单据
+            approve.APPROVE_TEMP_ID = temp?.ID;
+            approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE;
+            var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
+                : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
+            var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
+            {
+                ID = Guid.NewGuid(),
+                ORG_ID = orgId,
+                APPROVE_ID = approve.ID,
+                APPROVE_USER_ID = t.DEFAULT_APPROVE_USER_ID,
+                NUM = i + 1,
+                IS_CURRENT = i == 0,
+                NODE_APPROVE_STATUS = (int)ApproveStatus.等待审批,
+            }).ToList();
+            approve.APPROVE_STATUS = (int)(details.Any() ? ApproveStatus.等待审批 : ApproveStatus.审批完毕);
+            common.AddEntityNoCommit(approve);
+            details.ForEach(t => common.AddEntityNoCommit(t));
+            if (details.Any())
+            {
+                var first = details[0];
+                var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
+                common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
+                    DateTime.Now, taskType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(taskType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
             }
-            var temps = CommonService.GetEntities<T_PF_APPROVE_TEMP>(t => t.CODE == approveTempCode, new BaseFilter(orgId), false, "Nav_ApproveTempDetails").ToList();
-            var temp = temps.FirstOrDefault(t => t.PARAM == param) ?? temps.FirstOrDefault(t => string.IsNullOrEmpty(t.PARAM));
-            if (isNeedApprove && temp != null && temp.Nav_ApproveTempDetails != null && temp.Nav_ApproveTempDetails.Any())
+            if (isFinishTask && taskId.HasValue && taskId.Value != Guid.Empty)
             {
-                var approve = new T_PF_APPROVE
-                {
-                    ID = Guid.NewGuid(),
-                    ORG_ID = orgId,
-                    CODE = code,
-                    NAME = title ?? temp.NAME,
-                    APPROVE_CODE = formCode,
-                    DATA_ID = dataId,
-                    APPROVE_STATUS = 0,
-                    CALLBACK_INTERFACE = temp.CALLBACK_INTERFACE,
-                    CREATER_ID = session?.UserID,
-                    CREATE_TIME = DateTime.Now,
-                };
-                var nodes = temp.Nav_ApproveTempDetails.OrderBy(t => t.NUM).ToList();
-                var first = nodes.First().NUM;
-                foreach (var node in nodes)
-                {
-                    var current = node.NUM == first;
-                    CommonService.AddEntityNoCommit(new T_PF_APPROVE_DETAIL
-                    {
-                        ID = Guid.NewGuid(),
-                        ORG_ID = orgId,
-                        APPROVE_ID = approve.ID,
-                        NUM = node.NUM,
-                        NAME = node.NAME,
-                        APPROVE_USER_ID = node.APPROVE_USER_ID,
-                        IS_CURRENT = current,
-                        NODE_APPROVE_STATUS = 0,
-                    });
-                    if (current && node.APPROVE_USER_ID != null)
-                    {
-                        var user = CommonService.GetEntity<T_FM_USER>(t => t.ID == node.APPROVE_USER_ID, new BaseFilter { IgnoreOrgRule = true });
-                        CommonService.AddEntityNoCommit(new T_FM_NOTIFICATION_TASK
-                        {
-                            ID = Guid.NewGuid(),
-                            ORG_ID = orgId,
-                            NOTICE_TITLE = approve.NAME + "待审批",
-                            SOURCE_DATA_ID = approve.ID,
-                            USER_ID = node.APPROVE_USER_ID,
-                            USER_NAME = user?.NAME,
-                            TASK_STARTDT = DateTime.Now,
-                            TASK_ENDDT = DateTime.Now.AddHours(24),
-                            NOTICE_STATUS = 0,
-                            SOURCE_FORMCODE = "PF021",
-                        });
-                    }
-                }
-                CommonService.AddEntityNoCommit(approve);
+                var task = notices.GetTaskFinishModel(taskId.Value);
+                if (!string.IsNullOrEmpty(sourceFormCode))
+                    task.SOURCE_FORMCODE = sourceFormCode;
+                common.UpdateEntityNoCommit(task);
             }
             action?.Invoke();
-            CommonService.Commit();
+            common.Commit();
             return true;
         }
     }

@@ -1,3 +1,5 @@
+using Microsoft.EntityFrameworkCore;
+using NORNEZA.Infrastructure.EF;
 using System.Linq.Expressions;
 using log4net;
 using Microsoft.AspNetCore.Mvc;
@@ -19,48 +21,143 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
 
-        #region 查询
+        /// <summary>
+        /// 租户库上的直接查询（Db.Queryable、ExecuteDataset）
+        /// </summary>
+        protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, filter, include);
-
-        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntity(expression, null, include);
-
-        protected TEntity GetEntity<TEntity>(string id, params string[] include) where TEntity : MesEntityBase, new()
+        /// <summary>
+        /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
+        /// </summary>
+        protected static class AppContext
         {
-            var key = Guid.Parse(id);
-            return CommonService.GetEntity<TEntity>(t => t.ID == key, null, include);
+            /// <summary>
+            /// 当前请求的会话
+            /// </summary>
+            public static ISession CurrentSession => Api.AppContext.CurrentSession;
+
+            /// <summary>
+            /// 程序目录
+            /// </summary>
+            public static string BaseDirectory => System.AppContext.BaseDirectory;
         }
 
-        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
-            => CommonService.GetEntities(expression, filter, false, include);
+        #region 查询
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, filter, includes);
+
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity(expression, null, includes);
+
+        protected TEntity GetEntity<TEntity>(string id, params string[] includes) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(Guid.Parse(id), includes);
+
+        protected TEntity GetEntity<TEntity>(Guid id, params string[] includes) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntity<TEntity>(t => t.ID == id, null, includes);
+
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression = null, BaseFilter filter = null, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => CommonService.GetEntities(expression, filter, false, includeChildren);
 
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
-        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, false);
 
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, true);
 
         protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
             => CommonService.GetTreeEntities(expression, filter, rootSelectable);
 
         /// <summary>
-        /// 经 Redis 缓存的查询：同一租户、实体与条件的结果缓存 60 秒，期间从 Redis 读取
+        /// 按主键取，实体不被跟踪（缓存中取出的实体也是如此；缓存与库一致，都读库）
         /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+        protected TEntity GetEntity<TEntity>(string id, bool fromRedis, params string[] include) where TEntity : MesEntityBase, new()
         {
-            var condition = expression?.ToString() + JsonConvert.SerializeObject(filter);
-            var hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(condition)));
-            var key = "Entities_" + typeof(TEntity).Name + "_" + HttpContext?.Request.Headers["Tenant"] + "_" + hash;
-            if (CsRedisManager.KeyExists(key))
-                return CsRedisManager.StringGet<List<TEntity>>(key);
-            var list = GetEntities(expression, filter).ToList();
-            CsRedisManager.StringSet(key, list, 60);
-            return list;
+            var key = Guid.Parse(id);
+            return GetEntity<TEntity>(t => t.ID == key, false, include);
+        }
+
+        /// <summary>
+        /// 按条件取一条，实体不被跟踪（如审批流置空其导航后保存，导航的改动不影响库中的明细；保存经 Update…NoCommit）
+        /// </summary>
+        protected TEntity GetEntity<TEntity>(Expression<Func<TEntity, bool>> expression, bool isTracking, params string[] include) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, null, true, include).AsNoTracking().FirstOrDefault();
+
+        /// <summary>
+        /// 按 orderBy 升序（ascending 为 false 时降序）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter, Expression<Func<TEntity, object>> orderBy, bool ascending = true) where TEntity : MesEntityBase, new()
+        {
+            var query = CommonService.Query(expression, filter, false);
+            return (ascending ? query.OrderBy(orderBy) : query.OrderByDescending(orderBy)).ToList();
+        }
+
+        /// <summary>
+        /// 按 orderBy 排序
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(Expression<Func<TEntity, bool>> expression, Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => orderBy(CommonService.Query(expression, filter, false)).ToList();
+
+        /// <summary>
+        /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            var field = RedisKeyField<TEntity>();
+            if (!string.IsNullOrEmpty(key) && field != null)
+                expression = expression.And(FieldEquals<TEntity>(field, key));
+            return CommonService.GetEntities(expression, filter, true, include);
+        }
+
+        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+            => GetEntitiesByRedis<TEntity>(null, filter);
+
+        /// <summary>
+        /// 按编号或主键取组织的配置数据，先读 Redis（键：类型名_组织_编号），无则查库后写入
+        /// </summary>
+        protected TEntity GetEntityByRedis<TEntity>(string key, Guid? orgId) where TEntity : MesEntityBase, new()
+        {
+            if (string.IsNullOrEmpty(key))
+                return null;
+            var redisKey = typeof(TEntity).Name + "_" + orgId + "_" + key;
+            var cached = CsRedisManager.StringGet(redisKey);
+            if (!string.IsNullOrEmpty(cached))
+                return JsonConvert.DeserializeObject<TEntity>(cached);
+            Expression<Func<TEntity, bool>> expression;
+            if (Guid.TryParse(key, out var id))
+                expression = t => t.ID == id;
+            else
+            {
+                var parameter = Expression.Parameter(typeof(TEntity), "t");
+                var code = typeof(TEntity).GetProperty("CODE");
+                if (code == null)
+                    return null;
+                expression = Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(Expression.Property(parameter, code), Expression.Constant(key)), parameter);
+            }
+            var entity = CommonService.GetEntity(expression, new BaseFilter(orgId));
+            if (entity != null)
+                CsRedisManager.StringSet(redisKey, JsonConvert.SerializeObject(entity, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore }));
+            return entity;
+        }
+
+        protected TEntity GetEntityByRedis<TEntity>(Guid key, Guid? orgId) where TEntity : MesEntityBase, new()
+            => GetEntityByRedis<TEntity>(key.ToString(), orgId);
+
+        private static string RedisKeyField<TEntity>()
+            => ((RedisKeyAttribute)Attribute.GetCustomAttribute(typeof(TEntity), typeof(RedisKeyAttribute)))?.Field;
+
+        private static Expression<Func<TEntity, bool>> FieldEquals<TEntity>(string field, string key)
+        {
+            var parameter = Expression.Parameter(typeof(TEntity), "t");
+            var member = Expression.Property(parameter, field);
+            var type = Nullable.GetUnderlyingType(member.Type) ?? member.Type;
+            if (type == typeof(Guid) && !Guid.TryParse(key, out _))
+                return t => false;
+            object value = type == typeof(Guid) ? (object)Guid.Parse(key) : Convert.ChangeType(key, type);
+            return Expression.Lambda<Func<TEntity, bool>>(Expression.Equal(member, Expression.Constant(value, member.Type)), parameter);
         }
 
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
@@ -85,8 +182,50 @@ namespace NORNEZA.Infrastructure.Api
         protected void DeleteEntityNoCommit<TEntity>(Guid id) where TEntity : MesEntityBase, new()
             => CommonService.DeleteEntityNoCommit<TEntity>(new[] { id }, false);
 
-        protected void DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+        protected bool DeleteEntity<TEntity>(string id) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(Guid.Parse(id)));
+            return true;
+        }
+
+        protected void DeleteEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit<TEntity>(entity.ID));
+
+        protected void DeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => DeleteEntityNoCommit(expression));
+
+        /// <summary>
+        /// 只保存指定字段
+        /// </summary>
+        protected void UpdateEntityNoCommit<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => CommonService.UpdateEntityNoCommit(entity, updateFields);
+
+        protected void BantchAddEntityNoCommit<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.AddEntityNoCommit(entity);
+        }
+
+        protected void BantchUpdateEntityNoCommit<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            foreach (var entity in entities)
+                CommonService.UpdateEntityNoCommit(entity, updateFields);
+        }
+
+        protected void BantchDeleteEntityNoCommit<TEntity>(IEnumerable<Guid> ids) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit<TEntity>(ids, false);
+
+        protected void DeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : MesEntityBase, new()
+            => CommonService.DeleteEntityNoCommit(expression, false);
+
+        protected void BantchAddEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchAddEntityNoCommit(entities));
+
+        protected void BantchUpdateEntity<TEntity>(IEnumerable<TEntity> entities, params string[] updateFields) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchUpdateEntityNoCommit(entities, updateFields));
+
+        protected void BantchSaveEntity<TEntity>(IEnumerable<TEntity> entities) where TEntity : MesEntityBase, new()
+            => UnifiedCommit(() => BantchSaveEntityNoCommit(entities));
 
         /// <summary>
         /// 批量删除（置 IS_DELETED）后一次提交
@@ -97,8 +236,23 @@ namespace NORNEZA.Infrastructure.Api
         protected void AddEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => UnifiedCommit(() => AddEntityNoCommit(entity));
 
-        protected void UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
-            => UnifiedCommit(() => UpdateEntityNoCommit(entity));
+        protected bool UpdateEntity<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity));
+            return true;
+        }
+
+        /// <summary>
+        /// 保存树节点
+        /// </summary>
+        protected bool TreeUpdateEntity<TEntity>(TEntity entity) where TEntity : TreeEntityBase<TEntity>, new()
+            => UpdateEntity(entity);
+
+        protected void DeleteEntityNoCommit<TEntity>(string id) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(Guid.Parse(id));
+
+        protected void DeleteEntityNoCommit<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
+            => DeleteEntityNoCommit<TEntity>(entity.ID);
 
         /// <summary>
         /// 执行暂存的变更后一次提交
@@ -107,6 +261,18 @@ namespace NORNEZA.Infrastructure.Api
         {
             action();
             CommonService.Commit();
+        }
+
+        /// <summary>
+        /// 在一个数据库事务中执行（其中每次保存各自提交），出错则全部回滚
+        /// </summary>
+        protected void WitCommitTransaction(Action action)
+        {
+            using (var transaction = ServiceLocator.Instance.GetService<IRepository>().BeginTransaction())
+            {
+                action();
+                transaction.Commit();
+            }
         }
 
         #endregion
@@ -149,6 +315,23 @@ namespace NORNEZA.Infrastructure.Api
             return result;
         }
 
+        /// <summary>
+        /// 执行并包装结果；code 为调用方的操作码
+        /// </summary>
+        protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, int code)
+            => SafeExecute(func);
+
+        /// <summary>
+        /// 分页结果由 action 填写；异常返回失败结果及其消息
+        /// </summary>
+        protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
+            => SafePaged(() =>
+            {
+                var result = new PagedActionResult<TEntity>();
+                action(result);
+                return result;
+            });
+
         protected PagedActionResult<TEntity> SafePaged<TEntity>(Func<PagedActionResult<TEntity>> func)
         {
             try
@@ -175,13 +358,13 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetOrderEntities(expression, filter));
 
-        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetPageEntities(expression, pageFilter));
 
-        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
-        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+        protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetEntity(expression, filter));
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
@@ -198,6 +381,36 @@ namespace NORNEZA.Infrastructure.Api
 
         protected JsonActionResult<bool> WitRealBatchDelete<TEntity>(string ids) where TEntity : MesEntityBase, new()
             => WitRealDelete<TEntity>(ids);
+
+        #endregion
+
+        #region 树、指定字段与带导航的分页
+
+        /// <summary>
+        /// 物理删除满足条件的树节点及其所有下级节点并提交
+        /// </summary>
+        protected void TreeDeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
+        {
+            var ids = GetEntities(expression).Select(t => t.ID).ToList();
+            var parents = ids.ToList();
+            while (parents.Any())
+            {
+                var level = parents;
+                parents = GetEntities<TEntity>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value)).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
+                ids.AddRange(parents);
+            }
+            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+        }
+
+        /// <summary>
+        /// 排序分页并加载导航 include
+        /// </summary>
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter, params string[] include) where TEntity : MesEntityBase, new()
+        {
+            foreach (var path in include ?? new string[0])
+                filter.Include.Add(path);
+            return CommonService.GetPageEntities(expression, filter, true);
+        }
 
         #endregion
     }

@@ -1,7 +1,7 @@
 namespace NORNEZA.Infrastructure.Core
 {
     /// <summary>
-    /// 分页查询条件
+    /// 按页码与每页行数的分页条件（带关键字的分页条件也是一种，可转换为它）
     /// </summary>
     public class BasePageFilter : KeywordFilter
     {
@@ -9,9 +9,6 @@ namespace NORNEZA.Infrastructure.Core
         {
         }
 
-        /// <summary>
-        /// 第 pageIndex 页，每页 limit 行
-        /// </summary>
         public BasePageFilter(int pageIndex, int limit)
         {
             PageIndex = pageIndex;

@@ -41,3 +41,4 @@ namespace NORNEZA.Infrastructure.Core
         }
     }
 }
+

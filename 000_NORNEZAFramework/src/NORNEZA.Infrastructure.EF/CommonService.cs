@@ -22,16 +22,12 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
-            => Filter((filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
-                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()), expression, filter, order, include);
-
-        /// <summary>
-        /// 未删除的行，按导航、条件、组织、关键字、过滤组、排序与所选字段
-        /// </summary>
-        public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
-            var query = source.Where(t => !t.IS_DELETED);
-            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
+            var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
+                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).Where(t => !t.IS_DELETED);
+            // SelectField 中的导航路径（Nav_…）随之加载
+            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.Contains("Nav_"));
+            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
                 query = query.Where(expression);
@@ -51,10 +47,7 @@ namespace NORNEZA.Infrastructure.EF
             var group = QueryExpressions.Group<T>(filter.FilterGroup);
             if (group != null)
                 query = query.Where(group);
-            if (order)
-                query = QueryExpressions.Order(query, filter);
-            var select = QueryExpressions.Select<T>(filter.SelectField);
-            return select != null ? query.Select(select) : query;
+            return order ? QueryExpressions.Order(query, filter) : query;
         }
 
         public T GetEntity<T>(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include) where T : MesEntityBase, new()
@@ -80,13 +73,8 @@ namespace NORNEZA.Infrastructure.EF
         /// 树：父节点不在结果中的为根，子节点按查询的顺序
         /// </summary>
         public IEnumerable<TreeNode<T>> GetTreeEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool rootSelectable) where T : TreeEntityBase<T>, new()
-            => ToTree(GetEntities(expression, filter, true).ToList(), rootSelectable);
-
-        /// <summary>
-        /// 树：父节点不在 entities 中的为根，子节点按 entities 的顺序
-        /// </summary>
-        public static IEnumerable<TreeNode<T>> ToTree<T>(List<T> entities, bool rootSelectable = true) where T : TreeEntityBase<T>, new()
         {
+            var entities = GetEntities(expression, filter, true).ToList();
             var ids = new HashSet<Guid>(entities.Select(t => t.ID));
             var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
             TreeNode<T> Node(T entity, int level)
@@ -118,6 +106,8 @@ namespace NORNEZA.Infrastructure.EF
         /// </summary>
         public void UpdateEntityNoCommit<T>(T entity) where T : MesEntityBase, new()
         {
+            if (entity == null)
+                return;
             var existing = entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
             if (existing == null)
             {
@@ -133,32 +123,6 @@ namespace NORNEZA.Infrastructure.EF
             entity.MODIFIER_ID = sessionProvider?.GetSession()?.UserID ?? entity.MODIFIER_ID;
             repository.Update(existing, entity);
         }
-
-        /// <summary>
-        /// 只保存指定字段；主键不存在则新增
-        /// </summary>
-        public void UpdateEntityNoCommit<T>(T entity, string[] updateFields) where T : MesEntityBase, new()
-        {
-            var existing = updateFields == null || updateFields.Length == 0 || entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
-            if (existing == null || ReferenceEquals(existing, entity))
-            {
-                UpdateEntityNoCommit(entity);
-                return;
-            }
-            foreach (var field in updateFields)
-            {
-                var property = typeof(T).GetProperty(field) ?? throw new BusinessException("字段不存在：" + field);
-                property.SetValue(existing, property.GetValue(entity));
-            }
-            existing.MODIFY_TIME = DateTime.Now;
-            existing.MODIFIER_ID = sessionProvider?.GetSession()?.UserID ?? existing.MODIFIER_ID;
-        }
-
-        /// <summary>
-        /// 删除满足条件的数据：real 为物理删除，否则置 IS_DELETED
-        /// </summary>
-        public void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new()
-            => DeleteEntityNoCommit<T>(repository.Query<T>().Where(t => !t.IS_DELETED).Where(expression).Select(t => t.ID).ToList(), real);
 
         /// <summary>
         /// 删除：real 为物理删除，否则置 IS_DELETED；不存在的主键报错
@@ -194,5 +158,81 @@ namespace NORNEZA.Infrastructure.EF
             foreach (var context in tenantContexts.Values)
                 context.Dispose();
         }
+
+
+        /// <summary>
+        /// 未删除的行，按导航、条件、组织、关键字、过滤组与排序
+        /// </summary>
+        public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
+        {
+            var query = source.Where(t => !t.IS_DELETED);
+            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
+                query = query.Include(path);
+            if (expression != null)
+                query = query.Where(expression);
+            if (filter == null)
+                return query;
+            if (!filter.IgnoreOrgRule && filter.OrgId.HasValue)
+            {
+                var orgId = filter.OrgId;
+                query = query.Where(t => t.ORG_ID == orgId);
+            }
+            if (filter is KeywordFilter keywordFilter && !string.IsNullOrEmpty(keywordFilter.Keyword))
+            {
+                var keyword = QueryExpressions.Keyword<T>(keywordFilter.Keyword);
+                if (keyword != null)
+                    query = query.Where(keyword);
+            }
+            var group = QueryExpressions.Group<T>(filter.FilterGroup);
+            if (group != null)
+                query = query.Where(group);
+            return order ? QueryExpressions.Order(query, filter) : query;
+        }
+
+
+        /// <summary>
+        /// 树：父节点不在 entities 中的为根，子节点按 entities 的顺序
+        /// </summary>
+        public static IEnumerable<TreeNode<T>> ToTree<T>(List<T> entities, bool rootSelectable = true) where T : TreeEntityBase<T>, new()
+        {
+            var ids = new HashSet<Guid>(entities.Select(t => t.ID));
+            var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
+            TreeNode<T> Node(T entity, int level)
+            {
+                var node = new TreeNode<T> { Node = entity, Level = level, Selectable = level > 0 || rootSelectable };
+                node.Children = children[entity.ID].Select(t => Node(t, level + 1)).ToList();
+                node.IsLeaf = !node.Children.Any();
+                return node;
+            }
+            return entities.Where(t => !t.PARENT_ID.HasValue || !ids.Contains(t.PARENT_ID.Value)).Select(t => Node(t, 0)).ToList();
+        }
+
+
+        /// <summary>
+        /// 只保存指定字段；主键不存在则新增
+        /// </summary>
+        public void UpdateEntityNoCommit<T>(T entity, string[] updateFields) where T : MesEntityBase, new()
+        {
+            var existing = updateFields == null || updateFields.Length == 0 || entity.ID == Guid.Empty ? null : repository.Find<T>(entity.ID);
+            if (existing == null || ReferenceEquals(existing, entity))
+            {
+                UpdateEntityNoCommit(entity);
+                return;
+            }
+            foreach (var field in updateFields)
+            {
+                var property = typeof(T).GetProperty(field) ?? throw new BusinessException("字段不存在：" + field);
+                property.SetValue(existing, property.GetValue(entity));
+            }
+            existing.MODIFY_TIME = DateTime.Now;
+            existing.MODIFIER_ID = sessionProvider?.GetSession()?.UserID ?? existing.MODIFIER_ID;
+        }
+
+
+        /// <summary>
+        /// 删除满足条件的数据：real 为物理删除，否则置 IS_DELETED
+        /// </summary>
+        public void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new()
+            => DeleteEntityNoCommit<T>(repository.Query<T>().Where(t => !t.IS_DELETED).Where(expression).Select(t => t.ID).ToList(), real);
     }
 }

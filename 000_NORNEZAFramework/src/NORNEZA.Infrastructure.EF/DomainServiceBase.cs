@@ -1,3 +1,4 @@
+using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.Infrastructure.EF
@@ -8,8 +9,8 @@ namespace NORNEZA.Infrastructure.EF
     public class DomainServiceBase : IDomainService
     {
         /// <summary>
-        /// 通用服务（当前租户库）
+        /// 当前请求的通用服务（与控制器共用一个工作单元）
         /// </summary>
-        protected ICommonService CommonService => NORNEZA.Infrastructure.Api.ServiceLocator.Instance.GetService<ICommonService>();
+        protected ICommonService CommonService => ServiceLocator.Instance.GetService<ICommonService>();
     }
 }

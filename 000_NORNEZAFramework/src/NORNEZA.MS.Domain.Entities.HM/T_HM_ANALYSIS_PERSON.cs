@@ -1,14 +1,15 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_ANALYSIS_PERSON
+    /// T_HM_ANALYSIS_PERSON
     /// </summary>
     public class T_HM_ANALYSIS_PERSON : MesEntityBase
     {
+
         /// <summary>
         /// 许可分析
         /// </summary>

@@ -3,18 +3,23 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 评价计划明细辨识对象
+    /// T_HM_EVALUATION_DETAIL_IDENTIFYING
     /// </summary>
     public class T_HM_EVALUATION_DETAIL_IDENTIFYING : MesEntityBase
     {
         /// <summary>
-        /// 评价计划明细
+        /// EVALUATION_DETAIL_ID
         /// </summary>
         public Guid? EVALUATION_DETAIL_ID { get; set; }
 
         /// <summary>
-        /// 辨识对象
+        /// IDENTIFYING_ID
         /// </summary>
         public Guid? IDENTIFYING_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Identifying
+        /// </summary>
+        public T_HM_IDENTIFYING Nav_Identifying { get; set; }
     }
 }

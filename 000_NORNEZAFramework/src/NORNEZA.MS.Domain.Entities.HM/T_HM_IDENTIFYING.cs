@@ -3,12 +3,12 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 辨识对象
+    /// T_HM_IDENTIFYING
     /// </summary>
     public class T_HM_IDENTIFYING : MesEntityBase
     {
         /// <summary>
-        /// 名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
     }

@@ -1,16 +1,17 @@
-using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业任务识别表
+    /// T_HM_JOBTASK_IDENTIFY
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY : MesEntityBase
     {
+
         /// <summary>
         /// 编码
         /// </summary>
@@ -37,7 +38,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
-
 
         /// <summary>
         /// 驳回意见

@@ -4,17 +4,22 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 作业任务危害辨识
+    /// T_HM_JOBTASK_IDENTIFY_DETAIL
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_DETAIL : MesEntityBase
     {
         /// <summary>
-        /// 作业任务识别
+        /// JOBTASK_IDENTIFY_ID
         /// </summary>
         public Guid? JOBTASK_IDENTIFY_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// AREA_ID
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
 
@@ -22,11 +27,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 作业步骤
         /// </summary>
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
-
-        /// <summary>
-        /// 区域
-        /// </summary>
-        public Guid? AREA_ID { get; set; }
 
         /// <summary>
         /// 区域

@@ -8,6 +8,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_FILE : MesEntityBase
     {
+
         /// <summary>
         /// 作业任务识别
         /// </summary>

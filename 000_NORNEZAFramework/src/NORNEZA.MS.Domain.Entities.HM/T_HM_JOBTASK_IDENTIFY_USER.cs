@@ -1,5 +1,5 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_JOBTASK_IDENTIFY_USER : MesEntityBase
     {
+
         /// <summary>
         /// 作业任务识别
         /// </summary>

@@ -1,20 +1,26 @@
-using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_LICENSE_ANALYSIS
+    /// T_HM_LICENSE_ANALYSIS
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS : MesEntityBase
     {
         /// <summary>
-        /// 编码
+        /// CODE
         /// </summary>
         public string CODE { get; set; }
+
+        /// <summary>
+        /// Nav_Details
+        /// </summary>
+        [ForeignKey("LICENSE_ANALYSIS_ID")]
+        public List<T_HM_LICENSE_ANALYSIS_DETAIL> Nav_Details { get; set; }
 
         /// <summary>
         /// 部门
@@ -37,7 +43,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
-
 
         /// <summary>
         /// 驳回意见
@@ -65,11 +70,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 负责人
         /// </summary>
         public T_FM_USER Nav_User { get; set; }
-
-        /// <summary>
-        /// 明细
-        /// </summary>
-        public List<T_HM_LICENSE_ANALYSIS_DETAIL> Nav_Details { get; set; }
 
         /// <summary>
         /// 分析人员

@@ -4,10 +4,15 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 行政许可风险分析用的作业活动辨识VIEW
+    /// T_HM_LICENSE_ANALYSIS_DETAIL
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// LICENSE_ANALYSIS_ID
+        /// </summary>
+        public Guid? LICENSE_ANALYSIS_ID { get; set; }
+
         /// <summary>
         /// 作业步骤
         /// </summary>
@@ -22,11 +27,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 周期
         /// </summary>
         public int CYCLE_TYPE { get; set; }
-
-        /// <summary>
-        /// 许可分析
-        /// </summary>
-        public Guid? LICENSE_ANALYSIS_ID { get; set; }
 
         /// <summary>
         /// 附件

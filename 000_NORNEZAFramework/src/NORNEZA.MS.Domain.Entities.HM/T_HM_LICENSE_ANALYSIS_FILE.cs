@@ -8,6 +8,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_FILE : MesEntityBase
     {
+
         /// <summary>
         /// 明细
         /// </summary>

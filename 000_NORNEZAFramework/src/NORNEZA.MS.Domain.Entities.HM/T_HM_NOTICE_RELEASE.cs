@@ -1,5 +1,5 @@
-using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_NOTICE_RELEASE : MesEntityBase
     {
+
         /// <summary>
         /// 评价计划
         /// </summary>
@@ -44,6 +45,5 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
-
     }
 }

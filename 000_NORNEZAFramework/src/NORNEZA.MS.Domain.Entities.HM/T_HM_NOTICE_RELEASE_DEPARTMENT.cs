@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_NOTICE_RELEASE_DEPARTMENT : MesEntityBase
     {
+
         /// <summary>
         /// 通知发布
         /// </summary>

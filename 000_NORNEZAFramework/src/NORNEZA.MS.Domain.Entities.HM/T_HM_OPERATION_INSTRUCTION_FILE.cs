@@ -8,6 +8,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_INSTRUCTION_FILE : MesEntityBase
     {
+
         /// <summary>
         /// 作业环节
         /// </summary>

@@ -4,25 +4,57 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 【T_HM_OPERATION_LINK】
     /// 作业环节信息管理
     /// </summary>
     public class T_HM_OPERATION_LINK : MesEntityBase
     {
-        /// <summary>
-        /// 作业步骤
-        /// </summary>
-        public Guid? OPERATION_STEP_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// CYCLE_TYPE
+        /// </summary>
+        public int CYCLE_TYPE { get; set; }
+
+
+        /// <summary>
+        /// STATUS
+        /// </summary>
+        public int STATUS { get; set; }
+
+
+        /// <summary>
+        /// Nav_OperationStep
         /// </summary>
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
 
+
         /// <summary>
-        /// 周期
+        /// OPERATION_STEP_ID
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_SafeConfirms
+        /// </summary>
+        public List<T_HM_OPERATION_TASK_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
+
+
+        /// <summary>
+        /// Nav_SafeMeasures
+        /// </summary>
+        public List<T_HM_OPERATION_TASK_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
+
+
+        /// <summary>
+        /// Nav_DealMeasures
+        /// </summary>
+        public List<T_HM_OPERATION_TASK_DEAL_MEASURE> Nav_DealMeasures { get; set; }
+
+
+        /// <summary>
+        /// AUDIT_LEVEL
+        /// </summary>
+        public int AUDIT_LEVEL { get; set; }
 
         /// <summary>
         /// 生产单元
@@ -43,21 +75,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 评估风险
         /// </summary>
         public List<T_HM_OPERATION_LINK_EVALUATE_RISK> Nav_OperationLinkEvaluateRisk { get; set; }
-
-        /// <summary>
-        /// 安全确认
-        /// </summary>
-        public List<T_HM_OPERATION_STEP_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
-
-        /// <summary>
-        /// 安全措施
-        /// </summary>
-        public List<T_HM_OPERATION_STEP_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
-
-        /// <summary>
-        /// 处置措施
-        /// </summary>
-        public List<T_HM_OPERATION_STEP_DEAL_MEASURE> Nav_DealMeasures { get; set; }
 
         /// <summary>
         /// 作业许可类型

@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_STEP_DEAL_MEASURE : MesEntityBase
     {
+
         /// <summary>
         /// 作业步骤
         /// </summary>

@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH : MesEntityBase
     {
+
         /// <summary>
         /// 人员
         /// </summary>

@@ -7,14 +7,20 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_OPERATION_TASK_DISTINGUISH_ANALYZE
+    /// T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE : MesEntityBase
     {
         /// <summary>
-        /// 编码
+        /// CODE
         /// </summary>
         public string CODE { get; set; }
+
+        /// <summary>
+        /// Nav_AnalyzeDetails
+        /// </summary>
+        [ForeignKey("ANALYZE_ID")]
+        public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL> Nav_AnalyzeDetails { get; set; }
 
         /// <summary>
         /// 部门
@@ -37,7 +43,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
-
 
         /// <summary>
         /// 驳回意见
@@ -65,11 +70,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 负责人
         /// </summary>
         public T_FM_USER Nav_User { get; set; }
-
-        /// <summary>
-        /// 明细
-        /// </summary>
-        public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL> Nav_AnalyzeDetails { get; set; }
 
         /// <summary>
         /// 分析人员

@@ -1,47 +1,56 @@
 using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// 动火作业辨识问题明细
+    /// T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL : MesEntityBase
     {
         /// <summary>
-        /// 作业任务分析
+        /// ANALYZE_ID
         /// </summary>
-        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
+        public Guid? ANALYZE_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// Nav_OperationStep
         /// </summary>
+        [ForeignKey("OPERATION_STEP_ID")]
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
 
         /// <summary>
-        /// 作业许可类型
+        /// WORK_PERMIT_TYPE_ID
         /// </summary>
         public Guid? WORK_PERMIT_TYPE_ID { get; set; }
 
         /// <summary>
-        /// 作业许可类型
+        /// Nav_WorkPermitType
         /// </summary>
+        [ForeignKey("WORK_PERMIT_TYPE_ID")]
         public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
 
         /// <summary>
-        /// 是否主任务
+        /// IS_MAINTASK
         /// </summary>
         public WFDisableStatusEnum IS_MAINTASK { get; set; }
 
         /// <summary>
-        /// 周期
+        /// CYCLE_TYPE
         /// </summary>
         public int CYCLE_TYPE { get; set; }
+
+        /// <summary>
+        /// 作业任务分析
+        /// </summary>
+        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
 
         /// <summary>
         /// 危害

@@ -8,6 +8,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_FILE : MesEntityBase
     {
+
         /// <summary>
         /// 作业任务分析
         /// </summary>

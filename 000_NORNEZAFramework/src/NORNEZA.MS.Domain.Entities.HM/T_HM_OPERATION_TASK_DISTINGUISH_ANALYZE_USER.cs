@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_USER : MesEntityBase
     {
+
         /// <summary>
         /// 作业任务分析
         /// </summary>

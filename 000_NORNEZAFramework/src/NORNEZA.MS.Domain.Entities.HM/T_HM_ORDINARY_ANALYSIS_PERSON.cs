@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_ORDINARY_ANALYSIS_PERSON : MesEntityBase
     {
+
         /// <summary>
         /// 一般任务分析
         /// </summary>

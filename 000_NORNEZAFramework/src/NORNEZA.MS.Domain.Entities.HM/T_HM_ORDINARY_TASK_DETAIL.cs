@@ -4,10 +4,15 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_ORDINARY_TASK_DETAIL
+    /// T_HM_ORDINARY_TASK_DETAIL
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL : MesEntityBase
     {
+        /// <summary>
+        /// ORDINARY_TASK_ANALYSIS_ID
+        /// </summary>
+        public Guid? ORDINARY_TASK_ANALYSIS_ID { get; set; }
+
         /// <summary>
         /// 作业步骤
         /// </summary>
@@ -24,13 +29,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
         public int CYCLE_TYPE { get; set; }
 
         /// <summary>
-        /// 一般任务分析
-        /// </summary>
-        public Guid? ORDINARY_TASK_ANALYSIS_ID { get; set; }
-
-        /// <summary>
         /// 附件
         /// </summary>
+        [ForeignKey(nameof(T_HM_ORDINARY_ANALYSIS_FILE.ORDINARY_TASK_ANALYSIS_DETAIL_ID))]
         public ICollection<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
 
         /// <summary>

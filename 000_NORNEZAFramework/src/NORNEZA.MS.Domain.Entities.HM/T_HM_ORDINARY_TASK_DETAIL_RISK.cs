@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_ORDINARY_TASK_DETAIL_RISK : MesEntityBase
     {
+
         /// <summary>
         /// 明细
         /// </summary>

@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_REQUEST : MesEntityBase
     {
+
         /// <summary>
         /// 名称
         /// </summary>

@@ -11,6 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD : MesEntityBase
     {
+
         /// <summary>
         /// 编码
         /// </summary>

@@ -1,4 +1,4 @@
-using NORNEZA.MS.Domain.Entities.PF;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
@@ -10,6 +10,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_DETAIL : MesEntityBase
     {
+
         /// <summary>
         /// 辨识记录
         /// </summary>

@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_DETAIL_EQUIPMENT : MesEntityBase
     {
+
         /// <summary>
         /// 明细
         /// </summary>

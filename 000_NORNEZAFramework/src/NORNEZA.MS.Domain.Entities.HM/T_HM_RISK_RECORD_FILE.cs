@@ -8,6 +8,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_FILE : MesEntityBase
     {
+
         /// <summary>
         /// 辨识记录
         /// </summary>

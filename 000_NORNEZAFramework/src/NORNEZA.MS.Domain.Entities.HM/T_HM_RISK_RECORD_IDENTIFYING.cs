@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_IDENTIFYING : MesEntityBase
     {
+
         /// <summary>
         /// 辨识记录
         /// </summary>

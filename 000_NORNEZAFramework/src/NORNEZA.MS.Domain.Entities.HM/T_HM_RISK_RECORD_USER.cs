@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_RECORD_USER : MesEntityBase
     {
+
         /// <summary>
         /// 辨识记录
         /// </summary>

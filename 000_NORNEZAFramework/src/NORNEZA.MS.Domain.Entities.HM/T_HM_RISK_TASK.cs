@@ -10,6 +10,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_TASK : MesEntityBase
     {
+
         /// <summary>
         /// 编码
         /// </summary>
@@ -90,6 +91,5 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
-
     }
 }

@@ -7,6 +7,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_TASK_AREA : MesEntityBase
     {
+
         /// <summary>
         /// 任务
         /// </summary>

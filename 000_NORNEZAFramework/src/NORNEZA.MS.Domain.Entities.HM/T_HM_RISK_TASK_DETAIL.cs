@@ -11,6 +11,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_TASK_DETAIL : MesEntityBase
     {
+
         /// <summary>
         /// 任务
         /// </summary>

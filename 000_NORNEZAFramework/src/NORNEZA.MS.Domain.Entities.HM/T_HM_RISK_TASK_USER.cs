@@ -9,6 +9,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_RISK_TASK_USER : MesEntityBase
     {
+
         /// <summary>
         /// 任务明细
         /// </summary>

@@ -3,9 +3,13 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_RISK_TYPE
+    /// T_HM_RISK_TYPE
     /// </summary>
     public class T_HM_RISK_TYPE : MesEntityBase
     {
+        /// <summary>
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

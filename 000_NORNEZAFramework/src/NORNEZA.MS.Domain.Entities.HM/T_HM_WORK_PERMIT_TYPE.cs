@@ -3,12 +3,12 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// HM_WORK_PERMIT_TYPE
+    /// T_HM_WORK_PERMIT_TYPE
     /// </summary>
     public class T_HM_WORK_PERMIT_TYPE : MesEntityBase
     {
         /// <summary>
-        /// 名称
+        /// NAME
         /// </summary>
         public string NAME { get; set; }
     }

@@ -54,5 +54,36 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已提交
         /// </summary>
         已提交 = 1,
+
+        未完成 = 0,
+
+        切换中 = 1,
+
+
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        UnDo = 0,
+
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Done = 1,
+
+
+
+        /// <summary>
+        /// 处理中
+        /// </summary>
+        Dealing = 0,
+
+
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        Dealed = 1,
     }
 }

@@ -1,9 +1,5 @@
-using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -13,14 +9,17 @@ using System;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Migrations;
 using System.Runtime.InteropServices;
 using System.Dynamic;
 using Newtonsoft.Json;
-using NORNEZA.MS.Domain.Entities;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Security.Policy;
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 {

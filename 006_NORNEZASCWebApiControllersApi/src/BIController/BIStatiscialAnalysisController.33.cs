@@ -1,15 +1,8 @@
-using NORNEZA.SC.WebApi.Models;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.Data.Migrations.Contexts;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.HM;
-using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
-using NORNEZA.Utility.IdleBus;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
@@ -17,6 +10,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

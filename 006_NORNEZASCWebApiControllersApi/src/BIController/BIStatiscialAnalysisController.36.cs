@@ -6,22 +6,15 @@ using System;
 using Microsoft.AspNetCore.Authorization;
 using System.Linq;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Enum;
-using NORNEZA.MS.BLL.SC;
 using System.Dynamic;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.Filter;
-using NORNEZA.MS.Domain.Enum;
-using NORNEZA.MS.Domain.Entities.SC.REP;
-using NORNEZA.MS.Domain.Entities.SC.FAM;
-using NORNEZA.BaseData.Domain.Enum.FM;
 using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.BaseData.Domain.Enum.FM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
-    [Route("api/BI/BIStatiscialAnalysisController")]
-    public class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
+    public partial class BIStatiscialAnalysisController : AuthorizeApiController<T_FM_NOTIFICATION_TASK>
     {
         /// <summary>
         /// 获取部门整体运行情况
@@ -79,7 +72,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         // This is the last day of i's month at 23:59:59. The final bucket can run
                         // past endTime, but tasks after endTime were already excluded by the
                         // query.
-                        DateTime monthEnd = Convert.ToDateTime((i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day) - 1)).ToString().Replace("0:00:00", "23:59:59")); //每个月的月末
+                        DateTime monthEnd = Convert.ToDateTime((i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day) - 1)).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59")); //每个月的月末
 
                         var tempordertask = userTask.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();
 

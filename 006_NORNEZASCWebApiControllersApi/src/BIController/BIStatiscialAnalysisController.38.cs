@@ -1,18 +1,17 @@
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.Interface;
 using NORNEZA.Utility;
-using NORNEZA.MS.Domain.Entities.SC.BI;
-using NORNEZA.MS.Domain.Enums.BI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Services;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Entities.SC.BI;
+using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

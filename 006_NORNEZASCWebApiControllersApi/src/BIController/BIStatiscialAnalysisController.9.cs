@@ -1,26 +1,16 @@
-using ClosedXML.Excel;
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Utility;
 using NORNEZA.Infrastructure.Api;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq.Expressions;
-using NORNEZA.Database;
-using NORNEZA.Database.Config;
-using NORNEZA.MS.Domain.Entities.MESM;
-using NORNEZA.Utility.NPOIExcel;
-using NORNEZA.MS.Domain.Enums.BI;
-using NORNEZA.MS.Domain.Enums;
-using MySqlX.XDevAPI.Relational;
-using Microsoft.OData;
 using AutoMapper.Execution;
-using NORNEZA.BaseData.Domain.Enums;
-using NPOI.SS.UserModel;
-using NORNEZA.Utility.Misc;
-using NORNEZA.MS.Domain.Dto.BI;
-using NORNEZA.MS.Services.Interface.SC.BI;
+using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.BI;
+using NORNEZA.MS.Domain.Enums.BI;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -72,7 +62,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 f.SelectField = new List<string> { "ID", "PARENT_ID", "NAME", "Nav_Parent", "DEPARTMENT_TYPE" };  
                 // Only enabled departments are loaded, so a group whose ID is missing here gets a
                 // null name and parent instead of an error.
-                var departmentInfos = GetEntities<T_FM_DEPARTMENT>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.启用, filter:f).ToList();//部门集合
+                var departmentInfos = GetEntities<T_FM_DEPARTMENT>(t => t.IS_DELETED == false && t.ENABLE_STATUS == (int)FMEnableStatus.Enable, filter:f).ToList();//部门集合
                 // One task can carry a department, workshop and team ID together, so it is counted
                 // once at each level it names.
                 var deptList = taskList.Where(t => t.DEPT_DEPARTMENT_ID != null).ToList();

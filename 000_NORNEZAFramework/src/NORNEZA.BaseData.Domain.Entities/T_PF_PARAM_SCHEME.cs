@@ -1,0 +1,15 @@
+using NORNEZA.Infrastructure.Core;
+
+namespace NORNEZA.BaseData.Domain.Entities
+{
+    /// <summary>
+    /// T_PF_PARAM_SCHEME
+    /// </summary>
+    public class T_PF_PARAM_SCHEME : MesEntityBase
+    {
+        /// <summary>
+        /// Nav_Details
+        /// </summary>
+        public List<T_PF_PARAM_SCHEME_DETAIL> Nav_Details { get; set; }
+    }
+}
