@@ -9,17 +9,11 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IFMFlowPermitService : IDomainService
     {
         /// <summary>
-        /// 发起审批：按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕），
-        /// 完成当前待办，执行 action，一并提交；taskType 给出时审批人待办的期限按该类待办计算
-        /// </summary>
-        bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
-            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
-            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null);
-
-        /// <summary>
         /// 发起审批：isAddApprove 时按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕）；
-        /// 完成当前待办（taskId），执行 action，一并提交
+        /// 完成当前待办（taskId），执行 action，一并提交；taskType 给出时审批人待办的期限按该类待办计算
         /// </summary>
         bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
+            Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null);
     }
 }

@@ -14,52 +14,56 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null)
         {
             var common = ServiceLocator.Instance.GetService<ICommonService>();
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
             var orgId = AppContext.CurrentSession?.OrgId;
-            var approve = new T_PF_APPROVE
+            // 保存并提交时才生成审批；否则只保存
+            if (isAddApprove)
             {
-                ID = approveId ?? Guid.NewGuid(),
-                ORG_ID = orgId,
-                CODE = approveCode,
-                NAME = title,
-                APPROVE_CODE = formCode,
-                DATA_ID = dataId,
-                TABLE_CODE = reportFormCode,
-                REMARK = remark,
-                PARAM = param,
-            };
-            var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
-            // 审批完毕后由模板的回调接口回写单据
-            approve.APPROVE_TEMP_ID = temp?.ID;
-            approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE;
-            var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
-                : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
-            var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
-            {
-                ID = Guid.NewGuid(),
-                ORG_ID = orgId,
-                APPROVE_ID = approve.ID,
-                APPROVE_USER_ID = t.DEFAULT_APPROVE_USER_ID,
-                NUM = i + 1,
-                IS_CURRENT = i == 0,
-                NODE_APPROVE_STATUS = (int)ApproveStatus.等待审批,
-            }).ToList();
-            approve.APPROVE_STATUS = (int)(details.Any() ? ApproveStatus.等待审批 : ApproveStatus.审批完毕);
-            common.AddEntityNoCommit(approve);
-            details.ForEach(t => common.AddEntityNoCommit(t));
-            if (details.Any())
-            {
-                var first = details[0];
-                var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
-                common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
-                    DateTime.Now, taskType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(taskType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
+                var approve = new T_PF_APPROVE
+                {
+                    ID = approveId ?? Guid.NewGuid(),
+                    ORG_ID = orgId,
+                    CODE = approveCode,
+                    NAME = title,
+                    APPROVE_CODE = formCode,
+                    DATA_ID = dataId,
+                    TABLE_CODE = reportFormCode,
+                    REMARK = remark,
+                    PARAM = param,
+                };
+                var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
+                // 审批完毕后由模板的回调接口回写单据
+                approve.APPROVE_TEMP_ID = temp?.ID;
+                approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE;
+                var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
+                    : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
+                var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
+                {
+                    ID = Guid.NewGuid(),
+                    ORG_ID = orgId,
+                    APPROVE_ID = approve.ID,
+                    APPROVE_USER_ID = t.DEFAULT_APPROVE_USER_ID,
+                    NUM = i + 1,
+                    IS_CURRENT = i == 0,
+                    NODE_APPROVE_STATUS = (int)ApproveStatus.等待审批,
+                }).ToList();
+                approve.APPROVE_STATUS = (int)(details.Any() ? ApproveStatus.等待审批 : ApproveStatus.审批完毕);
+                common.AddEntityNoCommit(approve);
+                details.ForEach(t => common.AddEntityNoCommit(t));
+                if (details.Any())
+                {
+                    var first = details[0];
+                    var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
+                    common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
+                        DateTime.Now, taskType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(taskType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
+                }
             }
-            if (isFinishTask && taskId.HasValue && taskId.Value != Guid.Empty)
+            if (taskId.HasValue && taskId.Value != Guid.Empty)
             {
                 var task = notices.GetTaskFinishModel(taskId.Value);
                 if (!string.IsNullOrEmpty(sourceFormCode))
@@ -70,7 +74,5 @@ namespace NORNEZA.BaseData.Services.Services.FM
             common.Commit();
             return true;
         }
-
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
     }
 }

@@ -108,6 +108,9 @@ namespace NORNEZA.Infrastructure.EF
         /// </summary>
         private static PropertyInfo ForeignKey(Type type, PropertyInfo nav)
         {
+            var named = nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name;
+            if (named != null && type.GetProperty(named) is PropertyInfo declared && (declared.PropertyType == typeof(Guid) || declared.PropertyType == typeof(Guid?)))
+                return declared;
             var name = nav.Name.Substring(4);
             var snake = Regex.Replace(name, "(?<=[a-z0-9])(?=[A-Z])", "_").ToUpperInvariant();
             var key = type.GetProperty(name.ToUpperInvariant() + "_ID") ?? type.GetProperty(snake + "_ID");
