@@ -117,5 +117,15 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 给每个用户发一条待办，与 action 中的保存一并提交
         /// </summary>
         void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
+
+        /// <summary>
+        /// 待办的截止时间：自开始（默认现在）起给定的天、时、分；未给出时同上
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, int? days = null, int? hours = null, int? minutes = null);
+
+        /// <summary>
+        /// 生成多条待办，第 i 条为 titles[i]、dataIds[i]、userIds[i]、formCodes[i]（未保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, List<string> formCodes);
     }
 }

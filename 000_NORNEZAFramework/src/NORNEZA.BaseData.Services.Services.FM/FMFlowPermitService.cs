@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     {
         public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
-            string sourceFormCode = null, Guid? liableUserId = null, string title = null)
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null)
         {
             var common = ServiceLocator.Instance.GetService<ICommonService>();
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
@@ -34,8 +34,12 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     DATA_ID = dataId,
                     TABLE_CODE = reportFormCode,
                     REMARK = remark,
+                    PARAM = param,
                 };
                 var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
+                // 审批完毕后由模板的回调接口回写单据
+                approve.APPROVE_TEMP_ID = temp?.ID;
+                approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE;
                 var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
                     : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
                 var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
@@ -56,7 +60,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     var first = details[0];
                     var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
                     common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
-                        DateTime.Now, DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
+                        DateTime.Now, taskType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(taskType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
                 }
             }
             if (taskId.HasValue && taskId.Value != Guid.Empty)

@@ -64,10 +64,10 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<TEntity> GetOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, params string[] include) where TEntity : MesEntityBase, new()
             => CommonService.GetEntities(expression, filter, true, include);
 
-        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, false);
 
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter) where TEntity : MesEntityBase, new()
             => CommonService.GetPageEntities(expression, filter, true);
 
         protected IEnumerable<TreeNode<TEntity>> GetTreeOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, bool rootSelectable = true) where TEntity : TreeEntityBase<TEntity>, new()
@@ -404,10 +404,10 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
             => SafeExecute(() => GetOrderEntities(expression, filter));
 
-        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetPageEntities(expression, pageFilter));
 
-        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter pageFilter) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
             => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
@@ -451,7 +451,7 @@ namespace NORNEZA.Infrastructure.Api
         /// <summary>
         /// 排序分页并加载导航 include
         /// </summary>
-        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordPageFilter filter, params string[] include) where TEntity : MesEntityBase, new()
+        protected PagedActionResult<TEntity> GetOrderPageEntities<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter filter, params string[] include) where TEntity : MesEntityBase, new()
         {
             foreach (var path in include ?? new string[0])
                 filter.Include.Add(path);

@@ -66,6 +66,15 @@ namespace NORNEZA.Infrastructure.EF
                     var key = detail.GetProperty(nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name ?? name + "_ID");
                     if (key == null || !(key.PropertyType == typeof(Guid) || key.PropertyType == typeof(Guid?)))
                         key = references.FirstOrDefault().Key;
+                    // 或集合上 [ForeignKey] 指明的明细外键
+                    var declared = nav.GetCustomAttribute<ForeignKeyAttribute>()?.Name;
+                    if (key == null && declared != null)
+                        key = detail.GetProperty(declared);
+                    // 或明细中以本实体名的开头、结尾部分为名的外键（T_HM_RISK_RECORD → RECORD_ID），取最长者
+                    if (key == null)
+                        key = detail.GetProperties().Where(p => p.Name.EndsWith("_ID") && (p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)))
+                            .Where(p => name.StartsWith(p.Name.Substring(0, p.Name.Length - 3) + "_") || name.EndsWith("_" + p.Name.Substring(0, p.Name.Length - 3)))
+                            .OrderByDescending(p => p.Name.Length).FirstOrDefault();
                     if (key == null)
                     {
                         modelBuilder.Entity(type).Ignore(nav.Name);

@@ -16,5 +16,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// EQUIPMENT_ID
         /// </summary>
         public Guid? EQUIPMENT_ID { get; set; }
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public Guid? EVALUATE_RISK_ID { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -75,5 +76,29 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// MineType
         /// </summary>
         public int MineType { get; set; }
+
+
+        /// <summary>
+        /// 岗位名称
+        /// </summary>
+        public string POST { get; set; }
+
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public List<T_HM_OPERATION_LINK_POST> Nav_LinkPost { get; set; }
+
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public List<T_HM_OPERATION_LINK_EVALUATE_RISK> Nav_OperationLinkEvaluateRisk { get; set; }
+
+
+        /// <summary>
+        /// 作业指导书附件
+        /// </summary>
+        public ICollection<T_HM_OPERATION_INSTRUCTION_FILE> Nav_Files { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
@@ -45,5 +46,20 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// CYCLE_TYPE
         /// </summary>
         public int CYCLE_TYPE { get; set; }
+
+        /// <summary>
+        /// 作业任务分析
+        /// </summary>
+        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
+
+        /// <summary>
+        /// 危害
+        /// </summary>
+        public ICollection<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// 分值
+        /// </summary>
+        public decimal? SCORE { get; set; }
     }
 }

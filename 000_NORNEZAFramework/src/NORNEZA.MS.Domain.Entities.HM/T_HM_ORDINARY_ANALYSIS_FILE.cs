@@ -24,5 +24,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("IMG_FILE_ID")]
         public T_PF_IMG_FILE Nav_ImgFile { get; set; }
+
+
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public Guid? ORDINARY_TASK_ANALYSIS_DETAIL_ID { get; set; }
     }
 }

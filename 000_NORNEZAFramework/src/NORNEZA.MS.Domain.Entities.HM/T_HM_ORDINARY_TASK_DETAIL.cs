@@ -45,5 +45,32 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
         public List<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
+
+
+        /// <summary>
+        /// 周期
+        /// </summary>
+        public int CYCLE_TYPE { get; set; }
+
+
+        /// <summary>
+        /// 安全确认（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string SafeConfirmsStr { get; set; }
+
+
+        /// <summary>
+        /// 安全措施（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string SafeMeasuresStr { get; set; }
+
+
+        /// <summary>
+        /// 处置措施（以“；”“、”分隔）
+        /// </summary>
+        [NotMapped]
+        public string DealMeasuresStr { get; set; }
     }
 }
