@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     {
         public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
-            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null)
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null, string showPrintUrlType = null)
         {
             var common = ServiceLocator.Instance.GetService<ICommonService>();
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
@@ -74,7 +74,5 @@ namespace NORNEZA.BaseData.Services.Services.FM
             common.Commit();
             return true;
         }
-
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
     }
 }
