@@ -297,7 +297,7 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task JobtaskIdentifyListsTheRecordsOfTheUsersDepartments()
+        public async Task JobtaskIdentifyListsTheDepartmentsRecordsAndDeletesOneWithItsRows()
         {
             var (tenant, other, department, posts, steps) = await PeopleAndStepsAsync();
             var mine = Guid.NewGuid();
@@ -307,6 +307,11 @@ namespace NORNEZA.Tests
             var row = ((JArray)page["Data"]).Single();
             Assert.Equal(mine.ToString(), (string)row["ID"]);
             Assert.Equal("true", (string)row["PUBLISH"]);
+            Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/FullDelete?id=" + mine));
+            Assert.Single((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/Entities", new { }))["Data"]);
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyDetail/Entities", new { }))["Data"]).Count);
+            Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyDetailPost/Entities", new { }))["Data"]).Count);
+            Assert.Single((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyUser/Entities", new { }))["Data"]);
         }
 
         [Fact]
@@ -540,6 +545,43 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "Pit", "Road" }, ((JArray)page["Data"]).Select(t => (string)t["NAME"]).OrderBy(t => t));
             var all = await program.PostAsync(tenant, "api/HM/RiskTask/OrderPagedAreaMineType", new { Limit = 10 });
             Assert.Equal(3, (int)all["TotalCount"]);
+        }
+        [Fact]
+        public async Task JobtaskIdentifyGoesToApprovalIsFinishedByTheCallBackOrRejectedWithItsReason()
+        {
+            var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var temp = Guid.NewGuid();
+            Seed(tenant, new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM104", NAME = "Job task identification", CALLBACK_INTERFACE = "HM/HMJobtaskIdentify/BackUpdate", ORG_ID = org });
+            Seed(tenant, new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = other, ORG_ID = org });
+            var approved = Guid.NewGuid();
+            var rejected = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(approved, posts, steps, "SaveAndNotify", Guid.Parse(User))));
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(rejected, posts, steps, "SaveAndNotify", Guid.Parse(User))));
+            var approvals = Rows<T_PF_APPROVE>(tenant);
+            Assert.Equal(2, approvals.Count);
+            Assert.All(approvals, t => Assert.Equal("HM/HMJobtaskIdentify/BackUpdate", t.CALLBACK_INTERFACE));
+            Assert.Equal(2, Rows<T_FM_NOTIFICATION_TASK>(tenant).Count(t => t.USER_ID == other));
+
+            Ok(await program.GetAsync(tenant, "api/HM/HMJobtaskIdentify/BackUpdate?id=" + approved));
+            Assert.Equal(7, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single(t => t.ID == approved)).IS_PUBLISH);
+            Assert.Equal(1, Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == approved).APPROVE_STATUS);
+
+            var approval = approvals.Single(t => t.DATA_ID == rejected);
+            var node = Rows<T_PF_APPROVE_DETAIL>(tenant).Single(t => t.APPROVE_ID == approval.ID);
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/RejectUpdate", new
+            {
+                ID = approval.ID, DATA_ID = rejected,
+                Nav_ApproveDetails = new[] { new { ID = node.ID, CONTEXT = "Name the posts" } },
+            }));
+            Assert.Equal(5, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single(t => t.ID == rejected)).IS_PUBLISH);
+            Assert.Equal(2, Rows<T_PF_APPROVE>(tenant).Single(t => t.ID == approval.ID).APPROVE_STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == rejected && t.USER_ID == Guid.Parse(User));
+            var edit = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/GetEdit", ById(rejected.ToString())))["Data"];
+            Assert.Equal("Name the posts", (string)edit["CONTEXT"]);
+
+            var unknown = await program.PostAsync(tenant, "api/HM/JobtaskIdentify/RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() });
+            Assert.False((bool)unknown["IsSuccessful"]);
         }
     }
 }
