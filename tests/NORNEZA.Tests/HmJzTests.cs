@@ -583,5 +583,63 @@ namespace NORNEZA.Tests
             var unknown = await program.PostAsync(tenant, "api/HM/JobtaskIdentify/RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() });
             Assert.False((bool)unknown["IsSuccessful"]);
         }
+        [Fact]
+        public async Task RiskRecordIsConfirmedApprovedRejectedAndSavedWithTheResponsibleUsers()
+        {
+            var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var area = Guid.NewGuid();
+            var identifying = Guid.NewGuid();
+            var request = Guid.NewGuid();
+            var type = Guid.NewGuid();
+            var role = Guid.NewGuid();
+            var temp = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskType/Update", new { ID = type }));
+            Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
+                new T_PF_APPROVAL_ROLE { ID = role, NAME = "Furnace keeper", ORG_ID = org },
+                new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM064", CALLBACK_INTERFACE = "HM/HMRiskRecord/PersonalApprove", ORG_ID = org });
+            using (var db = Db(tenant))
+            {
+                db.Set<T_FM_USER>().Single(t => t.ID == other).APPROVE_ROLE_ID = role;
+                db.Add(new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = Guid.Parse(User), ORG_ID = org });
+                db.Add(new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = org, NAME = "Hot slag", AREA_ID = area, IDENTIFYING_ID = identifying, TYPE_ID = type, DEPARTMENT_LIABLE_ID = department, POST_LIABLE_ID = role });
+                db.SaveChanges();
+            }
+            var task = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(task, request, area, identifying, Guid.NewGuid(), Guid.Parse(User), null, Guid.Parse(User), other)));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/UserSignin", new { ID = task }));
+            var record = Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).ID;
+
+            Assert.True((bool)(await AsUser(tenant, HttpMethod.Post, "api/HM/RiskRecord/GetRiskRecord", new { ID = record }, other))["Data"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/HM/RiskRecord/GetRiskRecord", new { ID = record }))["Data"]);
+            var full = (JObject)(await program.PostAsync(tenant, "api/HM/RiskRecord/FullGet", ById(record.ToString())))["Data"];
+            Assert.Equal("Hot slag", (string)((JArray)full["Nav_Details"]).Single()["RISK_NAME"]);
+            Assert.Equal("Furnace", (string)((JArray)full["Nav_Users"]).Single()["Nav_Area"]["NAME"]);
+
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/RiskRecord/PersonalAgree", new { ID = record }, other));
+            Assert.Equal(3, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            var approval = Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == record);
+            Ok(await program.GetAsync(tenant, "api/HM/RiskRecord/PersonalApprove?id=" + record));
+            Assert.Equal(7, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+
+            Ok(await program.PostAsync(tenant, "api/HM/RiskRecord/RejectUpdate", new { ID = approval.ID, DATA_ID = record }));
+            Assert.Equal(5, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            Assert.Equal(0, (int)Rows<T_HM_RISK_RECORD_USER>(tenant).Single(t => t.USER_ID == other).DEAL_STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == record && t.SOURCE_FORMCODE == "HM064" && t.USER_ID == Guid.Parse(User) && t.NOTICE_TITLE.Contains("驳回"));
+
+            var detail = Read<T_HM_RISK_RECORD_DETAIL>(tenant, q => q.Single());
+            object Save(Guid? post) => new
+            {
+                ID = record, ORG_ID = Org, REQUEST_ID = request, NOTE_TAKER_ID = User, TASK_ID = task, PUBLISH = "SaveAndNotify",
+                Nav_Details = new[] { new { ID = detail.ID, RECORD_ID = record, AREA_ID = area, TYPE_ID = type, RISK_NAME = "Hot slag", DEPARTMENT_LIABLE_ID = department, POST_LIABLE_ID = post } },
+            };
+            Ok(await program.PostAsync(tenant, "api/HM/RiskRecord/FullUpdate", Save(role)));
+            Assert.Equal(7, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == record && t.USER_ID == other && t.SOURCE_FORMCODE == "HM063_SHOWPRINT");
+            var missing = await program.PostAsync(tenant, "api/HM/RiskRecord/FullUpdate", Save(Guid.NewGuid()));
+            Assert.Equal("未能找到对应责任人！", (string)missing["ErrorMessage"]);
+        }
     }
 }

@@ -17,5 +17,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 设备
         /// </summary>
         public Guid? EQUIPMENT_ID { get; set; }
+
+        /// <summary>
+        /// 设备
+        /// </summary>
+        public T_HM_EQUIPMENT Nav_Equipment { get; set; }
     }
 }
