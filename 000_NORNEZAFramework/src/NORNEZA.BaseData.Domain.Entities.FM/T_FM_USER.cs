@@ -43,5 +43,23 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         [ForeignKey("USER_ID")]
         public List<T_FM_USER_SIGN_FILE> Nav_UserSignFiles { get; set; }
+
+
+        /// <summary>
+        /// IS_IN_DETAIL
+        /// </summary>
+        public bool IS_IN_DETAIL { get; set; }
+
+
+        /// <summary>
+        /// CERTIFICATE_NUMBER
+        /// </summary>
+        public string CERTIFICATE_NUMBER { get; set; }
+
+
+        /// <summary>
+        /// CERTIFICATE_NAME
+        /// </summary>
+        public string CERTIFICATE_NAME { get; set; }
     }
 }

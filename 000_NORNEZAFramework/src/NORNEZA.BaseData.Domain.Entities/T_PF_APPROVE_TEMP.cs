@@ -33,12 +33,22 @@ namespace NORNEZA.BaseData.Domain.Entities
         public List<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
 
         /// <summary>
-        /// 参数（组织层级）
+        /// PARAM
         /// </summary>
         public string PARAM { get; set; }
 
         /// <summary>
-        /// 回调接口
+        /// FORM_CODE
+        /// </summary>
+        public string FORM_CODE { get; set; }
+
+        /// <summary>
+        /// ENABLE_STATUS
+        /// </summary>
+        public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
         /// </summary>
         public string CALLBACK_INTERFACE { get; set; }
     }

@@ -43,7 +43,57 @@ namespace NORNEZA.BaseData.Domain.Entities
         public NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER Nav_DefaultApproveUser { get; set; }
 
         /// <summary>
-        /// 审批人
+        /// Nav_ApproveRole
+        /// </summary>
+        public T_PF_APPROVAL_ROLE Nav_ApproveRole { get; set; }
+
+        /// <summary>
+        /// DEPARTMENT_TYPE
+        /// </summary>
+        public int DEPARTMENT_TYPE { get; set; }
+
+        /// <summary>
+        /// TEMP_COPY_USER_ID
+        /// </summary>
+        public Guid? TEMP_COPY_USER_ID { get; set; }
+
+        /// <summary>
+        /// REMARK
+        /// </summary>
+        public string REMARK { get; set; }
+
+        /// <summary>
+        /// MODIFICATION_NUM
+        /// </summary>
+        public int MODIFICATION_NUM { get; set; }
+
+        /// <summary>
+        /// IS_VETO
+        /// </summary>
+        public bool IS_VETO { get; set; }
+
+        /// <summary>
+        /// IS_MUST
+        /// </summary>
+        public bool IS_MUST { get; set; }
+
+        /// <summary>
+        /// IS_ENFORCE
+        /// </summary>
+        public bool IS_ENFORCE { get; set; }
+
+        /// <summary>
+        /// CREATE_BY_ID
+        /// </summary>
+        public Guid? CREATE_BY_ID { get; set; }
+
+        /// <summary>
+        /// APPROVE_USER_TYPE
+        /// </summary>
+        public int APPROVE_USER_TYPE { get; set; }
+
+        /// <summary>
+        /// APPROVE_USER_ID
         /// </summary>
         public Guid? APPROVE_USER_ID { get; set; }
     }

@@ -74,5 +74,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
             common.Commit();
             return true;
         }
+
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
     }
 }

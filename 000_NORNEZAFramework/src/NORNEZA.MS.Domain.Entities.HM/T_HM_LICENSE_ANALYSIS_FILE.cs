@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.Infrastructure.Core;
 
@@ -8,20 +9,20 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_LICENSE_ANALYSIS_FILE : MesEntityBase
     {
-
         /// <summary>
-        /// 明细
+        /// LICENSE_ANALYSIS_DETAIL_ID
         /// </summary>
         public Guid? LICENSE_ANALYSIS_DETAIL_ID { get; set; }
 
         /// <summary>
-        /// 图片文件
+        /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }
 
         /// <summary>
-        /// 图片文件
+        /// Nav_ImgFile
         /// </summary>
+        [ForeignKey("IMG_FILE_ID")]
         public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

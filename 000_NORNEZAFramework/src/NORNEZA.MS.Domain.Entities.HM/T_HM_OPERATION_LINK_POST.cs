@@ -1,5 +1,5 @@
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -19,6 +19,12 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// OPERATION_LINK_ID
         /// </summary>
         public Guid? OPERATION_LINK_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationLink
+        /// </summary>
+        public T_HM_OPERATION_LINK Nav_OperationLink { get; set; }
+
 
         /// <summary>
         /// 岗位

@@ -7,9 +7,25 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DEAL_MEASURE : MesEntityBase
     {
+
         /// <summary>
-        /// 作业环节
+        /// NAME
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// NUM
+        /// </summary>
+        public int NUM { get; set; }
+
+        /// <summary>
+        /// OPERATION_LINK_ID
         /// </summary>
         public Guid? OPERATION_LINK_ID { get; set; }
+
+        /// <summary>
+        /// CODE
+        /// </summary>
+        public string CODE { get; set; }
     }
 }

@@ -14,30 +14,44 @@ namespace NORNEZA.MS.Domain.Entities.HM
         public Guid? ORDINARY_TASK_ANALYSIS_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// AREA_ID
+        /// </summary>
+        public Guid? AREA_ID { get; set; }
+
+        /// <summary>
+        /// Nav_Area
+        /// </summary>
+        public T_HM_RISK_AREA Nav_Area { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
 
         /// <summary>
-        /// 作业步骤
+        /// Nav_OperationStep
         /// </summary>
+        [ForeignKey("OPERATION_STEP_ID")]
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
+        /// Nav_DetailRisk
+        /// </summary>
+        [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
+        public List<T_HM_ORDINARY_TASK_DETAIL_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// Nav_Files
+        /// </summary>
+        [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
+        public List<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
+
 
         /// <summary>
         /// 周期
         /// </summary>
         public int CYCLE_TYPE { get; set; }
 
-        /// <summary>
-        /// 附件
-        /// </summary>
-        [ForeignKey(nameof(T_HM_ORDINARY_ANALYSIS_FILE.ORDINARY_TASK_ANALYSIS_DETAIL_ID))]
-        public ICollection<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
-
-        /// <summary>
-        /// 危害
-        /// </summary>
-        public ICollection<T_HM_ORDINARY_TASK_DETAIL_RISK> Nav_DetailRisk { get; set; }
 
         /// <summary>
         /// 安全确认（以“；”“、”分隔）
@@ -45,26 +59,18 @@ namespace NORNEZA.MS.Domain.Entities.HM
         [NotMapped]
         public string SafeConfirmsStr { get; set; }
 
+
         /// <summary>
         /// 安全措施（以“；”“、”分隔）
         /// </summary>
         [NotMapped]
         public string SafeMeasuresStr { get; set; }
 
+
         /// <summary>
         /// 处置措施（以“；”“、”分隔）
         /// </summary>
         [NotMapped]
         public string DealMeasuresStr { get; set; }
-
-        /// <summary>
-        /// 区域
-        /// </summary>
-        public Guid? AREA_ID { get; set; }
-
-        /// <summary>
-        /// 区域
-        /// </summary>
-        public T_HM_RISK_AREA Nav_Area { get; set; }
     }
 }

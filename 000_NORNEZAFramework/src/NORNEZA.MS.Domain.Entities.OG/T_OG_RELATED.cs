@@ -7,15 +7,18 @@ namespace NORNEZA.MS.Domain.Entities.OG
     /// </summary>
     public class T_OG_RELATED : MesEntityBase
     {
+
         /// <summary>
-        /// 人员
+        /// Nav_Users
         /// </summary>
         public List<T_OG_RELATED_USER> Nav_Users { get; set; }
+
 
         /// <summary>
         /// 合同
         /// </summary>
         public List<T_OG_RELATED_AGREEMENT> Nav_Agreements { get; set; }
+
 
         /// <summary>
         /// 资质

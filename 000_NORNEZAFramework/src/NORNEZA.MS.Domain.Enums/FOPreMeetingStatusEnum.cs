@@ -112,6 +112,22 @@ namespace NORNEZA.MS.Domain.Enums
         退回 = 5,
 
 
+        /// <summary>
+        /// 保存
+        /// </summary>
+        保存 = 0,
+
+        /// <summary>
+        /// 提交，等待参会人员签到
+        /// </summary>
+        提交 = 1,
+
+        /// <summary>
+        /// 参会人员全部签到
+        /// </summary>
+        已阅 = 7,
+
+
 
         /// <summary>
         /// 保存

@@ -61,6 +61,39 @@ namespace NORNEZA.MS.Domain.Enums
 
 
         /// <summary>
+        /// 未完成
+        /// </summary>
+        未完成 = 0,
+
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        已完成 = 1,
+
+        /// <summary>
+        /// 已签字
+        /// </summary>
+        已签字 = 1,
+
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        已处理 = 1,
+
+        /// <summary>
+        /// 已确认
+        /// </summary>
+        Confirm = 1,
+
+        /// <summary>
+        /// 未签字
+        /// </summary>
+        未签字 = 0,
+
+        切换中 = 1,
+
+
+        /// <summary>
         /// 未处理
         /// </summary>
         UnDo = 0,
