@@ -142,6 +142,11 @@ namespace NORNEZA.Tests
                 db.Set<T_FM_DEPARTMENT>().Single().USER_ID = Guid.Parse(User);
                 db.SaveChanges();
             }
+            // Serial numbers the code rule hands out (approvals 1, tasks 502, identifications 504, records 510)
+            Seed(tenant, new[] { 1, 502, 504, 510 }.SelectMany(type => Enumerable.Range(1, 9).Select(i => (object)new T_PF_CODE_RULE_SERIAL
+            {
+                ID = Guid.NewGuid(), ORG_ID = org, CODE_TYPE = type, SERIAL = $"{DateTime.Now:yyyyMMdd}{type:000}{i:0000}",
+            })).ToArray());
             var steps = new[] { Guid.NewGuid(), Guid.NewGuid() };
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[0], NAME = "Cutting" }));
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[1], NAME = "Assembling" }));
