@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
