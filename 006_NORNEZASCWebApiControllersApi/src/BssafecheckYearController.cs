@@ -4,16 +4,9 @@ using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 using AutoMapper;
 using NORNEZA.MS.Domain.Entities.BI;
-using NORNEZA.BaseData.Domain.ApiModel.WB;
-using NORNEZA.BaseData.Services.Interface.WB;
-using NORNEZA.BaseData.Domain.DBModel.PF;
-using NORNEZA.BaseData.Services.Interface.PF;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Utility;
-using NORNEZA.MS.Services.Interface.BI;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.MS.Services.Interface;
-using NORNEZA.BaseData.Services.Common;
 
 
 namespace NORNEZA.SC.WebApi.Controllers.Api

@@ -3,16 +3,11 @@ using NORNEZA.Utility;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.Interface.BI;
 using NORNEZA.MS.Domain.Entities.BI;
 using System.Linq.Expressions;
 using AutoMapper;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using System.Collections.Generic;
-using NORNEZA.BaseData.Services.Interface.PF;
-using NORNEZA.BaseData.Domain.DBModel.PF;
-using NORNEZA.MS.Services.Interface;
-using NORNEZA.BaseData.Services.Common;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api
 {

@@ -3,12 +3,10 @@ using NORNEZA.Utility;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.Interface.SC.BI;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using System.Linq.Expressions;
 using AutoMapper;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.MS.Services.Common;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api
 {

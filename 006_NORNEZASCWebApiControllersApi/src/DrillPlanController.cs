@@ -1,12 +1,10 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.MS.Domain.Entities.FM;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using NORNEZA.MS.Services.FM;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api

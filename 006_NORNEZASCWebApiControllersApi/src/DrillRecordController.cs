@@ -1,7 +1,6 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.MS.Services.ServiceContracts;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq.Expressions;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.CM;
-using NORNEZA.MS.Services.Contracts.CM;
 using NORNEZA.Utility;
 using Autofac;
 using Microsoft.AspNetCore.Mvc;

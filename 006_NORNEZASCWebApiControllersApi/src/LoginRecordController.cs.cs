@@ -1,5 +1,4 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.Models;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.Utility;

@@ -3,7 +3,6 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Utility;
-using NORNEZA.SC.WebApi.ModelVM.KeySearch;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.MS.Domain.Entities.SC;
 
