@@ -390,7 +390,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var routes = new[] { "AppMenu", "Btn", "ClientMenu", "ColumnFilter", "EditColumnFillMap", "EditColumnFillMapDetail", "EditColumnFilter",
                 "FIOperationHistory", "ImgFile", "MesLog", "PageChartParam", "PageEditPanel", "PageTablePanel", "ParamItem", "ParamScheme", "QueryApp",
-                "SysLog", "TableParams", "TreeColumn", "FlowSchemes", "Menu" };
+                "SysLog", "TableParams", "TreeColumn", "FlowSchemes", "Menu", "Query" };
             // the edit column that fill maps and filters name
             var column = Guid.NewGuid();
             var map = Guid.NewGuid();
@@ -715,6 +715,20 @@ namespace NORNEZA.Tests
             Assert.Equal("files/import-templates/IMP_RULES.xlsx", (string)template["Data"]);
             var unknown = await program.PostAsync(tenant, "api/PF/Import/DownLoadFile", new { OrgId = Org, Keyword = "NONE" });
             Assert.Equal("导入配置不存在：NONE", (string)unknown["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task QueryFieldsComeFromTheFormsTable()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var form = Guid.NewGuid();
+            Seed(tenant, new T_PF_FORM { ID = form, CODE = "QF", TABLE_NAME = "T_PF_APPROVE_DETAIL" });
+            var byTable = (JArray)(await Ok(tenant, "api/PF/Query/GetQueryFieldsByTableName", new { Parameter1 = "T_PF_APPROVE_DETAIL" }))["Data"];
+            Assert.Contains(byTable, t => (string)t["FIELD_NAME"] == "NODE_APPROVE_STATUS");
+            var byForm = (JArray)(await Ok(tenant, "api/PF/Query/GetQueryFieldsByQueryFormId", new { Keyword = form.ToString(), Parameter5 = "Nav_Approve" }))["Data"];
+            Assert.Contains(byForm, t => (string)t["QUERY_NAME"] == "Nav_Approve.APPROVE_STATUS");
+            Assert.Equal(byTable.Count, byForm.Count(t => !((string)t["QUERY_NAME"]).StartsWith("Nav_Approve.")));
+            Assert.Equal("请选择表单ID", (string)(await program.PostAsync(tenant, "api/PF/Query/GetQueryFieldsByQueryFormId", new { Parameter1 = "x" }))["ErrorMessage"]);
         }
     }
 }

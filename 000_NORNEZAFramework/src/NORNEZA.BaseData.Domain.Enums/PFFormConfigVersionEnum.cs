@@ -25,5 +25,6 @@ namespace NORNEZA.BaseData.Domain.Enums
         CT_PF_COLUMN_FILTER = 18,
         表存储参数 = 19,
         树形列设置 = 20,
+        查询 = 21,
     }
 }
