@@ -390,7 +390,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var routes = new[] { "AppMenu", "Btn", "ClientMenu", "ColumnFilter", "EditColumnFillMap", "EditColumnFillMapDetail", "EditColumnFilter",
                 "FIOperationHistory", "ImgFile", "MesLog", "PageChartParam", "PageEditPanel", "PageTablePanel", "ParamItem", "ParamScheme", "QueryApp",
-                "SysLog", "TableParams", "TreeColumn", "FlowSchemes", "Menu", "Query" };
+                "SysLog", "TableParams", "TreeColumn", "FlowSchemes", "Menu", "Query", "EditColumn" };
             // the edit column that fill maps and filters name
             var column = Guid.NewGuid();
             var map = Guid.NewGuid();
@@ -407,17 +407,19 @@ namespace NORNEZA.Tests
                         await Ok(tenant, api + "Update", route == "EditColumnFillMapDetail" ? new { ID = id, EDIT_COLUMN_FILL_MAP_ID = map }
                             : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org } : new { ID = id });
                 }
-                Assert.Equal(3, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
+                // the edit columns hold the seeded one too
+                var seeded = route == "EditColumn" ? 1 : 0;
+                Assert.Equal(3 + seeded, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
                 if (route != "PageChartParam")
-                    Assert.Equal(3, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
+                    Assert.Equal(3 + seeded, ((JArray)(await Ok(tenant, api + "OrderEntities", new { }))["Data"]).Count);
                 var page = await Ok(tenant, api + "Paged", new { Limit = 2 });
                 Assert.Equal(2, ((JArray)page["Data"]).Count);
-                Assert.Equal(3, (int)page["TotalCount"]);
-                Assert.Single((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]);
+                Assert.Equal(3 + seeded, (int)page["TotalCount"]);
+                Assert.Equal(1 + seeded, ((JArray)(await Ok(tenant, api + "OrderPaged", new { Limit = 2, PageIndex = 2 }))["Data"]).Count);
                 Assert.Equal(ids[1], (string)(await Ok(tenant, api + "Get", IdRule(ids[1])))["Data"]["ID"]);
                 Assert.True((bool)(await program.GetAsync(tenant, api + "Delete?id=" + ids[0]))["IsSuccessful"], route);
                 Assert.True((bool)(await program.GetAsync(tenant, api + "BatchDelete?ids=" + ids[1] + "," + ids[2]))["IsSuccessful"], route);
-                Assert.Empty((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]);
+                Assert.Equal(seeded, ((JArray)(await Ok(tenant, api + "Entities", new { }))["Data"]).Count);
             }
         }
 

@@ -10,7 +10,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// EDIT_COLUMN_ID
         /// </summary>
-        public Guid? EDIT_COLUMN_ID { get; set; }
+        public Guid EDIT_COLUMN_ID { get; set; }
 
         /// <summary>
         /// PAGE_EDIT_ID
