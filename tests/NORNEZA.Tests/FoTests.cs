@@ -360,6 +360,15 @@ namespace NORNEZA.Tests
             AddSerial(tenant, 1, "XK-001");
             var department = Guid.NewGuid().ToString();
             AddRow(tenant, "T_FM_DEPARTMENT", department, "Workshop");
+            var chief = Guid.NewGuid().ToString();
+            AddUser(tenant, chief, "Chief");
+            var template = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_PF_APPROVE_TEMP", template, "Job event approval");
+            SetGuid(tenant, "T_PF_APPROVE_TEMP", template, "CODE", "FO015");
+            var node = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_PF_APPROVE_TEMP_DETAIL", node, "Chief");
+            SetGuid(tenant, "T_PF_APPROVE_TEMP_DETAIL", node, "APPROVE_TEMP_ID", template);
+            SetGuid(tenant, "T_PF_APPROVE_TEMP_DETAIL", node, "DEFAULT_APPROVE_USER_ID", chief);
             var id = Guid.NewGuid().ToString();
             Assert.True((bool)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Update", new { ID = id, ORG_ID = Org }))["IsSuccessful"]);
             var detail = Guid.NewGuid().ToString();
@@ -389,9 +398,27 @@ namespace NORNEZA.Tests
             var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobEventRecord/PersonalAgree", new { ID = id, TaskID = task.id }, department);
             Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
             Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
-            using var command = connection.CreateCommand();
-            command.CommandText = "SELECT CODE FROM T_PF_APPROVE";
-            Assert.Equal("XK-001", (string)command.ExecuteScalar());
+            string Approve(string column)
+            {
+                using var command = connection.CreateCommand();
+                command.CommandText = "SELECT " + column + " FROM T_PF_APPROVE";
+                return Convert.ToString(command.ExecuteScalar());
+            }
+            Assert.Equal("XK-001", Approve("CODE"));
+            Assert.Equal("0", Approve("APPROVE_STATUS"));
+            var approverTask = Notices(connection).Single(n => n.user.Equals(chief, StringComparison.OrdinalIgnoreCase));
+            Assert.Equal("审批：作业活动记录表(一般作业)", approverTask.title);
+            // the approver rejects: the record goes back and its creator is told why
+            var approveId = Approve("ID");
+            var rejected = await PostAsAsync(tenant, chief, "api/FO/FOJobEventRecord/RejectUpdate", new { ID = approveId, DATA_ID = id, Nav_ApproveDetails = new[] { new { CONTEXT = "no photo" } } });
+            Assert.True((bool)rejected["IsSuccessful"], rejected.ToString());
+            edit = (await program.PostAsync(tenant, "api/FO/FOJobEventRecord/GetEdit", ById(id)))["Data"];
+            Assert.Equal(4, (int)edit["FORM_STATUS"]);
+            Assert.Equal("no photo", (string)edit["CONTEXT"]);
+            Assert.Contains(Notices(connection), n => n.title == "作业活动记录表(一般作业)已被驳回");
+            // the approval call-back finishes the approval
+            Assert.True((bool)(await program.GetAsync(tenant, "api/FO/FOJobEventRecord/BackUpdate?id=" + id))["IsSuccessful"]);
+            Assert.Equal("1", Approve("APPROVE_STATUS"));
         }
 
         [Fact]
@@ -433,7 +460,7 @@ namespace NORNEZA.Tests
             connection.Open();
             using var command = connection.CreateCommand();
             command.CommandText = "UPDATE " + table + " SET " + column + " = $value WHERE ID = $id";
-            command.Parameters.AddWithValue("$value", value.ToLowerInvariant());
+            command.Parameters.AddWithValue("$value", Guid.TryParse(value, out _) ? value.ToLowerInvariant() : value);
             command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
             command.ExecuteNonQuery();
         }
