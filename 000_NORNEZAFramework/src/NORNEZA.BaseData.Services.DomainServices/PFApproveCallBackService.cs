@@ -4,6 +4,8 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Enums;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
@@ -63,8 +65,45 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 return false;
             approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
             Common.UpdateEntityNoCommit(approve);
+            FinishRecord(key, approve.DATA_ID);
             Common.Commit();
             return true;
+        }
+
+        /// <summary>
+        /// 审批完毕：回调接口对应的 HM 单据状态置为完成
+        /// </summary>
+        private void FinishRecord(string key, Guid dataId)
+        {
+            switch (key)
+            {
+                case "HM/HMJobtaskIdentify/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMLicenseAnalysis/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMOperationTaskDistinguishAnalyze/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMOrdinaryTaskAnalysis/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMRiskTask/PersonalApprove":
+                    Finish(Common.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMRiskRecord/PersonalApprove":
+                    Finish(Common.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+            }
+        }
+
+        private void Finish<T>(T entity, Action<T> setStatus) where T : MesEntityBase, new()
+        {
+            if (entity == null)
+                return;
+            setStatus(entity);
+            Common.UpdateEntityNoCommit(entity);
         }
 
         /// <summary>
@@ -129,9 +168,16 @@ namespace NORNEZA.BaseData.Services.DomainServices
             task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
             {
-                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+                task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
             }
+            // 驳回即保存：有的调用方随后再保存这些对象，有的不再保存
+            Common.UpdateEntityNoCommit(approve);
+            foreach (var detail in details)
+                Common.UpdateEntityNoCommit(detail);
+            if (task != null)
+                Common.UpdateEntityNoCommit(task);
+            Common.Commit();
             msg = approve.NAME;
             return true;
         }

@@ -180,5 +180,18 @@ namespace NORNEZA.BaseData.Services.Services.FM
             Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
             NotificationTaskFinish(taskId, action);
         }
+
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, int? days = null, int? hours = null, int? minutes = null)
+        {
+            var start = startTime ?? DateTime.Now;
+            if (days == null && hours == null && minutes == null)
+                return GetTaskEndTime(taskType, orgId, start);
+            return start.AddDays(days ?? 0).AddHours(hours ?? 0).AddMinutes(minutes ?? 0);
+        }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, List<string> formCodes)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCodes[i])).ToList();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities.FM;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -23,5 +24,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// Nav_OperationLink
         /// </summary>
         public T_HM_OPERATION_LINK Nav_OperationLink { get; set; }
+
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_Post { get; set; }
     }
 }
