@@ -14,21 +14,25 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_CrucialLicensePerson
         /// </summary>
+        [ForeignKey("CRUCIAL_LICENSE_JOB_ID")]
         public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_PERSON> Nav_CrucialLicensePerson { get; set; }
 
         /// <summary>
         /// Nav_SafeConfirms
         /// </summary>
+        [ForeignKey("CRUCIAL_LICENSE_JOB_ID")]
         public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_SAFE_CONFIRM> Nav_SafeConfirms { get; set; }
 
         /// <summary>
         /// Nav_SafeMeasures
         /// </summary>
+        [ForeignKey("CRUCIAL_LICENSE_JOB_ID")]
         public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_SAFE_MEASURE> Nav_SafeMeasures { get; set; }
 
         /// <summary>
         /// Nav_DealMeasures
         /// </summary>
+        [ForeignKey("CRUCIAL_LICENSE_JOB_ID")]
         public List<T_FO_CRUCIAL_LICENSE_OUTSOURCE_DEAL_MEASURE> Nav_DealMeasures { get; set; }
 
         /// <summary>

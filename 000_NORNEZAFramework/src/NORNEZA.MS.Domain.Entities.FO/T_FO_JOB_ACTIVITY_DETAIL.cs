@@ -33,6 +33,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Files
         /// </summary>
+        [ForeignKey("T_FO_JOB_ACTIVITY_DETAIL_ID")]
         public List<T_FO_JOB_ACTIVITY_FILE> Nav_Files { get; set; }
     }
 }

@@ -33,6 +33,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Files
         /// </summary>
+        [ForeignKey("T_FO_JOB_ACTIVITY_FLOW_ID")]
         public List<T_FO_JOB_ACTIVITY_FLOW_FILE> Nav_Files { get; set; }
     }
 }

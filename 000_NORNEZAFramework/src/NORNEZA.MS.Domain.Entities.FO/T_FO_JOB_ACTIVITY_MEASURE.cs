@@ -33,6 +33,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Files
         /// </summary>
+        [ForeignKey("T_FO_JOB_ACTIVITY_MEASURE_ID")]
         public List<T_FO_JOB_ACTIVITY_MEASURE_FILE> Nav_Files { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -31,6 +32,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Files
         /// </summary>
+        [ForeignKey("T_FO_JOB_EVENT_FLOW_ID")]
         public List<T_FO_JOB_EVENT_FLOW_FILE> Nav_Files { get; set; }
     }
 }

@@ -59,17 +59,6 @@ namespace NORNEZA.MS.Domain.Enums
 
         切换中 = 1,
 
-
-        /// <summary>
-        /// 未完成
-        /// </summary>
-        未完成 = 0,
-
-        /// <summary>
-        /// 已完成
-        /// </summary>
-        已完成 = 1,
-
         /// <summary>
         /// 已签字
         /// </summary>
@@ -89,8 +78,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// 未签字
         /// </summary>
         未签字 = 0,
-
-        切换中 = 1,
 
 
         /// <summary>
