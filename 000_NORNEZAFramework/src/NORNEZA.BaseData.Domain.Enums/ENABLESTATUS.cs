@@ -11,7 +11,7 @@ namespace NORNEZA.BaseData.Domain.Enums
         public const int ENABLE = 0;
 
         /// <summary>
-        /// 启用（编码写法）
+        /// 启用
         /// </summary>
         public const int STATUS_00000 = 0;
     }
