@@ -535,7 +535,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 List<T_HM_CRUCIAL_TASK_DETAIL> detailList = new List<T_HM_CRUCIAL_TASK_DETAIL>();
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    var analyze = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.CODE == filter.Keyword, false, "Nav_AnalyzeDetails", "Nav_AnalyzeDetails.Nav_OperationStep", "Nav_AnalyzeDetails.Nav_DetailRisk");
+                    var analyze = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.CODE == filter.Keyword, false, "Nav_AnalyzeDetails", "Nav_AnalyzeDetails.Nav_OperationStep", "Nav_AnalyzeDetails.Nav_DetailRisk", "Nav_AnalyzeDetails.Nav_WorkPermitType");
                     if (analyze != null && analyze.Nav_AnalyzeDetails != null && analyze.Nav_AnalyzeDetails.Any())
                     {
                         var details = analyze.Nav_AnalyzeDetails.Where(t => t.Nav_WorkPermitType != null && t.Nav_WorkPermitType.NAME != "无" && t.IS_MAINTASK == WFDisableStatusEnum.Normal).ToList();

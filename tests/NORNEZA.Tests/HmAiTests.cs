@@ -549,5 +549,30 @@ namespace NORNEZA.Tests
             Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.审批完毕, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
             Assert.False((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + Guid.NewGuid(), UserB))["Data"]);
         }
+
+        [Fact]
+        public async Task AnalyzeDetailTakesTheMainStepsThatNeedAWorkPermit()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var analyze = Guid.NewGuid().ToString();
+            var fire = Guid.NewGuid().ToString();
+            var none = Guid.NewGuid().ToString();
+            var cut = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE", new Dictionary<string, object> { ["ID"] = analyze, ["CODE"] = "FX-1", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_WORK_PERMIT_TYPE", new Dictionary<string, object> { ["ID"] = fire, ["NAME"] = "动火作业", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_WORK_PERMIT_TYPE", new Dictionary<string, object> { ["ID"] = none, ["NAME"] = "无", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_OPERATION_STEP", new Dictionary<string, object> { ["ID"] = cut, ["NAME"] = "切割", ["ORG_ID"] = Org });
+            foreach (var (permit, main, cycle) in new[] { (fire, 0, 2), (none, 0, 3), (fire, 1, 4), ((string)null, 0, 5) })
+                Insert(tenant, "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL", new Dictionary<string, object>
+                {
+                    ["ID"] = Guid.NewGuid().ToString(), ["OPERATION_TASK_DISTINGUISH_ANALYZE_ID"] = analyze, ["WORK_PERMIT_TYPE_ID"] = permit,
+                    ["OPERATION_STEP_ID"] = cut, ["IS_MAINTASK"] = main, ["CYCLE_TYPE"] = cycle, ["ORG_ID"] = Org,
+                });
+            var details = (JArray)(await Post(tenant, "api/HM/CrucialTaskAnalysis/GetAnalyzeDetail", new { Keyword = "FX-1" }))["Data"]["Nav_Details"];
+            var detail = Assert.Single(details);
+            Assert.Equal(2, (int)detail["CYCLE_TYPE"]);
+            Assert.Equal("切割", (string)detail["Nav_OperationStep"]["NAME"]);
+            Assert.Empty((JArray)(await Post(tenant, "api/HM/CrucialTaskAnalysis/GetAnalyzeDetail", new { Keyword = "FX-9" }))["Data"]["Nav_Details"]);
+        }
     }
 }

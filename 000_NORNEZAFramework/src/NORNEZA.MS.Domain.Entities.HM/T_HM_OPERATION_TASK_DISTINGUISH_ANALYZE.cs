@@ -16,7 +16,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// Nav_AnalyzeDetails
         /// </summary>
-        [ForeignKey("ANALYZE_ID")]
+        [ForeignKey("OPERATION_TASK_DISTINGUISH_ANALYZE_ID")]
         public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL> Nav_AnalyzeDetails { get; set; }
     }
 }

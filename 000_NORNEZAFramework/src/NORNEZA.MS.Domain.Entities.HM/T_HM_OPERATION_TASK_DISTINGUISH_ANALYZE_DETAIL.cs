@@ -10,9 +10,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL : MesEntityBase
     {
         /// <summary>
-        /// ANALYZE_ID
+        /// OPERATION_TASK_DISTINGUISH_ANALYZE_ID
         /// </summary>
-        public Guid? ANALYZE_ID { get; set; }
+        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
 
         /// <summary>
         /// OPERATION_STEP_ID
@@ -45,5 +45,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// CYCLE_TYPE
         /// </summary>
         public int CYCLE_TYPE { get; set; }
+
+        /// <summary>
+        /// Nav_DetailRisk
+        /// </summary>
+        [ForeignKey("OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID")]
+        public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
     }
 }
