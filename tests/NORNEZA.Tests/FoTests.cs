@@ -66,11 +66,13 @@ namespace NORNEZA.Tests
         /// <summary>
         /// A request as another user (the userid header the session reads).
         /// </summary>
-        private async Task<JObject> PostAsAsync(string tenant, string userId, string path, object body)
+        private async Task<JObject> PostAsAsync(string tenant, string userId, string path, object body, string departmentId = null)
         {
             var request = program.Request(HttpMethod.Post, tenant, path, body);
             request.Headers.Remove("userid");
             request.Headers.Add("userid", userId);
+            if (departmentId != null)
+                request.Headers.Add("departmentId", departmentId);
             var response = await program.Client.SendAsync(request);
             return JObject.Parse(await response.Content.ReadAsStringAsync());
         }
@@ -150,6 +152,24 @@ namespace NORNEZA.Tests
             Assert.False((bool)noTask["IsSuccessful"]);
         }
 
+
+        /// <summary>
+        /// A user with its person record (the FM data every user has).
+        /// </summary>
+        private void AddUserWithPerson(string tenant, string id, string name)
+        {
+            var person = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_FM_PERSON", person, name);
+            AddUser(tenant, id, name);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "UPDATE T_FM_USER SET PERSON_ID = $person WHERE ID = $id";
+            command.Parameters.AddWithValue("$person", person.ToLowerInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
+            command.ExecuteNonQuery();
+        }
+
         private static List<(string id, string user, string title, int status)> Notices(SqliteConnection connection)
         {
             using var command = connection.CreateCommand();
@@ -201,6 +221,265 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await PostAsAsync(tenant, b, "api/FO/FOChangeShiftRecord/PersonalAgree", new { ID = id, TaskID = taskB.id }))["IsSuccessful"]);
             Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/ChangeShiftRecord/Get", ById(id)))["Data"]["SHIFT_STATUS"]);
             Assert.False((bool)(await PostAsAsync(tenant, b, "api/FO/FOChangeShiftRecord/GetChangeShiftRecord", new { ID = id }))["Data"]);
+        }
+
+        private const string Org = "22222222-2222-2222-2222-222222222222";
+
+        private static object Job(string id, string monitor, params object[] persons) => new
+        {
+            ID = id, ORG_ID = Org, CODE = "JOB-1", MONITOR_USER_ID = monitor, JOB_DATE = "2026-12-01 08:00", JOB_END_DATE = "2026-12-01 17:00",
+            Nav_CrucialLicensePerson = persons,
+            Nav_SafeConfirms = new[] { new { NAME = "gas checked", NUM = 2 }, new { NAME = "permit posted", NUM = 1 } },
+            Nav_SafeMeasures = new[] { new { NAME = "guard rail", NUM = 1 } },
+            Nav_DealMeasures = new[] { new { NAME = "clean up", NUM = 1 } },
+        };
+
+        [Fact]
+        public async Task CrucialLicenseJobSavesWithDetailsAndReadsThemBack()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var worker = Guid.NewGuid().ToString();
+            var monitor = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, worker, "Worker");
+            AddUser(tenant, monitor, "Monitor");
+            var id = Guid.NewGuid().ToString();
+            var persons = new object[] { new { USER_ID = Me, JOB_DOCUMENT = "C-1", CRUCIAL_LICENSE_JOB_ID = id }, new { USER_ID = worker, JOB_DOCUMENT = "C-2", CRUCIAL_LICENSE_JOB_ID = id } };
+            // a job without a monitor is refused
+            var refused = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", Job(id, null, persons));
+            Assert.Equal("监护人必须填写！", (string)refused["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", Job(id, monitor, persons));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var job = (await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullGet", ById(id)))["Data"];
+            Assert.Equal(0, (int)job["IS_PUBLISH"]);
+            Assert.Equal(Me, ((string)job["APPLY_USER_ID"]).ToLowerInvariant());
+            Assert.Equal(2, ((JArray)job["Nav_CrucialLicensePerson"]).Count);
+            Assert.Equal(new[] { "permit posted", "gas checked" }, ((JArray)job["Nav_SafeConfirms"]).Select(t => (string)t["NAME"]));
+            Assert.Single((JArray)job["Nav_DealMeasures"]);
+            var editResult = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/GetEdit", ById(id));
+            Assert.True((bool)editResult["IsSuccessful"], editResult.ToString());
+            var edit = editResult["Data"];
+            Assert.True(edit["Nav_MonitorUser"]?.Type == JTokenType.Object, edit.ToString());
+            Assert.Equal("Monitor", (string)edit["Nav_MonitorUser"]["NAME"]);
+        }
+
+        [Fact]
+        public async Task CrucialLicenseJobPublishedWaitsForEachWorkerToConfirm()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var worker = Guid.NewGuid().ToString();
+            var monitor = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, worker, "Worker");
+            AddUser(tenant, monitor, "Monitor");
+            var id = Guid.NewGuid().ToString();
+            var job = JObject.FromObject(Job(id, monitor, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { USER_ID = worker, JOB_DOCUMENT = "C-2" }));
+            job["PUBLISH"] = "SaveAndNotify";
+            var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", job);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal(worker, task.user.ToLowerInvariant());
+            Assert.StartsWith("关键作业/许可作业工作票确认", task.title);
+            var confirmed = await PostAsAsync(tenant, worker, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id, TaskID = task.id });
+            Assert.True((bool)confirmed["IsSuccessful"], confirmed.ToString());
+            Assert.Equal(5, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.NotEqual(0, Notices(connection).Single().status);
+            // someone who is not on the job has nothing to confirm
+            var stranger = await PostAsAsync(tenant, monitor, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id });
+            Assert.False((bool)stranger["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task PreShiftMeetingNotifiesAttendeesAndEndsWhenAllAgree()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            var b = Guid.NewGuid().ToString();
+            var team = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUserWithPerson(tenant, a, "A");
+            AddUserWithPerson(tenant, b, "B");
+            AddRow(tenant, "T_FM_TEAM", team, "Team 1");
+            var id = Guid.NewGuid().ToString();
+            object Meeting(DateTime start) => new
+            {
+                ID = id, ORG_ID = Org, TEAM_ID = team, RATE = "SaveAndNotify", START_TIME = start, END_TIME = start.AddHours(1),
+                Nav_Users = new[] { Me, a, b }.Select(u => new { USER_ID = u, PRE_SHIFT_MEETING_RECORD_ID = id }).ToArray(),
+            };
+            // too early: the meeting is submitted from 15 minutes before its start
+            var early = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddHours(2)));
+            Assert.StartsWith("班前会议需等到", (string)early["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var record = (await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecord/Get", ById(id)))["Data"];
+            Assert.Equal(1, (int)record["PRE_MEETING_STATUS"]);
+            Assert.EndsWith("Team 1-班前会议", (string)record["NAME"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var notices = Notices(connection);
+            Assert.Equal(2, notices.Count);
+            Assert.True((bool)(await PostAsAsync(tenant, b, "api/FO/FOPreShiftMeetingRecord/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            foreach (var user in new[] { a, b })
+            {
+                var task = notices.Single(n => n.user.Equals(user, StringComparison.OrdinalIgnoreCase));
+                var agreed = await PostAsAsync(tenant, user, "api/FO/FOPreShiftMeetingRecord/PersonalAgree", new { ID = id, TaskID = task.id });
+                Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+                var status = (int)(await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecord/Get", ById(id)))["Data"]["PRE_MEETING_STATUS"];
+                Assert.Equal(user == b ? 7 : 1, status);
+            }
+            Assert.False((bool)(await PostAsAsync(tenant, b, "api/FO/FOPreShiftMeetingRecord/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            // submitting again is refused
+            var again = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
+            Assert.Equal("你已提交,请勿重复提交!", (string)again["ErrorMessage"]);
+        }
+
+        private void AddSerial(string tenant, int codeType, string serial)
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "INSERT INTO T_PF_CODE_RULE_SERIAL (ID, ORG_ID, IS_DELETED, CODE_TYPE, SERIAL, STATUS) VALUES ($id, $org, 0, $type, $serial, 0)";
+            command.Parameters.AddWithValue("$id", Guid.NewGuid().ToString().ToLowerInvariant());
+            command.Parameters.AddWithValue("$org", Org);
+            command.Parameters.AddWithValue("$type", codeType);
+            command.Parameters.AddWithValue("$serial", serial);
+            command.ExecuteNonQuery();
+        }
+
+        [Fact]
+        public async Task JobEventRecordSignsInAndGoesToApprovalWhenAllAgree()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddSerial(tenant, 1, "XK-002");
+            AddSerial(tenant, 1, "XK-001");
+            var department = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Workshop");
+            var id = Guid.NewGuid().ToString();
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Update", new { ID = id, ORG_ID = Org }))["IsSuccessful"]);
+            var detail = Guid.NewGuid().ToString();
+            object Record(bool confirmed) => new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify",
+                Nav_JobEventPerson = new[] { new { USER_ID = Me }, new { USER_ID = a } },
+                Nav_Details = new[] { new { ID = detail, SafeConfirmsStr = "gas checked", IS_CONFIRM = confirmed, NUM = 1, Nav_Files = new[] { new { IMG_FILE_ID = (string)null } } } },
+                Nav_Flow = new[] { new { SafeMeasuresStr = "guard rail", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Measure = new[] { new { DealMeasuresStr = "clean up", IS_CONFIRM = true, NUM = 1 } },
+            };
+            // every safety confirmation must be ticked before it is sent
+            Assert.Equal("060001", (string)(await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(false)))["ErrorMessage"]);
+            var saved = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", Record(true));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var editResult = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/GetEdit", ById(id));
+            Assert.True((bool)editResult["IsSuccessful"], editResult.ToString());
+            var edit = editResult["Data"];
+            Assert.Equal(1, (int)edit["FORM_STATUS"]);
+            Assert.Single((JArray)edit["Nav_Details"][0]["Nav_Files"]);
+            Assert.Equal("guard rail", (string)edit["Nav_Flow"][0]["SafeMeasuresStr"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal(a, task.user.ToLowerInvariant());
+            Assert.EndsWith("签到", task.title);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobEventRecord/PersonalAgree", new { ID = id, TaskID = task.id }, department);
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            using var command = connection.CreateCommand();
+            command.CommandText = "SELECT CODE FROM T_PF_APPROVE";
+            Assert.Equal("XK-001", (string)command.ExecuteScalar());
+        }
+
+        [Fact]
+        public async Task PreOperationScheduleAgreedByAllStartsAJobTicket()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddSerial(tenant, 509, "ZY-001");
+            var id = Guid.NewGuid().ToString();
+            var saved = await program.PostAsync(tenant, "api/FO/FOPreOperSch/FullUpdate", new
+            {
+                ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning", PUBLISH = "SaveAndNotify",
+                Nav_PreOperSchUser = new[] { new { USER_ID = a } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/FO/PreOperSchUser/Entities", new { }))["Data"]).Count);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var task = Notices(connection).Single();
+            Assert.Equal("作业方案讨论记录表", task.title);
+            Assert.True((bool)(await PostAsAsync(tenant, a, "api/FO/FOPreOperSch/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            // someone not asked has nothing to discuss
+            Assert.False((bool)(await PostAsAsync(tenant, Guid.NewGuid().ToString(), "api/FO/FOPreOperSch/GetPreShiftMeetingRecord", new { ID = id }))["Data"]);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOPreOperSch/PersonalAgree", new { ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning", TaskID = task.id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            var job = (JObject)((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Entities", new { }))["Data"]).Single();
+            Assert.Equal("ZY-001", (string)job["CODE"]);
+            Assert.Equal(id, ((string)job["JOB_SCHEME_ID"]).ToLowerInvariant());
+            Assert.Contains(Notices(connection), n => n.title == "Tank cleaning关键作业/许可作业工作票" && n.user.Equals(Me, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private void SetGuid(string tenant, string table, string id, string column, string value)
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "UPDATE " + table + " SET " + column + " = $value WHERE ID = $id";
+            command.Parameters.AddWithValue("$value", value.ToLowerInvariant());
+            command.Parameters.AddWithValue("$id", id.ToLowerInvariant());
+            command.ExecuteNonQuery();
+        }
+
+        [Fact]
+        public async Task JobActivityRecordNotifiesWorkersAndTheDepartmentForTraining()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var a = Guid.NewGuid().ToString();
+            var chief = Guid.NewGuid().ToString();
+            var department = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddUser(tenant, chief, "Chief");
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Workshop");
+            SetGuid(tenant, "T_FM_DEPARTMENT", department, "USER_ID", chief);
+            var id = Guid.NewGuid().ToString();
+            object Record(bool confirmed) => new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", IS_NEED = 0,
+                Nav_JobActivityPerson = new[] { new { USER_ID = Me }, new { USER_ID = a } },
+                Nav_Details = new[] { new { SafeConfirmsStr = "gas checked", IS_CONFIRM = confirmed, NUM = 1 } },
+                Nav_Flow = new[] { new { SafeMeasuresStr = "guard rail", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Measure = new[] { new { DealMeasuresStr = "clean up", IS_CONFIRM = true, NUM = 1 } },
+            };
+            var refused = await PostAsAsync(tenant, Me, "api/FO/FOJobActivityRecord/FullUpdate", Record(false), department);
+            Assert.False((bool)refused["IsSuccessful"]);
+            Assert.StartsWith("0600", (string)refused["ErrorMessage"]);
+            var saved = await PostAsAsync(tenant, Me, "api/FO/FOJobActivityRecord/FullUpdate", Record(true), department);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var notices = Notices(connection);
+            Assert.Equal(2, notices.Count);
+            Assert.Contains(notices, n => n.user.Equals(chief, StringComparison.OrdinalIgnoreCase) && n.title == "关键许可作业活动记录培训通知");
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT COUNT(*) FROM T_SE_TRAIN_NOTIFY_PERSONS";
+                Assert.Equal(2L, (long)command.ExecuteScalar());
+            }
+            var task = notices.Single(n => n.user.Equals(a, StringComparison.OrdinalIgnoreCase));
+            Assert.Equal("作业活动记录表单(关键和许可作业)", task.title);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobActivityRecord/PersonalAgree", new { ID = id, TaskID = task.id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
         }
     }
 }

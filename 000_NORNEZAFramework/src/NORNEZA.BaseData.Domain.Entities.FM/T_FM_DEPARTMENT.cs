@@ -58,5 +58,17 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 部门状态
         /// </summary>
         public int DEPARTMENT_STATUS { get; set; }
+
+
+        /// <summary>
+        /// CHARGEUSER_ID
+        /// </summary>
+        public Guid? CHARGEUSER_ID { get; set; }
+
+
+        /// <summary>
+        /// Nav_Parent
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Parent { get; set; }
     }
 }

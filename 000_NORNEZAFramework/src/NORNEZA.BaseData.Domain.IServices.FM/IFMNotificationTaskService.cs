@@ -36,7 +36,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// <summary>
         /// 待办置为已处理（不保存）
         /// </summary>
-        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode);
+        T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string baseformcode);
 
 
         /// <summary>
@@ -61,6 +61,21 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 待办的截止时间
         /// </summary>
         DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime);
+
+        /// <summary>
+        /// 从现在起算的待办截止时间
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId);
+
+        /// <summary>
+        /// 待办截止时间；按业务表的时间列计算的参数（表名、主键、时间列）为空时按 startTime
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime, string tableName, string tableKey, string tableTime);
+
+        /// <summary>
+        /// 每个用户一条待办，标题相同（不保存）；表单为 baseformcode，没有时为 sourceAppId
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, string baseformcode = null, string sourceAppId = null);
 
 
         /// <summary>
@@ -102,5 +117,15 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 给每个用户发一条待办，与 action 中的保存一并提交
         /// </summary>
         void SendNotificationTask(string title, Guid sourceDataId, Guid? orgId, List<Guid> userIds, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode, Action action);
+
+        /// <summary>
+        /// 待办的截止时间：自开始（默认现在）起给定的天、时、分；未给出时同上
+        /// </summary>
+        DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, int? days = null, int? hours = null, int? minutes = null);
+
+        /// <summary>
+        /// 生成多条待办，第 i 条为 titles[i]、dataIds[i]、userIds[i]、formCodes[i]（未保存）
+        /// </summary>
+        List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, List<string> formCodes);
     }
 }

@@ -25,5 +25,16 @@ namespace NORNEZA.BaseData.Services.Services.FM
                 msg = "部门中没有该岗位的用户";
             return users;
         }
+
+        /// <summary>
+        /// 用户所在部门的生产单元（部门未设时为空）
+        /// </summary>
+        public List<int> GetMineType(Guid? userId)
+        {
+            var id = userId ?? NORNEZA.Infrastructure.Api.AppContext.CurrentSession?.UserID;
+            var user = CommonService.GetEntity<T_FM_USER>(t => t.ID == id, null, "Nav_Department");
+            var mineType = user?.Nav_Department?.MineType;
+            return mineType.HasValue ? new List<int> { mineType.Value } : new List<int>();
+        }
     }
 }

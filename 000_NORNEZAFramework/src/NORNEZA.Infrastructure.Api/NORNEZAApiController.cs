@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using log4net;
 using Microsoft.AspNetCore.Mvc;
 using NORNEZA.Infrastructure.Core;
 
@@ -18,7 +17,7 @@ namespace NORNEZA.Infrastructure.Api
         protected IEnumerable<T> GetOrderEntities(Expression<Func<T, bool>> expression, BaseFilter filter = null, params string[] include)
             => GetOrderEntities<T>(expression, filter, include);
 
-        protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, KeywordPageFilter filter)
+        protected PagedActionResult<T> GetOrderPageEntities(Expression<Func<T, bool>> expression, BasePageFilter filter)
             => GetOrderPageEntities<T>(expression, filter);
 
         protected JsonActionResult<IEnumerable<T>> WitEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
@@ -27,10 +26,10 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<T>> WitOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
             => WitOrderEntities<T>(expression, filter);
 
-        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+        protected PagedActionResult<T> WitPaged(Expression<Func<T, bool>> expression = null, BasePageFilter pageFilter = null)
             => WitPaged<T>(expression, pageFilter);
 
-        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, KeywordPageFilter pageFilter = null)
+        protected PagedActionResult<T> WitOrderPaged(Expression<Func<T, bool>> expression = null, BasePageFilter pageFilter = null)
             => WitOrderPaged<T>(expression, pageFilter);
 
         protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null)
@@ -45,10 +44,10 @@ namespace NORNEZA.Infrastructure.Api
         protected JsonActionResult<IEnumerable<T>> WitOrderEntities(KeywordFilter filter)
             => WitOrderEntities<T>(null, filter);
 
-        protected PagedActionResult<T> WitPaged(KeywordPageFilter filter)
+        protected PagedActionResult<T> WitPaged(BasePageFilter filter)
             => WitPaged<T>(null, filter);
 
-        protected PagedActionResult<T> WitOrderPaged(KeywordPageFilter filter)
+        protected PagedActionResult<T> WitOrderPaged(BasePageFilter filter)
             => WitOrderPaged<T>(null, filter);
 
         protected JsonActionResult<T> WitEntity(KeywordFilter filter)

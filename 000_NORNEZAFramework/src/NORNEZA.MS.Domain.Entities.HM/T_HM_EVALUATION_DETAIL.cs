@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
@@ -44,5 +45,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("EVALUATION_DETAIL_ID")]
         public List<T_HM_EVALUATION_DETAIL_IDENTIFYING> Nav_Identifyings { get; set; }
+
+        /// <summary>
+        /// 评价类型
+        /// </summary>
+        public HMRiskTypeEnmu RISK_TYPE { get; set; }
+
+        /// <summary>
+        /// 层级（多个以下划线分隔）
+        /// </summary>
+        public string LEVEL { get; set; }
     }
 }

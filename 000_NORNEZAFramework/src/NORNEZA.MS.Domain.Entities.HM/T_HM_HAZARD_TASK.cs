@@ -86,5 +86,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [InverseProperty("Nav_Task")]
         public List<T_HM_HAZARD_TASK_IDENTIFYING> Nav_Identifyings { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 层级
+        /// </summary>
+        public string LEVEL { get; set; }
     }
 }

@@ -1,4 +1,6 @@
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -11,13 +13,13 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// CYCLE_TYPE
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
 
         /// <summary>
         /// STATUS
         /// </summary>
-        public int STATUS { get; set; }
+        public CommonStatusEnum STATUS { get; set; }
 
 
         /// <summary>
@@ -54,5 +56,49 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// AUDIT_LEVEL
         /// </summary>
         public int AUDIT_LEVEL { get; set; }
+
+        /// <summary>
+        /// Nav_WorkPermitType
+        /// </summary>
+        public T_HM_WORK_PERMIT_TYPE Nav_WorkPermitType { get; set; }
+
+        /// <summary>
+        /// WORK_PERMIT_TYPE_ID
+        /// </summary>
+        public Guid? WORK_PERMIT_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// IS_IMPORTANT
+        /// </summary>
+        public int IS_IMPORTANT { get; set; }
+
+        /// <summary>
+        /// MineType
+        /// </summary>
+        public int MineType { get; set; }
+
+
+        /// <summary>
+        /// 岗位名称
+        /// </summary>
+        public string POST { get; set; }
+
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public List<T_HM_OPERATION_LINK_POST> Nav_LinkPost { get; set; }
+
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public List<T_HM_OPERATION_LINK_EVALUATE_RISK> Nav_OperationLinkEvaluateRisk { get; set; }
+
+
+        /// <summary>
+        /// 作业指导书附件
+        /// </summary>
+        public ICollection<T_HM_OPERATION_INSTRUCTION_FILE> Nav_Files { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -51,5 +52,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID")]
         public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
+
+        /// <summary>
+        /// ANALYZE_ID
+        /// </summary>
+        public Guid? ANALYZE_ID { get; set; }
+
+
+        /// <summary>
+        /// 分值
+        /// </summary>
+        public decimal? SCORE { get; set; }
     }
 }

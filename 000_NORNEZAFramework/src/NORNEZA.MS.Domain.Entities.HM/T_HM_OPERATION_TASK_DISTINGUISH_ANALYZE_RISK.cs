@@ -16,5 +16,11 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// EVALUATE_RISK_ID
         /// </summary>
         public Guid? EVALUATE_RISK_ID { get; set; }
+
+
+        /// <summary>
+        /// 评估风险
+        /// </summary>
+        public T_HM_EVALUATE_RISK Nav_EvaluateRisk { get; set; }
     }
 }

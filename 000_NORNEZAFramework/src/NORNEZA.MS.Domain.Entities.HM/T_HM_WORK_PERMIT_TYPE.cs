@@ -3,10 +3,11 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.MS.Domain.Entities.HM
 {
     /// <summary>
-    /// T_HM_WORK_PERMIT_TYPE
+    /// HM_WORK_PERMIT_TYPE
     /// </summary>
     public class T_HM_WORK_PERMIT_TYPE : MesEntityBase
     {
+
         /// <summary>
         /// NAME
         /// </summary>

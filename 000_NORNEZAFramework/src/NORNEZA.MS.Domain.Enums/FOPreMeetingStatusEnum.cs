@@ -73,6 +73,60 @@ namespace NORNEZA.MS.Domain.Enums
         /// 结束
         /// </summary>
         End = 7,
+    
+        /// <summary>
+        /// 草稿
+        /// </summary>
+        草稿 = 0,
+        /// <summary>
+        /// 待提交
+        /// </summary>
+        待提交 = 0,
+        /// <summary>
+        /// 已发布
+        /// </summary>
+        已发布 = 1,
+        /// <summary>
+        /// 待审批
+        /// </summary>
+        待审批 = 3,
+        /// <summary>
+        /// 审批中
+        /// </summary>
+        审批中 = 3,
+        /// <summary>
+        /// 已审批
+        /// </summary>
+        已审批 = 4,
+        /// <summary>
+        /// 审批完成
+        /// </summary>
+        审批完成 = 4,
+        /// <summary>
+        /// 已驳回
+        /// </summary>
+        已驳回 = 5,
+        /// <summary>
+        /// 退回
+        /// </summary>
+        退回 = 5,
+
+
+        /// <summary>
+        /// 保存
+        /// </summary>
+        保存 = 0,
+
+        /// <summary>
+        /// 提交，等待参会人员签到
+        /// </summary>
+        提交 = 1,
+
+        /// <summary>
+        /// 参会人员全部签到
+        /// </summary>
+        已阅 = 7,
+
 
 
         /// <summary>
@@ -81,10 +135,12 @@ namespace NORNEZA.MS.Domain.Enums
         Save = 1,
 
 
+
         /// <summary>
         /// 编辑中
         /// </summary>
         Edited = 2,
+
 
 
         /// <summary>
@@ -93,10 +149,12 @@ namespace NORNEZA.MS.Domain.Enums
         Process = 3,
 
 
+
         /// <summary>
         /// 审批中
         /// </summary>
         APPROVEDING = 4,
+
 
 
         /// <summary>
@@ -105,10 +163,12 @@ namespace NORNEZA.MS.Domain.Enums
         AuditProcess = 6,
 
 
+
         /// <summary>
         /// 已生效
         /// </summary>
         ENABLED = 8,
+
 
 
         /// <summary>
@@ -117,10 +177,12 @@ namespace NORNEZA.MS.Domain.Enums
         STATUS_9 = 9,
 
 
+
         /// <summary>
         /// 状态11
         /// </summary>
         STATUS_11 = 11,
+
 
 
         /// <summary>
@@ -129,16 +191,19 @@ namespace NORNEZA.MS.Domain.Enums
         Rejected = 12,
 
 
+
         /// <summary>
         /// 未发布
         /// </summary>
         NotPublished = 13,
 
 
+
         /// <summary>
         /// 已发布
         /// </summary>
         Published = 14,
+
 
 
         /// <summary>

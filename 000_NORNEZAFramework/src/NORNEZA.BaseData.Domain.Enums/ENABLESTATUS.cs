@@ -1,0 +1,17 @@
+namespace NORNEZA.BaseData.Domain.Enums
+{
+    /// <summary>
+    /// 启用状态
+    /// </summary>
+    public enum ENABLESTATUS
+    /// 启用状态的取值（与 ENABLE_STATUS 列比较）
+    /// </summary>
+    public static class ENABLESTATUS
+    {
+        /// <summary>
+        /// 启用
+        /// </summary>
+        ENABLE = 0,
+        public const int STATUS_00000 = 0;
+    }
+}
