@@ -90,6 +90,10 @@ namespace NORNEZA.Tests
             User(tenant, Me, "tester", Dept);
             User(tenant, UserA, "张三", Dept);
             User(tenant, UserB, "李四", Dept);
+            // serial numbers the code rule hands out (approval codes type 1, hazard record codes type 510)
+            foreach (var type in new[] { 1, 510 })
+                for (var i = 1; i <= 3; i++)
+                    Insert(tenant, "T_PF_CODE_RULE_SERIAL", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["CODE_TYPE"] = type, ["SERIAL"] = type + "-" + i, ["STATUS"] = 0, ["ORG_ID"] = Org });
             return tenant;
         }
 
@@ -573,6 +577,31 @@ namespace NORNEZA.Tests
             Assert.Equal(2, (int)detail["CYCLE_TYPE"]);
             Assert.Equal("切割", (string)detail["Nav_OperationStep"]["NAME"]);
             Assert.Empty((JArray)(await Post(tenant, "api/HM/CrucialTaskAnalysis/GetAnalyzeDetail", new { Keyword = "FX-9" }))["Data"]["Nav_Details"]);
+        }
+
+        [Fact]
+        public async Task HazardTasksAreListedByDepartmentAndRejectedBackToTheLiableUser()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var role = Guid.NewGuid().ToString();
+            var quality = Guid.NewGuid().ToString();
+            Insert(tenant, "T_PF_APPROVAL_ROLE", new Dictionary<string, object> { ["ID"] = role, ["NAME"] = "安环部负责人", ["ORG_ID"] = Org });
+            Insert(tenant, "T_FM_DEPARTMENT", new Dictionary<string, object> { ["ID"] = quality, ["NAME"] = "质检部", ["ORG_ID"] = Org });
+            var head = Guid.NewGuid().ToString();
+            Insert(tenant, "T_FM_USER", new Dictionary<string, object> { ["ID"] = head, ["NAME"] = "王五", ["ORG_ID"] = Org, ["DEPARTMENT_ID"] = quality, ["APPROVE_ROLE_ID"] = role });
+            Template(tenant, "HM102", UserB);
+            var api = "api/HM/HazardTask/";
+            var mine = Guid.NewGuid();
+            foreach (var (id, department) in new[] { (mine, Dept), (Guid.NewGuid(), quality) })
+                Assert.True((bool)(await Post(tenant, api + "FullUpdate", new { ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", LIABLE_USER_ID = Me, INITIATING_DEPARTMENT = department, Nav_Detail = new object[0] }))["IsSuccessful"]);
+            var page = await Post(tenant, api + "HMOrderPaged", new { OrgId = Org, Limit = 10 });
+            Assert.Equal(mine.ToString(), (string)((JArray)page["Data"]).Single()["ID"]);
+
+            var approveId = (string)Scalar(tenant, "SELECT ID FROM T_PF_APPROVE WHERE DATA_ID = $0", mine.ToString());
+            Assert.True((bool)(await Post(tenant, api + "RejectUpdate", new { ID = approveId, DATA_ID = mine, Nav_ApproveDetails = new[] { new { CONTEXT = "区域不全" } } }, UserB))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Rejected, (int)(await Post(tenant, api + "Get", ById(mine)))["Data"]["STATUS"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM102'", mine.ToString(), Me));
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
         }
     }
 }

@@ -1,9 +1,6 @@
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
-    /// 启用状态
-    /// </summary>
-    public enum ENABLESTATUS
     /// 启用状态的取值（与 ENABLE_STATUS 列比较）
     /// </summary>
     public static class ENABLESTATUS
@@ -11,7 +8,11 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// <summary>
         /// 启用
         /// </summary>
-        ENABLE = 0,
+        public const int ENABLE = 0;
+
+        /// <summary>
+        /// 启用（同 ENABLE）
+        /// </summary>
         public const int STATUS_00000 = 0;
     }
 }

@@ -14,6 +14,6 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// </summary>
         bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
-            string sourceFormCode = null, Guid? liableUserId = null, string title = null, string showPrintUrlType = null, FMTASKTYPE? sourceFormType = null);
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null);
     }
 }

@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     {
         public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
-            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? taskType = null)
+            string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null)
         {
             var common = ServiceLocator.Instance.GetService<ICommonService>();
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
@@ -60,7 +60,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     var first = details[0];
                     var user = common.GetEntity<T_FM_USER>(t => t.ID == first.APPROVE_USER_ID, null);
                     common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel("审批：" + (title ?? approveCode), approve.ID, orgId, first.APPROVE_USER_ID.Value, user?.NAME,
-                        DateTime.Now, taskType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(taskType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
+                        DateTime.Now, sourceFormType.HasValue && orgId.HasValue ? notices.GetTaskEndTime(sourceFormType.Value, orgId.Value, DateTime.Now) : DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_APPROVE"));
                 }
             }
             if (taskId.HasValue && taskId.Value != Guid.Empty)
@@ -74,7 +74,5 @@ namespace NORNEZA.BaseData.Services.Services.FM
             common.Commit();
             return true;
         }
-
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isFinishTask, Action action,
     }
 }

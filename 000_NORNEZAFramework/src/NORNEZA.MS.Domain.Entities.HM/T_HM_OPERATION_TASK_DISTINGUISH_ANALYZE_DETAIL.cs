@@ -1,7 +1,7 @@
+using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
@@ -11,9 +11,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL : MesEntityBase
     {
         /// <summary>
-        /// OPERATION_TASK_DISTINGUISH_ANALYZE_ID
+        /// ANALYZE_ID
         /// </summary>
-        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
+        public Guid? ANALYZE_ID { get; set; }
 
         /// <summary>
         /// OPERATION_STEP_ID
@@ -45,19 +45,17 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// CYCLE_TYPE
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
         /// <summary>
-        /// Nav_DetailRisk
+        /// 作业任务分析
         /// </summary>
-        [ForeignKey("OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID")]
-        public List<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
+        public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_ID { get; set; }
 
         /// <summary>
-        /// ANALYZE_ID
+        /// 危害
         /// </summary>
-        public Guid? ANALYZE_ID { get; set; }
-
+        public ICollection<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK> Nav_DetailRisk { get; set; }
 
         /// <summary>
         /// 分值

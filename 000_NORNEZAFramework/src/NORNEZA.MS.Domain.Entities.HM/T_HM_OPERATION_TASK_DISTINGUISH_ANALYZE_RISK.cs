@@ -7,16 +7,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_RISK : MesEntityBase
     {
+
         /// <summary>
-        /// OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID
+        /// 明细
         /// </summary>
         public Guid? OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL_ID { get; set; }
 
         /// <summary>
-        /// EVALUATE_RISK_ID
+        /// 评估风险
         /// </summary>
         public Guid? EVALUATE_RISK_ID { get; set; }
-
 
         /// <summary>
         /// 评估风险

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
@@ -50,7 +51,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// 周期
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
 
         /// <summary>

@@ -61,16 +61,6 @@ namespace NORNEZA.MS.Domain.Enums
 
 
         /// <summary>
-        /// 未完成
-        /// </summary>
-        未完成 = 0,
-
-        /// <summary>
-        /// 已完成
-        /// </summary>
-        已完成 = 1,
-
-        /// <summary>
         /// 已签字
         /// </summary>
         已签字 = 1,
@@ -90,7 +80,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// </summary>
         未签字 = 0,
 
-        切换中 = 1,
 
 
         /// <summary>
