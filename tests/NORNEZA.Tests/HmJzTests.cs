@@ -142,6 +142,11 @@ namespace NORNEZA.Tests
                 db.Set<T_FM_DEPARTMENT>().Single().USER_ID = Guid.Parse(User);
                 db.SaveChanges();
             }
+            // Serial numbers the code rule hands out (approvals 1, tasks 502, identifications 504, records 510)
+            Seed(tenant, new[] { 1, 502, 504, 510 }.SelectMany(type => Enumerable.Range(1, 9).Select(i => (object)new T_PF_CODE_RULE_SERIAL
+            {
+                ID = Guid.NewGuid(), ORG_ID = org, CODE_TYPE = type, SERIAL = $"{DateTime.Now:yyyyMMdd}{type:000}{i:0000}",
+            })).ToArray());
             var steps = new[] { Guid.NewGuid(), Guid.NewGuid() };
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[0], NAME = "Cutting" }));
             Ok(await program.PostAsync(tenant, "api/HM/OperationStep/Update", new { ID = steps[1], NAME = "Assembling" }));
@@ -297,7 +302,7 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task JobtaskIdentifyListsTheRecordsOfTheUsersDepartments()
+        public async Task JobtaskIdentifyListsTheDepartmentsRecordsAndDeletesOneWithItsRows()
         {
             var (tenant, other, department, posts, steps) = await PeopleAndStepsAsync();
             var mine = Guid.NewGuid();
@@ -307,6 +312,11 @@ namespace NORNEZA.Tests
             var row = ((JArray)page["Data"]).Single();
             Assert.Equal(mine.ToString(), (string)row["ID"]);
             Assert.Equal("true", (string)row["PUBLISH"]);
+            Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/FullDelete?id=" + mine));
+            Assert.Single((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/Entities", new { }))["Data"]);
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyDetail/Entities", new { }))["Data"]).Count);
+            Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyDetailPost/Entities", new { }))["Data"]).Count);
+            Assert.Single((JArray)(await program.PostAsync(tenant, "api/HM/JobtaskIdentifyUser/Entities", new { }))["Data"]);
         }
 
         [Fact]
@@ -540,6 +550,101 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "Pit", "Road" }, ((JArray)page["Data"]).Select(t => (string)t["NAME"]).OrderBy(t => t));
             var all = await program.PostAsync(tenant, "api/HM/RiskTask/OrderPagedAreaMineType", new { Limit = 10 });
             Assert.Equal(3, (int)all["TotalCount"]);
+        }
+        [Fact]
+        public async Task JobtaskIdentifyGoesToApprovalIsFinishedByTheCallBackOrRejectedWithItsReason()
+        {
+            var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var temp = Guid.NewGuid();
+            Seed(tenant, new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM104", NAME = "Job task identification", CALLBACK_INTERFACE = "HM/HMJobtaskIdentify/BackUpdate", ORG_ID = org });
+            Seed(tenant, new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = other, ORG_ID = org });
+            var approved = Guid.NewGuid();
+            var rejected = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(approved, posts, steps, "SaveAndNotify", Guid.Parse(User))));
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(rejected, posts, steps, "SaveAndNotify", Guid.Parse(User))));
+            var approvals = Rows<T_PF_APPROVE>(tenant);
+            Assert.Equal(2, approvals.Count);
+            Assert.All(approvals, t => Assert.Equal("HM/HMJobtaskIdentify/BackUpdate", t.CALLBACK_INTERFACE));
+            Assert.Equal(2, Rows<T_FM_NOTIFICATION_TASK>(tenant).Count(t => t.USER_ID == other));
+
+            Ok(await program.GetAsync(tenant, "api/HM/HMJobtaskIdentify/BackUpdate?id=" + approved));
+            Assert.Equal(7, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single(t => t.ID == approved)).IS_PUBLISH);
+            Assert.Equal(1, Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == approved).APPROVE_STATUS);
+
+            var approval = approvals.Single(t => t.DATA_ID == rejected);
+            var node = Rows<T_PF_APPROVE_DETAIL>(tenant).Single(t => t.APPROVE_ID == approval.ID);
+            Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/RejectUpdate", new
+            {
+                ID = approval.ID, DATA_ID = rejected,
+                Nav_ApproveDetails = new[] { new { ID = node.ID, CONTEXT = "Name the posts" } },
+            }));
+            Assert.Equal(5, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single(t => t.ID == rejected)).IS_PUBLISH);
+            Assert.Equal(2, Rows<T_PF_APPROVE>(tenant).Single(t => t.ID == approval.ID).APPROVE_STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == rejected && t.USER_ID == Guid.Parse(User));
+            var edit = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/GetEdit", ById(rejected.ToString())))["Data"];
+            Assert.Equal("Name the posts", (string)edit["CONTEXT"]);
+
+            var unknown = await program.PostAsync(tenant, "api/HM/JobtaskIdentify/RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() });
+            Assert.False((bool)unknown["IsSuccessful"]);
+        }
+        [Fact]
+        public async Task RiskRecordIsConfirmedApprovedRejectedAndSavedWithTheResponsibleUsers()
+        {
+            var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var area = Guid.NewGuid();
+            var identifying = Guid.NewGuid();
+            var request = Guid.NewGuid();
+            var type = Guid.NewGuid();
+            var role = Guid.NewGuid();
+            var temp = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskType/Update", new { ID = type }));
+            Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
+                new T_PF_APPROVAL_ROLE { ID = role, NAME = "Furnace keeper", ORG_ID = org },
+                new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM064", CALLBACK_INTERFACE = "HM/HMRiskRecord/PersonalApprove", ORG_ID = org });
+            using (var db = Db(tenant))
+            {
+                db.Set<T_FM_USER>().Single(t => t.ID == other).APPROVE_ROLE_ID = role;
+                db.Add(new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = Guid.Parse(User), ORG_ID = org });
+                db.Add(new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = org, NAME = "Hot slag", AREA_ID = area, IDENTIFYING_ID = identifying, TYPE_ID = type, DEPARTMENT_LIABLE_ID = department, POST_LIABLE_ID = role });
+                db.SaveChanges();
+            }
+            var task = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(task, request, area, identifying, Guid.NewGuid(), Guid.Parse(User), null, Guid.Parse(User), other)));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/UserSignin", new { ID = task }));
+            var record = Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).ID;
+
+            Assert.True((bool)(await AsUser(tenant, HttpMethod.Post, "api/HM/RiskRecord/GetRiskRecord", new { ID = record }, other))["Data"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/HM/RiskRecord/GetRiskRecord", new { ID = record }))["Data"]);
+            var full = (JObject)(await program.PostAsync(tenant, "api/HM/RiskRecord/FullGet", ById(record.ToString())))["Data"];
+            Assert.Equal("Hot slag", (string)((JArray)full["Nav_Details"]).Single()["RISK_NAME"]);
+            Assert.Equal("Furnace", (string)((JArray)full["Nav_Users"]).Single()["Nav_Area"]["NAME"]);
+
+            Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/RiskRecord/PersonalAgree", new { ID = record }, other));
+            Assert.Equal(3, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            var approval = Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == record);
+            Ok(await program.GetAsync(tenant, "api/HM/RiskRecord/PersonalApprove?id=" + record));
+            Assert.Equal(7, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+
+            Ok(await program.PostAsync(tenant, "api/HM/RiskRecord/RejectUpdate", new { ID = approval.ID, DATA_ID = record }));
+            Assert.Equal(5, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            Assert.Equal(0, (int)Rows<T_HM_RISK_RECORD_USER>(tenant).Single(t => t.USER_ID == other).DEAL_STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == record && t.SOURCE_FORMCODE == "HM064" && t.USER_ID == Guid.Parse(User) && t.NOTICE_TITLE.Contains("驳回"));
+
+            var detail = Read<T_HM_RISK_RECORD_DETAIL>(tenant, q => q.Single());
+            object Save(Guid? post) => new
+            {
+                ID = record, ORG_ID = Org, REQUEST_ID = request, NOTE_TAKER_ID = User, TASK_ID = task, PUBLISH = "SaveAndNotify",
+                Nav_Details = new[] { new { ID = detail.ID, RECORD_ID = record, AREA_ID = area, TYPE_ID = type, RISK_NAME = "Hot slag", DEPARTMENT_LIABLE_ID = department, POST_LIABLE_ID = post } },
+            };
+            Ok(await program.PostAsync(tenant, "api/HM/RiskRecord/FullUpdate", Save(role)));
+            Assert.Equal(7, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == record && t.USER_ID == other && t.SOURCE_FORMCODE == "HM063_SHOWPRINT");
+            var missing = await program.PostAsync(tenant, "api/HM/RiskRecord/FullUpdate", Save(Guid.NewGuid()));
+            Assert.Equal("未能找到对应责任人！", (string)missing["ErrorMessage"]);
         }
     }
 }

@@ -1,6 +1,7 @@
 using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.HM
 {
