@@ -1,9 +1,5 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
-using NORNEZA.BaseData.Domain.Extensions;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Core.BasicDataManger;
-using NORNEZA.Infrastructure.Core.EntitysManger;
-using NORNEZA.Infrastructure.Core.SystemManage;
 using NORNEZA.MS.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.OG;
 using NORNEZA.Utility;

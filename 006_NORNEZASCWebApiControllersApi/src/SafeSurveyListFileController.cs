@@ -1,25 +1,17 @@
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.BaseData.Domain.Entities.PF;
-using NORNEZA.BaseData.Services.Interface;
-using NORNEZA.Data;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.View.SE;
-using NORNEZA.MS.Services.Interface.SE;
 using NORNEZA.Utility;
 using Autofac;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore.Storage;
 using System.Linq.Expressions;
-using NORNEZA.MS.Domain.View.OM;
 using System.Collections.Generic;
-using NORNEZA.Utility.Minio.Base;
-using static NORNEZA.Infrastructure.Core.FileHelper;
 using Microsoft.AspNetCore.Http;
-using NORNEZA.MS.Services.Mapper;
 namespace NORNEZA.SC.WebApi.Controllers.Api
 {
     /// <summary>

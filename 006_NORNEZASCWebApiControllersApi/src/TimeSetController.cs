@@ -1,9 +1,6 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.SC.PT;
-using NORNEZA.MS.Domain.Enum;
-using NORNEZA.MS.Domain.IRepository;
-using NORNEZA.MS.Services;
 using NORNEZA.Utility;
 using NORNEZA.BaseData.Domain.ApiModel.PF;
 using Microsoft.AspNetCore.Mvc;

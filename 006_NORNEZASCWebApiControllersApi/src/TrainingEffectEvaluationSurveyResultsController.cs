@@ -1,11 +1,9 @@
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.IServices.SE;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections;
 using System.Collections.Generic;
-using NORNEZA.MS.Services.SE;
 using NORNEZA.Utility;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.CM;
 using NORNEZA.Utility;
-using NORNEZA.Data.Migrations.Migrations;
-using NORNEZA.SC.WebApi.CustomerFilter;
-using NORNEZA.SC.WebApi.Controllers.Api.Filter;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Http;
-using NORNEZA.SC.WebApi.Filter;
 using NORNEZA.MS.Domain.Entities.CM;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api {

@@ -1,0 +1,16 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.BI
+{
+    /// <summary>
+    /// 二级风险统计
+    /// </summary>
+    public class T_BI_RISK_LEVEL2 : MesEntityBase
+    {
+    }
+}

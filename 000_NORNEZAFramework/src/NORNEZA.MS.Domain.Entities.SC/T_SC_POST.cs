@@ -1,0 +1,16 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.SC
+{
+    /// <summary>
+    /// 岗位表
+    /// </summary>
+    public class T_SC_POST : MesEntityBase
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.MS.Domain.Entities.SE
+{
+    /// <summary>
+    /// 考试知识点
+    /// </summary>
+    public class T_SE_TEST_ENUM_POINT : MesEntityBase
+    {
+    }
+}
