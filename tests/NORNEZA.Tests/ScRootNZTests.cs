@@ -4,6 +4,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.CM;
 using NORNEZA.MS.Domain.Entities.OG;
+using NORNEZA.MS.Domain.Entities.SE;
 
 namespace NORNEZA.Tests
 {
@@ -55,7 +56,7 @@ namespace NORNEZA.Tests
             };
             // Detail records need their parent rows (the database checks the keys).
             Guid estimate = Guid.NewGuid(), item = Guid.NewGuid(), rsp = Guid.NewGuid(), urgent = Guid.NewGuid(), related = Guid.NewGuid(),
-                agreement = Guid.NewGuid(), qualification = Guid.NewGuid(), detail = Guid.NewGuid(), user = Guid.NewGuid();
+                agreement = Guid.NewGuid(), qualification = Guid.NewGuid(), detail = Guid.NewGuid(), user = Guid.NewGuid(), train = Guid.NewGuid();
             using (var db = new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options))
             {
                 db.AddRange(new MesEntityBase[]
@@ -64,6 +65,7 @@ namespace NORNEZA.Tests
                     new T_CM_RSP_ESTIMATE { ID = rsp }, new T_CM_URGENT_EVENT { ID = urgent }, new T_OG_RELATED { ID = related },
                     new T_OG_RELATED_AGREEMENT { ID = agreement, RELATED_ID = related }, new T_OG_RELATED_QUALIFICATION { ID = qualification, RELATED_ID = related },
                     new T_OG_RELATED_QUALIFICATION_DETAIL { ID = detail, RELATED_QUALIFICATION_ID = qualification }, new T_OG_RELATED_USER { ID = user, RELATED_ID = related },
+                    new T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD { ID = train },
                 });
                 db.SaveChanges();
             }
@@ -82,6 +84,8 @@ namespace NORNEZA.Tests
                 ["OG/RelatedUserHealth"] = new { RELATED_USER_ID = user },
                 ["OG/RelatedUserInsurance"] = new { RELATED_USER_ID = user },
                 ["OG/RelatedUserSign"] = new { RELATED_USER_ID = user },
+                ["SE/ThreeLevelSafeTrainRecordFile"] = new { TRAIN_RECORD_ID = train },
+                ["SE/ThreeLevelSafeTrainRecordSignatureFile"] = new { TRAIN_RECORD_ID = train },
             };
             foreach (var name in routes)
             {

@@ -1,14 +1,14 @@
-using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.SE
 {
     /// <summary>
-    /// 安全调查试卷
+    /// T_SE_SAFE_SURVEY_LIST_PAPER
     /// </summary>
     public class T_SE_SAFE_SURVEY_LIST_PAPER : MesEntityBase
     {
