@@ -87,11 +87,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         [NotMapped]
         public string OVER_TIME { get; set; }
 
-
         /// <summary>
         /// 审批角色
         /// </summary>
         public Guid? POST_ROLE_ID { get; set; }
+
 
 
         /// <summary>
@@ -100,10 +100,12 @@ namespace NORNEZA.BaseData.Domain.Entities
         public Guid? DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 部门名称
         /// </summary>
         public string DEPARTMENT_NAME { get; set; }
+
 
 
         /// <summary>
@@ -112,10 +114,12 @@ namespace NORNEZA.BaseData.Domain.Entities
         public Guid? SHOP_DEPARTMENT_ID { get; set; }
 
 
+
         /// <summary>
         /// 部门级
         /// </summary>
         public Guid? DEPT_DEPARTMENT_ID { get; set; }
+
 
 
         /// <summary>

@@ -77,5 +77,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// REMARK
         /// </summary>
         public string REMARK { get; set; }
+
+        /// <summary>
+        /// APPROVE_DEPARTMENT_ID
+        /// </summary>
+        public Guid? APPROVE_DEPARTMENT_ID { get; set; }
     }
 }

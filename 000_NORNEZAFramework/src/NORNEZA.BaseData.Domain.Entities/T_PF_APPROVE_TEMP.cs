@@ -31,5 +31,25 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// Nav_ApproveTempDetails
         /// </summary>
         public List<T_PF_APPROVE_TEMP_DETAIL> Nav_ApproveTempDetails { get; set; }
+
+        /// <summary>
+        /// PARAM
+        /// </summary>
+        public string PARAM { get; set; }
+
+        /// <summary>
+        /// FORM_CODE
+        /// </summary>
+        public string FORM_CODE { get; set; }
+
+        /// <summary>
+        /// ENABLE_STATUS
+        /// </summary>
+        public int ENABLE_STATUS { get; set; }
+
+        /// <summary>
+        /// CALLBACK_INTERFACE
+        /// </summary>
+        public string CALLBACK_INTERFACE { get; set; }
     }
 }

@@ -19,5 +19,10 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 否
         /// </summary>
         Disable = 1,
+
+        /// <summary>
+        /// 脱机，不再运行
+        /// </summary>
+        脱机 = 1,
     }
 }

@@ -17,5 +17,10 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 部门中岗位为 postId 的启用的用户
         /// </summary>
         List<T_FM_USER> GetDepPostUser(ref string msg, Guid departmentId, Guid postId);
+
+        /// <summary>
+        /// 用户的生产单元；userId 为空时取当前用户
+        /// </summary>
+        List<int> GetMineType(Guid? userId);
     }
 }

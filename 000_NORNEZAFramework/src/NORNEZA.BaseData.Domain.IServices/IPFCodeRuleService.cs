@@ -1,5 +1,5 @@
-using NORNEZA.BaseData.Domain.ApiModel.PF;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.BaseData.Domain.ApiModel.PF;
 
 namespace NORNEZA.BaseData.Domain.IServices
 {
@@ -9,7 +9,7 @@ namespace NORNEZA.BaseData.Domain.IServices
     public interface IPFCodeRuleService : IDomainService
     {
         /// <summary>
-        /// 生成 filter.Count 个编码，以逗号分隔
+        /// 取 Count 个该编码类型的空闲流水号（置为预占用），以逗号连接
         /// </summary>
         string NewGenSerial(SystemCodeFilter filter);
     }

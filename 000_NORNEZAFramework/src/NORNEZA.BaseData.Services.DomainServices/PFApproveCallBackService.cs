@@ -4,6 +4,8 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Enums;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
@@ -32,6 +34,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
         /// 执行回调：回调接口是程序中某个动作的路由（去掉 "api/"），如 "FO/FOJobEventRecord/BackUpdate"，以数据 id 调用该动作；
         /// 在该动作之内（或接口不存在时）回调即完成该数据最近的审批
         /// </summary>
+        public bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish)
+        {
+            var approveId = entity.ID;
+            var approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null);
+            return CallBack(callBackName, (approve?.DATA_ID ?? entity.DATA_ID).ToString());
+        }
+
         public bool CallBack(string callBackName, string id)
         {
             var key = (callBackName ?? string.Empty).Trim('/');
@@ -56,8 +65,45 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 return false;
             approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
             Common.UpdateEntityNoCommit(approve);
+            FinishRecord(key, approve.DATA_ID);
             Common.Commit();
             return true;
+        }
+
+        /// <summary>
+        /// 审批完毕：回调接口对应的 HM 单据状态置为完成
+        /// </summary>
+        private void FinishRecord(string key, Guid dataId)
+        {
+            switch (key)
+            {
+                case "HM/HMJobtaskIdentify/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMLicenseAnalysis/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMOperationTaskDistinguishAnalyze/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMOrdinaryTaskAnalysis/BackUpdate":
+                    Finish(Common.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMRiskTask/PersonalApprove":
+                    Finish(Common.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMRiskRecord/PersonalApprove":
+                    Finish(Common.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+            }
+        }
+
+        private void Finish<T>(T entity, Action<T> setStatus) where T : MesEntityBase, new()
+        {
+            if (entity == null)
+                return;
+            setStatus(entity);
+            Common.UpdateEntityNoCommit(entity);
         }
 
         /// <summary>

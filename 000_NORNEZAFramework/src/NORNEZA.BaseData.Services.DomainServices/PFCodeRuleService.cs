@@ -21,13 +21,27 @@ namespace NORNEZA.BaseData.Services.DomainServices
         public string NewGenSerial(SystemCodeFilter filter)
         {
             var codeType = filter.CodeType;
+            // 先取预先生成、未占用（状态 0）的流水号，不够的按规则生成
+            var count = Math.Max(filter.Count, 1);
+            var reserved = commonService.Query<T_PF_CODE_RULE_SERIAL>(t => t.CODE_TYPE == codeType && t.STATUS == 0, new BaseFilter(filter.OrgId), false)
+                .OrderBy(t => t.SERIAL).Take(count).ToList();
+            foreach (var serial in reserved)
+            {
+                serial.STATUS = 1;
+                commonService.UpdateEntityNoCommit(serial);
+            }
+            if (reserved.Count == count)
+            {
+                commonService.Commit();
+                return string.Join(",", reserved.Select(t => t.SERIAL));
+            }
             var rule = commonService.GetEntity<T_PF_CODE_RULE>(t => t.CODE_TYPE == codeType, new BaseFilter(filter.OrgId));
             var head = (rule?.PREFIX ?? string.Empty) + DateTime.Now.ToString(string.IsNullOrEmpty(rule?.DATE_FORMAT) ? "yyyyMMdd" : rule.DATE_FORMAT);
             var length = rule != null && rule.SERIAL_LEN > 0 ? rule.SERIAL_LEN : 4;
             var used = commonService.GetEntities<T_PF_CODE_RULE_SERIAL>(t => t.CODE_TYPE == codeType && t.SERIAL.StartsWith(head), new BaseFilter(filter.OrgId), false)
                 .Select(t => int.TryParse(t.SERIAL.Substring(head.Length), out var n) ? n : 0).DefaultIfEmpty(0).Max();
-            var codes = new List<string>();
-            for (var i = 1; i <= Math.Max(filter.Count, 1); i++)
+            var codes = reserved.Select(t => t.SERIAL).ToList();
+            for (var i = 1; i <= count - reserved.Count; i++)
             {
                 var code = head + (used + i).ToString().PadLeft(length, '0');
                 codes.Add(code);

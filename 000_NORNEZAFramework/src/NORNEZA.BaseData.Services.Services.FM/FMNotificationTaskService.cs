@@ -82,7 +82,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
         }
 
 
-        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string formCode)
+        public T_FM_NOTIFICATION_TASK FOGetTaskFinishModel(Guid taskId, Guid dataId, string baseformcode)
         {
             var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
             if (task == null)
@@ -91,8 +91,8 @@ namespace NORNEZA.BaseData.Services.Services.FM
             task.TASK_DT = DateTime.Now;
             if (dataId != Guid.Empty)
                 task.SOURCE_DATA_ID = dataId;
-            if (!string.IsNullOrEmpty(formCode))
-                task.SOURCE_FORMCODE = formCode;
+            if (!string.IsNullOrEmpty(baseformcode))
+                task.SOURCE_FORMCODE = baseformcode;
             return task;
         }
 
@@ -130,6 +130,15 @@ namespace NORNEZA.BaseData.Services.Services.FM
         /// <summary>
         /// 截止到次日结束
         /// </summary>
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId)
+            => GetTaskEndTime(taskType, orgId, DateTime.Now);
+
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime, string tableName, string tableKey, string tableTime)
+            => GetTaskEndTime(taskType, orgId, startTime);
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(string title, Guid dataId, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, string baseformcode = null, string sourceAppId = null)
+            => InsertUserNoticeTaskModels(title, dataId, orgId, userIds, userNames, startTime, endTime, 0, baseformcode ?? sourceAppId);
+
         public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime startTime)
             => startTime.Date.AddDays(2).AddSeconds(-1);
 
@@ -170,6 +179,19 @@ namespace NORNEZA.BaseData.Services.Services.FM
         {
             Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
             NotificationTaskFinish(taskId, action);
+        }
+
+        public DateTime GetTaskEndTime(FMTASKTYPE taskType, Guid orgId, DateTime? startTime = null, int? days = null, int? hours = null, int? minutes = null)
+        {
+            var start = startTime ?? DateTime.Now;
+            if (days == null && hours == null && minutes == null)
+                return GetTaskEndTime(taskType, orgId, start);
+            return start.AddDays(days ?? 0).AddHours(hours ?? 0).AddMinutes(minutes ?? 0);
+        }
+
+        public List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, List<string> formCodes)
+        {
+            return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCodes[i])).ToList();
         }
     }
 }

@@ -1,3 +1,5 @@
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums;
@@ -142,5 +144,15 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("EVALUATION_RISK_ID")]
         public List<T_HM_EVALUATE_RISK_EMERGENCY_MEASURES> Nav_EvaluateRiskEmergencyMeasures { get; set; }
+
+        /// <summary>
+        /// 责任部门
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_DepartmentLiable { get; set; }
+
+        /// <summary>
+        /// 责任岗位
+        /// </summary>
+        public T_PF_APPROVAL_ROLE Nav_PostLiable { get; set; }
     }
 }
