@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NORNEZA.BaseData.Domain.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -47,5 +48,16 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         [ForeignKey("USER_ID")]
         public List<T_FM_USER_SIGN_FILE> Nav_UserSignFiles { get; set; }
+    
+
+        /// <summary>
+        /// 入职时间
+        /// </summary>
+        public DateTime? ENTRYTIME { get; set; }
+
+        /// <summary>
+        /// 身份证号
+        /// </summary>
+        public string ID_CARD { get; set; }
     }
 }

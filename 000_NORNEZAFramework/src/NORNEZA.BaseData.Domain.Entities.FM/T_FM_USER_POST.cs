@@ -10,5 +10,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public int STATUS { get; set; }
 
         public string NAME { get; set; }
+    
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
     }
 }

@@ -22,6 +22,8 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// </summary>
         公司 = 3,
 
+        科室 = 0,
+
         /// <summary>
         /// 公司
         /// </summary>

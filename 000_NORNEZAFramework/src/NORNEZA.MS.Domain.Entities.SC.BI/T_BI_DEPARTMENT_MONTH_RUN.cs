@@ -1,3 +1,5 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.SC.BI

@@ -1,3 +1,5 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Enums.BI;
 using NORNEZA.Infrastructure.Core;

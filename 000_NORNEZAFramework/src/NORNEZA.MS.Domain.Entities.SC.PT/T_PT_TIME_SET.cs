@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;

@@ -1,3 +1,7 @@
+using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.SE

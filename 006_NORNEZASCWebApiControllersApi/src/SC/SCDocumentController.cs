@@ -1,6 +1,5 @@
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.SC.SC;
-using NORNEZA.MS.Services.Domain.Services.SC.SC;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Services.Domain.Services.SC;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Linq;

@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.IServices.SE;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using Autofac.Extensions.DependencyInjection;

@@ -6,12 +6,6 @@ using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.IServices.SE;
-using NORNEZA.MS.Domain.IServices.SY;
-using NORNEZA.MS.Domain.Models;
-using NORNEZA.MS.Domain.Models.CF;
-using NORNEZA.MS.Domain.Models.SE;
-using NORNEZA.MS.Domain.Statics;
 using NORNEZA.Utility;
 using Autofac;
 using Microsoft.AspNetCore.Http;
@@ -22,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Enums;
 using System.Linq.Expressions;
-using NORNEZA.MS.Domain.IServices.CF;
 #nullable disable
 namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 {

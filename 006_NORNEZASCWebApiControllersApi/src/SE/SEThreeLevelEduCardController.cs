@@ -1,11 +1,9 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Entities.PE;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.Domain.Entities.ZR;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.MS.Domain.Entities.SE;
-using NORNEZA.MS.IServices.SE;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.MS.Domain.Enums;

@@ -1,8 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.IServices.FM;
-using NORNEZA.Infrastructure.Api.Attributes;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.MS.Domain.IServices.ST;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Utility;

@@ -7,7 +7,6 @@ using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.Collections.Generic;
 using NORNEZA.MS.Domain.Entities.SC;
-using NORNEZA.MS.Domain.Enums.SC;
 using System;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enums;

@@ -1,0 +1,66 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace NORNEZA.MS.Domain.Entities.SE
+{
+    /// <summary>
+    /// T_SE_DEP_TRAIN_PLAN
+    /// </summary>
+    public class T_SE_DEP_TRAIN_PLAN : MesEntityBase
+    {
+    
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public PFStandardStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 发起人
+        /// </summary>
+        public Guid LAUNCH_USER_ID { get; set; }
+
+        /// <summary>
+        /// 发起人
+        /// </summary>
+        [ForeignKey(nameof(LAUNCH_USER_ID))]
+        public T_FM_USER Nav_LaunchUser { get; set; }
+
+        /// <summary>
+        /// 发起部门
+        /// </summary>
+        public Guid LAUNCH_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 发起部门
+        /// </summary>
+        [ForeignKey(nameof(LAUNCH_DEPARTMENT_ID))]
+        public T_FM_DEPARTMENT Nav_LaunchDepartment { get; set; }
+
+        /// <summary>
+        /// 发起时间
+        /// </summary>
+        public DateTime? LAUNCH_TIME { get; set; }
+
+        /// <summary>
+        /// 计划年度
+        /// </summary>
+        public int PLAN_YEAR { get; set; }
+
+        /// <summary>
+        /// 发布方式
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// 明细
+        /// </summary>
+        public List<T_SE_DEP_TRAIN_PLAN_DETAIL> Nav_DepTrainPlanDetail { get; set; }
+    }
+}

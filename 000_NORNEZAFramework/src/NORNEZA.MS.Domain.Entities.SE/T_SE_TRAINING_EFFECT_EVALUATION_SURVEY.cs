@@ -1,0 +1,39 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using System.Collections.Generic;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace NORNEZA.MS.Domain.Entities.SE
+{
+    /// <summary>
+    /// T_SE_TRAINING_EFFECT_EVALUATION_SURVEY
+    /// </summary>
+    public class T_SE_TRAINING_EFFECT_EVALUATION_SURVEY : MesEntityBase
+    {
+    
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public SETrainningEffectSurveyStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 截止时间
+        /// </summary>
+        public DateTime? END_TIME { get; set; }
+
+        /// <summary>
+        /// 发布方式
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// 结果
+        /// </summary>
+        public List<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS> Nav_ResultList { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace NORNEZA.MS.Domain.Entities.SE
+{
+    /// <summary>
+    /// T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS
+    /// </summary>
+    public class T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS : MesEntityBase
+    {
+    
+
+        /// <summary>
+        /// 调查
+        /// </summary>
+        public Guid SURVEY_ID { get; set; }
+
+        /// <summary>
+        /// 调查
+        /// </summary>
+        [ForeignKey(nameof(SURVEY_ID))]
+        public T_SE_TRAINING_EFFECT_EVALUATION_SURVEY Nav_Survey { get; set; }
+
+        /// <summary>
+        /// 调查题目
+        /// </summary>
+        public Guid? SUBJECT_ID { get; set; }
+
+        /// <summary>
+        /// 调查题目
+        /// </summary>
+        [ForeignKey(nameof(SUBJECT_ID))]
+        public T_SE_TRAINING_SURVEY_SUBJECT Nav_Subject { get; set; }
+
+        /// <summary>
+        /// 结果
+        /// </summary>
+        public int RESULT { get; set; }
+    }
+}

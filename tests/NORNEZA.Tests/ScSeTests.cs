@@ -1,0 +1,191 @@
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.Infrastructure.EF;
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.MS.Domain.Entities.SC.SC;
+using NORNEZA.MS.Domain.Entities.SE;
+using NORNEZA.MS.Domain.Enums;
+
+namespace NORNEZA.Tests
+{
+    /// <summary>
+    /// 006's safety training (SE) and safety meeting / post (SC) jobs through the program.
+    /// </summary>
+    [Collection("Program")]
+    public class ScSeTests
+    {
+        private const string Me = "11111111-1111-1111-1111-111111111111";
+        private const string Org = "22222222-2222-2222-2222-222222222222";
+        private readonly ProgramFixture program;
+
+        public ScSeTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
+
+        private void Seed(string tenant, params object[] entities)
+        {
+            using var db = Db(tenant);
+            db.AddRange(entities);
+            db.SaveChanges();
+        }
+
+        private async Task<JObject> Ok(string tenant, string path, object body)
+        {
+            var result = await program.PostAsync(tenant, path, body);
+            Assert.True((bool)result["IsSuccessful"], path + " " + result);
+            return result;
+        }
+
+        private async Task<string> Error(string tenant, string path, object body)
+        {
+            var result = await program.PostAsync(tenant, path, body);
+            Assert.False((bool)result["IsSuccessful"], path + " " + result);
+            return (string)result["ErrorMessage"];
+        }
+
+        [Fact]
+        public async Task ConfigScoresMustAddUpToAHundredAndTheDeadlineEndsTheDay()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var id = Guid.NewGuid();
+            object Config(int single) => new { ID = id, ORG_ID = Org, S_TEST_COUNT = 10, S_TEST_SCORE = single, M_TEST_COUNT = 5, M_TEST_SCORE = 4, C_TEST_COUNT = 10, C_TEST_SCORE = 2, DEP_TRAIN_PLAN_END_TIME = "2026-03-05T08:00:00" };
+            Assert.Equal("请注意试题总分是否为100分!", await Error(tenant, "api/SE/SEConfig/FullUpdate", Config(5)));
+            await Ok(tenant, "api/SE/SEConfig/FullUpdate", Config(6));
+            using var db = Db(tenant);
+            Assert.Equal(new DateTime(2026, 3, 5, 23, 59, 59), db.Set<T_SE_SECONFIG>().Single(t => t.ID == id).DEP_TRAIN_PLAN_END_TIME);
+        }
+
+        [Fact]
+        public async Task DepartmentTrainPlanIsSavedWithDetailsAndContentsThenSentForApproval()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var department = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", ORG_ID = Guid.Parse(Org) }, new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = department, ORG_ID = Guid.Parse(Org) });
+            var plan = Guid.NewGuid();
+            object Detail() { var d = Guid.NewGuid(); return new { ID = d, ORG_ID = Org, Nav_DepTrainPlanContent = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, DEP_TRAIN_PLAN_DETAIL_ID = d }, new { ID = Guid.NewGuid(), ORG_ID = Org, DEP_TRAIN_PLAN_DETAIL_ID = d } } }; }
+            object Plan(int status, string publish) => new { ID = plan, ORG_ID = Org, STATUS = status, PUBLISH = publish, LAUNCH_USER_ID = Guid.Empty, LAUNCH_DEPARTMENT_ID = Guid.Empty, Nav_DepTrainPlanDetail = new[] { Detail(), Detail() } };
+            Assert.Equal("当前状态数据不可编辑", await Error(tenant, "api/SE/SEDepTrainPlan/FullUpdate", Plan(10, null)));
+            await Ok(tenant, "api/SE/SEDepTrainPlan/FullUpdate", Plan(0, null));
+            using (var db = Db(tenant))
+            {
+                var saved = db.Set<T_SE_DEP_TRAIN_PLAN>().Single(t => t.ID == plan);
+                Assert.Equal(Guid.Parse(Me), saved.LAUNCH_USER_ID);
+                Assert.Equal(department, saved.LAUNCH_DEPARTMENT_ID);
+                Assert.Equal(DateTime.Now.Year, saved.PLAN_YEAR);
+                Assert.Equal(2, db.Set<T_SE_DEP_TRAIN_PLAN_DETAIL>().Count(t => t.DEP_TRAIN_PLAN_ID == plan));
+                Assert.Equal(4, db.Set<T_SE_DEP_TRAIN_PLAN_CONTENT>().Count());
+            }
+            await Ok(tenant, "api/SE/SEDepTrainPlan/FullUpdate", Plan(0, "SaveAndNotify"));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(PFStandardStatus.Audited, db.Set<T_SE_DEP_TRAIN_PLAN>().Single(t => t.ID == plan).STATUS);
+                Assert.Single(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == plan));
+            }
+            // a submitted plan is no longer editable
+            Assert.Equal("当前状态数据不可编辑", await Error(tenant, "api/SE/SEDepTrainPlan/FullUpdate", Plan(0, null)));
+        }
+
+        [Fact]
+        public async Task EffectSurveyIsFilledOnceBeforeItsEndTime()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var survey = Guid.NewGuid();
+            var task = Guid.NewGuid();
+            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = task, ORG_ID = Guid.Parse(Org), USER_ID = Guid.Parse(Me), SOURCE_DATA_ID = survey, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            object Survey(string end, int status, string publish, bool results = true) => new
+            {
+                ID = survey, ORG_ID = Org, END_TIME = end, STATUS = status, PUBLISH = publish, TaskID = task,
+                Nav_ResultList = results ? new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, RESULT = 4 }, new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, RESULT = 5 } } : null,
+            };
+            var later = DateTime.Now.AddDays(1).ToString("s");
+            Assert.Equal("调查时间已到，待办关闭！", await Error(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(DateTime.Now.AddDays(-1).ToString("s"), 0, null)));
+            Assert.Equal("培训效果评估调查表结果不可为空", await Error(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(later, 0, "SaveAndNotify", false)));
+            await Ok(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(later, 0, "SaveAndNotify"));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(SETrainningEffectSurveyStatus.FILLOUTED, db.Set<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY>().Single(t => t.ID == survey).STATUS);
+                Assert.Equal(9, db.Set<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS>().Where(t => t.SURVEY_ID == survey).Sum(t => t.RESULT));
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == task).TASK_DT);
+            }
+            Assert.Equal("调查已完成，不可重复提交", await Error(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(later, 1, "SaveAndNotify")));
+        }
+
+        [Fact]
+        public async Task DocumentLibraryIsSavedWithDetailsAndTheirFiles()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var library = Guid.NewGuid();
+            object Detail() { var d = Guid.NewGuid(); return new { ID = d, ORG_ID = Org, DOCUMENT_LIBRARY_ID = library, Nav_Files = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, DOCUMENT_LIBRARY_DETAIL_ID = d } } }; }
+            Assert.False((bool)(await program.PostAsync(tenant, "api/SC/SCDocumentLibrary/FullUpdate", new { ID = library, ORG_ID = Org, NAME = "Rules" }))["IsSuccessful"]);
+            await Ok(tenant, "api/SC/SCDocumentLibrary/FullUpdate", new { ID = library, ORG_ID = Org, NAME = "Rules", Nav_Details = new[] { Detail(), Detail() } });
+            using var db = Db(tenant);
+            Assert.Equal("Rules", db.Set<T_SC_DOCUMENT_LIBRARY>().Single(t => t.ID == library).NAME);
+            var details = db.Set<T_SC_DOCUMENT_LIBRARY_DETAIL>().Where(t => t.DOCUMENT_LIBRARY_ID == library).Select(t => t.ID).ToList();
+            Assert.Equal(2, details.Count);
+            Assert.Equal(2, db.Set<T_SC_DOCUMENT_LIBRARY_DETAIL_FILE>().Count(t => details.Contains(t.DOCUMENT_LIBRARY_DETAIL_ID)));
+        }
+
+        [Fact]
+        public async Task MeetingPlanSetNeedsItsTriggerDayAndKeepsItsDepartments()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var deps = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Guid.Parse(Org) }).ToArray());
+            var set = Guid.NewGuid();
+            object Set(BSPLANCHECKFREQUENCYEnum frequency, int? week, int? day) => new
+            {
+                ID = set, ORG_ID = Org, PLANCHECKFREQUENCY = frequency, WEEKDATA = week, DATA = day,
+                Nav_ListSetDepartment = deps.Select(d => new { ID = Guid.NewGuid(), ORG_ID = Org, PLAN_SET_ID = set, DEPARTMENT_ID = d, Nav_Department = new { ID = d, NAME = "D" } }).ToArray(),
+            };
+            Assert.Equal("请选择触发星期", await Error(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set(BSPLANCHECKFREQUENCYEnum.Week, null, null)));
+            Assert.Equal("请选择日", await Error(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set(BSPLANCHECKFREQUENCYEnum.Quarter, 2, null)));
+            await Ok(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set(BSPLANCHECKFREQUENCYEnum.Month, null, 15));
+            using var db = Db(tenant);
+            Assert.Equal(15, db.Set<T_SC_MT_PLAN_SET>().Single(t => t.ID == set).DATA);
+            Assert.Equal(2, db.Set<T_SC_MT_PLAN_SET_DEPARTMENT>().Count(t => t.PLAN_SET_ID == set));
+        }
+
+        [Fact]
+        public async Task MeetingContentIsCheckedAndNotRepeated()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var name = Guid.NewGuid();
+            Seed(tenant, new T_SC_MT_CONTENT_NAME { ID = name, NAME = "Safety", MEETINGTYPE = SCMEETINGTYPE.ORDINARY, ORG_ID = Guid.Parse(Org) });
+            object Content(Guid id, int type, string title) => new
+            {
+                ID = id, ORG_ID = Org, MEETINGTYPE = 1, CONTENTNAME_ID = name, CHECKTYPE = type, TITLE = title,
+                Nav_ListContentDeal = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, CONTENT_ID = id, CONTENTDETAIL = "Yes" }, new { ID = Guid.NewGuid(), ORG_ID = Org, CONTENT_ID = id, CONTENTDETAIL = "No" } },
+            };
+            var first = Guid.NewGuid();
+            Assert.Equal("请选择题型！", await Error(tenant, "api/SC/SCMTContent/FullUpdate", Content(first, 0, "Q")));
+            await Ok(tenant, "api/SC/SCMTContent/FullUpdate", Content(first, 1, "Q"));
+            using (var db = Db(tenant))
+                Assert.Equal(2, db.Set<T_SC_MT_CONTENT_DEAL>().Count(t => t.CONTENT_ID == first));
+            Assert.Equal("会议意见基础库不能重复！", await Error(tenant, "api/SC/SCMTContent/FullUpdate", Content(Guid.NewGuid(), 1, "Q")));
+            await Ok(tenant, "api/SC/SCMTContent/FullUpdate", Content(Guid.NewGuid(), 2, "Q"));
+        }
+
+        [Fact]
+        public async Task PostIsSavedWithDepartmentLinksAndTheirChildPosts()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var deps = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Guid.Parse(Org) }).ToArray());
+            var post = Guid.NewGuid();
+            object Link(Guid dep) { var l = Guid.NewGuid(); return new { ID = l, DEPARTMENT_ID = dep, Nav_Posts = new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = dep } } }; }
+            await Ok(tenant, "api/SC/Post/FullUpdate", new { ID = post, ORG_ID = Org, NAME = "Operator", Nav_Depts = deps.Select(Link).ToArray() });
+            using var db = Db(tenant);
+            var saved = db.Set<T_SC_POST>().Single(t => t.ID == post);
+            Assert.StartsWith(DateTime.Now.ToString("yyyyMMdd"), saved.CODE);
+            var links = db.Set<T_SC_DEPARTMENT_POST>().Where(t => t.POST_ID == post).Select(t => t.ID).ToList();
+            Assert.Equal(2, links.Count);
+            Assert.Equal(2, db.Set<T_SC_DEPARTMENT_POST>().Count(t => t.DEPT_ID != null && links.Contains(t.DEPT_ID.Value)));
+        }
+    }
+}
