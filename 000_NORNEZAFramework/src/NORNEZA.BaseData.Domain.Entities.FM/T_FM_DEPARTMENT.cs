@@ -4,7 +4,7 @@ using NORNEZA.Infrastructure.Core;
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
     /// <summary>
-    /// 【DEPARTMENT】
+    /// 【部门】
     /// </summary>
     public class T_FM_DEPARTMENT : TreeEntityBase<T_FM_DEPARTMENT>
     {
@@ -48,10 +48,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// CODE
         /// </summary>
         public string CODE { get; set; }
-
-
-
-
 
         /// <summary>
         /// 排序

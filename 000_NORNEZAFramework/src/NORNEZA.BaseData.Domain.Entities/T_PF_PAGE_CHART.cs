@@ -5,11 +5,10 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_PAGE_CHART
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_PAGE_CHART : MesEntityBase
     {
         public string LABEL { get; set; }
-
-
 
         public Guid? PAGE_FORM_ID { get; set; }
     }

@@ -1,29 +1,15 @@
 using System.ComponentModel;
 using System.Reflection;
-using Microsoft.AspNetCore.Http;
 using NORNEZA.Infrastructure.Core;
+using Microsoft.AspNetCore.Http;
 
 namespace NORNEZA.Utility
 {
     /// <summary>
-    /// 数据辅助：枚举、实体类型、请求来源
+    /// 数据辅助：枚举
     /// </summary>
     public static class DataHelper
     {
-        /// <summary>
-        /// 枚举的整数值
-        /// </summary>
-        public static int GetInt(Enum value) => Convert.ToInt32(value);
-
-        /// <summary>
-        /// 请求的客户端类型：请求头 RequestType 的整数值（2 为移动端），无则为 0
-        /// </summary>
-        public static int GetRequestType(IHeaderDictionary headers)
-        {
-            int.TryParse(headers?["RequestType"].ToString(), out var type);
-            return type;
-        }
-
         /// <summary>
         /// 程序中的枚举类型（项目自己的命名空间）
         /// </summary>
@@ -41,13 +27,29 @@ namespace NORNEZA.Utility
         /// <summary>
         /// 枚举名称对应的取值串：值:名称，以逗号分隔；未知枚举为 null
         /// </summary>
-        public static string EnumToString(string name)
+        public static string EnumToString(this string name)
         {
             var type = FindEnum(name);
             if (type == null)
                 return null;
             return string.Join(",", Enum.GetNames(type).Select(n => Convert.ToInt32(Enum.Parse(type, n)) + ":" + Label(type, n)));
         }
+
+        /// <summary>
+        /// 枚举的整数值
+        /// </summary>
+        public static int GetInt(Enum value) => Convert.ToInt32(value);
+
+
+        /// <summary>
+        /// 请求的客户端类型：请求头 RequestType 的整数值（2 为移动端），无则为 0
+        /// </summary>
+        public static int GetRequestType(IHeaderDictionary headers)
+        {
+            int.TryParse(headers?["RequestType"].ToString(), out var type);
+            return type;
+        }
+
 
         /// <summary>
         /// 枚举名称对应的键值；未知枚举为空列表
@@ -59,6 +61,7 @@ namespace NORNEZA.Utility
                 return new List<EnumsResult>();
             return Enum.GetNames(type).Select(n => new EnumsResult { NAME = Label(type, n), ID = Convert.ToInt32(Enum.Parse(type, n)) }).ToList();
         }
+
 
         /// <summary>
         /// 所有枚举及其选项
@@ -74,6 +77,7 @@ namespace NORNEZA.Utility
                 return info;
             }).ToList();
         }
+
 
         /// <summary>
         /// 实体名称对应的实体类型；无则为 null

@@ -54,7 +54,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     List<T_FM_DEPARTMENT_SCHEDULING_DETAIL> shiftDetailList = new List<T_FM_DEPARTMENT_SCHEDULING_DETAIL>();//部门排班明细
                     List<ControlNodelModel> options = new List<ControlNodelModel>();
                     BaseFilter info = new BaseFilter(filter.OrgId);
-                    info.Order = DbOrder.ASC;
+                    info.Order = DbOrder.Asc;
                     info.Level = -1;
                     info.IsParentData = false;
                     info.SelectField = new string[] { "ID" };
@@ -78,12 +78,12 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 
                         BasePageFilter basePageFilter = new BasePageFilter(1, sh.CYCLE);
                         basePageFilter.OrgId = filter.OrgId;
-                        basePageFilter.Order = DbOrder.DESC;
+                        basePageFilter.Order = DbOrder.Desc;
                         basePageFilter.Sort = "DATE_TIME";
                         // Reads up to CYCLE of this setting's most recent schedule rows dated
                         // before CURR_TIME, newest first, so the rotation can resume where the
                         // previous run stopped.
-                        var shfitLastModel = GetOrderPageEntities<T_FM_DEPARTMENT_SCHEDULING>(s => s.DEPARTMENT_CALENDAR_CONFIG_ID == sh.ID && s.DATE_TIME < sh.CURR_TIME && s.TEAM_ID == fristTeam.ID, basePageFilter);
+                        var shfitLastModel = GetOrderPageEntities<T_FM_DEPARTMENT_SCHEDULING>(s => s.DEPARTMENT_CALENDAR_CONFIG_ID == sh.ID && s.DATE_TIME < sh.CURR_TIME && s.TEAM_ID == fristTeam.TEAM_ID, basePageFilter);
                         //前一日的班次romve出的班次
                         var num = 0;
                         var firstNum = 0;
