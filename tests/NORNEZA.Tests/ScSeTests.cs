@@ -187,5 +187,84 @@ namespace NORNEZA.Tests
             Assert.Equal(2, links.Count);
             Assert.Equal(2, db.Set<T_SC_DEPARTMENT_POST>().Count(t => t.DEPT_ID != null && links.Contains(t.DEPT_ID.Value)));
         }
+    
+
+        [Fact]
+        public async Task ThreeLevelEducationGoesFromCardToCompanyThenWorkshopRecordAndSignIn()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), trainee = Guid.NewGuid(), officer = Guid.NewGuid(), depOfficer = Guid.NewGuid(), head = Guid.NewGuid();
+            Guid roleSafety = Guid.NewGuid(), roleDep = Guid.NewGuid(), roleHead = Guid.NewGuid(), person = Guid.NewGuid();
+            Guid card = Guid.NewGuid(), company = Guid.NewGuid(), workshop = Guid.NewGuid(), task = Guid.NewGuid();
+            Seed(tenant,
+                new T_PF_APPROVAL_ROLE { ID = roleSafety, NAME = "安环部安全员", ORG_ID = org }, new T_PF_APPROVAL_ROLE { ID = roleDep, NAME = "部门安全员", ORG_ID = org },
+                new T_PF_APPROVAL_ROLE { ID = roleHead, NAME = "安环部负责人", ORG_ID = org },
+                new T_FM_DEPARTMENT { ID = dep, NAME = "Office", DEPARTMENT_TYPE = 0, ORG_ID = org },
+                new T_FM_PERSON { ID = person, NAME = "Trainee", ORG_ID = org },
+                new T_FM_USER { ID = trainee, NAME = "Trainee", DEPARTMENT_ID = dep, PERSON_ID = person, ID_CARD = "110101199001011234", ENTRYTIME = DateTime.Today.AddDays(-3), ORG_ID = org },
+                new T_FM_USER { ID = officer, NAME = "Officer", APPROVE_ROLE_ID = roleSafety, DEPARTMENT_ID = dep, ORG_ID = org },
+                new T_FM_USER { ID = depOfficer, NAME = "DepOfficer", APPROVE_ROLE_ID = roleDep, DEPARTMENT_ID = dep, ORG_ID = org },
+                new T_FM_USER { ID = head, NAME = "Head", APPROVE_ROLE_ID = roleHead, DEPARTMENT_ID = dep, ORG_ID = org },
+                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, ORG_ID = org },
+                new T_SE_THREE_LEVEL_SAFE_CONTENT { ID = company, THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.公司级, ORG_ID = org },
+                new T_SE_THREE_LEVEL_SAFE_CONTENT { ID = workshop, THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.车间级, ORG_ID = org });
+            object Card(string idCard, string publish) => new { ID = card, ORG_ID = Org, USER_ID = trainee, ID_CARD_NUMBER = idCard, IN_TIME = DateTime.Today.AddDays(-3), PUBLISH = publish, STATUS = 0, Nav_TrainRecordList = new object[0] };
+            Assert.Equal("身份证号码不足18位", await Error(tenant, "api/SE/SEThreeLevelSafeEduCard/FullUpdate", Card("1101", "SaveAndNotify")));
+            await Ok(tenant, "api/SE/SEThreeLevelSafeEduCard/FullUpdate", Card("110101199001011234", "SaveAndNotify"));
+            Guid first;
+            using (var db = Db(tenant))
+            {
+                var saved = db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card);
+                Assert.Equal(SEThreeLevelSafeTrainStatus.公司级, saved.STATUS);
+                Assert.Equal(dep, saved.DEPARTMENT_ID);
+                var record = db.Set<T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD>().Single(t => t.EDU_CARD_ID == card);
+                Assert.Equal(company, record.CONTENT_ID);
+                first = record.ID;
+                Assert.Equal(officer, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == first).USER_ID);
+            }
+            // the company-level record is signed: the workshop-level one goes to the department's safety officer
+            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = task, ORG_ID = org, USER_ID = officer, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            object Record(string hours) => new { ID = first, ORG_ID = Org, EDU_CARD_ID = card, CONTENT_ID = company, THREE_LEVEL_SAFE_TRAIN_TYPE = 1, TRAINNING_TIME = hours, START_TIME = DateTime.Today.ToString("s"), END_TIME = DateTime.Today.ToString("s"), PUBLISH = "SaveAndNotify", TaskID = task };
+            Assert.Equal("学时不能为0!", await Error(tenant, "api/SE/SEThreeLevelSafeTrainRecord/FullUpdate", Record("0")));
+            await Ok(tenant, "api/SE/SEThreeLevelSafeTrainRecord/FullUpdate", Record("8"));
+            Guid second;
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(SEThreeLevelSafeTrainStatus.车间级, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
+                var next = db.Set<T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD>().Single(t => t.EDU_CARD_ID == card && t.ID != first);
+                Assert.Equal(workshop, next.CONTENT_ID);
+                second = next.ID;
+                Assert.Equal(depOfficer, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == second).USER_ID);
+                Assert.Contains(trainee, db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == first).Select(t => t.USER_ID).ToList());
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == task).TASK_DT);
+            }
+            // signing in: while a record waits, the card stays; when none waits, the card is complete and goes to the head
+            var signTask = Guid.NewGuid();
+            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = signTask, ORG_ID = org, USER_ID = trainee, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            await Ok(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = first.ToString(), Parameter2 = signTask.ToString() });
+            using (var db = Db(tenant))
+                Assert.Equal(SEThreeLevelSafeTrainStatus.车间级, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
+            await Ok(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = second.ToString(), Parameter2 = signTask.ToString() });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(SEThreeLevelSafeTrainStatus.完成, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
+                Assert.Equal(head, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == card).USER_ID);
+            }
+            // the head approves: the card is confirmed and the task closed
+            var approveTask = NewTask(tenant, org, head);
+            await Ok(tenant, "api/SE/SEThreeLevelSafeEduCard/Approve", new { Parameter1 = card.ToString(), Parameter2 = approveTask.ToString() });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(SEThreeLevelSafeTrainStatus.BackConfirm, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == approveTask).TASK_DT);
+            }
+        }
+
+        private Guid NewTask(string tenant, Guid org, Guid user)
+        {
+            var id = Guid.NewGuid();
+            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = id, ORG_ID = org, USER_ID = user, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            return id;
+        }
     }
 }

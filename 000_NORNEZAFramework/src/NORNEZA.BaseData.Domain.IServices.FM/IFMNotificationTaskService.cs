@@ -70,6 +70,12 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
 
 
         /// <summary>
+        /// 生成个人待办（不保存），待办打开的表单为 workflowTodo，类型为 1
+        /// </summary>
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, string workflowTodo);
+
+
+        /// <summary>
         /// 取待办并置为完成，改其打开的表单（不保存）
         /// </summary>
         /// <summary>

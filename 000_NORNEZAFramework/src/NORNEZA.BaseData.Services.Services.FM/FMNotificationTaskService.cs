@@ -34,6 +34,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
             commonService.Commit();
         }
 
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, string workflowTodo)
+            => InsertUserNoticeTaskModel(title, sourceDataId, orgId, userId, userName, startTime, endTime, 1, workflowTodo);
+
         public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string title, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string sourceFormCode = null)
         {
             return new T_FM_NOTIFICATION_TASK

@@ -12,5 +12,16 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_THREE_LEVEL_SAFE_CONTENT : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训级别
+        /// </summary>
+        public SEThreeLevelSafeTrainStatus THREE_LEVEL_SAFE_TRAIN_TYPE { get; set; }
+
+        /// <summary>
+        /// 培训内容
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

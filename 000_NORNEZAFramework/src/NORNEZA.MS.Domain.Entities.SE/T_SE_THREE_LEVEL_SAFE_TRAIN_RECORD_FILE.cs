@@ -12,5 +12,22 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD_FILE : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        public Guid TRAIN_RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        [ForeignKey(nameof(TRAIN_RECORD_ID))]
+        public T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD Nav_TrainRecord { get; set; }
+
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
     }
 }

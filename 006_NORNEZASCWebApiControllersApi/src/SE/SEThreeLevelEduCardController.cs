@@ -85,11 +85,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                         ID = Guid.NewGuid(),
                         EDU_CARD_ID = entity.ID,
                         ORG_ID = entity.ORG_ID,
-                        THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainType.TrainRecord,
+                        THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.TrainRecord,
                     };
                     entity.STATUS = entity.STATUS + 1;
-                    next_train_record.THREE_LEVEL_SAFE_TRAIN_TYPE = (SEThreeLevelSafeTrainType)DataHelper.GetInt(entity.STATUS);
-                    var next_content = GetEntity<T_SE_THREE_LEVEL_SAFE_CONTENT>(t => t.THREE_LEVEL_SAFE_TRAIN_TYPE == (SEThreeLevelSafeTrainType)DataHelper.GetInt(entity.STATUS));
+                    next_train_record.THREE_LEVEL_SAFE_TRAIN_TYPE = (SEThreeLevelSafeTrainStatus)DataHelper.GetInt(entity.STATUS);
+                    var next_content = GetEntity<T_SE_THREE_LEVEL_SAFE_CONTENT>(t => t.THREE_LEVEL_SAFE_TRAIN_TYPE == (SEThreeLevelSafeTrainStatus)DataHelper.GetInt(entity.STATUS));
                     next_train_record.CONTENT_ID = next_content.ID;
                     //发送通知
                     if (nextAccepter == null)

@@ -171,7 +171,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     else
                     {
                         // 学习内容
-                        var content = GetEntity<T_SE_THREE_LEVEL_SAFE_CONTENT>(t => t.THREE_LEVEL_SAFE_TRAIN_TYPE == (SEThreeLevelSafeTrainType)eduCard.STATUS);
+                        var content = GetEntity<T_SE_THREE_LEVEL_SAFE_CONTENT>(t => t.THREE_LEVEL_SAFE_TRAIN_TYPE == (SEThreeLevelSafeTrainStatus)eduCard.STATUS);
                         if (content == null)
                         {
                             throw new Exception("请配置三级安全教育培训内容!");
@@ -199,7 +199,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 
 
                     }
-                    finishNotice = NotificationTaskService.GetTaskFinishModel(entity.TaskID, workflowTodo: "SE015_SHOWPRINT");
+                    finishNotice = NotificationTaskService.GetTaskFinishModel(entity.TaskID, formCode: "SE015_SHOWPRINT");
                 }
 
                 UnifiedCommit(() =>
@@ -252,7 +252,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 
                 eduCard = GetEntity<T_SE_THREE_LEVEL_SAFE_EDU_CARD>(eduRecord.EDU_CARD_ID, "Nav_User", "Nav_TrainRecordList");
 
-                var finishNum = eduCard.Nav_TrainRecordList.Count(t => t.STATUS == SEThreeLevelSafeTrainRecordStatus.待签到);
+                // 刚签到的记录在卡片的列表里仍是读出时的状态，不计入
+                var finishNum = eduCard.Nav_TrainRecordList.Count(t => t.ID != eduRecord.ID && t.STATUS == SEThreeLevelSafeTrainRecordStatus.待签到);
 
                 if (finishNum == 0)
                 {

@@ -1,0 +1,16 @@
+using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
+using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace NORNEZA.MS.Domain.Entities.SE
+{
+    /// <summary>
+    /// T_SE_TRAIN_SURVEY_JOIN_DEPARTMENT
+    /// </summary>
+    public class T_SE_TRAIN_SURVEY_JOIN_DEPARTMENT : MesEntityBase
+    {
+    }
+}
