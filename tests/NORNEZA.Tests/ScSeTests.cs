@@ -266,5 +266,55 @@ namespace NORNEZA.Tests
             Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = id, ORG_ID = org, USER_ID = user, TASK_ENDDT = DateTime.Now.AddDays(1) });
             return id;
         }
+    
+
+        [Fact]
+        public async Task TrainNotifyIsSentToItsPeopleWhoConfirmUntilTheRecordIsDue()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), post = Guid.NewGuid(), person = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), notify = Guid.NewGuid(), point = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Office", ORG_ID = org }, new T_FM_USER_POST { ID = post, NAME = "Clerk", ORG_ID = org },
+                new T_FM_PERSON { ID = person, NAME = "P", POST_ID = post, ORG_ID = org },
+                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
+                new T_FM_USER { ID = a, NAME = "A", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
+                new T_FM_USER { ID = b, NAME = "B", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
+                new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
+            object Person(Guid user) => new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = notify, USER_ID = user };
+            object Notify(params Guid[] users) => new
+            {
+                ID = notify, ORG_ID = Org, NAME = "Fire drill", HOURS = 2, CREATE_NOTIFY_RECORD = true, RECORD_USER_ID = Me, PUBLISH = "SaveAndNotify",
+                Nav_TrainContentList = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = notify, POINT_ID = point } },
+                Nav_TrainUserList = users.Select(Person).ToArray(),
+            };
+            Assert.Equal("人员:A 重复!", await Error(tenant, "api/SE/SETrainNotify/FullUpdate", Notify(a, a, b)));
+            await Ok(tenant, "api/SE/SETrainNotify/FullUpdate", Notify(Guid.Parse(Me), a, b));
+            using (var db = Db(tenant))
+            {
+                var saved = db.Set<T_SE_TRAIN_NOTIFY>().Single(t => t.ID == notify);
+                Assert.Equal(SETrainNotifyStatus.NotAttend, saved.STATUS);
+                Assert.Equal(dep, saved.LAUNCH_DEPARTMENT_ID);
+                var people = db.Set<T_SE_TRAIN_NOTIFY_PERSONS>().Where(t => t.NOTIFY_ID == notify).ToList();
+                Assert.Equal(3, people.Count);
+                Assert.All(people, t => Assert.Equal("Clerk", t.POST_NAME));
+                Assert.Equal(SETrainYesNoEnum.Yes, people.Single(t => t.USER_ID == Guid.Parse(Me)).IS_LEAVE);
+                Assert.Equal(new[] { a, b }.OrderBy(t => t), db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == notify).Select(t => t.USER_ID).ToList().OrderBy(t => t));
+            }
+            Assert.Equal("通知发送，不可更改", await Error(tenant, "api/SE/SETrainNotify/FullUpdate", new { ID = notify, ORG_ID = Org, STATUS = 1, Nav_TrainContentList = new object[0], Nav_TrainUserList = new object[0] }));
+            // A confirms, B's time runs out: nobody is left and the notify waits for its record
+            var taskA = NewTask(tenant, org, a);
+            await Ok(tenant, "api/SE/SETrainNotify/TrainPersonStatus", new { NOTIFY_ID = notify, USER_ID = a, IS_LEAVE = 1, LEAVE_REASON = "", TaskID = taskA });
+            using (var db = Db(tenant))
+                Assert.Equal(SETrainNotifyStatus.NotAttend, db.Set<T_SE_TRAIN_NOTIFY>().Single(t => t.ID == notify).STATUS);
+            await Ok(tenant, "api/SE/SETrainNotify/overTimeSign", new { NOTIFY_ID = notify, USER_ID = b, TaskID = NewTask(tenant, org, b) });
+            await Ok(tenant, "api/SE/SETrainNotify/TrainPersonStatus", new { NOTIFY_ID = notify, USER_ID = a, IS_LEAVE = 1, LEAVE_REASON = "", TaskID = NewTask(tenant, org, a) });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(SETrainNotifyStatus.NotRecord, db.Set<T_SE_TRAIN_NOTIFY>().Single(t => t.ID == notify).STATUS);
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == taskA).TASK_DT);
+            }
+            var got = await Ok(tenant, "api/SE/SETrainNotify/Get", new { Parameter1 = notify.ToString(), OrgId = Org });
+            Assert.Equal(3, ((JArray)got["Data"]["mainNotify"]["Nav_TrainUserList"]).Count);
+            Assert.Equal("Fire", (string)got["Data"]["mainNotify"]["Nav_TrainContentList"][0]["Nav_Point"]["NAME"]);
+        }
     }
 }

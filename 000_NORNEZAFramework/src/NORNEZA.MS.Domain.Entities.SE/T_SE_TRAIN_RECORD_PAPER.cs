@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
@@ -12,5 +13,17 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TRAIN_RECORD_PAPER : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        public Guid RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        [ForeignKey(nameof(RECORD_ID))]
+        public T_SE_TRAIN_RECORD Nav_Record { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
@@ -12,5 +13,28 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TRAIN_RECORD_USER : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        public Guid RECORD_ID { get; set; }
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        [ForeignKey(nameof(RECORD_ID))]
+        public T_SE_TRAIN_RECORD Nav_Record { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        [ForeignKey(nameof(USER_ID))]
+        public T_FM_USER Nav_User { get; set; }
     }
 }
