@@ -316,5 +316,51 @@ namespace NORNEZA.Tests
             Assert.Equal(3, ((JArray)got["Data"]["mainNotify"]["Nav_TrainUserList"]).Count);
             Assert.Equal("Fire", (string)got["Data"]["mainNotify"]["Nav_TrainContentList"][0]["Nav_Point"]["NAME"]);
         }
+    
+
+        [Fact]
+        public async Task YearTrainPlanIsDraftedThenArchivedSendingThisMonthsNotices()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), role = Guid.NewGuid(), owner = Guid.NewGuid(), check = Guid.NewGuid(), point = Guid.NewGuid(), plan = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Safety", ORG_ID = org }, new T_PF_APPROVAL_ROLE { ID = role, NAME = "安环部负责人", ORG_ID = org },
+                new T_FM_USER { ID = owner, NAME = "Owner", DEPARTMENT_ID = dep, APPROVE_ROLE_ID = role, ORG_ID = org },
+                new T_SE_TRAIN_CHECK_TYPE_ENUM { ID = check, NAME = "Exam", ORG_ID = org }, new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
+            Guid nowId = Guid.NewGuid(), laterId = Guid.NewGuid();
+            object Detail(Guid id, string name, int month)
+            {
+                return new
+                {
+                    ID = id, ORG_ID = Org, YEAR_TRAIN_PLAN_ID = plan, NAME = name, MOON = month, SEND = 0, RESPONSIBILITY_DEP_ID = dep, RESPONSIBILITY_USER_ID = owner, CHECK_TYPE_ID = check,
+                    Nav_YearTrainPlanContent = new[] { new { ID = id, ORG_ID = Org, YEAR_TRAIN_PLAN_DETAIL_ID = id, CONTENT_ID = point } },
+                };
+            }
+            var month = DateTime.Now.Month;
+            object Plan(int status, string publish) => new
+            {
+                ID = plan, ORG_ID = Org, STATUS = status, PUBLISH = publish,
+                Nav_YearTrainPlanDepartment = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, YEAR_TRAIN_PLAN_ID = plan, DEPARTMENT_ID = dep } },
+                Nav_YearTrainPlanDetail = new[] { Detail(nowId, "Now", month), Detail(laterId, "Later", month % 12 + 1) },
+                Nav_Files = new object[0],
+            };
+            Assert.Equal("当前状态数据不可编辑", await Error(tenant, "api/SE/SEYearTrainPlan/FullUpdate", Plan((int)PFStandardStatus.Archived, null)));
+            await Ok(tenant, "api/SE/SEYearTrainPlan/FullUpdate", Plan(0, null));
+            var got = await Ok(tenant, "api/SE/SEYearTrainPlan/Get", new { Keyword = plan.ToString(), OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Value = plan.ToString() } } } });
+            Assert.Equal(2, ((JArray)got["Data"]["Nav_YearTrainPlanDetail"]).Count);
+            Assert.Equal("Fire", (string)got["Data"]["Nav_YearTrainPlanDetail"][0]["Nav_YearTrainPlanContent"][0]["Nav_TestEnumPoint"]["NAME"]);
+            using (var db = Db(tenant))
+                Assert.Empty(db.Set<T_SE_TRAIN_NOTIFY>());
+            await Ok(tenant, "api/SE/SEYearTrainPlan/FullUpdate", Plan(0, "SaveAndNotify"));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(PFStandardStatus.Archived, db.Set<T_SE_YEAR_TRAIN_PLAN>().Single(t => t.ID == plan).STATUS);
+                var notify = db.Set<T_SE_TRAIN_NOTIFY>().Single();
+                Assert.Equal("Now", notify.NAME);
+                Assert.Equal(owner, notify.RECORD_USER_ID);
+                Assert.Equal(point, db.Set<T_SE_TRAIN_NOTIFY_CONTENT_REL>().Single(t => t.NOTIFY_ID == notify.ID).POINT_ID);
+                Assert.Equal(owner, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == notify.ID).USER_ID);
+                Assert.Equal(1, db.Set<T_SE_YEAR_TRAIN_PLAN_DETAIL>().Single(t => t.NAME == "Now").SEND);
+            }
+        }
     }
 }

@@ -37,6 +37,17 @@ namespace NORNEZA.Infrastructure.Api
             => WitEntity<T>(expression, filter);
 
         /// <summary>
+        /// 查询单条，另带导航 includes（加入过滤条件的 Include）
+        /// </summary>
+        protected JsonActionResult<T> WitEntity(Expression<Func<T, bool>> expression, KeywordFilter filter, params string[] includes)
+        {
+            filter ??= new KeywordFilter();
+            foreach (var include in includes.Where(i => !filter.Include.Contains(i)))
+                filter.Include.Add(include);
+            return WitEntity<T>(expression, filter);
+        }
+
+        /// <summary>
         /// 仅按过滤条件查询（无附加表达式）
         /// </summary>
         protected JsonActionResult<IEnumerable<T>> WitEntities(KeywordFilter filter)

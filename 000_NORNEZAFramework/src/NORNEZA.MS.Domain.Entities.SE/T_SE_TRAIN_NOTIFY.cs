@@ -61,23 +61,23 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// <summary>
         /// 培训类型
         /// </summary>
-        public Guid? TRAIN_TYPE_ID { get; set; }
+        public Guid? TRAIN_TYPE { get; set; }
 
         /// <summary>
         /// 培训类型
         /// </summary>
-        [ForeignKey(nameof(TRAIN_TYPE_ID))]
+        [ForeignKey(nameof(TRAIN_TYPE))]
         public T_SE_TRAIN_TYPE_ENUM Nav_TrainType { get; set; }
 
         /// <summary>
         /// 考核方式
         /// </summary>
-        public Guid? TRAIN_CHECK_TYPE_ID { get; set; }
+        public Guid? CHECK_TYPE_ID { get; set; }
 
         /// <summary>
         /// 考核方式
         /// </summary>
-        [ForeignKey(nameof(TRAIN_CHECK_TYPE_ID))]
+        [ForeignKey(nameof(CHECK_TYPE_ID))]
         public T_SE_TRAIN_CHECK_TYPE_ENUM Nav_TrainCheckType { get; set; }
 
         /// <summary>
@@ -130,5 +130,26 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 附件
         /// </summary>
         public List<T_SE_TRAIN_NOTIFY_FILE> Nav_Files { get; set; }
+    
+
+        /// <summary>
+        /// 培训级别
+        /// </summary>
+        public BaseData.Domain.Enums.FMDepartmentType? LEVEL { get; set; }
+
+        /// <summary>
+        /// 培训地点
+        /// </summary>
+        public string TRAIN_ADDR { get; set; }
+
+        /// <summary>
+        /// 培训老师
+        /// </summary>
+        public string TRAIN_TEACHER { get; set; }
+
+        /// <summary>
+        /// 培训形式
+        /// </summary>
+        public string TRAIN_MODEL { get; set; }
     }
 }

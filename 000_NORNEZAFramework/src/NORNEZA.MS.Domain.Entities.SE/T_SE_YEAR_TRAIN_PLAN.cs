@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
@@ -13,5 +14,32 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_YEAR_TRAIN_PLAN : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public PFStandardStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 发布方式
+        /// </summary>
+        [NotMapped]
+        public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// 发送部门
+        /// </summary>
+        public List<T_SE_YEAR_TRAIN_PLAN_DEPARTMENT> Nav_YearTrainPlanDepartment { get; set; }
+
+        /// <summary>
+        /// 培训项
+        /// </summary>
+        public List<T_SE_YEAR_TRAIN_PLAN_DETAIL> Nav_YearTrainPlanDetail { get; set; }
+
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public List<T_SE_YEAR_TRAIN_PLAN_FILE> Nav_Files { get; set; }
     }
 }

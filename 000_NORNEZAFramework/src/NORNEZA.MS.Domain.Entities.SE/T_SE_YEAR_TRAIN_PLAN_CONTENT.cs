@@ -13,5 +13,28 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_YEAR_TRAIN_PLAN_CONTENT : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训项
+        /// </summary>
+        public Guid YEAR_TRAIN_PLAN_DETAIL_ID { get; set; }
+
+        /// <summary>
+        /// 培训项
+        /// </summary>
+        [ForeignKey(nameof(YEAR_TRAIN_PLAN_DETAIL_ID))]
+        public T_SE_YEAR_TRAIN_PLAN_DETAIL Nav_YearTrainPlanDetail { get; set; }
+
+        /// <summary>
+        /// 培训内容
+        /// </summary>
+        public Guid? CONTENT_ID { get; set; }
+
+        /// <summary>
+        /// 培训内容
+        /// </summary>
+        [ForeignKey(nameof(CONTENT_ID))]
+        public T_SE_TEST_ENUM_POINT Nav_TestEnumPoint { get; set; }
     }
 }
