@@ -362,5 +362,64 @@ namespace NORNEZA.Tests
                 Assert.Equal(1, db.Set<T_SE_YEAR_TRAIN_PLAN_DETAIL>().Single(t => t.NAME == "Now").SEND);
             }
         }
+    
+
+        [Fact]
+        public async Task TrainSurveyReachesTheDepartmentsPeopleWhoSubmitTheirDemands()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid org = Guid.Parse(Org), shop = Guid.NewGuid(), team = Guid.NewGuid(), other = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), point = Guid.NewGuid(), survey = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = shop, NAME = "Shop", DEPARTMENT_TYPE = 1, ORG_ID = org }, new T_FM_DEPARTMENT { ID = team, NAME = "Team", DEPARTMENT_TYPE = 2, PARENT_ID = shop, ORG_ID = org },
+                new T_FM_DEPARTMENT { ID = other, NAME = "Other", DEPARTMENT_TYPE = 1, ORG_ID = org },
+                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", CODE = "me", DEPARTMENT_ID = other, ORG_ID = org },
+                new T_FM_USER { ID = a, NAME = "A", CODE = "a", DEPARTMENT_ID = shop, ORG_ID = org },
+                new T_FM_USER { ID = b, NAME = "B", CODE = "b", DEPARTMENT_ID = team, ORG_ID = org },
+                new T_FM_USER { ID = Guid.NewGuid(), NAME = "Admin", CODE = "admin", DEPARTMENT_ID = team, ORG_ID = org },
+                new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
+            object Survey(string end, string publish) => new
+            {
+                ID = survey, ORG_ID = Org, STATUS = 0, END_TIME = end, PUBLISH = publish, LAUNCH_USER_ID = Guid.Empty,
+                Nav_JoinDepartment = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, DEPARTMENT_ID = shop } },
+                Nav_Points = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, POINT_ID = point } },
+            };
+            Assert.Equal("截止时间至少比发起时间要大于一天", await Error(tenant, "api/SE/SETrainSurvey/FullUpdate", Survey(DateTime.Now.AddHours(5).ToString("s"), null)));
+            await Ok(tenant, "api/SE/SETrainSurvey/FullUpdate", Survey(DateTime.Now.AddDays(3).ToString("s"), "SaveAndNotify"));
+            Guid demandA;
+            using (var db = Db(tenant))
+            {
+                var saved = db.Set<T_SE_TRAIN_SURVEY>().Single(t => t.ID == survey);
+                Assert.Equal(SETrainSurveyStatus.已发布, saved.STATUS);
+                Assert.Equal(other, saved.LAUNCH_DEPARTMENT_ID);
+                var demands = db.Set<T_SE_TRAIN_SURVEY_LIST_DEMAND>().Where(t => t.SURVEY_ID == survey).ToList();
+                Assert.Equal(new[] { a, b }.OrderBy(t => t), demands.Select(t => t.USER_ID).OrderBy(t => t));
+                demandA = demands.Single(t => t.USER_ID == a).ID;
+                Assert.Equal(a, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == demandA).USER_ID);
+            }
+            var task = NewTask(tenant, org, a);
+            object Demand(string other, params Guid[] items) => new
+            {
+                ID = demandA, ORG_ID = Org, SURVEY_ID = survey, USER_ID = a, OK = 0, OTHER = other, PUBLISH = "SaveAndNotify", TaskID = task,
+                Nav_Items = items.Select(i => new { ID = i, ORG_ID = Org, DEMAND_ID = demandA, POINT_ID = point }).ToArray(),
+            };
+            Assert.Equal("请选择需求或填写其他", await Error(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null)));
+            await Ok(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null, Guid.NewGuid(), Guid.NewGuid()));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(1, db.Set<T_SE_TRAIN_SURVEY_LIST_DEMAND>().Single(t => t.ID == demandA).OK);
+                Assert.Equal(2, db.Set<T_SE_TRAIN_SURVEY_DEMAND_ITEM>().Count(t => t.DEMAND_ID == demandA));
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == task).TASK_DT);
+            }
+            // the report is submitted only while it is being reviewed
+            var review = NewTask(tenant, org, Guid.Parse(Me));
+            Assert.Equal("当前状记不可提交审阅", await Error(tenant, "api/SE/SETrainSurvey/SubmitReport", new { Parameter1 = survey.ToString(), Parameter2 = review.ToString() }));
+            using (var db = Db(tenant))
+            {
+                db.Set<T_SE_TRAIN_SURVEY>().Single(t => t.ID == survey).STATUS = SETrainSurveyStatus.审阅中;
+                db.SaveChanges();
+            }
+            await Ok(tenant, "api/SE/SETrainSurvey/SubmitReport", new { Parameter1 = survey.ToString(), Parameter2 = review.ToString() });
+            using (var db = Db(tenant))
+                Assert.Equal(SETrainSurveyStatus.已完成, db.Set<T_SE_TRAIN_SURVEY>().Single(t => t.ID == survey).STATUS);
+        }
     }
 }
