@@ -6,7 +6,6 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities;
 using NORNEZA.MS.Domain.Entities.FO;
-using NORNEZA.MS.Domain.Entities.PF;
 using NORNEZA.Utility;
 using Autofac;
 using Autofac.Core;
@@ -20,7 +19,8 @@ using System.Collections.Generic;
 using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Linq.Expressions;
-
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {

@@ -469,5 +469,85 @@ namespace NORNEZA.Tests
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_ENGINEERING_MEASURES WHERE EVALUATION_RISK_ID = $0 AND ENGINEERING_MEASURES_ID = $1", (string)evaluated.Single()["ID"], measure));
             Assert.Equal((string)evaluated.Single()["ID"], (string)Scalar(tenant, "SELECT EVALUATE_RISK_ID FROM T_HM_EVALUATE_RESULT_RISK WHERE NAME = '泄漏'"));
         }
+
+        [Fact]
+        public async Task FilePublishIsCodedPublishedToTheDepartmentReadByAllAndDeleted()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var api = "api/HM/FilePublish/";
+            var day = DateTime.Now.ToString("yyyyMMdd");
+            Assert.Equal("RWFX" + day + "00001", (string)(await Post(tenant, api + "GetFileCode", new { OrgId = Org }))["Data"]);
+            var id = Guid.NewGuid();
+            object File(bool withArea) => new
+            {
+                ID = id, ORG_ID = Org, CODE = "RWFX" + day + "00001", PUBLISH = "SaveAndNotify",
+                Nav_Area = withArea ? new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = Dept } } : new object[0],
+            };
+            Assert.Equal("030015", (string)(await Post(tenant, api + "FullUpdate", File(false)))["ErrorMessage"]);
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", File(true)))["IsSuccessful"]);
+            Assert.Equal("RWFX" + day + "00002", (string)(await Post(tenant, api + "GetFileCode", new { OrgId = Org }))["Data"]);
+            var got = await Post(tenant, api + "GetEdit", ById(id));
+            Assert.True((bool)got["IsSuccessful"], got.ToString());
+            var edit = got["Data"];
+            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)edit["IS_PUBLISH"]);
+            Assert.Equal("安环部", (string)edit["Nav_Area"][0]["Nav_Department"]["NAME"]);
+            Assert.Equal(3, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND SOURCE_FORMCODE = 'HM123_SHOWPRINT'", id.ToString()));
+            Assert.Equal(1, (int)(await Post(tenant, api + "FullOrderPaged", new { OrgId = Org, Limit = 10 }))["TotalCount"]);
+
+            // each reader closes its task; the last one marks the file read
+            foreach (var user in new[] { UserA, UserB })
+                Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }, user))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.FMNoticeStatusEnum.HaveInHand, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
+            Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.ReadComplete, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+
+            Assert.True((bool)(await Get(tenant, api + "FullDelete?id=" + id))["IsSuccessful"]);
+            Assert.Empty((JArray)(await Post(tenant, api + "Entities", new { }))["Data"]);
+            Assert.Empty((JArray)(await Post(tenant, "api/HM/FilePublishArea/Entities", new { }))["Data"]);
+        }
+
+        [Fact]
+        public async Task EvaluateHazardAndEvaluateRiskAreSavedWithTheirMeasureRows()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var hazard = Guid.NewGuid();
+            var saved = await Post(tenant, "api/HM/EvaluateHazard/FullUpdate", new
+            {
+                ID = hazard, ORG_ID = Org, HAZARD_POSITION = "破碎机",
+                Nav_EvaluateHazardIndividualMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() }, new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() } },
+                Nav_EvaluateHazardEmergencyMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, EMERGENCY_MEASURES_ID = Guid.NewGuid() } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal("破碎机", (string)(await Post(tenant, "api/HM/EvaluateHazard/Get", ById(hazard)))["Data"]["HAZARD_POSITION"]);
+            Assert.Equal(2, ((JArray)(await Post(tenant, "api/HM/EvaluateHazardIndividualMeasures/Entities", new { }))["Data"]).Count);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_HAZARD_EMERGENCY_MEASURES WHERE EVALUATION_HAZARD_ID = $0", hazard.ToString()));
+
+            var risk = Guid.NewGuid();
+            saved = await Post(tenant, "api/HM/EvaluateRisk/FullUpdate", new
+            {
+                ID = risk, ORG_ID = Org, NAME = "泄漏",
+                Nav_EvaluateRiskWorkduty = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, POST_ID = Guid.NewGuid() } },
+                Nav_EvaluateRiskEquipment = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, EQUIPMENT_ID = Guid.NewGuid() }, new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = risk, EQUIPMENT_ID = Guid.NewGuid() } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal("泄漏", (string)(await Post(tenant, "api/HM/EvaluateRisk/Get", ById(risk)))["Data"]["NAME"]);
+            Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_EQUIPMENT WHERE EVALUATION_RISK_ID = $0", risk.ToString()));
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_WORKDUTY WHERE EVALUATION_RISK_ID = $0", risk.ToString()));
+        }
+
+        [Fact]
+        public async Task PersonalApproveFromTheTaskFinishesTheApprovalOfTheRecord()
+        {
+            var tenant = await TenantWithUsersAsync();
+            Template(tenant, "HM100", UserB);
+            var id = Guid.NewGuid();
+            var record = new { ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", NOTE_TAKER_ID = Me, Nav_Users = new[] { new { ID = Guid.NewGuid(), RECORD_ID = id, USER_ID = Me, DEAL_STATUS = 1 } } };
+            Assert.True((bool)(await Post(tenant, "api/HM/HazardRecord/FullUpdate", record))["IsSuccessful"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.等待审批, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
+            Assert.True((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + id, UserB))["Data"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.审批完毕, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
+            Assert.False((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + Guid.NewGuid(), UserB))["Data"]);
+        }
     }
 }

@@ -12,8 +12,6 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// </summary>
         public Guid CALENDAR_ID { get; set; }
 
-
-
         /// <summary>
         /// CLASS_ID
         /// </summary>

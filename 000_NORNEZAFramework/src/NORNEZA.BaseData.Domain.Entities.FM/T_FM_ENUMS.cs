@@ -9,6 +9,11 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     {
         public string CODE { get; set; }
 
-        public int? VALUE { get; set; }
+        public int VALUE { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -55,5 +55,26 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 身份证号
         /// </summary>
         public string ID_CARD { get; set; }
+
+
+
+        /// <summary>
+        /// IS_IN_DETAIL
+        /// </summary>
+        public bool IS_IN_DETAIL { get; set; }
+
+
+
+        /// <summary>
+        /// CERTIFICATE_NUMBER
+        /// </summary>
+        public string CERTIFICATE_NUMBER { get; set; }
+
+
+
+        /// <summary>
+        /// CERTIFICATE_NAME
+        /// </summary>
+        public string CERTIFICATE_NAME { get; set; }
     }
 }

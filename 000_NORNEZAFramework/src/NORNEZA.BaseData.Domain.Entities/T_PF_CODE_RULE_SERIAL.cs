@@ -7,6 +7,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_CODE_RULE_SERIAL : MesEntityBase
     {
+
         /// <summary>
         /// CODE_TYPE
         /// </summary>
@@ -21,6 +22,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// STATUS
         /// </summary>
         public int STATUS { get; set; }
+
 
 
         /// <summary>

@@ -45,5 +45,10 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 已读
         /// </summary>
         已读 = 3,
+
+        /// <summary>
+        /// 进行中（未处理）
+        /// </summary>
+        进行中 = 0,
     }
 }

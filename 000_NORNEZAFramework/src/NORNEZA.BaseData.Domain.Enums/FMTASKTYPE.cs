@@ -34,11 +34,48 @@ namespace NORNEZA.BaseData.Domain.Enums
         [Description("默认")]
         Default = 0,
 
+        /// <summary>
+        /// 预操作方案发布
+        /// </summary>
+        W = 101,
+
+        /// <summary>
+        /// 安全技术交底确认
+        /// </summary>
+        FO019 = 102,
+
+        /// <summary>
+        /// 外包作业票审批
+        /// </summary>
+        _252 = 103,
+
+        /// <summary>
+        /// 审批
+        /// </summary>
+        APPROVE = 104,
+
+        /// <summary>
+        /// 作业活动记录
+        /// </summary>
+        BUSINESS_FO001_16 = 105,
+
+        /// <summary>
+        /// 作业活动记录表（一般作业）
+        /// </summary>
+        人危作业活动记录表 = 106,
+
+        /// <summary>
+        /// 关键作业/许可作业工作票确认
+        /// </summary>
+        重大许可工作票确认 = 107,
+
+
 
         /// <summary>
         /// 业务操作任务
         /// </summary>
         BizOperationTask = 1,
+
 
 
         /// <summary>
