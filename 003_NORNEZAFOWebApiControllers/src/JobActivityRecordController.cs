@@ -331,7 +331,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         var selfDepartment = GetEntity<T_FM_DEPARTMENT>(t => t.ID ==Guid.Parse(selfDepartmentId), new[] { "Nav_User" });
                         if (selfDepartment != null && selfDepartment.USER_ID != null)
                         {
-                            notify = new T_SE_TRAIN_NOTIFY();
+                            notify = new T_SE_TRAIN_NOTIFY { ID = Guid.NewGuid() };
                             notify.ORG_ID = entity.ORG_ID;
                             notify.LAUNCH_TIME = DateTime.Now;
                             notify.LAUNCH_DEPARTMENT_ID = selfDepartment.ID;

@@ -128,7 +128,7 @@ namespace NORNEZA.Tests
             Assert.Equal("Rules", db.Set<T_SC_DOCUMENT_LIBRARY>().Single(t => t.ID == library).NAME);
             var details = db.Set<T_SC_DOCUMENT_LIBRARY_DETAIL>().Where(t => t.DOCUMENT_LIBRARY_ID == library).Select(t => t.ID).ToList();
             Assert.Equal(2, details.Count);
-            Assert.Equal(2, db.Set<T_SC_DOCUMENT_LIBRARY_DETAIL_FILE>().Count(t => details.Contains(t.DOCUMENT_LIBRARY_DETAIL_ID)));
+            Assert.Equal(2, db.Set<T_SC_DOCUMENT_LIBRARY_DETAIL_FILE>().Count(t => details.Contains(t.DOCUMENT_LIBRARY_DETAIL_ID.Value)));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace NORNEZA.MS.Domain.Entities.SC.SC
         /// <summary>
         /// 文档库
         /// </summary>
-        public Guid DOCUMENT_LIBRARY_ID { get; set; }
+        public Guid? DOCUMENT_LIBRARY_ID { get; set; }
 
         /// <summary>
         /// 文档库

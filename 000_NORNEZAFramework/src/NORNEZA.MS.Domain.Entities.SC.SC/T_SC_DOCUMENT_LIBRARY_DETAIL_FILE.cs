@@ -19,7 +19,7 @@ namespace NORNEZA.MS.Domain.Entities.SC.SC
         /// <summary>
         /// 明细
         /// </summary>
-        public Guid DOCUMENT_LIBRARY_DETAIL_ID { get; set; }
+        public Guid? DOCUMENT_LIBRARY_DETAIL_ID { get; set; }
 
         /// <summary>
         /// 明细

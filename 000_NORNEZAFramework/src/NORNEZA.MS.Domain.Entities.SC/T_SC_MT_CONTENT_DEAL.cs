@@ -19,7 +19,7 @@ namespace NORNEZA.MS.Domain.Entities.SC
         /// <summary>
         /// 会议意见
         /// </summary>
-        public Guid CONTENT_ID { get; set; }
+        public Guid? CONTENT_ID { get; set; }
 
         /// <summary>
         /// 会议意见

@@ -19,7 +19,7 @@ namespace NORNEZA.MS.Domain.Entities.SC
         /// <summary>
         /// 计划设置
         /// </summary>
-        public Guid PLAN_SET_ID { get; set; }
+        public Guid? PLAN_SET_ID { get; set; }
 
         /// <summary>
         /// 计划设置

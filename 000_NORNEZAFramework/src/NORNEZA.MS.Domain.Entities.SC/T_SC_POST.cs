@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.SC.SC;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.BaseData.Domain.Entities.FM;
