@@ -45,7 +45,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// CYCLE_TYPE
         /// </summary>
-        public int CYCLE_TYPE { get; set; }
+        public OperationCycleTypeEnum CYCLE_TYPE { get; set; }
 
         /// <summary>
         /// 作业任务分析
