@@ -1,14 +1,16 @@
-using NORNEZA.Infrastructure.Core;
-using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.SC
 {
     /// <summary>
-    /// 会议纪要内容
+    /// T_SC_MT_MEETING_MINUTES_CONTENT
     /// </summary>
     public class T_SC_MT_MEETING_MINUTES_CONTENT : MesEntityBase
     {

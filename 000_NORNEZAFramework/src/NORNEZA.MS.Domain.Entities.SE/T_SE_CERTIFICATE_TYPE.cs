@@ -1,16 +1,24 @@
-using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.SE
 {
     /// <summary>
-    /// 证书类型
+    /// T_SE_CERTIFICATE_TYPE
     /// </summary>
     public class T_SE_CERTIFICATE_TYPE : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.MS.Domain.Entities.SE
 {

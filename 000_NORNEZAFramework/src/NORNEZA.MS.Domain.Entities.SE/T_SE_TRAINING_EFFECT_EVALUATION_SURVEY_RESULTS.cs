@@ -4,6 +4,8 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums.PF;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.MS.Domain.Entities.SC;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.SE
 {
@@ -12,5 +14,37 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 调查
+        /// </summary>
+        public Guid SURVEY_ID { get; set; }
+
+
+        /// <summary>
+        /// 调查
+        /// </summary>
+        [ForeignKey(nameof(SURVEY_ID))]
+        public T_SE_TRAINING_EFFECT_EVALUATION_SURVEY Nav_Survey { get; set; }
+
+
+        /// <summary>
+        /// 调查题目
+        /// </summary>
+        public Guid? SUBJECT_ID { get; set; }
+
+
+        /// <summary>
+        /// 调查题目
+        /// </summary>
+        [ForeignKey(nameof(SUBJECT_ID))]
+        public T_SE_TRAINING_SURVEY_SUBJECT Nav_Subject { get; set; }
+
+
+        /// <summary>
+        /// 结果
+        /// </summary>
+        public int RESULT { get; set; }
     }
 }

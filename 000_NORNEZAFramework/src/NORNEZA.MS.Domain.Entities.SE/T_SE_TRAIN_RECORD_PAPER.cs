@@ -4,6 +4,7 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
 
 namespace NORNEZA.MS.Domain.Entities.SE
 {
@@ -12,5 +13,18 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TRAIN_RECORD_PAPER : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        public Guid RECORD_ID { get; set; }
+
+
+        /// <summary>
+        /// 培训记录
+        /// </summary>
+        [ForeignKey(nameof(RECORD_ID))]
+        public T_SE_TRAIN_RECORD Nav_Record { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace NORNEZA.MS.Domain.Enums
 {
     /// <summary>
@@ -5,9 +7,11 @@ namespace NORNEZA.MS.Domain.Enums
     /// </summary>
     public enum SETrainYesNoEnum
     {
-        /// <summary>
-        /// 否
-        /// </summary>
+        [Description("No")]
+        No = 0,
+        [Description("Yes")]
+        Yes = 1,
+        [Description("NO")]
         NO = 0,
     }
 }
