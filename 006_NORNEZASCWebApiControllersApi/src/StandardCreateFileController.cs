@@ -4,6 +4,7 @@ using NORNEZA.MS.Domain.Entities.SC.SC;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
+using NORNEZA.MS.Domain.Entities.SC;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api
 {

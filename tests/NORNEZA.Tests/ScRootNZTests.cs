@@ -56,7 +56,8 @@ namespace NORNEZA.Tests
             };
             // Detail records need their parent rows (the database checks the keys).
             Guid estimate = Guid.NewGuid(), item = Guid.NewGuid(), rsp = Guid.NewGuid(), urgent = Guid.NewGuid(), related = Guid.NewGuid(),
-                agreement = Guid.NewGuid(), qualification = Guid.NewGuid(), detail = Guid.NewGuid(), user = Guid.NewGuid(), train = Guid.NewGuid();
+                agreement = Guid.NewGuid(), qualification = Guid.NewGuid(), detail = Guid.NewGuid(), user = Guid.NewGuid(), train = Guid.NewGuid(), card = Guid.NewGuid(),
+                person = Guid.NewGuid(), notify = Guid.NewGuid(), record = Guid.NewGuid(), survey = Guid.NewGuid();
             using (var db = new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options))
             {
                 db.AddRange(new MesEntityBase[]
@@ -65,7 +66,9 @@ namespace NORNEZA.Tests
                     new T_CM_RSP_ESTIMATE { ID = rsp }, new T_CM_URGENT_EVENT { ID = urgent }, new T_OG_RELATED { ID = related },
                     new T_OG_RELATED_AGREEMENT { ID = agreement, RELATED_ID = related }, new T_OG_RELATED_QUALIFICATION { ID = qualification, RELATED_ID = related },
                     new T_OG_RELATED_QUALIFICATION_DETAIL { ID = detail, RELATED_QUALIFICATION_ID = qualification }, new T_OG_RELATED_USER { ID = user, RELATED_ID = related },
-                    new T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD { ID = train },
+                    new T_SE_THREE_LEVEL_SAFE_EDU_CARD { ID = card }, new T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD { ID = train, EDU_CARD_ID = card },
+                    new NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER { ID = person, NAME = "Li" }, new T_SE_TRAIN_NOTIFY { ID = notify },
+                    new T_SE_TRAIN_RECORD { ID = record, NOTIFY_ID = notify }, new T_SE_TRAINING_EFFECT_EVALUATION_SURVEY { ID = survey },
                 });
                 db.SaveChanges();
             }
@@ -86,6 +89,14 @@ namespace NORNEZA.Tests
                 ["OG/RelatedUserSign"] = new { RELATED_USER_ID = user },
                 ["SE/ThreeLevelSafeTrainRecordFile"] = new { TRAIN_RECORD_ID = train },
                 ["SE/ThreeLevelSafeTrainRecordSignatureFile"] = new { TRAIN_RECORD_ID = train },
+                ["SE/ThreeLevelSafeTrainRecord"] = new { EDU_CARD_ID = card },
+                ["SE/RenewalTrain"] = new { USER_ID = person },
+                ["SE/TrainNotifyContentRel"] = new { NOTIFY_ID = notify },
+                ["SE/TrainNotifyPersons"] = new { NOTIFY_ID = notify, USER_ID = person },
+                ["SE/TrainRecord"] = new { NOTIFY_ID = notify },
+                ["SE/TrainRecordFile"] = new { RECORD_ID = record },
+                ["SE/TrainRecordPaper"] = new { RECORD_ID = record },
+                ["SE/TrainingEffectEvaluationSurveyResults"] = new { SURVEY_ID = survey },
             };
             foreach (var name in routes)
             {

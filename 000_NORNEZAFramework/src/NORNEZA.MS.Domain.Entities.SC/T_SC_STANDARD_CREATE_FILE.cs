@@ -4,6 +4,8 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.SC
 {
