@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_USER_C_C_TABLE_COL : MesEntityBase
     {
+        /// <summary>
+        /// 列
+        /// </summary>
+        public Guid COLUMN_ID { get; set; }
     }
 }

@@ -27,5 +27,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PAGE_TABLE_PANEL_ID
         /// </summary>
         public Guid? PAGE_TABLE_PANEL_ID { get; set; }
+
+        /// <summary>
+        /// 枚举
+        /// </summary>
+        public string ENUM { get; set; }
     }
 }

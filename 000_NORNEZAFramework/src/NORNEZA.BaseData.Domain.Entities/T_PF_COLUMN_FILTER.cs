@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_COLUMN_FILTER : MesEntityBase
     {
+        /// <summary>
+        /// 列
+        /// </summary>
+        public Guid COLUMN_ID { get; set; }
     }
 }

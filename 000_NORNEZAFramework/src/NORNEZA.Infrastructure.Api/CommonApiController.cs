@@ -288,6 +288,12 @@ namespace NORNEZA.Infrastructure.Api
             return true;
         }
 
+        protected bool UpdateEntity<TEntity>(TEntity entity, params string[] updateFields) where TEntity : MesEntityBase, new()
+        {
+            UnifiedCommit(() => UpdateEntityNoCommit(entity, updateFields));
+            return true;
+        }
+
         /// <summary>
         /// 保存树节点
         /// </summary>
