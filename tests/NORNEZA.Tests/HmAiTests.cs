@@ -90,6 +90,10 @@ namespace NORNEZA.Tests
             User(tenant, Me, "tester", Dept);
             User(tenant, UserA, "张三", Dept);
             User(tenant, UserB, "李四", Dept);
+            // serial numbers the code rule hands out (approval codes type 1, hazard record codes type 510)
+            foreach (var type in new[] { 1, 510 })
+                for (var i = 1; i <= 3; i++)
+                    Insert(tenant, "T_PF_CODE_RULE_SERIAL", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["CODE_TYPE"] = type, ["SERIAL"] = type + "-" + i, ["STATUS"] = 0, ["ORG_ID"] = Org });
             return tenant;
         }
 
@@ -548,6 +552,56 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + id, UserB))["Data"]);
             Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.审批完毕, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE DATA_ID = $0", id.ToString()));
             Assert.False((bool)(await Get(tenant, "api/HM/HazardRecord/PersonalApprove?id=" + Guid.NewGuid(), UserB))["Data"]);
+        }
+
+        [Fact]
+        public async Task AnalyzeDetailTakesTheMainStepsThatNeedAWorkPermit()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var analyze = Guid.NewGuid().ToString();
+            var fire = Guid.NewGuid().ToString();
+            var none = Guid.NewGuid().ToString();
+            var cut = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE", new Dictionary<string, object> { ["ID"] = analyze, ["CODE"] = "FX-1", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_WORK_PERMIT_TYPE", new Dictionary<string, object> { ["ID"] = fire, ["NAME"] = "动火作业", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_WORK_PERMIT_TYPE", new Dictionary<string, object> { ["ID"] = none, ["NAME"] = "无", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_OPERATION_STEP", new Dictionary<string, object> { ["ID"] = cut, ["NAME"] = "切割", ["ORG_ID"] = Org });
+            foreach (var (permit, main, cycle) in new[] { (fire, 0, 2), (none, 0, 3), (fire, 1, 4), ((string)null, 0, 5) })
+                Insert(tenant, "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL", new Dictionary<string, object>
+                {
+                    ["ID"] = Guid.NewGuid().ToString(), ["OPERATION_TASK_DISTINGUISH_ANALYZE_ID"] = analyze, ["WORK_PERMIT_TYPE_ID"] = permit,
+                    ["OPERATION_STEP_ID"] = cut, ["IS_MAINTASK"] = main, ["CYCLE_TYPE"] = cycle, ["ORG_ID"] = Org,
+                });
+            var details = (JArray)(await Post(tenant, "api/HM/CrucialTaskAnalysis/GetAnalyzeDetail", new { Keyword = "FX-1" }))["Data"]["Nav_Details"];
+            var detail = Assert.Single(details);
+            Assert.Equal(2, (int)detail["CYCLE_TYPE"]);
+            Assert.Equal("切割", (string)detail["Nav_OperationStep"]["NAME"]);
+            Assert.Empty((JArray)(await Post(tenant, "api/HM/CrucialTaskAnalysis/GetAnalyzeDetail", new { Keyword = "FX-9" }))["Data"]["Nav_Details"]);
+        }
+
+        [Fact]
+        public async Task HazardTasksAreListedByDepartmentAndRejectedBackToTheLiableUser()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var role = Guid.NewGuid().ToString();
+            var quality = Guid.NewGuid().ToString();
+            Insert(tenant, "T_PF_APPROVAL_ROLE", new Dictionary<string, object> { ["ID"] = role, ["NAME"] = "安环部负责人", ["ORG_ID"] = Org });
+            Insert(tenant, "T_FM_DEPARTMENT", new Dictionary<string, object> { ["ID"] = quality, ["NAME"] = "质检部", ["ORG_ID"] = Org });
+            var head = Guid.NewGuid().ToString();
+            Insert(tenant, "T_FM_USER", new Dictionary<string, object> { ["ID"] = head, ["NAME"] = "王五", ["ORG_ID"] = Org, ["DEPARTMENT_ID"] = quality, ["APPROVE_ROLE_ID"] = role });
+            Template(tenant, "HM102", UserB);
+            var api = "api/HM/HazardTask/";
+            var mine = Guid.NewGuid();
+            foreach (var (id, department) in new[] { (mine, Dept), (Guid.NewGuid(), quality) })
+                Assert.True((bool)(await Post(tenant, api + "FullUpdate", new { ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", LIABLE_USER_ID = Me, INITIATING_DEPARTMENT = department, Nav_Detail = new object[0] }))["IsSuccessful"]);
+            var page = await Post(tenant, api + "HMOrderPaged", new { OrgId = Org, Limit = 10 });
+            Assert.Equal(mine.ToString(), (string)((JArray)page["Data"]).Single()["ID"]);
+
+            var approveId = (string)Scalar(tenant, "SELECT ID FROM T_PF_APPROVE WHERE DATA_ID = $0", mine.ToString());
+            Assert.True((bool)(await Post(tenant, api + "RejectUpdate", new { ID = approveId, DATA_ID = mine, Nav_ApproveDetails = new[] { new { CONTEXT = "区域不全" } } }, UserB))["IsSuccessful"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Rejected, (int)(await Post(tenant, api + "Get", ById(mine)))["Data"]["STATUS"]);
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM102'", mine.ToString(), Me));
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
         }
     }
 }

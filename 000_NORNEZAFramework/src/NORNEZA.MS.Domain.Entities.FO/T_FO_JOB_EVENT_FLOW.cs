@@ -32,7 +32,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Files
         /// </summary>
-        [ForeignKey(nameof(T_FO_JOB_EVENT_FLOW_FILE.T_FO_JOB_EVENT_FLOW_ID))]
+        [ForeignKey("T_FO_JOB_EVENT_FLOW_ID")]
         public List<T_FO_JOB_EVENT_FLOW_FILE> Nav_Files { get; set; }
     }
 }

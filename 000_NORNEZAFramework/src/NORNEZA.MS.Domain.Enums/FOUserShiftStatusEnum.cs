@@ -59,9 +59,6 @@ namespace NORNEZA.MS.Domain.Enums
 
         切换中 = 1,
 
-
-
-
         /// <summary>
         /// 已签字
         /// </summary>
@@ -81,7 +78,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// 未签字
         /// </summary>
         未签字 = 0,
-
 
 
         /// <summary>
