@@ -394,7 +394,8 @@ namespace NORNEZA.Tests
             // the edit column that fill maps and filters name
             var column = Guid.NewGuid();
             var map = Guid.NewGuid();
-            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column });
+            var tree = Guid.NewGuid();
+            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree });
             foreach (var route in routes)
             {
                 var api = "api/PF/" + route + "/";
@@ -405,7 +406,8 @@ namespace NORNEZA.Tests
                         await Ok(tenant, api + "Update?model=" + Uri.EscapeDataString(JObject.FromObject(new { ID = id }).ToString()), null);
                     else
                         await Ok(tenant, api + "Update", route == "EditColumnFillMapDetail" ? new { ID = id, EDIT_COLUMN_FILL_MAP_ID = map }
-                            : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org } : new { ID = id });
+                            : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org }
+                            : route == "TreeColumn" ? new { ID = id, PAGE_TREE_ID = tree } : new { ID = id });
                 }
                 // the edit columns hold the seeded one too
                 var seeded = route == "EditColumn" ? 1 : 0;

@@ -7,11 +7,12 @@ using NORNEZA.Infrastructure.EF;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 005's page configuration controllers of api/PF: columns, code rules.
+    /// Part 005's page configuration controllers of api/PF: columns, code rules, tree pages.
     /// </summary>
     [Collection("Program")]
     public class PfPagesTests
     {
+        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
         private readonly ProgramFixture program;
 
         public PfPagesTests(ProgramFixture program)
@@ -47,7 +48,7 @@ namespace NORNEZA.Tests
         public async Task RecordsOfEveryControllerAreStoredAndRead()
         {
             var tenant = await program.MigratedTenantAsync();
-            foreach (var route in new[] { "Column", "CodeRule" })
+            foreach (var route in new[] { "Column", "CodeRule", "PageTree" })
             {
                 var api = "api/PF/" + route + "/";
                 var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() }.Select(t => t.ToString()).ToArray();
@@ -94,6 +95,43 @@ namespace NORNEZA.Tests
             Assert.Equal((7, "A"), (cols[a].NUM, cols[a].LABEL));
             Assert.Equal((3, "B"), (cols[b].NUM, cols[b].LABEL));
             Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Column/ChangeNum", new { Parameter1 = a.ToString() }))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task PageTreeDeleteRemovesTheTreeWithItsColumns()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid gone = Guid.NewGuid(), kept = Guid.NewGuid();
+            Seed(tenant, new T_PF_PAGE_TREE { ID = gone }, new T_PF_PAGE_TREE { ID = kept },
+                new T_PF_TREE_COLUMN { PAGE_TREE_ID = gone }, new T_PF_TREE_COLUMN { PAGE_TREE_ID = gone }, new T_PF_TREE_COLUMN { PAGE_TREE_ID = kept });
+            Assert.True((bool)(await program.GetAsync(tenant, "api/PF/PageTree/Delete?id=" + gone))["IsSuccessful"]);
+            Assert.Equal(new[] { kept }, Rows<T_PF_TREE_COLUMN>(tenant).Where(t => !t.IS_DELETED).Select(t => t.PAGE_TREE_ID));
+            Assert.Equal(new[] { kept }, Rows<T_PF_PAGE_TREE>(tenant).Where(t => !t.IS_DELETED).Select(t => t.ID));
+            // a tree that isn't there
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/PageTree/Get", IdRule(gone.ToString())))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task PageTreeConfigInfoGathersTheFormsTreeColumnsButtonsAndPictureFilters()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid form = Guid.NewGuid(), tree = Guid.NewGuid(), other = Guid.NewGuid(), pic = Guid.NewGuid(), filter = Guid.NewGuid();
+            var code = "TREE" + Guid.NewGuid().ToString("N");
+            Seed(tenant, new T_PF_FORM { ID = form, CODE = code, ORG_ID = Org }, new T_PF_PAGE_TREE { ID = tree, PAGE_FORM_ID = form }, new T_PF_PAGE_TREE { ID = other },
+                new T_PF_TREE_COLUMN { PAGE_TREE_ID = tree, NUM = 2, ORG_ID = Org }, new T_PF_TREE_COLUMN { PAGE_TREE_ID = tree, NUM = 1, ORG_ID = Org }, new T_PF_TREE_COLUMN { PAGE_TREE_ID = other, ORG_ID = Org },
+                new T_PF_BTN { PAGE_ID = tree, LABEL = "add", ORG_ID = Org }, new T_PF_BTN { PAGE_ID = other, LABEL = "x", ORG_ID = Org },
+                new NORNEZA.BaseData.Domain.Entities.BD.T_BD_PICTURE { ID = pic, CODE = "P1" },
+                new T_PF_PIC_FILTER { ID = filter, PAGE_FORM_ID = form, PICTURE_ID = pic, NUM = 1 },
+                new T_PF_PIC_FILTER_DETAIL { PIC_FILTER_ID = filter, NAME = "STATUS", VALUE = "1" });
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/PageTree/GetTreePageConfigInfo", new { }))["IsSuccessful"]);
+            var model = (await Ok(tenant, "api/PF/PageTree/GetTreePageConfigInfo", new { Keyword = code }))["Data"];
+            Assert.Equal(code, (string)model["Nav_Form"]["CODE"]);
+            Assert.Equal(tree.ToString(), (string)model["Nav_PageTree"]["ID"]);
+            Assert.Equal(new[] { 1, 2 }, model["Nav_Columns"].Select(t => (int)t["NUM"]));
+            Assert.Equal("add", (string)model["Nav_Btns"].Single()["LABEL"]);
+            var pf = model["Nav_PicFilter"].Single();
+            Assert.Equal("P1", (string)pf["Nav_Picture"]["CODE"]);
+            Assert.Equal("STATUS", (string)pf["Nav_PicFilterDetail"].Single()["NAME"]);
         }
 
         [Fact]

@@ -8,5 +8,10 @@ namespace NORNEZA.BaseData.Domain.Entities
     public class T_PF_PAGE_TREE : MesEntityBase
     {
         public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// 树的列
+        /// </summary>
+        public List<T_PF_TREE_COLUMN> Nav_Columns { get; set; }
     }
 }

@@ -11,5 +11,25 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PIC_FILTER_ID
         /// </summary>
         public Guid? PIC_FILTER_ID { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// 字段类型
+        /// </summary>
+        public int FIELD_TYPE { get; set; }
+
+        /// <summary>
+        /// 操作符
+        /// </summary>
+        public int OPERATE { get; set; }
+
+        /// <summary>
+        /// 值
+        /// </summary>
+        public string VALUE { get; set; }
     }
 }

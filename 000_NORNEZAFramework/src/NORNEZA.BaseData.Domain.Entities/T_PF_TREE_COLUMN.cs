@@ -5,11 +5,22 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_TREE_COLUMN
     /// </summary>
+    [RedisKey(nameof(PAGE_TREE_ID))]
     public class T_PF_TREE_COLUMN : MesEntityBase
     {
         /// <summary>
         /// ENUM
         /// </summary>
         public string ENUM { get; set; }
+
+        /// <summary>
+        /// 树
+        /// </summary>
+        public Guid PAGE_TREE_ID { get; set; }
+
+        /// <summary>
+        /// 序号
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

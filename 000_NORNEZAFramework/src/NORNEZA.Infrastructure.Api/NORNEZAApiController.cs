@@ -100,6 +100,12 @@ namespace NORNEZA.Infrastructure.Api
             => GetEntity<T>(id, include);
 
         /// <summary>
+        /// 按条件与过滤取 T
+        /// </summary>
+        protected T GetEntity(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include)
+            => GetEntity<T>(expression, filter, include);
+
+        /// <summary>
         /// 按主键软删除 T（不提交）
         /// </summary>
         protected void DeleteEntityNoCommit(string id)

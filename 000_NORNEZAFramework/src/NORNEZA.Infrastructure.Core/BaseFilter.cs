@@ -20,9 +20,11 @@ namespace NORNEZA.Infrastructure.Core
         public Guid? OrgId { get; set; }
 
         /// <summary>
-        /// 忽略组织条件
+        /// 忽略组织条件（组织过滤方式为 IgnoreRule 时亦然）
         /// </summary>
-        public bool IgnoreOrgRule { get; set; }
+        public bool IgnoreOrgRule { get => ignoreOrgRule || OrgType == FilterOrgTypeEnum.IgnoreRule; set => ignoreOrgRule = value; }
+
+        private bool ignoreOrgRule;
 
         /// <summary>
         /// 忽略数据权限

@@ -9,5 +9,10 @@ namespace NORNEZA.Infrastructure.Core
         OnlySuperOrg = 1,
         NoFilter = 2,
         Main = 3,
+
+        /// <summary>
+        /// 忽略组织规则
+        /// </summary>
+        IgnoreRule = 4,
     }
 }

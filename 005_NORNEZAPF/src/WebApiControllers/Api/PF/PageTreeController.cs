@@ -1,5 +1,6 @@
 using NORNEZA.BaseData.Domain.ApiModel;
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.BD;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.Api;
@@ -204,7 +205,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 btnFilter.OrgType = FilterOrgTypeEnum.IgnoreRule;
                 btnFilter.SelectField = new string[]
        {
-                    nameof(T_PF_PIC_FILTER.Nav_Picture)+"."+nameof(T_DIC_PICTURE.CODE),
+                    nameof(T_PF_PIC_FILTER.Nav_Picture)+"."+nameof(T_BD_PICTURE.CODE),
                     nameof(T_PF_PIC_FILTER.NUM),
                     nameof(T_PF_PIC_FILTER.Nav_PicFilterDetail)+"."+nameof(T_PF_PIC_FILTER_DETAIL.NAME),
                     nameof(T_PF_PIC_FILTER.Nav_PicFilterDetail)+"."+nameof(T_PF_PIC_FILTER_DETAIL.FIELD_TYPE),
