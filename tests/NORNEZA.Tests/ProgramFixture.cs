@@ -67,6 +67,8 @@ namespace NORNEZA.Tests
             await host.StopAsync();
             await issuer.StopAsync();
             SqliteConnection.ClearAllPools();
+            // every run makes a database per tenant: leave no files behind
+            Directory.Delete(DataDir, true);
         }
 
         public string TenantConn(string tenant) => "Data Source=" + Path.Combine(DataDir, tenant + ".db");
