@@ -18,11 +18,10 @@ namespace NORNEZA.BaseData.Services.DomainServices
     /// </summary>
     public class PFApproveCallBackService : DomainServiceBase, IPFApproveCallBackService
     {
-        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
 
 
         private T_PF_APPROVE LastApprove(Guid dataId)
-            => Common.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
+            => CommonService.GetEntities<T_PF_APPROVE>(t => t.DATA_ID == dataId, null, false, "Nav_ApproveDetails").OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
 
 
         /// <summary>
@@ -37,7 +36,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
         public bool CallBackNew(string callBackName, T_PF_APPROVE entity, bool isFinish)
         {
             var approveId = entity.ID;
-            var approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null);
+            var approve = CommonService.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null);
             return CallBack(callBackName, (approve?.DATA_ID ?? entity.DATA_ID).ToString());
         }
 
@@ -64,9 +63,9 @@ namespace NORNEZA.BaseData.Services.DomainServices
             if (approve == null)
                 return false;
             approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
-            Common.UpdateEntityNoCommit(approve);
+            CommonService.UpdateEntityNoCommit(approve);
             FinishRecord(key, approve.DATA_ID);
-            Common.Commit();
+            CommonService.Commit();
             return true;
         }
 
@@ -78,22 +77,22 @@ namespace NORNEZA.BaseData.Services.DomainServices
             switch (key)
             {
                 case "HM/HMJobtaskIdentify/BackUpdate":
-                    Finish(Common.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_JOBTASK_IDENTIFY>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMLicenseAnalysis/BackUpdate":
-                    Finish(Common.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMOperationTaskDistinguishAnalyze/BackUpdate":
-                    Finish(Common.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMOrdinaryTaskAnalysis/BackUpdate":
-                    Finish(Common.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMRiskTask/PersonalApprove":
-                    Finish(Common.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_RISK_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "HM/HMRiskRecord/PersonalApprove":
-                    Finish(Common.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    Finish(CommonService.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
             }
         }
@@ -103,7 +102,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             if (entity == null)
                 return;
             setStatus(entity);
-            Common.UpdateEntityNoCommit(entity);
+            CommonService.UpdateEntityNoCommit(entity);
         }
 
         /// <summary>
@@ -146,7 +145,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
         public bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg)
         {
             var approveId = model.ID;
-            approve = Common.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null, "Nav_ApproveDetails")
+            approve = CommonService.GetEntity<T_PF_APPROVE>(t => t.ID == approveId, null, "Nav_ApproveDetails")
                 ?? (model.DATA_ID != Guid.Empty ? LastApprove(model.DATA_ID) : null);
             if (approve == null)
             {
@@ -165,19 +164,19 @@ namespace NORNEZA.BaseData.Services.DomainServices
             }
             approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
             var approveKey = approve.ID;
-            task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
+            task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
             {
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
             }
             // 驳回即保存：有的调用方随后再保存这些对象，有的不再保存
-            Common.UpdateEntityNoCommit(approve);
+            CommonService.UpdateEntityNoCommit(approve);
             foreach (var detail in details)
-                Common.UpdateEntityNoCommit(detail);
+                CommonService.UpdateEntityNoCommit(detail);
             if (task != null)
-                Common.UpdateEntityNoCommit(task);
-            Common.Commit();
+                CommonService.UpdateEntityNoCommit(task);
+            CommonService.Commit();
             msg = approve.NAME;
             return true;
         }

@@ -127,7 +127,6 @@ namespace NORNEZA.BaseData.Services.Services.FM
             CommonService.Commit();
         }
 
-        private ICommonService Common => ServiceLocator.Instance.GetService<ICommonService>();
 
 
         /// <summary>
@@ -148,7 +147,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
         {
-            var task = Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
+            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
             if (task == null)
                 throw new BusinessException("待办不存在：" + taskId);
             task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
@@ -160,7 +159,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public T_FM_NOTIFICATION_TASK GetEntityTask(Guid taskId, string formCode = "", int noticeType = 0)
         {
-            if (taskId == Guid.Empty || Common.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null) == null)
+            if (taskId == Guid.Empty || CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null) == null)
                 return null;
             var task = GetTaskFinishModel(taskId);
             if (!string.IsNullOrEmpty(formCode))
@@ -180,7 +179,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public void SendAndFinishNotificationTask(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, DateTime endTime, int noticeType, string formCode, Guid taskId, Action action)
         {
-            Common.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
+            CommonService.AddEntityNoCommit(InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime, endTime, noticeType, formCode));
             NotificationTaskFinish(taskId, action);
         }
 

@@ -71,12 +71,7 @@ namespace NORNEZA.Infrastructure.Api
         /// 分页结果由 action 填写；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<T> SafeGetPagedData(Action<PagedActionResult<T>> action)
-            => SafePaged(() =>
-            {
-                var result = new PagedActionResult<T>();
-                action(result);
-                return result;
-            });
+            => SafeGetPagedData<T>(action);
 
         /// <summary>
         /// 软删除：置 IS_DELETED

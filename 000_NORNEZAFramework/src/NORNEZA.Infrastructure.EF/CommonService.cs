@@ -22,34 +22,8 @@ namespace NORNEZA.Infrastructure.EF
         }
 
         public IQueryable<T> Query<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
-        {
-            var query = (filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
-                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).AsNoTracking().Where(t => !t.IS_DELETED);
-            // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
-            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.StartsWith("Nav_"))
-                .Select(f => string.Join(".", f.Split('.').TakeWhile(p => p.StartsWith("Nav_"))));
-            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
-                query = query.Include(path);
-            if (expression != null)
-                query = query.Where(expression);
-            if (filter == null)
-                return query;
-            if (!filter.IgnoreOrgRule && filter.OrgId.HasValue)
-            {
-                var orgId = filter.OrgId;
-                query = query.Where(t => t.ORG_ID == orgId);
-            }
-            if (filter is KeywordFilter keywordFilter && !string.IsNullOrEmpty(keywordFilter.Keyword))
-            {
-                var keyword = QueryExpressions.Keyword<T>(keywordFilter.Keyword);
-                if (keyword != null)
-                    query = query.Where(keyword);
-            }
-            var group = QueryExpressions.Group<T>(filter.FilterGroup);
-            if (group != null)
-                query = query.Where(group);
-            return order ? QueryExpressions.Order(query, filter) : query;
-        }
+            => Filter((filter != null && filter.IsSpecifyDb && !string.IsNullOrEmpty(filter.SpecifyTenant)
+                ? TenantContext(filter.SpecifyTenant).Set<T>() : repository.Query<T>()).AsNoTracking(), expression, filter, order, include);
 
         public T GetEntity<T>(Expression<Func<T, bool>> expression, BaseFilter filter, params string[] include) where T : MesEntityBase, new()
             => Query(expression, filter, true, include).FirstOrDefault();
@@ -74,19 +48,7 @@ namespace NORNEZA.Infrastructure.EF
         /// 树：父节点不在结果中的为根，子节点按查询的顺序
         /// </summary>
         public IEnumerable<TreeNode<T>> GetTreeEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, bool rootSelectable) where T : TreeEntityBase<T>, new()
-        {
-            var entities = GetEntities(expression, filter, true).ToList();
-            var ids = new HashSet<Guid>(entities.Select(t => t.ID));
-            var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
-            TreeNode<T> Node(T entity, int level)
-            {
-                var node = new TreeNode<T> { Node = entity, Level = level, Selectable = level > 0 || rootSelectable };
-                node.Children = children[entity.ID].Select(t => Node(t, level + 1)).ToList();
-                node.IsLeaf = !node.Children.Any();
-                return node;
-            }
-            return entities.Where(t => !t.PARENT_ID.HasValue || !ids.Contains(t.PARENT_ID.Value)).Select(t => Node(t, 0)).ToList();
-        }
+            => ToTree(GetEntities(expression, filter, true).ToList(), rootSelectable);
 
         public int GetCount<T>(Expression<Func<T, bool>> expression, BaseFilter filter) where T : MesEntityBase, new()
             => Query(expression, filter, false).Count();
@@ -167,7 +129,10 @@ namespace NORNEZA.Infrastructure.EF
         public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
             var query = source.Where(t => !t.IS_DELETED);
-            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)).Distinct())
+            // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
+            var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.StartsWith("Nav_"))
+                .Select(f => string.Join(".", f.Split('.').TakeWhile(p => p.StartsWith("Nav_"))));
+            foreach (var path in (include ?? new string[0]).Concat(filter?.Include ?? new List<string>()).Concat(selectNavs).Where(p => !string.IsNullOrEmpty(p)).Distinct())
                 query = query.Include(path);
             if (expression != null)
                 query = query.Where(expression);
