@@ -368,12 +368,9 @@ namespace NORNEZA.Tests
             var saved = (JObject)(await program.PostAsync(tenant, api + "Get", ById(id.ToString())))["Data"];
             Assert.Equal(notified, (int)saved["IS_PUBLISH"]);
             Assert.Equal(other, Rows<T_FM_NOTIFICATION_TASK>(tenant).Single().USER_ID);
-            if (route != "OperationTaskDistinguishAnalyze")
-            {
-                var edit = await program.PostAsync(tenant, api + "GetEdit", ById(id.ToString()));
-                Ok(edit, route);
-                Assert.Equal(2, ((JArray)edit["Data"][detailNav]).Count);
-            }
+            var edit = await program.PostAsync(tenant, api + "GetEdit", ById(id.ToString()));
+            Ok(edit, route);
+            Assert.Equal(2, ((JArray)edit["Data"][detailNav]).Count);
 
             Ok(await AsUser(tenant, HttpMethod.Post, api + "IdentityUpdate", new { ID = id }, other));
             Assert.Equal(confirmed, (int)(await program.PostAsync(tenant, api + "Get", ById(id.ToString())))["Data"]["IS_PUBLISH"]);
@@ -387,6 +384,45 @@ namespace NORNEZA.Tests
             var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
             Assert.Equal("030015", (string)refused["ErrorMessage"]);
         }
+        [Fact]
+        public async Task DistinguishAnalyzeEditGivesEachStepsResultsAndRisksInStepOrder()
+        {
+            var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var r = Enumerable.Range(0, 10).Select(_ => Guid.NewGuid()).ToArray();
+            var risk = Guid.NewGuid();
+            Seed(tenant, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_H { ID = r[0], ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_H { ID = r[1], ORG_ID = org },
+                new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_L { ID = r[2], ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_L { ID = r[3], ORG_ID = org },
+                new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_P { ID = r[6], ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_P { ID = r[7], ORG_ID = org },
+                new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_R { ID = r[8], ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_R { ID = r[9], ORG_ID = org },
+                new T_HM_EVALUATE_RISK { ID = risk, NAME = "Burns", ORG_ID = org });
+            Ok(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyzeE/Update", new { ID = r[4], ORG_ID = Org }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyzeE/Update", new { ID = r[5], ORG_ID = Org }));
+            var id = Guid.NewGuid();
+            var body = Analysis(id, "Nav_AnalyzeDetails", "Nav_Users", steps, null, Guid.Parse(User), other);
+            for (var i = 0; i < 2; i++)
+            {
+                var detail = (JObject)body["Nav_AnalyzeDetails"][i];
+                foreach (var (x, k) in new[] { ("H", 0), ("L", 2), ("E", 4), ("P", 6), ("R", 8) })
+                    detail["DISTINGUISH_ANALYZE_" + x + "_ID"] = r[k + i];
+                detail["SCORE"] = 10 + i;
+                detail["Nav_DetailRisk"] = JArray.FromObject(new[] { new { ID = Guid.NewGuid(), EVALUATE_RISK_ID = risk } });
+            }
+            Ok(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyze/AllUpdate", body));
+
+            var edit = await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyze/GetEdit", ById(id.ToString()));
+            Ok(edit);
+            var details = (JArray)edit["Data"]["Nav_AnalyzeDetails"];
+            // Steps by name: "Assembling" (the second step, its results at index 1) before "Cutting"
+            Assert.Equal(new[] { "Assembling", "Cutting" }, details.Select(d => (string)d["Nav_OperationStep"]["NAME"]));
+            foreach (var (x, k) in new[] { ("H", 0), ("L", 2), ("E", 4), ("P", 6), ("R", 8) })
+                Assert.Equal(new[] { r[k + 1], r[k] }, details.Select(d => (Guid)d["Nav_DistinguishAnalyze" + x]["ID"]));
+            Assert.Equal(new[] { 11m, 10m }, details.Select(d => (decimal)d["SCORE"]));
+            Assert.All(details, d => Assert.Equal("Burns", (string)d["Nav_DetailRisk"].Single()["Nav_EvaluateRisk"]["NAME"]));
+            Assert.Equal(2, ((JArray)edit["Data"]["Nav_Users"]).Count);
+            Assert.Equal("060010", (string)(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyze/GetEdit", ById("")))["ErrorMessage"]);
+        }
+
         [Fact]
         public async Task NoticeReleaseNotifiesItsRangeMakesTheIdentificationTasksOfThePlanAndIsAgreed()
         {

@@ -61,5 +61,55 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 分值
         /// </summary>
         public decimal? SCORE { get; set; }
+
+        /// <summary>
+        /// 辨识结果 H
+        /// </summary>
+        public Guid? DISTINGUISH_ANALYZE_H_ID { get; set; }
+
+        /// <summary>
+        /// 辨识结果 H
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_H Nav_DistinguishAnalyzeH { get; set; }
+
+        /// <summary>
+        /// 辨识结果 L
+        /// </summary>
+        public Guid? DISTINGUISH_ANALYZE_L_ID { get; set; }
+
+        /// <summary>
+        /// 辨识结果 L
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_L Nav_DistinguishAnalyzeL { get; set; }
+
+        /// <summary>
+        /// 辨识结果 E
+        /// </summary>
+        public Guid? DISTINGUISH_ANALYZE_E_ID { get; set; }
+
+        /// <summary>
+        /// 辨识结果 E
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_E Nav_DistinguishAnalyzeE { get; set; }
+
+        /// <summary>
+        /// 辨识结果 P
+        /// </summary>
+        public Guid? DISTINGUISH_ANALYZE_P_ID { get; set; }
+
+        /// <summary>
+        /// 辨识结果 P
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_P Nav_DistinguishAnalyzeP { get; set; }
+
+        /// <summary>
+        /// 辨识结果 R
+        /// </summary>
+        public Guid? DISTINGUISH_ANALYZE_R_ID { get; set; }
+
+        /// <summary>
+        /// 辨识结果 R
+        /// </summary>
+        public T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_R Nav_DistinguishAnalyzeR { get; set; }
     }
 }
