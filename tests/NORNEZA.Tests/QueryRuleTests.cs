@@ -89,8 +89,12 @@ namespace NORNEZA.Tests
         [Fact]
         public void KeywordMatchesCodeOrNameAndSkipsNulls()
         {
-            Assert.Equal(new[] { "L" }, Codes(new KeywordFilter { Keyword = "L" }));
-            Assert.Equal(new[] { "G", "KG" }, Codes(new KeywordFilter { Keyword = "G", Sort = "CODE" }));
+            List<string> ByKeyword(string keyword)
+                => service.GetEntities(QueryExpressions.Keyword<T_FM_UNIT>(keyword), new BaseFilter { Sort = "CODE" }, true).Select(u => u.CODE).ToList();
+            Assert.Equal(new[] { "L" }, ByKeyword("L"));
+            Assert.Equal(new[] { "G", "KG" }, ByKeyword("G"));
+            // 下层查询不套用关键字：调用方以它传 ID
+            Assert.Equal(4, Codes(new KeywordFilter { Keyword = "L" }).Count);
         }
 
         [Fact]

@@ -397,6 +397,12 @@ namespace NORNEZA.Infrastructure.Api
             }
         }
 
+        /// <summary>
+        /// 通用接口的关键字：编号或名称包含关键字
+        /// </summary>
+        protected static Expression<Func<TEntity, bool>> WithKeyword<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => string.IsNullOrEmpty(filter?.Keyword) ? expression : expression.And(QueryExpressions.Keyword<TEntity>(filter.Keyword));
+
         private static IEnumerable<Guid> ParseIds(string ids)
             => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
 
@@ -405,19 +411,19 @@ namespace NORNEZA.Infrastructure.Api
         #region 通用接口
 
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntities(expression, filter));
+            => SafeExecute(() => GetEntities(WithKeyword(expression, filter), filter));
 
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetOrderEntities(expression, filter));
+            => SafeExecute(() => GetOrderEntities(WithKeyword(expression, filter), filter));
 
         protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetPageEntities(expression, pageFilter));
+            => SafePaged(() => GetPageEntities(WithKeyword(expression, pageFilter), pageFilter));
 
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+            => SafePaged(() => GetOrderPageEntities(WithKeyword(expression, pageFilter), pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntity(expression, filter));
+            => SafeExecute(() => GetEntity(WithKeyword(expression, filter), filter));
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UpdateEntity(entity); return true; });

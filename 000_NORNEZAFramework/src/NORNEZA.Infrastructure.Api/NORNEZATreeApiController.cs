@@ -12,7 +12,7 @@ namespace NORNEZA.Infrastructure.Api
         /// 排序后的树；rootSelectable 为 false 时根节点不可选
         /// </summary>
         protected JsonActionResult<IEnumerable<TreeNode<T>>> WitTreeOrderEntities(Expression<Func<T, bool>> expression = null, KeywordFilter filter = null, bool rootSelectable = true)
-            => SafeExecute(() => GetTreeOrderEntities(expression, filter, rootSelectable));
+            => SafeExecute(() => GetTreeOrderEntities(WithKeyword(expression, filter), filter, rootSelectable));
 
         /// <summary>
         /// 保存树节点（层级由调用方设定）

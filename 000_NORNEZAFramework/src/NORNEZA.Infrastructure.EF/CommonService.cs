@@ -124,7 +124,7 @@ namespace NORNEZA.Infrastructure.EF
 
 
         /// <summary>
-        /// 未删除的行，按导航、条件、组织、关键字、过滤组与排序
+        /// 未删除的行，按导航、条件、组织、过滤组与排序（关键字由通用接口加入条件，调用方常以它传 ID）
         /// </summary>
         public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
@@ -142,12 +142,6 @@ namespace NORNEZA.Infrastructure.EF
             {
                 var orgId = filter.OrgId;
                 query = query.Where(t => t.ORG_ID == orgId);
-            }
-            if (filter is KeywordFilter keywordFilter && !string.IsNullOrEmpty(keywordFilter.Keyword))
-            {
-                var keyword = QueryExpressions.Keyword<T>(keywordFilter.Keyword);
-                if (keyword != null)
-                    query = query.Where(keyword);
             }
             var group = QueryExpressions.Group<T>(filter.FilterGroup);
             if (group != null)
