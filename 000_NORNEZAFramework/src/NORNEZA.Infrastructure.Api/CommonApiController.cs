@@ -553,5 +553,66 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         #endregion
+    
+
+        #region 租户、登录用户、事务
+
+        /// <summary>
+        /// 请求头 Tenant 的租户：其机构（TenantUpdate 以租户 ID 建的机构）的 ID，无则为空 Guid
+        /// </summary>
+        protected Guid TenantId
+        {
+            get
+            {
+                var code = HttpContext?.Request.Headers["Tenant"].ToString();
+                if (string.IsNullOrEmpty(code))
+                    return Guid.Empty;
+                var org = GetEntities<NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION>(x => x.TENANT_CODE == code, new BaseFilter { IgnoreOrgRule = true }).FirstOrDefault();
+                return org?.ID ?? Guid.Empty;
+            }
+        }
+
+        /// <summary>
+        /// 登录用户
+        /// </summary>
+        protected LoginUserInfo ApiUser => new LoginUserInfo { USER_ID = AppContext.CurrentSession?.UserID, TENANT_ID = TenantId };
+
+        /// <summary>
+        /// 请求上下文
+        /// </summary>
+        protected ApiContext Context => new ApiContext(ApiUser, HttpContext?.Connection.RemoteIpAddress?.ToString(), CommonService);
+
+        protected TEntity GetEntityByID<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id);
+
+        /// <summary>
+        /// 由 entities 建树：isRoot 为真的是根，parent 给出上级 ID
+        /// </summary>
+        protected IEnumerable<TreeNode<TEntity>> GetEntityTrees<TEntity>(IEnumerable<TEntity> entities, Func<TEntity, bool> isRoot, Func<TEntity, Guid?> parent) where TEntity : MesEntityBase
+        {
+            var children = entities.Where(x => parent(x).HasValue).ToLookup(x => parent(x).Value);
+            TreeNode<TEntity> Node(TEntity entity, int level)
+            {
+                var node = new TreeNode<TEntity> { Node = entity, Level = level };
+                node.Children = children[entity.ID].Select(x => Node(x, level + 1)).ToList();
+                node.IsLeaf = !node.Children.Any();
+                return node;
+            }
+            return entities.Where(isRoot).Select(x => Node(x, 0)).ToList();
+        }
+
+        /// <summary>
+        /// 在请求的库上开事务执行 action 并保存；出错则回滚
+        /// </summary>
+        protected void WithTransaction(Action<NORNEZA.Migrations.MigrationContext> action)
+        {
+            using var context = new NORNEZA.Migrations.MigrationContext(ServiceLocator.Instance.GetService<TenantInfo>().Conn);
+            using var transaction = context.Database.BeginTransaction();
+            action(context);
+            context.SaveChanges();
+            transaction.Commit();
+        }
+
+        #endregion
     }
 }

@@ -5,5 +5,16 @@ namespace NORNEZA.Infrastructure.Core
     /// </summary>
     public class KeywordPageFilter : BasePageFilter
     {
+    
+
+        /// <summary>
+        /// 查询值
+        /// </summary>
+        public string SearchValue { get; set; }
+
+        /// <summary>
+        /// 查询参数
+        /// </summary>
+        public string QueryParam { get; set; }
     }
 }

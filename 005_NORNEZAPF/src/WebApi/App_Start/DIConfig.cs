@@ -74,6 +74,13 @@ namespace NORNEZA.PF.WebApi.App_Start
            
             builder.RegisterType<NORNEZA.BaseData.Services.Services.BS.BSSafeCheckService>().As<NORNEZA.BaseData.Domain.IServices.BS.IBSSafeCheckService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.BSOperateLogService>().As<NORNEZA.BaseData.Domain.IServices.IBSOperateLogService>().InstancePerLifetimeScope();
+            // OP 租户版本、租户角色
+            builder.RegisterType<NORNEZA.BaseData.Services.API.SqlServiceContract>().As<NORNEZA.BaseData.Domain.IServices.API.ISqlServiceContract>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.API.TenantVersionServiceContract>().As<NORNEZA.BaseData.Domain.IServices.API.ITenantVersionServiceContract>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.API.VersionMenuServiceContract>().As<NORNEZA.BaseData.Domain.IServices.API.IVersionMenuServiceContract>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.API.MenuServiceContract>().As<NORNEZA.BaseData.Domain.IServices.API.IMenuServiceContract>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.API.OrganizationServiceContract>().As<NORNEZA.BaseData.Domain.IServices.API.IOrganizationServiceContract>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.OP.TenantAuthService>().As<NORNEZA.BaseData.Services.IService.OP.ITenantAuthService>().InstancePerLifetimeScope();
         }
 
     }

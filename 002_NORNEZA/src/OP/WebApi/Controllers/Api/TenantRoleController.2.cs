@@ -1,28 +1,21 @@
 using NORNEZA.BaseData.Domain.ApiModel.FM;
-using NORNEZA.BaseData.Services.IService.OP;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
-using NORNEZA.Utility.Common;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Linq;
 using IAuthService = NORNEZA.BaseData.Services.IService.OP.ITenantAuthService;
-using ILogService = NORNEZA.BaseData.Services.IService.OP.ITenantHandleLogService;
-using NORNEZA.BaseData.Services.IService.PF;
 using IdentityModel;
 using Microsoft.Extensions.Options;
-using NORNEZA.BaseData.Services.IService.BaseData;
-using NORNEZA.BaseData.Services.IService.ST;
 using Microsoft.EntityFrameworkCore.Internal;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Enum;
 
 namespace NORNEZA.OP.WebApi.Controllers.Api
 {
-    [Route("api/OP/TenantRole")]
     public partial class TenantRoleController : AuthorizeApiController<T_OP_TENANT>
     {
         /// <summary>

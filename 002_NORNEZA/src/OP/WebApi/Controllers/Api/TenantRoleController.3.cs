@@ -1,7 +1,6 @@
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.BaseData.Services;
-using NORNEZA.BaseData.Services.Facade;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.Utility;
@@ -15,7 +14,6 @@ using System;
 using System.Net.Http.Headers;
 using System.Linq.Expressions;
 using System.Security.Cryptography;
-using NORNEZA.Data.Migrations;
 
 namespace NORNEZA.OP.WebApi.Controllers.Api
 {

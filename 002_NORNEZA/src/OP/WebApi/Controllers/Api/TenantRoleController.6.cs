@@ -3,8 +3,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Migrations;
-using NORNEZA.OP.WebApi.ModelBinder;
-using NORNEZA.OP.WebApi.Util;
 using NORNEZA.Utility;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
@@ -16,7 +14,6 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
     /// <summary>
     /// 租户角色
     /// </summary>
-    [Route("api/OP/TenantRole")]
     public partial class TenantRoleController : AuthorizeApiController<T_OP_TENANT>
     {
         #region 租户用户角色菜单
@@ -56,7 +53,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     treeNodes = context.GetTreeOrderEntities<T_PF_MENU>(x => x.ENABLE_STATUS == 0 &&
                                                                              x.PLATFORM_CATEGORY == 0 &&
                                                                              x.ORG_ID == new Guid(pageFilter.Parameter6),
-                        baseFilter2, null, ref resultDatas).ToList();
+                        baseFilter2, null, out resultDatas).ToList();
 
                 }
 

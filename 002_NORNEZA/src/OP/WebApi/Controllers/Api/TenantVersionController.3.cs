@@ -12,7 +12,6 @@ using log4net;
 using System.Data;
 using System.Data.Common;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.OP.WebApi.SA_WebService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Cors;
 

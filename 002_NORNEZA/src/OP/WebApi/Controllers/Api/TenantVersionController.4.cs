@@ -15,7 +15,6 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
     /// <summary>
     /// 租户版本接口
     /// </summary>
-    [Route("api/OP/TenantVersion")]
     public partial class TenantVersionController : AuthorizeApiController<T_OP_VERSION>
     {
         /// <summary>

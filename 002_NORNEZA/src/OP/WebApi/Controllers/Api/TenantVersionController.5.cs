@@ -1,16 +1,10 @@
 using NORNEZA.BaseData.Domain.ApiModel.Common;
-using NORNEZA.BaseData.Domain.Dtos.PF;
 using NORNEZA.BaseData.Domain.Entities;
-using NORNEZA.BaseData.Domain.Entities.MT;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.BaseData.Services;
-using NORNEZA.BaseData.Services.Interface.MT;
-using NORNEZA.BaseData.Services.Logging;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.Setting.Services.Interface;
 using NORNEZA.Migrations;
-using NORNEZA.MigrationService;
 using Autofac;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -24,11 +18,7 @@ using System.Linq;
 using NORNEZA.BaseData.Domain.ApiModel.FM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
-using NORNEZA.Infrastructure.Cache;
-using NORNEZA.Infrastructure.Cache.RedisCache;
-using NORNEZA.Infrastructure.Core.Paging;
 using NORNEZA.Infrastructure.EF;
-using NORNEZA.OP.WebApi.IService.Interface.PF;
 using NORNEZA.Utility;
 
 namespace NORNEZA.OP.WebApi.Controllers.Api
@@ -38,7 +28,6 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
     /// 多组织-版本-租户-功能绑定
     ///（根据新建功能模块更新功能授权）
     /// </summary>
-    [Route("api/OP/TenantVersion")]
     public partial class TenantVersionController : AuthorizeApiController<T_OP_VERSION>
     {
 
@@ -174,15 +163,15 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     // Only enabled menus with platform category 0 that belong to the tenant's org
                     // are loaded, with their parents included.
                     treeOrgs = context1.GetTreeOrderEntities<T_PF_MENU>(x =>
-                     x.ENABLE_STATUS == (int)Enable_Disable.启用 &&
-                    x.PLATFORM_CATEGORY == 0 && x.ORG_ID == new Guid(pageFilter.Parameter6), menuFilter, null, ref orgs);
+                     x.ENABLE_STATUS == (int)FMEnableStatusEnum.启用 &&
+                    x.PLATFORM_CATEGORY == 0 && x.ORG_ID == new Guid(pageFilter.Parameter6), menuFilter, null, out orgs);
                 }
             }
             // If no version is given, versionMenus and versionTenants stay null. Nothing is marked
             // as covered and no tenants are returned.
             if (!String.IsNullOrEmpty(versionTenant.VersionId))
             {
-                versionMenus = GetEntities<T_OP_VERSION_MENU>(x => x.VERSION_ID == new Guid(versionTenant.VersionId), filter).ToList();
+                versionMenus = GetEntities<T_OP_VERSION_MENU>(x => x.OP_VERSION_ID == new Guid(versionTenant.VersionId), filter).ToList();
                 versionTenants = GetEntities<T_OP_VERSION_TENANT>(x => x.VERSION_ID == new Guid(versionTenant.VersionId), filter).ToList();
             }
 

@@ -1,14 +1,12 @@
 using NORNEZA.BaseData.Domain.ApiModel.FM;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.OP;
+using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.API;
-using NORNEZA.BaseData.Services.API;
-using NORNEZA.BaseData.Services.TenantConn.Utility;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
-using NORNEZA.BaseData.Services.Common.Api;
 using ThrowArgumentException = NORNEZA.Utility.ThrowArgumentException;
 
 namespace NORNEZA.OP.WebApi.Controllers.Api
@@ -17,7 +15,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
     /// OP机构版本
     /// </summary>
     [Route("api/OP/TenantVersion")]
-    public class TenantVersionController : AuthorizeApiController<T_OP_VERSION>
+    public partial class TenantVersionController : AuthorizeApiController<T_OP_VERSION>
     {
         /// <summary>
         /// 保存机构版本
@@ -200,10 +198,12 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 // A null version makes this line throw, so the ID must match an existing version.
                 var permissionMenu = GetEntities<T_OP_VERSION_MENU>(x => x.OP_VERSION_ID == version.ID).ToList();
               
+                    var rightForms = new List<FormInfo>();
                     foreach (var rightChild in forms.Children)
                     {
-                        AddChildren(rightChild, permissionMenu, treeModel.rootNodes[0].children);
+                        AddChildren(rightChild, permissionMenu, rightForms);
                     }
+                    treeModel.rootNodes[0].children = RolePermissionTreeModel.GetRolePermissionTree(rightForms)[0].children;
                 // 登录机构菜单与子机构菜单取并集
                 foreach (var org in organizations)
                 {
@@ -215,10 +215,12 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     {
                         var switchmenus = new List<RolePermissionTreeModel>();
                         switchmenus.Add(new RolePermissionTreeModel() { key = tree.Node.ID.ToString(), title = tree.Node.NAME, children = new List<RolePermissionTreeModel>() });
+                        var switchForms = new List<FormInfo>();
                         foreach (var switchChild in tree.Children)
                         {
-                            AddChildren(switchChild, permissionMenu, switchmenus[0].children);
+                            AddChildren(switchChild, permissionMenu, switchForms);
                         }
+                        switchmenus[0].children = RolePermissionTreeModel.GetRolePermissionTree(switchForms)[0].children;
                         // Other tenants' top-level menus are merged flat under the single root,
                         // without their own root node.
                         treeModel.rootNodes[0].children.AddRange(switchmenus[0].children);
