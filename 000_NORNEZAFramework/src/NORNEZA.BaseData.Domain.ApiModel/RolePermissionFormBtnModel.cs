@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities.FM;
+
 namespace NORNEZA.BaseData.Domain.ApiModel
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using NORNEZA.BaseData.Domain.Entities;
+
 namespace NORNEZA.BaseData.Domain.ApiModel
 {
     /// <summary>
@@ -5,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.ApiModel
     /// </summary>
     public class TablePageModel
     {
+        /// <summary>
+        /// 表单
+        /// </summary>
+        public T_PF_FORM Nav_Form { get; set; }
+
+        /// <summary>
+        /// 表格
+        /// </summary>
+        public List<T_PF_PAGE_TABLE> Nav_Tables { get; set; }
     }
 }

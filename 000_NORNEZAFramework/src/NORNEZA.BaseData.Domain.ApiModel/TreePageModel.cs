@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain.Entities;
+
 namespace NORNEZA.BaseData.Domain.ApiModel
 {
     /// <summary>

@@ -18,5 +18,20 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// TEL
         /// </summary>
         public string TEL { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// 标志图片ID
+        /// </summary>
+        public Guid? LOGO_ID { get; set; }
     }
 }

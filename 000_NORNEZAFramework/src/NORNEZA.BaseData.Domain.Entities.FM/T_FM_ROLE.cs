@@ -18,5 +18,20 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public List<T_FM_ROLE_MENU_PERM> Nav_MenuPermissions { get; set; }
 
         public int PLATFORM_TYPE { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// 角色类型（99 为组织的管理员角色）
+        /// </summary>
+        public int ROLE_TYPE { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid ROLE_ID { get; set; }
 
         public Guid? ROLE_MENU_PERMISSION_ID { get; set; }
+
+        /// <summary>
+        /// 按钮
+        /// </summary>
+        public T_PF_BTN Nav_Btn { get; set; }
     }
 }

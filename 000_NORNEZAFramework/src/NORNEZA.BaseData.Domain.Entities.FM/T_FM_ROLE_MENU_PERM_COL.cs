@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid ROLE_ID { get; set; }
 
         public Guid? ROLE_MENU_PERMISSION_ID { get; set; }
+
+        /// <summary>
+        /// 表格列
+        /// </summary>
+        public T_PF_COLUMN Nav_Column { get; set; }
     }
 }

@@ -7,5 +7,14 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     /// </summary>
     public class T_FM_USER_BELONG_ROLE : MesEntityBase
     {
+        /// <summary>
+        /// 用户ID
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 角色ID
+        /// </summary>
+        public Guid BELONG_ROLE_ID { get; set; }
     }
 }

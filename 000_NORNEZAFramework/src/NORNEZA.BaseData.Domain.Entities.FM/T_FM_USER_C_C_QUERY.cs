@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         [ForeignKey(nameof(T_FM_USER_C_C_QUERY_GROUP.USER_C_C_QUERY_ID))]
         public List<T_FM_USER_C_C_QUERY_GROUP> Nav_Groups { get; set; }
 
-        public Guid? PAGE_FORM_ID { get; set; }
+        public Guid PAGE_FORM_ID { get; set; }
 
         public string TITLE { get; set; }
 

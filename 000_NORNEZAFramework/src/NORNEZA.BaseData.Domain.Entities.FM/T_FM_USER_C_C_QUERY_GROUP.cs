@@ -14,5 +14,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public Guid? PARENT_ID { get; set; }
 
         public Guid? USER_C_C_QUERY_ID { get; set; }
+
+        /// <summary>
+        /// 用户自定义查询
+        /// </summary>
+        public T_FM_USER_C_C_QUERY Nav_UserCCQuery { get; set; }
     }
 }

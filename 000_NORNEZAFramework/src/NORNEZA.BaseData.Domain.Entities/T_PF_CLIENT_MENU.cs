@@ -21,5 +21,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// MENU_LEVEL
         /// </summary>
         public int MENU_LEVEL { get; set; }
+    
+
+        /// <summary>
+        /// 菜单表单ID
+        /// </summary>
+        public Guid? MENU_FORM_ID { get; set; }
     }
 }

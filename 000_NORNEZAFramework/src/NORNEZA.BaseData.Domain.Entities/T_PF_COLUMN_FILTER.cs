@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 列
         /// </summary>
         public Guid COLUMN_ID { get; set; }
+
+        /// <summary>
+        /// 表格列
+        /// </summary>
+        public T_PF_COLUMN Nav_Column { get; set; }
     }
 }

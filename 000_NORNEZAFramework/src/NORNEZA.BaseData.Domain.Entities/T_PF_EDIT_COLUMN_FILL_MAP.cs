@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_EDIT_COLUMN_FILL_MAP
     /// </summary>
+    [RedisKey(nameof(PAGE_EDIT_ID))]
     public class T_PF_EDIT_COLUMN_FILL_MAP : MesEntityBase
     {
         /// <summary>

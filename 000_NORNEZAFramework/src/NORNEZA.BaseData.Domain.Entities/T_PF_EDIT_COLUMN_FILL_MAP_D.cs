@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_EDIT_COLUMN_FILL_MAP_D
     /// </summary>
+    [RedisKey(nameof(EDIT_COLUMN_FILL_MAP_ID))]
     public class T_PF_EDIT_COLUMN_FILL_MAP_D : MesEntityBase
     {
         /// <summary>

@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_EDIT_COLUMN_FILTER
     /// </summary>
+    [RedisKey(nameof(PAGE_EDIT_ID))]
     public class T_PF_EDIT_COLUMN_FILTER : MesEntityBase
     {
         /// <summary>

@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_FLOW_INSTANCE : MesEntityBase
     {
+        /// <summary>
+        /// 表单ID
+        /// </summary>
+        public Guid? FrmId { get; set; }
     }
 }

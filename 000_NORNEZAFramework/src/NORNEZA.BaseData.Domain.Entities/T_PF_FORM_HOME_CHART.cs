@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_FORM_HOME_CHART : MesEntityBase
     {
+        /// <summary>
+        /// 表单ID
+        /// </summary>
+        public Guid FORM_ID { get; set; }
     }
 }

@@ -29,5 +29,21 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARAM_SCHEME_ID
         /// </summary>
         public Guid? PARAM_SCHEME_ID { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 导航属性
+        /// </summary>
+        public string NAV_PROPERTY { get; set; }
+    
+
+        /// <summary>
+        /// 序号
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

@@ -40,5 +40,10 @@ namespace NORNEZA.BaseData.Domain.Entities
 
         public string QUERY_NAME { get; set; }
 
+
+        /// <summary>
+        /// 表单ID
+        /// </summary>
+        public Guid? PAGE_FORM_ID { get; set; }
     }
 }

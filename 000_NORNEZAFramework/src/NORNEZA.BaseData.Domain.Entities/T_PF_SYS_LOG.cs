@@ -57,5 +57,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 日志标题
         /// </summary>
         public string LOG_TITLE { get; set; }
+
+        /// <summary>
+        /// 日志表单ID
+        /// </summary>
+        public Guid? LOG_FORM_ID { get; set; }
     }
 }

@@ -5,7 +5,19 @@ namespace NORNEZA.BaseData.Domain.Enums
     /// </summary>
     public enum PFFormConfigSqlTypeEnum
     {
-        DB = 0,
-        TEXT = 1,
+        /// <summary>
+        /// 返回脚本文本
+        /// </summary>
+        TEXT = 0,
+
+        /// <summary>
+        /// 存为文件（T_PF_FILE），返回其下载地址
+        /// </summary>
+        FILE = 1,
+
+        /// <summary>
+        /// 在给定连接串的数据库上执行
+        /// </summary>
+        EXEDB = 2,
     }
 }

@@ -1,4 +1,5 @@
 using NORNEZA.BaseData.Domain.ApiModel;
+using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.IServices.EX
@@ -17,5 +18,10 @@ namespace NORNEZA.BaseData.Domain.IServices.EX
         /// 实体 tableName 的字段，及 expandFields 导航的字段
         /// </summary>
         IEnumerable<EntityFieldByQueryFieldModel> GetEntityFieldsByTableName(string userId, string tableName, string code, List<string> expandFields);
+
+        /// <summary>
+        /// 按名称初始化表单配置：按实体生成，或从来源组织复制（名称含 contains、不含 notContains 的）
+        /// </summary>
+        void InitFormConfigByName(Guid orgId, string srcOrgCode, Guid? srcOrgId, PFInitFormConfigTypeEnum initType, Guid? destOrgId, string contains, string notContains, bool withEdit);
     }
 }

@@ -24,7 +24,10 @@ namespace NORNEZA.Infrastructure.Api.Redis
                     {
                         var connects = ConfigurationManager.RedisStrings["RedisConnectionString"].Split(',')
                             .Select(t => t + ",defaultDatabase=0,poolsize=100,writeBuffer=10240").ToArray();
-                        client = connects.Length == 1 ? new CSRedisClient(connects[0]) : new CSRedisClient(null, connects);
+                        var redis = connects.Length == 1 ? new CSRedisClient(connects[0]) : new CSRedisClient(null, connects);
+                        // 对象以 JSON 存入：导航的回指（如列的过滤指回列）不写入
+                        redis.CurrentSerialize = value => Newtonsoft.Json.JsonConvert.SerializeObject(value, new Newtonsoft.Json.JsonSerializerSettings { ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore });
+                        client = redis;
                     }
                 }
             }

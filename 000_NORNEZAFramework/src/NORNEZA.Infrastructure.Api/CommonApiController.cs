@@ -150,15 +150,15 @@ namespace NORNEZA.Infrastructure.Api
         /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
         /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        protected List<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
         {
             var field = RedisKeyField<TEntity>();
             if (!string.IsNullOrEmpty(key) && field != null)
                 expression = expression.And(FieldEquals<TEntity>(field, key));
-            return CommonService.GetEntities(expression, filter, true, include);
+            return CommonService.GetEntities(expression, filter, true, include).ToList();
         }
 
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+        protected List<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
             => GetEntitiesByRedis<TEntity>(null, filter);
 
         /// <summary>
@@ -208,6 +208,12 @@ namespace NORNEZA.Infrastructure.Api
 
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
             => CommonService.GetCount(expression, filter);
+
+        /// <summary>
+        /// 是否有满足条件的数据
+        /// </summary>
+        protected bool IsAny<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).Any();
 
         #endregion
 
@@ -374,6 +380,25 @@ namespace NORNEZA.Infrastructure.Api
             => SafeExecute(func);
 
         /// <summary>
+        /// 异步执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected async System.Threading.Tasks.Task<JsonActionResult<TResult>> SafeExecuteAsync<TResult>(Func<System.Threading.Tasks.Task<TResult>> func)
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = await func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+            }
+            return result;
+        }
+
+        /// <summary>
         /// 分页结果由 action 填写；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
@@ -442,6 +467,12 @@ namespace NORNEZA.Infrastructure.Api
         /// 物理删除满足条件的树节点及其所有下级节点并提交
         /// </summary>
         protected void TreeDeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
+            => UnifiedCommit(() => TreeDeleteEntityNoCommit(expression));
+
+        /// <summary>
+        /// 物理删除满足条件的树节点及其所有下级节点（不提交）
+        /// </summary>
+        protected void TreeDeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
         {
             var ids = GetEntities(expression).Select(t => t.ID).ToList();
             var parents = ids.ToList();
@@ -451,7 +482,7 @@ namespace NORNEZA.Infrastructure.Api
                 parents = GetEntities<TEntity>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value)).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
                 ids.AddRange(parents);
             }
-            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+            CommonService.DeleteEntityNoCommit<TEntity>(ids, true);
         }
 
         /// <summary>
@@ -517,6 +548,12 @@ namespace NORNEZA.Infrastructure.Api
                     connection.Close();
             }
         }
+
+        /// <summary>
+        /// 在连接串所指的数据库上执行语句（执行后关闭连接），返回影响的行数
+        /// </summary>
+        protected int ExecuteNonQueryByConn<TEntity>(DataBaseType dataBaseType, string connectionString, CommandType commandType, string sql, DbParameter[] parameters = null) where TEntity : MesEntityBase, new()
+            => ExecuteNonQueryByConn(dataBaseType, InitDbConnection(dataBaseType, connectionString), commandType, sql, parameters, true);
 
         /// <summary>
         /// 分页读取：跳过 start 行取 limit 行（limit 不大于 0 时取全部），每页的结果交给 read

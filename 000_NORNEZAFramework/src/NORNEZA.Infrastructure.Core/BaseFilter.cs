@@ -14,6 +14,12 @@ namespace NORNEZA.Infrastructure.Core
             OrgId = orgId;
         }
 
+        public BaseFilter(Guid? orgId, FilterOrgTypeEnum orgType)
+        {
+            OrgId = orgId;
+            OrgType = orgType;
+        }
+
         /// <summary>
         /// 组织，查询只返回该组织的数据
         /// </summary>

@@ -21,5 +21,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 整数，无法转换时为 0
         /// </summary>
         public static int ToInt(this string value) => LibUtils.ToInt(value);
+
+        /// <summary>
+        /// Guid，无法转换时为空
+        /// </summary>
+        public static Guid? ToGuid(this string value)
+            => Guid.TryParse(value, out var result) ? result : (Guid?)null;
     }
 }

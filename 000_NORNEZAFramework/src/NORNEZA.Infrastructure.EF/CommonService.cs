@@ -196,9 +196,10 @@ namespace NORNEZA.Infrastructure.EF
 
 
         /// <summary>
-        /// 删除满足条件的数据：real 为物理删除，否则置 IS_DELETED
+        /// 删除满足条件的数据：real 为物理删除，否则置 IS_DELETED；本次已删除（未提交）的不再删除
         /// </summary>
         public void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new()
-            => DeleteEntityNoCommit<T>(repository.Query<T>().Where(t => !t.IS_DELETED).Where(expression).Select(t => t.ID).ToList(), real);
+            => DeleteEntityNoCommit<T>(repository.Query<T>().Where(t => !t.IS_DELETED).Where(expression).Select(t => t.ID).ToList()
+                .Where(id => !(repository.Find<T>(id)?.IS_DELETED ?? true)).ToList(), real);
     }
 }

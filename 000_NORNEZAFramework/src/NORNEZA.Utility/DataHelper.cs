@@ -84,5 +84,49 @@ namespace NORNEZA.Utility
         /// </summary>
         public static Type GetTypeByEntityName(string name)
             => typeof(MesEntityBase).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MesEntityBase).IsAssignableFrom(t) && !t.IsAbstract);
+
+        /// <summary>
+        /// 实体（按名称）的值字段：导航与集合除外；未知实体为空列表
+        /// </summary>
+        public static List<EntityFieldInfo> EntityFieldList(string entityName)
+        {
+            var type = GetTypeByEntityName(entityName);
+            var fields = new List<EntityFieldInfo>();
+            if (type == null)
+                return fields;
+            foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var valueType = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                var controlType = ControlType(valueType);
+                if (controlType < 0)
+                    continue;
+                var isDefault = property.DeclaringType == type;
+                fields.Add(new EntityFieldInfo
+                {
+                    FileName = property.Name,
+                    Description = property.GetCustomAttribute<DescriptionAttribute>()?.Description ?? property.Name,
+                    EnumName = valueType.IsEnum ? valueType.Name : null,
+                    TypeName = valueType.Name,
+                    ControlType = controlType,
+                    IsRequired = property.GetCustomAttribute<System.ComponentModel.DataAnnotations.RequiredAttribute>() != null,
+                    IsDefault = isDefault,
+                    IsCustom = property.GetCustomAttribute<System.ComponentModel.DataAnnotations.Schema.NotMappedAttribute>() != null,
+                    IsCopy = isDefault && property.Name != "CODE",
+                });
+            }
+            return fields;
+        }
+
+        private static int ControlType(Type type)
+        {
+            if (type.IsEnum) return 3;
+            if (type == typeof(string)) return 0;
+            if (type == typeof(int) || type == typeof(long) || type == typeof(short) || type == typeof(byte)) return 1;
+            if (type == typeof(decimal) || type == typeof(double) || type == typeof(float)) return 2;
+            if (type == typeof(DateTime)) return 4;
+            if (type == typeof(bool)) return 5;
+            if (type == typeof(Guid)) return 6;
+            return -1;
+        }
     }
 }

@@ -51,7 +51,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
         [Route("Redis")]
         public JsonActionResult<IEnumerable<T_PF_MQTT_CONFIG>> Redis([FromBody]BaseFilter filter)
         {
-            return SafeExecute(() =>
+            return SafeExecute<IEnumerable<T_PF_MQTT_CONFIG>>(() =>
             {
                 // The condition matches every config, and each one comes back with its themes.
                 return GetEntitiesByRedis<T_PF_MQTT_CONFIG>(i => true, filter,"", "Nav_MqttConfigTheme");

@@ -271,7 +271,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     List<T_PF_PARAM_SCHEME_DETAIL> paramSchemeDetailList = paramScheme.Nav_Details.OrderBy(t => t.NUM).ToList();
                     foreach (var item in paramSchemeDetailList)
                     {
-                        if (item.Nav_ParamItem == null || item.IS_SHOW == false || item.Nav_ParamItem.IS_SHOW == false || item.Nav_ParamItem.ENABLE_STATUS == 1)
+                        if (item.Nav_ParamItem == null || item.IS_SHOW == false || item.Nav_ParamItem.IS_SHOW == false || item.Nav_ParamItem.ENABLE_STATUS == EnableStatusEnum.Disabled)
                             continue;
                         T_PF_EDIT_COLUMN column = new T_PF_EDIT_COLUMN()
                         {

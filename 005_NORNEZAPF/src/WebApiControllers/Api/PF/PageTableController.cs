@@ -458,7 +458,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 if (page.PARAM_SCHEME_ID != null)
                 {
                     var scheme = this.GetEntityByRedis<T_PF_PARAM_SCHEME>((page.PARAM_SCHEME_ID ?? Guid.Empty), filter.GetOrgId());
-                    if (scheme != null && scheme.ENABLE_STATUS == EnableStatusEnum.Enabled)
+                    if (scheme != null && scheme.ENABLE_STATUS == EnableStatusEnum.Enable)
                     {
                         var schemeParams = this.GetEntitiesByRedis<T_PF_PARAM_SCHEME_DETAIL>(null, new BaseFilter(filter.OrgId), scheme.ID.ToString(),
                             "Nav_ParamItem").OrderBy(t => t.NUM).ToList();
