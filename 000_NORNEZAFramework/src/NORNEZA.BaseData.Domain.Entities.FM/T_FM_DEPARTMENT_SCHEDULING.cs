@@ -30,5 +30,15 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public T_FM_CLASS Nav_Class { get; set; }
 
         public T_FM_TEAM Nav_Team { get; set; }
+
+        /// <summary>
+        /// 班组运行状态
+        /// </summary>
+        public bool RUN_STATUS { get; set; }
+
+        /// <summary>
+        /// 交接班运行状态
+        /// </summary>
+        public bool SHIFT_CLASS_RUN_STATUS { get; set; }
     }
 }

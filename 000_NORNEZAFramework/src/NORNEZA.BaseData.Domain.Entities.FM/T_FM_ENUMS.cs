@@ -15,5 +15,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 名称
         /// </summary>
         public string NAME { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

@@ -18,5 +18,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 班组人员
         /// </summary>
         public List<T_FM_TEAM_PERSON> Nav_TeamPersons { get; set; }
+
+        /// <summary>
+        /// 启用状态
+        /// </summary>
+        public int ENABLE_STATUS { get; set; }
     }
 }

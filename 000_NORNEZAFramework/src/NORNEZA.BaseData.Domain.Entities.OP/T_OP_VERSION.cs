@@ -7,5 +7,10 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
     /// </summary>
     public class T_OP_VERSION : MesEntityBase
     {
+
+        /// <summary>
+        /// 版本号
+        /// </summary>
+        public string VERSION_NO { get; set; }
     }
 }

@@ -50,5 +50,20 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 进行中（未处理）
         /// </summary>
         进行中 = 0,
+
+        /// <summary>
+        /// 处理中
+        /// </summary>
+        Handling = 0,
+
+        /// <summary>
+        /// 已转办
+        /// </summary>
+        Transferred = 5,
+
+        /// <summary>
+        /// 已请示
+        /// </summary>
+        Requested = 6,
     }
 }

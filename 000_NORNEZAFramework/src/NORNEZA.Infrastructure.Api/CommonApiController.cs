@@ -29,6 +29,11 @@ namespace NORNEZA.Infrastructure.Api
         protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
         /// <summary>
+        /// 租户库上的 Dapper 查询（DapperConnection）
+        /// </summary>
+        protected DapperContext DapperContext => new DapperContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
+
+        /// <summary>
         /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
         /// </summary>
         protected static class AppContext
@@ -326,6 +331,15 @@ namespace NORNEZA.Infrastructure.Api
                 transaction.Commit();
             }
         }
+
+        #endregion
+
+        #region 结果
+
+        /// <summary>
+        /// 数据写为 JSON 结果
+        /// </summary>
+        protected JsonResult ContriToJson(object data) => new JsonResult(data);
 
         #endregion
 

@@ -1,3 +1,5 @@
+using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.BI
@@ -7,5 +9,20 @@ namespace NORNEZA.MS.Domain.Entities.BI
     /// </summary>
     public class T_BI_BSCHECKTYPE : MesEntityBase
     {
+
+        /// <summary>
+        /// 时间类型
+        /// </summary>
+        public FilterTimeType TimeType { get; set; }
+
+        /// <summary>
+        /// 生产单元
+        /// </summary>
+        public BSMineTypeEnum MineType { get; set; }
+
+        /// <summary>
+        /// 检查类型名称
+        /// </summary>
+        public string name { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
 using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Enums;
 
@@ -57,5 +58,10 @@ namespace NORNEZA.MS.Domain.Entities.BI
         /// 参数8
         /// </summary>
         public string Parameter8 { get; set; }
+
+        /// <summary>
+        /// 时间类型
+        /// </summary>
+        public FilterTimeType TimeType { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.BS
@@ -26,5 +27,26 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 实际整改人
         /// </summary>
         public Guid? ACTUAL_DEAL_USER_ID { get; set; }
+
+        /// <summary>
+        /// 隐患上报
+        /// </summary>
+        public Guid? SUBMIT_ID { get; set; }
+
+        /// <summary>
+        /// 隐患上报
+        /// </summary>
+        [ForeignKey("SUBMIT_ID")]
+        public T_BS_RISK_SUBMIT Nav_Submit { get; set; }
+
+        /// <summary>
+        /// 明细状态（RiskSubmitContentStatusEnum）
+        /// </summary>
+        public int? RiskContentState { get; set; }
+
+        /// <summary>
+        /// 隐患描述
+        /// </summary>
+        public string DESCREPTION { get; set; }
     }
 }

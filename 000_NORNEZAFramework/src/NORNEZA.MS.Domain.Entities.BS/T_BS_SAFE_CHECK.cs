@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
 
@@ -73,5 +74,31 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 检查人员
         /// </summary>
         public string CheckUsers { get; set; }
+
+        /// <summary>
+        /// 检查对象（生产单元 BSMineTypeEnum 的值）
+        /// </summary>
+        public int? CHECKOBJECT { get; set; }
+
+        /// <summary>
+        /// 检查类型
+        /// </summary>
+        public Guid? CHECK_TYPE_ID { get; set; }
+
+        /// <summary>
+        /// 检查类型层级
+        /// </summary>
+        public Guid? CHECK_TYPE_LEVEL_ID { get; set; }
+
+        /// <summary>
+        /// 检查类型层级
+        /// </summary>
+        [ForeignKey("CHECK_TYPE_LEVEL_ID")]
+        public T_BS_CHECK_TYPE_LEVEL Nav_CheckTypeLevel { get; set; }
+
+        /// <summary>
+        /// 检查时间
+        /// </summary>
+        public DateTime? CHECKTIME { get; set; }
     }
 }

@@ -154,5 +154,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 责任岗位
         /// </summary>
         public T_PF_APPROVAL_ROLE Nav_PostLiable { get; set; }
+
+        /// <summary>
+        /// 来源部门（责任部门所属的部门）
+        /// </summary>
+        public Guid? SOURCE_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 来源部门
+        /// </summary>
+        [ForeignKey("SOURCE_DEPARTMENT_ID")]
+        public T_FM_DEPARTMENT Nav_SourceDepartment { get; set; }
     }
 }

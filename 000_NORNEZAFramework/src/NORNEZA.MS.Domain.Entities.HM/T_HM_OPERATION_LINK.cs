@@ -100,5 +100,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// 作业指导书附件
         /// </summary>
         public ICollection<T_HM_OPERATION_INSTRUCTION_FILE> Nav_Files { get; set; }
+
+        /// <summary>
+        /// 作业任务级别（1 许可作业 2 关键任务 3 一般任务）
+        /// </summary>
+        public int TASK_LEVEL { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Entities.SC;
@@ -15,5 +16,27 @@ namespace NORNEZA.MS.Domain.Entities.SC
         /// STATUS
         /// </summary>
         public NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 会议类型
+        /// </summary>
+        public SCMEETINGTYPE MEETINGTYPE { get; set; }
+
+        /// <summary>
+        /// 会议
+        /// </summary>
+        public Guid? MEETING_ID { get; set; }
+
+        /// <summary>
+        /// 会议
+        /// </summary>
+        [ForeignKey("MEETING_ID")]
+        public T_SC_MT_MEETING Nav_Meeting { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

@@ -63,5 +63,11 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 明细
         /// </summary>
         public List<T_SE_DEP_TRAIN_PLAN_DETAIL> Nav_DepTrainPlanDetail { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

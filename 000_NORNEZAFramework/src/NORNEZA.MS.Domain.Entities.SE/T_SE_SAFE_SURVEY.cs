@@ -13,5 +13,21 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_SAFE_SURVEY : MesEntityBase
     {
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public SESafeSurveyStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 发起部门
+        /// </summary>
+        public Guid? LAUNCH_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

@@ -110,5 +110,16 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 培训记录
         /// </summary>
         public List<T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD> Nav_TrainRecordList { get; set; }
+
+        /// <summary>
+        /// 编号
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

@@ -36,5 +36,27 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 结果
         /// </summary>
         public List<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS> Nav_ResultList { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// 填写人
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// 填写人
+        /// </summary>
+        [ForeignKey("USER_ID")]
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

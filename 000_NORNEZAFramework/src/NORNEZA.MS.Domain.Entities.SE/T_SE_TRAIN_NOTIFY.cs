@@ -151,5 +151,16 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 培训形式
         /// </summary>
         public string TRAIN_MODEL { get; set; }
+
+        /// <summary>
+        /// 是否需要培训效果评估
+        /// </summary>
+        public SETrainNeedSuvey NEED_EVALUATION { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

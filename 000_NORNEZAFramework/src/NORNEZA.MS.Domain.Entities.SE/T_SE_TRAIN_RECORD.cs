@@ -45,5 +45,16 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 附件
         /// </summary>
         public List<T_SE_TRAIN_RECORD_FILE> Nav_Files { get; set; }
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public SETrainRecordStatus STATUS { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

@@ -26,5 +26,15 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// </summary>
         [ForeignKey(nameof(RECORD_ID))]
         public T_SE_TRAIN_RECORD Nav_Record { get; set; }
+
+        /// <summary>
+        /// 答题人
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// 得分
+        /// </summary>
+        public int SCORE { get; set; }
     }
 }

@@ -78,5 +78,16 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 个人需求
         /// </summary>
         public List<T_SE_TRAIN_SURVEY_LIST_DEMAND> Nav_Demands { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

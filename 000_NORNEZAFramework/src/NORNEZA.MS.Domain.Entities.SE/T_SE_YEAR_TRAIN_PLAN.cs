@@ -41,5 +41,21 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 附件
         /// </summary>
         public List<T_SE_YEAR_TRAIN_PLAN_FILE> Nav_Files { get; set; }
+
+        /// <summary>
+        /// 发起部门
+        /// </summary>
+        public Guid? LAUNCH_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 计划名称
+        /// </summary>
+        public string PLAN_NAME { get; set; }
+
+        /// <summary>
+        /// 是否超期（统计时计算）
+        /// </summary>
+        [NotMapped]
+        public int IS_OVERTIME { get; set; }
     }
 }

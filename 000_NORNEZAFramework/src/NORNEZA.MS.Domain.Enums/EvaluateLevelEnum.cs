@@ -24,5 +24,25 @@ namespace NORNEZA.MS.Domain.Enums
         /// 低风险
         /// </summary>
         EvaluateLevel4 = 4,
+
+        /// <summary>
+        /// 重大风险
+        /// </summary>
+        Major = 1,
+
+        /// <summary>
+        /// 较大风险
+        /// </summary>
+        Large = 2,
+
+        /// <summary>
+        /// 一般风险
+        /// </summary>
+        General = 3,
+
+        /// <summary>
+        /// 低风险
+        /// </summary>
+        Lower = 4,
     }
 }

@@ -37,5 +37,15 @@ namespace NORNEZA.MS.Domain.Enums
         /// </summary>
         [Description("基层安全会")]
         BASELEVSAF = 5,
+
+        /// <summary>
+        /// 普通会议
+        /// </summary>
+        Ordinary = 1,
+
+        /// <summary>
+        /// 安委会
+        /// </summary>
+        SafetyCommittee = 4,
     }
 }

@@ -32,6 +32,12 @@ namespace NORNEZA.Migrations
             => CommonService.Filter(Set<T>(), expression, null, false).FirstOrDefault();
 
         /// <summary>
+        /// 第一行；selectField 为要读的字段（整行读出）
+        /// </summary>
+        public T GetEntity<T>(Expression<Func<T, bool>> expression, string[] selectField) where T : MesEntityBase, new()
+            => GetEntity(expression);
+
+        /// <summary>
         /// 排序后的树，datas 为树中的全部行
         /// </summary>
         public IEnumerable<TreeNode<T>> GetTreeOrderEntities<T>(Expression<Func<T, bool>> expression, BaseFilter filter, string[] include, out List<T> datas) where T : TreeEntityBase<T>, new()

@@ -67,7 +67,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 if (!string.IsNullOrEmpty(timetype) || !string.IsNullOrEmpty(minetype))
                 {
                     FilterTimeType? dsTimeType = null;
-                    BSMineTypeEditEnum? dsMineType = null;
+                    BSMineTypeEnum? dsMineType = null;
 
                     var code = "BI002_BSSAFECHECK";
                     try
@@ -82,7 +82,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     }
                     try
                     {
-                        dsMineType = (BSMineTypeEditEnum)int.Parse(minetype);
+                        dsMineType = (BSMineTypeEnum)int.Parse(minetype);
                     }
                     catch
                     {

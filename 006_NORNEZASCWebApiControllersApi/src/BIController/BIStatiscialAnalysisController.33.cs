@@ -29,6 +29,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         /// </summary>
         /// <returns></returns>
         [HttpPost]
+        [Route("GetWorkingSafetyPretask")]
         public async Task<JsonResult> GetWorkingSafetyPretask(KeywordFilter filter)
         {
             // This collects up to five newest records from each of seven sources, in the order the
@@ -133,7 +134,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             }
 
             //安全教育-安全教育记录
-            var sistRecord = GetEntities<T_SE_TRAIN_RECORD>(null, new BaseFilter(filter.OrgId)).OrderByDescending(m => m.CREATE_TIME).Take(5);
+            var sistRecord = GetEntities<T_SE_TRAIN_RECORD>(null, new BaseFilter(filter.OrgId), "Nav_Notify").OrderByDescending(m => m.CREATE_TIME).Take(5);
             foreach (var t in sistRecord)
             {
                 UnFinishInfo unFinish = new UnFinishInfo();
@@ -177,6 +178,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         /// </summary>
         /// <returns></returns>
         [HttpPost]
+        [Route("GetWorkingQuality")]
         public async Task<JsonResult> GetWorkingQuality(KeywordFilter filter)
         {
             // A TimeStart left at its default DateTime.MinValue is replaced by this fixed early

@@ -44,7 +44,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     throw new Exception("未传入组织");
                 }
-                var departmentInfo = GetEntity<T_FM_DEPARTMENT>(t => t.NAME == filter.Keyword && t.ENABLE_STATUS == FMDepartMentStatus.Enable);
+                var departmentInfo = GetEntity<T_FM_DEPARTMENT>(t => t.NAME == filter.Keyword && t.ENABLE_STATUS == (int)FMEnableStatus.Enable);
                 if (departmentInfo == null) throw new Exception($"组织{filter.Keyword}不存在，请确认！");
                 var startTime = Convert.ToDateTime(filter.Parameter1);
                 var endTime = Convert.ToDateTime(filter.Parameter2);
@@ -59,7 +59,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 GetDepartmentIds(AppContext.CurrentSession.OrgId.Value, commonPartmentIds, ref outPartmentIds);
                 outPartmentIds.Add(departmentInfo.ID);
 
-                var userInfos = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == FMUserStatus.Enable && outPartmentIds.Contains(t.DEPARTMENT_ID.Value), new BaseFilter(filter.OrgId), "Nav_Department");
+                var userInfos = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable && outPartmentIds.Contains(t.DEPARTMENT_ID.Value), new BaseFilter(filter.OrgId), "Nav_Department");
                 var userIds = userInfos.Select(m => m.ID).ToList();
                 //查询所有操作人为要求的部门的任务
                 var formInfo = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && userIds.Contains(t.USER_ID) && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Handling || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Transferred || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Requested)
@@ -170,7 +170,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 //班前会
                 var preFinishCount = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD>(s => s.IS_DELETED == false, pageFilter);
                 //班前会--------已通过
-                var preCount = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD>(s => s.IS_DELETED == false && s.PRE_MEETING_STATUS == FODisposeStatus.HasPassed, pageFilter);
+                var preCount = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD>(s => s.IS_DELETED == false && s.PRE_MEETING_STATUS == FOPreMeetingStatusEnum.Finish, pageFilter);
                 //倒班原因-------已完成
                 var changeFinishCount = GetCount<T_FO_CHANGE_SHIFT_RECORD>(s => s.IS_DELETED == false && s.SHIFT_STATUS == 3, pageFilter);
                 //执勤交接班-----已归档

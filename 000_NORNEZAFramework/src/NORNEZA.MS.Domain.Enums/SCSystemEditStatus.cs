@@ -1,0 +1,23 @@
+using System.ComponentModel;
+
+namespace NORNEZA.MS.Domain.Enums
+{
+    /// <summary>
+    /// 标准化文件编辑状态
+    /// </summary>
+    public enum SCSystemEditStatus
+    {
+        [Description("新建")]
+        NewArchives = 0,
+        [Description("保存")]
+        SAVE = 0,
+        [Description("审核中")]
+        Auditing = 1,
+        [Description("流程中")]
+        FLOW = 1,
+        [Description("正常")]
+        Normal = 2,
+        [Description("完成")]
+        Finish = 2,
+    }
+}
