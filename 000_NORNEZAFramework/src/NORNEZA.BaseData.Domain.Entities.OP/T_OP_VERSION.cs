@@ -20,5 +20,11 @@ namespace NORNEZA.BaseData.Domain.Entities.OP
         /// </summary>
         [NotMapped]
         public List<TreeNode<T_PF_MENU>> TREENODE { get; set; }
+
+
+        /// <summary>
+        /// 版本号
+        /// </summary>
+        public string VERSION_NO { get; set; }
     }
 }
