@@ -58,7 +58,8 @@ namespace NORNEZA.Tests
         public async Task RecordsOfEveryControllerAreStoredAndRead()
         {
             var tenant = await program.MigratedTenantAsync();
-            var parentIds = new Dictionary<string, Guid>();
+            var parentIds = new Dictionary<string, Guid> { ["User"] = Guid.NewGuid() };
+            Seed(tenant, new T_FM_USER { ID = parentIds["User"], NAME = "Signer" });
             var routes = new[]
             {
                 "BaseAdd", "BaseEnergy", "BaseInfo", "DepartmentCalendarConfig", "DepartmentCalendarConfigDetail",
@@ -78,6 +79,7 @@ namespace NORNEZA.Tests
                 ["EnumItem"] = ("ENUM_ID", "Enum"), ["TeamPerson"] = ("TEAM_ID", "Team"),
                 ["SnapshotFile"] = ("SNAPSHOT_ID", "Snapshot"), ["Info"] = ("PANEL_ID", "Panel"),
                 ["DepartmentSchedulingDetail"] = ("DEPARTMENT_SCHEDULING_ID", "DepartmentScheduling"),
+                ["UserSignFile"] = ("USER_ID", "User"),
             };
             var noBatchUpdate = new[] { "Holiday", "HolidayDetail", "Info", "Panel", "PanelBelongRole", "Calendar", "CalendarClass" };
             foreach (var name in routes)

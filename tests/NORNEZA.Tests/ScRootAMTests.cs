@@ -59,6 +59,12 @@ namespace NORNEZA.Tests
             ["CM/EquipmentDemandSurveyMasterFile"] = new[] { ("EQUIPMENT_DEMAND_SURVEY_MASTER_ID", "CM/EquipmentDemandSurveyMaster") },
             ["CM/MaterialLibrary"] = new[] { ("USER_ID", "User") },
             ["CM/MaterialLibraryFile"] = new[] { ("MATERIAL_LIBRARY_ID", "CM/MaterialLibrary") },
+            ["SC/MtMeetingPabsence"] = new[] { ("USER_ID", "User") },
+            ["SC/MtMeetingPall"] = new[] { ("USER_ID", "User") },
+            ["SC/MtMeetingPaskforleave"] = new[] { ("USER_ID", "User") },
+            ["SC/MtMeetingPjoin"] = new[] { ("USER_ID", "User") },
+            ["SC/MtMeetingPreview"] = new[] { ("USER_ID", "User") },
+            ["SC/MtMinutesPreview"] = new[] { ("USER_ID", "User") },
         };
 
         private static object ById(string id) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id } } } };

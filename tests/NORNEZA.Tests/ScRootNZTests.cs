@@ -57,7 +57,8 @@ namespace NORNEZA.Tests
             // Detail records need their parent rows (the database checks the keys).
             Guid estimate = Guid.NewGuid(), item = Guid.NewGuid(), rsp = Guid.NewGuid(), urgent = Guid.NewGuid(), related = Guid.NewGuid(),
                 agreement = Guid.NewGuid(), qualification = Guid.NewGuid(), detail = Guid.NewGuid(), user = Guid.NewGuid(), train = Guid.NewGuid(), card = Guid.NewGuid(),
-                person = Guid.NewGuid(), notify = Guid.NewGuid(), record = Guid.NewGuid(), survey = Guid.NewGuid();
+                person = Guid.NewGuid(), notify = Guid.NewGuid(), record = Guid.NewGuid(), survey = Guid.NewGuid(),
+                dep = Guid.NewGuid(), safe = Guid.NewGuid(), point = Guid.NewGuid();
             using (var db = new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options))
             {
                 db.AddRange(new MesEntityBase[]
@@ -69,6 +70,8 @@ namespace NORNEZA.Tests
                     new T_SE_THREE_LEVEL_SAFE_EDU_CARD { ID = card }, new T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD { ID = train, EDU_CARD_ID = card },
                     new NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER { ID = person, NAME = "Li" }, new T_SE_TRAIN_NOTIFY { ID = notify },
                     new T_SE_TRAIN_RECORD { ID = record, NOTIFY_ID = notify }, new T_SE_TRAINING_EFFECT_EVALUATION_SURVEY { ID = survey },
+                    new NORNEZA.BaseData.Domain.Entities.FM.T_FM_DEPARTMENT { ID = dep, NAME = "Shop" }, new T_SE_SAFE_SURVEY { ID = safe, LAUNCH_USER_ID = person },
+                    new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire" },
                 });
                 db.SaveChanges();
             }
@@ -91,12 +94,15 @@ namespace NORNEZA.Tests
                 ["SE/ThreeLevelSafeTrainRecordSignatureFile"] = new { TRAIN_RECORD_ID = train },
                 ["SE/ThreeLevelSafeTrainRecord"] = new { EDU_CARD_ID = card },
                 ["SE/RenewalTrain"] = new { USER_ID = person },
-                ["SE/TrainNotifyContentRel"] = new { NOTIFY_ID = notify },
+                ["SE/TrainNotifyContentRel"] = new { NOTIFY_ID = notify, POINT_ID = point },
+                ["SE/SafeSurvey"] = new { LAUNCH_USER_ID = person },
+                ["SE/SafeSurveyListDepartment"] = new { DEPARTMENT_ID = dep },
+                ["SE/SafeSurveyListPaper"] = new { SAFE_ID = safe },
                 ["SE/TrainNotifyPersons"] = new { NOTIFY_ID = notify, USER_ID = person },
                 ["SE/TrainRecord"] = new { NOTIFY_ID = notify },
                 ["SE/TrainRecordFile"] = new { RECORD_ID = record },
                 ["SE/TrainRecordPaper"] = new { RECORD_ID = record },
-                ["SE/TrainingEffectEvaluationSurveyResults"] = new { SURVEY_ID = survey },
+                ["SE/TrainingEffectEvaluationSurveyResults"] = new { TRAINING_EFFECT_EVALUATION_SURVEY_ID = survey },
             };
             foreach (var name in routes)
             {

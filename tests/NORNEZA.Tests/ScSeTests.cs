@@ -101,7 +101,7 @@ namespace NORNEZA.Tests
             object Survey(string end, int status, string publish, bool results = true) => new
             {
                 ID = survey, ORG_ID = Org, END_TIME = end, STATUS = status, PUBLISH = publish, TaskID = task,
-                Nav_ResultList = results ? new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, RESULT = 4 }, new { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, RESULT = 5 } } : null,
+                Nav_ResultList = results ? new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, TRAINING_EFFECT_EVALUATION_SURVEY_ID = survey, RESULT = 4 }, new { ID = Guid.NewGuid(), ORG_ID = Org, TRAINING_EFFECT_EVALUATION_SURVEY_ID = survey, RESULT = 5 } } : null,
             };
             var later = DateTime.Now.AddDays(1).ToString("s");
             Assert.Equal("调查时间已到，待办关闭！", await Error(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(DateTime.Now.AddDays(-1).ToString("s"), 0, null)));
@@ -110,7 +110,7 @@ namespace NORNEZA.Tests
             using (var db = Db(tenant))
             {
                 Assert.Equal(SETrainningEffectSurveyStatus.FILLOUTED, db.Set<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY>().Single(t => t.ID == survey).STATUS);
-                Assert.Equal(9, db.Set<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS>().Where(t => t.SURVEY_ID == survey).Sum(t => t.RESULT));
+                Assert.Equal(9, db.Set<T_SE_TRAINING_EFFECT_EVALUATION_SURVEY_RESULTS>().Where(t => t.TRAINING_EFFECT_EVALUATION_SURVEY_ID == survey).Sum(t => t.RESULT));
                 Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == task).TASK_DT);
             }
             Assert.Equal("调查已完成，不可重复提交", await Error(tenant, "api/SE/SETrainingEffectEvaluationSurvey/FullUpdate", Survey(later, 1, "SaveAndNotify")));

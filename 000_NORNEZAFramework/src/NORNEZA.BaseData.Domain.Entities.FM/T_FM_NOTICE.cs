@@ -46,5 +46,45 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// Message_TYPE
         /// </summary>
         public int Message_TYPE { get; set; }
+
+        /// <summary>
+        /// 批次
+        /// </summary>
+        public Guid? KEY { get; set; }
+
+        /// <summary>
+        /// 短信类型
+        /// </summary>
+        public NORNEZA.BaseData.Domain.Enums.NOTICETYPE NOTICETYPE { get; set; }
+
+        /// <summary>
+        /// 短信模板
+        /// </summary>
+        public string TEMPLATE_ID { get; set; }
+
+        /// <summary>
+        /// 来源表
+        /// </summary>
+        public string TABLENAME { get; set; }
+
+        /// <summary>
+        /// 来源数据
+        /// </summary>
+        public Guid? DATA_ID { get; set; }
+
+        /// <summary>
+        /// 人员姓名
+        /// </summary>
+        public string USERNAME { get; set; }
+
+        /// <summary>
+        /// 标题
+        /// </summary>
+        public string TITLE { get; set; }
+
+        /// <summary>
+        /// 截止时间
+        /// </summary>
+        public DateTime? ENDDT { get; set; }
     }
 }

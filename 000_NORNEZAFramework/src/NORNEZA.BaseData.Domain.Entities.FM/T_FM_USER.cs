@@ -76,5 +76,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// CERTIFICATE_NAME
         /// </summary>
         public string CERTIFICATE_NAME { get; set; }
+
+        /// <summary>
+        /// 电话
+        /// </summary>
+        public string PHONE { get; set; }
     }
 }

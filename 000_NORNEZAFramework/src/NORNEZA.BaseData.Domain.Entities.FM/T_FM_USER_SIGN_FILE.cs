@@ -9,7 +9,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// <summary>
         /// USER_ID
         /// </summary>
-        public Guid? USER_ID { get; set; }
+        public Guid USER_ID { get; set; }
 
 
 

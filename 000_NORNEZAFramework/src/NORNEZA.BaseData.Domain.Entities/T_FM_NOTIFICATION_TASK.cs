@@ -126,5 +126,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 班组
         /// </summary>
         public Guid? CLASS_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 是否取消
+        /// </summary>
+        public bool ISCANCEL { get; set; }
     }
 }

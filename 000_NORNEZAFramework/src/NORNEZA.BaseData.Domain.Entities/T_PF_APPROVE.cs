@@ -82,5 +82,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// APPROVE_DEPARTMENT_ID
         /// </summary>
         public Guid? APPROVE_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 是否取消
+        /// </summary>
+        public bool ISCANCEL { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace NORNEZA.BaseData.Domain.Enums.PF
 {
     /// <summary>
@@ -70,5 +71,53 @@ namespace NORNEZA.BaseData.Domain.Enums.PF
         /// 结束
         /// </summary>
         End = 30,
+
+        /// <summary>
+        /// 编辑
+        /// </summary>
+        [Description("编辑")]
+        Edit = 0,
+
+        /// <summary>
+        /// 草稿
+        /// </summary>
+        [Description("草稿")]
+        DRAFT = 0,
+
+        /// <summary>
+        /// 待签到
+        /// </summary>
+        [Description("待签到")]
+        WAIT = 1,
+
+        /// <summary>
+        /// 已审批
+        /// </summary>
+        [Description("已审批")]
+        Approved = 5,
+
+        /// <summary>
+        /// 进行中
+        /// </summary>
+        [Description("进行中")]
+        Going = 10,
+
+        /// <summary>
+        /// 暂停
+        /// </summary>
+        [Description("暂停")]
+        Halt = 11,
+
+        /// <summary>
+        /// 完成
+        /// </summary>
+        [Description("完成")]
+        Complete = 20,
+
+        /// <summary>
+        /// 结束
+        /// </summary>
+        [Description("结束")]
+        END = 30,
     }
 }

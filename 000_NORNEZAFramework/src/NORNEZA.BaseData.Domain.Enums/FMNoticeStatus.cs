@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace NORNEZA.BaseData.Domain.Enums
 {
     /// <summary>
@@ -7,5 +8,11 @@ namespace NORNEZA.BaseData.Domain.Enums
     {
         No = 0,
         Yes = 1,
+
+        /// <summary>
+        /// 待发送
+        /// </summary>
+        [Description("待发送")]
+        WAIT = 0,
     }
 }

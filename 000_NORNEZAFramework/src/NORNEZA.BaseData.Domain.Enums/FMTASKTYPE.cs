@@ -92,5 +92,17 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 物资库存更新
         /// </summary>
         CM_MaterialLibrary = 11,
+
+        /// <summary>
+        /// 待办
+        /// </summary>
+        [Description("待办")]
+        PENDING = 200,
+
+        /// <summary>
+        /// 上传文件
+        /// </summary>
+        [Description("上传文件")]
+        ADDFILE207 = 207,
     }
 }

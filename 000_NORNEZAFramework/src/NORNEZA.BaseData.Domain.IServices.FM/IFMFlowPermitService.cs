@@ -9,10 +9,10 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IFMFlowPermitService : IDomainService
     {
         /// <summary>
-        /// 发起审批：isAddApprove 时按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕）；
-        /// 完成当前待办（taskId），执行 action，一并提交
+        /// 发起审批：isPerformApprove 时按 formCode 的审批模板生成审批与审批人待办（无审批人时审批即完毕）；
+        /// 完成当前待办（taskId），执行 beginApproveAction，一并提交
         /// </summary>
-        bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
+        bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isPerformApprove, Action beginApproveAction,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null);
     }

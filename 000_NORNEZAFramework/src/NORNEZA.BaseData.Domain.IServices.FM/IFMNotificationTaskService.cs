@@ -133,5 +133,10 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 生成多条待办，第 i 条为 titles[i]、dataIds[i]、userIds[i]、formCodes[i]（未保存）
         /// </summary>
         List<T_FM_NOTIFICATION_TASK> InsertUserNoticeTaskModels(List<string> titles, List<Guid> dataIds, Guid? orgId, List<Guid> userIds, List<string> userNames, DateTime startTime, DateTime endTime, int noticeType, List<string> formCodes);
+
+        /// <summary>
+        /// 生成一条给人员的待办（未保存），截止时间按待办类型（及给定的表、主键、时间字段）计算
+        /// </summary>
+        T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, int noticeType, string formCode, FMTASKTYPE taskType = FMTASKTYPE.Default, string tableName = null, string tableKey = null, string tableTime = null);
     }
 }

@@ -22,5 +22,15 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         /// 用户的生产单元；userId 为空时取当前用户
         /// </summary>
         List<int> GetMineType(Guid? userId);
+
+        /// <summary>
+        /// 部门及其下级部门的在用人员
+        /// </summary>
+        List<T_FM_USER> GetDownUser(Guid departmentId, params string[] includes);
+
+        /// <summary>
+        /// 部门本级的在用人员及直属下级部门的负责人
+        /// </summary>
+        List<T_FM_USER> GetUserContentNextHead(Guid departmentId);
     }
 }

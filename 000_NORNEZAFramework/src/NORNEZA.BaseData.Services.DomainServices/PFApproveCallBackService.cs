@@ -94,6 +94,21 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 case "HM/HMRiskRecord/PersonalApprove":
                     Finish(CommonService.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
+                case "SC/SCMTMeeting/MeetingNoticeBack":
+                    Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_MEETING>(t => t.ID == dataId, null), t => t.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Approved);
+                    break;
+                case "SC/SCMtMeetingMinutes/MeetingMinutesBack":
+                    Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_MEETING_MINUTES>(t => t.ID == dataId, null), t => t.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Complete);
+                    break;
+                case "SC/SCStandardCreate/BackUpdate":
+                    // 审批通过：制度入库；修订中的成为正常版本，废除的保持废除
+                    Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_STANDARD_CREATE>(t => t.ID == dataId, null), t =>
+                    {
+                        t.STATUS = NORNEZA.MS.Domain.Enums.SCSystemEditStatus.Normal;
+                        if (t.FILE_STATUS != NORNEZA.MS.Domain.Enums.SCSystemFileStatus.Abandon)
+                            t.FILE_STATUS = NORNEZA.MS.Domain.Enums.SCSystemFileStatus.Normal;
+                    });
+                    break;
             }
         }
 

@@ -14,7 +14,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isPerformApprove, Action beginApproveAction,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null)
         {
@@ -22,7 +22,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
             var orgId = AppContext.CurrentSession?.OrgId;
             // 保存并提交时才生成审批；否则只保存
-            if (isAddApprove)
+            if (isPerformApprove)
             {
                 var approve = new T_PF_APPROVE
                 {
@@ -70,7 +70,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     task.SOURCE_FORMCODE = sourceFormCode;
                 common.UpdateEntityNoCommit(task);
             }
-            action?.Invoke();
+            beginApproveAction?.Invoke();
             common.Commit();
             return true;
         }

@@ -195,5 +195,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
         {
             return userIds.Select((userId, i) => InsertUserNoticeTaskModel(titles[i], dataIds[i], orgId, userId, userNames != null && i < userNames.Count ? userNames[i] : null, startTime, endTime, noticeType, formCodes[i])).ToList();
         }
+
+        public T_FM_NOTIFICATION_TASK InsertUserNoticeTaskModel(string noticeTitle, Guid sourceDataId, Guid? orgId, Guid userId, string userName, DateTime startTime, int noticeType, string formCode, FMTASKTYPE taskType = FMTASKTYPE.Default, string tableName = null, string tableKey = null, string tableTime = null)
+            => InsertUserNoticeTaskModel(noticeTitle, sourceDataId, orgId, userId, userName, startTime,
+                tableName == null ? GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime) : GetTaskEndTime(taskType, orgId ?? Guid.Empty, startTime, tableName, tableKey, tableTime), noticeType, formCode);
     }
 }

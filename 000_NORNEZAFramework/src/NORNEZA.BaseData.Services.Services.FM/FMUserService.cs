@@ -36,5 +36,32 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var mineType = user?.Nav_Department?.MineType;
             return mineType.HasValue ? new List<int> { mineType.Value } : new List<int>();
         }
+
+        /// <summary>
+        /// 部门及其下级部门的在用人员
+        /// </summary>
+        public List<T_FM_USER> GetDownUser(Guid departmentId, params string[] includes)
+        {
+            var ids = new List<Guid> { departmentId };
+            var level = new List<Guid> { departmentId };
+            while (level.Count > 0)
+            {
+                level = CommonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value), null, false).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
+                ids.AddRange(level);
+            }
+            return CommonService.GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && t.DEPARTMENT_ID.HasValue && ids.Contains(t.DEPARTMENT_ID.Value), null, false, includes ?? new string[0])
+                .OrderBy(t => t.DEPARTMENT_ID).ToList();
+        }
+
+        /// <summary>
+        /// 部门本级的在用人员及直属下级部门的负责人
+        /// </summary>
+        public List<T_FM_USER> GetUserContentNextHead(Guid departmentId)
+        {
+            var heads = CommonService.GetEntities<T_FM_DEPARTMENT>(t => t.PARENT_ID == departmentId && t.CHARGE_USER_ID.HasValue, null, false)
+                .Select(t => t.CHARGE_USER_ID.Value).ToList();
+            return CommonService.GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && (t.DEPARTMENT_ID == departmentId || heads.Contains(t.ID)), null, false, "Nav_Department", "Nav_Person.Nav_Post")
+                .OrderBy(t => t.DEPARTMENT_ID).ToList();
+        }
     }
 }

@@ -50,7 +50,7 @@ namespace NORNEZA.Infrastructure.Core
         /// <summary>
         /// 加载的导航路径
         /// </summary>
-        public IList<string> Include { get; set; } = new List<string>();
+        public ICollection<string> Include { get; set; } = new List<string>();
 
         /// <summary>
         /// 排序字段

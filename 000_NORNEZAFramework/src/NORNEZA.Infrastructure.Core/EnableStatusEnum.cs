@@ -1,3 +1,4 @@
+using System.ComponentModel;
 
 namespace NORNEZA.Infrastructure.Core
 {
@@ -16,5 +17,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 停用
         /// </summary>
         Disabled = 1,
+
+        /// <summary>
+        /// 在用
+        /// </summary>
+        [Description("在用")]
+        Use = 0,
     }
 }

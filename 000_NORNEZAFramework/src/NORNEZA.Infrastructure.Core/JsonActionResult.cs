@@ -29,5 +29,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 直接返回数据时视为成功结果
         /// </summary>
         public static implicit operator JsonActionResult<T>(T data) => new JsonActionResult<T> { Data = data };
+
+        /// <summary>
+        /// 结果本身（调用方以 SafeExecute(...).Result 取回结果）
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public JsonActionResult<T> Result => this;
     }
 }

@@ -16,5 +16,10 @@ namespace NORNEZA.Infrastructure.Core
         /// 查询参数
         /// </summary>
         public string QueryParam { get; set; }
+
+        /// <summary>
+        /// 菜单参数
+        /// </summary>
+        public string MenuParameter { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_CONFIG : MesEntityBase
     {
+
+        /// <summary>
+        /// 是否开通短信
+        /// </summary>
+        public bool IS_SENDMSG { get; set; }
     }
 }

@@ -38,5 +38,66 @@ namespace NORNEZA.MS.Domain.Entities.SC
         /// </summary>
         [NotMapped]
         public int IS_OVERTIME { get; set; }
+
+
+        /// <summary>
+        /// 会议记录
+        /// </summary>
+        public string MEETINGRECORD { get; set; }
+
+
+        /// <summary>
+        /// 审批
+        /// </summary>
+        public Guid? APPROVE_ID { get; set; }
+
+
+        /// <summary>
+        /// 状态显示
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public string STATUSSHOW { get; set; }
+
+
+        /// <summary>
+        /// 会议内容
+        /// </summary>
+        public List<T_SC_MT_MEETING_MINUTES_CONTENT> Nav_ListContent { get; set; }
+
+
+        /// <summary>
+        /// 会议决议
+        /// </summary>
+        public List<T_SC_MT_MEETING_MINUTES_DETAIL> Nav_ListMinutesDetail { get; set; }
+
+
+        /// <summary>
+        /// 出席人员
+        /// </summary>
+        public List<T_SC_MT_MEETING_PJOIN> Nav_ListPJoin { get; set; }
+
+
+        /// <summary>
+        /// 请假人员
+        /// </summary>
+        public List<T_SC_MT_MEETING_PASKFORLEAVE> Nav_ListPAskForLeave { get; set; }
+
+
+        /// <summary>
+        /// 缺勤人员
+        /// </summary>
+        public List<T_SC_MT_MEETING_PABSENCE> Nav_ListPAbsence { get; set; }
+
+
+        /// <summary>
+        /// 评审人员
+        /// </summary>
+        public List<T_SC_MT_MINUTES_PREVIEW> Nav_ListPReview { get; set; }
+
+
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public List<T_SC_MT_MEETING_MINUTES_FILE> Nav_Files { get; set; }
     }
 }

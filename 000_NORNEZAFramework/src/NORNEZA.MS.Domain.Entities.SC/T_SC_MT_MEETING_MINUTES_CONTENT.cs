@@ -14,5 +14,25 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_MINUTES_CONTENT : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议纪要
+        /// </summary>
+        public Guid? MEETING_MINUTES_ID { get; set; }
+
+        /// <summary>
+        /// 会议内容
+        /// </summary>
+        public Guid? CONTENT_ID { get; set; }
+
+        /// <summary>
+        /// 会议内容
+        /// </summary>
+        public T_SC_MT_CONTENT Nav_Content { get; set; }
+
+        /// <summary>
+        /// 会议意见
+        /// </summary>
+        public List<T_SC_MT_MEETING_MINUTES_CONTENT_DEAL> Nav_ListContentDeal { get; set; }
     }
 }

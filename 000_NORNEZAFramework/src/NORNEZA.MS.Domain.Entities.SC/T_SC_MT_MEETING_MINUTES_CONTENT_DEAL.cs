@@ -14,5 +14,25 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_MINUTES_CONTENT_DEAL : MesEntityBase
     {
+
+        /// <summary>
+        /// 纪要内容
+        /// </summary>
+        public Guid? MEETING_MINUTES_CONTENT_ID { get; set; }
+
+        /// <summary>
+        /// 会议意见
+        /// </summary>
+        public Guid? CONTENT_DEAL_ID { get; set; }
+
+        /// <summary>
+        /// 会议意见
+        /// </summary>
+        public T_SC_MT_CONTENT_DEAL Nav_ContentDeal { get; set; }
+
+        /// <summary>
+        /// 是否选中
+        /// </summary>
+        public bool ISCHECK { get; set; }
     }
 }

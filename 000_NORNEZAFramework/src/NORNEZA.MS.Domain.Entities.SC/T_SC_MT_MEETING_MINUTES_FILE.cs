@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_MINUTES_FILE : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议纪要
+        /// </summary>
+        public Guid? MEETING_MINUTES_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

@@ -14,5 +14,20 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_PASKFORLEAVE : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议纪要
+        /// </summary>
+        public Guid? MEETING_MINUTES_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

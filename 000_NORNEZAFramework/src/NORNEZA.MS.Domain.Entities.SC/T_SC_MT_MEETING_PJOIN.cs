@@ -14,5 +14,30 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_PJOIN : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议纪要
+        /// </summary>
+        public Guid? MEETING_MINUTES_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 人员类型
+        /// </summary>
+        public SCMEETINGPERSONTYPE PERSONTYPE { get; set; }
+
+        /// <summary>
+        /// 是否签到
+        /// </summary>
+        public bool ISRECORDRED { get; set; }
     }
 }

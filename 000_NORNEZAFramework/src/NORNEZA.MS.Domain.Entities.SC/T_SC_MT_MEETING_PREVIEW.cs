@@ -14,5 +14,30 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_PREVIEW : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议
+        /// </summary>
+        public Guid? MEETING_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public Guid USER_ID { get; set; }
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 是否参会
+        /// </summary>
+        public JoinTaskResult JOINRESULT { get; set; }
+
+        /// <summary>
+        /// 请假原因
+        /// </summary>
+        public string NOTJOINREASON { get; set; }
     }
 }

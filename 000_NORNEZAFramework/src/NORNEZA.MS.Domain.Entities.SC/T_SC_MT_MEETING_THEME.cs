@@ -12,5 +12,10 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_THEME : MesEntityBase
     {
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

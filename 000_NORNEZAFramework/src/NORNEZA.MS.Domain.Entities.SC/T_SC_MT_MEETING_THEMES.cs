@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_MT_MEETING_THEMES : MesEntityBase
     {
+
+        /// <summary>
+        /// 会议
+        /// </summary>
+        public Guid? MEETING_ID { get; set; }
+
+        /// <summary>
+        /// 主题
+        /// </summary>
+        public Guid? MEETING_THEME_ID { get; set; }
+
+        /// <summary>
+        /// 主题
+        /// </summary>
+        public T_SC_MT_MEETING_THEME Nav_MeetingTheme { get; set; }
     }
 }

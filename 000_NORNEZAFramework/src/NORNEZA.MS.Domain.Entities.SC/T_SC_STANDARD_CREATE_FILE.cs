@@ -14,5 +14,20 @@ namespace NORNEZA.MS.Domain.Entities.SC
     /// </summary>
     public class T_SC_STANDARD_CREATE_FILE : MesEntityBase
     {
+
+        /// <summary>
+        /// 制度
+        /// </summary>
+        public Guid? STANDARD_CREATE_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

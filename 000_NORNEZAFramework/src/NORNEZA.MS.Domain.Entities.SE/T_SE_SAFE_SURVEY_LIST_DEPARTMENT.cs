@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_SAFE_SURVEY_LIST_DEPARTMENT : MesEntityBase
     {
+
+        /// <summary>
+        /// 问卷
+        /// </summary>
+        public Guid? SAFE_SURVEY_ID { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public Guid DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public T_FM_DEPARTMENT Nav_Department { get; set; }
     }
 }

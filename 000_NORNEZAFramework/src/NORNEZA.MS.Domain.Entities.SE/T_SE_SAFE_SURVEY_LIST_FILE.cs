@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_SAFE_SURVEY_LIST_FILE : MesEntityBase
     {
+
+        /// <summary>
+        /// 问卷
+        /// </summary>
+        public Guid? SAFE_SURVEY_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public Guid? IMG_FILE_ID { get; set; }
+
+        /// <summary>
+        /// 文件
+        /// </summary>
+        public T_PF_IMG_FILE Nav_ImgFile { get; set; }
     }
 }

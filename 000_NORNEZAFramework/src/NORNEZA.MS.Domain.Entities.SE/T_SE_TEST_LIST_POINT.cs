@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TEST_LIST_POINT : MesEntityBase
     {
+
+        /// <summary>
+        /// 试题
+        /// </summary>
+        public Guid? TEST_ID { get; set; }
+
+        /// <summary>
+        /// 知识点
+        /// </summary>
+        public Guid? POINT_ID { get; set; }
+
+        /// <summary>
+        /// 知识点
+        /// </summary>
+        public T_SE_TEST_ENUM_POINT Nav_Point { get; set; }
     }
 }

@@ -12,5 +12,20 @@ namespace NORNEZA.MS.Domain.Entities.SE
     /// </summary>
     public class T_SE_TEST_LIST_POST : MesEntityBase
     {
+
+        /// <summary>
+        /// 试题
+        /// </summary>
+        public Guid? TEST_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public Guid? POST_ID { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public T_FM_USER_POST Nav_Post { get; set; }
     }
 }

@@ -58,5 +58,11 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// </summary>
         [NotMapped]
         public int IS_OVERTIME { get; set; }
+
+
+        /// <summary>
+        /// 培训通知
+        /// </summary>
+        public Guid? NOTIFY_ID { get; set; }
     }
 }

@@ -19,13 +19,13 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// <summary>
         /// 调查
         /// </summary>
-        public Guid SURVEY_ID { get; set; }
+        public Guid TRAINING_EFFECT_EVALUATION_SURVEY_ID { get; set; }
 
 
         /// <summary>
         /// 调查
         /// </summary>
-        [ForeignKey(nameof(SURVEY_ID))]
+        [ForeignKey(nameof(TRAINING_EFFECT_EVALUATION_SURVEY_ID))]
         public T_SE_TRAINING_EFFECT_EVALUATION_SURVEY Nav_Survey { get; set; }
 
 

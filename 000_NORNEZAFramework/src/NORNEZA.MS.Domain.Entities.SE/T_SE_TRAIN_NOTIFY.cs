@@ -162,5 +162,11 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// </summary>
         [NotMapped]
         public int IS_OVERTIME { get; set; }
+
+
+        /// <summary>
+        /// 培训计划
+        /// </summary>
+        public string TRAIN_PLAN { get; set; }
     }
 }

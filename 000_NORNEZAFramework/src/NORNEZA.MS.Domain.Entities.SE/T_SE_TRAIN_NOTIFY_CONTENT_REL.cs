@@ -31,7 +31,7 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// <summary>
         /// 培训内容
         /// </summary>
-        public Guid? POINT_ID { get; set; }
+        public Guid POINT_ID { get; set; }
 
 
         /// <summary>

@@ -56,5 +56,11 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// </summary>
         [NotMapped]
         public int IS_OVERTIME { get; set; }
+
+
+        /// <summary>
+        /// 操作
+        /// </summary>
+        public string PUBLISH { get; set; }
     }
 }

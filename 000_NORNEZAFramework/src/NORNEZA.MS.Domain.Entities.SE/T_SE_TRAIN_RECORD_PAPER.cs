@@ -36,5 +36,29 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// 得分
         /// </summary>
         public int SCORE { get; set; }
+
+
+        /// <summary>
+        /// 人员
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
+
+
+        /// <summary>
+        /// 试题
+        /// </summary>
+        public Guid? TEST_ID { get; set; }
+
+
+        /// <summary>
+        /// 试题
+        /// </summary>
+        public T_SE_TEST Nav_Test { get; set; }
+
+
+        /// <summary>
+        /// 答案
+        /// </summary>
+        public int ANSWER { get; set; }
     }
 }

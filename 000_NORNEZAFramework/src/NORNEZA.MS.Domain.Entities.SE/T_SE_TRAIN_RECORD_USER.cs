@@ -36,5 +36,25 @@ namespace NORNEZA.MS.Domain.Entities.SE
         /// </summary>
         [ForeignKey(nameof(USER_ID))]
         public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 参加状态
+        /// </summary>
+        public SETrainRecordUserStatusEnum STATUS { get; set; }
+
+        /// <summary>
+        /// 是否签到
+        /// </summary>
+        public bool OK { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public string DEPARTMENT_NAME { get; set; }
+
+        /// <summary>
+        /// 岗位
+        /// </summary>
+        public string POST_NAME { get; set; }
     }
 }

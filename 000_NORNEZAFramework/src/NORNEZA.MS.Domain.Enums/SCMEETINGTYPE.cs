@@ -47,5 +47,68 @@ namespace NORNEZA.MS.Domain.Enums
         /// 安委会
         /// </summary>
         SafetyCommittee = 4,
+
+
+        /// <summary>
+        /// 专题会
+        /// </summary>
+        [Description("专题会")]
+        SPECIAL = 10,
+
+
+        /// <summary>
+        /// 计划会
+        /// </summary>
+        [Description("计划会")]
+        PLAN = 11,
+
+
+        /// <summary>
+        /// 评审会
+        /// </summary>
+        [Description("评审会")]
+        REVIEW = 12,
+
+
+        /// <summary>
+        /// 应急会
+        /// </summary>
+        [Description("应急会")]
+        EMERGENCY = 13,
+
+
+        /// <summary>
+        /// 工作会
+        /// </summary>
+        [Description("工作会")]
+        WORK = 14,
+
+
+        /// <summary>
+        /// 领导办公会
+        /// </summary>
+        [Description("领导办公会")]
+        LEADERSHIP = 15,
+
+
+        /// <summary>
+        /// 安全例会
+        /// </summary>
+        [Description("安全例会")]
+        DUTY = 16,
+
+
+        /// <summary>
+        /// 安委会会议
+        /// </summary>
+        [Description("安委会会议")]
+        COMMIT = 17,
+
+
+        /// <summary>
+        /// 项目会
+        /// </summary>
+        [Description("项目会")]
+        PROJECT = 18,
     }
 }

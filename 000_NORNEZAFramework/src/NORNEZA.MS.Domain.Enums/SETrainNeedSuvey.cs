@@ -13,5 +13,11 @@ namespace NORNEZA.MS.Domain.Enums
         NEED = 1,
         [Description("是")]
         Yes = 1,
+
+        /// <summary>
+        /// 不需要
+        /// </summary>
+        [Description("不需要")]
+        NONEED = 0,
     }
 }

@@ -826,9 +826,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                         //会议纪要附件
                         if (files != null && files.Any()) BantchSaveEntityNoCommit(files);
 
-                        if (listPJDel != null && listPJDel.Count() > 0) BantchDeleteEntityNoCommit(listPJDel.Select(e => e.ID).ToList());
-                        if (listPAskLDel != null && listPAskLDel.Count() > 0) BantchDeleteEntityNoCommit(listPAskLDel.Select(e => e.ID).ToList());
-                        if (listPAbsDel != null && listPAbsDel.Count() > 0) BantchDeleteEntityNoCommit(listPAbsDel.Select(e => e.ID).ToList());
+                        if (listPJDel != null && listPJDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PJOIN>(listPJDel.Select(e => e.ID).ToList());
+                        if (listPAskLDel != null && listPAskLDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PASKFORLEAVE>(listPAskLDel.Select(e => e.ID).ToList());
+                        if (listPAbsDel != null && listPAbsDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PABSENCE>(listPAbsDel.Select(e => e.ID).ToList());
                     });
                 }
                 #endregion
@@ -932,9 +932,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                         //自动签到的待办需要在点击提交的时候完成
                         if (taskModel != null) UpdateEntity(taskModel);
 
-                        if (listPJDel != null && listPJDel.Count() > 0) BantchDeleteEntityNoCommit(listPJDel.Select(e => e.ID).ToList());
-                        if (listPAskLDel != null && listPAskLDel.Count() > 0) BantchDeleteEntityNoCommit(listPAskLDel.Select(e => e.ID).ToList());
-                        if (listPAbsDel != null && listPAbsDel.Count() > 0) BantchDeleteEntityNoCommit(listPAbsDel.Select(e => e.ID).ToList());
+                        if (listPJDel != null && listPJDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PJOIN>(listPJDel.Select(e => e.ID).ToList());
+                        if (listPAskLDel != null && listPAskLDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PASKFORLEAVE>(listPAskLDel.Select(e => e.ID).ToList());
+                        if (listPAbsDel != null && listPAbsDel.Count() > 0) BantchDeleteEntityNoCommit<T_SC_MT_MEETING_PABSENCE>(listPAbsDel.Select(e => e.ID).ToList());
                     });
 
                 }
@@ -1158,7 +1158,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 if (listTask == null || listTask.Count() < 1)
                 {
                     entity.Nav_Meeting = GetEntity<T_SC_MT_MEETING>(entity.MEETING_ID);
-                    entity.Nav_ListMinutesDetail = GetEntities<T_SC_MT_MEETING_MINUTES_DETAIL>(e => e.MEETING_MINUTES_ID == entity.ID, new string[] { "Nav_UserDeal" }).ToList();
+                    entity.Nav_ListMinutesDetail = GetEntities<T_SC_MT_MEETING_MINUTES_DETAIL>(e => e.MEETING_MINUTES_ID == entity.ID, null, new string[] { "Nav_UserDeal" }).ToList();
 
 
                     bool isNoTask = true;

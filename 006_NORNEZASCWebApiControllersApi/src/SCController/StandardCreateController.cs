@@ -15,6 +15,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq.Expressions;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
@@ -214,7 +215,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                                     if (files != null && files.Any())
                                         BantchSaveEntityNoCommit(files);
                                 },
-                                firstFormCode: "SC046_SHOWPRINT",
+                                frontFormCode: "SC046_SHOWPRINT",
                                 title: entity.NAME + "创建");
                             return true;
                         }
@@ -343,7 +344,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                             if (files != null && files.Any())
                                 BantchSaveEntityNoCommit(files);
                         },
-                        firstFormCode: "SC052_SHOWPRINT",
+                        frontFormCode: "SC052_SHOWPRINT",
                         title: entity.NAME + "废除");
                     return true;
                 }
@@ -382,7 +383,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                             if (files != null && files.Any())
                                 BantchSaveEntityNoCommit(files);
                         },
-                        firstFormCode: "SC052_SHOWPRINT",
+                        frontFormCode: "SC052_SHOWPRINT",
                         title: entity.NAME + "修订");
                     return true;
                 }
@@ -434,8 +435,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 var newCode = "";
                 var lastFile = GetEntities<T_SC_STANDARD_CREATE>(t => t.IS_DELETED == false && (int)t.TYPE == int.Parse(filter.Keyword), new BaseFilter(filter.OrgId)).OrderByDescending(t => t.CREATE_TIME).FirstOrDefault();
                 var y = DateTime.Now.Year;
-                var m = DateTime.Now.Month.PadLeft(2, '0');
-                var d = DateTime.Now.Day.PadLeft(2, '0');
+                var m = DateTime.Now.Month.ToString().PadLeft(2, '0');
+                var d = DateTime.Now.Day.ToString().PadLeft(2, '0');
                 var type = "ZD";
                 if (filter.Keyword == "1")
                     type = "ZRZ";

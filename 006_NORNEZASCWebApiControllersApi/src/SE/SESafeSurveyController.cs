@@ -287,7 +287,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
         [Route("GetUsers")]
         public JsonActionResult<IEnumerable<T_FM_USER>> GetUsers([FromBody] KeywordFilter filter)
         {
-            return this.SafeExecute(() =>
+            return this.SafeExecute<IEnumerable<T_FM_USER>>(() =>
             { return GetEntities<T_SE_SAFE_SURVEY_LIST_PAPER>(null, filter).Select(it => it.Nav_User!).Distinct(t => t.ID).ToList(); });
         }
         [HttpPost]

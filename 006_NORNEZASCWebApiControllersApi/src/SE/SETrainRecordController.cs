@@ -212,7 +212,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
         [Route("GetUsers")]
         public JsonActionResult<IEnumerable<T_FM_USER>> GetUsers([FromBody] KeywordFilter filter)
         {
-            return SafeExecute(() =>
+            return SafeExecute<IEnumerable<T_FM_USER>>(() =>
             {
                 return GetEntities<T_SE_TRAIN_RECORD_PAPER>(null, filter).Select(it => it.Nav_User).Distinct(it => it.ID).ToList();
             }).Result;

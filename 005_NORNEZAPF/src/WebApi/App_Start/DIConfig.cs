@@ -50,6 +50,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<MesLogService>().As<IMesLog>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.Platform.PFLastVersionService>().As<BaseData.Domain.IServices.Platform.IPFLastVersionService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.FM.FMNotificationTaskService>().As<BaseData.Domain.IServices.FM.IFMNotificationTaskService>().InstancePerLifetimeScope();
+            builder.RegisterType<BaseData.Services.Services.FM.FMNoticeService>().As<BaseData.Domain.IServices.FM.IFMNoticeService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.PFApproveCallBackService>().As<NORNEZA.BaseData.Domain.IServices.IPFApproveCallBackService>().InstancePerLifetimeScope();
         }
 
