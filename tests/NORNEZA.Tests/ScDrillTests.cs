@@ -1,0 +1,124 @@
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json.Linq;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.Infrastructure.EF;
+using NORNEZA.MS.Domain.Entities.CM;
+
+namespace NORNEZA.Tests
+{
+    /// <summary>
+    /// 006's drill records and their effect estimates (CM/CMDrillRecord, CM/CMDrillEstimate) through the program.
+    /// </summary>
+    [Collection("Program")]
+    public class ScDrillTests
+    {
+        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
+        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
+        private readonly ProgramFixture program;
+
+        public ScDrillTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
+
+        private void Seed(string tenant, params object[] entities)
+        {
+            using var db = Db(tenant);
+            db.AddRange(entities);
+            db.SaveChanges();
+        }
+
+        private async Task<JObject> Ok(string tenant, string path, object body)
+        {
+            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
+            Assert.True((bool)result["IsSuccessful"], path + " " + result);
+            return result;
+        }
+
+        private async Task<string> Error(string tenant, string path, object body)
+        {
+            var result = await program.PostAsync(tenant, path, body);
+            Assert.False((bool)result["IsSuccessful"], path + " " + result);
+            return (string)result["ErrorMessage"];
+        }
+
+        private static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
+
+        [Fact]
+        public async Task DrillRecordGoesToApprovalAndItsEstimateIsConfirmedByTheEstimators()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid dep = Guid.NewGuid(), head = Guid.NewGuid(), role = Guid.NewGuid(), record = Guid.NewGuid(), estimate = Guid.NewGuid(), training = Guid.NewGuid(), plan = Guid.NewGuid();
+            Seed(tenant,
+                new T_FM_DEPARTMENT { ID = dep, NAME = "Mine", ORG_ID = Org },
+                new T_PF_APPROVAL_ROLE { ID = role, NAME = "安环部负责人", ORG_ID = Org },
+                new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org }, new T_FM_USER { ID = head, NAME = "Head", APPROVE_ROLE_ID = role, ORG_ID = Org },
+                new T_CM_DRILL_ESTIMATE_ITEM_TYPE { ID = training, NAME = "人员培训充分", ORG_ID = Org }, new T_CM_DRILL_ESTIMATE_ITEM_TYPE { ID = plan, NAME = "预案适宜", ORG_ID = Org });
+
+            // the record: the head estimates first (signed), Me second
+            Guid e1 = Guid.NewGuid(), e2 = Guid.NewGuid(), d1 = Guid.NewGuid(), s1 = Guid.NewGuid(), f1 = Guid.NewGuid(), r1 = Guid.NewGuid(), r2 = Guid.NewGuid();
+            object Record(int status, string place) => new
+            {
+                ID = record, ORG_ID = Org, NAME = "Fire drill", NAME_ID = Guid.NewGuid(), TIME = "2026-05-01T09:00:00", PLACE = place, STATUS = status,
+                Nav_ListUserEstimate = new[] { new { ID = e1, ORG_ID = Org, RECORD_ID = record, USER_ID = head }, new { ID = e2, ORG_ID = Org, RECORD_ID = record, USER_ID = Me } },
+                Nav_ListDepartment = new[] { new { ID = d1, ORG_ID = Org, RECORD_ID = record, DEPARTMENT_ID = dep } },
+                Nav_ListSummaryRequirement = new[] { new { ID = s1, ORG_ID = Org, RECORD_ID = record } },
+                Nav_FilesSummary = new[] { new { ID = f1, ORG_ID = Org, RECORD_ID = record } },
+            };
+            await Ok(tenant, "api/CM/CMDrillRecord/FullUpdate", Record(0, null));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(PFStandardStatus.UnStart, db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record).STATUS);
+                var estimators = db.Set<T_CM_DRILL_RECORD_USER_ESTIMATE>().Where(t => t.RECORD_ID == record).ToList();
+                Assert.True(estimators.Single(t => t.USER_ID == head).ISSIGN);
+                Assert.False(estimators.Single(t => t.USER_ID == Me).ISAGREE);
+                Assert.Empty(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == record));
+            }
+            Assert.Equal("请填写演练地点！", await Error(tenant, "api/CM/CMDrillRecord/FullUpdate", Record(1, null)));
+            await Ok(tenant, "api/CM/CMDrillRecord/FullUpdate", Record(1, "Pit 3"));
+            using (var db = Db(tenant))
+            {
+                var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == record);
+                Assert.Equal(("CM034", approve.ID), (approve.APPROVE_CODE, db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record).APPROVE_ID.Value));
+            }
+            var got = (await Ok(tenant, "api/CM/CMDrillRecord/GetOrder", ById(record, "Nav_ListUserEstimate")))["Data"];
+            Assert.Equal(head.ToString(), (string)got["Nav_ListUserEstimate"][0]["USER_ID"]);
+            Assert.True((bool)(await Ok(tenant, "api/CM/CMDrillRecord/DrillRecordEnd?id=" + record, null))["Data"]);
+            Assert.Equal(1, Db(tenant).Set<T_PF_APPROVE>().Single(t => t.DATA_ID == record).APPROVE_STATUS);
+
+            // the estimate: saved, then submitted to the estimators who haven't signed
+            object Estimate(int status, int? score) => new
+            {
+                ID = estimate, ORG_ID = Org, RECORD_ID = record, STATUS = status,
+                Nav_ListEstimateRecord = new[] { new { ID = r1, ORG_ID = Org, ESTIMEATE_ID = estimate, ITEM_ID = training, SCORE = score }, new { ID = r2, ORG_ID = Org, ESTIMEATE_ID = estimate, ITEM_ID = plan, SCORE = (int?)5 } },
+            };
+            Assert.Equal("【其他改进方面】不能超过300个字符！", await Error(tenant, "api/CM/CMDrillEstimate/FullUpdate", new { ID = estimate, ORG_ID = Org, RECORD_ID = record, ADVISE = new string('x', 300) }));
+            await Ok(tenant, "api/CM/CMDrillEstimate/FullUpdate", Estimate(0, null));
+            Assert.Equal(2, Db(tenant).Set<T_CM_DRILL_ESTIMATE_RECORD>().Count(t => t.ESTIMEATE_ID == estimate));
+            Assert.Equal("请选择评价结果【行：1】！", await Error(tenant, "api/CM/CMDrillEstimate/FullUpdate", Estimate(1, null)));
+            await Ok(tenant, "api/CM/CMDrillEstimate/FullUpdate", Estimate(1, 15));
+            var confirm = Db(tenant).Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == estimate && t.NOTICE_TITLE == "演练效果评估确认");
+            Assert.Equal(Me, confirm.USER_ID);
+            var order = (await Ok(tenant, "api/CM/CMDrillEstimate/GetOrder", ById(estimate, "Nav_Record.Nav_ListUserEstimate", "Nav_ListEstimateRecord")))["Data"];
+            Assert.Equal(2, ((JArray)order["Nav_Record"]["Nav_ListUserEstimate"]).Count);
+
+            // the last estimator's confirmation ends it; a failed "people trained" item asks for training
+            await Ok(tenant, "api/CM/CMDrillEstimate/Check", new { Keyword = estimate.ToString(), Parameter1 = confirm.ID.ToString(), OrgId = Org });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(PFStandardStatus.End, db.Set<T_CM_DRILL_ESTIMATE>().Single(t => t.ID == estimate).STATUS);
+                Assert.True(db.Set<T_CM_DRILL_RECORD_USER_ESTIMATE>().Single(t => t.RECORD_ID == record && t.USER_ID == Me).ISAGREE);
+                var asked = db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == estimate && t.USER_ID == head).Select(t => t.NOTICE_TITLE).OrderBy(t => t).ToList();
+                Assert.Equal(new[] { "请召开应急预案内部审核会", "请组织应急知识和技能培训" }, asked);
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == confirm.ID).TASK_DT);
+            }
+            Assert.Equal("未获取到您未确认的信息！", await Error(tenant, "api/CM/CMDrillEstimate/Check", new { Keyword = estimate.ToString() }));
+            Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = estimate, CODE = "E1" });
+            Assert.True((bool)(await Ok(tenant, "api/CM/CMDrillEstimate/DrillEstimateEnd?id=" + estimate, null))["Data"]);
+        }
+    }
+}
