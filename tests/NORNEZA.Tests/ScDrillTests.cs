@@ -120,5 +120,59 @@ namespace NORNEZA.Tests
             Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = estimate, CODE = "E1" });
             Assert.True((bool)(await Ok(tenant, "api/CM/CMDrillEstimate/DrillEstimateEnd?id=" + estimate, null))["Data"]);
         }
+
+        [Fact]
+        public async Task ResponseEstimateIsSentToItsEstimatorsAndTheLastSignatureAsksForApproval()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid dep = Guid.NewGuid(), a = Guid.NewGuid(), estimate = Guid.NewGuid(), mine = Guid.NewGuid(), theirs = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Mine", ORG_ID = Org }, new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org }, new T_FM_USER { ID = a, NAME = "A", ORG_ID = Org });
+            object Estimate(string name, int? level) => new
+            {
+                ID = estimate, ORG_ID = Org, EVENT_NAME = name, STATUS = (int)PFStandardStatus.上下文发起, DEPARTMENT_ID_REPORT = dep, RSP_LEVEL = level, RSP_TRAINING_LEVEL = 1, USER_ID = Me,
+                Nav_ListEstimate = new[] { new { ID = mine, ORG_ID = Org, ESTIMATE_ID = estimate, USER_ID = Me }, new { ID = theirs, ORG_ID = Org, ESTIMATE_ID = estimate, USER_ID = a } },
+            };
+            Assert.Equal("请填写事故/事件名称!", await Error(tenant, "api/CM/CMRspEstimate/FullUpdate", Estimate(null, 2)));
+            Assert.Equal("请选择响应级别!", await Error(tenant, "api/CM/CMRspEstimate/FullUpdate", Estimate("Flood", null)));
+            await Ok(tenant, "api/CM/CMRspEstimate/FullUpdate", Estimate("Flood", 2));
+            using (var db = Db(tenant))
+            {
+                // the sender has signed; the other estimator is asked to
+                Assert.True(db.Set<T_CM_RSP_ESTIMATE_ESTIMATE_USER>().Single(t => t.ID == mine).ISSIGN);
+                Assert.Equal(a, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == estimate && t.NOTICE_TITLE == "应急响应评估签到").USER_ID);
+            }
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/CM/CMRspEstimate/GetOrder", ById(estimate, "Nav_ListEstimate")))["Data"]["Nav_ListEstimate"]).Count);
+            Assert.Empty((JArray)(await Ok(tenant, "api/CM/CMRspEstimate/GetEventKinds", new { FilterGroup = new { Rules = new[] { new { Field = "EventID", Value = Guid.NewGuid().ToString() }, new { Field = "ID", Value = Guid.NewGuid().ToString() } } } }))["Data"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/CM/CMRspEstimate/GetEventKinds", new { FilterGroup = new { Rules = new[] { new { Field = "EventID", Value = "none" } } } }))["IsSuccessful"]);
+
+            Assert.Equal("暂未获取到您未确认的信息！", await Error(tenant, "api/CM/CMRspEstimate/Sign", new { Keyword = estimate.ToString() }));
+            void Signed(bool me, bool other)
+            {
+                using var db = Db(tenant);
+                db.Set<T_CM_RSP_ESTIMATE_ESTIMATE_USER>().Single(t => t.ID == mine).ISSIGN = me;
+                db.Set<T_CM_RSP_ESTIMATE_ESTIMATE_USER>().Single(t => t.ID == theirs).ISSIGN = other;
+                db.SaveChanges();
+            }
+            // not the last one: only the signature
+            Signed(false, false);
+            await Ok(tenant, "api/CM/CMRspEstimate/Sign", new { Keyword = estimate.ToString() });
+            using (var db = Db(tenant))
+            {
+                Assert.True(db.Set<T_CM_RSP_ESTIMATE_ESTIMATE_USER>().Single(t => t.ID == mine).ISSIGN);
+                Assert.Empty(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == estimate));
+            }
+            // the last one: submitted for approval by its response level
+            Signed(false, true);
+            await Ok(tenant, "api/CM/CMRspEstimate/Sign", new { Keyword = estimate.ToString() });
+            using (var db = Db(tenant))
+            {
+                var submitted = db.Set<T_CM_RSP_ESTIMATE>().Single(t => t.ID == estimate);
+                Assert.Equal(PFStandardStatus.提交, submitted.STATUS);
+                var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate);
+                Assert.Equal((submitted.APPROVE_ID.Value, "CM023", "2"), (approve.ID, approve.APPROVE_CODE, approve.PARAM));
+            }
+            Assert.True((bool)(await Ok(tenant, "api/CM/CMRspEstimate/EstimateBack?id=" + estimate, null))["Data"]);
+            Assert.Equal(1, Db(tenant).Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate).APPROVE_STATUS);
+        }
     }
 }
