@@ -174,5 +174,54 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await Ok(tenant, "api/CM/CMRspEstimate/EstimateBack?id=" + estimate, null))["Data"]);
             Assert.Equal(1, Db(tenant).Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate).APPROVE_STATUS);
         }
+
+        [Fact]
+        public async Task DemandSummaryArchivesTheSurveysAndTellsTheMaterialKeepers()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid dep = Guid.NewGuid(), a = Guid.NewGuid(), type = Guid.NewGuid(), mine = Guid.NewGuid(), theirs = Guid.NewGuid(), survey = Guid.NewGuid(), master = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Mine", ORG_ID = Org }, new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org }, new T_FM_USER { ID = a, NAME = "A", ORG_ID = Org },
+                new T_CM_MATERIAL_TYPE { ID = type, NAME = "Mask", ORG_ID = Org },
+                new T_CM_MATERIAL_LIBRARY { ID = mine, NAME = "Masks", MATERIAL_TYPE_ID = type, USER_ID = Me, COUNT = 1, ORG_ID = Org },
+                new T_CM_MATERIAL_LIBRARY { ID = theirs, NAME = "Ropes", MATERIAL_TYPE_ID = type, USER_ID = a, COUNT = 1, ORG_ID = Org },
+                new T_CM_EQUIPMENT_DEMAND_SURVEY { ID = survey, ORG_ID = Org, USER_ID = a, DEPARTMENT_ID = dep, YEAR = 2026, START_TIME = DateTime.Now, END_TIME = DateTime.Now.AddDays(3) });
+            Guid d1 = Guid.NewGuid(), d2 = Guid.NewGuid();
+            object Master(Guid user, int need) => new
+            {
+                ID = master, ORG_ID = Org, USER_ID = user, YEAR = 2026, STATUS = (int)PFStandardStatus.Approving,
+                Nav_ListDetail = new[]
+                {
+                    new { ID = d1, ORG_ID = Org, SURVEY_MASTER_ID = master, DEMAND_SURVEY_ID = survey, TYPE_ID = type, LIBRARY_ID = mine, NEED_COUNT = need },
+                    new { ID = d2, ORG_ID = Org, SURVEY_MASTER_ID = master, DEMAND_SURVEY_ID = survey, TYPE_ID = type, LIBRARY_ID = theirs, NEED_COUNT = 2 },
+                },
+            };
+            Assert.Equal("您没有权限操作此表单！", await Error(tenant, "api/CM/CMEquipmentDemandSurveyMaster/FullUpdate", Master(a, 4)));
+            Assert.Equal("需求数量不能为空【行：1】！", await Error(tenant, "api/CM/CMEquipmentDemandSurveyMaster/FullUpdate", Master(Me, 0)));
+            await Ok(tenant, "api/CM/CMEquipmentDemandSurveyMaster/FullUpdate", Master(Me, 4));
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(PFStandardStatus.Archived, db.Set<T_CM_EQUIPMENT_DEMAND_SURVEY>().Single(t => t.ID == survey).STATUS);
+                Assert.Equal(a, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == survey && t.NOTICE_TITLE == "应急装备需求确认").USER_ID);
+                var keepers = db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == master && t.NOTICE_TITLE == "应急物资数量需求通知").ToList();
+                Assert.Equal(new[] { "A", "Me" }, keepers.Select(t => t.USER_NAME).OrderBy(t => t));
+                // the sender keeps masks himself: his notice is done and he is asked to update the stock
+                Assert.Equal(1, keepers.Single(t => t.USER_ID == Me).NOTICE_STATUS);
+                Assert.Equal(Me, db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == mine && t.NOTICE_TITLE == "物资库存更新").USER_ID);
+            }
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/CM/CMEquipmentDemandSurveyMaster/GetOrder", ById(master, "Nav_ListDetail.Nav_EQDSurvey")))["Data"]["Nav_ListDetail"]).Count);
+            var managed = (JArray)(await Ok(tenant, "api/CM/CMEquipmentDemandSurveyMaster/GetManageOrder", ById(master)))["Data"]["Nav_ListDetail"];
+            Assert.Equal(d1.ToString(), (string)managed.Single()["ID"]);
+            Assert.Equal("Mask", (string)managed.Single()["Nav_MaterialType"]["NAME"]);
+
+            // the keeper's check asks him to update the stock of his own materials only
+            var notice = Db(tenant).Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == master && t.USER_ID == a).ID;
+            await Ok(tenant, "api/CM/CMEquipmentDemandSurveyMaster/Check", new { Parameter1 = notice.ToString(), Parameter2 = mine + "_" + theirs, OrgId = Org });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(2, db.Set<T_FM_NOTIFICATION_TASK>().Count(t => t.SOURCE_DATA_ID == mine && t.NOTICE_TITLE == "物资库存更新"));
+                Assert.Empty(db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == theirs));
+                Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == notice).TASK_DT);
+            }
+        }
     }
 }
