@@ -223,5 +223,39 @@ namespace NORNEZA.Tests
                 Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == notice).TASK_DT);
             }
         }
+
+        [Fact]
+        public async Task DrillPlanAndAbilityApprovalsEndThroughTheirCallbacks()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid plan = Guid.NewGuid(), ability = Guid.NewGuid();
+            Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = plan, CODE = "P1" }, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = ability, CODE = "A1" });
+            Assert.True((bool)(await Ok(tenant, "api/CM/CMDrillPlan/DrillPlanEnd?id=" + plan, null))["Data"]);
+            Assert.True((bool)(await Ok(tenant, "api/CM/CMAbilityEvaluate/DrillPlanEnd?id=" + ability, null))["Data"]);
+            using (var db = Db(tenant))
+                Assert.All(db.Set<T_PF_APPROVE>().ToList(), t => Assert.Equal(1, t.APPROVE_STATUS));
+            // nothing to approve: no
+            Assert.False((bool)(await Ok(tenant, "api/CM/CMDrillPlan/DrillPlanEnd?id=" + Guid.NewGuid(), null))["Data"]);
+        }
+
+        [Fact]
+        public async Task PostsOfADepartmentAreListedOnceEach()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid dep = Guid.NewGuid(), welder = Guid.NewGuid(), driver = Guid.NewGuid(), p1 = Guid.NewGuid(), p2 = Guid.NewGuid(), p3 = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Mine", ORG_ID = Org },
+                new T_FM_USER_POST { ID = welder, CODE = "W", NAME = "Welder", ORG_ID = Org }, new T_FM_USER_POST { ID = driver, CODE = "D", NAME = "Driver", ORG_ID = Org },
+                new T_FM_PERSON { ID = p1, NAME = "P1", POST_ID = welder, ORG_ID = Org }, new T_FM_PERSON { ID = p2, NAME = "P2", POST_ID = welder, ORG_ID = Org }, new T_FM_PERSON { ID = p3, NAME = "P3", POST_ID = driver, ORG_ID = Org },
+                new T_FM_USER { ID = Guid.NewGuid(), NAME = "U1", PERSON_ID = p1, DEPARTMENT_ID = dep, ORG_ID = Org },
+                new T_FM_USER { ID = Guid.NewGuid(), NAME = "U2", PERSON_ID = p2, DEPARTMENT_ID = dep, ORG_ID = Org },
+                new T_FM_USER { ID = Guid.NewGuid(), NAME = "U3", PERSON_ID = p3, ORG_ID = Org });
+            var posts = (JArray)(await Ok(tenant, "api/SC/Post/GetPersonPost", new { OrgId = Org, PageIndex = 1, Limit = 10, FilterGroup = new { Rules = new[] { new { Field = "DEPARTMENT_ID", Value = dep.ToString() } } } }))["Data"];
+            Assert.Equal("Welder", (string)posts.Single()["NAME"]);
+            // without a department: every post
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/SC/Post/GetPersonPost", new { OrgId = Org, PageIndex = 1, Limit = 10 }))["Data"]).Count);
+            // a department with nobody in it: every post too
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/SC/Post/GetPersonPost", new { OrgId = Org, PageIndex = 1, FilterGroup = new { Rules = new[] { new { Field = "DEPARTMENT_ID", Value = Guid.NewGuid().ToString() } } } }))["Data"]).Count);
+            Assert.True((bool)(await Ok(tenant, "api/SC/Post/UpdateAll", new { OrgId = Org }))["Data"]);
+        }
     }
 }
