@@ -335,5 +335,50 @@ namespace NORNEZA.Tests
                 Assert.Equal(new[] { ("001", 4, 90), ("002", 2, 75) }, rows.Select(t => (t.CODE, t.TRAIN_HOUR, t.TRAIN_SCORE)));
             }
         }
+
+        [Fact]
+        public async Task TrainSurveyPeopleDemandsPlanApprovalsAndCertificatesImport()
+        {
+            var tenant = await TenantWithPeopleAsync();
+            Guid shop = Guid.NewGuid(), c = Guid.NewGuid(), survey = Guid.NewGuid(), plan = Guid.NewGuid(), year = Guid.NewGuid(), welding = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = shop, NAME = "Shop", DEPARTMENT_TYPE = 2, PARENT_ID = dep, ORG_ID = Org },
+                new T_FM_USER { ID = c, NAME = "C", CODE = "c", DEPARTMENT_ID = shop, ORG_ID = Org },
+                new T_SE_TRAIN_SURVEY { ID = survey, ORG_ID = Org, NAME = "Needs", LAUNCH_USER_ID = Me },
+                new T_SE_TRAIN_SURVEY_LIST_DEMAND { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, USER_ID = Me, OTHER = "More fire drills" },
+                new T_SE_TRAIN_SURVEY_LIST_DEMAND { ID = Guid.NewGuid(), ORG_ID = Org, SURVEY_ID = survey, USER_ID = a, OTHER = "Ladders" },
+                new T_SE_CERTIFICATE_TYPE { ID = welding, NAME = "Welding", ORG_ID = Org });
+
+            // the people of a department and the ones below it
+            var request = program.Request(HttpMethod.Post, tenant, "api/SE/SETrainSurvey/GetDepartmentUsers?orgId=" + Org + "&departmentIDs=" + dep);
+            var users = JArray.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
+            Assert.Equal(new[] { a, b, c, Me }.Select(t => t.ToString()).OrderBy(t => t), users.Select(t => (string)t).OrderBy(t => t));
+
+            // my own demand of a survey
+            object OfSurvey(Guid id) => new { FilterGroup = new { Rules = new[] { new { Field = "SURVEY_ID", Operate = 1, Value = id.ToString() } } } };
+            Assert.Equal("More fire drills", (string)(await Ok(tenant, "api/SE/SETrainSurvey/GetUserDemand", OfSurvey(survey)))["Data"]["OTHER"]);
+            Assert.Equal("未查到相应数据", await Error(tenant, "api/SE/SETrainSurvey/GetUserDemand", OfSurvey(Guid.NewGuid())));
+
+            // the plans' approval callbacks finish their approvals
+            Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = plan, CODE = "D1" }, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = year, CODE = "Y1" });
+            Assert.True((bool)(await Ok(tenant, "api/SE/SEDepTrainPlan/departmentTrainPlanAgree?id=" + plan, null))["Data"]);
+            Assert.True((bool)(await Ok(tenant, "api/SE/SEYearTrainPlan/yearTrainPlanAgree?id=" + year, null))["Data"]);
+            Assert.All(Db(tenant).Set<T_PF_APPROVE>().ToList(), t => Assert.Equal(1, t.APPROVE_STATUS));
+            Assert.False((bool)(await Ok(tenant, "api/SE/SEYearTrainPlan/yearTrainPlanAgree?id=" + Guid.NewGuid(), null))["Data"]);
+
+            // certificates to renew, imported from Excel: person, type, name, number, authority, issued, expires, review
+            string[] head = { "姓名", "类别", "名称", "编号", "发证机关", "发证日期", "有效期", "复审日期" };
+            var wrong = await UploadAsync(tenant, "api/SE/SEConfig/GetImportData", new[] { head, new[] { "Nobody", "Welding", "Welder", "W-1", "Bureau", "2024-01-01", "2030-01-01", "2027-01-01" } }, "certs-bad.xlsx");
+            Assert.Equal("人员:Nobody未找到", (string)wrong["ErrorMessage"]);
+            var imported = await UploadAsync(tenant, "api/SE/SEConfig/GetImportData", new[] { head,
+                new[] { "A", "Welding", "Welder", "W-1", "Bureau", "2024-01-01", "2030-01-01", "2027-01-01" },
+                new[] { "B", "Welding", "Welder", "W-2", "Bureau", "2024-02-01", "2030-02-01", "2027-02-01" } }, "certs.xlsx");
+            Assert.True((bool)imported["IsSuccessful"], imported.ToString());
+            using (var db = Db(tenant))
+            {
+                var certs = db.Set<T_SE_RENEWAL_TRAIN>().OrderBy(t => t.CERTIFICATE_CODE).ToList();
+                Assert.Equal(new[] { (a, "W-1"), (b, "W-2") }, certs.Select(t => (t.USER_ID, t.CERTIFICATE_CODE)));
+                Assert.All(certs, t => Assert.Equal(welding, t.CERTIFICATE_TYPE_ID));
+            }
+        }
     }
 }
