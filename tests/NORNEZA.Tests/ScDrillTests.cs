@@ -257,5 +257,25 @@ namespace NORNEZA.Tests
             Assert.Equal(2, ((JArray)(await Ok(tenant, "api/SC/Post/GetPersonPost", new { OrgId = Org, PageIndex = 1, FilterGroup = new { Rules = new[] { new { Field = "DEPARTMENT_ID", Value = Guid.NewGuid().ToString() } } } }))["Data"]).Count);
             Assert.True((bool)(await Ok(tenant, "api/SC/Post/UpdateAll", new { OrgId = Org }))["Data"]);
         }
+
+        [Fact]
+        public async Task AgencyIsSavedWholeAndPagedForOthers()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid parent = Guid.NewGuid(), child = Guid.NewGuid(), a = Guid.NewGuid();
+            Seed(tenant, new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org }, new T_FM_USER { ID = a, NAME = "A", ORG_ID = Org },
+                new NORNEZA.MS.Domain.Entities.OG.T_OG_AGENCY { ID = parent, NAME = "Committee", IS_LEAF = true, ORG_ID = Org });
+            await Ok(tenant, "api/OG/OGAgency/FullUpdate", new { ID = child, NAME = "Office", PARENT_ID = parent, ORG_ID = Org, Nav_Users = new[] { new { ID = Guid.NewGuid(), USER_ID = Me }, new { ID = Guid.NewGuid(), USER_ID = a } } });
+            using (var db = Db(tenant))
+            {
+                Assert.False(db.Set<NORNEZA.MS.Domain.Entities.OG.T_OG_AGENCY>().Single(t => t.ID == parent).IS_LEAF);
+                Assert.Equal(2, db.Set<NORNEZA.MS.Domain.Entities.OG.T_OG_AGENCY_USER>().Count(t => t.AGENCY_ID == child && t.ORG_ID == Org));
+            }
+            // one with no parent stays a root
+            await Ok(tenant, "api/OG/OGAgency/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Lost", ORG_ID = Org });
+            var page = await Ok(tenant, "api/OG/OGAgency/OrderPagedOther", new { OrgId = Org, Limit = 2, Sort = "NAME" });
+            Assert.Equal(3, (int)page["TotalCount"]);
+            Assert.Equal(new[] { "Committee", "Lost" }, page["Data"].Select(t => (string)t["NAME"]));
+        }
     }
 }
