@@ -35,12 +35,15 @@ public class FmTests
     public async Task EveryRecordControllerStoresReadsAndDeletes()
     {
         var tenant = await program.MigratedTenantAsync();
+        // the button and column that permission rows name
+        var btn = Insert(tenant, "T_PF_BTN", new Dictionary<string, object>());
+        var col = Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>());
         foreach (var name in Records)
         {
             var api = "api/FM/" + name + "/";
             var ids = Enumerable.Range(0, 3).Select(_ => Guid.NewGuid().ToString()).ToArray();
             foreach (var id in ids)
-                Ok(await program.PostAsync(tenant, api + "Update", new { ID = id, ORG_ID = Org }), name);
+                Ok(await program.PostAsync(tenant, api + "Update", new { ID = id, ORG_ID = Org, BTN_ID = btn, COLUMN_ID = col }), name);
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "Entities", new { OrgId = Org }))["Data"]).Count);
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "OrderEntities", new { OrgId = Org }))["Data"]).Count);
             var page = await program.PostAsync(tenant, api + "Paged", new { OrgId = Org, Limit = 2 });
@@ -338,7 +341,7 @@ public class FmTests
         var tenant = await program.MigratedTenantAsync();
         var user = NewId();
         var table = NewId();
-        var columns = new[] { NewId(), NewId(), NewId() };
+        var columns = Enumerable.Range(0, 3).Select(_ => Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>())).ToArray();
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] });
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] });
         Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
@@ -675,7 +678,9 @@ public class FmTests
     {
         var tenant = await program.MigratedTenantAsync();
         var role = await RoleAsync(tenant, "Clerk");
-        var (menu, btn, col, dept) = (NewId(), NewId(), NewId(), NewId());
+        var (menu, dept) = (NewId(), NewId());
+        var btn = Insert(tenant, "T_PF_BTN", new Dictionary<string, object>());
+        var col = Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>());
         var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
         await SaveAsync(tenant, "Role/Update", new
         {

@@ -395,7 +395,9 @@ namespace NORNEZA.Tests
             var column = Guid.NewGuid();
             var map = Guid.NewGuid();
             var tree = Guid.NewGuid();
-            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree });
+            var tableColumn = Guid.NewGuid();
+            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree },
+                new T_PF_COLUMN { ID = tableColumn });
             foreach (var route in routes)
             {
                 var api = "api/PF/" + route + "/";
@@ -407,7 +409,7 @@ namespace NORNEZA.Tests
                     else
                         await Ok(tenant, api + "Update", route == "EditColumnFillMapDetail" ? new { ID = id, EDIT_COLUMN_FILL_MAP_ID = map }
                             : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org }
-                            : route == "TreeColumn" ? new { ID = id, PAGE_TREE_ID = tree } : new { ID = id });
+                            : route == "TreeColumn" ? new { ID = id, PAGE_TREE_ID = tree } : route == "ColumnFilter" ? new { ID = id, COLUMN_ID = tableColumn } : new { ID = id });
                 }
                 // the edit columns hold the seeded one too
                 var seeded = route == "EditColumn" ? 1 : 0;

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
@@ -16,11 +17,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// <summary>
         /// 用户自定义编辑ID
         /// </summary>
-        public Guid USER_C_C_EDIT_ID { get; set; }
+        public Guid? USER_C_C_EDIT_ID { get; set; }
 
         /// <summary>
         /// 用户自定义编辑
         /// </summary>
+        [ForeignKey(nameof(USER_C_C_EDIT_ID))]
         public T_FM_USER_C_C_EDIT Nav_UserCCEdit { get; set; }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
@@ -16,11 +17,12 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// <summary>
         /// 用户自定义表格ID
         /// </summary>
-        public Guid USER_C_C_TABLE_ID { get; set; }
+        public Guid? USER_C_C_TABLE_ID { get; set; }
 
         /// <summary>
         /// 用户自定义表格
         /// </summary>
+        [ForeignKey(nameof(USER_C_C_TABLE_ID))]
         public T_FM_USER_C_C_TABLE Nav_UserCCTable { get; set; }
 
         /// <summary>

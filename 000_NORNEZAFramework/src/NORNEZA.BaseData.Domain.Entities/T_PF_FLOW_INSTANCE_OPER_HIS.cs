@@ -17,6 +17,6 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// 流程实例ID
         /// </summary>
-        public Guid InstanceId { get; set; }
+        public Guid? InstanceId { get; set; }
     }
 }

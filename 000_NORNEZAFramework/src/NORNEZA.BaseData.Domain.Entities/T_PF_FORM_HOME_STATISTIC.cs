@@ -10,6 +10,6 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// 表单ID
         /// </summary>
-        public Guid FORM_ID { get; set; }
+        public Guid? FORM_ID { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// 参数项ID
         /// </summary>
-        public Guid PARAM_ITEM_ID { get; set; }
+        public Guid? PARAM_ITEM_ID { get; set; }
 
         /// <summary>
         /// 参数项
