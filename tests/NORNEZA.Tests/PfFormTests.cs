@@ -223,6 +223,16 @@ namespace NORNEZA.Tests
             // a second run reports the rows that are there already
             Assert.Contains("发生错误", (string)(await Ok(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Keyword = a.Form.ID.ToString(), Parameter7 = "2", Parameter8 = program.TenantConn(target), Parameter9 = "true" }))["Data"]);
 
+            // a backup adds the org, its admin users and its menus
+            Seed(tenant, new T_FM_ORGANIZATION { ID = Org, CODE = "BK" }, new T_FM_USER { ORG_ID = Org, CODE = "BKAdmin" }, new T_FM_USER { ORG_ID = Org, CODE = "clerk" },
+                new T_PF_MENU { ORG_ID = Org, MENU_FORM_ID = a.Form.ID });
+            var backup = (string)(await Ok(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Keyword = a.Form.ID.ToString(), Parameter6 = "true" }))["Data"];
+            Assert.Single(backup.Split('\n'), l => l.StartsWith("INSERT INTO [T_FM_ORGANIZATION]"));
+            Assert.Contains("'BKAdmin'", backup);
+            Assert.DoesNotContain("'clerk'", backup);
+            Assert.Single(backup.Split('\n'), l => l.StartsWith("INSERT INTO [T_PF_MENU]"));
+            Assert.Contains("'" + a.Columns[0].ID + "'", backup);
+
             Assert.Equal("请设置连接字符串", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter7 = "2" }));
             Assert.Equal("不支持插入和更新的语法类型", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter4 = "1", Parameter7 = "2", Parameter8 = "x" }));
             Assert.StartsWith("请检查表单编号", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter11 = a.Form.CODE + "|nope" }));
