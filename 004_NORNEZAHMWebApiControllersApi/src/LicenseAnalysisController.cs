@@ -315,7 +315,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var entity = GetEntity<T_HM_LICENSE_ANALYSIS>(t => t.ID.ToString() == id, false, new string[] {
                     "Nav_AnalysisPerson",
                     "Nav_Details",
-                    "Nav_Files",
+                    "Nav_Details.Nav_Files",
                     "Nav_Details.Nav_DetailRisk",
                     });
                 var userIds = new List<Guid>();
@@ -464,6 +464,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                      "Nav_AnalyzeDetails",
                     "Nav_AnalyzeDetails.Nav_OperationStep",
                     "Nav_AnalyzeDetails.Nav_DetailRisk",
+                    "Nav_AnalyzeDetails.Nav_WorkPermitType",
                         });
                     if (analyze != null && analyze.Nav_AnalyzeDetails != null && analyze.Nav_AnalyzeDetails.Any())
                     {

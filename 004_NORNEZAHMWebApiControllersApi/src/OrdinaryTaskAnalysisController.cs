@@ -319,7 +319,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             return SafeExecute(() =>
             {
                 //删除附件主表、相关人员表、操作任务表、风险管控表
-                T_HM_ORDINARY_TASK_ANALYSIS entity = GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID.ToString() == id, false, new string[] { "Nav_OrdinaryAnalysisPerson", "Nav_Details", "Nav_Files", "Nav_Details.Nav_DetailRisk" });
+                T_HM_ORDINARY_TASK_ANALYSIS entity = GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(t => t.ID.ToString() == id, false, new string[] { "Nav_OrdinaryAnalysisPerson", "Nav_Details", "Nav_Details.Nav_Files", "Nav_Details.Nav_DetailRisk" });
                 List<Guid> userIds = new List<Guid>();
                 List<Guid> fileIds = new List<Guid>();
                 List<Guid> detailIds = new List<Guid>();
@@ -485,7 +485,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 List<T_HM_ORDINARY_TASK_DETAIL> detailList = new List<T_HM_ORDINARY_TASK_DETAIL>();
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    var model = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.CODE == filter.Keyword, false, new string[] { "Nav_AnalyzeDetails", "Nav_AnalyzeDetails.Nav_OperationStep", "Nav_AnalyzeDetails.Nav_DetailRisk" });
+                    var model = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.CODE == filter.Keyword, false, new string[] { "Nav_AnalyzeDetails", "Nav_AnalyzeDetails.Nav_OperationStep", "Nav_AnalyzeDetails.Nav_DetailRisk", "Nav_AnalyzeDetails.Nav_WorkPermitType" });
                     if (model != null && model.Nav_AnalyzeDetails != null && model.Nav_AnalyzeDetails.Any())
                     {
                         var analyzeDetails = model.Nav_AnalyzeDetails.Where(t => t.Nav_WorkPermitType != null && t.Nav_WorkPermitType.NAME != "无" && t.IS_MAINTASK == WFDisableStatusEnum.Enable).ToList();

@@ -49,6 +49,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 }
                 // Duplicate IDs are harmless, since Contains only tests membership.
                 swhere = swhere.And(t => ids.Contains(t.ID));
+                // The ids are the keyword: the generic paging does not match them against CODE/NAME too.
+                pageFilter.Keyword = null;
             }
 
             #endregion

@@ -757,6 +757,17 @@ public class FmTests
         // with no role every grant is a fresh, unchecked one for its form
         Assert.All(forms.Values, f => Assert.False((bool)f["IsCheck"]));
         Assert.Equal(edit, (string)forms["F02"]["Permission"]["PERMISSION_FORM_ID"]);
+        // a role given in Keyword: its stored grants come back checked, the other forms get fresh grants of the role
+        var role = await RoleAsync(tenant, "Clerk");
+        var grant = Insert(tenant, "T_FM_ROLE_MENU_PERM", Row(("ROLE_ID", role), ("MENU_ID", NewId()), ("PERMISSION_FORM_ID", list), ("IS_PERMISSION", true)));
+        Insert(tenant, "T_FM_ROLE_MENU_PERM", Row(("ROLE_ID", await RoleAsync(tenant, "Other")), ("MENU_ID", NewId()), ("PERMISSION_FORM_ID", edit), ("IS_PERMISSION", true)));
+        result = (await PostAsync(tenant, "Role/GetPermissionForms", new { OrgId = Org, Keyword = role, Limit = 10 }))["Data"];
+        Assert.Equal(2, (int)result["TotalCount"]);
+        forms = result["Forms"].ToDictionary(f => (string)f["Code"]);
+        Assert.True((bool)forms["F01"]["IsCheck"]);
+        Assert.Equal(grant, (string)forms["F01"]["Permission"]["ID"]);
+        Assert.False((bool)forms["F02"]["IsCheck"]);
+        Assert.Equal(role, (string)forms["F02"]["Permission"]["ROLE_ID"]);
     }
 
     [Fact]
@@ -767,15 +778,22 @@ public class FmTests
         await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
         await SaveAsync(tenant, "Organization/Update", new { ID = second, NAME = "Second" });
         var a = await DepartmentAsync(tenant, "A", 1);
-        await DepartmentAsync(tenant, "A1", 1, a);
-        await SaveAsync(tenant, "Department/Update", new { ORG_ID = second, NAME = "B" });
-        var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, OrgRule = new[] { second } }))["Data"];
+        var a1 = await DepartmentAsync(tenant, "A1", 1, a);
+        var b = NewId();
+        await SaveAsync(tenant, "Department/Update", new { ID = b, ORG_ID = second, NAME = "B" });
+        var role = await RoleAsync(tenant, "Clerk");
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", role), ("DEPARTMENT_ID", a1)));
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", role), ("DEPARTMENT_ID", b), ("ORG_ID", second)));
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", NewId()), ("DEPARTMENT_ID", a)));
+        var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, Keyword = role, OrgRule = new[] { second } }))["Data"];
         Assert.Equal(new[] { "Root", "Second" }, trees.Select(t => (string)t["title"]));
         Assert.Equal(new[] { Org, second }, trees.Select(t => (string)t["OrgId"]));
         Assert.Equal("A", (string)trees[0]["treeDataModels"].Single()["title"]);
         Assert.Equal("A1", (string)trees[0]["treeDataModels"][0]["children"].Single()["title"]);
         Assert.Equal("B", (string)trees[1]["treeDataModels"].Single()["title"]);
-        Assert.All(trees, t => Assert.Empty(t["departmentCheckedKeys"]));
+        // the role's departments (given in Keyword) are checked, each in its organization's tree
+        Assert.Equal(new[] { a1 }, trees[0]["departmentCheckedKeys"].Select(k => (string)k));
+        Assert.Equal(new[] { b }, trees[1]["departmentCheckedKeys"].Select(k => (string)k));
         // an organization that is not there has no title to give
         Assert.False((bool)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = NewId() }))["IsSuccessful"]);
     }
@@ -788,11 +806,21 @@ public class FmTests
         await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
         await SaveAsync(tenant, "Organization/Update", new { ID = plant, PARENT_ID = Org, NAME = "Plant" });
         await SaveAsync(tenant, "Organization/Update", new { PARENT_ID = plant, NAME = "Line" });
-        var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org }))["Data"]["RolePermissionTree"];
+        // app menus under the organizations' nodes; the role binds M1 as an organization menu, M2 as another kind
+        Insert(tenant, "T_PF_APPMENU", Row(("ID", Org), ("NAME", "Root")));
+        Insert(tenant, "T_PF_APPMENU", Row(("ID", plant), ("NAME", "Plant")));
+        Insert(tenant, "T_PF_APPMENU", Row(("PARENT_ID", plant), ("MENU_CODE", "M1")));
+        Insert(tenant, "T_PF_APPMENU", Row(("PARENT_ID", Org), ("MENU_CODE", "M2")));
+        var role = await RoleAsync(tenant, "Clerk");
+        Insert(tenant, "T_FM_ROLE_MENU", Row(("ROLE_ID", role), ("MENU_TYPE", "org"), ("MENU_CODE", "M1")));
+        Insert(tenant, "T_FM_ROLE_MENU", Row(("ROLE_ID", role), ("MENU_TYPE", "app"), ("MENU_CODE", "M2")));
+        var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org, Keyword = role }))["Data"]["RolePermissionTree"];
         Assert.Equal("Root", (string)tree.Single()["title"]);
         Assert.Equal("Plant", (string)tree[0]["children"].Single()["title"]);
         Assert.Equal("Line", (string)tree[0]["children"][0]["children"].Single()["title"]);
         Assert.False((bool)tree[0]["IsCheck"]);
+        Assert.True((bool)tree[0]["children"][0]["IsCheck"]);
+        Assert.False((bool)tree[0]["children"][0]["children"][0]["IsCheck"]);
     }
 
     [Fact]

@@ -3,6 +3,8 @@ using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
@@ -327,14 +329,19 @@ namespace NORNEZA.Tests
             var child = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = root, NAME = "Plant" }));
             Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = child, NAME = "Furnace", PARENT_ID = root }));
-            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Yard" }));
+            var yard = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = yard, NAME = "Yard" }));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = Guid.NewGuid(), NAME = "Dock" }));
             var tree = (JArray)(await program.PostAsync(tenant, "api/HM/RiskArea/TreeData", new { }))["Data"];
-            Assert.Equal(2, tree.Count);
+            Assert.Equal(3, tree.Count);
             Assert.Equal(child.ToString(), (string)tree.Single(t => (string)t["Node"]["NAME"] == "Plant")["Children"].Single()["Node"]["ID"]);
             Ok(await program.GetAsync(tenant, "api/HM/RiskArea/Delete?id=" + child));
             var page = await program.PostAsync(tenant, "api/HM/RiskArea/OrderPagedArea", new { Limit = 1 });
-            Assert.Equal(2, (int)page["TotalCount"]);
+            Assert.Equal(3, (int)page["TotalCount"]);
             Assert.Single((JArray)page["Data"]);
+            // the listed areas only (ids in Keyword), the deleted one left out
+            var listed = await program.PostAsync(tenant, "api/HM/RiskArea/OrderPagedArea", new { Keyword = $"{root},{child},{yard}", Limit = 10 });
+            Assert.Equal(new[] { root, yard }.OrderBy(t => t), ((JArray)listed["Data"]).Select(a => (Guid)a["ID"]).OrderBy(t => t));
             var bad = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/HM/RiskArea/OrderPagedArea", new { Keyword = root + ",", Limit = 10 }));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, bad.StatusCode);
         }
@@ -384,6 +391,115 @@ namespace NORNEZA.Tests
             var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
             Assert.Equal("030015", (string)refused["ErrorMessage"]);
         }
+        /// <summary>
+        /// The three analysis forms: save action, detail and person lists, approval form code, detail and person tables.
+        /// </summary>
+        public static IEnumerable<object[]> AnalysisForms => new[]
+        {
+            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", "HM107", "T_HM_LICENSE_ANALYSIS_DETAIL", "T_HM_ANALYSIS_PERSON" },
+            new object[] { "OrdinaryTaskAnalysis", "FullUpdate", "Nav_Details", "Nav_OrdinaryAnalysisPerson", "HM111", "T_HM_ORDINARY_TASK_DETAIL", "T_HM_ORDINARY_ANALYSIS_PERSON" },
+            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", "HM087", "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL", "T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_USER" },
+        };
+
+        /// <summary>
+        /// Rows of a table not deleted.
+        /// </summary>
+        private long Count(string tenant, string table)
+        {
+            using var db = Db(tenant);
+            var connection = db.Database.GetDbConnection();
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "SELECT COUNT(*) FROM " + table + " WHERE IS_DELETED = 0";
+            return (long)command.ExecuteScalar();
+        }
+
+        [Theory]
+        [MemberData(nameof(AnalysisForms))]
+        public async Task AnalysisApprovalIsFinishedByTheCallBackOrRejectedToTheFirstAnalyst(string route, string save, string detailNav, string personNav, string form, string detailTable, string personTable)
+        {
+            var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var temp = Guid.NewGuid();
+            var callback = $"HM/HM{route}/BackUpdate";
+            Seed(tenant, new T_PF_APPROVE_TEMP { ID = temp, CODE = form, CALLBACK_INTERFACE = callback, ORG_ID = org });
+            Seed(tenant, new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = other, ORG_ID = org });
+            var api = "api/HM/" + route + "/";
+            var approved = Guid.NewGuid();
+            var rejected = Guid.NewGuid();
+            foreach (var id in new[] { approved, rejected })
+                Ok(await program.PostAsync(tenant, api + save, Analysis(id, detailNav, personNav, steps, "SaveAndNotify", Guid.Parse(User))));
+            var approvals = Rows<T_PF_APPROVE>(tenant);
+            Assert.Equal(new[] { approved, rejected }.OrderBy(t => t), approvals.Select(t => t.DATA_ID).OrderBy(t => t));
+            Assert.All(approvals, t => Assert.Equal(callback, t.CALLBACK_INTERFACE));
+
+            Ok(await program.GetAsync(tenant, $"api/HM/HM{route}/BackUpdate?id=" + approved));
+            Assert.Equal(7, (int)(await program.PostAsync(tenant, api + "Get", ById(approved.ToString())))["Data"]["IS_PUBLISH"]);
+            Assert.Equal(1, Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == approved).APPROVE_STATUS);
+
+            var approval = approvals.Single(t => t.DATA_ID == rejected);
+            var node = Rows<T_PF_APPROVE_DETAIL>(tenant).Single(t => t.APPROVE_ID == approval.ID);
+            Ok(await program.PostAsync(tenant, api + "RejectUpdate", new { ID = approval.ID, DATA_ID = rejected, Nav_ApproveDetails = new[] { new { ID = node.ID, CONTEXT = "Redo" } } }));
+            Assert.Equal(5, (int)(await program.PostAsync(tenant, api + "Get", ById(rejected.ToString())))["Data"]["IS_PUBLISH"]);
+            Assert.Equal(2, Rows<T_PF_APPROVE>(tenant).Single(t => t.ID == approval.ID).APPROVE_STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == rejected && t.USER_ID == Guid.Parse(User));
+            Assert.False((bool)(await program.PostAsync(tenant, api + "RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() }))["IsSuccessful"]);
+        }
+
+        [Theory]
+        [MemberData(nameof(AnalysisForms))]
+        public async Task AnalysisListsTheDepartmentsRecordsAndDeletesOneWithItsRows(string route, string save, string detailNav, string personNav, string form, string detailTable, string personTable)
+        {
+            var (tenant, other, department, _, steps) = await PeopleAndStepsAsync();
+            var yard = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = yard, NAME = "Yard", DEPARTMENT_TYPE = 0, ORG_ID = Guid.Parse(Org) });
+            var api = "api/HM/" + route + "/";
+            var mine = Guid.NewGuid();
+            var body = Analysis(mine, detailNav, personNav, steps, null, Guid.Parse(User), other);
+            body["DEPARTMENT_ID"] = department;
+            Ok(await AsUser(tenant, HttpMethod.Post, api + save, body, Guid.Parse(User), department));
+            body = Analysis(Guid.NewGuid(), detailNav, personNav, steps, null, other);
+            body["DEPARTMENT_ID"] = yard;
+            Ok(await AsUser(tenant, HttpMethod.Post, api + save, body, other, yard));
+
+            var page = await AsUser(tenant, HttpMethod.Post, api + "FullOrderPaged", new { OrgId = Org, Limit = 10, Include = new[] { "Nav_User" } }, Guid.Parse(User), department);
+            var row = ((JArray)page["Data"]).Single();
+            Assert.Equal(mine.ToString(), (string)row["ID"]);
+            Assert.Equal("true", (string)row["PUBLISH"]);
+
+            Ok(await program.GetAsync(tenant, api + "FullDelete?id=" + mine));
+            Assert.Single((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]);
+            Assert.Equal(2, Count(tenant, detailTable));
+            Assert.Equal(1, Count(tenant, personTable));
+            Assert.False((bool)(await program.GetAsync(tenant, api + "FullDelete?id=" + Guid.NewGuid()))["IsSuccessful"]);
+        }
+
+        [Fact]
+        public async Task AnalysesTakeTheirStepsFromTheIdentificationOrTheDistinguishAnalysis()
+        {
+            var (tenant, _, _, _, steps) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var (hot, none, identify, analyze) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+            Seed(tenant, new T_HM_WORK_PERMIT_TYPE { ID = hot, NAME = "Hot work", ORG_ID = org }, new T_HM_WORK_PERMIT_TYPE { ID = none, NAME = "无", ORG_ID = org },
+                new T_HM_JOBTASK_IDENTIFY { ID = identify, CODE = "J1", ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE { ID = analyze, CODE = "A1", ORG_ID = org });
+            Seed(tenant, steps.Select(s => (object)new T_HM_JOBTASK_IDENTIFY_DETAIL { ID = Guid.NewGuid(), JOBTASK_IDENTIFY_ID = identify, OPERATION_STEP_ID = s, ORG_ID = org }).ToArray());
+            T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL Detail(Guid step, Guid permit, WFDisableStatusEnum main) => new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL
+            { ID = Guid.NewGuid(), OPERATION_TASK_DISTINGUISH_ANALYZE_ID = analyze, OPERATION_STEP_ID = step, WORK_PERMIT_TYPE_ID = permit, IS_MAINTASK = main, CYCLE_TYPE = (OperationCycleTypeEnum)2, ORG_ID = org };
+            Seed(tenant, Detail(steps[0], hot, WFDisableStatusEnum.Enable), Detail(steps[1], none, WFDisableStatusEnum.Enable), Detail(steps[1], hot, WFDisableStatusEnum.Normal));
+
+            async Task<string[]> StepsAsync(string route, string detailNav, string code)
+            {
+                var result = await program.PostAsync(tenant, $"api/HM/{route}/GetAnalyzeDetail", new { Keyword = code });
+                Ok(result, route);
+                return ((JArray)result["Data"][detailNav]).Select(d => (string)d["Nav_OperationStep"]["NAME"]).OrderBy(n => n).ToArray();
+            }
+            // the identification's steps; the distinguish analysis' steps of a work permit (licences), of main tasks too (ordinary tasks)
+            Assert.Equal(new[] { "Assembling", "Cutting" }, await StepsAsync("OperationTaskDistinguishAnalyze", "Nav_AnalyzeDetails", "J1"));
+            Assert.Equal(new[] { "Assembling", "Cutting" }, await StepsAsync("LicenseAnalysis", "Nav_Details", "A1"));
+            Assert.Equal(new[] { "Cutting" }, await StepsAsync("OrdinaryTaskAnalysis", "Nav_Details", "A1"));
+            Assert.Empty(await StepsAsync("LicenseAnalysis", "Nav_Details", "A2"));
+        }
+
         [Fact]
         public async Task DistinguishAnalyzeEditGivesEachStepsResultsAndRisksInStepOrder()
         {
@@ -563,6 +679,35 @@ namespace NORNEZA.Tests
             Assert.Equal("请选择辨识对象!", (string)noObject["ErrorMessage"]);
             var noRecorder = await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(Guid.NewGuid(), request, area, identifying, Guid.NewGuid(), Guid.Empty, null));
             Assert.Equal("请选择记录人员!", (string)noRecorder["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task RiskTaskApprovalIsFinishedByTheCallBackOrRejectedToItsResponsibleUser()
+        {
+            var (tenant, other, _, _, _) = await PeopleAndStepsAsync();
+            var org = Guid.Parse(Org);
+            var (area, identifying, request, temp) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = org },
+                new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM062", CALLBACK_INTERFACE = "HM/HMRiskTask/PersonalApprove", ORG_ID = org });
+            Seed(tenant, new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = other, ORG_ID = org });
+            var (approved, rejected) = (Guid.NewGuid(), Guid.NewGuid());
+            foreach (var id in new[] { approved, rejected })
+                Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(id, request, area, identifying, Guid.NewGuid(), Guid.Parse(User), "SaveAndNotify", other)));
+            var approvals = Rows<T_PF_APPROVE>(tenant);
+            Assert.Equal(2, approvals.Count);
+
+            Ok(await program.GetAsync(tenant, "api/HM/RiskTask/PersonalApprove?id=" + approved));
+            Assert.Equal(7, (int)Read<T_HM_RISK_TASK>(tenant, q => q.Single(t => t.ID == approved)).STATUS);
+            Assert.Equal(1, Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == approved).APPROVE_STATUS);
+
+            var approval = approvals.Single(t => t.DATA_ID == rejected);
+            var node = Rows<T_PF_APPROVE_DETAIL>(tenant).Single(t => t.APPROVE_ID == approval.ID);
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/RejectUpdate", new { ID = approval.ID, DATA_ID = rejected, Nav_ApproveDetails = new[] { new { ID = node.ID, CONTEXT = "Add the pit" } } }));
+            Assert.Equal(5, (int)Read<T_HM_RISK_TASK>(tenant, q => q.Single(t => t.ID == rejected)).STATUS);
+            Assert.Single(Rows<T_FM_NOTIFICATION_TASK>(tenant), t => t.SOURCE_DATA_ID == rejected && t.SOURCE_FORMCODE == "HM062" && t.USER_ID == Guid.Parse(User));
+            Assert.False((bool)(await program.PostAsync(tenant, "api/HM/RiskTask/RejectUpdate", new { ID = Guid.NewGuid(), DATA_ID = Guid.NewGuid() }))["IsSuccessful"]);
         }
 
         [Fact]
