@@ -17,6 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NORNEZA.MS.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.FO.WebApi.Controllers
 {
@@ -50,6 +51,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 throw new Exception("没有获取到审批信息！");
             //获取工单主体信息
             T_FO_CRUCIAL_LICENSE_JOB entity = this.GetEntity<T_FO_CRUCIAL_LICENSE_JOB>(model.DATA_ID, new string[] { "Nav_ApplyUser" });
+            GetApproveTemp(entity, modelApp, listAppDetail);
             //获取工单步骤信息
             var steps = this.GetEntities<T_FO_CRUCIAL_LICENSE_STEP>(t => t.CRUCIAL_LICENSE_JOB_ID == model.DATA_ID, new BaseFilter(entity.ORG_ID));
             if (entity.ApproveTempDetail != null)
@@ -63,7 +65,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             T_FM_USER applyUserInfo = Session.Get<T_FM_USER>(t => t.ID == applyUserId.Value, new string[] { "Nav_Department", "Nav_CHARGE_USER" });
             var users = Session.GetAll<T_FM_USER>(false);
             List<T_PF_APPROVE_DETAIL> appdetails = new List<T_PF_APPROVE_DETAIL>();
-            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == entity.APPROVE_ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
+            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == modelApp.ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
             var appdetailsFinsh = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).ToList();
             var approvesFinshUser = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).Select(t => t.APPROVE_USER_ID).ToList();
             List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
@@ -77,14 +79,14 @@ namespace NORNEZA.FO.WebApi.Controllers
             else
             {
                 //更新审批详情
-                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)WorkflowApproveNodeStatusEnum.PASS; });
+                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)ApproveNodeStatus.已完成; });
                 var appdetailsFinshUsers = appdetailsFinsh.Where(t => t.APPROVE_USER_ID != applyUserId).ToList();
                 if (appdetailsFinshUsers.Count > 0)
                 {
                     //更新待办信息
                     notices.ForEach(t =>
                     {
-                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID;
+                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID.Value;
                         t.POST_ROLE_ID = appdetailsFinshUsers[0].APPROVE_ROLE_ID;
                     });
                 }
@@ -115,8 +117,9 @@ namespace NORNEZA.FO.WebApi.Controllers
                     PostInvoke = "",
                     param = param
                 });
-                //添加审批记录
-                this.AddEntityNoCommit(modelApp);
+                //更新审批记录与工单
+                this.UpdateEntityNoCommit(modelApp);
+                this.UpdateEntityNoCommit(entity);
                 //添加审批详情
                 if (appdetails != null && appdetails.Any())
                     this.BantchAddEntityNoCommit(appdetails);
@@ -160,6 +163,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 throw new Exception("没有获取到审批信息！");
             //获取工单主体信息
             T_FO_CRUCIAL_LICENSE_JOB entity = this.GetEntity<T_FO_CRUCIAL_LICENSE_JOB>(model.DATA_ID, new string[] { "Nav_ApplyUser" });
+            GetApproveTemp(entity, modelApp, listAppDetail);
             //获取工单步骤信息
             var steps = this.GetEntities<T_FO_CRUCIAL_LICENSE_STEP>(t => t.CRUCIAL_LICENSE_JOB_ID == model.DATA_ID, new BaseFilter(entity.ORG_ID));
             if (entity.ApproveTemp != null)
@@ -173,7 +177,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             T_FM_USER applyUserInfo = Session.Get<T_FM_USER>(t => t.ID == applyUserId.Value, new string[] { "Nav_Department", "Nav_CHARGE_USER" });
             var users = Session.GetAll<T_FM_USER>(false);
             List<T_PF_APPROVE_DETAIL> appdetails = new List<T_PF_APPROVE_DETAIL>();
-            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == entity.APPROVE_ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
+            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == modelApp.ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
             var appdetailsFinsh = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).ToList();
             var approvesFinshUser = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).Select(t => t.APPROVE_USER_ID).ToList();
             List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
@@ -226,14 +230,14 @@ namespace NORNEZA.FO.WebApi.Controllers
                 }
 
                 //更新审批详情
-                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)WorkflowApproveNodeStatusEnum.PASS; });
+                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)ApproveNodeStatus.已完成; });
                 var appdetailsFinshUsers = appdetailsFinsh.Where(t => t.APPROVE_USER_ID != applyUserId).ToList();
                 if (appdetailsFinshUsers.Count > 0)
                 {
                     //更新待办信息
                     notices.ForEach(t =>
                     {
-                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID;
+                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID.Value;
                         t.POST_ROLE_ID = appdetailsFinshUsers[0].APPROVE_ROLE_ID;
                     });
                 }
@@ -244,7 +248,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                     //获取流程表
                     var approTemp = this.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == entity.APPROVE_ID && t.NODE_NAME == "检查" && t.ID != entity.ApproveTempDetail.ID).FirstOrDefault();
 
-                    var approDate = this.GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == entity.APPROVE_ID).ToList();
+                    var approDate = this.GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == modelApp.ID).ToList();
 
                     var checkMins = this.GetEntities<T_FO_CRUCIAL_LICENSE_PERSON>(t => t.CRUCIAL_LICENSE_JOB_ID == entity.ID && t.Nav_User.APPROVE_ROLE_ID == approTemp.DEFAULT_APPROVE_USER_ROLE_ID).OrderBy(t => t.USER_NAME).ToList();
 
@@ -294,8 +298,9 @@ namespace NORNEZA.FO.WebApi.Controllers
                     PostInvoke = "",
                     param = param
                 });
-                //添加审批记录
-                this.AddEntityNoCommit(modelApp);
+                //更新审批记录与工单
+                this.UpdateEntityNoCommit(modelApp);
+                this.UpdateEntityNoCommit(entity);
                 //添加审批详情
                 if (appdetailsAll != null && appdetailsAll.Any())
                     this.BantchUpdateEntityNoCommit(appdetailsAll);
@@ -341,6 +346,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 throw new Exception("没有获取到审批信息！");
             //获取工单主体信息
             T_FO_CRUCIAL_LICENSE_JOB entity = this.GetEntity<T_FO_CRUCIAL_LICENSE_JOB>(model.DATA_ID, new string[] { "Nav_ApplyUser" });
+            GetApproveTemp(entity, modelApp, listAppDetail);
             //获取工单步骤信息
             var steps = this.GetEntities<T_FO_CRUCIAL_LICENSE_STEP>(t => t.CRUCIAL_LICENSE_JOB_ID == model.DATA_ID, new BaseFilter(entity.ORG_ID));
       
@@ -353,7 +359,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             T_FM_USER applyUserInfo = Session.Get<T_FM_USER>(t => t.ID == applyUserId.Value, new string[] { "Nav_Department", "Nav_CHARGE_USER" });
             var users = Session.GetAll<T_FM_USER>(false);
             List<T_PF_APPROVE_DETAIL> appdetails = new List<T_PF_APPROVE_DETAIL>();
-            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == entity.APPROVE_ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
+            var appdetailsAll = GetEntities<T_PF_APPROVE_DETAIL>(t => t.APPROVE_ID == modelApp.ID, orderBy: (q) => q.OrderBy(t => t.NUM)).ToList();
             var appdetailsFinsh = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).ToList();
             var approvesFinshUser = appdetailsAll.Where(t => t.NUM == appdetailsAll.Min(x => x.NUM) && t.NODE_APPROVE_STATUS == 0).Select(t => t.APPROVE_USER_ID).ToList();
             List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
@@ -402,14 +408,14 @@ namespace NORNEZA.FO.WebApi.Controllers
                 }
 
                 //更新审批详情
-                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)WorkflowApproveNodeStatusEnum.PASS; });
+                appdetailsFinsh.ForEach(t => { t.NODE_APPROVE_STATUS = (int)ApproveNodeStatus.已完成; });
                 var appdetailsFinshUsers = appdetailsFinsh.Where(t => t.APPROVE_USER_ID != applyUserId).ToList();
                 if (appdetailsFinshUsers.Count > 0)
                 {
                     //更新待办信息
                     notices.ForEach(t =>
                     {
-                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID;
+                        t.USER_ID = appdetailsFinshUsers[0].APPROVE_USER_ID.Value;
                         t.POST_ROLE_ID = appdetailsFinshUsers[0].APPROVE_ROLE_ID;
                     });
                 }
@@ -430,8 +436,9 @@ namespace NORNEZA.FO.WebApi.Controllers
                     PostInvoke = "",
                     param = param
                 });
-                //添加审批记录
-                this.AddEntityNoCommit(modelApp);
+                //更新审批记录与工单
+                this.UpdateEntityNoCommit(modelApp);
+                this.UpdateEntityNoCommit(entity);
                 //添加审批详情
                 if (appdetailsAll != null && appdetailsAll.Any())
                     this.BantchUpdateEntityNoCommit(appdetailsAll);
@@ -495,7 +502,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 if (persons != null && persons.Any())
                     this.BantchUpdateEntityNoCommit(persons);
                 if (taskOtherIds != null && taskOtherIds.Any())
-                    this.BantchDeleteEntityNoCommit(taskOtherIds);
+                    this.BantchDeleteEntityNoCommit<T_FM_NOTIFICATION_TASK>(taskOtherIds);
                 if (taskFinish != null)
                 {
                     //更新未读消息办结
@@ -503,6 +510,19 @@ namespace NORNEZA.FO.WebApi.Controllers
                 }
             });
             return true;
+        }
+        #endregion
+
+        #region 审批模板
+        /// <summary>
+        /// 工单的审批模板（APPROVE_ID，未存时取自其审批）与所在的模板节点（审批首个步骤的节点）
+        /// </summary>
+        private void GetApproveTemp(T_FO_CRUCIAL_LICENSE_JOB entity, T_PF_APPROVE approve, List<T_PF_APPROVE_DETAIL> details)
+        {
+            entity.APPROVE_ID = entity.APPROVE_ID ?? approve.APPROVE_TEMP_ID;
+            entity.ApproveTemp = GetEntity<T_PF_APPROVE_TEMP>(entity.APPROVE_ID, "Nav_ApproveTempDetails");
+            var num = details.Any() ? details.Min(t => t.NUM) : 0;
+            entity.ApproveTempDetail = entity.ApproveTemp?.Nav_ApproveTempDetails?.FirstOrDefault(t => t.NUM == num);
         }
         #endregion
 

@@ -8,7 +8,7 @@ namespace NORNEZA.Tests
     /// Part 003 FO: the records of its controllers and its jobs through the program's start.
     /// </summary>
     [Collection("Program")]
-    public class FoTests
+    public partial class FoTests
     {
         private readonly ProgramFixture program;
 

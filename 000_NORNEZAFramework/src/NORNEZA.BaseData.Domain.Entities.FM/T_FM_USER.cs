@@ -30,6 +30,16 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
         public Guid? PERSON_ID { get; set; }
 
+        /// <summary>
+        /// 负责人（上级）
+        /// </summary>
+        public Guid? CHARGE_USER_ID { get; set; }
+
+        /// <summary>
+        /// Nav_CHARGE_USER
+        /// </summary>
+        public T_FM_USER Nav_CHARGE_USER { get; set; }
+
         /// 密码（MD5）
         /// </summary>
         public string PASSWORD { get; set; }

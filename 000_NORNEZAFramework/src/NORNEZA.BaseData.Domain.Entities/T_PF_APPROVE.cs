@@ -64,6 +64,12 @@ namespace NORNEZA.BaseData.Domain.Entities
         [NotMapped]
         public T_PF_APPROVE_DETAIL CurrentNode { get; set; }
 
+        /// <summary>
+        /// 选择的下一节点审批人（请求参数）
+        /// </summary>
+        [NotMapped]
+        public Guid? APPROVE_USER_ID { get; set; }
+
 
 
         /// <summary>

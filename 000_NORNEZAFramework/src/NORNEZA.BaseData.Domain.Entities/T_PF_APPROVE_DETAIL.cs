@@ -151,5 +151,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// APPROVE_DEPARTMENT_ID
         /// </summary>
         public Guid? APPROVE_DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// NODE_NAME
+        /// </summary>
+        public string NODE_NAME { get; set; }
     }
 }

@@ -96,5 +96,15 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// APPROVE_USER_ID
         /// </summary>
         public Guid? APPROVE_USER_ID { get; set; }
+
+        /// <summary>
+        /// NODE_NAME
+        /// </summary>
+        public string NODE_NAME { get; set; }
+
+        /// <summary>
+        /// 节点默认审批人的角色
+        /// </summary>
+        public Guid? DEFAULT_APPROVE_USER_ROLE_ID { get; set; }
     }
 }

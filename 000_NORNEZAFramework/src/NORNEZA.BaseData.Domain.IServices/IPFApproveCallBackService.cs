@@ -22,7 +22,7 @@ namespace NORNEZA.BaseData.Domain.IServices
 
 
         /// <summary>
-        /// 驳回：取审批与其明细，置为驳回，完成当前用户的审批待办，并保存
+        /// 审批处理：取审批与其明细，当前节点按提交的 CurrentNode 通过（NODE_APPROVE_STATUS 为已完成）或驳回（审批置为驳回），完成当前用户的审批待办，并保存
         /// </summary>
         bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg);
 

@@ -155,14 +155,18 @@ namespace NORNEZA.BaseData.Services.DomainServices
             var userId = AppContext.CurrentSession?.UserID;
             details = approve.Nav_ApproveDetails?.OrderBy(t => t.NUM).ToList() ?? new List<T_PF_APPROVE_DETAIL>();
             var current = details.FirstOrDefault(t => t.IS_CURRENT && t.APPROVE_USER_ID == userId) ?? details.FirstOrDefault(t => t.IS_CURRENT);
-            var context = model.Nav_ApproveDetails?.FirstOrDefault(t => !string.IsNullOrEmpty(t.CONTEXT))?.CONTEXT;
+            var context = model.CurrentNode?.CONTEXT ?? model.Nav_ApproveDetails?.FirstOrDefault(t => !string.IsNullOrEmpty(t.CONTEXT))?.CONTEXT;
+            // 提交的当前节点为"已完成"时是审批通过（当前节点完成，流转由调用方处理），否则为驳回
+            var pass = model.CurrentNode?.NODE_APPROVE_STATUS == (int)ApproveNodeStatus.已完成;
             if (current != null)
             {
-                current.NODE_APPROVE_STATUS = (int)ApproveStatus.驳回;
+                current.NODE_APPROVE_STATUS = pass ? (int)ApproveNodeStatus.已完成 : (int)ApproveStatus.驳回;
+                current.NODE_APPROVE_TIME = pass ? DateTime.Now : current.NODE_APPROVE_TIME;
                 current.CONTEXT = context ?? current.CONTEXT;
                 current.IS_CURRENT = false;
             }
-            approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
+            if (!pass)
+                approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
             var approveKey = approve.ID;
             task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
@@ -170,7 +174,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
             }
-            // 驳回即保存：有的调用方随后再保存这些对象，有的不再保存
+            // 即时保存：有的调用方随后再保存这些对象，有的不再保存
             CommonService.UpdateEntityNoCommit(approve);
             foreach (var detail in details)
                 CommonService.UpdateEntityNoCommit(detail);

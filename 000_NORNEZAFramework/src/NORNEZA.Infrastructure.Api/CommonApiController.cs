@@ -91,6 +91,21 @@ namespace NORNEZA.Infrastructure.Api
         protected OrmSession Orm => new OrmSession(CommonService);
 
         /// <summary>
+        /// 数据会话（Session.Get、Session.GetAll）：即 Orm
+        /// </summary>
+        protected OrmSession Session => Orm;
+
+        /// <summary>
+        /// 当前登录用户与当前模块
+        /// </summary>
+        protected CurrentUserInfo CurrentUserInfo => new CurrentUserInfo(AppContext.CurrentSession, RouteData?.Values["controller"]?.ToString(), ControllerContext?.ActionDescriptor?.AttributeRouteInfo?.Template);
+
+        /// <summary>
+        /// 当前登录用户（同 CurrentUserInfo）
+        /// </summary>
+        protected CurrentUserInfo UserInfo => CurrentUserInfo;
+
+        /// <summary>
         /// 审批节点：按模板节点建一条审批明细，审批人为该节点角色的第一个用户
         /// </summary>
         protected NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_DETAIL UnifiedApproveDetailModel(List<NORNEZA.BaseData.Domain.Entities.FM.T_FM_USER> approveUsers, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE approve, string tempCode, NORNEZA.BaseData.Domain.Entities.T_PF_APPROVE_TEMP_DETAIL tempDetail)

@@ -105,5 +105,15 @@ namespace NORNEZA.MS.Domain.Enums
         /// 已处理
         /// </summary>
         Dealed = 1,
+
+        /// <summary>
+        /// 作业中（驳回后重新办理）
+        /// </summary>
+        WORK = 0,
+
+        /// <summary>
+        /// 上岗（工作票审批通过）
+        /// </summary>
+        OnDuty = 2,
     }
 }
