@@ -26,5 +26,25 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 实际整改人
         /// </summary>
         public Guid? ACTUAL_DEAL_USER_ID { get; set; }
+
+        /// <summary>
+        /// 隐患所在单位
+        /// </summary>
+        public Guid? DEPARTMENT_ID { get; set; }
+
+        /// <summary>
+        /// 隐患描述（问题）
+        /// </summary>
+        public string DESCREPTION { get; set; }
+
+        /// <summary>
+        /// 整改期限
+        /// </summary>
+        public DateTime? LAST_DATE { get; set; }
+
+        /// <summary>
+        /// 整改完成时间（未整改为空）
+        /// </summary>
+        public DateTime? FINISH_DATE { get; set; }
     }
 }

@@ -73,5 +73,15 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 检查人员
         /// </summary>
         public string CheckUsers { get; set; }
+
+        /// <summary>
+        /// 检查时间
+        /// </summary>
+        public DateTime? CHECKTIME { get; set; }
+
+        /// <summary>
+        /// 检查类型
+        /// </summary>
+        public Guid? CHECK_TYPE_ID { get; set; }
     }
 }

@@ -51,6 +51,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<BaseData.Services.Services.Platform.PFLastVersionService>().As<BaseData.Domain.IServices.Platform.IPFLastVersionService>().InstancePerLifetimeScope();
             builder.RegisterType<BaseData.Services.Services.FM.FMNotificationTaskService>().As<BaseData.Domain.IServices.FM.IFMNotificationTaskService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.PFApproveCallBackService>().As<NORNEZA.BaseData.Domain.IServices.IPFApproveCallBackService>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.SC.WebApi.Controllers.Api.BI.BIHomeService>().As<NORNEZA.SC.WebApi.Controllers.Api.BI.IBIHomeService>().InstancePerLifetimeScope();
         }
 
         /// <summary>
