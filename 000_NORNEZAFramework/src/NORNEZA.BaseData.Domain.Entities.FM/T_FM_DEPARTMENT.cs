@@ -70,5 +70,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// Nav_Parent
         /// </summary>
         public T_FM_DEPARTMENT Nav_Parent { get; set; }
+
+        /// <summary>
+        /// 部门路径
+        /// </summary>
+        public string DEPARTMENT_PATH { get; set; }
     }
 }

@@ -38,5 +38,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 流程发送状态
         /// </summary>
         public int FLOW_SEND_STATUS { get; set; }
+
+        /// <summary>
+        /// 组织对应的部门路径
+        /// </summary>
+        public string DEPARTMENT_PATH { get; set; }
     }
 }

@@ -348,6 +348,20 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 成功结果
+        /// </summary>
+        protected ResponseResult<TResult> Success<TResult>(TResult data) => new ResponseResult<TResult> { Data = data };
+
+        /// <summary>
+        /// 失败结果及异常消息（同 SafeExecute）
+        /// </summary>
+        protected ResponseResult<TResult> HandleException<TResult>(Exception ex)
+        {
+            Logger.Error(ex.Message, ex);
+            return new ResponseResult<TResult> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
+        }
+
+        /// <summary>
         /// 执行并包装结果；异常返回失败结果及其消息
         /// </summary>
         protected JsonActionResult<TResult> SafeExecute<TResult>(Func<TResult> func, TResult defaultValue = default(TResult))

@@ -68,5 +68,15 @@ namespace NORNEZA.MS.Domain.Entities.SC.BI
         /// 通知类型
         /// </summary>
         public int NOTICE_TYPE { get; set; }
+
+        /// <summary>
+        /// 发送通知时间
+        /// </summary>
+        public DateTime? SEND_NOTICE { get; set; }
+
+        /// <summary>
+        /// 部门路径
+        /// </summary>
+        public string DEPT_DEPARTMENT_PATH { get; set; }
     }
 }

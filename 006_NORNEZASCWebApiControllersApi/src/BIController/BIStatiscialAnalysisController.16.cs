@@ -19,7 +19,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         /// 分页查询
         /// </summary>
         /// <returns></returns>
-        [HttpPost, Route("GetEntities")]
+        [HttpPost, Route("GetDepartmentMonthRunEntities")]
         public JsonActionResult<List<T_BI_DEPARTMENT_MONTH_RUN>> GetEntities([FromBody] KeywordFilter filter)
         {
 

@@ -14,6 +14,7 @@ using System.Linq;
 using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.Infrastructure.Api.Filter;
 using NORNEZA.MS.Domain.Entities.SC;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {
@@ -61,7 +62,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 IEnumerable<T_FM_DEPARTMENT> departments = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == 0, new BaseFilter(filter.OrgId), "Nav_Parent");
                 if (ls.Any())
                 {
-                    T_FM_DEPARTMENT company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)(DepartmentType.Company));
+                    T_FM_DEPARTMENT company = departments.FirstOrDefault(t => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.公司));
                     foreach (T_FM_NOTIFICATION_TASK item in ls)
                     {
                         T_FM_USER user = users.FirstOrDefault(t => t.ID == item.USER_ID);
@@ -75,22 +76,22 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         T_FM_DEPARTMENT group = departments.FirstOrDefault(t => t.ID == user.Nav_Department?.PARENT_ID);
                         switch (user.Nav_Department?.DEPARTMENT_TYPE)
                         {
-                            case (int)DepartmentType.Department:
+                            case (int)FMDepartmentType.部门:
                                 item.DEPT_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                 item.SHOP_DEPARTMENT_ID = null;
                                 item.CLASS_DEPARTMENT_ID = null;
                                 break;
-                            case (int)DepartmentType.Shop:
+                            case (int)FMDepartmentType.车间:
                                 item.DEPT_DEPARTMENT_ID = group.ID;
                                 item.SHOP_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                 item.CLASS_DEPARTMENT_ID = null;
                                 break;
-                            case (int)DepartmentType.Class:
+                            case (int)FMDepartmentType.班组:
                                 item.DEPT_DEPARTMENT_ID = group.PARENT_ID;
                                 item.SHOP_DEPARTMENT_ID = group.ID;
                                 item.CLASS_DEPARTMENT_ID = user.DEPARTMENT_ID;
                                 break;
-                            case (int)DepartmentType.Company:
+                            case (int)FMDepartmentType.公司:
                                 item.DEPT_DEPARTMENT_ID = null;
                                 item.SHOP_DEPARTMENT_ID = null;
                                 item.CLASS_DEPARTMENT_ID = null;
@@ -102,7 +103,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     {
                         m.DEPARTMENT_NAME = company?.NAME;
                     });
-                    List<T_FM_DEPARTMENT> statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(DepartmentType.Class))
+                    List<T_FM_DEPARTMENT> statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.班组))
                         .OrderBy((T_FM_DEPARTMENT m) => m.PARENT_ID).ThenBy((T_FM_DEPARTMENT k) => k.NUM).ToList();
                     if (!string.IsNullOrEmpty(filter.Keyword))
                     {
@@ -114,7 +115,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                 {
                                     m.DEPARTMENT_NAME = departments.FirstOrDefault((T_FM_DEPARTMENT t) => t.ID == m.DEPT_DEPARTMENT_ID)?.NAME;
                                 });
-                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(DepartmentType.Department))
+                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.部门))
                                     .OrderBy((T_FM_DEPARTMENT m) => m.PARENT_ID).ThenBy((T_FM_DEPARTMENT k) => k.NUM)
                                     .ToList();
                                 break;
@@ -124,7 +125,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                 {
                                     m.DEPARTMENT_NAME = departments.FirstOrDefault((T_FM_DEPARTMENT t) => t.ID == m.SHOP_DEPARTMENT_ID)?.NAME;
                                 });
-                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(DepartmentType.Shop))
+                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.车间))
                                     .OrderBy((T_FM_DEPARTMENT m) => m.PARENT_ID).ThenBy((T_FM_DEPARTMENT k) => k.NUM)
                                     .ToList();
                                 break;
@@ -134,12 +135,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                 {
                                     m.DEPARTMENT_NAME = departments.FirstOrDefault((T_FM_DEPARTMENT t) => t.ID == m.CLASS_DEPARTMENT_ID)?.NAME;
                                 });
-                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(DepartmentType.Class))
+                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.班组))
                                     .OrderBy((T_FM_DEPARTMENT m) => m.PARENT_ID).ThenBy((T_FM_DEPARTMENT k) => k.NUM)
                                     .ToList();
                                 break;
                             case "3":
-                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(DepartmentType.Company))
+                                statDepartments = departments.Where((T_FM_DEPARTMENT t) => t.DEPARTMENT_TYPE == (int)(FMDepartmentType.公司))
                                     .OrderBy((T_FM_DEPARTMENT m) => m.PARENT_ID).ThenBy((T_FM_DEPARTMENT k) => k.NUM)
                                     .ToList();
                                 break;
@@ -229,17 +230,17 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                       .Select(m => new GroupbyDepartmentCompletion()
                       {
                           name = m.Key,
-                          teamDoneRate = m.Count(p => p.USER_NAME == m.Key) == 0 ? 0
-                            : m.Where(p => p.USER_NAME == m.Key && (p.NOTICE_STATUS == (int)NoticeStatusEnum.ReceiveTask || p.NOTICE_STATUS == (int)NoticeStatusEnum.OverTime)).Count()/ m.Count(p => p.USER_NAME == m.Key) * 100,
-                          teamOverDoneRate = m.Count(p => p.USER_NAME == m.Key) == 0 ? 0
-                            : m.Where(p => p.USER_NAME == m.Key && p.NOTICE_STATUS == (int)NoticeStatusEnum.ReceiveTask).Count() / m.Count(p => p.USER_NAME == m.Key) * 100
+                          teamDoneRate = m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) == 0 ? 0
+                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && (p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理 || p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限)).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100,
+                          teamOverDoneRate = m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) == 0 ? 0
+                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100
                         }).ToList() ;
 
                     // 获取部门信息
                     if (departmentCompletions != null && departmentCompletions.Count > 0)
                     {
-                        T_UM_ORG org = GetEntities<T_UM_ORG>(t => t.ID == filter.OrgId).FirstOrDefault();
-                        List<T_FM_DEPARTMENT> allDeps = GetEntities<T_FM_DEPARTMENT>(t => t.ORG_ID == filter.OrgId && t.ENABLE_STATUS == (int)EnumBaseType.ActionStatus.Enable && t.DEPARTMENT_TYPE == 0).ToList();
+                        T_FM_ORGANIZATION org = GetEntities<T_FM_ORGANIZATION>(t => t.ID == filter.OrgId).FirstOrDefault();
+                        List<T_FM_DEPARTMENT> allDeps = GetEntities<T_FM_DEPARTMENT>(t => t.ORG_ID == filter.OrgId && t.ENABLE_STATUS == (int)FMEnableStatus.Enable && t.DEPARTMENT_TYPE == 0).ToList();
                         T_FM_DEPARTMENT paraDep = null;
                         paraDep = allDeps.FirstOrDefault(t => t.DEPARTMENT_PATH == org.DEPARTMENT_PATH);
                         if (paraDep != null) paraDep.NAME = org.NAME;
@@ -259,7 +260,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 groupDepartmentCompletion.DepartmentData = departmentCompletions;
 
-                allData = departmentCompletions.Sum(t => t.teamOverDoneRate);
+                allData = departmentCompletions.Sum(t => t.teamDoneRate);
                 allNormalCount = departmentCompletions.Sum(t => t.teamOverDoneRate);
 
                 groupDepartmentCompletion.CompletionRate = allData == 0 ? 0 : allNormalCount / allData;
