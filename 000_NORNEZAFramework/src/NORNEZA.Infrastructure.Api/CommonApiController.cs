@@ -29,6 +29,11 @@ namespace NORNEZA.Infrastructure.Api
         protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
         /// <summary>
+        /// 租户库上的 Dapper 查询（DapperConnection）
+        /// </summary>
+        protected DapperContext DapperContext => new DapperContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
+
+        /// <summary>
         /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
         /// </summary>
         protected static class AppContext
@@ -150,15 +155,15 @@ namespace NORNEZA.Infrastructure.Api
         /// <summary>
         /// 缓存的实体集：key 为实体 [RedisKey] 列的值（没有 key 时不按该列）
         /// </summary>
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
+        protected List<TEntity> GetEntitiesByRedis<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null, string key = null, params string[] include) where TEntity : MesEntityBase, new()
         {
             var field = RedisKeyField<TEntity>();
             if (!string.IsNullOrEmpty(key) && field != null)
                 expression = expression.And(FieldEquals<TEntity>(field, key));
-            return CommonService.GetEntities(expression, filter, true, include);
+            return CommonService.GetEntities(expression, filter, true, include).ToList();
         }
 
-        protected IEnumerable<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
+        protected List<TEntity> GetEntitiesByRedis<TEntity>(BaseFilter filter) where TEntity : MesEntityBase, new()
             => GetEntitiesByRedis<TEntity>(null, filter);
 
         /// <summary>
@@ -208,6 +213,12 @@ namespace NORNEZA.Infrastructure.Api
 
         protected int GetCount<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
             => CommonService.GetCount(expression, filter);
+
+        /// <summary>
+        /// 是否有满足条件的数据
+        /// </summary>
+        protected bool IsAny<TEntity>(Expression<Func<TEntity, bool>> expression, BaseFilter filter = null) where TEntity : MesEntityBase, new()
+            => CommonService.Query(expression, filter, false).Any();
 
         #endregion
 
@@ -329,6 +340,15 @@ namespace NORNEZA.Infrastructure.Api
 
         #endregion
 
+        #region 结果
+
+        /// <summary>
+        /// 数据写为 JSON 结果
+        /// </summary>
+        protected JsonResult ContriToJson(object data) => new JsonResult(data);
+
+        #endregion
+
         #region 错误处理
 
         /// <summary>
@@ -388,6 +408,25 @@ namespace NORNEZA.Infrastructure.Api
             => SafeExecute(func);
 
         /// <summary>
+        /// 异步执行并包装结果；异常返回失败结果及其消息
+        /// </summary>
+        protected async System.Threading.Tasks.Task<JsonActionResult<TResult>> SafeExecuteAsync<TResult>(Func<System.Threading.Tasks.Task<TResult>> func)
+        {
+            var result = new JsonActionResult<TResult>();
+            try
+            {
+                result.Data = await func();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                result.IsSuccessful = false;
+                result.ErrorMessage = ex.GetBaseException().Message;
+            }
+            return result;
+        }
+
+        /// <summary>
         /// 分页结果由 action 填写；异常返回失败结果及其消息
         /// </summary>
         protected PagedActionResult<TEntity> SafeGetPagedData<TEntity>(Action<PagedActionResult<TEntity>> action)
@@ -411,6 +450,12 @@ namespace NORNEZA.Infrastructure.Api
             }
         }
 
+        /// <summary>
+        /// 通用接口的关键字：编号或名称包含关键字
+        /// </summary>
+        protected static Expression<Func<TEntity, bool>> WithKeyword<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
+            => string.IsNullOrEmpty(filter?.Keyword) ? expression : expression.And(QueryExpressions.Keyword<TEntity>(filter.Keyword));
+
         private static IEnumerable<Guid> ParseIds(string ids)
             => (ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(t => Guid.Parse(t.Trim())).ToList();
 
@@ -419,19 +464,19 @@ namespace NORNEZA.Infrastructure.Api
         #region 通用接口
 
         protected JsonActionResult<IEnumerable<TEntity>> WitEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntities(expression, filter));
+            => SafeExecute(() => GetEntities(WithKeyword(expression, filter), filter));
 
         protected JsonActionResult<IEnumerable<TEntity>> WitOrderEntities<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetOrderEntities(expression, filter));
+            => SafeExecute(() => GetOrderEntities(WithKeyword(expression, filter), filter));
 
         protected PagedActionResult<TEntity> WitPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetPageEntities(expression, pageFilter));
+            => SafePaged(() => GetPageEntities(WithKeyword(expression, pageFilter), pageFilter));
 
         protected PagedActionResult<TEntity> WitOrderPaged<TEntity>(Expression<Func<TEntity, bool>> expression, BasePageFilter pageFilter) where TEntity : MesEntityBase, new()
-            => SafePaged(() => GetOrderPageEntities(expression, pageFilter));
+            => SafePaged(() => GetOrderPageEntities(WithKeyword(expression, pageFilter), pageFilter));
 
         protected JsonActionResult<TEntity> WitEntity<TEntity>(Expression<Func<TEntity, bool>> expression = null, KeywordFilter filter = null) where TEntity : MesEntityBase, new()
-            => SafeExecute(() => GetEntity(expression, filter));
+            => SafeExecute(() => GetEntity(WithKeyword(expression, filter), filter));
 
         protected JsonActionResult<bool> WitUpdate<TEntity>(TEntity entity) where TEntity : MesEntityBase, new()
             => SafeExecute(() => { UpdateEntity(entity); return true; });
@@ -456,6 +501,12 @@ namespace NORNEZA.Infrastructure.Api
         /// 物理删除满足条件的树节点及其所有下级节点并提交
         /// </summary>
         protected void TreeDeleteEntity<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
+            => UnifiedCommit(() => TreeDeleteEntityNoCommit(expression));
+
+        /// <summary>
+        /// 物理删除满足条件的树节点及其所有下级节点（不提交）
+        /// </summary>
+        protected void TreeDeleteEntityNoCommit<TEntity>(Expression<Func<TEntity, bool>> expression) where TEntity : TreeEntityBase<TEntity>, new()
         {
             var ids = GetEntities(expression).Select(t => t.ID).ToList();
             var parents = ids.ToList();
@@ -465,7 +516,7 @@ namespace NORNEZA.Infrastructure.Api
                 parents = GetEntities<TEntity>(t => t.PARENT_ID.HasValue && level.Contains(t.PARENT_ID.Value)).Select(t => t.ID).Where(t => !ids.Contains(t)).ToList();
                 ids.AddRange(parents);
             }
-            UnifiedCommit(() => CommonService.DeleteEntityNoCommit<TEntity>(ids, true));
+            CommonService.DeleteEntityNoCommit<TEntity>(ids, true);
         }
 
         /// <summary>
@@ -533,6 +584,12 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 在连接串所指的数据库上执行语句（执行后关闭连接），返回影响的行数
+        /// </summary>
+        protected int ExecuteNonQueryByConn<TEntity>(DataBaseType dataBaseType, string connectionString, CommandType commandType, string sql, DbParameter[] parameters = null) where TEntity : MesEntityBase, new()
+            => ExecuteNonQueryByConn(dataBaseType, InitDbConnection(dataBaseType, connectionString), commandType, sql, parameters, true);
+
+        /// <summary>
         /// 分页读取：跳过 start 行取 limit 行（limit 不大于 0 时取全部），每页的结果交给 read
         /// </summary>
         protected void ExecuteReaderPageByConn(DataBaseType dataBaseType, DbConnection connection, CommandType commandType, string sql, DbParameter[] parameters, int start, int limit, Action<DbDataReader> read, bool closeConnection = false)
@@ -564,6 +621,67 @@ namespace NORNEZA.Infrastructure.Api
                 if (closeConnection)
                     connection.Close();
             }
+        }
+
+        #endregion
+    
+
+        #region 租户、登录用户、事务
+
+        /// <summary>
+        /// 请求头 Tenant 的租户：其机构（TenantUpdate 以租户 ID 建的机构）的 ID，无则为空 Guid
+        /// </summary>
+        protected Guid TenantId
+        {
+            get
+            {
+                var code = HttpContext?.Request.Headers["Tenant"].ToString();
+                if (string.IsNullOrEmpty(code))
+                    return Guid.Empty;
+                var org = GetEntities<NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION>(x => x.TENANT_CODE == code, new BaseFilter { IgnoreOrgRule = true }).FirstOrDefault();
+                return org?.ID ?? Guid.Empty;
+            }
+        }
+
+        /// <summary>
+        /// 登录用户
+        /// </summary>
+        protected LoginUserInfo ApiUser => new LoginUserInfo { USER_ID = AppContext.CurrentSession?.UserID, TENANT_ID = TenantId };
+
+        /// <summary>
+        /// 请求上下文
+        /// </summary>
+        protected ApiContext Context => new ApiContext(ApiUser, HttpContext?.Connection.RemoteIpAddress?.ToString(), CommonService);
+
+        protected TEntity GetEntityByID<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id);
+
+        /// <summary>
+        /// 由 entities 建树：isRoot 为真的是根，parent 给出上级 ID
+        /// </summary>
+        protected IEnumerable<TreeNode<TEntity>> GetEntityTrees<TEntity>(IEnumerable<TEntity> entities, Func<TEntity, bool> isRoot, Func<TEntity, Guid?> parent) where TEntity : MesEntityBase
+        {
+            var children = entities.Where(x => parent(x).HasValue).ToLookup(x => parent(x).Value);
+            TreeNode<TEntity> Node(TEntity entity, int level)
+            {
+                var node = new TreeNode<TEntity> { Node = entity, Level = level };
+                node.Children = children[entity.ID].Select(x => Node(x, level + 1)).ToList();
+                node.IsLeaf = !node.Children.Any();
+                return node;
+            }
+            return entities.Where(isRoot).Select(x => Node(x, 0)).ToList();
+        }
+
+        /// <summary>
+        /// 在请求的库上开事务执行 action 并保存；出错则回滚
+        /// </summary>
+        protected void WithTransaction(Action<NORNEZA.Migrations.MigrationContext> action)
+        {
+            using var context = new NORNEZA.Migrations.MigrationContext(ServiceLocator.Instance.GetService<TenantInfo>().Conn);
+            using var transaction = context.Database.BeginTransaction();
+            action(context);
+            context.SaveChanges();
+            transaction.Commit();
         }
 
         #endregion

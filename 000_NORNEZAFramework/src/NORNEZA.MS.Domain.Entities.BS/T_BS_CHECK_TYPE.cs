@@ -1,4 +1,10 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.Enums;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.MS.Domain.Entities.BS
 {
@@ -21,5 +27,12 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 排序
         /// </summary>
         public int NUM { get; set; }
+
+
+        /// <summary>
+        /// 适用的生产单元
+        /// </summary>
+        [ForeignKey("CHECK_TYPE_ID")]
+        public List<T_BS_CHECK_TYPE_MINETYPE> Nav_ListMineType { get; set; }
     }
 }

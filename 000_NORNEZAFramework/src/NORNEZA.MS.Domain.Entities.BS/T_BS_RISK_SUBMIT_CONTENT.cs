@@ -1,4 +1,5 @@
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.BS
 {
@@ -46,5 +47,24 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 整改完成时间（未整改为空）
         /// </summary>
         public DateTime? FINISH_DATE { get; set; }
+
+
+        /// <summary>
+        /// 隐患上报
+        /// </summary>
+        public Guid? SUBMIT_ID { get; set; }
+
+
+        /// <summary>
+        /// 隐患上报
+        /// </summary>
+        [ForeignKey("SUBMIT_ID")]
+        public T_BS_RISK_SUBMIT Nav_Submit { get; set; }
+
+
+        /// <summary>
+        /// 明细状态（RiskSubmitContentStatusEnum）
+        /// </summary>
+        public int? RiskContentState { get; set; }
     }
 }
