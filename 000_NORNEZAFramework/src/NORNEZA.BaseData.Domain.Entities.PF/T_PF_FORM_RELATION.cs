@@ -12,5 +12,11 @@ namespace NORNEZA.BaseData.Domain.Entities.PF
 
 
         public string CODE { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

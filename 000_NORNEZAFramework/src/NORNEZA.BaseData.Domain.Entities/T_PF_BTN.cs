@@ -27,5 +27,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         public Guid? PAGE_TABLE_ID { get; set; }
 
         public int NUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -32,5 +32,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 枚举
         /// </summary>
         public string ENUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -11,5 +11,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 列
         /// </summary>
         public Guid COLUMN_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -35,5 +35,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PAGE_EDIT_PANEL_ID
         /// </summary>
         public Guid? PAGE_EDIT_PANEL_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -21,5 +21,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// Nav_Details
         /// </summary>
         public List<T_PF_EDIT_COLUMN_FILL_MAP_D> Nav_Details { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

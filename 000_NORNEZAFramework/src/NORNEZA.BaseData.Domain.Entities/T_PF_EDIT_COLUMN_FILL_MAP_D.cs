@@ -16,5 +16,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// Nav_EditColumnFillMap
         /// </summary>
         public T_PF_EDIT_COLUMN_FILL_MAP Nav_EditColumnFillMap { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

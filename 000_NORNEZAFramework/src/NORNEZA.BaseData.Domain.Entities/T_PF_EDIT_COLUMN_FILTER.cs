@@ -16,5 +16,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PAGE_EDIT_ID
         /// </summary>
         public Guid? PAGE_EDIT_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

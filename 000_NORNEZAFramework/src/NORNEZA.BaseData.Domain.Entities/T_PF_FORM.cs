@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
@@ -37,5 +38,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 图标
         /// </summary>
         public string ICON { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
+
+        /// <summary>
+        /// 机构（不绑定外键：复制时只清空）
+        /// </summary>
+        [NotMapped]
+        public NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION Nav_Org { get; set; }
     }
 }

@@ -23,5 +23,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [ForeignKey(nameof(T_PF_QUERY.PAGE_FORM_QUERY_ID))]
         public List<T_PF_QUERY> Nav_Querys { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

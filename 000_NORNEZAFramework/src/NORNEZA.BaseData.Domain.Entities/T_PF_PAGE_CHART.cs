@@ -11,5 +11,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string LABEL { get; set; }
 
         public Guid? PAGE_FORM_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -14,5 +14,11 @@ namespace NORNEZA.BaseData.Domain.Entities
 
         [ForeignKey(nameof(PAGE_FORM_ID))]
         public T_PF_FORM Nav_PageForm { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
@@ -29,5 +30,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARAM_SCHEME_ID
         /// </summary>
         public Guid? PARAM_SCHEME_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
+
+        /// <summary>
+        /// 表单（不绑定外键：复制时只清空）
+        /// </summary>
+        [NotMapped]
+        public T_PF_FORM Nav_PageForm { get; set; }
     }
 }

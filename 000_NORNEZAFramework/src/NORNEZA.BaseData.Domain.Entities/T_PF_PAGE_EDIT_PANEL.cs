@@ -7,5 +7,16 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PAGE_EDIT_PANEL : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 编辑页
+        /// </summary>
+        public Guid? PAGE_EDIT_ID { get; set; }
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

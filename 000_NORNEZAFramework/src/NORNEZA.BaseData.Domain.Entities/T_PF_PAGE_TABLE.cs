@@ -22,5 +22,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARAM_SCHEME_ID
         /// </summary>
         public Guid? PARAM_SCHEME_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -7,5 +7,16 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PAGE_TABLE_PANEL : MesEntityBase
     {
+    
+
+        /// <summary>
+        /// 表格页
+        /// </summary>
+        public Guid? PAGE_TABLE_ID { get; set; }
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

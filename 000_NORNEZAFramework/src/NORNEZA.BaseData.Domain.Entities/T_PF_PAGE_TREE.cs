@@ -13,5 +13,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 树的列
         /// </summary>
         public List<T_PF_TREE_COLUMN> Nav_Columns { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -40,5 +40,16 @@ namespace NORNEZA.BaseData.Domain.Entities
 
         public string QUERY_NAME { get; set; }
 
+    
+
+        /// <summary>
+        /// 表单
+        /// </summary>
+        public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

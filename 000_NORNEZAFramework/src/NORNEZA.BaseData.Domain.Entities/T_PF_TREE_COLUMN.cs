@@ -22,5 +22,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 序号
         /// </summary>
         public int NUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }
