@@ -17,5 +17,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 复制来源（模板中的行）
         /// </summary>
         public Guid? SRC_ID { get; set; }
+
+
+        /// <summary>
+        /// 表格列
+        /// </summary>
+        public T_PF_COLUMN Nav_Column { get; set; }
     }
 }

@@ -18,5 +18,23 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 复制来源（模板中的行）
         /// </summary>
         public Guid? SRC_ID { get; set; }
+
+
+        /// <summary>
+        /// 标题
+        /// </summary>
+        public string LABEL { get; set; }
+
+
+        /// <summary>
+        /// 是否显示
+        /// </summary>
+        public bool IS_DISPLAY { get; set; }
+
+
+        /// <summary>
+        /// 序号
+        /// </summary>
+        public int NUM { get; set; }
     }
 }

@@ -28,5 +28,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 复制来源（模板中的行）
         /// </summary>
         public Guid? SRC_ID { get; set; }
+
+
+        /// <summary>
+        /// 数据表名
+        /// </summary>
+        public string DATA_TABLE { get; set; }
+
+
+        /// <summary>
+        /// 表名
+        /// </summary>
+        public string TABLE_NAME { get; set; }
     }
 }
