@@ -19,7 +19,7 @@ namespace NORNEZA.MS.Domain.Entities.BS
         public string NAME { get; set; }
 
         /// <summary>
-        /// 上级检查类型（合计项）
+        /// 上级类型
         /// </summary>
         public Guid? PARENT_ID { get; set; }
 
@@ -27,6 +27,7 @@ namespace NORNEZA.MS.Domain.Entities.BS
         /// 排序
         /// </summary>
         public int NUM { get; set; }
+
 
         /// <summary>
         /// 适用的生产单元
