@@ -1,5 +1,5 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
@@ -11,15 +11,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     {
         public bool IS_RULE { get; set; }
 
-
-
         public Guid PAGE_EDIT_ID { get; set; }
 
-
-
         public string LABEL { get; set; }
-
-
 
         public string SHOW_FORM_CODE { get; set; }
 
@@ -37,6 +31,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PAGE_EDIT_PANEL_ID
         /// </summary>
         public Guid? PAGE_EDIT_PANEL_ID { get; set; }
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
 
         /// <summary>
         /// 字段名

@@ -8,10 +8,16 @@ namespace NORNEZA.BaseData.Domain.Entities
     [RedisKey(nameof(PAGE_EDIT_ID))]
     public class T_PF_PAGE_EDIT_PANEL : MesEntityBase
     {
+
         /// <summary>
-        /// 单页编辑ID
+        /// 编辑页
         /// </summary>
         public Guid PAGE_EDIT_ID { get; set; }
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
 
         /// <summary>
         /// 标题

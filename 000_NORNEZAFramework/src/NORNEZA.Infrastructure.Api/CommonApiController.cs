@@ -29,6 +29,11 @@ namespace NORNEZA.Infrastructure.Api
         protected SqlDbContext DbContext => new SqlDbContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
 
         /// <summary>
+        /// 租户库上的 Dapper 查询（DapperConnection）
+        /// </summary>
+        protected DapperContext DapperContext => new DapperContext((EfDbContext)ServiceLocator.Instance.GetService<IUnitOfWork>());
+
+        /// <summary>
         /// 应用上下文：控制器中的 AppContext 指 NORNEZA 的上下文，而非 System.AppContext
         /// </summary>
         protected static class AppContext
@@ -89,6 +94,21 @@ namespace NORNEZA.Infrastructure.Api
         /// 在当前工作单元中暂存实体
         /// </summary>
         protected OrmSession Orm => new OrmSession(CommonService);
+
+        /// <summary>
+        /// 数据会话（Session.Get、Session.GetAll）：即 Orm
+        /// </summary>
+        protected OrmSession Session => Orm;
+
+        /// <summary>
+        /// 当前登录用户与当前模块
+        /// </summary>
+        protected CurrentUserInfo CurrentUserInfo => new CurrentUserInfo(AppContext.CurrentSession, RouteData?.Values["controller"]?.ToString(), ControllerContext?.ActionDescriptor?.AttributeRouteInfo?.Template);
+
+        /// <summary>
+        /// 当前登录用户（同 CurrentUserInfo）
+        /// </summary>
+        protected CurrentUserInfo UserInfo => CurrentUserInfo;
 
         /// <summary>
         /// 审批节点：按模板节点建一条审批明细，审批人为该节点角色的第一个用户
@@ -335,6 +355,15 @@ namespace NORNEZA.Infrastructure.Api
 
         #endregion
 
+        #region 结果
+
+        /// <summary>
+        /// 数据写为 JSON 结果
+        /// </summary>
+        protected JsonResult ContriToJson(object data) => new JsonResult(data);
+
+        #endregion
+
         #region 错误处理
 
         /// <summary>
@@ -351,6 +380,20 @@ namespace NORNEZA.Infrastructure.Api
         protected void ThrowError(string code, params string[] args)
         {
             throw new BusinessException(args == null || args.Length == 0 ? code : code + ":" + string.Join(",", args));
+        }
+
+        /// <summary>
+        /// 成功结果
+        /// </summary>
+        protected ResponseResult<TResult> Success<TResult>(TResult data) => new ResponseResult<TResult> { Data = data };
+
+        /// <summary>
+        /// 失败结果及异常消息（同 SafeExecute）
+        /// </summary>
+        protected ResponseResult<TResult> HandleException<TResult>(Exception ex)
+        {
+            Logger.Error(ex.Message, ex);
+            return new ResponseResult<TResult> { IsSuccessful = false, ErrorMessage = ex.GetBaseException().Message };
         }
 
         /// <summary>
@@ -593,6 +636,67 @@ namespace NORNEZA.Infrastructure.Api
                 if (closeConnection)
                     connection.Close();
             }
+        }
+
+        #endregion
+    
+
+        #region 租户、登录用户、事务
+
+        /// <summary>
+        /// 请求头 Tenant 的租户：其机构（TenantUpdate 以租户 ID 建的机构）的 ID，无则为空 Guid
+        /// </summary>
+        protected Guid TenantId
+        {
+            get
+            {
+                var code = HttpContext?.Request.Headers["Tenant"].ToString();
+                if (string.IsNullOrEmpty(code))
+                    return Guid.Empty;
+                var org = GetEntities<NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION>(x => x.TENANT_CODE == code, new BaseFilter { IgnoreOrgRule = true }).FirstOrDefault();
+                return org?.ID ?? Guid.Empty;
+            }
+        }
+
+        /// <summary>
+        /// 登录用户
+        /// </summary>
+        protected LoginUserInfo ApiUser => new LoginUserInfo { USER_ID = AppContext.CurrentSession?.UserID, TENANT_ID = TenantId };
+
+        /// <summary>
+        /// 请求上下文
+        /// </summary>
+        protected ApiContext Context => new ApiContext(ApiUser, HttpContext?.Connection.RemoteIpAddress?.ToString(), CommonService);
+
+        protected TEntity GetEntityByID<TEntity>(Guid id) where TEntity : MesEntityBase, new()
+            => GetEntity<TEntity>(id);
+
+        /// <summary>
+        /// 由 entities 建树：isRoot 为真的是根，parent 给出上级 ID
+        /// </summary>
+        protected IEnumerable<TreeNode<TEntity>> GetEntityTrees<TEntity>(IEnumerable<TEntity> entities, Func<TEntity, bool> isRoot, Func<TEntity, Guid?> parent) where TEntity : MesEntityBase
+        {
+            var children = entities.Where(x => parent(x).HasValue).ToLookup(x => parent(x).Value);
+            TreeNode<TEntity> Node(TEntity entity, int level)
+            {
+                var node = new TreeNode<TEntity> { Node = entity, Level = level };
+                node.Children = children[entity.ID].Select(x => Node(x, level + 1)).ToList();
+                node.IsLeaf = !node.Children.Any();
+                return node;
+            }
+            return entities.Where(isRoot).Select(x => Node(x, 0)).ToList();
+        }
+
+        /// <summary>
+        /// 在请求的库上开事务执行 action 并保存；出错则回滚
+        /// </summary>
+        protected void WithTransaction(Action<NORNEZA.Migrations.MigrationContext> action)
+        {
+            using var context = new NORNEZA.Migrations.MigrationContext(ServiceLocator.Instance.GetService<TenantInfo>().Conn);
+            using var transaction = context.Database.BeginTransaction();
+            action(context);
+            context.SaveChanges();
+            transaction.Commit();
         }
 
         #endregion
