@@ -1,5 +1,5 @@
-using NORNEZA.Infrastructure.Core;
 using System.ComponentModel.DataAnnotations.Schema;
+using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
 {
@@ -33,42 +33,37 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 枚举
         /// </summary>
         public string ENUM { get; set; }
-    
-
-        /// <summary>
-        /// 复制来源（模板中的行）
-        /// </summary>
-        public Guid? SRC_ID { get; set; }
-
 
         /// <summary>
         /// 字段名
         /// </summary>
         public string FIELD_NAME { get; set; }
 
-
         /// <summary>
         /// 表名
         /// </summary>
         public string TABLE_NAME { get; set; }
-
 
         /// <summary>
         /// 控件类型
         /// </summary>
         public int CONTROL_TYPE { get; set; }
 
-
         /// <summary>
         /// 宽度
         /// </summary>
         public int? WIDTH { get; set; }
-
 
         /// <summary>
         /// 列过滤
         /// </summary>
         [ForeignKey(nameof(T_PF_COLUMN_FILTER.COLUMN_ID))]
         public List<T_PF_COLUMN_FILTER> Nav_Filters { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -11,17 +11,16 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 列
         /// </summary>
         public Guid COLUMN_ID { get; set; }
+
+        /// <summary>
+        /// 表格列
+        /// </summary>
+        public T_PF_COLUMN Nav_Column { get; set; }
     
 
         /// <summary>
         /// 复制来源（模板中的行）
         /// </summary>
         public Guid? SRC_ID { get; set; }
-
-
-        /// <summary>
-        /// 表格列
-        /// </summary>
-        public T_PF_COLUMN Nav_Column { get; set; }
     }
 }

@@ -38,6 +38,35 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 图标
         /// </summary>
         public string ICON { get; set; }
+
+        /// <summary>
+        /// 平台类别（0 前台，1 后台）
+        /// </summary>
+        public int PLATFORM_CATEGORY { get; set; }
+
+        /// <summary>
+        /// 首页图表
+        /// </summary>
+        [ForeignKey(nameof(T_PF_FORM_HOME_CHART.FORM_ID))]
+        public List<T_PF_FORM_HOME_CHART> Nav_HomeCharts { get; set; }
+
+        /// <summary>
+        /// 首页统计
+        /// </summary>
+        [ForeignKey(nameof(T_PF_FORM_HOME_STATISTIC.FORM_ID))]
+        public List<T_PF_FORM_HOME_STATISTIC> Nav_HomeStatistics { get; set; }
+
+        /// <summary>
+        /// 首页排行
+        /// </summary>
+        [ForeignKey(nameof(T_PF_FORM_HOME_RANKING.FORM_ID))]
+        public List<T_PF_FORM_HOME_RANKING> Nav_HomeRankings { get; set; }
+
+        /// <summary>
+        /// 首页人机界面
+        /// </summary>
+        [ForeignKey(nameof(T_PF_FORM_HOME_HMI.FORM_ID))]
+        public List<T_PF_FORM_HOME_HMI> Nav_HomeHmis { get; set; }
     
 
         /// <summary>
@@ -50,39 +79,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [NotMapped]
         public NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION Nav_Org { get; set; }
-
-
-        /// <summary>
-        /// 平台类别（0 前台，1 后台）
-        /// </summary>
-        public int PLATFORM_CATEGORY { get; set; }
-
-
-        /// <summary>
-        /// 首页图表
-        /// </summary>
-        [ForeignKey(nameof(T_PF_FORM_HOME_CHART.FORM_ID))]
-        public List<T_PF_FORM_HOME_CHART> Nav_HomeCharts { get; set; }
-
-
-        /// <summary>
-        /// 首页统计
-        /// </summary>
-        [ForeignKey(nameof(T_PF_FORM_HOME_STATISTIC.FORM_ID))]
-        public List<T_PF_FORM_HOME_STATISTIC> Nav_HomeStatistics { get; set; }
-
-
-        /// <summary>
-        /// 首页排行
-        /// </summary>
-        [ForeignKey(nameof(T_PF_FORM_HOME_RANKING.FORM_ID))]
-        public List<T_PF_FORM_HOME_RANKING> Nav_HomeRankings { get; set; }
-
-
-        /// <summary>
-        /// 首页人机界面
-        /// </summary>
-        [ForeignKey(nameof(T_PF_FORM_HOME_HMI.FORM_ID))]
-        public List<T_PF_FORM_HOME_HMI> Nav_HomeHmis { get; set; }
     }
 }

@@ -30,6 +30,22 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARAM_SCHEME_ID
         /// </summary>
         public Guid? PARAM_SCHEME_ID { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string CODE { get; set; }
+
+        /// <summary>
+        /// 导航属性
+        /// </summary>
+        public string NAV_PROPERTY { get; set; }
+    
+
+        /// <summary>
+        /// 序号
+        /// </summary>
+        public int NUM { get; set; }
     
 
         /// <summary>
@@ -42,24 +58,5 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [NotMapped]
         public T_PF_FORM Nav_PageForm { get; set; }
-
-
-        /// <summary>
-        /// 编码
-        /// </summary>
-        public string CODE { get; set; }
-
-
-        /// <summary>
-        /// 导航属性
-        /// </summary>
-        public string NAV_PROPERTY { get; set; }
-
-    
-
-        /// <summary>
-        /// 序号
-        /// </summary>
-        public int NUM { get; set; }
     }
 }

@@ -22,23 +22,21 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// PARAM_SCHEME_ID
         /// </summary>
         public Guid? PARAM_SCHEME_ID { get; set; }
-    
-
-        /// <summary>
-        /// 复制来源（模板中的行）
-        /// </summary>
-        public Guid? SRC_ID { get; set; }
-
 
         /// <summary>
         /// 数据表名
         /// </summary>
         public string DATA_TABLE { get; set; }
 
-
         /// <summary>
         /// 表名
         /// </summary>
         public string TABLE_NAME { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -40,12 +40,12 @@ namespace NORNEZA.BaseData.Domain.Entities
 
         public string QUERY_NAME { get; set; }
 
-    
 
         /// <summary>
-        /// 表单
+        /// 表单ID
         /// </summary>
         public Guid? PAGE_FORM_ID { get; set; }
+    
 
         /// <summary>
         /// 复制来源（模板中的行）

@@ -5,14 +5,14 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_TABLE_PARAMS
     /// </summary>
+    [RedisKey(nameof(PAGE_TABLE_ID))]
     public class T_PF_TABLE_PARAMS : MesEntityBase
     {
-    
-
         /// <summary>
-        /// 表格页（参数方案）
+        /// 表格ID
         /// </summary>
-        public Guid? PAGE_TABLE_ID { get; set; }
+        public Guid PAGE_TABLE_ID { get; set; }
+    
 
         /// <summary>
         /// 复制来源（模板中的行）
