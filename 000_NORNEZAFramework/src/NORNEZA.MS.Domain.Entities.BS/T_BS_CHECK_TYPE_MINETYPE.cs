@@ -18,7 +18,7 @@ namespace NORNEZA.MS.Domain.Entities.BS
         public Guid? CHECK_TYPE_ID { get; set; }
 
         /// <summary>
-        /// 生产单元（T_FM_ENUMS BSMineTypeEnum）
+        /// 生产单元（枚举 BSMineTypeEnum 的 T_FM_ENUMS 行）
         /// </summary>
         public Guid? MINETYPE_ENUMS_ID { get; set; }
     }
