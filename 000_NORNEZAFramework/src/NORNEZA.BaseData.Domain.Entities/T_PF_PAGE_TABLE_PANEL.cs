@@ -8,16 +8,10 @@ namespace NORNEZA.BaseData.Domain.Entities
     [RedisKey(nameof(PAGE_TABLE_ID))]
     public class T_PF_PAGE_TABLE_PANEL : MesEntityBase
     {
-
         /// <summary>
-        /// 表格页
+        /// 表格ID
         /// </summary>
         public Guid PAGE_TABLE_ID { get; set; }
-
-        /// <summary>
-        /// 复制来源（模板中的行）
-        /// </summary>
-        public Guid? SRC_ID { get; set; }
 
         /// <summary>
         /// 标题
@@ -33,5 +27,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 序号
         /// </summary>
         public int NUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }
