@@ -395,7 +395,8 @@ namespace NORNEZA.Tests
             var column = Guid.NewGuid();
             var map = Guid.NewGuid();
             var tree = Guid.NewGuid();
-            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree });
+            var chart = Guid.NewGuid();
+            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree }, new T_PF_PAGE_CHART { ID = chart });
             foreach (var route in routes)
             {
                 var api = "api/PF/" + route + "/";
@@ -407,7 +408,8 @@ namespace NORNEZA.Tests
                     else
                         await Ok(tenant, api + "Update", route == "EditColumnFillMapDetail" ? new { ID = id, EDIT_COLUMN_FILL_MAP_ID = map }
                             : route.StartsWith("EditColumnFi") ? (object)new { ID = id, EDIT_COLUMN_ID = column, ORG_ID = Org }
-                            : route == "TreeColumn" ? new { ID = id, PAGE_TREE_ID = tree } : new { ID = id });
+                            : route == "TreeColumn" ? new { ID = id, PAGE_TREE_ID = tree }
+                            : route == "PageChartParam" ? new { ID = id, PAGE_CHART_ID = chart } : new { ID = id });
                 }
                 // the edit columns hold the seeded one too
                 var seeded = route == "EditColumn" ? 1 : 0;

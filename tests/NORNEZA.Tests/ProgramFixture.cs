@@ -49,6 +49,7 @@ namespace NORNEZA.Tests
                 "--AppSettings:IdentityServer=" + issuerUrl,
                 "--AppSettings:Env=" + env,
                 "--AppSettings:WebSocketPort=" + WebSocketPort,
+                "--AppSettings:Img_Local=" + Path.Combine(DataDir, "files"),
                 "--ConnectionStrings:default=" + TenantConn("default"),
             }).Build();
             await host.StartAsync();

@@ -17,6 +17,24 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// <summary>
         /// 流程实例ID
         /// </summary>
-        public Guid InstanceId { get; set; }
+        public Guid? InstanceId { get; set; }
+
+
+        /// <summary>
+        /// 操作内容：【节点】【结果】意见
+        /// </summary>
+        public string Content { get; set; }
+
+
+        /// <summary>
+        /// 操作人
+        /// </summary>
+        public Guid? CreateUserId { get; set; }
+
+
+        /// <summary>
+        /// 操作人姓名
+        /// </summary>
+        public string CreateUserName { get; set; }
     }
 }

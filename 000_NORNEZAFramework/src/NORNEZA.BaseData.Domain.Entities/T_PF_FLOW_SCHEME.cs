@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 表单ID
         /// </summary>
         public Guid? FrmId { get; set; }
+
+        /// <summary>
+        /// 流程节点：JSON 字符串数组，按审批顺序的节点名称
+        /// </summary>
+        public string SchemeContent { get; set; }
     }
 }

@@ -17,5 +17,15 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// Nav_File
         /// </summary>
         public T_PF_FILE Nav_File { get; set; }
+
+        /// <summary>
+        /// FILE_NAME
+        /// </summary>
+        public string FILE_NAME { get; set; }
+
+        /// <summary>
+        /// FILE_TYPE
+        /// </summary>
+        public string FILE_TYPE { get; set; }
     }
 }

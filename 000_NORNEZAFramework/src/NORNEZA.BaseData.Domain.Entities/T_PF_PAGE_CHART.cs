@@ -11,5 +11,10 @@ namespace NORNEZA.BaseData.Domain.Entities
         public string LABEL { get; set; }
 
         public Guid? PAGE_FORM_ID { get; set; }
+
+        /// <summary>
+        /// 图表参数
+        /// </summary>
+        public List<T_PF_PAGE_CHART_PARAM> Nav_Params { get; set; }
     }
 }

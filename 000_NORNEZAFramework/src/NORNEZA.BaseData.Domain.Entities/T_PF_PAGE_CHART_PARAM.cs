@@ -7,5 +7,9 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// </summary>
     public class T_PF_PAGE_CHART_PARAM : MesEntityBase
     {
+        /// <summary>
+        /// 图表
+        /// </summary>
+        public Guid PAGE_CHART_ID { get; set; }
     }
 }

@@ -15,5 +15,10 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
         bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null);
+
+        /// <summary>
+        /// 审批之后：流程已结束（完成或不同意）时通知发起人结果
+        /// </summary>
+        void AfterPermit(string flowId, int permitStatus);
     }
 }

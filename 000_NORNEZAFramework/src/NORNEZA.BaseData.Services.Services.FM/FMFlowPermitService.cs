@@ -75,5 +75,19 @@ namespace NORNEZA.BaseData.Services.Services.FM
             return true;
         }
 
+        public void AfterPermit(string flowId, int permitStatus)
+        {
+            var common = ServiceLocator.Instance.GetService<ICommonService>();
+            var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
+            var id = Guid.Parse(flowId);
+            var instance = common.GetEntity<T_PF_FLOW_INSTANCE>(t => t.ID == id, null);
+            if (instance == null || instance.IsFinish == 0 || !instance.CREATER_ID.HasValue)
+                return;
+            var user = common.GetEntity<T_FM_USER>(t => t.ID == instance.CREATER_ID, null);
+            var title = (permitStatus == 1 ? "流程不同意：" : "流程已完成：") + instance.Description;
+            common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel(title, instance.ID, instance.ORG_ID, instance.CREATER_ID.Value, user?.NAME,
+                DateTime.Now, DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_FLOW_INSTANCE"));
+            common.Commit();
+        }
     }
 }

@@ -29,5 +29,11 @@ namespace NORNEZA.Infrastructure.Core
         /// 表单配置数据：按条件的组织
         /// </summary>
         NORNEZAConfig = 7,
+
+
+        /// <summary>
+        /// 只取本组织（与 OrgId 相等）
+        /// </summary>
+        Single,
     }
 }

@@ -9,10 +9,10 @@ namespace NORNEZA.Infrastructure.Core
     public abstract class MesEntityBase
     {
         /// <summary>
-        /// 主键
+        /// 主键（新建时即生成，保存前可被引用）
         /// </summary>
         [Key]
-        public Guid ID { get; set; }
+        public Guid ID { get; set; } = Guid.NewGuid();
 
         /// <summary>
         /// 组织

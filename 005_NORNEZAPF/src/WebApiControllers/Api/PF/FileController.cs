@@ -89,9 +89,8 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
             var request = HttpContext.Request;
             var orgId = request.Form["OrgId"][0];
             Guid tOrgID = new Guid(orgId);
-            string path = GetFilePath(tOrgID);
-            
-            string localPath = ConfigurationManager.AppSettings["Img_Local"] + path;
+            // strServerPath is the stored FILE_PATH, which already holds the dated folder under Img_Local
+            string localPath = ConfigurationManager.AppSettings["Img_Local"];
             string serHost = ConfigurationManager.AppSettings["SapInvokeHost"];
             string basePath = serHost + localPath;
             string allPath = basePath + strServerPath;
@@ -639,7 +638,14 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
             var file = GetEntity<T_PF_FILE>(id);
 
             if (file == null) return;
-            string path = file.FILE_PATH;
+            //允许同步
+            var syncIOFeature = HttpContext.Features.Get<Microsoft.AspNetCore.Http.Features.IHttpBodyControlFeature>();
+            if (syncIOFeature != null)
+            {
+                syncIOFeature.AllowSynchronousIO = true;
+            }
+            // FILE_PATH is stored relative to the file store (Img_Local), as the uploads write it
+            string path = ConfigurationManager.AppSettings["Img_Local"] + file.FILE_PATH;
             byte[] data = System.IO.File.ReadAllBytes(path);
             SetData(file.FILE_NAME, file.FILE_TYPE, data);
         }
