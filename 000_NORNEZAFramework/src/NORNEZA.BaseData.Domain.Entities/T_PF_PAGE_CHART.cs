@@ -16,5 +16,12 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 图表参数
         /// </summary>
         public List<T_PF_PAGE_CHART_PARAM> Nav_Params { get; set; }
+
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }
