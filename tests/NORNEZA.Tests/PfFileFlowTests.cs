@@ -153,7 +153,7 @@ namespace NORNEZA.Tests
             // the earlier signature is removed, the new one points at the second upload
             Assert.True(signs.Single(t => t.IMG_FILE_ID == (Guid)first["Data"]["imgFileID"]).IS_DELETED);
             var live = signs.Single(t => !t.IS_DELETED);
-            Assert.Equal((user.ID, (Guid)second["Data"]["imgFileID"]), (live.USER_ID.Value, live.IMG_FILE_ID.Value));
+            Assert.Equal((user.ID, (Guid)second["Data"]["imgFileID"]), ((Guid)live.USER_ID, (Guid)live.IMG_FILE_ID));
             // a form without the user id stores no signature
             var refused = await Upload(tenant, "UploadFileEditSign", new() { ["OrgId"] = Org.ToString() }, ("x.png", "image/png", new byte[] { 3 }));
             Assert.False((bool)refused["IsSuccessful"]);
