@@ -35,12 +35,15 @@ public class FmTests
     public async Task EveryRecordControllerStoresReadsAndDeletes()
     {
         var tenant = await program.MigratedTenantAsync();
+        // the button and column that permission rows name
+        var btn = Insert(tenant, "T_PF_BTN", new Dictionary<string, object>());
+        var col = Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>());
         foreach (var name in Records)
         {
             var api = "api/FM/" + name + "/";
             var ids = Enumerable.Range(0, 3).Select(_ => Guid.NewGuid().ToString()).ToArray();
             foreach (var id in ids)
-                Ok(await program.PostAsync(tenant, api + "Update", new { ID = id, ORG_ID = Org }), name);
+                Ok(await program.PostAsync(tenant, api + "Update", new { ID = id, ORG_ID = Org, BTN_ID = btn, COLUMN_ID = col }), name);
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "Entities", new { OrgId = Org }))["Data"]).Count);
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "OrderEntities", new { OrgId = Org }))["Data"]).Count);
             var page = await program.PostAsync(tenant, api + "Paged", new { OrgId = Org, Limit = 2 });
@@ -338,7 +341,7 @@ public class FmTests
         var tenant = await program.MigratedTenantAsync();
         var user = NewId();
         var table = NewId();
-        var columns = new[] { NewId(), NewId(), NewId() };
+        var columns = Enumerable.Range(0, 3).Select(_ => Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>())).ToArray();
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] });
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] });
         Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
@@ -675,7 +678,9 @@ public class FmTests
     {
         var tenant = await program.MigratedTenantAsync();
         var role = await RoleAsync(tenant, "Clerk");
-        var (menu, btn, col, dept) = (NewId(), NewId(), NewId(), NewId());
+        var (menu, dept) = (NewId(), NewId());
+        var btn = Insert(tenant, "T_PF_BTN", new Dictionary<string, object>());
+        var col = Insert(tenant, "T_PF_COLUMN", new Dictionary<string, object>());
         var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
         await SaveAsync(tenant, "Role/Update", new
         {
@@ -757,6 +762,17 @@ public class FmTests
         // with no role every grant is a fresh, unchecked one for its form
         Assert.All(forms.Values, f => Assert.False((bool)f["IsCheck"]));
         Assert.Equal(edit, (string)forms["F02"]["Permission"]["PERMISSION_FORM_ID"]);
+        // a role given in Keyword: its stored grants come back checked, the other forms get fresh grants of the role
+        var role = await RoleAsync(tenant, "Clerk");
+        var grant = Insert(tenant, "T_FM_ROLE_MENU_PERM", Row(("ROLE_ID", role), ("MENU_ID", NewId()), ("PERMISSION_FORM_ID", list), ("IS_PERMISSION", true)));
+        Insert(tenant, "T_FM_ROLE_MENU_PERM", Row(("ROLE_ID", await RoleAsync(tenant, "Other")), ("MENU_ID", NewId()), ("PERMISSION_FORM_ID", edit), ("IS_PERMISSION", true)));
+        result = (await PostAsync(tenant, "Role/GetPermissionForms", new { OrgId = Org, Keyword = role, Limit = 10 }))["Data"];
+        Assert.Equal(2, (int)result["TotalCount"]);
+        forms = result["Forms"].ToDictionary(f => (string)f["Code"]);
+        Assert.True((bool)forms["F01"]["IsCheck"]);
+        Assert.Equal(grant, (string)forms["F01"]["Permission"]["ID"]);
+        Assert.False((bool)forms["F02"]["IsCheck"]);
+        Assert.Equal(role, (string)forms["F02"]["Permission"]["ROLE_ID"]);
     }
 
     [Fact]
@@ -767,15 +783,22 @@ public class FmTests
         await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
         await SaveAsync(tenant, "Organization/Update", new { ID = second, NAME = "Second" });
         var a = await DepartmentAsync(tenant, "A", 1);
-        await DepartmentAsync(tenant, "A1", 1, a);
-        await SaveAsync(tenant, "Department/Update", new { ORG_ID = second, NAME = "B" });
-        var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, OrgRule = new[] { second } }))["Data"];
+        var a1 = await DepartmentAsync(tenant, "A1", 1, a);
+        var b = NewId();
+        await SaveAsync(tenant, "Department/Update", new { ID = b, ORG_ID = second, NAME = "B" });
+        var role = await RoleAsync(tenant, "Clerk");
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", role), ("DEPARTMENT_ID", a1)));
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", role), ("DEPARTMENT_ID", b), ("ORG_ID", second)));
+        Insert(tenant, "T_FM_ROLE_DEPARTMENT", Row(("ROLE_ID", NewId()), ("DEPARTMENT_ID", a)));
+        var trees = (JArray)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = Org, Keyword = role, OrgRule = new[] { second } }))["Data"];
         Assert.Equal(new[] { "Root", "Second" }, trees.Select(t => (string)t["title"]));
         Assert.Equal(new[] { Org, second }, trees.Select(t => (string)t["OrgId"]));
         Assert.Equal("A", (string)trees[0]["treeDataModels"].Single()["title"]);
         Assert.Equal("A1", (string)trees[0]["treeDataModels"][0]["children"].Single()["title"]);
         Assert.Equal("B", (string)trees[1]["treeDataModels"].Single()["title"]);
-        Assert.All(trees, t => Assert.Empty(t["departmentCheckedKeys"]));
+        // the role's departments (given in Keyword) are checked, each in its organization's tree
+        Assert.Equal(new[] { a1 }, trees[0]["departmentCheckedKeys"].Select(k => (string)k));
+        Assert.Equal(new[] { b }, trees[1]["departmentCheckedKeys"].Select(k => (string)k));
         // an organization that is not there has no title to give
         Assert.False((bool)(await PostAsync(tenant, "Role/GetTreeDepartment", new { OrgId = NewId() }))["IsSuccessful"]);
     }
@@ -788,11 +811,21 @@ public class FmTests
         await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
         await SaveAsync(tenant, "Organization/Update", new { ID = plant, PARENT_ID = Org, NAME = "Plant" });
         await SaveAsync(tenant, "Organization/Update", new { PARENT_ID = plant, NAME = "Line" });
-        var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org }))["Data"]["RolePermissionTree"];
+        // app menus under the organizations' nodes; the role binds M1 as an organization menu, M2 as another kind
+        Insert(tenant, "T_PF_APPMENU", Row(("ID", Org), ("NAME", "Root")));
+        Insert(tenant, "T_PF_APPMENU", Row(("ID", plant), ("NAME", "Plant")));
+        Insert(tenant, "T_PF_APPMENU", Row(("PARENT_ID", plant), ("MENU_CODE", "M1")));
+        Insert(tenant, "T_PF_APPMENU", Row(("PARENT_ID", Org), ("MENU_CODE", "M2")));
+        var role = await RoleAsync(tenant, "Clerk");
+        Insert(tenant, "T_FM_ROLE_MENU", Row(("ROLE_ID", role), ("MENU_TYPE", "org"), ("MENU_CODE", "M1")));
+        Insert(tenant, "T_FM_ROLE_MENU", Row(("ROLE_ID", role), ("MENU_TYPE", "app"), ("MENU_CODE", "M2")));
+        var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org, Keyword = role }))["Data"]["RolePermissionTree"];
         Assert.Equal("Root", (string)tree.Single()["title"]);
         Assert.Equal("Plant", (string)tree[0]["children"].Single()["title"]);
         Assert.Equal("Line", (string)tree[0]["children"][0]["children"].Single()["title"]);
         Assert.False((bool)tree[0]["IsCheck"]);
+        Assert.True((bool)tree[0]["children"][0]["IsCheck"]);
+        Assert.False((bool)tree[0]["children"][0]["children"][0]["IsCheck"]);
     }
 
     [Fact]

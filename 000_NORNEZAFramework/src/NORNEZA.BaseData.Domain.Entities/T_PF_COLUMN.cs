@@ -59,5 +59,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [ForeignKey(nameof(T_PF_COLUMN_FILTER.COLUMN_ID))]
         public List<T_PF_COLUMN_FILTER> Nav_Filters { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -16,5 +16,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 表格列
         /// </summary>
         public T_PF_COLUMN Nav_Column { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -119,5 +119,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [ForeignKey(nameof(T_PF_EDIT_COLUMN_FILL_MAP.EDIT_COLUMN_ID))]
         public List<T_PF_EDIT_COLUMN_FILL_MAP> Nav_FillMaps { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -67,5 +67,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// </summary>
         [ForeignKey(nameof(T_PF_FORM_HOME_HMI.FORM_ID))]
         public List<T_PF_FORM_HOME_HMI> Nav_HomeHmis { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
+
+        /// <summary>
+        /// 机构（不绑定外键：复制时只清空）
+        /// </summary>
+        [NotMapped]
+        public NORNEZA.BaseData.Domain.Entities.FM.T_FM_ORGANIZATION Nav_Org { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities
@@ -45,5 +46,17 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 序号
         /// </summary>
         public int NUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
+
+        /// <summary>
+        /// 表单（不绑定外键：复制时只清空）
+        /// </summary>
+        [NotMapped]
+        public T_PF_FORM Nav_PageForm { get; set; }
     }
 }

@@ -32,5 +32,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 表名
         /// </summary>
         public string TABLE_NAME { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

@@ -45,5 +45,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 表单ID
         /// </summary>
         public Guid? PAGE_FORM_ID { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

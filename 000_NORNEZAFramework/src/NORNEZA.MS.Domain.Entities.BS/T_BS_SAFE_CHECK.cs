@@ -1,6 +1,6 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.MS.Domain.Enums;
 using NORNEZA.Infrastructure.Core;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.MS.Domain.Entities.BS
 {
@@ -76,29 +76,32 @@ namespace NORNEZA.MS.Domain.Entities.BS
         public string CheckUsers { get; set; }
 
         /// <summary>
-        /// 检查对象（生产单元 BSMineTypeEnum 的值）
+        /// 检查时间
         /// </summary>
-        public int? CHECKOBJECT { get; set; }
+        public DateTime? CHECKTIME { get; set; }
 
         /// <summary>
         /// 检查类型
         /// </summary>
         public Guid? CHECK_TYPE_ID { get; set; }
 
+
+        /// <summary>
+        /// 检查对象（生产单元 BSMineTypeEnum 的值）
+        /// </summary>
+        public int? CHECKOBJECT { get; set; }
+
+
         /// <summary>
         /// 检查类型层级
         /// </summary>
         public Guid? CHECK_TYPE_LEVEL_ID { get; set; }
+
 
         /// <summary>
         /// 检查类型层级
         /// </summary>
         [ForeignKey("CHECK_TYPE_LEVEL_ID")]
         public T_BS_CHECK_TYPE_LEVEL Nav_CheckTypeLevel { get; set; }
-
-        /// <summary>
-        /// 检查时间
-        /// </summary>
-        public DateTime? CHECKTIME { get; set; }
     }
 }
