@@ -35,12 +35,24 @@ public class FmTests
     public async Task EveryRecordControllerStoresReadsAndDeletes()
     {
         var tenant = await program.MigratedTenantAsync();
+        // the button and column that the role's button and column grants name
+        var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"))))));
+        var parents = new Dictionary<string, object>
+        {
+            ["RoleMenuPermissionBtn"] = new { BTN_ID = Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table))) },
+            ["RoleMenuPermissionColumn"] = new { COLUMN_ID = Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table))) },
+        };
         foreach (var name in Records)
         {
             var api = "api/FM/" + name + "/";
             var ids = Enumerable.Range(0, 3).Select(_ => Guid.NewGuid().ToString()).ToArray();
             foreach (var id in ids)
-                Ok(await program.PostAsync(tenant, api + "Update", new { ID = id, ORG_ID = Org }), name);
+            {
+                var body = JObject.FromObject(new { ID = id, ORG_ID = Org });
+                if (parents.TryGetValue(name, out var parent))
+                    body.Merge(JObject.FromObject(parent));
+                Ok(await program.PostAsync(tenant, api + "Update", body), name);
+            }
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "Entities", new { OrgId = Org }))["Data"]).Count);
             Assert.Equal(3, ((JArray)(await program.PostAsync(tenant, api + "OrderEntities", new { OrgId = Org }))["Data"]).Count);
             var page = await program.PostAsync(tenant, api + "Paged", new { OrgId = Org, Limit = 2 });
@@ -337,8 +349,8 @@ public class FmTests
     {
         var tenant = await program.MigratedTenantAsync();
         var user = NewId();
-        var table = NewId();
-        var columns = new[] { NewId(), NewId(), NewId() };
+        var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"))))));
+        var columns = Enumerable.Range(0, 3).Select(_ => Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table)))).ToArray();
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[0] + "," + columns[1] });
         await SaveAsync(tenant, "UserCustomConfigHTab/SaveHiddenTableConfig", new { OrgId = Org, Keyword = user, Parameter1 = table, Parameter2 = columns[1] + "," + columns[2] });
         Assert.Single(Table(tenant, "T_FM_USER_CUSTOM_CONFIG"));
@@ -675,8 +687,11 @@ public class FmTests
     {
         var tenant = await program.MigratedTenantAsync();
         var role = await RoleAsync(tenant, "Clerk");
-        var (menu, btn, col, dept) = (NewId(), NewId(), NewId(), NewId());
+        var (menu, dept) = (NewId(), NewId());
         var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01")));
+        var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", form)));
+        var btn = Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table)));
+        var col = Insert(tenant, "T_PF_COLUMN", Row(("PAGE_TABLE_ID", table)));
         await SaveAsync(tenant, "Role/Update", new
         {
             ID = role, ORG_ID = Org, NAME = "Clerk",

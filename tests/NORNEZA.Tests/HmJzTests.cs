@@ -501,6 +501,23 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task DistinguishFullUpdateSavesTheIdentificationWithItsUsersAndDetails()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var id = Guid.NewGuid();
+            object Rows(params Guid[] ids) => ids.Select(i => new { ID = i, ORG_ID = Org, OPERATION_TASK_DISTINGUISH_ID = id }).ToArray();
+            var (users, details) = (new[] { Guid.NewGuid(), Guid.NewGuid() }, new[] { Guid.NewGuid(), Guid.NewGuid() });
+            Ok(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguishAnalyze/FullUpdate", new { ID = id, ORG_ID = Org, Nav_Users = Rows(users), Nav_DistinguishDetails = Rows(details) }));
+            var saved = (JObject)(await program.PostAsync(tenant, "api/HM/OperationTaskDistinguish/Get", new
+            {
+                FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } },
+                Include = new[] { "Nav_Users", "Nav_DistinguishDetails" },
+            }))["Data"];
+            Assert.Equal(users.OrderBy(t => t), saved["Nav_Users"].Select(t => (Guid)t["ID"]).OrderBy(t => t));
+            Assert.Equal(details.OrderBy(t => t), saved["Nav_DistinguishDetails"].Select(t => (Guid)t["ID"]).OrderBy(t => t));
+        }
+
+        [Fact]
         public async Task DistinguishAnalyzeEditGivesEachStepsResultsAndRisksInStepOrder()
         {
             var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
