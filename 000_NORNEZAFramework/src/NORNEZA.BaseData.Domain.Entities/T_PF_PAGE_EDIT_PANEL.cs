@@ -8,16 +8,10 @@ namespace NORNEZA.BaseData.Domain.Entities
     [RedisKey(nameof(PAGE_EDIT_ID))]
     public class T_PF_PAGE_EDIT_PANEL : MesEntityBase
     {
-
         /// <summary>
-        /// 编辑页
+        /// 单页编辑ID
         /// </summary>
         public Guid PAGE_EDIT_ID { get; set; }
-
-        /// <summary>
-        /// 复制来源（模板中的行）
-        /// </summary>
-        public Guid? SRC_ID { get; set; }
 
         /// <summary>
         /// 标题
@@ -33,5 +27,11 @@ namespace NORNEZA.BaseData.Domain.Entities
         /// 序号
         /// </summary>
         public int NUM { get; set; }
+    
+
+        /// <summary>
+        /// 复制来源（模板中的行）
+        /// </summary>
+        public Guid? SRC_ID { get; set; }
     }
 }

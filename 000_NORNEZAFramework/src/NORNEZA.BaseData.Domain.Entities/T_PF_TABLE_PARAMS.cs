@@ -8,11 +8,11 @@ namespace NORNEZA.BaseData.Domain.Entities
     [RedisKey(nameof(PAGE_TABLE_ID))]
     public class T_PF_TABLE_PARAMS : MesEntityBase
     {
-
         /// <summary>
-        /// 表格页（参数方案）
+        /// 表格ID
         /// </summary>
         public Guid PAGE_TABLE_ID { get; set; }
+    
 
         /// <summary>
         /// 复制来源（模板中的行）
