@@ -65,5 +65,20 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 已请示
         /// </summary>
         Requested = 6,
+
+        /// <summary>
+        /// 待确认
+        /// </summary>
+        待确认 = 0,
+
+        /// <summary>
+        /// 查看（已读未确认）
+        /// </summary>
+        查看 = 3,
+
+        /// <summary>
+        /// 已确认（未完成）
+        /// </summary>
+        已确认 = 4,
     }
 }

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.Core;
@@ -25,6 +26,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     queue.Enqueue(child.ID);
             }
         }
+
+        public Task<List<T_FM_DEPARTMENT>> GetDepartmentListAsync(KeywordFilter filter)
+            => Task.FromResult(CommonService.GetEntities<T_FM_DEPARTMENT>(t => !t.IS_DELETED, new BaseFilter(filter?.OrgId), false).ToList());
 
         private readonly ICommonService commonService;
 

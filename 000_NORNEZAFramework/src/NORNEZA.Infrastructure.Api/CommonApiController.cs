@@ -466,6 +466,22 @@ namespace NORNEZA.Infrastructure.Api
         }
 
         /// <summary>
+        /// 按查询条件自身的谓词（关键字）取数
+        /// </summary>
+        protected IEnumerable<TEntity> GetEntities<TEntity>(KeywordPredicate predicate, BaseFilter filter, params string[] includeChildren) where TEntity : MesEntityBase, new()
+            => GetEntities(WithKeyword<TEntity>(null, predicate.Filter), filter, includeChildren);
+
+        /// <summary>
+        /// 代码的显示文字；无多语言资源时即代码本身
+        /// </summary>
+        protected string TranslateCode(string code) => code;
+
+        /// <summary>
+        /// 控制器用到的领域服务
+        /// </summary>
+        protected ServiceContext serviceContext { get; } = new ServiceContext();
+
+        /// <summary>
         /// 通用接口的关键字：编号或名称包含关键字
         /// </summary>
         protected static Expression<Func<TEntity, bool>> WithKeyword<TEntity>(Expression<Func<TEntity, bool>> expression, KeywordFilter filter) where TEntity : MesEntityBase, new()

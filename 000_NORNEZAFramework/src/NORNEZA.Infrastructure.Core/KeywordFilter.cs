@@ -99,5 +99,17 @@ namespace NORNEZA.Infrastructure.Core
         /// 结束时间
         /// </summary>
         public DateTime TimeEnd { get; set; }
+
+        /// <summary>
+        /// 本条件自身的谓词（关键字），取数时按实体生成
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public KeywordPredicate Predicate => new KeywordPredicate(this);
+
+        /// <summary>
+        /// 本条件（组织、过滤组、排序、分页）
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public BaseFilter BaseFilter => this;
     }
 }

@@ -22,6 +22,7 @@ using NORNEZA.MS.Domain.Entities.SC.BI;
 using NORNEZA.MS.Domain.Entities.BI;
 using NORNEZA.MS.Domain.Enums.BI;
 using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
+using NORNEZA.BaseData.Domain.Enums;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 {

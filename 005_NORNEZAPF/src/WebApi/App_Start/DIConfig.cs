@@ -52,6 +52,7 @@ namespace NORNEZA.PF.WebApi.App_Start
             builder.RegisterType<BaseData.Services.Services.FM.FMNotificationTaskService>().As<BaseData.Domain.IServices.FM.IFMNotificationTaskService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.BaseData.Services.DomainServices.PFApproveCallBackService>().As<NORNEZA.BaseData.Domain.IServices.IPFApproveCallBackService>().InstancePerLifetimeScope();
             builder.RegisterType<NORNEZA.SC.WebApi.Controllers.Api.BI.BIHomeService>().As<NORNEZA.SC.WebApi.Controllers.Api.BI.IBIHomeService>().InstancePerLifetimeScope();
+            builder.RegisterType<NORNEZA.BaseData.Services.Services.BI.BIService>().As<NORNEZA.BaseData.Domain.IServices.BI.IBIService>().InstancePerLifetimeScope();
         }
 
         /// <summary>

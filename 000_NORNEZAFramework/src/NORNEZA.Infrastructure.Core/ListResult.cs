@@ -1,0 +1,9 @@
+namespace NORNEZA.Infrastructure.Core
+{
+    /// <summary>
+    /// 列表结果
+    /// </summary>
+    public class ListResult<T> : JsonActionResult<List<T>>
+    {
+    }
+}
