@@ -14,7 +14,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
-        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isAddApprove, Action action,
+        public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isPerformApprove, Action beginApproveAction,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null)
         {
@@ -22,7 +22,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
             var orgId = AppContext.CurrentSession?.OrgId;
             // 保存并提交时才生成审批；否则只保存
-            if (isAddApprove)
+            if (isPerformApprove)
             {
                 var approve = new T_PF_APPROVE
                 {
@@ -70,10 +70,24 @@ namespace NORNEZA.BaseData.Services.Services.FM
                     task.SOURCE_FORMCODE = sourceFormCode;
                 common.UpdateEntityNoCommit(task);
             }
-            action?.Invoke();
+            beginApproveAction?.Invoke();
             common.Commit();
             return true;
         }
 
+        public void AfterPermit(string flowId, int permitStatus)
+        {
+            var common = ServiceLocator.Instance.GetService<ICommonService>();
+            var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
+            var id = Guid.Parse(flowId);
+            var instance = common.GetEntity<T_PF_FLOW_INSTANCE>(t => t.ID == id, null);
+            if (instance == null || instance.IsFinish == 0 || !instance.CREATER_ID.HasValue)
+                return;
+            var user = common.GetEntity<T_FM_USER>(t => t.ID == instance.CREATER_ID, null);
+            var title = (permitStatus == 1 ? "流程不同意：" : "流程已完成：") + instance.Description;
+            common.AddEntityNoCommit(notices.InsertUserNoticeTaskModel(title, instance.ID, instance.ORG_ID, instance.CREATER_ID.Value, user?.NAME,
+                DateTime.Now, DateTime.Now.Date.AddDays(2).AddSeconds(-1), 0, "PF_FLOW_INSTANCE"));
+            common.Commit();
+        }
     }
 }
