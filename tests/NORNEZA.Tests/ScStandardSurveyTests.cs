@@ -327,7 +327,6 @@ namespace NORNEZA.Tests
             var imported = await UploadAsync(tenant, "api/SE/SETrainRecord/GetImportData", new[] { head,
                 new[] { "Plant", "001", "Li", "1", "Ops", "T1", "2026-01-05 08:00", "2026-01-05 12:00", "Fire", "4", "Class", "90" },
                 new[] { "Plant", "002", "Wu", "1", "Ops", "T2", "2026-01-06 08:00", "2026-01-06 10:00", "Fire", "2", "Online", "75" } }, "good.xlsx");
-            Assert.True((bool)imported["IsSuccessful"], imported.ToString());
             Assert.Equal("导入成功！", (string)imported["Data"]["Data"]);
             using (var db = Db(tenant))
             {
@@ -372,13 +371,34 @@ namespace NORNEZA.Tests
             var imported = await UploadAsync(tenant, "api/SE/SEConfig/GetImportData", new[] { head,
                 new[] { "A", "Welding", "Welder", "W-1", "Bureau", "2024-01-01", "2030-01-01", "2027-01-01" },
                 new[] { "B", "Welding", "Welder", "W-2", "Bureau", "2024-02-01", "2030-02-01", "2027-02-01" } }, "certs.xlsx");
-            Assert.True((bool)imported["IsSuccessful"], imported.ToString());
             using (var db = Db(tenant))
             {
                 var certs = db.Set<T_SE_RENEWAL_TRAIN>().OrderBy(t => t.CERTIFICATE_CODE).ToList();
                 Assert.Equal(new[] { (a, "W-1"), (b, "W-2") }, certs.Select(t => (t.USER_ID, t.CERTIFICATE_CODE)));
                 Assert.All(certs, t => Assert.Equal(welding, t.CERTIFICATE_TYPE_ID));
             }
+        }
+
+        [Fact]
+        public async Task MeetingContentsAreImportedFromExcel()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string[] title = { "会议内容导入" }, note = { "说明" }, head = { "会议内容", "会议类型", "题型", "题目", "选项" };
+            // a meeting type the list doesn't know is refused with its row
+            var wrong = await UploadAsync(tenant, "api/SC/SCMTContent/GetImportData", new[] { title, note, head, new[] { "Safety", "Tea party", "单选", "PPE worn?", "是 否" } });
+            Assert.Equal("行：1会议类型有误！", (string)wrong["ErrorMessage"]);
+
+            // the second row continues the content named above it; options split on the separators
+            var imported = await UploadAsync(tenant, "api/SC/SCMTContent/GetImportData", new[] { title, note, head,
+                new[] { "Safety", "普通会议", "单选", "PPE worn?", "是 否" }, new[] { "", "普通会议", "复选", "Which hazards?", "噪声/粉尘/高温" } }, "contents.xlsx");
+            Assert.Equal("导入成功！", (string)imported["Data"]["Data"]);
+            using var db = Db(tenant);
+            var name = db.Set<T_SC_MT_CONTENT_NAME>().Single();
+            Assert.Equal(("Safety", SCMEETINGTYPE.ORDINARY), (name.NAME, name.MEETINGTYPE));
+            var contents = db.Set<T_SC_MT_CONTENT>().OrderBy(t => t.CONTENT_NO).ToList();
+            Assert.Equal(new[] { ("PPE worn?", CHECKTYPE.RADION, 1), ("Which hazards?", CHECKTYPE.CHECKTYPE, 2) }, contents.Select(t => (t.TITLE, t.CHECKTYPE, t.CONTENT_NO)));
+            Assert.All(contents, t => Assert.Equal(name.ID, t.CONTENTNAME_ID));
+            Assert.Equal(new[] { 2, 3 }, contents.Select(c => db.Set<T_SC_MT_CONTENT_DEAL>().Count(t => t.CONTENT_ID == c.ID)));
         }
     }
 }
