@@ -57,7 +57,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             // than an empty approval.
             if (approveTemp != null && approveTemp.Nav_ApproveTempDetails != null && approveTemp.Nav_ApproveTempDetails.Any())
             {
-                approve = new T_PF_APPROVE();
+                approve = new T_PF_APPROVE() { ID = Guid.NewGuid() };
                 approve.APPROVE_TEMP_ID = approveTemp.ID;
                 approve.ORG_ID = approveTemp.ORG_ID;
                 approve.APPROVE_STATUS = (int)ApproveStatusEnum.Pending;
@@ -175,6 +175,8 @@ namespace NORNEZA.FO.WebApi.Controllers
                 if (approve != null)
                     Orm.Save(approve);
                 approve.Nav_ApproveDetails = appdetails;
+                if (appdetails.Any())
+                    Orm.Save(appdetails, Utility.SaveType.Add);
                 if (notices != null && notices.Any())
                     Orm.Save(notices, Utility.SaveType.Add);
                 if (finishNotice != null)

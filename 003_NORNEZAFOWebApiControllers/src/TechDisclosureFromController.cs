@@ -215,7 +215,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         {
                             entity.FORM_STATUS = 2;
                             //创建作业活动记录表单(安环部 外包有签字人时)
-                            record = new T_FO_JOB_ACTIVITY_RECORD();
+                            record = new T_FO_JOB_ACTIVITY_RECORD() { ID = Guid.NewGuid() };
                             var filter = new SystemCodeFilter();
                             filter.CodeType = 603;
                             filter.Count = 1;
@@ -353,7 +353,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         {
                             entity.FORM_STATUS = 2;
 
-                            record = new T_FO_JOB_ACTIVITY_RECORD();
+                            record = new T_FO_JOB_ACTIVITY_RECORD() { ID = Guid.NewGuid() };
                             var filter = new SystemCodeFilter();
                             filter.CodeType = 603;
                             filter.Count = 1;
@@ -573,7 +573,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                     if (records==null)
                     {
 
-                        record = new T_FO_JOB_ACTIVITY_RECORD();
+                        record = new T_FO_JOB_ACTIVITY_RECORD() { ID = Guid.NewGuid() };
                         var filter = new SystemCodeFilter();
                         filter.CodeType = 603;
                         filter.Count = 1;

@@ -145,5 +145,35 @@ namespace NORNEZA.Tests
             Assert.Equal(0, (int)(await program.PostAsync(tenant, "api/FM/NotificationTask/Entities", new { FilterGroup = new { Rules = new[] { new { Field = "USER_ID", Operate = 1, Value = e } } } }))["Data"].Count());
             Assert.Equal("no gas test", (string)(await program.PostAsync(tenant, Job9 + "GetEdit", ById(job)))["Data"]["CONTEXT"]);
         }
+
+        [Fact]
+        public async Task PublishToIdentifySendsTheJobToTheApproversOfItsLevel()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string role = Guid.NewGuid().ToString(), approver = Guid.NewGuid().ToString(), job = Guid.NewGuid().ToString(), other = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, approver, "Approver");
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", role, "Safety officer");
+            SetColumn(tenant, "T_FM_USER", Me, "APPROVE_ROLE_ID", role);
+            SetColumn(tenant, "T_FM_USER", approver, "APPROVE_ROLE_ID", role);
+            string temp = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/PF/ApproveTemp/Update", new { ID = temp, ORG_ID = Org, NAME = "关键许可工作票审批", FORM_CODE = "FO017", PARAM = "部门级", ENABLE_STATUS = 0 });
+            await OkAsync(tenant, "api/PF/ApproveTempDetail/Update", new { ID = Guid.NewGuid(), ORG_ID = Org, APPROVE_TEMP_ID = temp, NUM = 1, NAME = "审核", APPROVE_ROLE_ID = role });
+            // level 1 (部门级) has a template, level 3 (班组级) has none
+            await OkAsync(tenant, "api/FO/CrucialLicenseJob/BatchUpdate", new { Data = new[] { new { ID = job, ORG_ID = Org, APPLY_USER_ID = Me, AUDIT_LEVEL = 1 }, new { ID = other, ORG_ID = Org, APPLY_USER_ID = Me, AUDIT_LEVEL = 3 } } });
+            var refused = await program.GetAsync(tenant, "api/FO/FOCrucialLicenseJob/PublishToIdentify?id=" + other);
+            Assert.StartsWith("获取审批流信息失败", (string)refused["ErrorMessage"]);
+            Assert.Equal(0, (int)(await GetJobAsync(tenant, other))["IS_PUBLISH"]);
+            var published = await program.GetAsync(tenant, "api/FO/FOCrucialLicenseJob/PublishToIdentify?id=" + job);
+            Assert.True((bool)published["IsSuccessful"], published.ToString());
+            Assert.Equal(4, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
+            var approve = ((JArray)(await program.PostAsync(tenant, "api/PF/Approve/Entities", new { }))["Data"]).Single();
+            Assert.Equal((job, "FO017_SHOWPRINT", 0), ((string)approve["DATA_ID"], (string)approve["APPROVE_CODE"], (int)approve["APPROVE_STATUS"]));
+            var detail = ((JArray)(await program.PostAsync(tenant, "api/PF/ApproveDetail/Entities", new { }))["Data"]).Single();
+            Assert.Equal((string)approve["ID"], (string)detail["APPROVE_ID"]);
+            var task = NoticesOf(tenant).Single();
+            Assert.Equal(((string)detail["APPROVE_USER_ID"]).ToLowerInvariant(), task.user);
+            Assert.Equal("关键许可工作票审批", task.title);
+        }
     }
 }

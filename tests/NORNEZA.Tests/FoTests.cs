@@ -150,6 +150,11 @@ namespace NORNEZA.Tests
             // without a task the sign-in is refused
             var noTask = await PostAsAsync(tenant, reader, "api/FO/FOTeamActivity/TeamActivityUserUpdate", new { ID = id });
             Assert.False((bool)noTask["IsSuccessful"]);
+            // the reader's confirmation finishes the reader's task only, and needs the task
+            var read = notices.First(n => n.user.Equals(reader, StringComparison.OrdinalIgnoreCase));
+            Assert.False((bool)(await PostAsAsync(tenant, reader, "api/FO/FOTeamActivity/TeamActivityUserRead", new { ID = id }))["IsSuccessful"]);
+            Assert.True((bool)(await PostAsAsync(tenant, reader, "api/FO/FOTeamActivity/TeamActivityUserRead", new { ID = id, TaskID = read.id }))["IsSuccessful"]);
+            Assert.NotEqual(0, Notices(connection).First(n => n.id == read.id).status);
         }
 
 
@@ -268,28 +273,36 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var worker = Guid.NewGuid().ToString();
+            var second = Guid.NewGuid().ToString();
             var monitor = Guid.NewGuid().ToString();
             AddUser(tenant, Me, "Me");
             AddUser(tenant, worker, "Worker");
+            AddUser(tenant, second, "Second");
             AddUser(tenant, monitor, "Monitor");
             var id = Guid.NewGuid().ToString();
-            var job = JObject.FromObject(Job(id, monitor, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { USER_ID = worker, JOB_DOCUMENT = "C-2" }));
+            var job = JObject.FromObject(Job(id, monitor, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { USER_ID = worker, JOB_DOCUMENT = "C-2" }, new { USER_ID = second, JOB_DOCUMENT = "C-3" }));
             job["PUBLISH"] = "SaveAndNotify";
             var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", job);
             Assert.True((bool)saved["IsSuccessful"], saved.ToString());
             Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
             using var connection = new SqliteConnection(program.TenantConn(tenant));
             connection.Open();
-            var task = Notices(connection).Single();
-            Assert.Equal(worker, task.user.ToLowerInvariant());
-            Assert.StartsWith("关键作业/许可作业工作票确认", task.title);
+            var tasks = Notices(connection);
+            Assert.Equal(new[] { second, worker }.OrderBy(t => t), tasks.Select(t => t.user.ToLowerInvariant()).OrderBy(t => t));
+            Assert.All(tasks, t => Assert.StartsWith("关键作业/许可作业工作票确认", t.title));
+            var task = tasks.Single(t => t.user.ToLowerInvariant() == worker);
             var confirmed = await PostAsAsync(tenant, worker, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id, TaskID = task.id });
             Assert.True((bool)confirmed["IsSuccessful"], confirmed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.NotEqual(0, Notices(connection).Single(t => t.id == task.id).status);
+            // the last worker's confirmation (the newer action) makes the job confirmed by all
+            var last = tasks.Single(t => t.user.ToLowerInvariant() == second);
+            Assert.True((bool)(await PostAsAsync(tenant, second, "api/FO/FOCrucialLicenseJob/IdentityUpdateNew", new { ID = id, TaskID = last.id }))["IsSuccessful"]);
             Assert.Equal(5, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["IS_PUBLISH"]);
-            Assert.NotEqual(0, Notices(connection).Single().status);
             // someone who is not on the job has nothing to confirm
             var stranger = await PostAsAsync(tenant, monitor, "api/FO/FOCrucialLicenseJob/IdentityUpdate", new { ID = id });
             Assert.False((bool)stranger["IsSuccessful"]);
+            Assert.False((bool)(await PostAsAsync(tenant, monitor, "api/FO/FOCrucialLicenseJob/IdentityUpdateNew", new { ID = id }))["IsSuccessful"]);
         }
 
         [Fact]

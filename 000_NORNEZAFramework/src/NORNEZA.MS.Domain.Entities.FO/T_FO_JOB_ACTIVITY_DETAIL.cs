@@ -22,7 +22,6 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// SafeConfirmsStr
         /// </summary>
-        [NotMapped]
         public string SafeConfirmsStr { get; set; }
 
         /// <summary>

@@ -22,7 +22,6 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// SafeMeasuresStr
         /// </summary>
-        [NotMapped]
         public string SafeMeasuresStr { get; set; }
 
         /// <summary>

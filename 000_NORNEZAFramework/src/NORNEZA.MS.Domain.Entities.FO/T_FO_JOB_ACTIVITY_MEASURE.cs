@@ -22,7 +22,6 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// DealMeasuresStr
         /// </summary>
-        [NotMapped]
         public string DealMeasuresStr { get; set; }
 
         /// <summary>

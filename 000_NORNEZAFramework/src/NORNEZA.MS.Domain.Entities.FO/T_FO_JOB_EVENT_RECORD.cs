@@ -59,6 +59,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_CreateUser
         /// </summary>
+        [ForeignKey(nameof(CREATER_ID))]
         public T_FM_USER Nav_CreateUser { get; set; }
 
         /// <summary>

@@ -62,6 +62,11 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public Guid? OPERATION_STEP_ID { get; set; }
 
         /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public NORNEZA.MS.Domain.Entities.HM.T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
         /// Nav_JobName
         /// </summary>
         public T_FO_CRUCIAL_LICENSE_JOB Nav_JobName { get; set; }

@@ -1,0 +1,169 @@
+using Microsoft.Data.Sqlite;
+using Newtonsoft.Json.Linq;
+
+namespace NORNEZA.Tests
+{
+    /// <summary>
+    /// Part 003 FO: the signing flows of technical disclosures and current class records.
+    /// </summary>
+    public partial class FoTests
+    {
+        private List<(string id, string user, string title, int status)> NoticesOf(string tenant)
+        {
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            return Notices(connection);
+        }
+
+        [Fact]
+        public async Task TechDisclosureIsSignedByEachPersonAndTheLastStartsTheActivityRecord()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string b = Guid.NewGuid().ToString(), monitor = Guid.NewGuid().ToString(), lead = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, b, "B");
+            AddUser(tenant, monitor, "Monitor");
+            AddUser(tenant, lead, "Lead");
+            string job = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString(), draft = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/FO/CrucialLicenseJob/Update", new { ID = job, ORG_ID = Org, CODE = "J-1", MONITOR_USER_ID = monitor, JOB_DATE = "2026-12-01 08:00", JOB_END_DATE = "2026-12-01 17:00" });
+            await OkAsync(tenant, "api/FO/CrucialLicensePerson/BatchUpdate", new { Data = new[] { new { CRUCIAL_LICENSE_JOB_ID = job, USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { CRUCIAL_LICENSE_JOB_ID = job, USER_ID = b, JOB_DOCUMENT = "C-2" } } });
+            await OkAsync(tenant, "api/FO/CrucialLicenseSafeConfirm/BatchUpdate", new { Data = new[] { new { CRUCIAL_LICENSE_JOB_ID = job, NUM = 1, NAME = "gas checked" }, new { CRUCIAL_LICENSE_JOB_ID = job, NUM = 2, NAME = "permit posted" } } });
+            // a draft sent to the person it is disclosed to
+            await OkAsync(tenant, "api/FO/TechDisclosureFrom/Update", new { ID = draft, ORG_ID = Org, CODE = "T-0", DISCLOSURED_PERSON_ID = lead });
+            Assert.True((bool)(await program.GetAsync(tenant, "api/FO/FOTechDisclosureFrom/PublishToIdentify?id=" + draft))["IsSuccessful"]);
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/TechDisclosureFrom/Get", ById(draft)))["Data"]["FORM_STATUS"]);
+            Assert.Contains(NoticesOf(tenant), t => t.user == lead && t.title == "表单【T-0】技术交底表待签字");
+            var saved = await program.PostAsync(tenant, "api/FO/FOTechDisclosureFrom/FullUpdate", new
+            {
+                ID = id, ORG_ID = Org, CODE = "T-1", JOB_NAME_ID = job, DisclosureContent = " open the valve ", PUBLISH = "SaveAndNotify",
+                Nav_Person = new[] { new { USER_ID = Me }, new { USER_ID = b } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var tech = (await program.PostAsync(tenant, "api/FO/TechDisclosureFrom/Get", ById(id)))["Data"];
+            Assert.Equal(1, (int)tech["FORM_STATUS"]);
+            Assert.Equal("openthevalve", (string)tech["DisclosureContent"]);
+            var task = NoticesOf(tenant).Single(t => t.user == b);
+            Assert.StartsWith("安全技术交底表确认", task.title);
+            foreach (var action in new[] { "GetEdit", "GetEditOld" })
+            {
+                var edit = (await program.PostAsync(tenant, "api/FO/FOTechDisclosureFrom/" + action, ById(id)))["Data"];
+                Assert.True(edit?["Nav_Person"] is JArray, action + edit);
+                Assert.Equal(new[] { 0, 1 }, edit["Nav_Person"].Select(t => (int)t["DEAL_STATUS"]).OrderBy(t => t));
+            }
+            Assert.False((bool)(await program.PostAsync(tenant, "api/FO/FOTechDisclosureFrom/GetEdit", new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = "" } } } }))["IsSuccessful"]);
+            var agreed = await PostAsAsync(tenant, b, "api/FO/FOTechDisclosureFrom/PersonalAgree", new { ID = id, TaskID = task.id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/TechDisclosureFrom/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            var record = (JObject)((JArray)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Entities", new { }))["Data"]).Single();
+            Assert.Equal(id, (string)record["TECH_DISCLOSURE_ID"]);
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/FO/JobActivityPerson/Entities", new { }))["Data"]).Count);
+            Assert.Equal(new[] { "gas checked", "permit posted" }, ((JArray)(await program.PostAsync(tenant, "api/FO/JobActivityDetail/Entities", new { }))["Data"]).Select(t => (string)t["SafeConfirmsStr"]).OrderBy(t => t));
+            Assert.Contains(NoticesOf(tenant), t => t.user == monitor && t.title == "作业活动记录表单(关键/许可作业)");
+            Assert.NotEqual(0, NoticesOf(tenant).Single(t => t.id == task.id).status);
+        }
+    }
+}
+namespace NORNEZA.Tests
+{
+    public partial class FoTests
+    {
+        [Fact]
+        public async Task ApprovalCallBacksFinishTheRecordsLatestApproval()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            AddUser(tenant, Me, "Me");
+            foreach (var (records, action, post) in new[] {
+                ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdate", false), ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdateNew", true),
+                ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdate", false), ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdateNew", true),
+                ("JobEventRecord", "FOJobEventRecord/BackUpdateNew", true) })
+            {
+                string id = Guid.NewGuid().ToString(), bare = Guid.NewGuid().ToString(), old = Guid.NewGuid().ToString(), latest = Guid.NewGuid().ToString();
+                await OkAsync(tenant, "api/FO/" + records + "/BatchUpdate", new { Data = new[] { new { ID = id }, new { ID = bare } } });
+                await OkAsync(tenant, "api/PF/Approve/Update", new { ID = old, ORG_ID = Org, DATA_ID = id, APPROVE_STATUS = 2, CREATE_TIME = DateTime.Now.AddDays(-1) });
+                await OkAsync(tenant, "api/PF/Approve/Update", new { ID = latest, ORG_ID = Org, DATA_ID = id, APPROVE_STATUS = 0, CREATE_TIME = DateTime.Now });
+                Task<JObject> Call(string data, string approve) => post
+                    ? program.PostAsync(tenant, "api/FO/" + action, new { ID = approve, DATA_ID = data })
+                    : program.GetAsync(tenant, "api/FO/" + action + "?id=" + data);
+                Assert.True((bool)(await Call(id, latest))["Data"], action);
+                Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(latest)))["Data"]["APPROVE_STATUS"]);
+                Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(old)))["Data"]["APPROVE_STATUS"]);
+                // a record that was never sent for approval has nothing to finish
+                Assert.False((bool)(await Call(bare, Guid.NewGuid().ToString()))["Data"], action);
+            }
+        }
+
+        [Fact]
+        public async Task CrucialLicenseJobRejectedByItsApprovalIsUnapproved()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            AddUser(tenant, Me, "Me");
+            string id = Guid.NewGuid().ToString(), other = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/FO/CrucialLicenseJob/BatchUpdate", new { Data = new[] { new { ID = id, STATUS = 1 }, new { ID = other, STATUS = 1 } } });
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/RejectUpdate", new { DATA_ID = id }))["Data"]);
+            Assert.Equal(0, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(other)))["Data"]["STATUS"]);
+            Assert.False((bool)(await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/RejectUpdate", new { DATA_ID = Guid.NewGuid() }))["IsSuccessful"]);
+        }
+    }
+}
+namespace NORNEZA.Tests
+{
+    public partial class FoTests
+    {
+        [Fact]
+        public async Task CurrentClassRecordIsSignedAuditedRejectedAndHandedOver()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string b = Guid.NewGuid().ToString(), chief = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, b, "B");
+            AddUser(tenant, chief, "Chief");
+            const string api = "api/FO/FOCurrentClassRecord/";
+            object Record(int status, string task = null) => new
+            {
+                ID = id, TaskID = task, ORG_ID = Org, NAME = "当班 7", CHARGE_USER_ID = chief, DEPARTMENT_ID = Guid.NewGuid(), DEPARTMENT_POST_ID = Guid.NewGuid(),
+                RECORD_DATE = DateTime.Now, DEVICE_STATUS = 1, SHIFT_STATUS = status, PUBLISH = "SaveAndNotify",
+                Nav_Users = new[] { new { CURRENT_CLASS_RECORD_ID = id, USER_ID = Me, USER_SHIFT_STATUS = 0 }, new { CURRENT_CLASS_RECORD_ID = id, USER_ID = b, USER_SHIFT_STATUS = 0 } },
+                Nav_LabourSupplies = new[] { new { CURRENT_CLASS_RECORD_ID = id, NAME = "gloves" }, new { CURRENT_CLASS_RECORD_ID = id, NAME = "masks" } },
+            };
+            var saved = await program.PostAsync(tenant, api + "FullUpdate", Record(0));
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            var record = (await program.PostAsync(tenant, "api/FO/CurrentClassRecord/Get", ById(id)))["Data"];
+            Assert.Equal(1, (int)record["SHIFT_STATUS"]);
+            Assert.Equal(Me, ((string)record["EDITOR_ID"]).ToLowerInvariant());
+            Assert.Equal(2, ((JArray)(await program.PostAsync(tenant, "api/FO/CurrentClassRecordLabourSupply/Entities", new { }))["Data"]).Count);
+            // once filled in it is not filled in again: the to-do becomes a sign-in
+            var fill = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/FM/NotificationTask/Update", new { ID = fill, ORG_ID = Org, USER_ID = Me, SOURCE_DATA_ID = id, SOURCE_FORMCODE = "FO005", NOTICE_TITLE = "当班 7", NOTICE_STATUS = 0 });
+            Assert.Equal("对应岗位人员已填写，请刷新确认!", (string)(await program.PostAsync(tenant, api + "FullUpdate", Record(1, fill)))["ErrorMessage"]);
+            Assert.Equal("当班 7签到", NoticesOf(tenant).Single(t => t.id == fill).title);
+            await OkAsync(tenant, "api/FO/CurrentClassRecordUser/Update", new { ID = Guid.NewGuid(), ORG_ID = Org, CURRENT_CLASS_RECORD_ID = id, USER_ID = b, USER_SHIFT_STATUS = 0 });
+            Assert.False((bool)(await program.PostAsync(tenant, api + "GetCurrentClassRecord", new { ID = id }))["Data"]);
+            Assert.True((bool)(await PostAsAsync(tenant, b, api + "GetCurrentClassRecord", new { ID = id }))["Data"]);
+            string taskB = Guid.NewGuid().ToString(), taskMe = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/FM/NotificationTask/BatchUpdate", new { Data = new[] {
+                new { ID = taskB, ORG_ID = Org, USER_ID = b, SOURCE_DATA_ID = id, NOTICE_TITLE = "当班 7签到", NOTICE_STATUS = 0 },
+                new { ID = taskMe, ORG_ID = Org, USER_ID = Me, SOURCE_DATA_ID = id, NOTICE_TITLE = "当班 7", NOTICE_STATUS = 1 } } });
+            // the last signature sends the record (device trouble noted) to the chief for audit
+            Assert.True((bool)(await PostAsAsync(tenant, b, api + "UserSignin", new { ID = id, TaskID = taskB }))["IsSuccessful"]);
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/CurrentClassRecord/Get", ById(id)))["Data"]["SHIFT_STATUS"]);
+            var audit = NoticesOf(tenant).Single(t => t.user == chief);
+            Assert.Equal("当班 7审核", audit.title);
+            Assert.Equal(1, NoticesOf(tenant).Single(t => t.id == taskB).status);
+            Assert.Equal("驳回时,请填写审核意见!", (string)(await PostAsAsync(tenant, chief, api + "ChargeUserAgree", new { ID = id, TaskID = audit.id, CODE = "0" }))["ErrorMessage"]);
+            Assert.True((bool)(await PostAsAsync(tenant, chief, api + "ChargeUserAgree", new { ID = id, TaskID = audit.id, CODE = "0", AUDIT_OPINION = "fix the pump" }))["IsSuccessful"]);
+            record = (await program.PostAsync(tenant, "api/FO/CurrentClassRecord/Get", ById(id)))["Data"];
+            Assert.Equal(9, (int)record["SHIFT_STATUS"]);
+            Assert.StartsWith("fix the pump", (string)record["AUDIT_OPINION"]);
+            Assert.All((JArray)(await program.PostAsync(tenant, "api/FO/CurrentClassRecordUser/Entities", new { }))["Data"], t => Assert.Equal(0, (int)t["USER_SHIFT_STATUS"]));
+            var reopened = NoticesOf(tenant).Single(t => t.id == taskMe);
+            Assert.Equal((0, "(驳回)当班 7"), (reopened.status, reopened.title));
+            // agreed: done, and the hand-over record is made for the next shift
+            Assert.True((bool)(await PostAsAsync(tenant, chief, api + "ChargeUserAgree", new { ID = id, TaskID = audit.id, CODE = "1" }))["IsSuccessful"]);
+            record = (await program.PostAsync(tenant, "api/FO/CurrentClassRecord/Get", ById(id)))["Data"];
+            Assert.Equal((3, "手动创建"), ((int)record["SHIFT_STATUS"], (string)record["REMARK"]));
+            var handOver = ((JArray)(await program.PostAsync(tenant, "api/FO/ChangeShiftRecord/Entities", new { }))["Data"]).Single();
+            Assert.Equal(("交接班 7", id), ((string)handOver["NAME"], (string)handOver["CURRENT_CLASS_RECORD_ID"]));
+        }
+    }
+}
