@@ -111,14 +111,14 @@ namespace NORNEZA.FO.WebApi.Controllers
             if (rule != null)
             {
                 Expression<Func<T_FO_CRUCIAL_LICENSE_JOB, bool>> vExpression = t => t.PARENT_NAME != null && t.PARENT_NAME.Contains(rule.Value.ToString());
-                Expression finalExpression = null;
-                ParameterExpression paramExpression = vExpression.Parameters[0];
+                Expression<Func<T_FO_CRUCIAL_LICENSE_JOB, bool>> finalExpression = null;
 
-                finalExpression = MyExpressionUtil.CombineExpression(finalExpression, vExpression.Body, paramExpression, ConditionalType.AND);
+                finalExpression = finalExpression.And(vExpression);
 
-                var exp = finalExpression.ToLambda<Func<T_FO_CRUCIAL_LICENSE_JOB, bool>>(paramExpression);
+                var exp = finalExpression;
 
-                var result = this.CreateQuery(exp).OrderByDescending(t => t.CreatedOn);
+                // PARENT_NAME is not stored, so the condition runs in memory
+                var result = this.GetEntities(null).AsQueryable().Where(exp).OrderByDescending(t => t.CREATE_TIME);
 
                 var count = result.Count();
                 o["page"] = 1;
@@ -126,13 +126,15 @@ namespace NORNEZA.FO.WebApi.Controllers
             }
 
             //分页后数据
-            var items = fomService.GetPageLicenseJobs(o["page"].ToObject<int>(), o["rows"].ToObject<int>(), rules);
+            var pageFilter = new BasePageFilter(o["page"].ToObject<int>(), o["rows"].ToObject<int>()) { Include = { "Nav_ApplyUser" } };
+            pageFilter.FilterGroup.Rules = rules;
+            var items = GetOrderPageEntities(null, pageFilter).Data.ToList();
 
             #region 查询组织名称
             //当前业务所属一级机构(二级安全质量部)的名称
-            Expression<Func<T_FM_DEPARTMENT, bool>> expDepLeve = s => s.LEVEL < 4;
+            Expression<Func<T_FM_DEPARTMENT, bool>> expDepLeve = s => s.DEPARTMENT_TYPE < 4;
 
-            List<T_FM_DEPARTMENT> departments = (this.GetEntityList(expDepLeve) ?? new List<T_FM_DEPARTMENT>()).ToList();
+            List<T_FM_DEPARTMENT> departments = (this.GetEntities(expDepLeve) ?? new List<T_FM_DEPARTMENT>()).ToList();
 
             items.ForEach(t =>
             {

@@ -362,6 +362,12 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected JsonResult ContriToJson(object data) => new JsonResult(data);
 
+        /// <summary>
+        /// 操作结果：{ success }，成功为 true
+        /// </summary>
+        protected ActionResult OperationResult(EnumOperationResult result)
+            => Content(JsonConvert.SerializeObject(new { success = result == EnumOperationResult.Success }));
+
         #endregion
 
         #region 错误处理

@@ -1,5 +1,7 @@
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.Infrastructure.Api
@@ -116,5 +118,29 @@ namespace NORNEZA.Infrastructure.Api
         /// </summary>
         protected void DeleteEntityNoCommit(string id)
             => DeleteEntityNoCommit<T>(id);
+
+        /// <summary>
+        /// 按状态保存：data 为 T 的记录；控制器可重写以一并保存待办、审批等
+        /// </summary>
+        [HttpPost("PostModifyByState")]
+        public virtual ActionResult PostModifyByState([FromBody] JObject obj)
+        {
+            var entity = obj["data"]?.ToObject<T>();
+            if (entity != null)
+                UpdateEntity(entity);
+            return OperationResult(EnumOperationResult.Success);
+        }
+
+        /// <summary>
+        /// 分页查询：page 页码、rows 每页行数、rules 过滤规则（JSON），返回 { success, total, rows }
+        /// </summary>
+        [HttpPost("PageSelect")]
+        public virtual ActionResult PageSelect([FromBody] JObject o)
+        {
+            var filter = new BasePageFilter(o["page"].ToObject<int>(), o["rows"].ToObject<int>());
+            filter.FilterGroup.Rules = JsonConvert.DeserializeObject<List<FilterRule>>(o["rules"].ToString()) ?? new List<FilterRule>();
+            var data = GetOrderPageEntities(null, filter);
+            return Content(JsonConvert.SerializeObject(new { success = true, total = data.TotalCount, rows = data.Data }));
+        }
     }
 }
