@@ -385,7 +385,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             string[] title = { "会议内容导入" }, note = { "说明" }, head = { "会议内容", "会议类型", "题型", "题目", "选项" };
             // a meeting type the list doesn't know is refused with its row
-            var wrong = await UploadAsync(tenant, "api/SC/SCMTContent/GetImportData", new[] { title, note, head, new[] { "Safety", "Tea party", "单选", "PPE worn?", "是 否" } });
+            var wrong = await UploadAsync(tenant, "api/SC/SCMTContent/GetImportData", new[] { title, note, head, new[] { "Safety", "Tea party", "单选", "PPE worn?", "是 否" } }, "contents-wrong.xlsx");
             Assert.Equal("行：1会议类型有误！", (string)wrong["ErrorMessage"]);
 
             // the second row continues the content named above it; options split on the separators
