@@ -91,5 +91,10 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// 电话
         /// </summary>
         public string PHONE { get; set; }
+
+        /// <summary>
+        /// 用户类型
+        /// </summary>
+        public string TYPE { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -131,5 +132,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_NAME_ID
         /// </summary>
         public Guid? JOB_NAME_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
     }
 }

@@ -46,5 +46,20 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// </summary>
         [NotMapped]
         public int OpType { get; set; }
+
+        /// <summary>
+        /// 标题
+        /// </summary>
+        public string TITLE { get; set; }
+
+        /// <summary>
+        /// 发起人
+        /// </summary>
+        public Guid? USER_ID { get; set; }
+
+        /// <summary>
+        /// Nav_User
+        /// </summary>
+        public T_FM_USER Nav_User { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -106,5 +107,10 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_LOCATION
         /// </summary>
         public string JOB_LOCATION { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
     }
 }

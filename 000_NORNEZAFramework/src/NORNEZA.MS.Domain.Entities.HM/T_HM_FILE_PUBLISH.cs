@@ -115,5 +115,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// Nav_User
         /// </summary>
         public T_FM_USER Nav_User { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string NAME { get; set; }
     }
 }

@@ -45,5 +45,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [NotMapped]
         public string PUBLISH { get; set; }
+
+        /// <summary>
+        /// 通知名称
+        /// </summary>
+        public string NOTICE_NAME { get; set; }
     }
 }

@@ -79,7 +79,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOShiftStatusEnum), t.SHIFT_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(T_ChangeShiftRecordStatus), t.SHIFT_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -92,7 +92,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOChangeShiftStatusEnum), t.SHIFT_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(T_ChangeShiftRecordStatus), t.SHIFT_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -105,7 +105,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.Nav_User.ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.Nav_User.ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.TA_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(TeamActivityStatus), t.TA_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -130,7 +130,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(TeamActivityStatus), t.FORM_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -143,7 +143,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(TeamActivityStatus), t.FORM_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -182,7 +182,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(TeamActivityStatus), t.FORM_STATUS);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -195,7 +195,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(FOTeamActivityState), t.FORM_STATUS); ;
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(TeamActivityStatus), t.FORM_STATUS); ;
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -208,7 +208,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(HMAuditStatusEnmu), t.STATUSPLAN);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(ApproveStatusEnum), t.STATUSPLAN);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
@@ -221,7 +221,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     unFinishInfo.CREATE_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.NAME;
                     unFinishInfo.DEPARTMENT_NAME = userInfo.FirstOrDefault(m => m.ID == t.CREATER_ID)?.Nav_Department?.NAME;
                     unFinishInfo.CREATE_TIME = t.CREATE_TIME;
-                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(HMAuditStatusEnmu), t.STATUCHECK);
+                    unFinishInfo.STATUS_NAME = Enum.GetName(typeof(ApproveStatusEnum), t.STATUCHECK);
                     dic.formAnalysis.Add(unFinishInfo);
                 });
 
