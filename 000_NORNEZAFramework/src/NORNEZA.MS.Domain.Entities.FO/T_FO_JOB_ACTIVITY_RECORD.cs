@@ -137,5 +137,11 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// Nav_OperationStep
         /// </summary>
         public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+
+        /// <summary>
+        /// Nav_JobName
+        /// </summary>
+        public T_FO_CRUCIAL_LICENSE_JOB Nav_JobName { get; set; }
     }
 }
