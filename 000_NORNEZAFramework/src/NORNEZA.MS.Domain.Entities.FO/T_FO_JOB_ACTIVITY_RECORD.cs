@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -65,6 +64,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_CreateUser
         /// </summary>
+        [ForeignKey(nameof(CREATER_ID))]
         public T_FM_USER Nav_CreateUser { get; set; }
 
         /// <summary>
@@ -87,6 +87,11 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public NORNEZA.MS.Domain.Entities.HM.T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
 
         /// <summary>
         /// TECH_DISCLOSURE_ID
@@ -132,12 +137,6 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_NAME_ID
         /// </summary>
         public Guid? JOB_NAME_ID { get; set; }
-
-        /// <summary>
-        /// Nav_OperationStep
-        /// </summary>
-        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
-
 
         /// <summary>
         /// Nav_JobName

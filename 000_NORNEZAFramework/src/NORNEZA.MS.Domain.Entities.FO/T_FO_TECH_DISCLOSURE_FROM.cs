@@ -1,4 +1,3 @@
-using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
@@ -112,10 +111,5 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// JOB_LOCATION
         /// </summary>
         public string JOB_LOCATION { get; set; }
-
-        /// <summary>
-        /// Nav_OperationStep
-        /// </summary>
-        public T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
     }
 }
