@@ -738,5 +738,52 @@ namespace NORNEZA.Tests
             Assert.Equal(byTable.Count, byForm.Count(t => !((string)t["QUERY_NAME"]).StartsWith("Nav_Approve.")));
             Assert.Equal("请选择表单ID", (string)(await program.PostAsync(tenant, "api/PF/Query/GetQueryFieldsByQueryFormId", new { Parameter1 = "x" }))["ErrorMessage"]);
         }
+
+        [Fact]
+        public async Task MenuIconsAndAppPicturesArePagedByTheirEnum()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            // without its enum row the page fails
+            Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Menu/OrderPagedIcon", new { Limit = 10 }))["IsSuccessful"]);
+            Guid icons = Guid.NewGuid(), pictures = Guid.NewGuid();
+            Seed(tenant, new T_FM_ENUM { ID = icons, CODE = "MENUICON" }, new T_FM_ENUM { ID = pictures, CODE = "APPPIC" },
+                new NORNEZA.BaseData.Domain.Entities.BD.T_BD_PICTURE { ID = Guid.NewGuid(), NAME = "home", ENUM_ID = icons },
+                new NORNEZA.BaseData.Domain.Entities.BD.T_BD_PICTURE { ID = Guid.NewGuid(), NAME = "user", ENUM_ID = icons },
+                new NORNEZA.BaseData.Domain.Entities.BD.T_BD_PICTURE { ID = Guid.NewGuid(), NAME = "banner", ENUM_ID = pictures });
+            var iconPage = await Ok(tenant, "api/PF/Menu/OrderPagedIcon", new { Limit = 10, Sort = "NAME" });
+            Assert.Equal(new[] { "home", "user" }, ((JArray)iconPage["Data"]).Select(t => (string)t["NAME"]));
+            var picturePage = await Ok(tenant, "api/PF/Menu/AppMenuPic", new { Limit = 10 });
+            Assert.Equal(new[] { "banner" }, ((JArray)picturePage["Data"]).Select(t => (string)t["NAME"]));
+        }
+
+        [Fact]
+        public async Task LastVersionUrlIsTheFileOfTheVersionForAllInTenant01()
+        {
+            var tenant = program.RegisterTenant("01");
+            Assert.True((bool)(await program.PostAsync(tenant, "api/PF/DbMigration/Migrate", new { }))["IsSuccessful"]);
+            Guid all = Guid.NewGuid(), some = Guid.NewGuid(), allImage = Guid.NewGuid(), someImage = Guid.NewGuid(), allFile = Guid.NewGuid(), someFile = Guid.NewGuid();
+            Seed(tenant, new T_PF_FILE { ID = allFile, FILE_PATH = "app/all.apk" }, new T_PF_FILE { ID = someFile, FILE_PATH = "app/some.apk" },
+                new T_PF_IMG_FILE { ID = allImage, FILE_ID = allFile }, new T_PF_IMG_FILE { ID = someImage, FILE_ID = someFile },
+                new NORNEZA.BaseData.Domain.Entities.T4.T_PF_APP_VERSION { ID = all, UPGRADE = (int)NORNEZA.BaseData.Domain.Enums.APPUpgradeType.UALL }, new NORNEZA.BaseData.Domain.Entities.T4.T_PF_APP_VERSION { ID = some, UPGRADE = 1 },
+                new NORNEZA.BaseData.Domain.Entities.T4.T_PF_APP_VERSION_FILE { ID = Guid.NewGuid(), APP_VERSION_ID = some, IMG_FILE_ID = someImage },
+                new NORNEZA.BaseData.Domain.Entities.T4.T_PF_APP_VERSION_FILE { ID = Guid.NewGuid(), APP_VERSION_ID = all, IMG_FILE_ID = allImage });
+            // read from tenant 01 whatever tenant asks
+            var other = program.RegisterTenant();
+            Assert.Equal("app/all.apk", (string)(await program.GetAsync(other, "api/PF/AppVersionInfo/LastVersionUrl"))["Data"]);
+        }
+
+        [Fact]
+        public async Task SmallJobsRedisTestImportUpdateTestAndLabelList()
+        {
+            var tenant = program.RegisterTenant();
+            Assert.Equal("stored", (string)(await Ok(tenant, "api/PF/CodeRule/RedisTest", new { Keyword = "stored" }))["Data"]);
+            // the upload is only kept in the temp folder
+            var name = Guid.NewGuid().ToString("N") + ".xlsx";
+            var request = program.Request(HttpMethod.Post, tenant, "api/PF/Import/ImportUpdateTest");
+            request.Content = new MultipartFormDataContent { { new StringContent(Org), "OrgId" }, { new ByteArrayContent(new byte[] { 1, 2 }), "file", name } };
+            Assert.True((bool)JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync())["Data"]);
+            Assert.Single(Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "tempImportFiles"), "*_" + name));
+            Assert.Empty((JArray)(await program.GetAsync(tenant, "api/PF/Label/List?language=zh-cn"))["Data"]);
+        }
     }
 }

@@ -77,9 +77,9 @@ namespace NORNEZA.Tests
         /// <summary>
         /// A new tenant: its connection kept AES-encrypted in Redis under TenantConnKey + code.
         /// </summary>
-        public string RegisterTenant()
+        public string RegisterTenant(string code = null)
         {
-            var code = "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            code ??= "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
             redis.Set(TenantConnKey + code, EncryptHelper.AesEncrypt(TenantConn(code), ConnDataKey), 600);
             return code;
         }
