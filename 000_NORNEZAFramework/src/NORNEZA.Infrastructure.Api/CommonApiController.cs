@@ -697,17 +697,7 @@ namespace NORNEZA.Infrastructure.Api
         /// 由 entities 建树：isRoot 为真的是根，parent 给出上级 ID
         /// </summary>
         protected IEnumerable<TreeNode<TEntity>> GetEntityTrees<TEntity>(IEnumerable<TEntity> entities, Func<TEntity, bool> isRoot, Func<TEntity, Guid?> parent) where TEntity : MesEntityBase
-        {
-            var children = entities.Where(x => parent(x).HasValue).ToLookup(x => parent(x).Value);
-            TreeNode<TEntity> Node(TEntity entity, int level)
-            {
-                var node = new TreeNode<TEntity> { Node = entity, Level = level };
-                node.Children = children[entity.ID].Select(x => Node(x, level + 1)).ToList();
-                node.IsLeaf = !node.Children.Any();
-                return node;
-            }
-            return entities.Where(isRoot).Select(x => Node(x, 0)).ToList();
-        }
+            => NORNEZA.Infrastructure.EF.CommonService.ToTree(entities, isRoot, parent);
 
         /// <summary>
         /// 在请求的库上开事务执行 action 并保存；出错则回滚

@@ -156,7 +156,15 @@ namespace NORNEZA.Infrastructure.EF
         public static IEnumerable<TreeNode<T>> ToTree<T>(List<T> entities, bool rootSelectable = true) where T : TreeEntityBase<T>, new()
         {
             var ids = new HashSet<Guid>(entities.Select(t => t.ID));
-            var children = entities.Where(t => t.PARENT_ID.HasValue && ids.Contains(t.PARENT_ID.Value)).ToLookup(t => t.PARENT_ID.Value);
+            return ToTree(entities, t => !t.PARENT_ID.HasValue || !ids.Contains(t.PARENT_ID.Value), t => t.PARENT_ID, rootSelectable);
+        }
+
+        /// <summary>
+        /// 树：isRoot 为真的是根，parent 给出上级 ID，子节点按 entities 的顺序
+        /// </summary>
+        public static IEnumerable<TreeNode<T>> ToTree<T>(IEnumerable<T> entities, Func<T, bool> isRoot, Func<T, Guid?> parent, bool rootSelectable = true) where T : MesEntityBase
+        {
+            var children = entities.Where(t => parent(t).HasValue).ToLookup(t => parent(t).Value);
             TreeNode<T> Node(T entity, int level)
             {
                 var node = new TreeNode<T> { Node = entity, Level = level, Selectable = level > 0 || rootSelectable };
@@ -164,7 +172,7 @@ namespace NORNEZA.Infrastructure.EF
                 node.IsLeaf = !node.Children.Any();
                 return node;
             }
-            return entities.Where(t => !t.PARENT_ID.HasValue || !ids.Contains(t.PARENT_ID.Value)).Select(t => Node(t, 0)).ToList();
+            return entities.Where(isRoot).Select(t => Node(t, 0)).ToList();
         }
 
 
