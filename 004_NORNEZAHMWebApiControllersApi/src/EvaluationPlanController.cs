@@ -218,7 +218,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     var model=GetEntity<T_HM_EVALUATION_PLAN>(entity.ID.ToString());
                     if (model.GROUP_LEADER_ID == userId) model.GROUP_LEADER_OPINION = HMOpinionEnmu.Approved;
                     if (model.DEPUTY_GROUP_LEADER_ID == userId) model.DEPUTY_GROUP_LEADER_OPINION = HMOpinionEnmu.Approved;
-                    if (model.GROUP_LEADER_OPINION == HMOpinionEnmu.Approved&& model.GROUP_LEADER_OPINION == HMOpinionEnmu.Approved){
+                    if (model.GROUP_LEADER_OPINION == HMOpinionEnmu.Approved&& model.DEPUTY_GROUP_LEADER_OPINION == HMOpinionEnmu.Approved){
                         var detailUsers = GetEntities<T_HM_EVALUATION_DETAIL>(t => t.PLAN_ID == entity.ID, new BaseFilter(orgId));
                         foreach (var item in detailUsers)
                         {

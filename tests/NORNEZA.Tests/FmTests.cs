@@ -562,6 +562,12 @@ public class FmTests
         await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
         Assert.Equal("D,N,D", Shifts(d.Team1));
         Assert.Equal("N,D,N", Shifts(d.Team2));
+        // CYCLE 2 with a rest day on a switch day: rest days don't count, the teams still rotate
+        Sql(tenant, "UPDATE T_FM_DEPARTMENT_SCHEDULING SET IS_DELETED = 1");
+        Sql(tenant, $"UPDATE T_FM_HOLIDAY SET {new[] { "SUN", "MON", "TUES", "WED", "THUR", "FRI", "SAT" }[(int)today.AddDays(-2).DayOfWeek]} = 0");
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_CALENDAR_CONFIG SET CYCLE = 2, CURR_TIME = '{today.AddDays(-4):yyyy-MM-dd HH:mm:ss}'");
+        await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
+        Assert.Equal("D,D,N,N,D,D", Shifts(d.Team1));
     }
 
     [Fact]

@@ -467,6 +467,20 @@ namespace NORNEZA.Tests
             Assert.Contains(Notices(connection), n => n.title == "Tank cleaning关键作业/许可作业工作票" && n.user.Equals(Me, StringComparison.OrdinalIgnoreCase));
         }
 
+        [Fact]
+        public async Task PreOperationScheduleWithNoOneElseSavesTheJobItsToDoNames()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            AddUser(tenant, Me, "Me");
+            AddSerial(tenant, 509, "ZY-002");
+            var id = Guid.NewGuid().ToString();
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/FOPreOperSch/FullUpdate", new { ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", Nav_PreOperSchUser = new[] { new { USER_ID = Me } } }))["IsSuccessful"]);
+            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            var job = ((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Entities", new { }))["Data"]).Single();
+            var task = ((JArray)(await program.PostAsync(tenant, "api/FM/NotificationTask/Entities", new { }))["Data"]).Single();
+            Assert.Equal(("FO017", (string)job["ID"]), ((string)task["SOURCE_FORMCODE"], (string)task["SOURCE_DATA_ID"]));
+        }
+
         private void SetGuid(string tenant, string table, string id, string column, string value)
         {
             using var connection = new SqliteConnection(program.TenantConn(tenant));

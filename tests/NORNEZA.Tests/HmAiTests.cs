@@ -310,6 +310,12 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM043'", id.ToString()));
             Assert.Equal((int)FOPreMeetingStatusEnum.STATUS_9, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+
+            // the leader agreeing while the deputy still waits starts no approval
+            var other = Guid.NewGuid();
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", Plan(other, UserA)))["IsSuccessful"]);
+            Assert.True((bool)(await Post(tenant, api + "ChargeUserAgree", new { ID = other, CHECK_STATUS = 1 }, UserB))["IsSuccessful"]);
+            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0", other.ToString()));
         }
 
         [Fact]

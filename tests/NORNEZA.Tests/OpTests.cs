@@ -326,15 +326,15 @@ namespace NORNEZA.Tests
             var enabled = (JArray)Ok(await program.PostAsync(platform, "api/OP/TenantInfo/Entities", new { }))["Data"];
             Assert.Equal(code, (string)enabled.Single()["CODE"]);
 
-            // The code looks the domain up under this fixed name, whatever the caller sends.
-            var byDomain = new { Parameter10 = "any", Parameter11 = "0" };
-            Assert.StartsWith("020027", Failed(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", byDomain)));
-            Ok(await program.PostAsync(platform, "api/OP/TenantDomain/Update", new { DOMAIN_NAME = "203.0.113.10:6001", TENANT_ID = id }));
+            // An unregistered domain is refused; the caller's registered one is looked up.
+            Assert.StartsWith("020027", Failed(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", new { Parameter10 = "any", Parameter11 = "0" })));
+            var byDomain = new { Parameter10 = "t01.example:80", Parameter11 = "0" };
+            Ok(await program.PostAsync(platform, "api/OP/TenantDomain/Update", new { DOMAIN_NAME = byDomain.Parameter10, TENANT_ID = id }));
             var orgs = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", byDomain))["Data"];
             Assert.Equal(code, (string)orgs["Tenant"]);
             Assert.Equal(id, (string)((JArray)orgs["Data"]).Single()["Node"]["ID"]);
             // Parameter11 other than 0 reads the organizations of the caller's own database.
-            var own = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", new { Parameter10 = "any", Parameter11 = "1" }))["Data"];
+            var own = Ok(await program.PostAsync(platform, "api/OP/TenantInfo/GetOrgList", new { byDomain.Parameter10, Parameter11 = "1" }))["Data"];
             Assert.Equal(id, (string)((JArray)own["Data"]).Single()["Node"]["ID"]);
         }
     }

@@ -134,6 +134,7 @@ namespace NORNEZA.Tests
             var platform = await program.MigratedTenantAsync();
             var (version, root, a, b) = await VersionAsync(platform);
             var t = await TenantAsync(platform);
+            await TenantAsync(platform); // a tenant organization with no menus adds nothing
             // The tenant organization's menus in the platform database are merged under the root.
             Guid troot = Guid.NewGuid(), ta = Guid.NewGuid();
             Menus(program.TenantConn(platform), (troot, null, t.id, "Tenant root", "TR", false, 0), (ta, troot, t.id, "Tenant A", "TA", true, 0));

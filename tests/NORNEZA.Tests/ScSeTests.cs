@@ -186,6 +186,9 @@ namespace NORNEZA.Tests
             var links = db.Set<T_SC_DEPARTMENT_POST>().Where(t => t.POST_ID == post).Select(t => t.ID).ToList();
             Assert.Equal(2, links.Count);
             Assert.Equal(2, db.Set<T_SC_DEPARTMENT_POST>().Count(t => t.DEPT_ID != null && links.Contains(t.DEPT_ID.Value)));
+            // saved again with one department: the old links go
+            await Ok(tenant, "api/SC/Post/FullUpdate", new { ID = post, ORG_ID = Org, NAME = "Operator", Nav_Depts = new[] { Link(deps[0]) } });
+            Assert.Single(db.Set<T_SC_DEPARTMENT_POST>().AsNoTracking().Where(t => t.POST_ID == post && !t.IS_DELETED));
         }
     
 

@@ -243,8 +243,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 
                                         }
                                     }
+                                    num++;
                                 }
-                                num++;
                         }
 
 

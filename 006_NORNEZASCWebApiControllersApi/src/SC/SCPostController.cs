@@ -65,7 +65,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                     + DateTime.Now.Day.ToString().PadLeft(2, '0') + (new Random()).Next();
                 // Existing link ids are read before the commit, so they are the rows to delete
                 // before the new ones are inserted.
-                var deleteIds = GetEntities<T_SC_DEPARTMENT_POST>(t => t.DEPOST_ID == entity.ID, new BaseFilter(entity.ORG_ID)).Select(t => t.ID).ToList();
+                var deleteIds = GetEntities<T_SC_DEPARTMENT_POST>(t => t.POST_ID == entity.ID, new BaseFilter(entity.ORG_ID)).Select(t => t.ID).ToList();
                 if (deposts != null && deposts.Any())
                 {
                     deposts.ForEach(t =>

@@ -39,7 +39,6 @@ namespace NORNEZA.BD.WebApi.Controllers.Api
                     #region 根据企业域名获取企业信息
                     var tenantFilter = new BaseFilter();
                     tenantFilter.IgnoreOrgRule = true;
-                    filter.Parameter10 = "203.0.113.10:6001";
                     var tenantDomain = GetEntity<T_OP_TENANT_DOMAIN>(i => i.DOMAIN_NAME == filter.Parameter10, "Nav_Tenant.Nav_TenantDB");
                     if (tenantDomain == null) ThrowError("020027", filter.Parameter10);
                     if (tenantDomain.Nav_Tenant == null) ThrowError("020026");

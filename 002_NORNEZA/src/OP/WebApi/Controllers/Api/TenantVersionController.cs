@@ -207,6 +207,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 // 登录机构菜单与子机构菜单取并集
                 foreach (var org in organizations)
                 {
+                    if (!allChilds.ContainsKey(org.ID)) continue;
                     var Switchmenu = allChilds[org.ID];
                     var tree = TreeBuilder<T_PF_MENU>.ToGenericTree(Switchmenu, true);
                     // The login organisation's own tree is skipped so its menus are not listed

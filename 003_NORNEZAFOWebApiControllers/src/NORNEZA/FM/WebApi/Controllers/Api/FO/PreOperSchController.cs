@@ -163,6 +163,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FO
                     if (files != null && files.Any())
                         BantchSaveEntityNoCommit<T_FO_PRE_OPER_SCH_FILE>(files);
 
+                    if (job != null)
+                        UpdateEntityNoCommit(job);
                     if (notices != null && notices.Any())
                         BantchSaveEntityNoCommit(notices);
                 });
