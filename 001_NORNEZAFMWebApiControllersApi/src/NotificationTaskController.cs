@@ -52,14 +52,14 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
                     DataOrder dataOrderStatus = new DataOrder()
                     {
                         Field = "NOTICE_STATUS",
-                        Order = DbOrder.Asc,
+                        Order = DbOrder.ASC,
                     };
                     pageFilter.Orders.Add(dataOrderStatus);
                 }
                 DataOrder dataOrderTime = new DataOrder()
                 {
                     Field = "TASK_STARTDT",
-                    Order = DbOrder.Desc,
+                    Order = DbOrder.DESC,
                 };
                 pageFilter.Orders.Add(dataOrderTime);
                 BaseFilter baseFilter = new BaseFilter();
@@ -138,7 +138,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
                 result.Msg = realyCount;
 
                 BaseFilter baseFilter = new BaseFilter(filter.OrgId);
-                baseFilter.Order = DbOrder.Desc;
+                baseFilter.Order = DbOrder.DESC;
                 baseFilter.Sort = "CREATE_TIME";
                 string tenantNo = "00001";
                 if (this.HttpContext.Request.Headers.ContainsKey("Tenant")||this.HttpContext.Request.Headers.ContainsKey("tenant"))
@@ -253,7 +253,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
         {
             PagedActionResult<T_FM_NOTIFICATION_TASK> result = new PagedActionResult<T_FM_NOTIFICATION_TASK>();
             pageFilter.Sort = "TASK_STARTDT";
-            pageFilter.Order = DbOrder.Desc;
+            pageFilter.Order = DbOrder.DESC;
             Guid? userId = AppContext.CurrentSession.UserID;
             Guid? adminUserId = GetEntity<T_FM_USER>(t => t.CODE == "admin")?.ID;
 

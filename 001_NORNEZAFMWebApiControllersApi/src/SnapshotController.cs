@@ -42,7 +42,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
 
                 //填充属性
                 entity.ORG_ID = CurrentOrgId;
-                entity.STATUS = PFStandardStatus.Processing;
+                entity.STATUS = PFStandardStatus.Going;
                 if (files!=null && files.Any())
                 {
                     files.ForEach(t => {
@@ -80,7 +80,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
             return SafeExecute(() =>
             {
                 var snapshot = GetEntity<T_FM_SNAPSHOT>(entity.ID);
-                if (snapshot != null) snapshot.STATUS= PFStandardStatus.Confirmed;
+                if (snapshot != null) snapshot.STATUS= PFStandardStatus.Complete;
 
                 //处理站内消息待办
                 T_FM_NOTIFICATION_TASK task = null;

@@ -145,7 +145,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                             t.CRUCIAL_LICENSE_JOB_ID = entity.ID;
                             // The applicant counts as already confirmed, so no confirmation task
                             // is raised for them.
-                            if (t.USER_ID == loginUserId) t.DEAL_STATUS = FOUserShiftStatusEnum.已处理;//如果是申请人自动处理
+                            if (t.USER_ID == loginUserId) t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;//如果是申请人自动处理
                             t.Nav_User = null;
                             t.Nav_Train = null;
                             // Each worker needs either a training record or a job document.

@@ -484,7 +484,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             if (persons.Any())
                 persons.ForEach(t =>
                 {
-                    t.DEAL_STATUS = FOUserShiftStatusEnum.WORK;
+                    t.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                     t.Nav_Train = null;
                 });
             var notice = NotificationTaskService.InsertUserNoticeTaskModel("关键许可工作票已被驳回", entity.ID, entity.ORG_ID, entity.APPLY_USER_ID.Value, entity.Nav_ApplyUser.NAME, DateTime.Now, DateTime.Now.AddHours(24), 0, "FO017");

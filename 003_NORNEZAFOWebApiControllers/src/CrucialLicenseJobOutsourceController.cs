@@ -184,7 +184,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         {
                             t.ORG_ID = entity.ORG_ID;
                             t.CRUCIAL_LICENSE_JOB_ID = entity.ID;
-                            t.DEAL_STATUS = FOUserShiftStatusEnum.Confirm;
+                            t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                             if (string.IsNullOrEmpty(t.CERTIFICATE_CODE) && string.IsNullOrEmpty(t.CERTIFICATE_NAME))
                             {
                                 throw new Exception("人员证件不能为空！");

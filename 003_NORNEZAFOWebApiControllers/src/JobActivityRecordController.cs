@@ -348,7 +348,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                     person.USER_ID = t.USER_ID.Value;
                                     person.NOTIFY_ID = notify.ID;
                                     person.ORG_ID = notify.ORG_ID;
-                                    person.IS_LEAVE = SETrainYesNoEnum.NO;
+                                    person.IS_LEAVE = SETrainYesNoEnum.No;
                                     persons.Add(person);
                                 });
                             }

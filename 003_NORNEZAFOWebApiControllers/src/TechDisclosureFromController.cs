@@ -170,10 +170,10 @@ namespace NORNEZA.FO.WebApi.Controllers
                             if (t.USER_ID == loginUserId)
                             {
                                 
-                                t.DEAL_STATUS = FOUserShiftStatusEnum.已签字;
+                                t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                             }
                             if (t.RELATED_USER_ID != null) {
-                                t.DEAL_STATUS = FOUserShiftStatusEnum.已签字;
+                                t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                             }
                             if (t.USER_ID != null)
                             {
@@ -315,7 +315,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                             t.RELATED_USER_ID = null;
                             if (t.USER_ID == loginUserId) { 
                                 
-                                t.DEAL_STATUS = FOUserShiftStatusEnum.已签字;
+                                t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                             }
                         });
 
@@ -555,7 +555,7 @@ namespace NORNEZA.FO.WebApi.Controllers
 
                 T_FO_TECH_DISCLOSURE_PERSON user = GetEntity<T_FO_TECH_DISCLOSURE_PERSON>(t => t.TECH_DISCLOSURE_FROM_ID == tech.ID
                 && t.USER_ID==loginUser, new BaseFilter(loginUserId));
-                user.DEAL_STATUS = FOUserShiftStatusEnum.已签字;
+                user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
 
                 List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
                 //创建作业活动记录
@@ -565,7 +565,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 List<T_FO_JOB_ACTIVITY_FLOW> flowList = new List<T_FO_JOB_ACTIVITY_FLOW>();//风险防范措施
                 List<T_FO_JOB_ACTIVITY_MEASURE> measureList = new List<T_FO_JOB_ACTIVITY_MEASURE>();
 
-                var unsignedCount = GetCount<T_FO_TECH_DISCLOSURE_PERSON>(t => t.TECH_DISCLOSURE_FROM_ID == tech.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未签字 && t.USER_ID != null, new BaseFilter(loginUserId));
+                var unsignedCount = GetCount<T_FO_TECH_DISCLOSURE_PERSON>(t => t.TECH_DISCLOSURE_FROM_ID == tech.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成 && t.USER_ID != null, new BaseFilter(loginUserId));
                 var records = GetEntity<T_FO_JOB_ACTIVITY_RECORD>(t => t.TECH_DISCLOSURE_ID == tech.ID);
                 if (unsignedCount == 0 || unsignedCount == 1) //最后一人点击自动生成标准作业活动记录单
                 {

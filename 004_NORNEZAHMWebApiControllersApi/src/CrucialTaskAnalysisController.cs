@@ -85,7 +85,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     , "Nav_Details", "Nav_Details.Nav_Area", "Nav_Details.Nav_OperationStep", "Nav_Details.Nav_Files", "Nav_Details.Nav_Files.Nav_ImgFile", "Nav_Details.Nav_Files.Nav_ImgFile.Nav_File");
                 if (entity != null && entity.Nav_CrucialAnalysisPerson.Any())
                 {
-                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.Reject)
+                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.已驳回)
                     {
                         entity.CONTEXT = ApproveCallBackService.RejectContent(entity.ID);
                     }
@@ -116,7 +116,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 entity.Nav_CrucialAnalysisPerson = null;
                 entity.Nav_ApproveDetails = null;
                 entity.COMPLETE_DATE = null;
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Save;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.草稿;
 
                 if (entity.Nav_User != null && entity.Nav_User.Nav_Department != null)
                     entity.DEPARTMENT_ID = entity.Nav_User.Nav_Department.ID;
@@ -183,7 +183,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         t.CRUCIAL_TASK_ANALYSIS_ID = entity.ID;
                         if (t.USER_ID == loginUserId)
                         {
-                            t.DEAL_STATUS = FOUserShiftStatusEnum.Dealed;
+                            t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                         }
                         t.Nav_User = null;
                     });
@@ -199,7 +199,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     //是否提交发起流程
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                     {
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.Process;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitProcess;
                         var userids = new List<Guid>();
                         var userTemp = users.FirstOrDefault(t => t.IS_FIRST && t.USER_ID != loginUserId);
                         if (userTemp != null)
@@ -219,7 +219,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             userids = users.Where(t => t.USER_ID != null && t.USER_ID != loginUserId).Select(m => m.USER_ID.Value).ToList();
                             if (userids.Any())
                             {
-                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Approve;
+                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                                 var userNames = new List<string>();
                                 foreach (var user in userids)
                                 {
@@ -274,7 +274,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         List<Guid> userIds = users.Where(t => !t.IS_DELETED && t.USER_ID != loginUserId).Select(t => t.USER_ID.Value).Distinct().ToList();
                         if (userIds != null && userIds.Any())
                         {
-                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.Approve;
+                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                             var userNames = new List<string>();
                             var lisUsers = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && userIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
                             foreach (var u in userIds)
@@ -422,7 +422,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
                 if (entity.Nav_CrucialAnalysisPerson != null && entity.Nav_CrucialAnalysisPerson.Any())
                 {
-                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.Process;
+                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitProcess;
                     List<Guid> userIds = new List<Guid>();
                     userIds.Add(entity.Nav_CrucialAnalysisPerson.FirstOrDefault().USER_ID.Value);
 
@@ -459,10 +459,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var crucial = GetEntity<T_HM_CRUCIAL_TASK_ANALYSIS>(entity.ID, "Nav_CrucialAnalysisPerson");
                 var userId = AppContext.CurrentSession.UserID;
                 var user = GetEntity<T_HM_CRUCIAL_ANALYSIS_PERSON>(t => t.CRUCIAL_TASK_ANALYSIS_ID == crucial.ID && t.USER_ID == userId, new BaseFilter(crucial.ORG_ID.Value));
-                user.DEAL_STATUS = FOUserShiftStatusEnum.Dealed;
+                user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 entity.COMPLETE_DATE = null;
                 T_FM_NOTIFICATION_TASK task = null;
-                int dealCount = GetCount<T_HM_CRUCIAL_ANALYSIS_PERSON>(t => t.CRUCIAL_TASK_ANALYSIS_ID == crucial.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.Dealing, new BaseFilter(crucial.ORG_ID.Value));
+                int dealCount = GetCount<T_HM_CRUCIAL_ANALYSIS_PERSON>(t => t.CRUCIAL_TASK_ANALYSIS_ID == crucial.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成, new BaseFilter(crucial.ORG_ID.Value));
                 //最后一个处理的需要流程走向
                 if (dealCount == 0 || dealCount == 1)
                 {
@@ -590,7 +590,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     {
                         pagedResult.Data.ForEach(t =>
                         {
-                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.Save)
+                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.草稿)
                             {
                                 t.PUBLISH = "true";
                             }
@@ -649,7 +649,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 }
                 //按需要来处理数据【业务代码数据处理】
                 var entity = GetEntity<T_HM_CRUCIAL_TASK_ANALYSIS>(model.DATA_ID, "Nav_CreateUser", "Nav_CrucialAnalysisPerson.Nav_User");
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Reject;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已驳回;
                 T_FM_NOTIFICATION_TASK notice = new T_FM_NOTIFICATION_TASK();
                 if (entity.Nav_CrucialAnalysisPerson.Any())
                 {

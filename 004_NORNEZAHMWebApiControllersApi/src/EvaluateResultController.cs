@@ -192,7 +192,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     var userID = AppContext.CurrentSession.OrgId;
 
                     entity.APPROVECODE = (DateTime.Now.ToString("yyyyMMddHHmmss"));
-                    entity.STATUS = FOPreMeetingStatusEnum.APPROVEDING;
+                    entity.STATUS = FOPreMeetingStatusEnum.审批中;
                     var taskID = entity.TaskID;
                     finishNotice = NotificationTaskService.FOGetTaskFinishModel(entity.TaskID, entity.ID, "HM121_SHOWPRINT");
 

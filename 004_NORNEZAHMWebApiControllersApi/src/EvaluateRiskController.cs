@@ -146,10 +146,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     riskModel.NAME = itemArea.NAME;
                     // Each of these counts scans the whole risks list, so the cost grows with the
                     // number of areas times the number of assessments.
-                    riskModel.LEVEL1 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.EvaluateLevel1);
-                    riskModel.LEVEL2 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.EvaluateLevel2);
-                    riskModel.LEVEL3 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.EvaluateLevel3);
-                    riskModel.LEVEL4 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.EvaluateLevel4);
+                    riskModel.LEVEL1 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
+                    riskModel.LEVEL2 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
+                    riskModel.LEVEL3 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
+                    riskModel.LEVEL4 = risks.Count(t => t.AREA_ID == itemArea.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
 
                     if (riskModel.LEVEL1 > 0)
                     {
@@ -461,19 +461,19 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     if (dtSource.Rows[i][11].ToString().Trim() == "重大风险")
                     {
-                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.EvaluateLevel1;
+                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.Major;
                     }
                     if (dtSource.Rows[i][11].ToString().Trim() == "较大风险")
                     {
-                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.EvaluateLevel2;
+                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.Large;
                     }
                     if (dtSource.Rows[i][11].ToString().Trim() == "一般风险")
                     {
-                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.EvaluateLevel3;
+                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.General;
                     }
                     if (dtSource.Rows[i][11].ToString().Trim() == "低风险")
                     {
-                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.EvaluateLevel4;
+                        templ.EVALUATE_LEVEL = EvaluateLevelEnum.Lower;
                     }
                 }
 
@@ -600,19 +600,19 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     if (dtSource.Rows[i][17].ToString().Trim() == "公司级")
                     {
-                        templ.LEVEL = FMDepartmentType.Company;
+                        templ.LEVEL = FMDepartmentType.公司;
                     }
                     if (dtSource.Rows[i][17].ToString().Trim() == "部门级")
                     {
-                        templ.LEVEL = FMDepartmentType.Department;
+                        templ.LEVEL = FMDepartmentType.部门;
                     }
                     if (dtSource.Rows[i][17].ToString().Trim() == "车间级")
                     {
-                        templ.LEVEL = FMDepartmentType.Workshop;
+                        templ.LEVEL = FMDepartmentType.车间;
                     }
                     if (dtSource.Rows[i][17].ToString().Trim() == "班组级")
                     {
-                        templ.LEVEL = FMDepartmentType.Team;
+                        templ.LEVEL = FMDepartmentType.班组;
                     }
                 }
 

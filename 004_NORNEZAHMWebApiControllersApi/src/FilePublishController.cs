@@ -221,7 +221,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 }
 
                 entity.PUBLISH_DATE = DateTime.Now;
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.NotPublished;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.草稿;
 
                 if (entity.Nav_CreateUser != null && entity.Nav_CreateUser.Nav_Department != null)
                     entity.DEPARTMENT_ID = entity.Nav_CreateUser.Nav_Department.ID;
@@ -248,7 +248,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                     {
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.Published;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.已发布;
 
                         var allUsers = GetDepartmentUsers(entity);
 
@@ -319,7 +319,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 // 任务消息
                 var notices = new List<T_FM_NOTIFICATION_TASK>();
 
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Published;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已发布;
 
                 if (entity.Nav_Area != null && entity.Nav_Area.Any())
                 {
@@ -369,28 +369,28 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     var loginUserId = AppContext.CurrentSession.UserID;
 
-                    var task = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID.ToString() == filter.Keyword && i.USER_ID == loginUserId && i.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending);
+                    var task = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID.ToString() == filter.Keyword && i.USER_ID == loginUserId && i.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理);
 
                     if (task!=null)
                     {
                         task.SOURCE_FORMCODE = "HM123_SHOWPRINT";
                         if (DateTime.Now > task.TASK_ENDDT)
-                            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+                            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成超时;
                         else
-                            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.HaveInHand;
+                            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
 
                         task.TASK_DT = DateTime.Now;
                     }
 
 
-                    var taskAnathor = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID.ToString() == filter.Keyword && i.USER_ID != loginUserId && i.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending);
+                    var taskAnathor = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID.ToString() == filter.Keyword && i.USER_ID != loginUserId && i.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理);
                     T_HM_FILE_PUBLISH file = null;
                     //判断当前的发布是否已经阅读完毕
                     if (taskAnathor == null)
                     {
                         file = GetEntity<T_HM_FILE_PUBLISH>(t => t.ID.ToString() == filter.Keyword);
                         if (file != null)
-                            file.IS_PUBLISH = FOPreMeetingStatusEnum.ReadComplete;
+                            file.IS_PUBLISH = FOPreMeetingStatusEnum.Finish;
                     }
 
                     // 提交信息
@@ -425,7 +425,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 //所有发布部门
                 var departmentIds = entity.Nav_Area.Where(t => t.DEPARTMENT_ID != null).Select(x => x.DEPARTMENT_ID.Value).Distinct().ToList();
                 var departments = GetEntities<T_FM_DEPARTMENT>(t => departmentIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
-                var treamdepart = departments.Where(x => x.DEPARTMENT_TYPE == (int)FMDepartmentType.Team).ToList();
+                var treamdepart = departments.Where(x => x.DEPARTMENT_TYPE == (int)FMDepartmentType.班组).ToList();
 
                 if (treamdepart != null && treamdepart.Any())
                 {

@@ -43,16 +43,16 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 T_FM_NOTIFICATION_TASK? finishNotice = null;
                 if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                 {
-                    entity.STATUS = FOPreMeetingStatusEnum.Process;
+                    entity.STATUS = FOPreMeetingStatusEnum.WaitProcess;
                     var sendVals = new List<string> { };
                     var users_ids = new List<Guid>();
                     var users_names = new List<string>();
                     var taskIds = new List<Guid>();
-                    var usersWait = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
+                    var usersWait = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                     if (usersWait.Count() > 0)
                     {
                         var fmusers = GetEntities<T_FM_USER>(null, new BaseFilter(entity.ORG_ID));
-                        var waitUserIds = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo).Select(t => t.USER_ID).Distinct();
+                        var waitUserIds = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成).Select(t => t.USER_ID).Distinct();
                         foreach (var user in waitUserIds)
                         {
                             var fmuser = fmusers.Where(t => t.ID == user).FirstOrDefault();
@@ -107,7 +107,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             {
 
                 var record = GetEntity<T_HM_HAZARD_RECORD>(entity.ID.ToString());
-                if (record.STATUS != FOPreMeetingStatusEnum.Process)
+                if (record.STATUS != FOPreMeetingStatusEnum.WaitProcess)
                     return false;
 
                 var sessionOrgId = AppContext.CurrentSession.OrgId;
@@ -139,11 +139,11 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var currUsers = users.Where(t => t.USER_ID == userId);
                 foreach (var user in currUsers)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.Done;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                     user.MODIFY_TIME = DateTime.Now;
                 }
 
-                var remainUserCount = users.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
+                var remainUserCount = users.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                 if (remainUserCount == 0)
                 {
                     entity = GetEntity<T_HM_HAZARD_RECORD>(entity.ID.ToString());
@@ -199,9 +199,9 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var recordUsers = GetEntities<T_HM_HAZARD_RECORD_USER>(t => t.RECORD_ID == entity.DATA_ID&&t.USER_ID!=record.NOTE_TAKER_ID, new BaseFilter(record.ORG_ID));
                 foreach (var user in recordUsers)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.UnDo;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                 }
-                record.STATUS = FOPreMeetingStatusEnum.Reject;
+                record.STATUS = FOPreMeetingStatusEnum.已驳回;
                 T_FM_NOTIFICATION_TASK sendNotice = NotificationTaskService.InsertUserNoticeTaskModel("职业危害辨识记录-驳回", entity.DATA_ID, record.ORG_ID, record.NOTE_TAKER_ID.Value, record.Nav_NoteTaker.NAME, DateTime.Now, DateTime.Parse(DateTime.Now.AddDays(1).ToShortDateString() + " 23:59:59"), 0, OpenPageConstant.HM100RESULTEPAGE);
                 UnifiedCommit(() =>
                 {

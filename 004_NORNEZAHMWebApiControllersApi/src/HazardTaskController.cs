@@ -108,13 +108,13 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                 #region 审批流程模块
 
-                entity.STATUS = FOPreMeetingStatusEnum.Edited;//任务状态为草稿
+                entity.STATUS = FOPreMeetingStatusEnum.草稿;//任务状态为草稿
                 entity.APPROVECODE = null;//审批编码
                 var addPor = false;//是否新增审批数据
                 T_FM_NOTIFICATION_TASK task = null;
                 if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                 {
-                    entity.STATUS = FOPreMeetingStatusEnum.AuditProcess;//选中【保存并提交】，任务状态为审批中
+                    entity.STATUS = FOPreMeetingStatusEnum.审批中;//选中【保存并提交】，任务状态为审批中
                     addPor = true;
                     entity.APPROVECODE = DateTime.Now.ToString("yyyyMMddHHmmss");
                     if (entity.TaskID != Guid.Empty)
@@ -165,7 +165,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var isNot = false;
                 foreach (var item in model.Nav_Detail)
                 {
-                    var count = item.Nav_Users.Count(t => t.USER_ID == loginUserId&& t.DEAL_STATUS==FOUserShiftStatusEnum.UnDo);
+                    var count = item.Nav_Users.Count(t => t.USER_ID == loginUserId&& t.DEAL_STATUS==FOUserShiftStatusEnum.未完成);
                     if (count>0)
                     {
                         isNot = true;
@@ -193,13 +193,13 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var currDetail = riskDetails.Where(t => t.RECORD_USER_ID == userID);
                 foreach (var user in currUser)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.Done;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 }
                 foreach (var detail in currDetail)
                 {
-                    detail.DEAL_STATUS = FOUserShiftStatusEnum.Done;
+                    detail.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 }
-                var dealedCount = currDetail.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
+                var dealedCount = currDetail.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                 T_HM_HAZARD_TASK entity = null;
                 List<T_HM_HAZARD_RECORD> hazardRecords = new List<T_HM_HAZARD_RECORD>();
                 List<T_HM_HAZARD_RECORD_USER> allUsers = new List<T_HM_HAZARD_RECORD_USER>();
@@ -224,8 +224,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     record.CODE = CodeRuleService.NewGenSerial(new SystemCodeFilter { CodeType = 510, Count = 1, OrgId = orgId });
                     record.INITIATING_DEPARTMENT = entity.INITIATING_DEPARTMENT;
                     record.NOTE_TAKER_ID = userID;
-                    record.STATUS = FOPreMeetingStatusEnum.Edited;
-                    record.LEVEL = FMDepartmentType.One;
+                    record.STATUS = FOPreMeetingStatusEnum.草稿;
+                    record.LEVEL = FMDepartmentType.公司;
                     record.START_TIME = entity.START_TIME;
                     record.END_TIME = entity.END_TIME;
                     record.ORG_ID = orgId;
@@ -259,7 +259,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                         AREA_ID = detail.AREA_ID,
                                         IDENTIFYING_ID = evaluate.IDENTIFYING_ID,
                                         ORG_ID = orgId,
-                                        MODIFY_TYPE = HMModifyEnum.Normal,
+                                        MODIFY_TYPE = HMModifyEnum.UnModify,
                                         EXPOSURE_LIMIT_VALUE = evaluate.EXPOSURE_LIMIT_VALUE,
                                         EXPOSURE_NUMBER = evaluate.EXPOSURE_NUMBER,
                                         EXPOSURE_TIME = evaluate.EXPOSURE_TIME,
@@ -279,11 +279,11 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                 allUser.ORG_ID = detail.ORG_ID;
                                 if (areaUser.USER_ID != userID)
                                 {
-                                    allUser.DEAL_STATUS = FOUserShiftStatusEnum.UnDo;
+                                    allUser.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                                 }
                                 else
                                 {
-                                    allUser.DEAL_STATUS = FOUserShiftStatusEnum.Done;
+                                    allUser.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                                 }
                                 allUsers.Add(allUser);
                             }
@@ -303,7 +303,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             allFiles.Add(classFile);
                         }
                     }
-                    var dealedUsers = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnDo);
+                    var dealedUsers = users.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                     if (!dealedUsers.Any())
                     {
                         entity.STATUS = FOPreMeetingStatusEnum.Finish;
@@ -408,7 +408,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var appro = ApproveCallBackService.GetApproject(entity, ref approve, ref detail, ref task, ref Msg);
                 if (!appro)
                     throw new Exception("驳回失败！");
-                record.STATUS = FOPreMeetingStatusEnum.Rejected;
+                record.STATUS = FOPreMeetingStatusEnum.已驳回;
                 var sendNotice = NotificationTaskService.InsertUserNoticeTaskModel("职业危害辨识任务-驳回", entity.DATA_ID, record.ORG_ID, record.LIABLE_USER_ID.Value, record.Nav_LiableUser.NAME, DateTime.Now, DateTime.Now.AddDays(7), 0, "HM102");
 
                 UnifiedCommit(() =>

@@ -153,7 +153,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 //初始化空值
                 entity.COMPLETE_DATE = null;
 
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.UnPreExecute;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.草稿;
 
                 entity.Nav_CreateUser = null;
 
@@ -238,7 +238,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         t.ORG_ID = entity.ORG_ID;
                         t.JOBTASK_IDENTIFY_ID = entity.ID;
                         if (t.USER_ID == loginUserId)
-                            t.DEAL_STATUS = FOUserShiftStatusEnum.Approved;
+                            t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
 
                         t.Nav_User = null;
                     });
@@ -254,7 +254,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                     {
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.Publish;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.已发布;
 
                             var add = new List<Guid>();
 
@@ -288,7 +288,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                 }
                                 else
                                 {
-                                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.Approved;
+                                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
 
                                     SystemCodeFilter SysFiter = new SystemCodeFilter();
                                     SysFiter.CodeType = 1;
@@ -345,7 +345,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotifyAnother"))
                     {
                         var userIds = (from t in identityUsers where t.USER_ID != loginUserId select t.USER_ID.Value).Distinct().ToList();
-                        identityUsers.Where(i => i.USER_ID == loginUserId).ForEach(i => i.DEAL_STATUS = FOUserShiftStatusEnum.Approved);
+                        identityUsers.Where(i => i.USER_ID == loginUserId).ForEach(i => i.DEAL_STATUS = FOUserShiftStatusEnum.已完成);
 
                         if (userIds != null && userIds.Any())
                         {
@@ -368,7 +368,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         }
                         else
                         {
-                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.Approved;
+                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
                             SystemCodeFilter SysFiter = new SystemCodeFilter();
                             SysFiter.CodeType = 1;
                             SysFiter.Count = 1;
@@ -455,7 +455,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var identity = GetEntity<T_HM_JOBTASK_IDENTIFY>(entity.ID, "Nav_IdentifyUser");
                 var userId = AppContext.CurrentSession.UserID;
                 var user = GetEntity<T_HM_JOBTASK_IDENTIFY_USER>(t => t.JOBTASK_IDENTIFY_ID == identity.ID && t.USER_ID == userId, new BaseFilter(identity.ORG_ID));
-                user.DEAL_STATUS = FOUserShiftStatusEnum.Approved;
+                user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
 
                 identity.COMPLETE_DATE = null;
 
@@ -465,7 +465,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                 if (identityUsers == 0 || identityUsers == 1)
                 {
-                    identity.IS_PUBLISH = FOPreMeetingStatusEnum.Approved;
+                    identity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
 
                     SystemCodeFilter SysFiter = new SystemCodeFilter();
                     SysFiter.CodeType = 1;
@@ -568,7 +568,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                     if (userId == loginUserId)
                     {
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.Approved;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
 
                         SystemCodeFilter SysFiter = new SystemCodeFilter();
                         SysFiter.CodeType = 1;
@@ -726,7 +726,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     entity.Nav_IdentifyUser = user?.OrderBy(t => t.MODIFY_TIME).ThenByDescending(m => m.DEAL_STATUS).ToList();
 
 
-                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.Nopass)
+                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.已驳回)
                     {
                         entity.CONTEXT = ApproveCallBackService.RejectContent(entity.ID);
                     }
@@ -786,7 +786,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     {
                         result.Data.ForEach(t =>
                         {
-                            if (t.Nav_CreateUser?.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.UnPreExecute)
+                            if (t.Nav_CreateUser?.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.草稿)
                             {
                                 t.PUBLISH = "true";
                             }
@@ -837,7 +837,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                 var entity = GetEntity<T_HM_JOBTASK_IDENTIFY>(model.DATA_ID, "Nav_IdentifyUser.Nav_User", "Nav_CreateUser");
 
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Nopass;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已驳回;
 
                 T_FM_NOTIFICATION_TASK notice = new T_FM_NOTIFICATION_TASK();
 

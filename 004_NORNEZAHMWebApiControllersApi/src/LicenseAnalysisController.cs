@@ -113,7 +113,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 entity.Nav_AnalysisPerson = null;
                 entity.Nav_ApproveDetails = null;
                 entity.COMPLETE_DATE = null;
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.待提交;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.草稿;
                 if (entity.Nav_User != null && entity.Nav_User.Nav_Department != null)
                 {
                     entity.DEPARTMENT_ID = entity.Nav_User.Nav_Department.ID;
@@ -172,7 +172,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         t.LICENSE_ANALYSIS_ID = entity.ID;
                         if (t.USER_ID == loginUserId)
                         {
-                            t.DEAL_STATUS = FOUserShiftStatusEnum.已提交;
+                            t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                         }
                         t.Nav_User = null;
                     });
@@ -206,7 +206,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             userIds = users.Where(t => t.USER_ID != null && t.USER_ID != loginUserId).Select(m => m.USER_ID.Value).ToList();
                             if (userIds.Any())
                             {
-                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.待审批;
+                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                                 var userNames = new List<string>();
                                 foreach (var user in userIds)
                                 {
@@ -254,7 +254,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         var userIds = users.Where(t => !t.IS_DELETED&&t.USER_ID != loginUserId).Select(t => t.USER_ID.Value).Distinct().ToList();
                         if (userIds != null && userIds.Any())
                         {
-                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.待审批;
+                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                             var userNames = new List<string>();
                             var userAllTemp = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && userIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
                             foreach (var user in userIds)
@@ -393,10 +393,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var license = GetEntity<T_HM_LICENSE_ANALYSIS>(entity.ID, new string[] { "Nav_AnalysisPerson" });
                 var userId = AppContext.CurrentSession.UserID;
                 var user = GetEntity<T_HM_ANALYSIS_PERSON>(t => t.LICENSE_ANALYSIS_ID == license.ID && t.USER_ID == userId, new BaseFilter(license.ORG_ID));
-                user.DEAL_STATUS = FOUserShiftStatusEnum.已提交;
+                user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 license.COMPLETE_DATE = null;
                 T_FM_NOTIFICATION_TASK task = null;
-                var endFlag = GetCount<T_HM_ANALYSIS_PERSON>(t => t.LICENSE_ANALYSIS_ID == license.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.初始, new BaseFilter(license.ORG_ID));
+                var endFlag = GetCount<T_HM_ANALYSIS_PERSON>(t => t.LICENSE_ANALYSIS_ID == license.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成, new BaseFilter(license.ORG_ID));
                 if (endFlag == 0 || endFlag == 1)
                 {
                     license.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
@@ -517,7 +517,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     if (paged.TotalCount>0)
                     {
                         paged.Data.ForEach(t => {
-                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.待提交)
+                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.草稿)
                         {
                                 t.PUBLISH = "true";
                             }

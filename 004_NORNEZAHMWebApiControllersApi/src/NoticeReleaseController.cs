@@ -75,7 +75,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 if (entity.PUBLISH != null && (entity.PUBLISH).Equals("SaveAndNotify"))
                 {
                     #region 发送提醒消息
-                    entity.RELEASE_STATUS = FOPreMeetingStatusEnum.ALREADY_RELEASED;
+                    entity.RELEASE_STATUS = FOPreMeetingStatusEnum.已发布;
                     var orgId = AppContext.CurrentSession.OrgId;
                     //获取发布范围内的所有人员
                     var allUsers = this.GetDepartmentUsers(entity.Nav_ReleaseRange.Select(t => t.DEPARTMENT_ID).Distinct().ToList(), orgId);
@@ -193,7 +193,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                             }
                                         }
                                         taskDetail.RECORD_USER_ID = userId;
-                                        taskDetail.DEAL_STATUS = FOUserShiftStatusEnum.NONE;
+                                        taskDetail.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                                         listRiskDetails.Add(taskDetail);
                                     }
                                 }
@@ -246,7 +246,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             hazardDetailType.AREA_ID = t.AREA_ID;
                             hazardDetailType.TASK_ID = hazardTask.ID;
                             hazardDetailType.RECORD_USER_ID = null;
-                            hazardDetailType.DEAL_STATUS = FOUserShiftStatusEnum.NONE;
+                            hazardDetailType.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                             listHazardDetails.Add(hazardDetailType);
 
                         });

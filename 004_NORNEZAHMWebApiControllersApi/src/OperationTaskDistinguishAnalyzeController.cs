@@ -101,7 +101,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     var files = GetEntities<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_FILE>(t => t.OPERATION_TASK_DISTINGUISH_ANALYZE_ID == entity.ID, filterTemp)
                         .ToList();
                     entity.Nav_AnalyzeFiles = files;
-                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.退回)
+                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.已驳回)
                     {
                         entity.CONTEXT = ApproveCallBackService.RejectContent(entity.ID);
                     }
@@ -195,7 +195,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                     {
                         //保存并提醒审批
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.待审批;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                         List<Guid> userIds = new List<Guid>();
                         T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_USER userTemp = users.FirstOrDefault(t => (t.IS_FIRST && t.USER_ID != loginUserId));
                         if (userTemp != null)
@@ -225,7 +225,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             }
                             else
                             {
-                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批完成;
+                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
                                 SystemCodeFilter baseFilter = new SystemCodeFilter() { CodeType = 1, Count = 1, OrgId = entity.ORG_ID.Value };
                                 //获取危险识别的审批编码
                                 var code = CodeRuleService.NewGenSerial(baseFilter);
@@ -288,7 +288,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         }
                         else
                         {
-                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批完成;
+                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
                             SystemCodeFilter baseFilter = new SystemCodeFilter() { CodeType = 1, Count = 1, OrgId = entity.ORG_ID.Value };
                             //获取识别作业的审批编码
                             var code = CodeRuleService.NewGenSerial(baseFilter);
@@ -411,7 +411,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 if (entity.Nav_Users != null && entity.Nav_Users.Any())
                 {
                     //保存并指派
-                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.待审批;
+                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.审批中;
                     //添加提醒
                     List<Guid> userIds = new List<Guid>();
                     userIds.Add(entity.Nav_Users.FirstOrDefault().USER_ID);
@@ -451,10 +451,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 analyze.COMPLETION_TIME = null;
                 T_FM_NOTIFICATION_TASK task = null;
-                int userCount = GetCount<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_USER>(t => t.OPERATION_TASK_DISTINGUISH_ANALYZE_ID == analyze.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.待办, new BaseFilter(analyze.ORG_ID));
+                int userCount = GetCount<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_USER>(t => t.OPERATION_TASK_DISTINGUISH_ANALYZE_ID == analyze.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成, new BaseFilter(analyze.ORG_ID));
                 if (userCount == 0 || userCount == 1)
                 {
-                    analyze.IS_PUBLISH = FOPreMeetingStatusEnum.审批完成;
+                    analyze.IS_PUBLISH = FOPreMeetingStatusEnum.已审批;
                     SystemCodeFilter baseFilter = new SystemCodeFilter() { CodeType = 1, Count = 1, OrgId = analyze.ORG_ID.Value };
                     //获取危险识别的审批编码
                     var code = CodeRuleService.NewGenSerial(baseFilter);
@@ -626,7 +626,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     throw new Exception("获取驳回信息失败！");
 
                 T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE entity = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(model.DATA_ID, "Nav_CreateUser", "Nav_Users.Nav_User");
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.退回;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已驳回;
 
                 T_FM_NOTIFICATION_TASK notice = new T_FM_NOTIFICATION_TASK();
                 if (entity.Nav_Users.Any())

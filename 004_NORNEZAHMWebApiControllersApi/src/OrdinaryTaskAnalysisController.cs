@@ -80,7 +80,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                                         "Nav_Details", "Nav_Details.Nav_Area", "Nav_Details.Nav_OperationStep", "Nav_Details.Nav_Files", "Nav_Details.Nav_Files.Nav_ImgFile", "Nav_Details.Nav_Files.Nav_ImgFile.Nav_File" });
                 if (entity != null && entity.Nav_OrdinaryAnalysisPerson.Any())
                 {
-                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.Reject)
+                    if (entity.IS_PUBLISH == FOPreMeetingStatusEnum.已驳回)
                     {
                         entity.CONTEXT = ApproveCallBackService.RejectContent(entity.ID);
                     }
@@ -112,7 +112,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 entity.Nav_OrdinaryAnalysisPerson = null;
                 entity.Nav_ApproveDetails = null;
                 entity.COMPLETE_DATE = null;
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Draft;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.草稿;
                 entity.DEPARTMENT_ID = entity.Nav_User != null && entity.Nav_User.Nav_Department != null
                                       ? entity.Nav_User.Nav_Department.ID
                                     : AppContext.CurrentSession.DepartmentID.Value;
@@ -168,7 +168,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         t.ORG_ID = entity.ORG_ID;
                         t.ORDINARY_TASK_ANALYSIS_ID = entity.ID;
                         if (t.USER_ID == loginUserId)
-                            t.DEAL_STATUS = FOUserShiftStatusEnum.Finished;
+                            t.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                         t.Nav_User = null;
                     });
                     if (!users.Where(t => t.IS_FIRST).Any())
@@ -179,7 +179,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     var rejectUser = userTemps.FirstOrDefault(t => t.ID == loginUserId);
                     if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
                     {
-                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.Publish;
+                        entity.IS_PUBLISH = FOPreMeetingStatusEnum.已发布;
                         List<Guid> userIds = new List<Guid>();
                         var userTemp = users.FirstOrDefault(t => t.IS_FIRST == true && t.USER_ID != loginUserId); //不是申请人的第一个分析人
 
@@ -196,7 +196,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             userIds = users.Where(t => t.USER_ID != null && t.USER_ID != loginUserId).Select(m => m.USER_ID.Value).ToList();
                             if (userIds.Any())
                             {
-                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitHandle;
+                                entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitProcess;
                                 List<string> userName = new List<string>();
                                 foreach (var user in userIds)
                                 {
@@ -244,7 +244,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                         if (userIds != null && userIds.Any())
                         {
-                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitHandle;
+                            entity.IS_PUBLISH = FOPreMeetingStatusEnum.WaitProcess;
                             List<string> userName = new List<string>();
                             var userModel = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && userIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
                             foreach (var u in userIds)
@@ -373,7 +373,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
                 if (entity.Nav_OrdinaryAnalysisPerson != null && entity.Nav_OrdinaryAnalysisPerson.Any())
                 {
-                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.Publish;
+                    entity.IS_PUBLISH = FOPreMeetingStatusEnum.已发布;
                     List<Guid> userIds = new List<Guid>();
                     userIds.Add(entity.Nav_OrdinaryAnalysisPerson.FirstOrDefault().USER_ID.Value);
                     List<string> users_name = new List<string>();
@@ -406,10 +406,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 T_HM_ORDINARY_TASK_ANALYSIS ordinary = GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(entity.ID, new string[] { "Nav_OrdinaryAnalysisPerson" });
                 var userId = AppContext.CurrentSession.UserID;
                 var user = GetEntity<T_HM_ORDINARY_ANALYSIS_PERSON>(t => t.ORDINARY_TASK_ANALYSIS_ID == ordinary.ID && t.USER_ID == userId, new BaseFilter(ordinary.ORG_ID));
-                user.DEAL_STATUS = FOUserShiftStatusEnum.Finished;
+                user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 ordinary.COMPLETE_DATE = null;  //清空分析完成时间
                 T_FM_NOTIFICATION_TASK task = null;                                  //任务中心
-                var count = GetCount<T_HM_ORDINARY_ANALYSIS_PERSON>(t => t.ORDINARY_TASK_ANALYSIS_ID == ordinary.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.WaitHandle, new BaseFilter(ordinary.ORG_ID));
+                var count = GetCount<T_HM_ORDINARY_ANALYSIS_PERSON>(t => t.ORDINARY_TASK_ANALYSIS_ID == ordinary.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成, new BaseFilter(ordinary.ORG_ID));
                 if (count == 0 || count == 1)  //判断有几个分析人没有处理
                 {
                     ordinary.IS_PUBLISH = FOPreMeetingStatusEnum.Finish;
@@ -488,7 +488,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     var model = GetEntity<T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE>(t => t.CODE == filter.Keyword, false, new string[] { "Nav_AnalyzeDetails", "Nav_AnalyzeDetails.Nav_OperationStep", "Nav_AnalyzeDetails.Nav_DetailRisk", "Nav_AnalyzeDetails.Nav_WorkPermitType" });
                     if (model != null && model.Nav_AnalyzeDetails != null && model.Nav_AnalyzeDetails.Any())
                     {
-                        var analyzeDetails = model.Nav_AnalyzeDetails.Where(t => t.Nav_WorkPermitType != null && t.Nav_WorkPermitType.NAME != "无" && t.IS_MAINTASK == WFDisableStatusEnum.Enable).ToList();
+                        var analyzeDetails = model.Nav_AnalyzeDetails.Where(t => t.Nav_WorkPermitType != null && t.Nav_WorkPermitType.NAME != "无" && t.IS_MAINTASK == WFDisableStatusEnum.脱机).ToList();
                         if (analyzeDetails.Any())
                         {
                             analyzeDetails.ForEach(t =>
@@ -539,7 +539,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     {
                         list.Data.ForEach(t =>
                         {
-                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.Draft)
+                            if (t.Nav_User.ID == loginUserId && t.IS_PUBLISH == FOPreMeetingStatusEnum.草稿)
                             {
                                 t.PUBLISH = "true";
                             }
@@ -591,7 +591,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     throw new Exception("获取驳回信息失败！");
                 //修改业务状态
                 var entity = GetEntity<T_HM_ORDINARY_TASK_ANALYSIS>(model.DATA_ID, new string[] { "Nav_CreateUser", "Nav_OrdinaryAnalysisPerson.Nav_User" });
-                entity.IS_PUBLISH = FOPreMeetingStatusEnum.Reject;
+                entity.IS_PUBLISH = FOPreMeetingStatusEnum.已驳回;
                 //发布通知消息
                 T_FM_NOTIFICATION_TASK notice = new T_FM_NOTIFICATION_TASK();
                 if (entity.Nav_OrdinaryAnalysisPerson.Any())         //一般任务分析表人员列表

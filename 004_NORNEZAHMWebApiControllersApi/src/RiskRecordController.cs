@@ -102,18 +102,18 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             T_FM_NOTIFICATION_TASK finishNotice = null;
             if (entity.PUBLISH != null && entity.PUBLISH.Equals("SaveAndNotify"))
             {
-                entity.STATUS = FOPreMeetingStatusEnum.End;
+                entity.STATUS = FOPreMeetingStatusEnum.Finish;
                 List<string> content = new List<string>();
                 List<Guid> userIDs = new List<Guid>();
                 List<string> userNames = new List<string>();
                 List<Guid> recordIDs = new List<Guid>();
-                var waitT = users.DistinctBy(t => t.USER_ID).Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.Wait);
+                var waitT = users.DistinctBy(t => t.USER_ID).Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                 if (waitT.Count() > 0)
                 {
                     var allUsers = GetEntities<T_FM_USER>(null, new BaseFilter(entity.ORG_ID));
                     foreach (var user in waitT)
                     {
-                        if (user.DEAL_STATUS != FOUserShiftStatusEnum.Sure)
+                        if (user.DEAL_STATUS != FOUserShiftStatusEnum.已完成)
                         {
                             var member = allUsers.Where(t => t.ID == user.USER_ID).FirstOrDefault();
 
@@ -128,7 +128,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 }
                 else
                 {
-                    entity.STATUS = FOPreMeetingStatusEnum.Approve;
+                    entity.STATUS = FOPreMeetingStatusEnum.审批中;
                     entity.APPROVECODE =DateTime.Now.ToString("yyyyMMddHHmmss");
                     MFlowPermitService.InsertApprove(entity.APPROVECODE, "HM064", "", entity.ID, "HM063_SHOWPRINT", entity.TaskID, true, () => { }, null, entity.NOTE_TAKER_ID, null, null, null, "HM063_SHOWPRINT");
                 }
@@ -166,7 +166,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             var record = GetEntity<T_HM_RISK_RECORD>(entity.ID.ToString());
             var orgId =AppContext.CurrentSession.OrgId;
             var userId = AppContext.CurrentSession.UserID;
-            var res = GetCount<T_HM_RISK_RECORD_USER>(t => t.RECORD_ID == entity.ID && t.USER_ID == userId && t.DEAL_STATUS == FOUserShiftStatusEnum.Wait, new BaseFilter());
+            var res = GetCount<T_HM_RISK_RECORD_USER>(t => t.RECORD_ID == entity.ID && t.USER_ID == userId && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成, new BaseFilter());
             if (res > 0)
             {
                 return true;
@@ -214,7 +214,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 recordUser.Nav_Area.NAME = task.Nav_Area.NAME;
                 recordUser.Nav_User.NAME = userName;
                 recordUser.Nav_User.Nav_UserSignFiles = sign;
-                recordUser.DEAL_STATUS = FOUserShiftStatusEnum.Sure;
+                recordUser.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 res.Data.Nav_Users.Add(recordUser);
             }
             res.Data.Nav_Details = details.ToList();
@@ -241,13 +241,13 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             var recordUsers = users.Where(t => t.USER_ID == userId);
             foreach (var recordUser in recordUsers)
             {
-                recordUser.DEAL_STATUS = FOUserShiftStatusEnum.Sure;
+                recordUser.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
             }
-            var count=users.Where(t=> t.DEAL_STATUS==FOUserShiftStatusEnum.Wait).Count();
+            var count=users.Where(t=> t.DEAL_STATUS==FOUserShiftStatusEnum.未完成).Count();
             if (count == 0)
             {
                 var riskRecord = GetEntity<T_HM_RISK_RECORD>(entity.ID);
-                riskRecord.STATUS = FOPreMeetingStatusEnum.Approve;
+                riskRecord.STATUS = FOPreMeetingStatusEnum.审批中;
                 MFlowPermitService.InsertApprove(DateTime.Now.ToString("yyyyMMddHHmmss"), "HM064", "",  entity.ID, "HM063_SHOWPRINT", entity.TaskID, true, () =>
                     {
                         UpdateEntityNoCommit(riskRecord, new string[] { "STATUS" });
@@ -284,9 +284,9 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 throw new Exception("驳回失败！");
             foreach (var recordUser in recordUsers)
             {
-                recordUser.DEAL_STATUS=FOUserShiftStatusEnum.Wait;
+                recordUser.DEAL_STATUS=FOUserShiftStatusEnum.未完成;
             }
-            record!.STATUS=FOPreMeetingStatusEnum.Reject;
+            record!.STATUS=FOPreMeetingStatusEnum.已驳回;
             var sendNotice = NotificationTaskService.InsertUserNoticeTaskModel("风险源辨识记录-驳回", entity.DATA_ID, record.ORG_ID, record.NOTE_TAKER_ID.Value, record.Nav_NoteTaker.NAME, DateTime.Now, DateTime.Now.AddHours(24), 0, "HM064");
             UnifiedCommit(() =>
             {

@@ -136,7 +136,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var orgID = AppContext.CurrentSession.OrgId;
                 // Every save resets the task to unsubmitted and clears the approval code. Only the
                 // "SaveAndNotify" branch below moves it to waiting for approval.
-                entity.STATUS = FOPreMeetingStatusEnum.UnSubmit;
+                entity.STATUS = FOPreMeetingStatusEnum.草稿;
                 entity.APPROVECODE = null;
 
                 bool needApprove = false;
@@ -147,7 +147,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     //发起审批
                     //状态改为：待审批
-                    entity.STATUS = FOPreMeetingStatusEnum.WaitApprove;
+                    entity.STATUS = FOPreMeetingStatusEnum.审批中;
                     needApprove = true;
                     // The approval code is the local time down to the second, for example
                     // 20240105143012, so two submissions in the same second get the same code.
@@ -245,7 +245,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     //1.1 查询人员在单个区域下的状态
                     int currCount = risk.Nav_Users.Count(t =>
-                        t.USER_ID == userID && t.DEAL_STATUS == FOUserShiftStatusEnum.UnAccept);
+                        t.USER_ID == userID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                     if (currCount > 0)
                     {
                         status = true;
@@ -290,16 +290,16 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var currUsers = allTaskDetails.Where(t => t.RECORD_USER_ID == userID);
                 foreach (var user in currUser)
                 {
-                    user.DEAL_STATUS = FOUserShiftStatusEnum.Accepted;
+                    user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 }
 
                 foreach (var detail in currUsers)
                 {
-                    detail.DEAL_STATUS = FOUserShiftStatusEnum.Accepted;
+                    detail.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                 }
 
                 //1.2 判断是否全部都已确认
-                var count = currUsers.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnAccept);
+                var count = currUsers.Count(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
 
                 T_HM_RISK_TASK entity = null;
                 var models = new List<T_HM_RISK_RECORD>();
@@ -347,7 +347,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     }
 
                     generalRecord.NOTE_TAKER_ID = userID;
-                    generalRecord.STATUS = FOPreMeetingStatusEnum.UnSubmit;
+                    generalRecord.STATUS = FOPreMeetingStatusEnum.草稿;
                     generalRecord.START_TIME = entity.START_TIME;
                     generalRecord.END_TIME = entity.END_TIME;
                     // REQUEST_ID is read with .Value, so a task without a request id throws here
@@ -479,11 +479,11 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                 recordUser.ORG_ID = detail.ORG_ID;
                                 if (user1.USER_ID != userID)
                                 {
-                                    recordUser.DEAL_STATUS = FOUserShiftStatusEnum.UnAccept;
+                                    recordUser.DEAL_STATUS = FOUserShiftStatusEnum.未完成;
                                 }
                                 else
                                 {
-                                    recordUser.DEAL_STATUS = FOUserShiftStatusEnum.Accepted;
+                                    recordUser.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
                                 }
 
                                 allUsers.Add(recordUser);
@@ -523,10 +523,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         }
 
                         //判断是否所有人员已确认，是则修改任务状态
-                        var showTaskStatus = allTaskUsers.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.UnAccept);
+                        var showTaskStatus = allTaskUsers.Where(t => t.DEAL_STATUS == FOUserShiftStatusEnum.未完成);
                         if (!showTaskStatus.Any())
                         {
-                            entity.STATUS = FOPreMeetingStatusEnum.ShowTask;
+                            entity.STATUS = FOPreMeetingStatusEnum.WaitProcess;
                         }
 
                         //发送待办任务
@@ -687,7 +687,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 if (!result) throw new Exception("驳回失败！");
                 // A rejected task returns to the GoFix status, and its responsible user gets a
                 // notice due 24 hours from now.
-                record.STATUS = FOPreMeetingStatusEnum.GoFix;
+                record.STATUS = FOPreMeetingStatusEnum.已驳回;
                 var sendNotice = NotificationTaskService.InsertUserNoticeTaskModel("风险源辨识任务-驳回", entity.DATA_ID,
                     record.ORG_ID, record.LIABLE_USER_ID.Value, record.Nav_LiableUser.NAME, DateTime.Now,
                     DateTime.Now.AddHours(24), 0, "HM062");

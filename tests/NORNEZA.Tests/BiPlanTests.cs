@@ -60,11 +60,11 @@ namespace NORNEZA.Tests
 
             // The session's login sees every department's open tasks of the period, then the forms.
             var all = Rows(await PlanAsync(tenant, null));
-            Assert.Equal("t-u10/u1/总部/Pending t-u20/u2/分厂/Pending 方案/u1/总部/UnSubmit 检查/u2/分厂/Done 检查/u2/分厂/Pending 活动/u2/分厂/COMPLETE", all);
+            Assert.Equal("t-u10/u1/总部/未办理 t-u20/u2/分厂/未办理 方案/u1/总部/草稿 检查/u2/分厂/Done 检查/u2/分厂/Pending 活动/u2/分厂/COMPLETE", all);
 
             // A switched user of a branch sees its department's tasks only.
             var login = JsonConvert.SerializeObject(new { ID = u2.ID, UserType = "切换用户" }, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii });
-            Assert.StartsWith("t-u20/u2/分厂/Pending 方案/", Rows(await PlanAsync(tenant, login)));
+            Assert.StartsWith("t-u20/u2/分厂/未办理 方案/", Rows(await PlanAsync(tenant, login)));
 
             // A login header that isn't valid JSON is reported, not thrown.
             var bad = await PlanAsync(tenant, "{\"ID\":");

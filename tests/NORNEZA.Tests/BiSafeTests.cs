@@ -183,6 +183,25 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task EachEnumValueHasOneNameSoTheRiskChartHasOneColumnALevel()
+        {
+            var source = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "一公司" };
+            var tenant = await TenantWithAsync(new[] { FMDepartmentType.公司, FMDepartmentType.部门, FMDepartmentType.车间, FMDepartmentType.班组 }
+                .Select(level => (MesEntityBase)new T_HM_EVALUATE_RISK { NAME = "r", SOURCE_DEPARTMENT_ID = source.ID, LEVEL = level, EVALUATE_LEVEL = EvaluateLevelEnum.Major }).Prepend(source).ToArray());
+            var chart = Data(await program.PostAsync(tenant, BI + "getRiskPerformanceData", new { OrgId = Org }))["CHARTLIST"][3];
+            Assert.Equal(new[] { "部门", "班组", "公司", "Subspecialty", "Group", "Device" }, Strings(chart["NAME"]));
+            Assert.Equal(new[] { 1, 1, 1, 0, 0, 0 }, Ints(chart["LEVEL1"]));
+            foreach (var name in new[] { "FOUserShiftStatusEnum", "FOPreMeetingStatusEnum", "PFStandardStatus", "FMNoticeStatusEnum", "FMDepartmentType", "EvaluateLevelEnum",
+                "SCSystemEditStatus", "SESafeSurveyStatus", "SETestTypeEnum", "SCMEETINGTYPE", "BSPLANCHECKFREQUENCYEnum", "FMTASKTYPE", "EnableStatusEnum", "FMEnableStatus",
+                "FMEnableStatusEnum", "FMNoticeStatus", "WFDisableStatusEnum", "SEThreeLevelSafeTrainStatus", "SETrainYesNoEnum", "SETrainRecordStatus", "HMModifyEnum",
+                "SETrainNeedSuvey", "SETrainNotifyStatus", "DbOrder" })
+            {
+                var ids = Data(await program.GetAsync(tenant, "api/PF/Extend/GetEnum?name=" + name)).Select(t => (int)t["ID"]).ToArray();
+                Assert.True(ids.Length > 1 && ids.Distinct().Count() == ids.Length, name + ": " + string.Join(",", ids));
+            }
+        }
+
+        [Fact]
         public async Task GetSafeTrainDataReportsThisMonthsTrainingRecords()
         {
             var users = Enumerable.Range(0, 3).Select(i => new T_FM_USER { ID = Guid.NewGuid(), NAME = "u" + i }).ToArray();
@@ -435,7 +454,7 @@ namespace NORNEZA.Tests
             T_FM_NOTIFICATION_TASK NewTask(string title, T_FM_USER user, int status, int daysAgo = 0)
                 => new T_FM_NOTIFICATION_TASK { NOTICE_TITLE = title, USER_ID = user.ID, NOTICE_STATUS = status, CREATE_TIME = DateTime.Now.AddDays(-daysAgo), TASK_STARTDT = DateTime.Today, TASK_ENDDT = DateTime.Today.AddDays(1) };
             return await TenantWithAsync(d, t, o, ud, ut, uo,
-                NewTask("班组待办", ut, (int)FMNoticeStatusEnum.Handling), NewTask("车间转办", ud, (int)FMNoticeStatusEnum.Transferred),
+                NewTask("班组待办", ut, (int)FMNoticeStatusEnum.未办理), NewTask("车间转办", ud, (int)FMNoticeStatusEnum.Transferred),
                 NewTask("外部请示", uo, (int)FMNoticeStatusEnum.Requested), NewTask("已办", ut, 1), NewTask("早前待办", ut, 0, daysAgo: 40));
         }
 
@@ -501,7 +520,7 @@ namespace NORNEZA.Tests
                 user, notify, request,
                 new T_SE_YEAR_TRAIN_PLAN { PLAN_NAME = "年度计划" },
                 new T_HM_RISK_RECORD { CODE = "RR-1", REQUEST_ID = request.ID },
-                new T_SE_TRAIN_RECORD { NOTIFY_ID = notify.ID, STATUS = SETrainRecordStatus.Finish },
+                new T_SE_TRAIN_RECORD { NOTIFY_ID = notify.ID, STATUS = SETrainRecordStatus.END },
             }).ToArray());
             var rows = await FormAsync(tenant, Stat + "GetWorkingSafetyPretask", new Dictionary<string, string> { ["OrgId"] = Org.ToString() });
             Assert.Equal(new[] { "调查1", "调查2", "调查3", "调查4", "调查5", "年度计划", "RR-1", "通知一", "通知一" }, rows.Select(r => (string)r["NAME"]));

@@ -170,7 +170,7 @@ namespace NORNEZA.Tests
             var got = await Post(tenant, api + "GetEdit", ById(id));
             Assert.True((bool)got["IsSuccessful"], got.ToString());
             var edit = (JObject)got["Data"];
-            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)edit["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.WaitProcess, (int)edit["IS_PUBLISH"]);
             Assert.Equal(2, ((JArray)edit["Nav_Details"]).Count);
             Assert.Equal(2, ((JArray)edit["Nav_CrucialAnalysisPerson"]).Count);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM115'", id.ToString(), UserA));
@@ -184,7 +184,7 @@ namespace NORNEZA.Tests
             Assert.NotNull(approveId);
 
             Assert.True((bool)(await Post(tenant, api + "RejectUpdate", new { ID = approveId, DATA_ID = id }))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Reject, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已驳回, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM110'", id.ToString(), UserA));
             Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
         }
@@ -197,7 +197,7 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(id, null)))["IsSuccessful"]);
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", Crucial(Guid.NewGuid(), null)))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Save, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.草稿, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK"));
 
             var page = await Post(tenant, api + "FullOrderPaged", new { OrgId = Org, Limit = 10, Include = new[] { "Nav_User" } });
@@ -205,7 +205,7 @@ namespace NORNEZA.Tests
             Assert.All((JArray)page["Data"], t => Assert.Equal("true", (string)t["PUBLISH"]));
 
             Assert.True((bool)(await Get(tenant, api + "PublishToIdentify?id=" + id))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.WaitProcess, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND SOURCE_FORMCODE = 'HM115'", id.ToString()));
 
             var deleted = await Get(tenant, api + "FullDelete?id=" + id);
@@ -240,7 +240,7 @@ namespace NORNEZA.Tests
                 Nav_Details = new[] { new { ID = Guid.NewGuid(), RECORD_ID = id, HAZARD_POSITION = "粉碎车间" }, new { ID = Guid.NewGuid(), RECORD_ID = id, HAZARD_POSITION = "包装车间" } },
             };
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", record))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Process, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.WaitProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             Assert.Equal(2, Count(tenant, "SELECT COUNT(*) FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", id.ToString()));
             var taskA = (string)Scalar(tenant, "SELECT ID FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM099_SHOWPRINT'", id.ToString(), UserA);
             Assert.NotNull(taskA);
@@ -257,7 +257,7 @@ namespace NORNEZA.Tests
 
             var reject = new { ID = approveId, DATA_ID = id, Nav_ApproveDetails = new[] { new { CONTEXT = "接触人数不全" } } };
             Assert.True((bool)(await Post(tenant, api + "RejectUpdate", reject, UserB))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Reject, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已驳回, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND NOTICE_TITLE = '职业危害辨识记录-驳回'", id.ToString(), Me));
             Assert.Equal(0, Count(tenant, "SELECT DEAL_STATUS FROM T_HM_HAZARD_RECORD_USER WHERE RECORD_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
             Assert.Equal("李四驳回，内容：接触人数不全", (string)(await Post(tenant, api + "GetRejectContent", new { ID = id }))["Data"]);
@@ -400,7 +400,7 @@ namespace NORNEZA.Tests
                 Nav_Detail = new[] { Detail(UserA), Detail(UserB) },
             };
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", task))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.审批中, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM102'", id.ToString()));
             var areas = await Post(tenant, api + "OrderPagedArea", new { Parameter1 = id.ToString(), PageIndex = 1, Limit = 10 });
             Assert.Equal("一号区", (string)((JArray)areas["Data"]).Single()["NAME"]);
@@ -415,7 +415,7 @@ namespace NORNEZA.Tests
             Assert.Equal("粉尘", (string)record["IDENTIFYINGS"]);
             Assert.Equal("破碎机", (string)Scalar(tenant, "SELECT HAZARD_POSITION FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", recordId));
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM100'", recordId, UserA));
-            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.审批中, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
 
             // the last one to sign in finishes the task
             Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);
@@ -459,7 +459,7 @@ namespace NORNEZA.Tests
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM122'", id.ToString()));
 
             var full = await Post(tenant, api + "FullGet", ById(id));
-            Assert.Equal((int)FOPreMeetingStatusEnum.APPROVEDING, (int)full["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.审批中, (int)full["Data"]["STATUS"]);
             var risks = (JArray)full["Data"]["Nav_Risks"];
             Assert.Equal(new[] { "噪声", "泄漏" }, risks.Select(t => (string)t["NAME"]));
             Assert.Equal("围堰", (string)risks[1]["Nav_EvaluateRiskEngineeringMeasures"][0]["Nav_EngineeringMeasures"]["NAME"]);
@@ -493,7 +493,7 @@ namespace NORNEZA.Tests
             var got = await Post(tenant, api + "GetEdit", ById(id));
             Assert.True((bool)got["IsSuccessful"], got.ToString());
             var edit = got["Data"];
-            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)edit["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已发布, (int)edit["IS_PUBLISH"]);
             Assert.Equal("安环部", (string)edit["Nav_Area"][0]["Nav_Department"]["NAME"]);
             Assert.Equal(3, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND SOURCE_FORMCODE = 'HM123_SHOWPRINT'", id.ToString()));
             Assert.Equal(1, (int)(await Post(tenant, api + "FullOrderPaged", new { OrgId = Org, Limit = 10 }))["TotalCount"]);
@@ -501,10 +501,10 @@ namespace NORNEZA.Tests
             // each reader closes its task; the last one marks the file read
             foreach (var user in new[] { UserA, UserB })
                 Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }, user))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Published, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
-            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.FMNoticeStatusEnum.HaveInHand, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
+            Assert.Equal((int)FOPreMeetingStatusEnum.已发布, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.FMNoticeStatusEnum.已完成, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1", id.ToString(), UserA));
             Assert.True((bool)(await Post(tenant, api + "ChangeStatus", new { Keyword = id.ToString() }))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.ReadComplete, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Finish, (int)(await Post(tenant, api + "GetEdit", ById(id)))["Data"]["IS_PUBLISH"]);
 
             Assert.True((bool)(await Get(tenant, api + "FullDelete?id=" + id))["IsSuccessful"]);
             Assert.Empty((JArray)(await Post(tenant, api + "Entities", new { }))["Data"]);
@@ -599,7 +599,7 @@ namespace NORNEZA.Tests
 
             var approveId = (string)Scalar(tenant, "SELECT ID FROM T_PF_APPROVE WHERE DATA_ID = $0", mine.ToString());
             Assert.True((bool)(await Post(tenant, api + "RejectUpdate", new { ID = approveId, DATA_ID = mine, Nav_ApproveDetails = new[] { new { CONTEXT = "区域不全" } } }, UserB))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.Rejected, (int)(await Post(tenant, api + "Get", ById(mine)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已驳回, (int)(await Post(tenant, api + "Get", ById(mine)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM102'", mine.ToString(), Me));
             Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
         }

@@ -255,7 +255,7 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, "SaveAndNotify", Guid.Parse(User), other)));
             Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/IdentityUpdate", new { ID = id }, other));
-            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已审批, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
             Assert.All(Rows<T_HM_JOBTASK_IDENTIFY_USER>(tenant), t => Assert.Equal(1, (int)t.DEAL_STATUS));
             Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/ArchiveUpdate?id=" + id));
             Assert.Equal(6, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
@@ -269,7 +269,7 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, null, Guid.Parse(User), other)));
             Assert.Equal(0, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
             Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/PublishToIdentify?id=" + id));
-            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已审批, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
         }
 
         [Fact]
@@ -351,9 +351,9 @@ namespace NORNEZA.Tests
         /// </summary>
         public static IEnumerable<object[]> Analyses => new[]
         {
-            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", 3, 4, 1 },
+            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", (int)FOPreMeetingStatusEnum.审批中, (int)FOPreMeetingStatusEnum.已审批, 1 },
             new object[] { "OrdinaryTaskAnalysis", "FullUpdate", "Nav_Details", "Nav_OrdinaryAnalysisPerson", 2, 7, 1 },
-            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", 3, 4, 3 },
+            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", (int)FOPreMeetingStatusEnum.审批中, (int)FOPreMeetingStatusEnum.已审批, (int)FOPreMeetingStatusEnum.审批中 },
         };
 
         private static JObject Analysis(Guid id, string detailNav, string personNav, Guid[] steps, string publish, params Guid[] users)
@@ -485,7 +485,7 @@ namespace NORNEZA.Tests
             Seed(tenant, steps.Select(s => (object)new T_HM_JOBTASK_IDENTIFY_DETAIL { ID = Guid.NewGuid(), JOBTASK_IDENTIFY_ID = identify, OPERATION_STEP_ID = s, ORG_ID = org }).ToArray());
             T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL Detail(Guid step, Guid permit, WFDisableStatusEnum main) => new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_DETAIL
             { ID = Guid.NewGuid(), OPERATION_TASK_DISTINGUISH_ANALYZE_ID = analyze, OPERATION_STEP_ID = step, WORK_PERMIT_TYPE_ID = permit, IS_MAINTASK = main, CYCLE_TYPE = (OperationCycleTypeEnum)2, ORG_ID = org };
-            Seed(tenant, Detail(steps[0], hot, WFDisableStatusEnum.Enable), Detail(steps[1], none, WFDisableStatusEnum.Enable), Detail(steps[1], hot, WFDisableStatusEnum.Normal));
+            Seed(tenant, Detail(steps[0], hot, WFDisableStatusEnum.脱机), Detail(steps[1], none, WFDisableStatusEnum.脱机), Detail(steps[1], hot, WFDisableStatusEnum.Normal));
 
             async Task<string[]> StepsAsync(string route, string detailNav, string code)
             {
@@ -672,7 +672,7 @@ namespace NORNEZA.Tests
             var detail = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(id, request, area, identifying, detail, Guid.Parse(User), "SaveAndNotify", Guid.Parse(User), other)));
             var task = Read<T_HM_RISK_TASK>(tenant, q => q.Single());
-            Assert.Equal(3, (int)task.STATUS);
+            Assert.Equal((int)FOPreMeetingStatusEnum.审批中, (int)task.STATUS);
             Assert.NotNull(task.APPROVECODE);
             Assert.Equal(999, Rows<T_HM_RISK_TASK_USER>(tenant).Single(t => t.USER_ID == other).ROW_NO);
             Assert.True((bool)(await program.PostAsync(tenant, "api/HM/RiskTask/GetUserDealStatus", new { ID = id }))["Data"]);
@@ -822,7 +822,7 @@ namespace NORNEZA.Tests
             Assert.Equal("Furnace", (string)((JArray)full["Nav_Users"]).Single()["Nav_Area"]["NAME"]);
 
             Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/RiskRecord/PersonalAgree", new { ID = record }, other));
-            Assert.Equal(3, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
+            Assert.Equal((int)FOPreMeetingStatusEnum.审批中, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);
             var approval = Rows<T_PF_APPROVE>(tenant).Single(t => t.DATA_ID == record);
             Ok(await program.GetAsync(tenant, "api/HM/RiskRecord/PersonalApprove?id=" + record));
             Assert.Equal(7, (int)Read<T_HM_RISK_RECORD>(tenant, q => q.Single()).STATUS);

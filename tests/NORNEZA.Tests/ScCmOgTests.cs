@@ -94,7 +94,7 @@ namespace NORNEZA.Tests
                 Assert.Single(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == plan));
                 var saved = db.Set<T_CM_DRILL_PLAN>().Single(t => t.ID == plan);
                 Assert.NotNull(saved.APPROVE_ID);
-                saved.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.通过;
+                saved.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Archived;
                 db.SaveChanges();
             }
             // the user's department is of type 0 and not status 2: only its rows are listed

@@ -72,7 +72,7 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/CM/CMDrillRecord/FullUpdate", Record(0, null));
             using (var db = Db(tenant))
             {
-                Assert.Equal(PFStandardStatus.UnStart, db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record).STATUS);
+                Assert.Equal(PFStandardStatus.Draft, db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record).STATUS);
                 var estimators = db.Set<T_CM_DRILL_RECORD_USER_ESTIMATE>().Where(t => t.RECORD_ID == record).ToList();
                 Assert.True(estimators.Single(t => t.USER_ID == head).ISSIGN);
                 Assert.False(estimators.Single(t => t.USER_ID == Me).ISAGREE);
@@ -110,7 +110,7 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/CM/CMDrillEstimate/Check", new { Keyword = estimate.ToString(), Parameter1 = confirm.ID.ToString(), OrgId = Org });
             using (var db = Db(tenant))
             {
-                Assert.Equal(PFStandardStatus.End, db.Set<T_CM_DRILL_ESTIMATE>().Single(t => t.ID == estimate).STATUS);
+                Assert.Equal(PFStandardStatus.END, db.Set<T_CM_DRILL_ESTIMATE>().Single(t => t.ID == estimate).STATUS);
                 Assert.True(db.Set<T_CM_DRILL_RECORD_USER_ESTIMATE>().Single(t => t.RECORD_ID == record && t.USER_ID == Me).ISAGREE);
                 var asked = db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == estimate && t.USER_ID == head).Select(t => t.NOTICE_TITLE).OrderBy(t => t).ToList();
                 Assert.Equal(new[] { "请召开应急预案内部审核会", "请组织应急知识和技能培训" }, asked);

@@ -73,7 +73,7 @@ namespace NORNEZA.Tests
             var tenant = await TenantWithPeopleAsync();
             Guid meeting = Guid.NewGuid(), plan = Guid.NewGuid(), name1 = Guid.NewGuid(), name2 = Guid.NewGuid();
             Seed(tenant, new T_SC_MT_CONTENT_NAME { ID = name1, NAME = "Hazards", ORG_ID = Org }, new T_SC_MT_CONTENT_NAME { ID = name2, NAME = "Plans", ORG_ID = Org },
-                new T_SC_MT_MEETING { ID = plan, ORG_ID = Org, MEETINGTYPE = SCMEETINGTYPE.WORK, STATUS = PFStandardStatus.Edit, CREACTTYPE = CREACTTYPEEnum.JOBPLAN10, USER_ID_ORIGINATOR = Me });
+                new T_SC_MT_MEETING { ID = plan, ORG_ID = Org, MEETINGTYPE = SCMEETINGTYPE.WORK, STATUS = PFStandardStatus.Draft, CREACTTYPE = CREACTTYPEEnum.JOBPLAN10, USER_ID_ORIGINATOR = Me });
 
             // the contents chosen by name, the attendees proposed from the originator's department and the ones below
             var contents = (JArray)(await Ok(tenant, "api/SC/SCMTMeeting/GetListContent", new { Keyword = name1 + "," + name2, Parameter1 = meeting.ToString() }))["Data"];
@@ -101,7 +101,7 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/SC/SCMTMeeting/FullUpdate", Meeting(0, palls, a));
             using (var db = Db(tenant))
             {
-                Assert.Equal(PFStandardStatus.Edit, db.Set<T_SC_MT_MEETING>().Single(t => t.ID == meeting).STATUS);
+                Assert.Equal(PFStandardStatus.Draft, db.Set<T_SC_MT_MEETING>().Single(t => t.ID == meeting).STATUS);
                 Assert.Equal(2, db.Set<T_SC_MT_MEETING_PALL>().Count(t => t.MEETING_ID == meeting));
                 Assert.Equal(2, db.Set<T_SC_MT_MEETING_CONTENT>().Count(t => t.MEETING_ID == meeting));
                 Assert.Empty(db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == meeting));
@@ -161,7 +161,7 @@ namespace NORNEZA.Tests
             // the approval's callback marks it approved
             Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = meeting, CODE = "AP1" });
             Assert.True((bool)(await Ok(tenant, "api/SC/SCMTMeeting/MeetingNoticeBack?id=" + meeting, null))["Data"]);
-            Assert.Equal(PFStandardStatus.Approved, Db(tenant).Set<T_SC_MT_MEETING>().Single(t => t.ID == meeting).STATUS);
+            Assert.Equal(PFStandardStatus.Audited, Db(tenant).Set<T_SC_MT_MEETING>().Single(t => t.ID == meeting).STATUS);
 
             // cancelled: the notices are closed and each attendee is told
             Assert.Equal("每次只能取消一条会议通知！", await Error(tenant, "api/SC/SCMTMeeting/Cancel", new { Keyword = meeting + "," + plan }));
@@ -197,7 +197,7 @@ namespace NORNEZA.Tests
                 new T_SC_MT_MEETING_PALL { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_ID = meeting, USER_ID = Me, PERSONTYPE = SCMEETINGPERSONTYPE.JOIN, PERSONNATURE = PersonNature.RECORDER },
                 new T_SC_MT_MEETING_PALL { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_ID = meeting, USER_ID = b, PERSONTYPE = SCMEETINGPERSONTYPE.JOIN },
                 new T_SC_MT_MEETING_PALL { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_ID = meeting, USER_ID = c, PERSONTYPE = SCMEETINGPERSONTYPE.JOIN },
-                new T_SC_MT_MEETING_MINUTES { ID = minutes, ORG_ID = Org, MEETING_ID = meeting, MEETINGTYPE = SCMEETINGTYPE.SPECIAL, STATUS = PFStandardStatus.DRAFT });
+                new T_SC_MT_MEETING_MINUTES { ID = minutes, ORG_ID = Org, MEETING_ID = meeting, MEETINGTYPE = SCMEETINGTYPE.SPECIAL, STATUS = PFStandardStatus.Draft });
             object Person(Guid user) => new { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_MINUTES_ID = minutes, USER_ID = user, Nav_User = new { ID = user, NAME = user == Me ? "Me" : user == a ? "A" : user == b ? "B" : "C" } };
             var joins = new[] { Person(Me), Person(a), Person(b) };
             object Detail(Guid id, bool need, string opinion = null, int status = 0, int effect = 0) => new

@@ -95,7 +95,7 @@ namespace NORNEZA.Tests
                 new T_FM_USER { ID = b, NAME = "B", CODE = "b", DEPARTMENT_ID = dep, PERSON_ID = pb, ORG_ID = Org },
                 new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = Org },
                 new T_SE_SECONFIG { ID = Guid.NewGuid(), ORG_ID = Org, C_TEST_COUNT = 1, S_TEST_COUNT = 1, M_TEST_COUNT = 1, C_TEST_SCORE = 20, S_TEST_SCORE = 30, M_TEST_SCORE = 50 });
-            foreach (var (type, answer) in new[] { (SETestTypeEnum.SFT, 1), (SETestTypeEnum.XZT, 2), (SETestTypeEnum.DXT, 6) })
+            foreach (var (type, answer) in new[] { (SETestTypeEnum.判断, 1), (SETestTypeEnum.单选, 2), (SETestTypeEnum.多选, 6) })
             {
                 var test = Guid.NewGuid();
                 Seed(tenant, new T_SE_TEST { ID = test, ORG_ID = Org, TYPE = type, ANSWER = answer, TRAINNAME = "Fire drill" },
@@ -208,7 +208,7 @@ namespace NORNEZA.Tests
             var papers = (JArray)paper["Nav_Papers"];
             Assert.Equal(3, papers.Count);
             foreach (var p in papers)
-                p["ANSWER"] = (int)p["Nav_Test"]["TYPE"] == (int)SETestTypeEnum.DXT ? 1 : (int)p["Nav_Test"]["ANSWER"];
+                p["ANSWER"] = (int)p["Nav_Test"]["TYPE"] == (int)SETestTypeEnum.多选 ? 1 : (int)p["Nav_Test"]["ANSWER"];
             foreach (var p in papers)
                 p["Nav_Test"] = null;
             var myTask = Db(tenant).Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == survey && t.USER_ID == Me).ID;
@@ -242,7 +242,7 @@ namespace NORNEZA.Tests
             Guid notify = Guid.NewGuid(), record = Guid.NewGuid(), check = Guid.NewGuid(), role = Guid.NewGuid(), task = Guid.NewGuid();
             Seed(tenant,
                 new T_SE_TRAIN_CHECK_TYPE_ENUM { ID = check, NAME = "笔试", ORG_ID = Org },
-                new T_SE_TRAIN_NOTIFY { ID = notify, ORG_ID = Org, NAME = "Fire drill", CHECK_TYPE_ID = check, HOURS = 4, NEED_EVALUATION = SETrainNeedSuvey.NEED, LAUNCH_USER_ID = Me, TRAIN_START_TIME = DateTime.Now.AddHours(-3), TRAIN_END_TIME = DateTime.Now.AddHours(-1) },
+                new T_SE_TRAIN_NOTIFY { ID = notify, ORG_ID = Org, NAME = "Fire drill", CHECK_TYPE_ID = check, HOURS = 4, NEED_EVALUATION = SETrainNeedSuvey.Yes, LAUNCH_USER_ID = Me, TRAIN_START_TIME = DateTime.Now.AddHours(-3), TRAIN_END_TIME = DateTime.Now.AddHours(-1) },
                 new T_SE_TRAIN_NOTIFY_CONTENT_REL { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = notify, POINT_ID = point },
                 new T_SE_TRAINING_SURVEY_SUBJECT { ID = Guid.NewGuid(), ORG_ID = Org }, new T_SE_TRAINING_SURVEY_SUBJECT { ID = Guid.NewGuid(), ORG_ID = Org },
                 new T_PF_APPROVAL_ROLE { ID = role, NAME = "安环部负责人", ORG_ID = Org },
@@ -295,7 +295,7 @@ namespace NORNEZA.Tests
             Assert.Equal(3, papers.Count);
             foreach (var p in papers)
             {
-                p["ANSWER"] = (int)p["Nav_Test"]["TYPE"] == (int)SETestTypeEnum.DXT ? 1 : (int)p["Nav_Test"]["ANSWER"];
+                p["ANSWER"] = (int)p["Nav_Test"]["TYPE"] == (int)SETestTypeEnum.多选 ? 1 : (int)p["Nav_Test"]["ANSWER"];
                 p["Nav_Test"] = null;
             }
             var exam = Db(tenant).Set<T_FM_NOTIFICATION_TASK>().Single(t => t.NOTICE_TITLE == "培训记录在线答题-Fire drill").ID;

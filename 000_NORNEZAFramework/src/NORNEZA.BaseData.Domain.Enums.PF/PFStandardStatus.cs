@@ -7,40 +7,9 @@ namespace NORNEZA.BaseData.Domain.Enums.PF
     public enum PFStandardStatus
     {
         Draft = 0,
-        Approving = 1,
+        Approving = 9,
         Archived = 2,
         驳回 = 3,
-
-        /// <summary>
-        /// 处理中
-        /// </summary>
-        Processing = 10,
-
-
-        /// <summary>
-        /// 已确认
-        /// </summary>
-        Confirmed = 20,
-
-        /// <summary>
-        /// 未开始
-        /// </summary>
-        UnStart = 0,
-
-        /// <summary>
-        /// 编辑中
-        /// </summary>
-        Editing = 0,
-
-        /// <summary>
-        /// 通过
-        /// </summary>
-        通过 = 2,
-
-        /// <summary>
-        /// 驳回
-        /// </summary>
-        Reject = 3,
 
         /// <summary>
         /// 待修改
@@ -68,33 +37,10 @@ namespace NORNEZA.BaseData.Domain.Enums.PF
         提交 = 8,
 
         /// <summary>
-        /// 结束
-        /// </summary>
-        End = 30,
-
-        /// <summary>
-        /// 编辑
-        /// </summary>
-        [Description("编辑")]
-        Edit = 0,
-
-        /// <summary>
-        /// 草稿
-        /// </summary>
-        [Description("草稿")]
-        DRAFT = 0,
-
-        /// <summary>
         /// 待签到
         /// </summary>
         [Description("待签到")]
         WAIT = 1,
-
-        /// <summary>
-        /// 已审批
-        /// </summary>
-        [Description("已审批")]
-        Approved = 5,
 
         /// <summary>
         /// 进行中

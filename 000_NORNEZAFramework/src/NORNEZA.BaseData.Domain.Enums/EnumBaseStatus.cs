@@ -8,6 +8,6 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// <summary>
         /// 启用
         /// </summary>
-        public const int Enable = (int)FMEnableStatusEnum.Enable;
+        public const int Enable = (int)FMEnableStatusEnum.启用;
     }
 }

@@ -22,40 +22,6 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// </summary>
         公司 = 3,
 
-        科室 = 0,
-
-        /// <summary>
-        /// 公司
-        /// </summary>
-        Company = 0,
-
-
-        /// <summary>
-        /// 一级（公司）
-        /// </summary>
-        One = 0,
-
-
-        /// <summary>
-        /// 部门
-        /// </summary>
-        Department = 1,
-
-
-        /// <summary>
-        /// 车间
-        /// </summary>
-        Workshop = 2,
-
-
-        /// <summary>
-        /// 班组
-        /// </summary>
-        Team = 3,
-
-        /// <summary>班组</summary>
-        Class = 2,
-
         /// <summary>子专业（班组之下）</summary>
         Subspecialty = 4,
 

@@ -13,11 +13,5 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// 停用
         /// </summary>
         Disable = 1,
-
-        /// <summary>启用</summary>
-        启用 = 0,
-
-        /// <summary>禁用</summary>
-        禁用 = 1,
     }
 }

@@ -12,10 +12,5 @@ namespace NORNEZA.BaseData.Domain.Enums
 
         [Description("停用")]
         停用 = 1,
-
-        /// <summary>
-        /// 启用
-        /// </summary>
-        Enable = 0,
     }
 }

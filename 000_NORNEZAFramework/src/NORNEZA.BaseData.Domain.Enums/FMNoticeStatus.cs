@@ -6,7 +6,6 @@ namespace NORNEZA.BaseData.Domain.Enums
     /// </summary>
     public enum FMNoticeStatus
     {
-        No = 0,
         Yes = 1,
 
         /// <summary>

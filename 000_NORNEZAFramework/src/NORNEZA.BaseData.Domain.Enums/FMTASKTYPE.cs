@@ -32,7 +32,7 @@ namespace NORNEZA.BaseData.Domain.Enums
         识别作业风险 = 5,
 
         [Description("默认")]
-        Default = 0,
+        Default = 6,
 
         /// <summary>
         /// 预操作方案发布
@@ -74,14 +74,14 @@ namespace NORNEZA.BaseData.Domain.Enums
         /// <summary>
         /// 业务操作任务
         /// </summary>
-        BizOperationTask = 1,
+        BizOperationTask = 7,
 
 
 
         /// <summary>
         /// 流程服务任务
         /// </summary>
-        PF_251_SERVICE_TASK = 2,
+        PF_251_SERVICE_TASK = 8,
 
         /// <summary>
         /// 应急物资数量需求

@@ -11,16 +11,6 @@ namespace NORNEZA.BaseData.Domain.Enums
         Normal = 0,
 
         /// <summary>
-        /// 停用
-        /// </summary>
-        Enable = 1,
-
-        /// <summary>
-        /// 否
-        /// </summary>
-        Disable = 1,
-
-        /// <summary>
         /// 脱机，不再运行
         /// </summary>
         脱机 = 1,

@@ -95,7 +95,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
                     Finish(CommonService.GetEntity<T_HM_RISK_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
                     break;
                 case "SC/SCMTMeeting/MeetingNoticeBack":
-                    Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_MEETING>(t => t.ID == dataId, null), t => t.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Approved);
+                    Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_MEETING>(t => t.ID == dataId, null), t => t.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Audited);
                     break;
                 case "SC/SCMtMeetingMinutes/MeetingMinutesBack":
                     Finish(CommonService.GetEntity<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_MEETING_MINUTES>(t => t.ID == dataId, null), t => t.STATUS = NORNEZA.BaseData.Domain.Enums.PF.PFStandardStatus.Complete);
@@ -183,7 +183,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             if (!pass)
                 approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
             var approveKey = approve.ID;
-            task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
+            task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理, null);
             if (task != null)
             {
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;

@@ -27,7 +27,7 @@ namespace NORNEZA.BaseData.Services.Services.BI
         {
             var users = CommonService.GetEntities<T_FM_USER>(t => isHeadOffice || t.Nav_Department.CODE.StartsWith(departCode), null, false, "Nav_Department").ToList();
             var userIds = users.Select(t => t.ID).ToList();
-            var unfinished = new[] { (int)FMNoticeStatusEnum.Handling, (int)FMNoticeStatusEnum.Transferred, (int)FMNoticeStatusEnum.Requested };
+            var unfinished = new[] { (int)FMNoticeStatusEnum.未办理, (int)FMNoticeStatusEnum.Transferred, (int)FMNoticeStatusEnum.Requested };
             var tasks = CommonService.GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && userIds.Contains(t.USER_ID)
                 && (includeFinished || unfinished.Contains(t.NOTICE_STATUS))
                 && (createStart == DateTime.MinValue || t.CREATE_TIME >= createStart) && (createEnd == DateTime.MinValue || t.CREATE_TIME <= createEnd)

@@ -150,7 +150,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
             if (task == null)
                 throw new BusinessException("待办不存在：" + taskId);
-            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
+            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成超时;
             task.TASK_DT = DateTime.Now;
             task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
             return task;

@@ -14,20 +14,5 @@ namespace NORNEZA.Infrastructure.Core
         /// 降序
         /// </summary>
         DESC = 1,
-
-        /// <summary>
-        /// 升序（另一写法）
-        /// </summary>
-        Asc = ASC,
-
-        /// <summary>
-        /// 降序（另一写法）
-        /// </summary>
-        Desc = DESC,
-
-        /// <summary>
-        /// 升序（另一写法）
-        /// </summary>
-        asc = ASC,
     }
 }

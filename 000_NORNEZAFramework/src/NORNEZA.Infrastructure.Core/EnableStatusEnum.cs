@@ -17,11 +17,5 @@ namespace NORNEZA.Infrastructure.Core
         /// 停用
         /// </summary>
         Disabled = 1,
-
-        /// <summary>
-        /// 在用
-        /// </summary>
-        [Description("在用")]
-        Use = 0,
     }
 }

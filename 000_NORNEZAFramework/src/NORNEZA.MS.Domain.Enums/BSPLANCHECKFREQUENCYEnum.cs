@@ -8,22 +8,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// <summary>
         /// 每天
         /// </summary>
-        EveryDay = 0,
-
-        /// <summary>
-        /// 每周
-        /// </summary>
-        EveryWeek = 1,
-
-        /// <summary>
-        /// 每月
-        /// </summary>
-        EveryMonth = 2,
-    
-
-        /// <summary>
-        /// 每天
-        /// </summary>
         Day = 0,
 
         /// <summary>

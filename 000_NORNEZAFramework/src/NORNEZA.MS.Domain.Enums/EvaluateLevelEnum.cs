@@ -8,26 +8,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// <summary>
         /// 重大风险
         /// </summary>
-        EvaluateLevel1 = 1,
-
-        /// <summary>
-        /// 较大风险
-        /// </summary>
-        EvaluateLevel2 = 2,
-
-        /// <summary>
-        /// 一般风险
-        /// </summary>
-        EvaluateLevel3 = 3,
-
-        /// <summary>
-        /// 低风险
-        /// </summary>
-        EvaluateLevel4 = 4,
-
-        /// <summary>
-        /// 重大风险
-        /// </summary>
         Major = 1,
 
         /// <summary>

@@ -10,11 +10,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// </summary>
         UnModify = 0,
 
-        /// <summary>
-        /// 正常
-        /// </summary>
-        Normal = 0,
-
 
         /// <summary>
         /// 新增

@@ -38,16 +38,6 @@ namespace NORNEZA.MS.Domain.Enums
         [Description("基层安全会")]
         BASELEVSAF = 5,
 
-        /// <summary>
-        /// 普通会议
-        /// </summary>
-        Ordinary = 1,
-
-        /// <summary>
-        /// 安委会
-        /// </summary>
-        SafetyCommittee = 4,
-
 
         /// <summary>
         /// 专题会

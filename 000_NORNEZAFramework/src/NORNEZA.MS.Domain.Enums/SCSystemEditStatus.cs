@@ -9,15 +9,9 @@ namespace NORNEZA.MS.Domain.Enums
     {
         [Description("新建")]
         NewArchives = 0,
-        [Description("保存")]
-        SAVE = 0,
         [Description("审核中")]
         Auditing = 1,
-        [Description("流程中")]
-        FLOW = 1,
         [Description("正常")]
         Normal = 2,
-        [Description("完成")]
-        Finish = 2,
     }
 }

@@ -9,15 +9,9 @@ namespace NORNEZA.MS.Domain.Enums
     {
         [Description("填写")]
         填写 = 0,
-        [Description("保存")]
-        SAVE = 0,
         [Description("发起")]
         发起 = 1,
-        [Description("流程中")]
-        FLOW = 1,
         [Description("结束")]
         结束 = 2,
-        [Description("完成")]
-        Finish = 2,
     }
 }

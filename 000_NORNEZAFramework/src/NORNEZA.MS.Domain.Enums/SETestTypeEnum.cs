@@ -11,24 +11,6 @@ namespace NORNEZA.MS.Domain.Enums
         /// 是非题
         /// </summary>
         [Description("是非题")]
-        SFT = 0,
-
-        /// <summary>
-        /// 单选题
-        /// </summary>
-        [Description("单选题")]
-        XZT = 1,
-
-        /// <summary>
-        /// 多选题
-        /// </summary>
-        [Description("多选题")]
-        DXT = 2,
-
-        /// <summary>
-        /// 是非题
-        /// </summary>
-        [Description("是非题")]
         判断 = 0,
 
         /// <summary>

@@ -18,11 +18,6 @@ namespace NORNEZA.MS.Domain.Enums
         [Description("公司级")]
         公司级 = 1,
         /// <summary>
-        /// 培训记录（第一级：公司级）
-        /// </summary>
-        [Description("公司级")]
-        TrainRecord = 1,
-        /// <summary>
         /// 车间级
         /// </summary>
         [Description("车间级")]

@@ -9,15 +9,7 @@ namespace NORNEZA.MS.Domain.Enums
     {
         [Description("否")]
         No = 0,
-        [Description("需要")]
-        NEED = 1,
         [Description("是")]
         Yes = 1,
-
-        /// <summary>
-        /// 不需要
-        /// </summary>
-        [Description("不需要")]
-        NONEED = 0,
     }
 }

@@ -17,10 +17,5 @@ namespace NORNEZA.MS.Domain.Enums
         NotRecord = 3,
         [Description("Finish")]
         Finish = 4,
-
-        /// <summary>
-        /// 生成
-        /// </summary>
-        生成 = 0,
     }
 }

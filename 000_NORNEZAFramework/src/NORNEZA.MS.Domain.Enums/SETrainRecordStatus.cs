@@ -15,7 +15,5 @@ namespace NORNEZA.MS.Domain.Enums
         RECORDING = 2,
         [Description("结束")]
         END = 3,
-        [Description("完成")]
-        Finish = 3,
     }
 }

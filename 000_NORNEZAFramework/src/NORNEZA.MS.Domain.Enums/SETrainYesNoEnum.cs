@@ -11,7 +11,5 @@ namespace NORNEZA.MS.Domain.Enums
         No = 0,
         [Description("Yes")]
         Yes = 1,
-        [Description("NO")]
-        NO = 0,
     }
 }

@@ -35,7 +35,7 @@ public partial class RoleController : AuthorizeApiController<T_FM_ROLE>
             // Level -1 with IsParentData asks GetTreeOrderEntities for the whole menu tree in NUM
             // order, so siblings keep their configured sequence in the result.
             filter.Sort = "NUM";
-            filter.Order = DbOrder.asc;
+            filter.Order = DbOrder.ASC;
             filter.Level = -1;
             filter.IsParentData = true;
             // Web branch only takes enabled menus of platform category 0; disabled menus and their
@@ -111,7 +111,7 @@ public partial class RoleController : AuthorizeApiController<T_FM_ROLE>
         {
             string roleId = pageFilter.Keyword;
             filter.Sort = "NUM";
-            filter.Order = DbOrder.asc;
+            filter.Order = DbOrder.ASC;
             filter.Level = -1;
             filter.IsParentData = true;
             // Mobile branch reads app menus and only forms with PLATFORM_TYPE 2, and loads no

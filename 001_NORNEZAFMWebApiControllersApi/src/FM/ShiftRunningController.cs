@@ -54,7 +54,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     List<T_FM_DEPARTMENT_SCHEDULING_DETAIL> shiftDetailList = new List<T_FM_DEPARTMENT_SCHEDULING_DETAIL>();//部门排班明细
                     List<ControlNodelModel> options = new List<ControlNodelModel>();
                     BaseFilter info = new BaseFilter(filter.OrgId);
-                    info.Order = DbOrder.Asc;
+                    info.Order = DbOrder.ASC;
                     info.Level = -1;
                     info.IsParentData = false;
                     info.SelectField = new string[] { "ID" };
@@ -78,7 +78,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
 
                         BasePageFilter basePageFilter = new BasePageFilter(1, sh.CYCLE);
                         basePageFilter.OrgId = filter.OrgId;
-                        basePageFilter.Order = DbOrder.Desc;
+                        basePageFilter.Order = DbOrder.DESC;
                         basePageFilter.Sort = "DATE_TIME";
                         // Reads up to CYCLE of this setting's most recent schedule rows dated
                         // before CURR_TIME, newest first, so the rotation can resume where the

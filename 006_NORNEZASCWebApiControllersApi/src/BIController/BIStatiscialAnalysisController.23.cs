@@ -231,9 +231,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                       {
                           name = m.Key,
                           teamDoneRate = m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) == 0 ? 0
-                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && (p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理 || p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限)).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100,
+                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && (p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 || p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时)).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100,
                           teamOverDoneRate = m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) == 0 ? 0
-                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100
+                            : m.Where(p => p.DEPT_DEPARTMENT_PATH == m.Key && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成).Count() / (double)m.Count(p => p.DEPT_DEPARTMENT_PATH == m.Key) * 100
                         }).ToList() ;
 
                     // 获取部门信息

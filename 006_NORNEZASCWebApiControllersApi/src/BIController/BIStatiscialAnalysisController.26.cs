@@ -81,15 +81,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
             baseFilter.SelectField = new List<string>() { "ID", "STATUS", "DEPARTMENT_ID" };
             var meetings = GetEntities<T_SC_MT_MEETING>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime, baseFilter).ToList();
-            var ordinaryMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.Ordinary).ToList();
-            var committeeMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.SafetyCommittee).ToList();
+            var ordinaryMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.ORDINARY).ToList();
+            var committeeMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.SECCOMMI).ToList();
 
             baseFilter.SelectField = new List<string>() { "ID", "STATUS", "Nav_Meeting" };
             // Minutes take their department from the linked meeting, so rows without Nav_Meeting
             // are excluded.
             var minutes = GetEntities<T_SC_MT_MEETING_MINUTES>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && t.Nav_Meeting != null, baseFilter).ToList();
-            var ordinaryMinutes = minutes.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.Ordinary).ToList();
-            var committeeMinutes = minutes.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.SafetyCommittee).ToList();
+            var ordinaryMinutes = minutes.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.ORDINARY).ToList();
+            var committeeMinutes = minutes.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.SECCOMMI).ToList();
 
             baseFilter.SelectField = new List<string>() { "ID", "STATUS", "LAUNCH_DEPARTMENT_ID" };
             var safeSurveys = GetEntities<T_SE_SAFE_SURVEY>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && t.LAUNCH_DEPARTMENT_ID != null, baseFilter).ToList();
@@ -138,8 +138,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 }
                 // Only finished documents are split into on time and late. Every other status ends
                 // up in UNFINISH_QTY.
-                var finish = ruleCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Finish);
-                var overFinish = ruleCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Finish);
+                var finish = ruleCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Normal);
+                var overFinish = ruleCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Normal);
                 // NUM sets each row's position: 1 to 4 for standard creation, then 10 to 21 for
                 // meetings and training.
                 result.Add(NewFormRunAnalysis(filter, "标准化创建", "制度创建", 1, ruleCreates.Count, finish, overFinish));
@@ -155,8 +155,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     responsibilityCreates = responsibilityCreates.Where(t => outPartmentIds.Contains((Guid)t.Nav_User.DEPARTMENT_ID)).ToList();
                 }
-                var finish = responsibilityCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Finish);
-                var overFinish = responsibilityCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Finish);
+                var finish = responsibilityCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Normal);
+                var overFinish = responsibilityCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Normal);
                 result.Add(NewFormRunAnalysis(filter, "标准化创建", "责任制创建", 2, responsibilityCreates.Count, finish, overFinish));
             }
             if (procedureCreates.Any())
@@ -170,8 +170,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     procedureCreates = procedureCreates.Where(t => outPartmentIds.Contains((Guid)t.Nav_User.DEPARTMENT_ID)).ToList();
                 }
-                var finish = procedureCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Finish);
-                var overFinish = procedureCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Finish);
+                var finish = procedureCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Normal);
+                var overFinish = procedureCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Normal);
                 result.Add(NewFormRunAnalysis(filter, "标准化创建", "岗位安全操作规程和指导书", 3, procedureCreates.Count, finish, overFinish));
             }
             if (emergencyCreates.Any())
@@ -185,8 +185,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     emergencyCreates = emergencyCreates.Where(t => outPartmentIds.Contains((Guid)t.Nav_User.DEPARTMENT_ID)).ToList();
                 }
-                var finish = emergencyCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Finish);
-                var overFinish = emergencyCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Finish);
+                var finish = emergencyCreates.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SCSystemEditStatus.Normal);
+                var overFinish = emergencyCreates.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SCSystemEditStatus.Normal);
                 result.Add(NewFormRunAnalysis(filter, "标准化创建", "应急预案修订记录", 4, emergencyCreates.Count, finish, overFinish));
             }
             if (ordinaryMeetings.Any())
@@ -262,8 +262,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     safeSurveys = safeSurveys.Where(t => outPartmentIds.Contains((Guid)t.LAUNCH_DEPARTMENT_ID)).ToList();
                 }
-                var finish = safeSurveys.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SESafeSurveyStatus.Finish);
-                var overFinish = safeSurveys.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SESafeSurveyStatus.Finish);
+                var finish = safeSurveys.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SESafeSurveyStatus.结束);
+                var overFinish = safeSurveys.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SESafeSurveyStatus.结束);
                 result.Add(NewFormRunAnalysis(filter, "安全教育培训", "安全意识调查", 14, safeSurveys.Count, finish, overFinish));
             }
             if (trainSurveys.Any())
@@ -337,8 +337,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     trainRecords = trainRecords.Where(t => outPartmentIds.Contains((Guid)t.Nav_Notify.LAUNCH_DEPARTMENT_ID)).ToList();
                 }
-                var finish = trainRecords.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SETrainRecordStatus.Finish);
-                var overFinish = trainRecords.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SETrainRecordStatus.Finish);
+                var finish = trainRecords.Count(t => t.IS_OVERTIME == 0 && t.STATUS == SETrainRecordStatus.END);
+                var overFinish = trainRecords.Count(t => t.IS_OVERTIME == 1 && t.STATUS == SETrainRecordStatus.END);
                 result.Add(NewFormRunAnalysis(filter, "安全教育培训", "培训记录", 19, trainRecords.Count, finish, overFinish));
             }
             if (eduCards.Any())

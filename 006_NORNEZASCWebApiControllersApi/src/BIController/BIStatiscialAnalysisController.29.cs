@@ -109,7 +109,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 //所有待通知任务
                 List<T_FM_NOTIFICATION_TASK> notifications = GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && userIds.Contains(t.USER_ID) 
-                     &&(t.NOTICE_STATUS == (int)FMNoticeStatusEnum.待确认|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已确认|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.查看), new BaseFilter(filter.OrgId)).ToList();
+                     &&(t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已确认|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已读), new BaseFilter(filter.OrgId)).ToList();
                 // Parameter3 narrows the rows to a single status; it must hold the enum's integer
                 // value, or int.Parse throws.
                 if (!string.IsNullOrEmpty(filter.Parameter3))

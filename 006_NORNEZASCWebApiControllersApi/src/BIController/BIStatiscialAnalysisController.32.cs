@@ -125,7 +125,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // Standard drafts count as pending while saved or in flow; any other status is
                 // treated as finished.
                 var T_SC_STANDARD_CREATE4 = (from item1 in RedisHelper.Get<List<T_SC_STANDARD_CREATE>>( RedisKeyConst.CACHE_SC_STANDARD_CREATE )
-                                            where ( item1.STATUS == ( int )SCSystemEditStatus.SAVE || item1.STATUS == ( int )SCSystemEditStatus.FLOW )
+                                            where ( item1.STATUS == ( int )SCSystemEditStatus.NewArchives || item1.STATUS == ( int )SCSystemEditStatus.Auditing )
                                             select item1).ToList();
                 //加载先决条件T_FM_USER          
                 var userInfo = RedisHelper.Get<List<T_FM_USER>>( RedisKeyConst.CACHE_USER ).Where( m => m.STATUS == ( int )BaseDataFormStatus.VALID ).ToList();
@@ -168,7 +168,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // Same source and status filter as the confidentiality-approval region, so each
                 // pending standard draft is listed a second time.
                 var T_SC_STANDARD_CREATE7 = (from item1 in RedisHelper.Get<List<T_SC_STANDARD_CREATE>>( RedisKeyConst.CACHE_SC_STANDARD_CREATE )
-                                             where ( item1.STATUS == ( int )SCSystemEditStatus.SAVE || item1.STATUS == ( int )SCSystemEditStatus.FLOW )
+                                             where ( item1.STATUS == ( int )SCSystemEditStatus.NewArchives || item1.STATUS == ( int )SCSystemEditStatus.Auditing )
                                              select item1).ToList();
                 //加载先决条件T_FM_USER          
                 var userInfo = RedisHelper.Get<List<T_FM_USER>>( RedisKeyConst.CACHE_USER ).Where( m => m.STATUS == ( int )BaseDataFormStatus.VALID ).ToList();
@@ -253,7 +253,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var userInfo = RedisHelper.Get<List<T_FM_USER>>( RedisKeyConst.CACHE_USER ).Where( m => m.STATUS == ( int )BaseDataFormStatus.VALID ).ToList();
                 // Safety surveys count as pending while saved or in flow.
                 var T_SE_SAFE_SURVEY10 = (from item1 in RedisHelper.Get<List<T_SE_SAFE_SURVEY>>( RedisKeyConst.CACHE_SE_SAFE_SURVEY )
-                                        where ( item1.STATUS == ( int )SESafeSurveyStatus.SAVE || item1.STATUS == ( int )SESafeSurveyStatus.FLOW )
+                                        where ( item1.STATUS == ( int )SESafeSurveyStatus.填写 || item1.STATUS == ( int )SESafeSurveyStatus.发起 )
                                         select item1).ToList();
                 T_SE_SAFE_SURVEY10.ForEach( t => {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();

@@ -89,9 +89,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 newData.TotalCount = newPageData.Count();
 
-                newData.doneCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理); //已办数
+                newData.doneCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成); //已办数
 
-                newData.timeOverCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限); //超时未处理
+                newData.timeOverCount = newPageData.Count(t=>t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时); //超时未处理
 
                 // Each group is keyed on department ID, department name and form code. The extra
                 // ID and form code checks inside each Count always match the key, null included,
@@ -103,8 +103,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     formCode = m.Key.SOURCE_FORMCODE,
                     formName= formInfo.FirstOrDefault(p => p.CODE == m.Key.SOURCE_FORMCODE)?.NAME,
                     TotalCount = m.Count(p=>p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
-                    doneCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
-                    timeOverCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE)
+                    doneCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE),
+                    timeOverCount = m.Count(p => p.DEPARTMENT_ID == m.Key.DEPARTMENT_ID && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时 && p.SOURCE_FORMCODE == m.Key.SOURCE_FORMCODE)
                 }).ToList();
 
                 newData.groupData = groupData;
@@ -170,9 +170,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 newData.TotalCount = newPageData.Count();
 
-                newData.doneCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理); //已办数
+                newData.doneCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成); //已办数
 
-                newData.timeOverCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限); //超时未处理
+                newData.timeOverCount = newPageData.Count(t => t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时); //超时未处理
 
                 // Tasks are grouped by module name only, and tasks whose module name is null form
                 // one group. The name checks inside each Count always match the key.
@@ -180,8 +180,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     mouldName = m.Key.MOUDLE_NAME,
                     totalCount = m.Count(),
-                    doneCount = m.Count(p =>p.MOUDLE_NAME == m.Key.MOUDLE_NAME  && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已办理),
-                    timeOverCount = m.Count(p => p.MOUDLE_NAME == m.Key.MOUDLE_NAME && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.超过期限)
+                    doneCount = m.Count(p =>p.MOUDLE_NAME == m.Key.MOUDLE_NAME  && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成),
+                    timeOverCount = m.Count(p => p.MOUDLE_NAME == m.Key.MOUDLE_NAME && p.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时)
                 }).ToList();
 
                 newData.groupData = groupData;

@@ -197,7 +197,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                 Guid taskId = Guid.Empty;
                 if (!string.IsNullOrEmpty(filter.Parameter1)) taskId = new Guid(filter.Parameter1);
 
-                if (ability.STATUS == PFStandardStatus.Reject)
+                if (ability.STATUS == PFStandardStatus.驳回)
                 {
                     if (ability.Nav_Users == null || !ability.Nav_Users.Any())
                     {

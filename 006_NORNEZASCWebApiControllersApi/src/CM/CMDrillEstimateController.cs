@@ -55,7 +55,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                 }
 
                 // 保存
-                if (entity.STATUS == PFStandardStatus.Editing)
+                if (entity.STATUS == PFStandardStatus.Draft)
                 {
                     foreach (var item in ListEstimateRecord)
                     {
@@ -162,7 +162,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                 T_FM_NOTIFICATION_TASK taskKnowledge = null;// 人员培训充分
                 if (nextEntity == null)
                 {
-                    ability.STATUS = PFStandardStatus.End;
+                    ability.STATUS = PFStandardStatus.END;
                     string userName = string.Empty;
                     var userModel = this.UserService.GetRoleUser(ref userName, "安环部负责人");
                     if (userModel != null)

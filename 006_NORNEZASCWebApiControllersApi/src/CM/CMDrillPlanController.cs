@@ -149,7 +149,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                 Guid depID = Guid.Empty;
                 // Only lists rows of approved plans where both the plan year and the trigger-time
                 // year equal the chosen year.
-                Expression<Func<T_CM_DRILL_PLAN_DETAIL, bool>> exp = e => e.TRIGGER_TIME != null && e.TRIGGER_TIME.Value.Year == Time.Year && e.IS_DELETED == false && e.Nav_PLAN.YEAR == Time.Year && e.Nav_PLAN.STATUS == PFStandardStatus.通过;
+                Expression<Func<T_CM_DRILL_PLAN_DETAIL, bool>> exp = e => e.TRIGGER_TIME != null && e.TRIGGER_TIME.Value.Year == Time.Year && e.IS_DELETED == false && e.Nav_PLAN.YEAR == Time.Year && e.Nav_PLAN.STATUS == PFStandardStatus.Archived;
 
                 var orgSetting = this.GetEntity<T_FM_USER>(e => e.ID == NORNEZA.Infrastructure.Api.AppContext.CurrentSession.UserID, "Nav_Department");
                 // A department of type 0 whose status is not 2 limits the list to that user's own

@@ -81,7 +81,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                     }
                 }
 
-                if (entity.STATUS == PFStandardStatus.UnStart)
+                if (entity.STATUS == PFStandardStatus.Draft)
                 {
                     UnifiedCommit(() =>
                     {

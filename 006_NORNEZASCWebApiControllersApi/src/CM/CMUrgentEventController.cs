@@ -137,7 +137,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                 }
 
                 //提交审批
-                if (entity.ENABLE_STATUS == FMEnableStatusEnum.Enable)
+                if (entity.ENABLE_STATUS == FMEnableStatusEnum.启用)
                 {
                     //提交审批可用
                     foreach (T_CM_URGENT_EVENT_CONTINGENCY_PLAN item in ListEventContingencyPlan)

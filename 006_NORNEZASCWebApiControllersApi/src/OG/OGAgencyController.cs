@@ -48,7 +48,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.OG
         {
             // Returns every group, class and device department with no org or keyword filter.
             // TotalCount is the full list size, because nothing is paged.
-            var list = GetEntities<T_OG_AGENCY>(t => t.LEVEL ==FMDepartmentType.Group ||t.LEVEL ==FMDepartmentType.Class||t.LEVEL== FMDepartmentType.Device).ToList();
+            var list = GetEntities<T_OG_AGENCY>(t => t.LEVEL ==FMDepartmentType.Group ||t.LEVEL ==FMDepartmentType.班组||t.LEVEL== FMDepartmentType.Device).ToList();
             return new JsonActionResult<List<T_OG_AGENCY>>() {
                 Data = list.OrderBy(t=>t.LEVEL).ToList(),
                 IsSuccessful=true ,

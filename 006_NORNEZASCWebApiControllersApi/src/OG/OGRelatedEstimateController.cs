@@ -84,7 +84,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.OG
 
                 var par = new BaseFilter(filter.GetOrgId());
                 par.Sort = "NAME";
-                par.Order = NORNEZA.Infrastructure.Core.DbOrder.Asc;
+                par.Order = NORNEZA.Infrastructure.Core.DbOrder.ASC;
                 // Only items not flagged deleted are used, ordered by NAME ascending, for the
                 // caller's organisation.
                 var dbData = GetEntities<T_OG_RELATED_ESTIMATE_ITEM>(t => t.IS_DELETED == false,par);

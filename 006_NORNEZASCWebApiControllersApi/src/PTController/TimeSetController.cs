@@ -28,16 +28,16 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.PTController
             // exactly as posted.
             switch (entity.PLANCHECKFREQUENCY)
             {
-                case BSPLANCHECKFREQUENCYEnum.EveryMonth:
+                case BSPLANCHECKFREQUENCYEnum.Month:
                     // Rebuilds the run time from the current year and month, DATA as the day of
                     // month and the posted time of day. For example, DATA 15 with a posted 08:30
                     // run in March gives 15 March 08:30. A DATA value past the month's last day
                     // makes DateTime.Parse throw, and a null RUNSETTIME throws on .Value.
                     entity.RUNSETTIME = DateTime.Parse(DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + entity.DATA.ToString() + " " +entity.RUNSETTIME.Value.TimeOfDay);
                     break;
-                case BSPLANCHECKFREQUENCYEnum.EveryWeek:
+                case BSPLANCHECKFREQUENCYEnum.Week:
                     break;
-                case BSPLANCHECKFREQUENCYEnum.EveryDay:
+                case BSPLANCHECKFREQUENCYEnum.Day:
                     break;
             }
             return WitUpdate(entity);

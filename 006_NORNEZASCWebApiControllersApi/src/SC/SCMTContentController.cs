@@ -264,7 +264,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                         ID = Guid.NewGuid(),
                         CODE = CodePre + i,
                         NAME = dtSource.Rows[i][0].ToString().Trim(),
-                        ENABLE_STATUS = BaseData.Domain.Enums.FMEnableStatusEnum.Enable,
+                        ENABLE_STATUS = BaseData.Domain.Enums.FMEnableStatusEnum.启用,
                         IS_DELETED = false,
                         ORG_ID = OrgID,
                         CREATE_TIME = createTime,

@@ -58,11 +58,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 {
                     Guid? LoginID = AppContext.CurrentSession.UserID;
                     var BaseFilter = new BaseFilter(filter.OrgId);
-                    BaseFilter.Order = DbOrder.Desc;
+                    BaseFilter.Order = DbOrder.DESC;
                     BaseFilter.Orders.Add(new DataOrder()
                     {
                         Field = "CREATE_TIME",
-                        Order = DbOrder.Desc
+                        Order = DbOrder.DESC
                     });
                     SCMEETINGTYPE MEETINGTYPE = (SCMEETINGTYPE)int.Parse(filter.Parameter1);
                     //除工作会,专题会外,其他会议类型的需要参会人员
@@ -248,7 +248,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 }
                 #endregion
 
-                if (entity.STATUS != PFStandardStatus.Edit && (entity.STATUS != PFStandardStatus.Going))
+                if (entity.STATUS != PFStandardStatus.Draft && (entity.STATUS != PFStandardStatus.Going))
                 {
                     throw new Exception("获取操作方式有误！");
                 }
@@ -355,7 +355,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
 
                 #region 判断单据状态做处理
 
-                if (entity.STATUS == PFStandardStatus.Edit)
+                if (entity.STATUS == PFStandardStatus.Draft)
                 {
                    
                     UnifiedCommit(() =>

@@ -427,14 +427,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
 
                 switch (meeting.STATUS)
                 {
-                    case PFStandardStatus.Edit:
+                    case PFStandardStatus.Draft:
                         //获取编辑中的会议相关的待办
                         listNotice = GetEntities<T_FM_NOTIFICATION_TASK>(e => e.SOURCE_DATA_ID != null && e.SOURCE_DATA_ID.Value == meeting.ID &&
                         (e.SOURCE_FORMCODE == "SC028"
                         || e.SOURCE_FORMCODE == "SC032"));
 
                         break;
-                    case PFStandardStatus.Approved:
+                    case PFStandardStatus.Audited:
                     case PFStandardStatus.Going:
                     case PFStandardStatus.Halt:
                         //已经发出的参会通知
@@ -461,7 +461,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                         item.MODIFY_TIME = meeting.MODIFY_TIME;
 
                         //非编辑状态的会议通知参会人员已取消
-                        if (meeting.STATUS != PFStandardStatus.Edit)
+                        if (meeting.STATUS != PFStandardStatus.Draft)
                         {
                             listCancelID.Add(item.USER_ID);
                             listCancelName.Add(item.USER_NAME);
@@ -539,7 +539,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 mt.MEETINGTYPESHOW = mt.MEETINGTYPE.GetDescription();
                 #region 应急会，工作会
 
-                if (mt.CREACTTYPE != null && mt.CREACTTYPE.Value == CREACTTYPEEnum.JOBPLAN10 && mt.STATUS == PFStandardStatus.Edit && (mt.Nav_ListPAll == null || !mt.Nav_ListPAll.Any()))
+                if (mt.CREACTTYPE != null && mt.CREACTTYPE.Value == CREACTTYPEEnum.JOBPLAN10 && mt.STATUS == PFStandardStatus.Draft && (mt.Nav_ListPAll == null || !mt.Nav_ListPAll.Any()))
                 {
                     #region 获取参会人员
                     if (mt.MEETINGTYPE == SCMEETINGTYPE.EMERGENCY || mt.MEETINGTYPE == SCMEETINGTYPE.WORK)
@@ -548,11 +548,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                         List<T_FM_USER> listPerson = new List<T_FM_USER>();
                         Guid? LoginID = AppContext.CurrentSession.UserID;
                         var BaseFilter = new BaseFilter(filter.OrgId);
-                        BaseFilter.Order = DbOrder.Desc;
+                        BaseFilter.Order = DbOrder.DESC;
                         BaseFilter.Orders.Add(new DataOrder()
                         {
                             Field = "CREATE_TIME",
-                            Order = DbOrder.Desc
+                            Order = DbOrder.DESC
                         });
                         //先取之前开会参会人员
                         var model = GetEntity<T_SC_MT_MEETING>(e => e.USER_ID_ORIGINATOR == LoginID && e.MEETINGTYPE == mt.MEETINGTYPE && e.PLANSET_ID != null && e.IS_DELETED == false && e.Nav_ListPAll != null && e.Nav_ListPAll.Any(), BaseFilter, "Nav_ListPAll");

@@ -541,7 +541,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 {
                     throw new Exception("您不是" + entityMeeting.Nav_UserRecorder.NAME + "不能操作此会议纪要！");
                 }
-                if (entity.STATUS != PFStandardStatus.DRAFT && entity.STATUS != PFStandardStatus.WAIT)
+                if (entity.STATUS != PFStandardStatus.Draft && entity.STATUS != PFStandardStatus.WAIT)
                 {
                     throw new Exception("纪要状态【" + entity.STATUS.GetDescription() + "】，操作失败！");
                 }
@@ -802,7 +802,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 var listPAbsDel = GetEntities<T_SC_MT_MEETING_PABSENCE>(e => e.MEETING_MINUTES_ID == entity.ID && !listIDs.Contains(e.ID));
 
                 #region 保存
-                if (entity.STATUS == PFStandardStatus.DRAFT)
+                if (entity.STATUS == PFStandardStatus.Draft)
                 {
                     UnifiedCommit(() =>
                     {

@@ -495,7 +495,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
             pageFilter.FilterGroup.Rules.Add(pro);
             pageFilter.FilterGroup.Rules.Add(pros);
             pageFilter.Sort = nameof(T_SC_STANDARD_CREATE.CREATE_TIME);
-            pageFilter.Order = DbOrder.Desc;
+            pageFilter.Order = DbOrder.DESC;
             pageFilter.Include.Add("Nav_User");
             pageFilter.Include.Add("Nav_Department");
             pageFilter.SelectField.Clear();

@@ -85,7 +85,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                         ID = Guid.NewGuid(),
                         EDU_CARD_ID = entity.ID,
                         ORG_ID = entity.ORG_ID,
-                        THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.TrainRecord,
+                        THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.公司级,
                     };
                     entity.STATUS = entity.STATUS + 1;
                     next_train_record.THREE_LEVEL_SAFE_TRAIN_TYPE = (SEThreeLevelSafeTrainStatus)DataHelper.GetInt(entity.STATUS);

@@ -120,9 +120,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                             throw new Exception("知识点 " + isHav + " 没有题目!");
                         }
 
-                        int A = (tests.Count(t => t.TYPE == SETestTypeEnum.XZT));
-                        int B = (tests.Count(t => t.TYPE == SETestTypeEnum.DXT));
-                        int C = (tests.Count(t => t.TYPE == SETestTypeEnum.SFT));
+                        int A = (tests.Count(t => t.TYPE == SETestTypeEnum.单选));
+                        int B = (tests.Count(t => t.TYPE == SETestTypeEnum.多选));
+                        int C = (tests.Count(t => t.TYPE == SETestTypeEnum.判断));
 
                         isHav = "";
                         if (A < s) isHav += "单选题还需" + (s - A) + "题\n";
@@ -142,7 +142,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 
                     var filterUser = new BaseFilter(entity.ORG_ID);
                     filterUser.Include = new string[] { "Nav_Person.Nav_Post", "Nav_Department" };
-                    var appUser = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)EnableStatusEnum.Use, filterUser);
+                    var appUser = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)EnableStatusEnum.Enable, filterUser);
 
                     foreach (var item in joinUsers.Where(t => !t.IS_DELETED && t.STATUS == SETrainRecordUserStatusEnum.NOTSIGN))
                     {
@@ -444,15 +444,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     var test = GetEntity<T_SE_TEST>(t => t.ID == it.TEST_ID);
                     if (test != null && it.ANSWER != 0 && it.ANSWER == test.ANSWER)
                     {
-                        if (test.TYPE == SETestTypeEnum.SFT)
+                        if (test.TYPE == SETestTypeEnum.判断)
                         {
                             score += tc;
                         }
-                        else if (test.TYPE == SETestTypeEnum.XZT)
+                        else if (test.TYPE == SETestTypeEnum.单选)
                         {
                             score += ts;
                         }
-                        else if (test.TYPE == SETestTypeEnum.DXT)
+                        else if (test.TYPE == SETestTypeEnum.多选)
                         {
                             score += tm;
                         }
@@ -565,9 +565,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                         throw new Exception("知识点 " + isHav + " 没有题目!");
                     }
 
-                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.SFT, c);
-                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.XZT, s);
-                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.DXT, m);
+                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.判断, c);
+                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.单选, s);
+                    CreateTestList(tests, ret, pointIDS, (int)SETestTypeEnum.多选, m);
 
 
                     if (ret.Count == 0)
@@ -588,7 +588,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                 }
 
                 // 调查问卷 ---------------------------------
-                if (record.Nav_Notify.NEED_EVALUATION == NORNEZA.MS.Domain.Enums.SETrainNeedSuvey.NEED)
+                if (record.Nav_Notify.NEED_EVALUATION == NORNEZA.MS.Domain.Enums.SETrainNeedSuvey.Yes)
                 {
                     effect = new T_SE_TRAINING_EFFECT_EVALUATION_SURVEY()
                     {
@@ -708,17 +708,17 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                             ORG_ID = person.ORG_ID
                         };
 
-                        if (person.Nav_Notify.LEVEL == FMDepartmentType.Company)
+                        if (person.Nav_Notify.LEVEL == FMDepartmentType.公司)
                         {
-                            notify.LEVEL = FMDepartmentType.Department;
+                            notify.LEVEL = FMDepartmentType.部门;
                         }
-                        else if (person.Nav_Notify.LEVEL == FMDepartmentType.Department)
+                        else if (person.Nav_Notify.LEVEL == FMDepartmentType.部门)
                         {
-                            notify.LEVEL = FMDepartmentType.Workshop;
+                            notify.LEVEL = FMDepartmentType.车间;
                         }
                         else
                         {
-                            notify.LEVEL = FMDepartmentType.Class;
+                            notify.LEVEL = FMDepartmentType.班组;
                         }
                         transferNotifys.Add(notify);
 

@@ -74,7 +74,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     if (department1 != null && (department1.NAME == "安全环保管理部" || department1.NAME == "安全环保科" || department1.NAME == "安全环保部" || department1.NAME == "安环部"))
                     {
                         //发起科室是安环部 加上所有科室类型部门下的人员
-                        var tbDpids = GetEntities<T_FM_USER>(t => t.Nav_Department.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.科室 && t.ENABLE_STATUS == 0 && !t.CODE.Contains("admin"), new BaseFilter(entity.ORG_ID)).Select(t => t.ID);
+                        var tbDpids = GetEntities<T_FM_USER>(t => t.Nav_Department.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.部门 && t.ENABLE_STATUS == 0 && !t.CODE.Contains("admin"), new BaseFilter(entity.ORG_ID)).Select(t => t.ID);
                         allSendUserIds.AddRange(tbDpids);
                     }
                     //所有待通知人员
@@ -279,7 +279,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
         {
             List<Guid> idList = new List<Guid>();
             IEnumerable<T_FM_DEPARTMENT> departments = GetEntities<T_FM_DEPARTMENT>(t => departmentIDs.Contains(t.ID), new BaseFilter(orgId));
-            List<T_FM_DEPARTMENT> department = departments.Where(x => x.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.科室).ToList();
+            List<T_FM_DEPARTMENT> department = departments.Where(x => x.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.部门).ToList();
             if (department != null && department.Any())
             {
                 var userIDs = GetEntities<T_FM_USER>(i => i.ENABLE_STATUS == 0 && !i.CODE.Contains("admin"), new BaseFilter(orgId)).Select(t => t.ID).Distinct().ToList();

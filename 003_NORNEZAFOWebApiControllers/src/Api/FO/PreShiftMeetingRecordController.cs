@@ -53,7 +53,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 T_FM_NOTIFICATION_TASK finishNotice = null;
                 List<T_FM_NOTIFICATION_TASK> sendNotices = null;
                 var storedRecord = GetEntity<T_FO_PRE_SHIFT_MEETING_RECORD>(entity.ID.ToString());
-                if (entity.PRE_MEETING_STATUS >= FOPreMeetingStatusEnum.提交 || (storedRecord != null && storedRecord.PRE_MEETING_STATUS >= FOPreMeetingStatusEnum.提交))
+                if (entity.PRE_MEETING_STATUS >= FOPreMeetingStatusEnum.已发布 || (storedRecord != null && storedRecord.PRE_MEETING_STATUS >= FOPreMeetingStatusEnum.已发布))
                 {
                     throw new Exception("你已提交,请勿重复提交!");
                 }
@@ -83,7 +83,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 }
                 //名称
                 if (entity.NAME == null) entity.NAME = DateTime.Now.Date.ToString("yyyyMMdd") + temaName + "-班前会议";
-                int number = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD>(t => t.NAME == entity.NAME && t.PRE_MEETING_STATUS > FOPreMeetingStatusEnum.保存 && t.CLASS_ID == entity.CLASS_ID && t.USER_ID == entity.USER_ID, new BaseFilter(entity.ORG_ID));
+                int number = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD>(t => t.NAME == entity.NAME && t.PRE_MEETING_STATUS > FOPreMeetingStatusEnum.草稿 && t.CLASS_ID == entity.CLASS_ID && t.USER_ID == entity.USER_ID, new BaseFilter(entity.ORG_ID));
                 if (number > 0) throw new Exception("检测到班前会议数据重复，请联系管理员!");
 
                 //定义的集合
@@ -120,7 +120,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                         throw new Exception("班前会议需等到" + entity.START_TIME.AddMinutes(-15).ToString() + "后提交!");
 
                     entity.MEETING_TIME = currDate;
-                    entity.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.提交;
+                    entity.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.已发布;
 
                     var currUsers = users.Where(t => t.USER_ID == userID && t.DEAL_STATUS == 0);
                     foreach (var i in currUsers)
@@ -144,7 +144,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                         UserNames.Add(usersAll.FirstOrDefault(t => t.ID == user).NAME);
                     }
 
-                    if (noChargeUsers.Count() == 0) entity.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.已阅;
+                    if (noChargeUsers.Count() == 0) entity.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.Finish;
 
                     DateTime end = DateTime.Now.AddHours(1);
                     if (entity.START_TIME != DateTime.MinValue) end = entity.START_TIME.AddHours(1);
@@ -155,7 +155,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                     Guid taskId = entity.TaskID;
                     if (taskId == Guid.Empty)
                     {
-                        var model = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID == entity.ID && i.USER_ID == userID && i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.进行中)
+                        var model = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID == entity.ID && i.USER_ID == userID && i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.未办理)
                         && i.SOURCE_FORMCODE == "FO003");
                         if (model != null)
                         {
@@ -189,7 +189,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
             return SafeExecute(() =>
             {
                 T_FO_PRE_SHIFT_MEETING_RECORD model = GetEntity<T_FO_PRE_SHIFT_MEETING_RECORD>(entity.ID.ToString());
-                if (model.PRE_MEETING_STATUS != FOPreMeetingStatusEnum.提交) return false;
+                if (model.PRE_MEETING_STATUS != FOPreMeetingStatusEnum.已发布) return false;
                 var userID = AppContext.CurrentSession.UserID;
 
                 var currUsers = GetCount<T_FO_PRE_SHIFT_MEETING_RECORD_USER>(t => t.PRE_SHIFT_MEETING_RECORD_ID == entity.ID && t.USER_ID == userID && t.DEAL_STATUS == 0, new BaseFilter(AppContext.CurrentSession.OrgId));
@@ -227,7 +227,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 if (isAgree == 0)
                 {
                     model = GetEntity<T_FO_PRE_SHIFT_MEETING_RECORD>(entity.ID.ToString());
-                    model.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.已阅;
+                    model.PRE_MEETING_STATUS = FOPreMeetingStatusEnum.Finish;
                     model.IS_RUN = WFDisableStatusEnum.脱机;
                 }
 

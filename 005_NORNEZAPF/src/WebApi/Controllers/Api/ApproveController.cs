@@ -115,10 +115,10 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                 var task = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID == entity.ID && i.USER_ID == node.APPROVE_USER_ID && i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.未办理), false);
                 if (task != null)
                 {
-                    task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已办理);
+                    task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已完成);
                     task.TASK_DT = DateTime.Now;
                     if (DateTime.Now > task.TASK_ENDDT)
-                        task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.超过期限);
+                        task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已完成超时);
                 }
 
                 node.NODE_APPROVE_TIME = DateTime.Now;
@@ -648,7 +648,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                 dbApprove.APPROVE_STATUS = (int)ApproveStatus.审批已撤返;
                 var task = GetEntity<T_FM_NOTIFICATION_TASK>(i => i.SOURCE_DATA_ID == dbApprove.ID &&
                 i.USER_ID == dbApprove.CREATER_ID && (i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.未办理) ||
-                i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.超过期限)), false);
+                i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.已完成超时)), false);
 
                 if (task != null)
                 {
@@ -752,10 +752,10 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                 i.NOTICE_STATUS == DataHelper.GetInt(FMNoticeStatusEnum.未办理), false);
                 if (task != null)
                 {
-                    task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已办理);
+                    task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已完成);
                     task.TASK_DT = DateTime.Now;
                     if (DateTime.Now > task.TASK_ENDDT)
-                        task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.超过期限);
+                        task.NOTICE_STATUS = DataHelper.GetInt(FMNoticeStatusEnum.已完成超时);
                 }
 
                 node.NODE_APPROVE_TIME = DateTime.Now;

@@ -85,7 +85,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                                     ORG_ID = baseConfig.ORG_ID,
                                     TRYCOUNT = 3,//尝试发送调用3次
                                     TEL = baseConfig.TEL,
-                                    NOTICE_STATUS = FMNoticeStatus.No,
+                                    NOTICE_STATUS = FMNoticeStatus.WAIT,
                                     Message_TYPE=2
                                 };
                                 AddEntity(noticeEntity);

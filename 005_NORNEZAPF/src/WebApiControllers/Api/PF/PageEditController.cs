@@ -179,7 +179,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
         {
             BaseFilter baseFilter = new BaseFilter();
             baseFilter.Sort = "NUM";
-            baseFilter.Order = DbOrder.Asc;
+            baseFilter.Order = DbOrder.ASC;
             baseFilter.OrgType = FilterOrgTypeEnum.CurrOrg;
             baseFilter.OrgId = orgId;
             List<T_PF_PAGE_EDIT> subPageEdits = GetOrderEntities<T_PF_PAGE_EDIT>(t => t.PAGE_FORM_ID == formId && t.PARENT_ID == parentId, baseFilter).ToList();
@@ -214,7 +214,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
             EditPageDetailModel pageDetailModel = new EditPageDetailModel();
             BaseFilter baseFilter = new BaseFilter();
             baseFilter.Sort = "NUM";
-            baseFilter.Order = DbOrder.Asc;
+            baseFilter.Order = DbOrder.ASC;
             baseFilter.OrgType = FilterOrgTypeEnum.CurrOrg;
             baseFilter.OrgId = pageEdit.ORG_ID;
             List<T_PF_EDIT_COLUMN> columns = GetEntitiesByRedis<T_PF_EDIT_COLUMN>(t => t.IS_CUSTOM == false, baseFilter, pageEdit.ID.ToString()).ToList();

@@ -434,7 +434,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 var filterOrderByNum = new BaseFilter();
                 filterOrderByNum.OrgId = filter.OrgId;
                 filterOrderByNum.Sort = "NUM";
-                filterOrderByNum.Order = DbOrder.Asc;
+                filterOrderByNum.Order = DbOrder.ASC;
                 filterOrderByNum.OrgType = FilterOrgTypeEnum.NORNEZAConfig;
                 var columns = this.GetOrderEntities<T_PF_COLUMN>(i => i.PAGE_TABLE_ID == page.ID, filterOrderByNum, "Nav_Filters").ToList();
 

@@ -91,7 +91,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
             var verMag = this.GetEntity<BaseData.Domain.Entities.PF.T_PF_VERSION_MANAGE>(filter: new Infrastructure.Core.BaseFilter(filter.OrgId)
             {
                 Sort = "CREATE_TIME",
-                Order = DbOrder.Desc
+                Order = DbOrder.DESC
             });           
             // The ExpandoObject is serialised as a plain object with Version and Version_ZH
             // properties.
