@@ -610,13 +610,14 @@ namespace NORNEZA.Tests
                 Task("U1", 0), Task("U1", 1), Task("U1", 2), Task("U2", 1), Task("U3", 1, type: 1));
             async Task<JToken> Get(string action) => (await program.GetAsync(tenant, Api + action))["Result"];
             string Group(JToken t) => t["departmentName"] + ":" + t["formName"] + ":" + t["doneCount"] + "/" + t["TotalCount"];
-            string Sort(JToken t) => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + ":" + t["POST_FINISH_COUNT"] + "/" + t["POST_TOTAL_COUNT"];
+            string Sort(JToken t) => t["TEAM_NAME"] + ":" + t["TEAM_FINISH_COUNT"] + "/" + t["TEAM_TOTAL_COUNT"] + ":" + t["POST_FINISH_COUNT"] + "/" + t["POST_TOTAL_COUNT"] + ":" + t["CALC"] + "/" + t["CALC_LICENSE"];
 
             Assert.Equal(new[] { "A:4/3/1/5", "B:2/2/0/2" }, (await Get("getGroupbyDepartmentCompletion")).Select(t => t["teamName"] + ":" + t["teamDoneCount"] + "/" + t["teamOntimeCount"] + "/" + t["teamUndoneCount"] + "/" + t["teamTotalCount"]).OrderBy(t => t));
             Assert.Equal(new[] { "S:一般作业活动记录:13/15", "S:关键/许可作业活动记录:2/4" }, (await Get("getGroupbyDepartmentId")).Select(Group).OrderBy(t => t));
             Assert.Equal(new[] { "A:一般作业活动记录:8/10", "A:关键/许可作业活动记录:2/4", "B:一般作业活动记录:5/5" }, (await Get("getGroupbyTeamId")).Select(Group).OrderBy(t => t));
-            Assert.Equal(new[] { "A:8/10:2/4" }, (await Get("getDepartmentSort")).Select(Sort));
-            Assert.Equal(new[] { "A:8/10:2/4", "B:5/5:0/0" }, (await Get("getTeamSort")).Select(Sort).OrderBy(t => t));
+            Assert.Equal(new[] { "A:8/10:2/4:0.8/0.5" }, (await Get("getDepartmentSort")).Select(Sort));
+            // ranked by the mean of the two completion rates: A (0.8 + 0.5) / 2 before B (1 + 0) / 2
+            Assert.Equal(new[] { "A:8/10:2/4:0.8/0.5", "B:5/5:0/0:1/0" }, (await Get("getTeamSort")).Select(Sort));
 
             var runs = await Get("getDepartmentMonthRun");
             Assert.Equal(4, runs.Count());

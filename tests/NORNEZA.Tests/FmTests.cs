@@ -515,8 +515,11 @@ public class FmTests
         var worker = Insert(tenant, "T_FM_USER", Row(("NAME", "Worker"), ("DEPARTMENT_ID", group)));
         var coal = Insert(tenant, "T_FM_ENUMS", Row(("CODE", "BSMineTypeEnum"), ("VALUE", 10)));
         object body = new { ID = team, ORG_ID = Org, NAME = "Team A1", DEPARTMENT_TYPE = 2, USER_ID = chief, MineType = 10 };
-        await SaveAsync(tenant, "Department/UpdateAll", body);
-        await SaveAsync(tenant, "Department/UpdateAll", body);
+        // each time the units are replaced; the ones deleted before are not deleted again, nor listed
+        foreach (var _ in Enumerable.Range(0, 3))
+            await SaveAsync(tenant, "Department/UpdateAll", body);
+        var all = (await PostAsync(tenant, "Department/GetAll", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = team } } } }))["Data"];
+        Assert.Equal(coal, ((string)all["Nav_ProdutionUnit"].Single()["ENUMS_ID"]).ToLower());
         var teams = Table(tenant, "T_FM_TEAM");
         Assert.Single(teams);
         Assert.Equal("Team A1", (string)teams[0]["NAME"]);
@@ -850,6 +853,8 @@ public class FmTests
         await SaveAsync(tenant, "UserCCQuery/SaveQueryFieldDefaultValue", new { ID = q1, Nav_Groups = new object[0], Nav_Fields = new object[] { new { ID = f1, USER_C_C_QUERY_GROUP_ID = g2 }, new { ID = f2 } } });
         Assert.Empty(Table(tenant, "T_FM_USER_C_C_QUERY_GROUP"));
         Assert.Equal(f2, ((string)Table(tenant, "T_FM_USER_C_C_QUERY_FIELD").Single()["ID"]));
+        onEnum = (await PostAsync(tenant, "UserCCQuery/OrderEntitiesOnEnum", new { OrgId = Org, Include = new[] { "Nav_Fields" } }))["Data"];
+        Assert.Equal(f2, (string)onEnum.Single(t => (string)t["ID"] == q1)["Nav_Fields"].Single()["ID"]);
         await SaveAsync(tenant, "UserCCQuery/UpdateIsDefault", new { Keyword = q1, Parameter1 = "true" });
         Assert.True(IsDefault(q1));
         Assert.False(IsDefault(q2));
@@ -863,10 +868,13 @@ public class FmTests
     public async Task QueryFieldsComeFromTheFormsMainTableAndItsSystemQuery()
     {
         var tenant = await program.MigratedTenantAsync();
+        // another form's query is not taken
+        var otherQuery = Insert(tenant, "T_PF_FORM_QUERY", Row(("PAGE_FORM_ID", Insert(tenant, "T_PF_FORM", Row(("CODE", "F02"), ("TABLE_NAME", "T_FM_UNIT"))))));
+        Insert(tenant, "T_PF_QUERY", Row(("PAGE_FORM_QUERY_ID", otherQuery), ("QUERY_NAME", "REMARK")));
         var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("TABLE_NAME", "T_FM_UNIT")));
         var query = Insert(tenant, "T_PF_FORM_QUERY", Row(("PAGE_FORM_ID", form)));
-        Insert(tenant, "T_PF_QUERY", Row(("FORM_QUERY_ID", query), ("QUERY_NAME", "NAME"), ("LABEL", "Name")));
-        Insert(tenant, "T_PF_QUERY", Row(("FORM_QUERY_ID", query), ("QUERY_NAME", "CODE"), ("LABEL", "Code")));
+        Insert(tenant, "T_PF_QUERY", Row(("PAGE_FORM_QUERY_ID", query), ("QUERY_NAME", "NAME"), ("LABEL", "Name")));
+        Insert(tenant, "T_PF_QUERY", Row(("PAGE_FORM_QUERY_ID", query), ("QUERY_NAME", "CODE"), ("LABEL", "Code")));
         var (user, userQuery) = (NewId(), NewId());
         var model = (await PostAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = form, Parameter1 = userQuery, Parameter2 = user, Parameter4 = "true" }))["Data"];
         Assert.Equal(form, (string)model["Nav_UserCCQuery"]["PAGE_FORM_ID"]);

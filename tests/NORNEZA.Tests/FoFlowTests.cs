@@ -165,5 +165,57 @@ namespace NORNEZA.Tests
             var handOver = ((JArray)(await program.PostAsync(tenant, "api/FO/ChangeShiftRecord/Entities", new { }))["Data"]).Single();
             Assert.Equal(("交接班 7", id), ((string)handOver["NAME"], (string)handOver["CURRENT_CLASS_RECORD_ID"]));
         }
+
+        /// <summary>
+        /// A person's user is the one whose PERSON_ID names it; a shift record's team is its CLASS_TEAM_ID.
+        /// </summary>
+        [Fact]
+        public async Task ThePersonsUserAndTheRecordsTeamFollowTheKeysTheCodeWrites()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString(), team = Guid.NewGuid().ToString(), schedule = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddRow(tenant, "T_FM_TEAM", team, "Team 1");
+            await OkAsync(tenant, "api/FM/DepartmentScheduling/Update", new { ID = schedule, ORG_ID = Org });
+            foreach (var user in new[] { a, b })
+            {
+                AddRow(tenant, "T_FM_PERSON", user, "P");
+                AddUser(tenant, user, "U");
+                SetColumn(tenant, "T_FM_USER", user, "PERSON_ID", user);
+                await OkAsync(tenant, "api/FM/DepartmentSchedulingDetail/Update", new { ORG_ID = Org, DEPARTMENT_SCHEDULING_ID = schedule, PERSON_ID = user });
+            }
+            // B dropped from the meeting leaves the schedule
+            await OkAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", new
+            {
+                ID = id, ORG_ID = Org, TEAM_ID = team, RATE = "Save", DEPARTMENT_SCHEDULING_ID = schedule,
+                Nav_Users = new[] { new { USER_ID = a, IS_DELETED = false }, new { USER_ID = b, IS_DELETED = true } },
+            });
+            var left = (JArray)(await program.PostAsync(tenant, "api/FM/DepartmentSchedulingDetail/Entities", new { }))["Data"];
+            Assert.Equal(a, ((string)left.Single()["PERSON_ID"]).ToLowerInvariant());
+
+            // the records of a team are listed to a member of the team's department
+            string department = Guid.NewGuid().ToString(), role = Guid.NewGuid().ToString(), safety = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", role, "安环部负责人");
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Shop");
+            AddUser(tenant, safety, "Safety");
+            SetColumn(tenant, "T_FM_USER", safety, "APPROVE_ROLE_ID", role);
+            SetColumn(tenant, "T_FM_USER", Me, "DEPARTMENT_ID", department);
+            SetColumn(tenant, "T_FM_TEAM", team, "DEPARTMENT_ID", department);
+            await OkAsync(tenant, "api/FO/CurrentClassRecord/Update", new { ID = id, ORG_ID = Org, CLASS_TEAM_ID = team });
+            var page = await PostAsAsync(tenant, Me, "api/FO/FOCurrentClassRecord/OrderPaged", new { OrgId = Org, Limit = 10 }, department);
+            Assert.Equal(id, ((string)((JArray)page["Data"]).Single()["ID"]).ToLowerInvariant());
+        }
+
+        [Fact]
+        public async Task OutsourcedJobIsShownWithItsStepAndMonitor()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string step = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddRow(tenant, "T_HM_OPERATION_STEP", step, "Cutting");
+            await OkAsync(tenant, "api/FO/CrucialLicenseJobOutsource/Update", new { ID = id, ORG_ID = Org, OPERATION_STEP_ID = step, MONITOR_USER_ID = Me });
+            var job = (await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJobOutsource/GetEdit", ById(id)))["Data"];
+            Assert.Equal(("Cutting", "Me"), ((string)job["Nav_OperationStep"]["NAME"], (string)job["Nav_MonitorUser"]["NAME"]));
+        }
     }
 }

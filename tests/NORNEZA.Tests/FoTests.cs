@@ -39,6 +39,8 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             AddUser(tenant, Me, "Me");
+            // an outsourced person's user is an outsourced (related) user
+            AddRow(tenant, "T_OG_RELATED_USER", Me, "Me");
             foreach (var name in Records)
             {
                 var api = "api/FO/" + name + "/";

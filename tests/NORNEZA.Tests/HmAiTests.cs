@@ -387,7 +387,7 @@ namespace NORNEZA.Tests
                 var detail = Guid.NewGuid();
                 return new
                 {
-                    ID = detail, TASK_ID = id, AREA_ID = area, USER_ID = user, RECORD_USER_ID = user,
+                    ID = detail, TASK_ID = id, AREA_ID = area, RECORD_USER_ID = user,
                     Nav_Users = new[] { new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, USER_ID = user } },
                     Nav_Identifyings = new[] { new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, IDENTIFYING_ID = dust } },
                 };
@@ -512,20 +512,37 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task FilePublishReadsTheAnalysisOfACodeWithTheRisksOfItsDetails()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var risk = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_EVALUATE_RISK", new Dictionary<string, object> { ["ID"] = risk, ["NAME"] = "泄漏", ["ORG_ID"] = Org });
+            foreach (var (kind, analysis, detail, nav) in new[] { ("1", "LICENSE_ANALYSIS", "LICENSE_ANALYSIS_DETAIL", "Nav_LicenseAnalysis"),
+                ("2", "CRUCIAL_TASK_ANALYSIS", "CRUCIAL_TASK_DETAIL", "Nav_CrucialTaskAnalysis"), ("3", "ORDINARY_TASK_ANALYSIS", "ORDINARY_TASK_DETAIL", "Nav_OrdinaryTaskAnalysis") })
+            {
+                var id = Guid.NewGuid().ToString();
+                Insert(tenant, "T_HM_" + analysis, new Dictionary<string, object> { ["ID"] = id, ["CODE"] = "A" + kind, ["ORG_ID"] = Org });
+                Insert(tenant, "T_HM_" + detail, new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), [analysis + "_ID"] = id, ["EVALUATE_RISK_ID"] = risk, ["ORG_ID"] = Org });
+                var got = await Post(tenant, "api/HM/HMFilePublish/GetAnalyzeDetail", new { Keyword = "A" + kind, Parameter1 = kind });
+                Assert.True((bool)got["IsSuccessful"], got.ToString());
+                Assert.Equal("泄漏", (string)got["Data"][nav]["Nav_Details"].Single()["Nav_EvaluateRisk"]["NAME"]);
+            }
+        }
+
+        [Fact]
         public async Task EvaluateHazardAndEvaluateRiskAreSavedWithTheirMeasureRows()
         {
             var tenant = await TenantWithUsersAsync();
             var hazard = Guid.NewGuid();
-            var saved = await Post(tenant, "api/HM/EvaluateHazard/FullUpdate", new
-            {
-                ID = hazard, ORG_ID = Org, HAZARD_POSITION = "破碎机",
-                Nav_EvaluateHazardIndividualMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() }, new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, INDIVIDUAL_MEASURES_ID = Guid.NewGuid() } },
-                Nav_EvaluateHazardEmergencyMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_HAZARD_ID = hazard, EMERGENCY_MEASURES_ID = Guid.NewGuid() } },
-            });
+            // a measure of each of the five kinds, each linked to the hazard and its measure
+            var kinds = new[] { "Individual", "Engineering", "Management", "Education", "Emergency" };
+            var body = JObject.FromObject(new { ID = hazard, ORG_ID = Org, HAZARD_POSITION = "破碎机" });
+            foreach (var kind in kinds)
+                body["Nav_EvaluateHazard" + kind + "Measures"] = new JArray(new JObject { ["ID"] = Guid.NewGuid(), ["EVALUATION_HAZARD_ID"] = hazard, [kind.ToUpper() + "_MEASURES_ID"] = Guid.NewGuid() });
+            var saved = await Post(tenant, "api/HM/EvaluateHazard/FullUpdate", body);
             Assert.True((bool)saved["IsSuccessful"], saved.ToString());
             Assert.Equal("破碎机", (string)(await Post(tenant, "api/HM/EvaluateHazard/Get", ById(hazard)))["Data"]["HAZARD_POSITION"]);
-            Assert.Equal(2, ((JArray)(await Post(tenant, "api/HM/EvaluateHazardIndividualMeasures/Entities", new { }))["Data"]).Count);
-            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_HAZARD_EMERGENCY_MEASURES WHERE EVALUATION_HAZARD_ID = $0", hazard.ToString()));
+            Assert.All(kinds, kind => Assert.Equal(1, Count(tenant, $"SELECT COUNT(*) FROM T_HM_EVALUATE_HAZARD_{kind.ToUpper()}_MEASURES WHERE EVALUATION_HAZARD_ID = $0 AND {kind.ToUpper()}_MEASURES_ID IS NOT NULL", hazard.ToString())));
 
             var risk = Guid.NewGuid();
             saved = await Post(tenant, "api/HM/EvaluateRisk/FullUpdate", new

@@ -391,6 +391,20 @@ namespace NORNEZA.Tests
             var refused = await program.PostAsync(tenant, api + save, Analysis(Guid.NewGuid(), detailNav, personNav, new Guid[0], null, other));
             Assert.Equal("030015", (string)refused["ErrorMessage"]);
         }
+        [Fact]
+        public async Task OrdinaryAnalysisShowsAndDeletesTheFilesOfItsDetails()
+        {
+            var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
+            var id = Guid.NewGuid();
+            var body = Analysis(id, "Nav_Details", "Nav_OrdinaryAnalysisPerson", steps.Take(1).ToArray(), null, other);
+            body["Nav_Details"][0]["Nav_Files"] = JArray.FromObject(new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } });
+            Ok(await program.PostAsync(tenant, "api/HM/OrdinaryTaskAnalysis/FullUpdate", body));
+            var edit = await program.PostAsync(tenant, "api/HM/OrdinaryTaskAnalysis/GetEdit", ById(id.ToString()));
+            Assert.Equal(2, ((JArray)edit["Data"]["Nav_Details"].Single()["Nav_Files"]).Count);
+            Ok(await program.GetAsync(tenant, "api/HM/OrdinaryTaskAnalysis/FullDelete?id=" + id));
+            Assert.Equal(0, Count(tenant, "T_HM_ORDINARY_ANALYSIS_FILE"));
+        }
+
         /// <summary>
         /// The three analysis forms: save action, detail and person lists, approval form code, detail and person tables.
         /// </summary>

@@ -41,7 +41,7 @@ namespace NORNEZA.Tests
         private List<T> RowsOf<T>(string tenant) where T : class
         {
             using var db = Db(tenant);
-            return db.Set<T>().AsNoTracking().ToList();
+            return db.Set<T>().IgnoreQueryFilters().AsNoTracking().ToList();
         }
 
         private static object Rule(string field, object value) => new { FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = field, Operate = 1, Value = value.ToString() } } } };

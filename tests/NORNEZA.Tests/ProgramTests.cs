@@ -38,6 +38,12 @@ namespace NORNEZA.Tests
             Assert.Contains("T_FM_UNIT", tables);
             Assert.Contains("T_FM_API", tables);
             Assert.Contains("T_PF_MENU", tables);
+            // every navigation is bound to a key of the entity: none gets a column of its own
+            using var connection = new Microsoft.Data.Sqlite.SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "SELECT m.name || '.' || p.name FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND p.name GLOB 'Nav_*'";
+            Assert.Null(command.ExecuteScalar());
         }
 
         [Fact]

@@ -124,9 +124,17 @@ namespace NORNEZA.Tests
             service.DeleteEntityNoCommit<T_FM_UNIT>(new[] { ids[1] }, true);
             service.Commit();
             Assert.Equal(new[] { "L", "M" }, Codes(new BaseFilter { Sort = "CODE" }));
-            Assert.Equal(3, context.Set<T_FM_UNIT>().Count());
-            Assert.True(context.Set<T_FM_UNIT>().Single(u => u.ID == ids[0]).IS_DELETED);
+            Assert.Equal(3, context.Set<T_FM_UNIT>().IgnoreQueryFilters().Count());
+            Assert.True(context.Set<T_FM_UNIT>().IgnoreQueryFilters().Single(u => u.ID == ids[0]).IS_DELETED);
             Assert.Throws<BusinessException>(() => service.DeleteEntityNoCommit<T_FM_UNIT>(new[] { ids[0] }, true));
+            // saved again under its key by another request, the deleted row is updated, not added twice
+            using (var other = new MigrationContext("Data Source=" + file))
+            {
+                var again = new CommonService(new Repository(other), null);
+                again.UpdateEntityNoCommit(new T_FM_UNIT { ID = ids[0], CODE = "G2", ORG_ID = OrgA });
+                again.Commit();
+            }
+            Assert.Equal(new[] { "G2", "L", "M" }, Codes(new BaseFilter { Sort = "CODE" }));
         }
 
         [Fact]

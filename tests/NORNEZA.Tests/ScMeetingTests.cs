@@ -179,9 +179,9 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/SC/SCMTMeeting/FullDelete?id=" + meeting, null);
             using (var db = Db(tenant))
             {
-                Assert.True(db.Set<T_SC_MT_MEETING>().Single(t => t.ID == meeting).IS_DELETED);
-                Assert.All(db.Set<T_SC_MT_MEETING_PALL>().Where(t => t.MEETING_ID == meeting).ToList(), t => Assert.True(t.IS_DELETED));
-                Assert.All(db.Set<T_SC_MT_MEETING_CONTENT>().Where(t => t.MEETING_ID == meeting).ToList(), t => Assert.True(t.IS_DELETED));
+                Assert.True(db.Set<T_SC_MT_MEETING>().IgnoreQueryFilters().Single(t => t.ID == meeting).IS_DELETED);
+                Assert.All(db.Set<T_SC_MT_MEETING_PALL>().IgnoreQueryFilters().Where(t => t.MEETING_ID == meeting).ToList(), t => Assert.True(t.IS_DELETED));
+                Assert.All(db.Set<T_SC_MT_MEETING_CONTENT>().IgnoreQueryFilters().Where(t => t.MEETING_ID == meeting).ToList(), t => Assert.True(t.IS_DELETED));
             }
             Assert.False((bool)(await program.GetAsync(tenant, "api/SC/SCMTMeeting/FullDelete?id=" + meeting))["IsSuccessful"]);
         }

@@ -272,12 +272,14 @@ namespace NORNEZA.Tests
         public async Task TrainNotifyIsSentToItsPeopleWhoConfirmUntilTheRecordIsDue()
         {
             var tenant = await program.MigratedTenantAsync();
-            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), post = Guid.NewGuid(), person = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), notify = Guid.NewGuid(), point = Guid.NewGuid();
+            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), post = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), notify = Guid.NewGuid(), point = Guid.NewGuid();
+            // each user with a person of its own (a person's user is the one that names it)
+            T_FM_PERSON PersonOf(Guid user) => new T_FM_PERSON { ID = user, NAME = "P", POST_ID = post, ORG_ID = org };
             Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Office", ORG_ID = org }, new T_FM_USER_POST { ID = post, NAME = "Clerk", ORG_ID = org },
-                new T_FM_PERSON { ID = person, NAME = "P", POST_ID = post, ORG_ID = org },
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
-                new T_FM_USER { ID = a, NAME = "A", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
-                new T_FM_USER { ID = b, NAME = "B", DEPARTMENT_ID = dep, PERSON_ID = person, ORG_ID = org },
+                PersonOf(Guid.Parse(Me)), PersonOf(a), PersonOf(b),
+                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, PERSON_ID = Guid.Parse(Me), ORG_ID = org },
+                new T_FM_USER { ID = a, NAME = "A", DEPARTMENT_ID = dep, PERSON_ID = a, ORG_ID = org },
+                new T_FM_USER { ID = b, NAME = "B", DEPARTMENT_ID = dep, PERSON_ID = b, ORG_ID = org },
                 new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
             object Person(Guid user) => new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = notify, USER_ID = user };
             object Notify(params Guid[] users) => new

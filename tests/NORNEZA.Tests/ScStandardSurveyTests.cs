@@ -115,7 +115,7 @@ namespace NORNEZA.Tests
             var standard = Guid.NewGuid();
             object Standard(string publish, int import) => new
             {
-                ID = standard, ORG_ID = Org, NAME = "Hot work", TYPE = 0, IMPORT_TYPE = import, PUBLISH = publish, DEPARTMENT_TYPE = 1, FILE_CONTENT = "Line one\nLine two",
+                ID = standard, ORG_ID = Org, NAME = "Hot work", TYPE = SCType.System, IMPORT_TYPE = import, PUBLISH = publish, DEPARTMENT_TYPE = 1, FILE_CONTENT = "Line one\nLine two",
                 Nav_Files = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org } },
             };
             Assert.True((bool)(await FromDepartmentAsync(tenant, "api/SC/SCStandardCreate/FullUpdate", Standard(null, 1)))["IsSuccessful"]);
@@ -166,11 +166,18 @@ namespace NORNEZA.Tests
             Assert.Equal("编制单位:Nowhere未找到", (string)wrong["ErrorMessage"]);
             var imported = await UploadAsync(tenant, "api/SC/SCStandardCreate/GetImportData", new[] { head, new[] { "制度", "全公司", "Masks", "Workshop", "部门级", "2026-01-05", "" }, new[] { "制度", "露天矿", "Belts", "Workshop", "车间级", "", "" } }, "good.xlsx");
             Assert.Equal("导入成功！", (string)imported["Data"]["Data"]);
+            await UploadAsync(tenant, "api/SC/SCStandardCreate/GetImportData", new[] { head, new[] { "制度", "全公司", "Boots", "Workshop", "部门级", "", "" }, new[] { "制度", "全公司", "Gloves", "Workshop", "部门级", "", "" } }, "more.xlsx");
+            // an emergency plan taken over in bulk is numbered as one
+            await Ok(tenant, "api/SC/SCStandardCreate/FullImport", new { Nav_Details = new[] { new { NAME = "Flood", TYPE = SCType.EmergencyPlan, DEPARTMENT_ID = dep } } });
             using (var db = Db(tenant))
             {
                 var belts = db.Set<T_SC_STANDARD_CREATE>().Single(t => t.NAME == "Belts");
                 Assert.Equal((FMProductionUnitOpenPit, SCDepartmentType.Workshop, dep), ((int)belts.MineType.Value, belts.DEPARTMENT_TYPE, belts.DEPARTMENT_ID.Value));
                 Assert.Equal(new DateTime(2026, 1, 5), db.Set<T_SC_STANDARD_CREATE>().Single(t => t.NAME == "Masks").COMPILE_TIME);
+                // the second import numbers on from the first
+                string Last(params string[] names) => db.Set<T_SC_STANDARD_CREATE>().Where(t => names.Contains(t.NAME)).AsEnumerable().Max(t => t.CODE);
+                Assert.True(string.CompareOrdinal(Last("Boots", "Gloves"), Last("Masks", "Belts")) > 0);
+                Assert.StartsWith("YJYA" + day, db.Set<T_SC_STANDARD_CREATE>().Single(t => t.NAME == "Flood").CODE);
             }
         }
 

@@ -40,16 +40,18 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
 
 
         /// <summary>
-        /// 完成率
+        /// 完成率：未赋值时为班组完成数 / 班组任务总数（总数为 0 时为 0）
         /// </summary>
-        public double CALC { get; set; }
+        public double CALC { get => calcSet ?? (TEAM_TOTAL_COUNT == 0 ? 0 : (double)TEAM_FINISH_COUNT / TEAM_TOTAL_COUNT); set => calcSet = value; }
+        private double? calcSet;
 
 
 
         /// <summary>
-        /// 许可作业完成率
+        /// 许可作业完成率：未赋值时为岗位完成数 / 岗位任务总数（总数为 0 时为 0）
         /// </summary>
-        public double CALC_LICENSE { get; set; }
+        public double CALC_LICENSE { get => calcLicenseSet ?? (POST_TOTAL_COUNT == 0 ? 0 : (double)POST_FINISH_COUNT / POST_TOTAL_COUNT); set => calcLicenseSet = value; }
+        private double? calcLicenseSet;
 
 
 

@@ -20,8 +20,9 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         public T_FM_DEPARTMENT Nav_DepartMent { get; set; }
 
         /// <summary>
-        /// Nav_User
+        /// Nav_User（PERSON_ID 指向本人员的用户）
         /// </summary>
+        [InverseProperty(nameof(T_FM_USER.Nav_Person))]
         public T_FM_USER Nav_User { get; set; }
     }
 }

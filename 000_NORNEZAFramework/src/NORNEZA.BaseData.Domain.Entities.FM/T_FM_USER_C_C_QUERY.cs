@@ -1,5 +1,4 @@
 using NORNEZA.Infrastructure.Core;
-using System.ComponentModel.DataAnnotations.Schema;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
 {
@@ -10,10 +9,8 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
     {
         public bool IS_DEFAULT { get; set; }
 
-        [ForeignKey(nameof(T_FM_USER_C_C_QUERY_FIELD.USER_C_C_QUERY_ID))]
         public List<T_FM_USER_C_C_QUERY_FIELD> Nav_Fields { get; set; }
 
-        [ForeignKey(nameof(T_FM_USER_C_C_QUERY_GROUP.USER_C_C_QUERY_ID))]
         public List<T_FM_USER_C_C_QUERY_GROUP> Nav_Groups { get; set; }
 
         public Guid PAGE_FORM_ID { get; set; }

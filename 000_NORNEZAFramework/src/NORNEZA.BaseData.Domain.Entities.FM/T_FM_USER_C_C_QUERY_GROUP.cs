@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.BaseData.Domain.Entities.FM
@@ -18,6 +19,7 @@ namespace NORNEZA.BaseData.Domain.Entities.FM
         /// <summary>
         /// 用户自定义查询
         /// </summary>
+        [ForeignKey(nameof(USER_C_C_QUERY_ID))]
         public T_FM_USER_C_C_QUERY Nav_UserCCQuery { get; set; }
     }
 }

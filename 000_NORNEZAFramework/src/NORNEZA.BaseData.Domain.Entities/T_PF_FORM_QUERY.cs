@@ -6,6 +6,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_FORM_QUERY
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_ID))]
     public class T_PF_FORM_QUERY : MesEntityBase
     {
         /// <summary>

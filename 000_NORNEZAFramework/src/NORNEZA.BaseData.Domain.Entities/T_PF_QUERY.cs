@@ -5,6 +5,7 @@ namespace NORNEZA.BaseData.Domain.Entities
     /// <summary>
     /// T_PF_QUERY
     /// </summary>
+    [RedisKey(nameof(PAGE_FORM_QUERY_ID))]
     public class T_PF_QUERY : MesEntityBase
     {
         /// <summary>

@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.BaseData.Domain.IServices.API;
 using NORNEZA.Infrastructure.Core;
@@ -25,7 +26,7 @@ namespace NORNEZA.BaseData.Services.API
             using var context = new MigrationContext(connectionString);
             var list = entities.ToList();
             var ids = list.Select(x => x.ID).ToList();
-            var existing = context.Set<T>().Where(x => ids.Contains(x.ID)).Select(x => x.ID).ToHashSet();
+            var existing = context.Set<T>().IgnoreQueryFilters().Where(x => ids.Contains(x.ID)).Select(x => x.ID).ToHashSet();
             foreach (var entity in list)
             {
                 if (existing.Contains(entity.ID))

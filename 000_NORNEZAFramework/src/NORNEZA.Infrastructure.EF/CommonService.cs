@@ -128,7 +128,7 @@ namespace NORNEZA.Infrastructure.EF
         /// </summary>
         public static IQueryable<T> Filter<T>(IQueryable<T> source, Expression<Func<T, bool>> expression, BaseFilter filter, bool order, params string[] include) where T : MesEntityBase, new()
         {
-            var query = source.Where(t => !t.IS_DELETED);
+            var query = source;
             // 查询的实体不被跟踪：修改后经 UpdateEntityNoCommit 保存；SelectField 中的导航路径（Nav_…）随之加载
             var selectNavs = (filter?.SelectField ?? new List<string>()).Where(f => f != null && f.StartsWith("Nav_"))
                 .Select(f => string.Join(".", f.Split('.').TakeWhile(p => p.StartsWith("Nav_"))));

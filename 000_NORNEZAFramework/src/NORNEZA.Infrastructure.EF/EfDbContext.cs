@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
@@ -44,6 +45,9 @@ namespace NORNEZA.Infrastructure.EF
             foreach (var type in entityTypes)
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
+                // 已删除（IS_DELETED）的行不被任何查询读出，导航中的也不
+                var row = Expression.Parameter(type, "t");
+                modelBuilder.Entity(type).HasQueryFilter(Expression.Lambda(Expression.Not(Expression.Property(row, nameof(MesEntityBase.IS_DELETED))), row));
                 // Guid 存为小写文本（如 SQL Server 比较 uniqueidentifier 的文本时不分大小写：ID.ToString() == "…" 与请求中的小写主键相等）
                 foreach (var property in type.GetProperties().Where(p => (p.PropertyType == typeof(Guid) || p.PropertyType == typeof(Guid?)) && p.CanWrite && p.GetCustomAttribute<NotMappedAttribute>() == null))
                     modelBuilder.Entity(type).Property(property.Name).HasConversion(new GuidToStringConverter());
@@ -96,10 +100,16 @@ namespace NORNEZA.Infrastructure.EF
                     var key = ForeignKey(type, nav);
                     if (key == null)
                         continue;
-                    // 对方以 [InverseProperty] 指向本导航的集合为其反向导航
+                    // 对方以 [InverseProperty] 指向本导航的集合为其反向导航；指向本导航的引用为一对一的另一端（T_FM_PERSON.Nav_User：PERSON_ID 指向该人员的用户）
                     var inverse = nav.PropertyType.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<InversePropertyAttribute>()?.Property == nav.Name
-                        && p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments()[0] == type);
-                    modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                        && (p.PropertyType == type || p.PropertyType.IsGenericType && p.PropertyType.GetGenericArguments()[0] == type));
+                    if (inverse?.PropertyType == type)
+                    {
+                        modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithOne(inverse.Name).HasForeignKey(type, key.Name).OnDelete(DeleteBehavior.ClientSetNull);
+                        modelBuilder.Entity(type).HasIndex(key.Name).IsUnique(false);
+                    }
+                    else
+                        modelBuilder.Entity(type).HasOne(nav.PropertyType, nav.Name).WithMany(inverse?.Name).HasForeignKey(key.Name).OnDelete(DeleteBehavior.ClientSetNull);
                 }
             }
         }

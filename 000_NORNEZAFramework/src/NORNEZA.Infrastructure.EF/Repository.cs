@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.Infrastructure.EF
@@ -26,7 +27,10 @@ namespace NORNEZA.Infrastructure.EF
             context.Entry(row).State = Microsoft.EntityFrameworkCore.EntityState.Added;
         }
 
-        public T Find<T>(Guid id) where T : MesEntityBase => context.Set<T>().Find(id);
+        /// <summary>
+        /// 按主键取，已删除的行也取（保存时据此更新而非新增）
+        /// </summary>
+        public T Find<T>(Guid id) where T : MesEntityBase => context.Set<T>().Find(id) ?? context.Set<T>().IgnoreQueryFilters().FirstOrDefault(t => t.ID == id);
 
         public void Update<T>(T entity, T values) where T : MesEntityBase => context.Entry(entity).CurrentValues.SetValues(values);
 

@@ -87,6 +87,21 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public T_FM_USER Nav_ApplyUser { get; set; }
 
         /// <summary>
+        /// Nav_MonitorUser
+        /// </summary>
+        public T_FM_USER Nav_MonitorUser { get; set; }
+
+        /// <summary>
+        /// OPERATION_STEP_ID
+        /// </summary>
+        public Guid? OPERATION_STEP_ID { get; set; }
+
+        /// <summary>
+        /// Nav_OperationStep
+        /// </summary>
+        public NORNEZA.MS.Domain.Entities.HM.T_HM_OPERATION_STEP Nav_OperationStep { get; set; }
+
+        /// <summary>
         /// PARENT_NAME
         /// </summary>
         [NotMapped]

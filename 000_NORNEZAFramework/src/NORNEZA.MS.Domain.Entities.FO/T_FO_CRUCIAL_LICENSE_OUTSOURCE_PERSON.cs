@@ -1,5 +1,4 @@
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
 
 namespace NORNEZA.MS.Domain.Entities.FO
@@ -21,9 +20,9 @@ namespace NORNEZA.MS.Domain.Entities.FO
         public string CERTIFICATE_CODE { get; set; }
 
         /// <summary>
-        /// Nav_User
+        /// Nav_User（外包人员）
         /// </summary>
-        public T_FM_USER Nav_User { get; set; }
+        public NORNEZA.MS.Domain.Entities.OG.T_OG_RELATED_USER Nav_User { get; set; }
 
         /// <summary>
         /// CERTIFICATE_NAME

@@ -169,6 +169,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Team
         /// </summary>
+        [ForeignKey(nameof(CLASS_TEAM_ID))]
         public T_FM_TEAM Nav_Team { get; set; }
 
         /// <summary>

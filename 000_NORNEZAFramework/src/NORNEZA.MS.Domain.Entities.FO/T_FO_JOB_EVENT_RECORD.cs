@@ -65,6 +65,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_Meeting
         /// </summary>
+        [ForeignKey(nameof(SHIFT_MEETING_RECORD_ID))]
         public T_FO_PRE_SHIFT_MEETING_RECORD Nav_Meeting { get; set; }
 
         /// <summary>

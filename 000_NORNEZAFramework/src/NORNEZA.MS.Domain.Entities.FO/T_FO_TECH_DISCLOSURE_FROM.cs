@@ -49,6 +49,7 @@ namespace NORNEZA.MS.Domain.Entities.FO
         /// <summary>
         /// Nav_JobNameOut
         /// </summary>
+        [ForeignKey(nameof(JOB_NAME_OUTSOURCE_ID))]
         public T_FO_CRUCIAL_LICENSE_JOB_OUTSOURCE Nav_JobNameOut { get; set; }
 
         /// <summary>

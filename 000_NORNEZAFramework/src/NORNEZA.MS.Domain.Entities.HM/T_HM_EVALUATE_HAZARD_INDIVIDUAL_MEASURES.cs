@@ -7,5 +7,14 @@ namespace NORNEZA.MS.Domain.Entities.HM
     /// </summary>
     public class T_HM_EVALUATE_HAZARD_INDIVIDUAL_MEASURES : MesEntityBase
     {
+        /// <summary>
+        /// EVALUATION_HAZARD_ID
+        /// </summary>
+        public Guid? EVALUATION_HAZARD_ID { get; set; }
+
+        /// <summary>
+        /// INDIVIDUAL_MEASURES_ID
+        /// </summary>
+        public Guid? INDIVIDUAL_MEASURES_ID { get; set; }
     }
 }

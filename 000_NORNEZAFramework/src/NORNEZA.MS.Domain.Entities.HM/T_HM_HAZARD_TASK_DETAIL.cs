@@ -37,13 +37,9 @@ namespace NORNEZA.MS.Domain.Entities.HM
         public T_HM_RISK_AREA Nav_Area { get; set; }
 
         /// <summary>
-        /// USER_ID
-        /// </summary>
-        public Guid? USER_ID { get; set; }
-
-        /// <summary>
         /// Nav_User
         /// </summary>
+        [ForeignKey(nameof(RECORD_USER_ID))]
         public T_FM_USER Nav_User { get; set; }
 
         /// <summary>

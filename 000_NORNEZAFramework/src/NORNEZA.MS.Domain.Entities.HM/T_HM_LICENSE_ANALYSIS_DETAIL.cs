@@ -25,6 +25,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
         public T_HM_RISK_AREA Nav_Area { get; set; }
 
         /// <summary>
+        /// EVALUATE_RISK_ID
+        /// </summary>
+        public Guid? EVALUATE_RISK_ID { get; set; }
+
+        /// <summary>
+        /// Nav_EvaluateRisk
+        /// </summary>
+        public T_HM_EVALUATE_RISK Nav_EvaluateRisk { get; set; }
+
+        /// <summary>
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }

@@ -10,11 +10,6 @@ namespace NORNEZA.MS.Domain.Entities.HM
     public class T_HM_ORDINARY_ANALYSIS_FILE : MesEntityBase
     {
         /// <summary>
-        /// ORDINARY_TASK_DETAIL_ID
-        /// </summary>
-        public Guid? ORDINARY_TASK_DETAIL_ID { get; set; }
-
-        /// <summary>
         /// IMG_FILE_ID
         /// </summary>
         public Guid? IMG_FILE_ID { get; set; }

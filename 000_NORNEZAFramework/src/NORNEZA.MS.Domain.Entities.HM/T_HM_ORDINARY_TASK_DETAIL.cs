@@ -25,6 +25,16 @@ namespace NORNEZA.MS.Domain.Entities.HM
         public T_HM_RISK_AREA Nav_Area { get; set; }
 
         /// <summary>
+        /// EVALUATE_RISK_ID
+        /// </summary>
+        public Guid? EVALUATE_RISK_ID { get; set; }
+
+        /// <summary>
+        /// Nav_EvaluateRisk
+        /// </summary>
+        public T_HM_EVALUATE_RISK Nav_EvaluateRisk { get; set; }
+
+        /// <summary>
         /// OPERATION_STEP_ID
         /// </summary>
         public Guid? OPERATION_STEP_ID { get; set; }
@@ -44,7 +54,7 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// <summary>
         /// Nav_Files
         /// </summary>
-        [ForeignKey("ORDINARY_TASK_DETAIL_ID")]
+        [ForeignKey("ORDINARY_TASK_ANALYSIS_DETAIL_ID")]
         public List<T_HM_ORDINARY_ANALYSIS_FILE> Nav_Files { get; set; }
 
 

@@ -86,7 +86,7 @@ namespace NORNEZA.Migrations
                 return;
             using var tenant = new MigrationContext(conn);
             var ids = menus.Select(x => x.ID).ToList();
-            var existing = tenant.Set<NORNEZA.BaseData.Domain.Entities.T_PF_MENU>().Where(x => ids.Contains(x.ID)).Select(x => x.ID).ToHashSet();
+            var existing = tenant.Set<NORNEZA.BaseData.Domain.Entities.T_PF_MENU>().IgnoreQueryFilters().Where(x => ids.Contains(x.ID)).Select(x => x.ID).ToHashSet();
             foreach (var menu in menus)
             {
                 var copy = new NORNEZA.BaseData.Domain.Entities.T_PF_MENU
@@ -115,7 +115,7 @@ namespace NORNEZA.Migrations
             if (conn == null)
                 return;
             using var tenant = new MigrationContext(conn);
-            var menus = tenant.Set<NORNEZA.BaseData.Domain.Entities.T_PF_MENU>().Where(x => x.ORG_ID == orgId).ToList();
+            var menus = tenant.Set<NORNEZA.BaseData.Domain.Entities.T_PF_MENU>().IgnoreQueryFilters().Where(x => x.ORG_ID == orgId).ToList();
             tenant.RemoveRange(menus);
             tenant.SaveChanges();
         }

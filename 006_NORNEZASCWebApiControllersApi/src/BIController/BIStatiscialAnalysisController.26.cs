@@ -74,7 +74,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var standardCreates = GetEntities<T_SC_STANDARD_CREATE>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && t.Nav_User != null && t.Nav_User.DEPARTMENT_ID != null, baseFilter).ToList();
             // The four standard-creation form types come from one query and are split in memory by
             // TYPE.
-            var ruleCreates = standardCreates.Where(t => t.TYPE == SCType.Rule).ToList();
+            var ruleCreates = standardCreates.Where(t => t.TYPE == SCType.System).ToList();
             var responsibilityCreates = standardCreates.Where(t => t.TYPE == SCType.Responsibility).ToList();
             var procedureCreates = standardCreates.Where(t => t.TYPE == SCType.OperatingProcedure).ToList();
             var emergencyCreates = standardCreates.Where(t => t.TYPE == SCType.EmergencyPlan).ToList();

@@ -688,7 +688,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 }
                 else if (dtSource.Rows[i][0].ToString().Trim() == "安全生产责任制")
                 {
-                    law.TYPE = SCType.Duty;
+                    law.TYPE = SCType.Responsibility;
                     if (!string.IsNullOrEmpty(dtSource.Rows[i][7].ToString().Trim()))
                     {
                         var post = posts.FirstOrDefault(t => t.NAME == dtSource.Rows[i][7].ToString().Trim());
@@ -722,11 +722,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 }
                 else if (dtSource.Rows[i][0].ToString().Trim() == "岗位安全操作规程和指导书")
                 {
-                    law.TYPE = SCType.JobGuide;
+                    law.TYPE = SCType.OperatingProcedure;
                 }
                 else if (dtSource.Rows[i][0].ToString().Trim() == "应急预案")
                 {
-                    law.TYPE = SCType.Emergencyplan;
+                    law.TYPE = SCType.EmergencyPlan;
                 }
                 else
                 {
