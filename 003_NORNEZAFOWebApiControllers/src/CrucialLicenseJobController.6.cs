@@ -138,7 +138,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                             // nodes were resolved, and this is recorded in the flow log.
                             LogApproveDetailReduce(approve, ids.Value, oldRole, appdetails);//按角色减少
                         }
-                        var appUserIds = appdetails.Where(t => t.APPROVE_USER_ID != null).Select(t => t.APPROVE_USER_ID.Value).ToList();
+                        var appUserIds = appdetails.Where(t => t.IS_CURRENT && t.APPROVE_USER_ID != null).Select(t => t.APPROVE_USER_ID.Value).ToList();
                         //获取下一步审批的审批人
                         var appUserNames = new List<string>();
                         foreach (var u in appUserIds)

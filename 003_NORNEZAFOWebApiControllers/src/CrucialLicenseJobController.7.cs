@@ -174,6 +174,12 @@ namespace NORNEZA.FO.WebApi.Controllers
 
             UnifiedCommit(() =>
             {
+                //审批与审批明细
+                if (approve != null)
+                    AddEntityNoCommit(approve);
+                if (appdetails.Any())
+                    BantchAddEntityNoCommit(appdetails);
+
                 //发送新的通知
                 if (notices != null)
                     notices.ForEach(notice =>

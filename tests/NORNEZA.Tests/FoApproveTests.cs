@@ -11,47 +11,41 @@ namespace NORNEZA.Tests
         private const string Job9 = "api/FO/FOCrucialLicenseJob/";
 
         /// <summary>
-        /// A job of applicant A with two workers, its FO017 template (first step, then a check) and its
-        /// approval: the first step is B's (current, with a to-do) and a second first-step node without
-        /// a user when <paramref name="openNode"/>; a second step without a user when <paramref name="nextStep"/>.
+        /// A job of applicant Me sent by FullUpdate (SaveAndNotify, Me its only worker) under a FO017 template of two steps:
+        /// 审核 by the role 班组长 (B holds it), 检查 by the role 部门负责人 (C holds it); E holds no role.
         /// </summary>
-        private async Task<(string tenant, string job, string approve, string a, string b, string e, string task)> ApprovalAsync(bool openNode, bool nextStep)
+        private async Task<(string tenant, string job, string approve, string b, string c, string e)> PublishedAsync()
         {
             var tenant = await program.MigratedTenantAsync();
-            string a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString(), e = Guid.NewGuid().ToString(), f = Guid.NewGuid().ToString();
-            AddUser(tenant, a, "Applicant");
-            AddUser(tenant, b, "Approver");
-            AddUser(tenant, e, "Next");
-            AddUser(tenant, f, "Worker");
-            string job = Guid.NewGuid().ToString(), temp = Guid.NewGuid().ToString(), approve = Guid.NewGuid().ToString(), task = Guid.NewGuid().ToString();
-            async Task Ok(string path, object body) => Assert.True((bool)(await program.PostAsync(tenant, path, body))["IsSuccessful"], path);
-            await Ok("api/FO/CrucialLicenseJob/Update", new { ID = job, ORG_ID = Org, APPLY_USER_ID = a, IS_PUBLISH = 4, SAFETY_MEASURES_USER_ID = Guid.NewGuid() });
-            await Ok("api/FO/CrucialLicensePerson/BatchUpdate", new { Data = new[] { new { CRUCIAL_LICENSE_JOB_ID = job, USER_ID = a, DEAL_STATUS = 1 }, new { CRUCIAL_LICENSE_JOB_ID = job, USER_ID = f, DEAL_STATUS = 1 } } });
-            await Ok("api/PF/ApproveTemp/Update", new { ID = temp, ORG_ID = Org, NAME = "关键许可工作票审批", FORM_CODE = "FO017" });
-            await Ok("api/PF/ApproveTempDetail/BatchUpdate", new { Data = new[] {
-                new { APPROVE_TEMP_ID = temp, NUM = 1, NAME = "审核", NODE_NAME = "审核", DEFAULT_APPROVE_USER_ROLE_ID = (Guid?)null },
-                new { APPROVE_TEMP_ID = temp, NUM = 2, NAME = "检查", NODE_NAME = "检查", DEFAULT_APPROVE_USER_ROLE_ID = (Guid?)Guid.NewGuid() } } });
-            await Ok("api/PF/Approve/Update", new { ID = approve, ORG_ID = Org, DATA_ID = job, APPROVE_TEMP_ID = temp, NAME = "关键许可工作票审批", APPROVE_STATUS = 0 });
-            var details = new List<object> { new { APPROVE_ID = approve, NUM = 1, NAME = "审核", APPROVE_USER_ID = (string)b, IS_CURRENT = true } };
-            if (openNode)
-                details.Add(new { APPROVE_ID = approve, NUM = 1, NAME = "审核", APPROVE_USER_ID = (string)null, IS_CURRENT = false });
-            if (nextStep)
-                details.Add(new { APPROVE_ID = approve, NUM = 2, NAME = "检查", APPROVE_USER_ID = (string)null, IS_CURRENT = false });
-            await Ok("api/PF/ApproveDetail/BatchUpdate", new { Data = details });
-            await Ok("api/FM/NotificationTask/Update", new { ID = task, ORG_ID = Org, USER_ID = b, SOURCE_DATA_ID = approve, NOTICE_TITLE = "关键许可工作票审批", NOTICE_STATUS = 0 });
-            return (tenant, job, approve, a, b, e, task);
+            string b = Guid.NewGuid().ToString(), c = Guid.NewGuid().ToString(), e = Guid.NewGuid().ToString(), monitor = Guid.NewGuid().ToString();
+            string lead = Guid.NewGuid().ToString(), head = Guid.NewGuid().ToString(), temp = Guid.NewGuid().ToString(), job = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, monitor, "Monitor");
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", lead, "班组长");
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", head, "部门负责人");
+            foreach (var (user, name, role) in new[] { (b, "B", lead), (c, "C", head), (e, "E", null) })
+            {
+                AddUser(tenant, user, name);
+                if (role != null)
+                    SetColumn(tenant, "T_FM_USER", user, "APPROVE_ROLE_ID", role);
+            }
+            await OkAsync(tenant, "api/PF/ApproveTemp/Update", new { ID = temp, ORG_ID = Org, NAME = "关键许可工作票审批", FORM_CODE = "FO017", PARAM = "部门级", ENABLE_STATUS = 0 });
+            await OkAsync(tenant, "api/PF/ApproveTempDetail/BatchUpdate", new { Data = new[] {
+                new { APPROVE_TEMP_ID = temp, NUM = 1, NAME = "审核", NODE_NAME = "审核", APPROVE_ROLE_ID = lead, DEFAULT_APPROVE_USER_ROLE_ID = (Guid?)null },
+                new { APPROVE_TEMP_ID = temp, NUM = 2, NAME = "检查", NODE_NAME = "检查", APPROVE_ROLE_ID = head, DEFAULT_APPROVE_USER_ROLE_ID = (Guid?)Guid.NewGuid() } } });
+            var sent = JObject.FromObject(Job(job, monitor, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }));
+            sent["PUBLISH"] = "SaveAndNotify";
+            sent["AUDIT_LEVEL"] = 1;
+            await OkAsync(tenant, Job9 + "FullUpdate", sent);
+            Assert.Equal(4, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
+            var approve = (string)((JArray)(await program.PostAsync(tenant, "api/PF/Approve/Entities", new { }))["Data"]).Single()["ID"];
+            // only the current step's approver has a to-do
+            Assert.Equal(new[] { b }, NoticesOf(tenant).Select(t => t.user));
+            return (tenant, job, approve, b, c, e);
         }
-
         private async Task<JToken> GetJobAsync(string tenant, string job) => (await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Get", ById(job)))["Data"];
 
         private async Task<List<JToken>> DetailsAsync(string tenant) => ((JArray)(await program.PostAsync(tenant, "api/PF/ApproveDetail/Entities", new { }))["Data"]).OrderBy(t => (int)t["NUM"]).ThenBy(t => (string)t["APPROVE_USER_ID"] == null).ToList();
-
-        private static int TaskStatus(string tenant, ProgramFixture program, string task)
-        {
-            using var connection = new SqliteConnection(program.TenantConn(tenant));
-            connection.Open();
-            return Notices(connection).Single(t => t.id == task).status;
-        }
 
         /// <summary>
         /// A step as another user; the actions answer a bare bool.
@@ -83,64 +77,85 @@ namespace NORNEZA.Tests
 
         private static object Pass(string approve, string job, string next = null) => new { ID = approve, DATA_ID = job, APPROVE_USER_ID = next, CurrentNode = new { NODE_APPROVE_STATUS = 1 } };
 
+        private async Task<int> ApprovalStatusAsync(string tenant, string approve) => (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(approve)))["Data"]["APPROVE_STATUS"];
+
         [Fact]
-        public async Task ApproveAllowByTheLastFirstStepApproverPutsTheWorkersOnDuty()
+        public async Task ApproveAllowMovesEachStepOnAndTheLastStartsTheJob()
         {
-            var (tenant, job, approve, _, b, _, task) = await ApprovalAsync(false, true);
+            var (tenant, job, approve, b, c, _) = await PublishedAsync();
             await RefusedAsync(tenant, b, "ApproveAllow", job);
             await StepAsync(tenant, b, "ApproveAllow", Pass(approve, job));
+            Assert.Equal(2, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
+            var details = await DetailsAsync(tenant);
+            Assert.Equal(new[] { (1, false), (0, true) }, details.Select(t => ((int)t["NODE_APPROVE_STATUS"], (bool)t["IS_CURRENT"])));
+            Assert.Equal(0, await ApprovalStatusAsync(tenant, approve));
+            Assert.Equal(new[] { (c, 0), (b, 1) }, NoticesOf(tenant).Select(t => (t.user, t.status)).OrderBy(t => t.Item2));
+            await StepAsync(tenant, c, "ApproveAllow", Pass(approve, job));
             Assert.Equal((int)NORNEZA.MS.Domain.Enums.BpjsEnum.ONGOING, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
-            var persons = (JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicensePerson/Entities", new { }))["Data"];
-            Assert.Equal(new[] { 2, 2 }, persons.Select(t => (int)t["DEAL_STATUS"]));
-            var details = await DetailsAsync(tenant);
-            Assert.Equal(new[] { 1, 0 }, details.Select(t => (int)t["NODE_APPROVE_STATUS"]));
-            Assert.Equal(1, TaskStatus(tenant, program, task));
-            Assert.Equal(0, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(approve)))["Data"]["APPROVE_STATUS"]);
-        }
-
-        [Fact]
-        public async Task ApproveAllowUserPassesTheFirstStepAndNamesTheNextApprover()
-        {
-            var (tenant, job, approve, _, b, e, task) = await ApprovalAsync(true, true);
-            await RefusedAsync(tenant, b, "ApproveAllowUser", job);
-            await StepAsync(tenant, b, "ApproveAllowUser", Pass(approve, job, e));
-            var details = await DetailsAsync(tenant);
-            Assert.Equal(new[] { 1, 1, 0 }, details.Select(t => (int)t["NODE_APPROVE_STATUS"]));
-            Assert.Equal(e, ((string)details[2]["APPROVE_USER_ID"]).ToLowerInvariant());
-            var saved = await GetJobAsync(tenant, job);
-            Assert.Equal(2, (int)saved["IS_PUBLISH"]);
-            Assert.NotNull((string)saved["APPROVE_ID"]);
-            Assert.Equal(1, TaskStatus(tenant, program, task));
-        }
-
-        [Fact]
-        public async Task ApproveAllowUserFinalClosesTheTaskWhenNoStepFollows()
-        {
-            var (tenant, job, approve, _, b, e, task) = await ApprovalAsync(true, false);
-            await RefusedAsync(tenant, b, "ApproveAllowUserFinal", job);
-            await StepAsync(tenant, b, "ApproveAllowUserFinal", Pass(approve, job, e));
+            Assert.Equal(2, (int)((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicensePerson/Entities", new { }))["Data"]).Single()["DEAL_STATUS"]);
             Assert.Equal(new[] { 1, 1 }, (await DetailsAsync(tenant)).Select(t => (int)t["NODE_APPROVE_STATUS"]));
-            Assert.Equal(2, TaskStatus(tenant, program, task));
+            Assert.Equal(1, await ApprovalStatusAsync(tenant, approve));
+            Assert.All(NoticesOf(tenant), t => Assert.Equal(1, t.status));
+        }
+
+        [Fact]
+        public async Task ApproveAllowUserGivesTheNextStepToTheChosenApprover()
+        {
+            foreach (var action in new[] { "ApproveAllowUser", "ApproveAllowUserFinal" })
+            {
+                var (tenant, job, approve, b, c, e) = await PublishedAsync();
+                await RefusedAsync(tenant, b, action, job);
+                await StepAsync(tenant, b, action, Pass(approve, job, e));
+                var next = (await DetailsAsync(tenant))[1];
+                Assert.Equal((e, true, 0), (((string)next["APPROVE_USER_ID"]).ToLowerInvariant(), (bool)next["IS_CURRENT"], (int)next["NODE_APPROVE_STATUS"]));
+                Assert.Equal(new[] { (e, 0), (b, 1) }, NoticesOf(tenant).Select(t => (t.user, t.status)).OrderBy(t => t.Item2));
+                Assert.Equal(0, await ApprovalStatusAsync(tenant, approve));
+            }
+        }
+
+        [Fact]
+        public async Task FullUpdateNewSavesTheApprovalItsToDosName()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string role = Guid.NewGuid().ToString(), department = Guid.NewGuid().ToString(), worker = Guid.NewGuid().ToString(), temp = Guid.NewGuid().ToString(), job = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", role, "班组长");
+            AddRow(tenant, "T_FM_DEPARTMENT", department, "Team");
+            foreach (var (user, name) in new[] { (Me, "Me"), (worker, "Worker") })
+            {
+                AddUser(tenant, user, name);
+                SetColumn(tenant, "T_FM_USER", user, "APPROVE_ROLE_ID", role);
+                SetColumn(tenant, "T_FM_USER", user, "DEPARTMENT_ID", department);
+            }
+            await OkAsync(tenant, "api/PF/ApproveTemp/Update", new { ID = temp, ORG_ID = Org, NAME = "关键许可工作票审批", FORM_CODE = "FO017", PARAM = "公司级", ENABLE_STATUS = 0 });
+            await OkAsync(tenant, "api/PF/ApproveTempDetail/Update", new { APPROVE_TEMP_ID = temp, ORG_ID = Org, NUM = 1, NAME = "审核", APPROVE_ROLE_ID = role, REMARK = "FO017" });
+            var sent = JObject.FromObject(Job(job, worker, new { USER_ID = Me, JOB_DOCUMENT = "C-1" }, new { USER_ID = worker, JOB_DOCUMENT = "C-2" }));
+            sent["PUBLISH"] = "SaveAndNotify";
+            await OkAsync(tenant, Job9 + "FullUpdateNew", sent);
             Assert.Equal(4, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
+            var approve = ((JArray)(await program.PostAsync(tenant, "api/PF/Approve/Entities", new { }))["Data"]).Single();
+            Assert.Equal(job, (string)approve["DATA_ID"]);
+            Assert.Equal(2, (await DetailsAsync(tenant)).Count(t => (string)t["APPROVE_ID"] == (string)approve["ID"]));
+            var todos = (JArray)(await program.PostAsync(tenant, "api/FM/NotificationTask/Entities", new { }))["Data"];
+            Assert.Equal(2, todos.Count(t => (string)t["SOURCE_DATA_ID"] == (string)approve["ID"]));
         }
 
         [Fact]
         public async Task ApproveRejectSendsTheJobBackToItsApplicant()
         {
-            var (tenant, job, approve, a, b, e, task) = await ApprovalAsync(true, false);
+            var (tenant, job, approve, b, _, e) = await PublishedAsync();
+            var task = NoticesOf(tenant).Single().id;
             var other = Guid.NewGuid().ToString();
             Assert.True((bool)(await program.PostAsync(tenant, "api/FM/NotificationTask/Update", new { ID = other, ORG_ID = Org, USER_ID = e, SOURCE_DATA_ID = approve, NOTICE_TITLE = "关键许可工作票审批", NOTICE_STATUS = 0 }))["IsSuccessful"]);
             await RefusedAsync(tenant, b, "ApproveReject", job);
             await StepAsync(tenant, b, "ApproveReject", new { ID = approve, DATA_ID = job, Nav_ApproveDetails = new[] { new { CONTEXT = "no gas test" } } });
             Assert.Equal(9, (int)(await GetJobAsync(tenant, job))["IS_PUBLISH"]);
-            Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(approve)))["Data"]["APPROVE_STATUS"]);
-            var persons = (JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicensePerson/Entities", new { }))["Data"];
-            Assert.Equal(new[] { 0, 0 }, persons.Select(t => (int)t["DEAL_STATUS"]));
+            Assert.Equal(2, await ApprovalStatusAsync(tenant, approve));
+            Assert.Equal(0, (int)((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicensePerson/Entities", new { }))["Data"]).Single()["DEAL_STATUS"]);
             using var connection = new SqliteConnection(program.TenantConn(tenant));
             connection.Open();
             var notices = Notices(connection);
             Assert.Equal(1, notices.Single(t => t.id == task).status);
-            Assert.Contains(notices, t => t.user.ToLowerInvariant() == a && t.title == "关键许可工作票已被驳回");
+            Assert.Contains(notices, t => t.user == Me && t.title == "关键许可工作票已被驳回");
             // the other approver's open to-do is gone
             Assert.Equal(0, (int)(await program.PostAsync(tenant, "api/FM/NotificationTask/Entities", new { FilterGroup = new { Rules = new[] { new { Field = "USER_ID", Operate = 1, Value = e } } } }))["Data"].Count());
             Assert.Equal("no gas test", (string)(await program.PostAsync(tenant, Job9 + "GetEdit", ById(job)))["Data"]["CONTEXT"]);

@@ -72,13 +72,18 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             AddUser(tenant, Me, "Me");
-            foreach (var (records, action, post) in new[] {
-                ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdate", false), ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdateNew", true),
-                ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdate", false), ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdateNew", true),
-                ("JobEventRecord", "FOJobEventRecord/BackUpdateNew", true) })
+            // each record moves on as its approval ends: a job is under way with its workers on duty, a job event record done
+            foreach (var (records, action, post, status, value, persons) in new[] {
+                ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdate", false, "IS_PUBLISH", 6, "CrucialLicensePerson"), ("CrucialLicenseJob", "FOCrucialLicenseJob/BackUpdateNew", true, "IS_PUBLISH", 6, "CrucialLicensePerson"),
+                ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdate", false, "IS_PUBLISH", 6, "CrucialLicenseOutsourcePerson"),
+                ("CrucialLicenseJobOutsource", "FOCrucialLicenseJobOutsource/BackUpdateNew", true, "IS_PUBLISH", 6, "CrucialLicenseOutsourcePerson"),
+                ("JobEventRecord", "FOJobEventRecord/BackUpdate", false, "FORM_STATUS", 2, null), ("JobEventRecord", "FOJobEventRecord/BackUpdateNew", true, "FORM_STATUS", 2, null) })
             {
                 string id = Guid.NewGuid().ToString(), bare = Guid.NewGuid().ToString(), old = Guid.NewGuid().ToString(), latest = Guid.NewGuid().ToString();
                 await OkAsync(tenant, "api/FO/" + records + "/BatchUpdate", new { Data = new[] { new { ID = id }, new { ID = bare } } });
+                object OfJob() => new { FilterGroup = new { Rules = new[] { new { Field = "CRUCIAL_LICENSE_JOB_ID", Operate = 1, Value = id } } } };
+                if (persons != null)
+                    await OkAsync(tenant, "api/FO/" + persons + "/Update", new { CRUCIAL_LICENSE_JOB_ID = id, USER_ID = Me });
                 await OkAsync(tenant, "api/PF/Approve/Update", new { ID = old, ORG_ID = Org, DATA_ID = id, APPROVE_STATUS = 2, CREATE_TIME = DateTime.Now.AddDays(-1) });
                 await OkAsync(tenant, "api/PF/Approve/Update", new { ID = latest, ORG_ID = Org, DATA_ID = id, APPROVE_STATUS = 0, CREATE_TIME = DateTime.Now });
                 Task<JObject> Call(string data, string approve) => post
@@ -87,6 +92,9 @@ namespace NORNEZA.Tests
                 Assert.True((bool)(await Call(id, latest))["Data"], action);
                 Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(latest)))["Data"]["APPROVE_STATUS"]);
                 Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/PF/Approve/Get", ById(old)))["Data"]["APPROVE_STATUS"]);
+                Assert.Equal(value, (int)(await program.PostAsync(tenant, "api/FO/" + records + "/Get", ById(id)))["Data"][status]);
+                if (persons != null)
+                    Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/" + persons + "/Entities", OfJob()))["Data"].Single()["DEAL_STATUS"]);
                 // a record that was never sent for approval has nothing to finish
                 Assert.False((bool)(await Call(bare, Guid.NewGuid().ToString()))["Data"], action);
             }

@@ -411,6 +411,8 @@ namespace NORNEZA.Tests
             var agreed = await PostAsAsync(tenant, a, "api/FO/FOJobEventRecord/PersonalAgree", new { ID = id, TaskID = task.id }, department);
             Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
             Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            // signed in before its deadline: done in time
+            Assert.Equal(1, Notices(connection).Single(n => n.id == task.id).status);
             string Approve(string column)
             {
                 using var command = connection.CreateCommand();

@@ -400,7 +400,8 @@ namespace NORNEZA.Tests
                 Nav_Detail = new[] { Detail(UserA), Detail(UserB) },
             };
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", task))["IsSuccessful"]);
-            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            // no approval template: approved at once, its call-back leaves the task to the sign-ins
+            Assert.Equal((int)FOPreMeetingStatusEnum.Approved, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM102'", id.ToString()));
             var areas = await Post(tenant, api + "OrderPagedArea", new { Parameter1 = id.ToString(), PageIndex = 1, Limit = 10 });
             Assert.Equal("一号区", (string)((JArray)areas["Data"]).Single()["NAME"]);
@@ -415,7 +416,7 @@ namespace NORNEZA.Tests
             Assert.Equal("粉尘", (string)record["IDENTIFYINGS"]);
             Assert.Equal("破碎机", (string)Scalar(tenant, "SELECT HAZARD_POSITION FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", recordId));
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM100'", recordId, UserA));
-            Assert.Equal((int)FOPreMeetingStatusEnum.AuditProcess, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.Approved, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
 
             // the last one to sign in finishes the task
             Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);
@@ -459,14 +460,13 @@ namespace NORNEZA.Tests
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM122'", id.ToString()));
 
             var full = await Post(tenant, api + "FullGet", ById(id));
-            Assert.Equal((int)FOPreMeetingStatusEnum.APPROVEDING, (int)full["Data"]["STATUS"]);
             var risks = (JArray)full["Data"]["Nav_Risks"];
             Assert.Equal(new[] { "噪声", "泄漏" }, risks.Select(t => (string)t["NAME"]));
             Assert.Equal("围堰", (string)risks[1]["Nav_EvaluateRiskEngineeringMeasures"][0]["Nav_EngineeringMeasures"]["NAME"]);
             Assert.Equal("一号区", (string)risks[0]["Nav_Area"]["NAME"]);
 
-            // approval: the added risk becomes an evaluated risk with its measure; the qualified one does not
-            Assert.True((bool)(await Get(tenant, api + "PersonalApprove1?id=" + id))["IsSuccessful"]);
+            // no approval template: the approval ends at once and its call-back (PersonalApprove1) takes the added risk in
+            // as an evaluated risk with its measure; the qualified one is not
             Assert.Equal((int)FOPreMeetingStatusEnum.ENABLED, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             var evaluated = (JArray)(await Post(tenant, "api/HM/EvaluateRisk/Entities", new { }))["Data"];
             Assert.Equal("泄漏", (string)evaluated.Single()["NAME"]);

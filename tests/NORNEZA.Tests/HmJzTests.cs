@@ -255,7 +255,7 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, "SaveAndNotify", Guid.Parse(User), other)));
             Ok(await AsUser(tenant, HttpMethod.Post, "api/HM/JobtaskIdentify/IdentityUpdate", new { ID = id }, other));
-            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal(7, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
             Assert.All(Rows<T_HM_JOBTASK_IDENTIFY_USER>(tenant), t => Assert.Equal(1, (int)t.DEAL_STATUS));
             Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/ArchiveUpdate?id=" + id));
             Assert.Equal(6, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
@@ -269,7 +269,7 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullUpdate", Identify(id, posts, steps, null, Guid.Parse(User), other)));
             Assert.Equal(0, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
             Ok(await program.GetAsync(tenant, "api/HM/JobtaskIdentify/PublishToIdentify?id=" + id));
-            Assert.Equal(4, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal(7, (int)Read<T_HM_JOBTASK_IDENTIFY>(tenant, q => q.Single()).IS_PUBLISH);
         }
 
         [Fact]
@@ -347,13 +347,13 @@ namespace NORNEZA.Tests
         }
         /// <summary>
         /// The three analysis forms share one flow: save and notify, confirm by each analyst, publish to the first analyst.
-        /// Statuses: the number each step leaves in IS_PUBLISH.
+        /// Statuses: the number each step leaves in IS_PUBLISH (no approval template: the approval ends at once and its call-back finishes).
         /// </summary>
         public static IEnumerable<object[]> Analyses => new[]
         {
-            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", 3, 4, 1 },
+            new object[] { "LicenseAnalysis", "FullUpdate", "Nav_Details", "Nav_AnalysisPerson", 3, 7, 1 },
             new object[] { "OrdinaryTaskAnalysis", "FullUpdate", "Nav_Details", "Nav_OrdinaryAnalysisPerson", 2, 7, 1 },
-            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", 3, 4, 3 },
+            new object[] { "OperationTaskDistinguishAnalyze", "AllUpdate", "Nav_AnalyzeDetails", "Nav_Users", 3, 7, 3 },
         };
 
         private static JObject Analysis(Guid id, string detailNav, string personNav, Guid[] steps, string publish, params Guid[] users)
@@ -672,7 +672,7 @@ namespace NORNEZA.Tests
             var detail = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(id, request, area, identifying, detail, Guid.Parse(User), "SaveAndNotify", Guid.Parse(User), other)));
             var task = Read<T_HM_RISK_TASK>(tenant, q => q.Single());
-            Assert.Equal(3, (int)task.STATUS);
+            Assert.Equal(7, (int)task.STATUS);
             Assert.NotNull(task.APPROVECODE);
             Assert.Equal(999, Rows<T_HM_RISK_TASK_USER>(tenant).Single(t => t.USER_ID == other).ROW_NO);
             Assert.True((bool)(await program.PostAsync(tenant, "api/HM/RiskTask/GetUserDealStatus", new { ID = id }))["Data"]);
@@ -696,6 +696,41 @@ namespace NORNEZA.Tests
             Assert.Equal("请选择辨识对象!", (string)noObject["ErrorMessage"]);
             var noRecorder = await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(Guid.NewGuid(), request, area, identifying, Guid.NewGuid(), Guid.Empty, null));
             Assert.Equal("请选择记录人员!", (string)noRecorder["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task ApprovalCallBacksMoveTheirRecordsOn()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var org = Guid.Parse(Org);
+            Guid analysis = Guid.NewGuid(), task = Guid.NewGuid(), record = Guid.NewGuid(), plan = Guid.NewGuid(), result = Guid.NewGuid(), area = Guid.NewGuid(), known = Guid.NewGuid();
+            Seed(tenant, new T_HM_RISK_AREA { ID = area, NAME = "Kiln", ORG_ID = org }, new T_HM_EVALUATE_HAZARD { ID = known, HAZARD_POSITION = "Kiln door", ORG_ID = org },
+                new T_HM_CRUCIAL_TASK_ANALYSIS { ID = analysis, IS_PUBLISH = FOPreMeetingStatusEnum.Reject, ORG_ID = org },
+                new T_HM_HAZARD_TASK { ID = task, STATUS = FOPreMeetingStatusEnum.AuditProcess, ORG_ID = org },
+                new T_HM_HAZARD_RECORD { ID = record, STATUS = FOPreMeetingStatusEnum.Reject, ORG_ID = org },
+                new T_HM_EVALUATION_PLAN { ID = plan, STATUS = FOPreMeetingStatusEnum.STATUS_9, ORG_ID = org },
+                new T_HM_EVALUATE_RESULT { ID = result, STATUS = FOPreMeetingStatusEnum.APPROVEDING, ORG_ID = org, Nav_Hazards = new List<T_HM_EVALUATE_RESULT_HAZARD> {
+                    new T_HM_EVALUATE_RESULT_HAZARD { NAME = "new", AREA_ID = area, MODIFY_TYPE = HMModifyEnum.ADD, ORG_ID = org },
+                    new T_HM_EVALUATE_RESULT_HAZARD { NAME = "kept", MODIFY_TYPE = HMModifyEnum.QUALIFIED, ORG_ID = org },
+                    new T_HM_EVALUATE_RESULT_HAZARD { NAME = "known", AREA_ID = area, EVALUATE_HAZARD_ID = known, ORG_ID = org } } });
+            foreach (var (route, id) in new[] { ("HMCrucialTaskAnalysis/BackUpdate", analysis), ("HMHazardTask/PersonalApprove", task), ("HMHazardRecord/PersonalApprove", record),
+                ("HMEvaluationPlan/PersonalApprove", plan), ("HMEvaluateResult/PersonalApprove2", result) })
+            {
+                Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), DATA_ID = id, ORG_ID = org });
+                Ok(await program.GetAsync(tenant, "api/HM/" + route + "?id=" + id), route);
+            }
+            Assert.All(Rows<T_PF_APPROVE>(tenant), t => Assert.Equal(1, t.APPROVE_STATUS));
+            Assert.Equal(FOPreMeetingStatusEnum.Finish, Read<T_HM_CRUCIAL_TASK_ANALYSIS>(tenant, q => q.Single()).IS_PUBLISH);
+            Assert.Equal(new[] { 4, 7, 7, 8 }, new[] { (int)Read<T_HM_HAZARD_TASK>(tenant, q => q.Single()).STATUS, (int)Read<T_HM_HAZARD_RECORD>(tenant, q => q.Single()).STATUS,
+                (int)Read<T_HM_EVALUATION_PLAN>(tenant, q => q.Single()).STATUS, (int)Read<T_HM_EVALUATE_RESULT>(tenant, q => q.Single()).STATUS });
+            // the result's hazards but the qualified one are in the hazard library, a known one updated in place
+            var hazards = Rows<T_HM_EVALUATE_RESULT_HAZARD>(tenant).ToDictionary(t => t.NAME);
+            Assert.Null(hazards["kept"].EVALUATE_HAZARD_ID);
+            Assert.Equal(known, hazards["known"].EVALUATE_HAZARD_ID);
+            var library = Rows<T_HM_EVALUATE_HAZARD>(tenant);
+            Assert.Equal(new[] { hazards["new"].EVALUATE_HAZARD_ID.Value, known }.OrderBy(t => t), library.Select(t => t.ID).OrderBy(t => t));
+            Assert.All(library, t => Assert.Equal(area, t.AREA_ID));
+            Assert.Equal("Kiln door", library.Single(t => t.ID == known).HAZARD_POSITION);
         }
 
         [Fact]

@@ -296,17 +296,27 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task AddLogRecordsTheFailedCallback()
+        public async Task AddLogRecordsTheFailedCallbackThatBIRunsAgain()
         {
             var tenant = await program.MigratedTenantAsync();
             var org = Guid.NewGuid();
-            await Ok(tenant, "api/PF/Approve/AddLog", new { ID = Guid.NewGuid(), ORG_ID = org, CALLBACK_INTERFACE = "FO/X/BackUpdate" });
+            var approve = new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = org, DATA_ID = Guid.NewGuid() };
+            Seed(tenant, approve);
+            await Ok(tenant, "api/PF/Approve/AddLog", new { approve.ID, ORG_ID = org, approve.DATA_ID, CALLBACK_INTERFACE = "FO/FOJobEventRecord/BackUpdate" });
             using (var db = Db(tenant))
             {
                 var log = Assert.Single(db.Set<T_PF_SYS_LOG>());
-                Assert.StartsWith("未执行回调：FO/X/BackUpdate", log.CONTENT);
+                Assert.Equal(80, log.LOG_TYPE);
+                Assert.StartsWith("未执行回调：FO/FOJobEventRecord/BackUpdate", log.LOG_DATA);
                 Assert.Equal(UserA, log.USER_ID.ToString());
                 Assert.Equal(org, log.ORG_ID);
+            }
+            // BI reruns it: the approval is finished and the log marked as run
+            await Ok(tenant, "api/BI/BIStatiscialAnalysisController/ExecuteLog", new { OrgId = org });
+            using (var db = Db(tenant))
+            {
+                Assert.Equal(1, db.Set<T_PF_APPROVE>().Single().APPROVE_STATUS);
+                Assert.Equal(81, db.Set<T_PF_SYS_LOG>().Single().LOG_TYPE);
             }
             Assert.False((bool)(await program.PostAsync(tenant, "api/PF/Approve/AddLog", new { ID = Guid.NewGuid() }))["IsSuccessful"]);
         }

@@ -83,7 +83,9 @@ namespace NORNEZA.Tests
             using (var db = Db(tenant))
             {
                 var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == record);
-                Assert.Equal(("CM034", approve.ID), (approve.APPROVE_CODE, db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record).APPROVE_ID.Value));
+                // no approval template: approved at once, its call-back (DrillRecordEnd) passes the record
+                var sent = db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record);
+                Assert.Equal(("CM034", approve.ID, PFStandardStatus.通过), (approve.APPROVE_CODE, sent.APPROVE_ID.Value, sent.STATUS));
             }
             var got = (await Ok(tenant, "api/CM/CMDrillRecord/GetOrder", ById(record, "Nav_ListUserEstimate")))["Data"];
             Assert.Equal(head.ToString(), (string)got["Nav_ListUserEstimate"][0]["USER_ID"]);
@@ -161,18 +163,17 @@ namespace NORNEZA.Tests
                 Assert.True(db.Set<T_CM_RSP_ESTIMATE_ESTIMATE_USER>().Single(t => t.ID == mine).ISSIGN);
                 Assert.Empty(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == estimate));
             }
-            // the last one: submitted for approval by its response level
+            // the last one: submitted for approval by its response level; with no approval template it is approved at once
+            // and its call-back (EstimateBack) passes it
             Signed(false, true);
             await Ok(tenant, "api/CM/CMRspEstimate/Sign", new { Keyword = estimate.ToString() });
             using (var db = Db(tenant))
             {
                 var submitted = db.Set<T_CM_RSP_ESTIMATE>().Single(t => t.ID == estimate);
-                Assert.Equal(PFStandardStatus.提交, submitted.STATUS);
+                Assert.Equal(PFStandardStatus.通过, submitted.STATUS);
                 var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate);
-                Assert.Equal((submitted.APPROVE_ID.Value, "CM023", "2"), (approve.ID, approve.APPROVE_CODE, approve.PARAM));
+                Assert.Equal((submitted.APPROVE_ID.Value, "CM023", "2", 1), (approve.ID, approve.APPROVE_CODE, approve.PARAM, approve.APPROVE_STATUS));
             }
-            Assert.True((bool)(await Ok(tenant, "api/CM/CMRspEstimate/EstimateBack?id=" + estimate, null))["Data"]);
-            Assert.Equal(1, Db(tenant).Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate).APPROVE_STATUS);
         }
 
         [Fact]
@@ -229,11 +230,16 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             Guid plan = Guid.NewGuid(), ability = Guid.NewGuid();
-            Seed(tenant, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = plan, CODE = "P1" }, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = ability, CODE = "A1" });
+            Seed(tenant, new T_CM_DRILL_PLAN { ID = plan, ORG_ID = Org, YEAR = 2026, STATUS = PFStandardStatus.Approving },
+                new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = plan, CODE = "P1" }, new T_PF_APPROVE { ID = Guid.NewGuid(), ORG_ID = Org, DATA_ID = ability, CODE = "A1" });
             Assert.True((bool)(await Ok(tenant, "api/CM/CMDrillPlan/DrillPlanEnd?id=" + plan, null))["Data"]);
             Assert.True((bool)(await Ok(tenant, "api/CM/CMAbilityEvaluate/DrillPlanEnd?id=" + ability, null))["Data"]);
             using (var db = Db(tenant))
+            {
                 Assert.All(db.Set<T_PF_APPROVE>().ToList(), t => Assert.Equal(1, t.APPROVE_STATUS));
+                // the approved plan is the one its drills are listed from
+                Assert.Equal(PFStandardStatus.通过, db.Set<T_CM_DRILL_PLAN>().Single().STATUS);
+            }
             // nothing to approve: no
             Assert.False((bool)(await Ok(tenant, "api/CM/CMDrillPlan/DrillPlanEnd?id=" + Guid.NewGuid(), null))["Data"]);
         }

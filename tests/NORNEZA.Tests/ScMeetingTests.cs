@@ -264,19 +264,18 @@ namespace NORNEZA.Tests
             }
             Assert.Single((await Ok(tenant, "api/SC/SCMtMeetingMinutes/GetDetailEffect", ById(minutes, "Nav_ListMinutesDetail")))["Data"]["Nav_ListMinutesDetail"]);
 
-            // the host's judgement closes the minutes for approval
+            // the host's judgement closes the minutes for approval; with no approval template it is approved at once and its
+            // call-back (MeetingMinutesBack) completes them
             Assert.Equal("请选择第【1】行的落实效果！", await Error(tenant, "api/SC/SCMtMeetingMinutes/UpdateDealEffect", new { ID = minutes, ORG_ID = Org, MEETING_ID = meeting, STATUS = 30, Nav_ListMinutesDetail = new[] { Detail(deal, true, "Done", 20) } }));
             await Ok(tenant, "api/SC/SCMtMeetingMinutes/UpdateDealEffect", new { ID = minutes, ORG_ID = Org, MEETING_ID = meeting, STATUS = 30, MEETINGRECORD = "Discussed", Nav_ListMinutesDetail = new[] { Detail(deal, true, "Done", 20, (int)DEALEFFECT.EFFECTIVE) } });
             using (var db = Db(tenant))
             {
                 var closed = db.Set<T_SC_MT_MEETING_MINUTES>().Single(t => t.ID == minutes);
-                Assert.Equal(PFStandardStatus.END, closed.STATUS);
+                Assert.Equal(PFStandardStatus.Complete, closed.STATUS);
                 var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == minutes);
                 Assert.Equal((closed.APPROVE_ID, "HY11", "SC030"), (approve.ID, approve.CODE, approve.APPROVE_CODE));
                 Assert.Equal((MINUTES_DETAIL_STATUS.RESPONSE, DEALEFFECT.EFFECTIVE), db.Set<T_SC_MT_MEETING_MINUTES_DETAIL>().Where(t => t.ID == deal).Select(t => new { t.STATUS, t.DEALEFFECT }).AsEnumerable().Select(t => (t.STATUS, t.DEALEFFECT.Value)).Single());
             }
-            Assert.True((bool)(await Ok(tenant, "api/SC/SCMtMeetingMinutes/MeetingMinutesBack?id=" + minutes, null))["Data"]);
-            Assert.Equal(PFStandardStatus.Complete, Db(tenant).Set<T_SC_MT_MEETING_MINUTES>().Single(t => t.ID == minutes).STATUS);
         }
     }
 }

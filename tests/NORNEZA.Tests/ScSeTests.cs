@@ -84,7 +84,8 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/SE/SEDepTrainPlan/FullUpdate", Plan(0, "SaveAndNotify"));
             using (var db = Db(tenant))
             {
-                Assert.Equal(PFStandardStatus.Audited, db.Set<T_SE_DEP_TRAIN_PLAN>().Single(t => t.ID == plan).STATUS);
+                // no approval template: approved at once, its call-back puts it in force
+                Assert.Equal(PFStandardStatus.Archived, db.Set<T_SE_DEP_TRAIN_PLAN>().Single(t => t.ID == plan).STATUS);
                 Assert.Single(db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == plan));
             }
             // a submitted plan is no longer editable

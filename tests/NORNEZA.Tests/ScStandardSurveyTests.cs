@@ -133,7 +133,8 @@ namespace NORNEZA.Tests
             var edit = (await Ok(tenant, "api/SC/SCStandardCreate/GetEdit", ById(standard)))["Data"];
             Assert.Equal("Line one\n    Line two", (string)edit["FILE_CONTENT"]);
 
-            // a revision is a new version that waits for its approval
+            // a revision is a new version that goes to approval; with no approval template it is approved at once
+            // and its call-back (BackUpdate) puts it in force
             var stored = Db(tenant).Set<T_SC_STANDARD_CREATE>().Single(t => t.ID == standard);
             object Revision(int status) => new { ID = standard, ORG_ID = Org, CODE = stored.CODE, NAME = "Hot work", TYPE = 0, STATUS = status, VERSION = 1.0, DEPARTMENT_TYPE = 1, PUBLISH = "SaveAndNotify", REASON = "New law" };
             Assert.False((bool)(await program.PostAsync(tenant, "api/SC/SCStandardCreate/FullRevisionUpdate", Revision((int)SCSystemEditStatus.Auditing)))["IsSuccessful"]);
@@ -142,11 +143,9 @@ namespace NORNEZA.Tests
             using (var db = Db(tenant))
             {
                 revision = db.Set<T_SC_STANDARD_CREATE>().Single(t => t.CODE == stored.CODE && t.ID != standard);
-                Assert.Equal((2m, SCSystemEditStatus.Auditing, SCSystemFileStatus.Changing), (revision.VERSION.Value, revision.STATUS, revision.FILE_STATUS));
-                Assert.Equal("SC052", db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == revision.ID).APPROVE_CODE);
+                Assert.Equal((2m, SCSystemEditStatus.Normal, SCSystemFileStatus.Normal), (revision.VERSION.Value, revision.STATUS, revision.FILE_STATUS));
+                Assert.Equal(("SC052", 1), db.Set<T_PF_APPROVE>().Where(t => t.DATA_ID == revision.ID).AsEnumerable().Select(t => (t.APPROVE_CODE, t.APPROVE_STATUS)).Single());
             }
-            Assert.True((bool)(await Ok(tenant, "api/SC/SCStandardCreate/BackUpdate?id=" + revision.ID, null))["Data"]);
-            Assert.Equal((SCSystemEditStatus.Normal, SCSystemFileStatus.Normal), Db(tenant).Set<T_SC_STANDARD_CREATE>().Where(t => t.ID == revision.ID).AsEnumerable().Select(t => (t.STATUS, t.FILE_STATUS)).Single());
 
             // the versions of one standard, newest first; the list shows each standard once, in its newest version
             var versions = (JArray)(await Ok(tenant, "api/SC/SCStandardCreate/FullOrderPaged", new { Limit = 10, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = standard.ToString() } } } }))["Data"];

@@ -79,7 +79,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
 
 
         /// <summary>
-        /// 取待办并置为完成（不保存）
+        /// 取待办并置为完成（不保存）：超过截止时间为已完成超时
         /// </summary>
         T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId);
 

@@ -9,7 +9,7 @@ namespace NORNEZA.BaseData.Domain.IServices.FM
     public interface IPFSysLogService : IDomainService
     {
         /// <summary>
-        /// 记一条系统日志并保存
+        /// 记一条系统日志并保存：标题、内容、数据记为 LOG_TITLE、LOG_DATA、EXT_DATA
         /// </summary>
         void AddLog(Guid orgId, Guid userId, PFSysLogTypeEnum logType, string formCode, string title, string content, string data);
 

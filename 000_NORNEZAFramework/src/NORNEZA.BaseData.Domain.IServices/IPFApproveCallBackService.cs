@@ -22,7 +22,8 @@ namespace NORNEZA.BaseData.Domain.IServices
 
 
         /// <summary>
-        /// 审批处理：取审批与其明细，当前节点按提交的 CurrentNode 通过（NODE_APPROVE_STATUS 为已完成）或驳回（审批置为驳回），完成当前用户的审批待办，并保存
+        /// 审批处理：取审批、其明细与参数（PARAM），完成当前用户的审批待办；提交的 CurrentNode 为已完成时通过（调用方提交时当前节点完成，
+        /// 下一节点成为当前并有待办，或审批完毕），否则驳回当前节点与审批。不提交：由调用方的 UnifiedCommit 一并保存
         /// </summary>
         bool GetApproject(T_PF_APPROVE model, ref T_PF_APPROVE approve, ref List<T_PF_APPROVE_DETAIL> details, ref T_FM_NOTIFICATION_TASK task, ref string msg);
 

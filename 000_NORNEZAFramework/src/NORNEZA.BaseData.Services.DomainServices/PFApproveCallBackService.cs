@@ -1,6 +1,12 @@
 using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.Infrastructure.EF;
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.BaseData.Domain.IServices.FM;
+using NORNEZA.BaseData.Domain.Enums.PF;
+using NORNEZA.MS.Domain.Entities.CM;
+using NORNEZA.MS.Domain.Entities.FO;
+using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.Infrastructure.Api;
 using NORNEZA.Infrastructure.Core;
@@ -70,7 +76,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
         }
 
         /// <summary>
-        /// 审批完毕：回调接口对应的 HM 单据状态置为完成
+        /// 审批完毕：回调接口对应的单据进入审批通过后的状态
         /// </summary>
         private void FinishRecord(string key, Guid dataId)
         {
@@ -108,6 +114,66 @@ namespace NORNEZA.BaseData.Services.DomainServices
                         if (t.FILE_STATUS != NORNEZA.MS.Domain.Enums.SCSystemFileStatus.Abandon)
                             t.FILE_STATUS = NORNEZA.MS.Domain.Enums.SCSystemFileStatus.Normal;
                     });
+                    break;
+                case "HM/HMCrucialTaskAnalysis/BackUpdate":
+                    Finish(CommonService.GetEntity<T_HM_CRUCIAL_TASK_ANALYSIS>(t => t.ID == dataId, null), t => t.IS_PUBLISH = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMHazardTask/PersonalApprove":
+                    // 审批完成：待各人签到，最后一人签到时任务完成
+                    Finish(CommonService.GetEntity<T_HM_HAZARD_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Approved);
+                    break;
+                case "HM/HMHazardRecord/PersonalApprove":
+                    Finish(CommonService.GetEntity<T_HM_HAZARD_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMEvaluationPlan/PersonalApprove":
+                    Finish(CommonService.GetEntity<T_HM_EVALUATION_PLAN>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
+                    break;
+                case "HM/HMEvaluateResult/PersonalApprove2":
+                    // 危害评价结果生效：不是"合格"的危害写入危害库（同 PersonalApprove1 对风险）
+                    var result = CommonService.GetEntity<T_HM_EVALUATE_RESULT>(t => t.ID == dataId, null, "Nav_Hazards");
+                    Finish(result, t => t.STATUS = FOPreMeetingStatusEnum.ENABLED);
+                    foreach (var hazard in result?.Nav_Hazards?.Where(t => t.MODIFY_TYPE != HMModifyEnum.QUALIFIED) ?? Enumerable.Empty<T_HM_EVALUATE_RESULT_HAZARD>())
+                    {
+                        var known = hazard.EVALUATE_HAZARD_ID;
+                        var stored = CommonService.GetEntity<T_HM_EVALUATE_HAZARD>(t => t.ID == known, null) ?? new T_HM_EVALUATE_HAZARD { ORG_ID = result.ORG_ID };
+                        stored.AREA_ID = hazard.AREA_ID;
+                        stored.IDENTIFYING_ID = hazard.IDENTIFYING_ID;
+                        stored.OCCUPATIONALRISK_ID = hazard.OCCUPATIONALRISK_ID;
+                        hazard.EVALUATE_HAZARD_ID = stored.ID;
+                        CommonService.UpdateEntityNoCommit(stored);
+                        CommonService.UpdateEntityNoCommit(hazard);
+                    }
+                    break;
+                case "CM/CMDrillPlan/DrillPlanEnd":
+                    Finish(CommonService.GetEntity<T_CM_DRILL_PLAN>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    break;
+                case "CM/CMDrillPlan/DrillRecordEnd":
+                    Finish(CommonService.GetEntity<T_CM_DRILL_RECORD>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    break;
+                case "CM/CMRspEstimate/EstimateBack":
+                    Finish(CommonService.GetEntity<T_CM_RSP_ESTIMATE>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    break;
+                case "SE/SEDepTrainPlan/departmentTrainPlanAgree":
+                    // 已审核生效，同年度培训计划
+                    Finish(CommonService.GetEntity<T_SE_DEP_TRAIN_PLAN>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.Archived);
+                    break;
+                case "FO/FOCrucialLicenseJob/BackUpdate":
+                case "FO/FOCrucialLicenseJob/BackUpdateNew":
+                    // 作业票审批完毕：作业进行中，作业人员在岗（同 ApproveAllow 的最后一步）
+                    Finish(CommonService.GetEntity<T_FO_CRUCIAL_LICENSE_JOB>(t => t.ID == dataId, null), t => t.IS_PUBLISH = (int)BpjsEnum.ONGOING);
+                    foreach (var person in CommonService.GetEntities<T_FO_CRUCIAL_LICENSE_PERSON>(t => t.CRUCIAL_LICENSE_JOB_ID == dataId, null, false))
+                        Finish(person, t => t.DEAL_STATUS = FOUserShiftStatusEnum.OnDuty);
+                    break;
+                case "FO/FOCrucialLicenseJobOutsource/BackUpdate":
+                case "FO/FOCrucialLicenseJobOutsource/BackUpdateNew":
+                    Finish(CommonService.GetEntity<T_FO_CRUCIAL_LICENSE_JOB_OUTSOURCE>(t => t.ID == dataId, null), t => t.IS_PUBLISH = (int)BpjsEnum.ONGOING);
+                    foreach (var person in CommonService.GetEntities<T_FO_CRUCIAL_LICENSE_OUTSOURCE_PERSON>(t => t.CRUCIAL_LICENSE_JOB_ID == dataId, null, false))
+                        Finish(person, t => t.DEAL_STATUS = FOUserShiftStatusEnum.OnDuty);
+                    break;
+                case "FO/FOJobEventRecord/BackUpdate":
+                case "FO/FOJobEventRecord/BackUpdateNew":
+                    // 作业活动记录审批完毕（同无人确认时的发布）
+                    Finish(CommonService.GetEntity<T_FO_JOB_EVENT_RECORD>(t => t.ID == dataId, null), t => t.FORM_STATUS = 2);
                     break;
             }
         }
@@ -171,33 +237,65 @@ namespace NORNEZA.BaseData.Services.DomainServices
             details = approve.Nav_ApproveDetails?.OrderBy(t => t.NUM).ToList() ?? new List<T_PF_APPROVE_DETAIL>();
             var current = details.FirstOrDefault(t => t.IS_CURRENT && t.APPROVE_USER_ID == userId) ?? details.FirstOrDefault(t => t.IS_CURRENT);
             var context = model.CurrentNode?.CONTEXT ?? model.Nav_ApproveDetails?.FirstOrDefault(t => !string.IsNullOrEmpty(t.CONTEXT))?.CONTEXT;
-            // 提交的当前节点为"已完成"时是审批通过（当前节点完成，流转由调用方处理），否则为驳回
+            // 提交的当前节点为"已完成"时是审批通过，否则为驳回
             var pass = model.CurrentNode?.NODE_APPROVE_STATUS == (int)ApproveNodeStatus.已完成;
-            if (current != null)
-            {
-                current.NODE_APPROVE_STATUS = pass ? (int)ApproveNodeStatus.已完成 : (int)ApproveStatus.驳回;
-                current.NODE_APPROVE_TIME = pass ? DateTime.Now : current.NODE_APPROVE_TIME;
-                current.CONTEXT = context ?? current.CONTEXT;
-                current.IS_CURRENT = false;
-            }
-            if (!pass)
-                approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
             var approveKey = approve.ID;
             task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
             if (task != null)
             {
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
                 task.TASK_DT = DateTime.Now;
-            }
-            // 即时保存：有的调用方随后再保存这些对象，有的不再保存
-            CommonService.UpdateEntityNoCommit(approve);
-            foreach (var detail in details)
-                CommonService.UpdateEntityNoCommit(detail);
-            if (task != null)
                 CommonService.UpdateEntityNoCommit(task);
-            CommonService.Commit();
-            msg = approve.NAME;
+            }
+            if (pass)
+            {
+                // 通过：调用方先按审批的现状处理（如指定下一节点的审批人），流转在调用方提交时进行
+                var (found, steps) = (approve, details);
+                CommonService.BeforeCommit(() => Pass(found, steps, current, context));
+            }
+            else
+            {
+                if (current != null)
+                {
+                    current.NODE_APPROVE_STATUS = (int)ApproveNodeStatus.驳回;
+                    current.CONTEXT = context ?? current.CONTEXT;
+                    current.IS_CURRENT = false;
+                }
+                approve.APPROVE_STATUS = (int)ApproveStatus.驳回;
+                CommonService.UpdateEntityNoCommit(approve);
+                foreach (var detail in details)
+                    CommonService.UpdateEntityNoCommit(detail);
+            }
+            msg = approve.PARAM;
             return true;
+        }
+
+        /// <summary>
+        /// 审批通过的流转：当前节点完成；同一节点无人未审时，下一节点（有审批人的未完成节点中编号最小者）成为当前并给其审批人待办，没有下一节点则审批完毕
+        /// </summary>
+        private void Pass(T_PF_APPROVE approve, List<T_PF_APPROVE_DETAIL> details, T_PF_APPROVE_DETAIL current, string context)
+        {
+            if (current == null)
+                return;
+            current.NODE_APPROVE_STATUS = (int)ApproveNodeStatus.已完成;
+            current.NODE_APPROVE_TIME = DateTime.Now;
+            current.CONTEXT = context ?? current.CONTEXT;
+            current.IS_CURRENT = false;
+            var open = details.Where(t => t != current && t.NUM >= current.NUM && t.APPROVE_USER_ID != null && t.NODE_APPROVE_STATUS == (int)ApproveNodeStatus.未完成).ToList();
+            var next = open.Any(t => t.NUM == current.NUM) ? new List<T_PF_APPROVE_DETAIL>() : open.Where(t => t.NUM == open.Min(x => x.NUM)).ToList();
+            if (!open.Any())
+                approve.APPROVE_STATUS = (int)ApproveStatus.审批完毕;
+            var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
+            foreach (var step in next)
+            {
+                step.IS_CURRENT = true;
+                var user = CommonService.GetEntity<T_FM_USER>(t => t.ID == step.APPROVE_USER_ID, null);
+                CommonService.AddEntityNoCommit(notices.InsertUserNoticeTaskModel(approve.NAME, approve.ID, approve.ORG_ID, step.APPROVE_USER_ID.Value, user?.NAME,
+                    DateTime.Now, DateTime.Now.Date.AddDays(2).AddSeconds(-1), 1, "PF119"));
+            }
+            CommonService.UpdateEntityNoCommit(approve);
+            foreach (var step in next.Append(current))
+                CommonService.UpdateEntityNoCommit(step);
         }
 
 

@@ -4,6 +4,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.IServices;
 using NORNEZA.BaseData.Domain.IServices.FM;
 using NORNEZA.Infrastructure.EF;
 
@@ -14,6 +15,34 @@ namespace NORNEZA.BaseData.Services.Services.FM
     /// </summary>
     public class FMFlowPermitService : DomainServiceBase, IFMFlowPermitService
     {
+        /// <summary>
+        /// 表单的审批回调接口（模板未给出时用）：表单编号 → 该表单控制器的回调动作
+        /// </summary>
+        private static readonly Dictionary<string, string> FormCallBacks = new Dictionary<string, string>
+        {
+            ["FO015"] = "FO/FOJobEventRecord/BackUpdate",
+            ["HM043"] = "HM/HMEvaluationPlan/PersonalApprove",
+            ["HM062"] = "HM/HMRiskTask/PersonalApprove",
+            ["HM064"] = "HM/HMRiskRecord/PersonalApprove",
+            ["HM087"] = "HM/HMOperationTaskDistinguishAnalyze/BackUpdate",
+            ["HM100"] = "HM/HMHazardRecord/PersonalApprove",
+            ["HM102"] = "HM/HMHazardTask/PersonalApprove",
+            ["HM104"] = "HM/HMJobtaskIdentify/BackUpdate",
+            ["HM107"] = "HM/HMLicenseAnalysis/BackUpdate",
+            ["HM109"] = "HM/HMCrucialTaskAnalysis/BackUpdate",
+            ["HM111"] = "HM/HMOrdinaryTaskAnalysis/BackUpdate",
+            ["HM122"] = "HM/HMEvaluateResult/PersonalApprove1",
+            ["HM123"] = "HM/HMEvaluateResult/PersonalApprove2",
+            ["SC030"] = "SC/SCMtMeetingMinutes/MeetingMinutesBack",
+            ["SC046"] = "SC/SCStandardCreate/BackUpdate",
+            ["SC052"] = "SC/SCStandardCreate/BackUpdate",
+            ["SE009"] = "SE/SEDepTrainPlan/departmentTrainPlanAgree",
+            ["SE012"] = "SE/SEYearTrainPlan/yearTrainPlanAgree",
+            ["CM002"] = "CM/CMDrillPlan/DrillPlanEnd",
+            ["CM023"] = "CM/CMRspEstimate/EstimateBack",
+            ["CM034"] = "CM/CMDrillPlan/DrillRecordEnd",
+        };
+
         public bool InsertApprove(string approveCode, string formCode, string param, Guid dataId, string reportFormCode, Guid? taskId, bool isPerformApprove, Action beginApproveAction,
             Guid? approveId = null, Guid? userId = null, string serialCode = null, string frontFormCode = null, string remark = null,
             string sourceFormCode = null, Guid? liableUserId = null, string title = null, FMTASKTYPE? sourceFormType = null, string showPrintUrlType = null)
@@ -22,9 +51,10 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var notices = ServiceLocator.Instance.GetService<IFMNotificationTaskService>();
             var orgId = AppContext.CurrentSession?.OrgId;
             // 保存并提交时才生成审批；否则只保存
+            T_PF_APPROVE approve = null;
             if (isPerformApprove)
             {
-                var approve = new T_PF_APPROVE
+                approve = new T_PF_APPROVE
                 {
                     ID = approveId ?? Guid.NewGuid(),
                     ORG_ID = orgId,
@@ -39,7 +69,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
                 var temp = common.GetEntity<T_PF_APPROVE_TEMP>(t => t.CODE == formCode, new BaseFilter(orgId));
                 // 审批完毕后由模板的回调接口回写单据
                 approve.APPROVE_TEMP_ID = temp?.ID;
-                approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE;
+                approve.CALLBACK_INTERFACE = temp?.CALLBACK_INTERFACE ?? FormCallBacks.GetValueOrDefault(formCode ?? string.Empty);
                 var approvers = temp == null ? new List<T_PF_APPROVE_TEMP_DETAIL>()
                     : common.GetEntities<T_PF_APPROVE_TEMP_DETAIL>(t => t.APPROVE_TEMP_ID == temp.ID && t.DEFAULT_APPROVE_USER_ID != null, null, false).OrderBy(t => t.NUM).ToList();
                 var details = approvers.Select((t, i) => new T_PF_APPROVE_DETAIL
@@ -72,6 +102,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
             }
             beginApproveAction?.Invoke();
             common.Commit();
+            // 无审批人即审批完毕：执行表单的回调
+            if (approve?.APPROVE_STATUS == (int)ApproveStatus.审批完毕 && !string.IsNullOrEmpty(approve.CALLBACK_INTERFACE))
+                ServiceLocator.Instance.GetService<IPFApproveCallBackService>().CallBack(approve.CALLBACK_INTERFACE, dataId.ToString());
             return true;
         }
 

@@ -150,8 +150,8 @@ namespace NORNEZA.BaseData.Services.Services.FM
             var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
             if (task == null)
                 throw new BusinessException("待办不存在：" + taskId);
-            task.NOTICE_STATUS = (int)FMNoticeStatusEnum.OverTask;
             task.TASK_DT = DateTime.Now;
+            task.NOTICE_STATUS = (int)(task.TASK_DT > task.TASK_ENDDT ? FMNoticeStatusEnum.已完成超时 : FMNoticeStatusEnum.已完成);
             task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
             return task;
         }

@@ -27,9 +27,9 @@ namespace NORNEZA.BaseData.Services.Services.FM
                 LOG_TYPE = (int)logType,
                 LOG_TIME = DateTime.Now,
                 FORM_CODE = formCode,
-                TITLE = title,
-                CONTENT = content,
-                DATA = data,
+                LOG_TITLE = title,
+                LOG_DATA = content,
+                EXT_DATA = data,
             });
             commonService.Commit();
         }

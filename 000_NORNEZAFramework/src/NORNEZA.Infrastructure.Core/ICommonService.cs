@@ -19,5 +19,10 @@ namespace NORNEZA.Infrastructure.Core
         void DeleteEntityNoCommit<T>(IEnumerable<Guid> ids, bool real) where T : MesEntityBase, new();
         void DeleteEntityNoCommit<T>(Expression<Func<T, bool>> expression, bool real) where T : MesEntityBase, new();
         int Commit();
+
+        /// <summary>
+        /// 下一次提交时、保存之前执行（暂存调用方到那时的改动）
+        /// </summary>
+        void BeforeCommit(Action action);
     }
 }

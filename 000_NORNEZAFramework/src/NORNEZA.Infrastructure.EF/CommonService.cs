@@ -14,6 +14,7 @@ namespace NORNEZA.Infrastructure.EF
         private readonly IRepository repository;
         private readonly ISessionProvider sessionProvider;
         private readonly Dictionary<string, EfDbContext> tenantContexts = new Dictionary<string, EfDbContext>();
+        private readonly List<Action> beforeCommit = new List<Action>();
 
         public CommonService(IRepository repository, ISessionProvider sessionProvider)
         {
@@ -104,7 +105,15 @@ namespace NORNEZA.Infrastructure.EF
             }
         }
 
-        public int Commit() => repository.Commit();
+        public int Commit()
+        {
+            var actions = beforeCommit.ToList();
+            beforeCommit.Clear();
+            actions.ForEach(action => action());
+            return repository.Commit();
+        }
+
+        public void BeforeCommit(Action action) => beforeCommit.Add(action);
 
         private EfDbContext TenantContext(string tenant)
         {
