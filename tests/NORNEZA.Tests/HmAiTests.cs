@@ -401,7 +401,7 @@ namespace NORNEZA.Tests
             };
             Assert.True((bool)(await Post(tenant, api + "FullUpdate", task))["IsSuccessful"]);
             // no approval template: approved at once, its call-back leaves the task to the sign-ins
-            Assert.Equal((int)FOPreMeetingStatusEnum.Approved, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已审批, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_PF_APPROVE WHERE DATA_ID = $0 AND APPROVE_CODE = 'HM102'", id.ToString()));
             var areas = await Post(tenant, api + "OrderPagedArea", new { Parameter1 = id.ToString(), PageIndex = 1, Limit = 10 });
             Assert.Equal("一号区", (string)((JArray)areas["Data"]).Single()["NAME"]);
@@ -416,7 +416,7 @@ namespace NORNEZA.Tests
             Assert.Equal("粉尘", (string)record["IDENTIFYINGS"]);
             Assert.Equal("破碎机", (string)Scalar(tenant, "SELECT HAZARD_POSITION FROM T_HM_HAZARD_RECORD_DETAIL WHERE RECORD_ID = $0", recordId));
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM100'", recordId, UserA));
-            Assert.Equal((int)FOPreMeetingStatusEnum.Approved, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal((int)FOPreMeetingStatusEnum.已审批, (int)(await Post(tenant, api + "Get", ById(id)))["Data"]["STATUS"]);
 
             // the last one to sign in finishes the task
             Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id }, UserB))["IsSuccessful"]);

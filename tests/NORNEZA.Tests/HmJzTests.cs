@@ -705,11 +705,11 @@ namespace NORNEZA.Tests
             var org = Guid.Parse(Org);
             Guid analysis = Guid.NewGuid(), task = Guid.NewGuid(), record = Guid.NewGuid(), plan = Guid.NewGuid(), result = Guid.NewGuid(), area = Guid.NewGuid(), known = Guid.NewGuid();
             Seed(tenant, new T_HM_RISK_AREA { ID = area, NAME = "Kiln", ORG_ID = org }, new T_HM_EVALUATE_HAZARD { ID = known, HAZARD_POSITION = "Kiln door", ORG_ID = org },
-                new T_HM_CRUCIAL_TASK_ANALYSIS { ID = analysis, IS_PUBLISH = FOPreMeetingStatusEnum.Reject, ORG_ID = org },
-                new T_HM_HAZARD_TASK { ID = task, STATUS = FOPreMeetingStatusEnum.AuditProcess, ORG_ID = org },
-                new T_HM_HAZARD_RECORD { ID = record, STATUS = FOPreMeetingStatusEnum.Reject, ORG_ID = org },
+                new T_HM_CRUCIAL_TASK_ANALYSIS { ID = analysis, IS_PUBLISH = FOPreMeetingStatusEnum.已驳回, ORG_ID = org },
+                new T_HM_HAZARD_TASK { ID = task, STATUS = FOPreMeetingStatusEnum.审批中, ORG_ID = org },
+                new T_HM_HAZARD_RECORD { ID = record, STATUS = FOPreMeetingStatusEnum.已驳回, ORG_ID = org },
                 new T_HM_EVALUATION_PLAN { ID = plan, STATUS = FOPreMeetingStatusEnum.STATUS_9, ORG_ID = org },
-                new T_HM_EVALUATE_RESULT { ID = result, STATUS = FOPreMeetingStatusEnum.APPROVEDING, ORG_ID = org, Nav_Hazards = new List<T_HM_EVALUATE_RESULT_HAZARD> {
+                new T_HM_EVALUATE_RESULT { ID = result, STATUS = FOPreMeetingStatusEnum.审批中, ORG_ID = org, Nav_Hazards = new List<T_HM_EVALUATE_RESULT_HAZARD> {
                     new T_HM_EVALUATE_RESULT_HAZARD { NAME = "new", AREA_ID = area, MODIFY_TYPE = HMModifyEnum.ADD, ORG_ID = org },
                     new T_HM_EVALUATE_RESULT_HAZARD { NAME = "kept", MODIFY_TYPE = HMModifyEnum.QUALIFIED, ORG_ID = org },
                     new T_HM_EVALUATE_RESULT_HAZARD { NAME = "known", AREA_ID = area, EVALUATE_HAZARD_ID = known, ORG_ID = org } } });
@@ -721,8 +721,9 @@ namespace NORNEZA.Tests
             }
             Assert.All(Rows<T_PF_APPROVE>(tenant), t => Assert.Equal(1, t.APPROVE_STATUS));
             Assert.Equal(FOPreMeetingStatusEnum.Finish, Read<T_HM_CRUCIAL_TASK_ANALYSIS>(tenant, q => q.Single()).IS_PUBLISH);
-            Assert.Equal(new[] { 4, 7, 7, 8 }, new[] { (int)Read<T_HM_HAZARD_TASK>(tenant, q => q.Single()).STATUS, (int)Read<T_HM_HAZARD_RECORD>(tenant, q => q.Single()).STATUS,
-                (int)Read<T_HM_EVALUATION_PLAN>(tenant, q => q.Single()).STATUS, (int)Read<T_HM_EVALUATE_RESULT>(tenant, q => q.Single()).STATUS });
+            Assert.Equal(new[] { FOPreMeetingStatusEnum.已审批, FOPreMeetingStatusEnum.Finish, FOPreMeetingStatusEnum.Finish, FOPreMeetingStatusEnum.ENABLED },
+                new[] { Read<T_HM_HAZARD_TASK>(tenant, q => q.Single()).STATUS, Read<T_HM_HAZARD_RECORD>(tenant, q => q.Single()).STATUS,
+                    Read<T_HM_EVALUATION_PLAN>(tenant, q => q.Single()).STATUS, Read<T_HM_EVALUATE_RESULT>(tenant, q => q.Single()).STATUS });
             // the result's hazards but the qualified one are in the hazard library, a known one updated in place
             var hazards = Rows<T_HM_EVALUATE_RESULT_HAZARD>(tenant).ToDictionary(t => t.NAME);
             Assert.Null(hazards["kept"].EVALUATE_HAZARD_ID);

@@ -85,7 +85,7 @@ namespace NORNEZA.Tests
                 var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == record);
                 // no approval template: approved at once, its call-back (DrillRecordEnd) passes the record
                 var sent = db.Set<T_CM_DRILL_RECORD>().Single(t => t.ID == record);
-                Assert.Equal(("CM034", approve.ID, PFStandardStatus.通过), (approve.APPROVE_CODE, sent.APPROVE_ID.Value, sent.STATUS));
+                Assert.Equal(("CM034", approve.ID, PFStandardStatus.Archived), (approve.APPROVE_CODE, sent.APPROVE_ID.Value, sent.STATUS));
             }
             var got = (await Ok(tenant, "api/CM/CMDrillRecord/GetOrder", ById(record, "Nav_ListUserEstimate")))["Data"];
             Assert.Equal(head.ToString(), (string)got["Nav_ListUserEstimate"][0]["USER_ID"]);
@@ -170,7 +170,7 @@ namespace NORNEZA.Tests
             using (var db = Db(tenant))
             {
                 var submitted = db.Set<T_CM_RSP_ESTIMATE>().Single(t => t.ID == estimate);
-                Assert.Equal(PFStandardStatus.通过, submitted.STATUS);
+                Assert.Equal(PFStandardStatus.Archived, submitted.STATUS);
                 var approve = db.Set<T_PF_APPROVE>().Single(t => t.DATA_ID == estimate);
                 Assert.Equal((submitted.APPROVE_ID.Value, "CM023", "2", 1), (approve.ID, approve.APPROVE_CODE, approve.PARAM, approve.APPROVE_STATUS));
             }
@@ -238,7 +238,7 @@ namespace NORNEZA.Tests
             {
                 Assert.All(db.Set<T_PF_APPROVE>().ToList(), t => Assert.Equal(1, t.APPROVE_STATUS));
                 // the approved plan is the one its drills are listed from
-                Assert.Equal(PFStandardStatus.通过, db.Set<T_CM_DRILL_PLAN>().Single().STATUS);
+                Assert.Equal(PFStandardStatus.Archived, db.Set<T_CM_DRILL_PLAN>().Single().STATUS);
             }
             // nothing to approve: no
             Assert.False((bool)(await Ok(tenant, "api/CM/CMDrillPlan/DrillPlanEnd?id=" + Guid.NewGuid(), null))["Data"]);

@@ -120,7 +120,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
                     break;
                 case "HM/HMHazardTask/PersonalApprove":
                     // 审批完成：待各人签到，最后一人签到时任务完成
-                    Finish(CommonService.GetEntity<T_HM_HAZARD_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Approved);
+                    Finish(CommonService.GetEntity<T_HM_HAZARD_TASK>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.已审批);
                     break;
                 case "HM/HMHazardRecord/PersonalApprove":
                     Finish(CommonService.GetEntity<T_HM_HAZARD_RECORD>(t => t.ID == dataId, null), t => t.STATUS = FOPreMeetingStatusEnum.Finish);
@@ -145,13 +145,13 @@ namespace NORNEZA.BaseData.Services.DomainServices
                     }
                     break;
                 case "CM/CMDrillPlan/DrillPlanEnd":
-                    Finish(CommonService.GetEntity<T_CM_DRILL_PLAN>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    Finish(CommonService.GetEntity<T_CM_DRILL_PLAN>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.Archived);
                     break;
                 case "CM/CMDrillPlan/DrillRecordEnd":
-                    Finish(CommonService.GetEntity<T_CM_DRILL_RECORD>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    Finish(CommonService.GetEntity<T_CM_DRILL_RECORD>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.Archived);
                     break;
                 case "CM/CMRspEstimate/EstimateBack":
-                    Finish(CommonService.GetEntity<T_CM_RSP_ESTIMATE>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.通过);
+                    Finish(CommonService.GetEntity<T_CM_RSP_ESTIMATE>(t => t.ID == dataId, null), t => t.STATUS = PFStandardStatus.Archived);
                     break;
                 case "SE/SEDepTrainPlan/departmentTrainPlanAgree":
                     // 已审核生效，同年度培训计划
@@ -240,7 +240,7 @@ namespace NORNEZA.BaseData.Services.DomainServices
             // 提交的当前节点为"已完成"时是审批通过，否则为驳回
             var pass = model.CurrentNode?.NODE_APPROVE_STATUS == (int)ApproveNodeStatus.已完成;
             var approveKey = approve.ID;
-            task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Pending, null);
+            task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_DATA_ID == approveKey && t.USER_ID == userId && t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理, null);
             if (task != null)
             {
                 task.NOTICE_STATUS = (int)FMNoticeStatusEnum.已完成;
