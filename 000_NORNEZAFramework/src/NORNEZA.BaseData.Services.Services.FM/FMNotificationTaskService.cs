@@ -147,11 +147,7 @@ namespace NORNEZA.BaseData.Services.Services.FM
 
         public T_FM_NOTIFICATION_TASK GetTaskFinishModel(Guid taskId)
         {
-            var task = CommonService.GetEntity<T_FM_NOTIFICATION_TASK>(t => t.ID == taskId, null);
-            if (task == null)
-                throw new BusinessException("待办不存在：" + taskId);
-            task.TASK_DT = DateTime.Now;
-            task.NOTICE_STATUS = (int)(task.TASK_DT > task.TASK_ENDDT ? FMNoticeStatusEnum.已完成超时 : FMNoticeStatusEnum.已完成);
+            var task = GetTaskFinishModel(taskId, null);
             task.MODIFIER_ID = AppContext.CurrentSession?.UserID;
             return task;
         }
