@@ -1,14 +1,11 @@
 using System.Net;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Entities.PF;
 using NORNEZA.BaseData.Domain.Entities.T4;
-using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -16,43 +13,19 @@ namespace NORNEZA.Tests
     /// Part 001 outside FM/: root, BR and PF controllers through the program's start.
     /// </summary>
     [Collection("Program")]
-    public class FmRootTests
+    public class FmRootTests : ProgramTestBase
     {
         private const string UserId = "11111111-1111-1111-1111-111111111111";
-        private static readonly Guid OrgId = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
 
-        public FmRootTests(ProgramFixture program)
+        public FmRootTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<JObject> OkAsync(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + ": " + result);
-            return result;
-        }
-
-        /// <summary>
-        /// Rows that no controller of this part writes (users, departments, forms, app versions), stored in the
-        /// tenant's database as the program stores them.
-        /// </summary>
-        private EfDbContext Db(string tenant)
-            => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params MesEntityBase[] rows)
-        {
-            using var db = Db(tenant);
-            db.AddRange(rows);
-            db.SaveChanges();
         }
 
         private static object ById(Guid id)
             => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } } };
 
         private async Task<JArray> EntitiesAsync(string tenant, string route, object filter = null)
-            => (JArray)(await OkAsync(tenant, route + "/Entities", filter ?? new { }))["Data"];
+            => (JArray)(await Ok(tenant, route + "/Entities", filter ?? new { }))["Data"];
 
         [Fact]
         public async Task RecordsOfEveryControllerAreStoredAndRead()
@@ -96,19 +69,19 @@ namespace NORNEZA.Tests
                 if (parents.TryGetValue(name, out var p) && !parentIds.ContainsKey(p.Route))
                 {
                     parentIds[p.Route] = Guid.NewGuid();
-                    await OkAsync(tenant, "api/FM/" + p.Route + "/Update", new { ID = parentIds[p.Route] });
+                    await Ok(tenant, "api/FM/" + p.Route + "/Update", new { ID = parentIds[p.Route] });
                 }
-                await OkAsync(tenant, route + "/Update", Record(ids[0]));
-                await OkAsync(tenant, route + "/Update", Record(ids[1]));
-                Assert.Equal(2, (int)(await OkAsync(tenant, route + "/Paged", new { Limit = 10 }))["TotalCount"]);
-                Assert.Single((JArray)(await OkAsync(tenant, route + "/OrderPaged", new { Limit = 1 }))["Data"]);
+                await Ok(tenant, route + "/Update", Record(ids[0]));
+                await Ok(tenant, route + "/Update", Record(ids[1]));
+                Assert.Equal(2, (int)(await Ok(tenant, route + "/Paged", new { Limit = 10 }))["TotalCount"]);
+                Assert.Single((JArray)(await Ok(tenant, route + "/OrderPaged", new { Limit = 1 }))["Data"]);
                 Assert.Equal(2, (await EntitiesAsync(tenant, route)).Count);
-                Assert.Equal(2, ((JArray)(await OkAsync(tenant, route + "/OrderEntities", new { }))["Data"]).Count);
-                Assert.Equal(ids[1].ToString(), (string)(await OkAsync(tenant, route + "/Get", ById(ids[1])))["Data"]["ID"]);
+                Assert.Equal(2, ((JArray)(await Ok(tenant, route + "/OrderEntities", new { }))["Data"]).Count);
+                Assert.Equal(ids[1].ToString(), (string)(await Ok(tenant, route + "/Get", ById(ids[1])))["Data"]["ID"]);
                 var remove = ids[1] + "";
                 if (!noBatchUpdate.Contains(name))
                 {
-                    await OkAsync(tenant, route + "/BatchUpdate", new { Data = new[] { Record(ids[2]) } });
+                    await Ok(tenant, route + "/BatchUpdate", new { Data = new[] { Record(ids[2]) } });
                     Assert.Equal(3, (await EntitiesAsync(tenant, route)).Count);
                     remove += "," + ids[2];
                 }
@@ -126,9 +99,9 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             Guid h1 = Guid.NewGuid(), h2 = Guid.NewGuid();
-            await OkAsync(tenant, "api/FM/Holiday/FullUpdate", new { ID = h1, Nav_HolidayDetails = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
-            await OkAsync(tenant, "api/FM/Holiday/FullUpdate", new { ID = h2, Nav_HolidayDetails = new[] { new { ID = Guid.NewGuid(), HOLIDAY_ID = h1 } } });
-            var holiday = (await OkAsync(tenant, "api/FM/Holiday/Get", new { Include = new[] { "Nav_HolidayDetails" }, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = h1.ToString() } } } }))["Data"];
+            await Ok(tenant, "api/FM/Holiday/FullUpdate", new { ID = h1, Nav_HolidayDetails = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
+            await Ok(tenant, "api/FM/Holiday/FullUpdate", new { ID = h2, Nav_HolidayDetails = new[] { new { ID = Guid.NewGuid(), HOLIDAY_ID = h1 } } });
+            var holiday = (await Ok(tenant, "api/FM/Holiday/Get", new { Include = new[] { "Nav_HolidayDetails" }, FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = h1.ToString() } } } }))["Data"];
             Assert.Equal(2, ((JArray)holiday["Nav_HolidayDetails"]).Count);
             // A detail sent with another holiday's ID is tied to the holiday it was saved with.
             Assert.Equal(h2.ToString(), (string)(await EntitiesAsync(tenant, "api/FM/HolidayDetail")).Single(d => (string)d["HOLIDAY_ID"] != h1.ToString())["HOLIDAY_ID"]);
@@ -143,8 +116,8 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             Guid panel = Guid.NewGuid(), calendar = Guid.NewGuid();
-            await OkAsync(tenant, "api/FM/Panel/FullUpdate", new { ID = panel, Nav_PanelInfo = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
-            await OkAsync(tenant, "api/FM/Calendar/FullUpdate", new { ID = calendar, Nav_CalendarClass = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
+            await Ok(tenant, "api/FM/Panel/FullUpdate", new { ID = panel, Nav_PanelInfo = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
+            await Ok(tenant, "api/FM/Calendar/FullUpdate", new { ID = calendar, Nav_CalendarClass = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
             Assert.All(await EntitiesAsync(tenant, "api/FM/Info"), i => Assert.Equal(panel.ToString(), (string)i["PANEL_ID"]));
             Assert.Equal(2, (await EntitiesAsync(tenant, "api/FM/Info")).Count);
             var classes = await EntitiesAsync(tenant, "api/FM/CalendarClass");
@@ -157,15 +130,15 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             Guid e1 = Guid.NewGuid(), e2 = Guid.NewGuid();
-            await OkAsync(tenant, "api/FM/Enum/FullUpdate", new { ID = e1, CODE = "ENUM_LEVEL", Nav_EnumItems = new[] { new { ID = Guid.NewGuid(), ENUM_ID = e1 }, new { ID = Guid.NewGuid(), ENUM_ID = e1 } } });
-            await OkAsync(tenant, "api/FM/Enum/FullUpdate", new { ID = e2, CODE = "COLOR" });
-            Assert.Equal(2, ((JArray)(await OkAsync(tenant, "api/FM/Enum/GetEnumDataByCode", new { Parameter1 = "ENUM_LEVEL" }))["Data"]).Count);
-            Assert.Null((await OkAsync(tenant, "api/FM/Enum/GetEnumDataByCode", new { Parameter1 = "NONE" }))["Data"]);
-            var types = await OkAsync(tenant, "api/FM/Enum/GetENUMType", new { Limit = 10 });
+            await Ok(tenant, "api/FM/Enum/FullUpdate", new { ID = e1, CODE = "ENUM_LEVEL", Nav_EnumItems = new[] { new { ID = Guid.NewGuid(), ENUM_ID = e1 }, new { ID = Guid.NewGuid(), ENUM_ID = e1 } } });
+            await Ok(tenant, "api/FM/Enum/FullUpdate", new { ID = e2, CODE = "COLOR" });
+            Assert.Equal(2, ((JArray)(await Ok(tenant, "api/FM/Enum/GetEnumDataByCode", new { Parameter1 = "ENUM_LEVEL" }))["Data"]).Count);
+            Assert.Null((await Ok(tenant, "api/FM/Enum/GetEnumDataByCode", new { Parameter1 = "NONE" }))["Data"]);
+            var types = await Ok(tenant, "api/FM/Enum/GetENUMType", new { Limit = 10 });
             Assert.Equal("ENUM_LEVEL", (string)((JArray)types["Data"]).Single()["CODE"]);
             foreach (var (code, value) in new[] { ("BSMineTypeEnum", 3), ("BSMineTypeEnum", 1), ("BSMineTypeEnum", 0), ("Other", 2) })
-                await OkAsync(tenant, "api/FM/Enums/Update", new { CODE = code, VALUE = value });
-            var values = (JArray)(await OkAsync(tenant, "api/FM/Enum/GetEnumsByCode", new { Limit = 10 }))["Data"];
+                await Ok(tenant, "api/FM/Enums/Update", new { CODE = code, VALUE = value });
+            var values = (JArray)(await Ok(tenant, "api/FM/Enum/GetEnumsByCode", new { Limit = 10 }))["Data"];
             Assert.Equal(new[] { 1, 3 }, values.Select(v => (int)v["VALUE"]));
         }
 
@@ -174,12 +147,12 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             Guid t1 = Guid.NewGuid(), t2 = Guid.NewGuid();
-            await OkAsync(tenant, "api/FM/FMTeam/FullUpdate", new { ID = t1, Nav_TeamPersons = new[] { new { ID = Guid.NewGuid(), TEAM_ID = t1 }, new { ID = Guid.NewGuid(), TEAM_ID = t1 } } });
-            await OkAsync(tenant, "api/FM/FMTeam/FullUpdate", new { ID = t2 });
+            await Ok(tenant, "api/FM/FMTeam/FullUpdate", new { ID = t1, Nav_TeamPersons = new[] { new { ID = Guid.NewGuid(), TEAM_ID = t1 }, new { ID = Guid.NewGuid(), TEAM_ID = t1 } } });
+            await Ok(tenant, "api/FM/FMTeam/FullUpdate", new { ID = t2 });
             Assert.Equal(2, (await EntitiesAsync(tenant, "api/FM/TeamPerson")).Count);
-            var one = await OkAsync(tenant, "api/FM/FMTeam/TeamOrderPaged", new { Keyword = t1.ToString(), Limit = 10 });
+            var one = await Ok(tenant, "api/FM/FMTeam/TeamOrderPaged", new { Keyword = t1.ToString(), Limit = 10 });
             Assert.Equal(t1.ToString(), (string)((JArray)one["Data"]).Single()["ID"]);
-            Assert.Equal(2, (int)(await OkAsync(tenant, "api/FM/FMTeam/TeamOrderPaged", new { Keyword = Guid.Empty.ToString(), Limit = 10 }))["TotalCount"]);
+            Assert.Equal(2, (int)(await Ok(tenant, "api/FM/FMTeam/TeamOrderPaged", new { Keyword = Guid.Empty.ToString(), Limit = 10 }))["TotalCount"]);
             Assert.False((bool)(await program.PostAsync(tenant, "api/FM/FMTeam/TeamOrderPaged", new { Keyword = "no-guid", Limit = 10 }))["IsSuccessful"]);
         }
 
@@ -189,10 +162,10 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var user = new T_FM_USER { ID = Guid.NewGuid(), CODE = "u1", NAME = "Li" };
             Seed(tenant, user);
-            await OkAsync(tenant, "api/FM/Notice/Update", new { USER_ID = user.ID });
-            await OkAsync(tenant, "api/FM/Notice/Update", new { USER_ID = user.ID });
-            Assert.True((bool)(await OkAsync(tenant, "api/FM/FMNotic/SendNote", new { }))["Data"]);
-            var notices = (JArray)(await OkAsync(tenant, "api/FM/FMNotic/OrderPagedByNoticType", new { }))["Data"];
+            await Ok(tenant, "api/FM/Notice/Update", new { USER_ID = user.ID });
+            await Ok(tenant, "api/FM/Notice/Update", new { USER_ID = user.ID });
+            Assert.True((bool)(await Ok(tenant, "api/FM/FMNotic/SendNote", new { }))["Data"]);
+            var notices = (JArray)(await Ok(tenant, "api/FM/FMNotic/OrderPagedByNoticType", new { }))["Data"];
             Assert.Equal(2, notices.Count);
             Assert.All(notices, n => Assert.Equal("Li", (string)n["Nav_User"]["NAME"]));
         }
@@ -204,8 +177,8 @@ namespace NORNEZA.Tests
             var acceptor = new T_FM_USER { ID = Guid.NewGuid(), CODE = "u1", NAME = "Zhang" };
             Seed(tenant, acceptor, new T_FM_USER { ID = Guid.Parse(UserId), CODE = "tester", NAME = "Tester" });
             Guid s1 = Guid.NewGuid(), s2 = Guid.NewGuid();
-            await OkAsync(tenant, "api/FM/Snapshot/FullUpdate", new { ID = s1, ACCEPT_ID = acceptor.ID, Nav_Files = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
-            await OkAsync(tenant, "api/FM/Snapshot/FullUpdate", new { ID = s2 });
+            await Ok(tenant, "api/FM/Snapshot/FullUpdate", new { ID = s1, ACCEPT_ID = acceptor.ID, Nav_Files = new[] { new { ID = Guid.NewGuid() }, new { ID = Guid.NewGuid() } } });
+            await Ok(tenant, "api/FM/Snapshot/FullUpdate", new { ID = s2 });
             var task = (await EntitiesAsync(tenant, "api/FM/NotificationTask")).Single();
             Assert.Equal(acceptor.ID.ToString(), (string)task["USER_ID"]);
             Assert.Equal("Zhang", (string)task["USER_NAME"]);
@@ -213,7 +186,7 @@ namespace NORNEZA.Tests
             Assert.Equal(s1.ToString(), (string)task["SOURCE_DATA_ID"]);
             Assert.Equal(0, (int)task["NOTICE_STATUS"]);
 
-            var edit = (await OkAsync(tenant, "api/FM/Snapshot/GetEdit", ById(s1)))["Data"];
+            var edit = (await Ok(tenant, "api/FM/Snapshot/GetEdit", ById(s1)))["Data"];
             Assert.Equal(2, ((JArray)edit["Nav_Files"]).Count);
             Assert.Equal(10, (int)edit["STATUS"]);
             Assert.Equal("Tester", (string)edit["CREATER_NAME"]);
@@ -221,8 +194,8 @@ namespace NORNEZA.Tests
             Assert.False((bool)missingId["IsSuccessful"]);
             Assert.Equal("060010", (string)missingId["ErrorMessage"]);
 
-            await OkAsync(tenant, "api/FM/Snapshot/PersonalAgree", new { ID = s1, TaskID = (string)task["ID"] });
-            Assert.Equal(20, (int)(await OkAsync(tenant, "api/FM/Snapshot/Get", ById(s1)))["Data"]["STATUS"]);
+            await Ok(tenant, "api/FM/Snapshot/PersonalAgree", new { ID = s1, TaskID = (string)task["ID"] });
+            Assert.Equal(20, (int)(await Ok(tenant, "api/FM/Snapshot/Get", ById(s1)))["Data"]["STATUS"]);
             task = (await EntitiesAsync(tenant, "api/FM/NotificationTask")).Single();
             Assert.Equal(1, (int)task["NOTICE_STATUS"]);
             Assert.NotNull(task["TASK_DT"]);
@@ -244,8 +217,8 @@ namespace NORNEZA.Tests
                 ["d1"] = Guid.NewGuid(), ["d2"] = Guid.NewGuid(), ["d3"] = Guid.NewGuid(),
             };
             Seed(tenant,
-                new T_FM_DEPARTMENT { ID = ids["d1"], ORG_ID = OrgId }, new T_FM_DEPARTMENT { ID = ids["d2"], PARENT_ID = ids["d1"], ORG_ID = OrgId },
-                new T_FM_DEPARTMENT { ID = ids["d3"], ORG_ID = OrgId },
+                new T_FM_DEPARTMENT { ID = ids["d1"], ORG_ID = Org }, new T_FM_DEPARTMENT { ID = ids["d2"], PARENT_ID = ids["d1"], ORG_ID = Org },
+                new T_FM_DEPARTMENT { ID = ids["d3"], ORG_ID = Org },
                 new T_FM_USER { ID = ids["me"], CODE = "tester", NAME = "Tester", DEPARTMENT_ID = ids["d1"] },
                 new T_FM_USER { ID = ids["colleague"], CODE = "u2", NAME = "Wang", DEPARTMENT_ID = ids["d2"] },
                 new T_FM_USER { ID = ids["stranger"], CODE = "u3", NAME = "Zhao", DEPARTMENT_ID = ids["d3"] },
@@ -256,7 +229,7 @@ namespace NORNEZA.Tests
             async Task Add(string name, string user, int type, int status, DateTime end, string form = "PF119")
             {
                 ids[name] = Guid.NewGuid();
-                await OkAsync(tenant, "api/FM/NotificationTask/Update", new
+                await Ok(tenant, "api/FM/NotificationTask/Update", new
                 {
                     ID = ids[name], USER_ID = ids[user], USER_NAME = user, NOTICE_TYPE = type, NOTICE_STATUS = status, SOURCE_FORMCODE = form,
                     SOURCE_DATA_ID = Guid.NewGuid(), TASK_STARTDT = now.AddDays(-1), TASK_ENDDT = end,
@@ -273,13 +246,13 @@ namespace NORNEZA.Tests
         }
 
         private async Task<JObject> TaskAsync(string tenant, Guid id)
-            => (JObject)(await OkAsync(tenant, "api/FM/NotificationTask/Get", ById(id)))["Data"];
+            => (JObject)(await Ok(tenant, "api/FM/NotificationTask/Get", ById(id)))["Data"];
 
         [Fact]
         public async Task HomeOrderPagedCountsTheUsersTasksAndPagesTheChosenKind()
         {
             var (tenant, ids) = await TasksAsync();
-            var home = (await OkAsync(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "1", Limit = 10 }))["Data"];
+            var home = (await Ok(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "1", Limit = 10 }))["Data"];
             Assert.Equal(1, (int)home["todoCount"]);
             Assert.Equal(1, (int)home["todayNewCount"]);
             Assert.Equal(1, (int)home["doneCount"]);
@@ -288,7 +261,7 @@ namespace NORNEZA.Tests
             Assert.Equal(ids["todo"].ToString(), (string)todo["ID"]);
             Assert.Equal("approve.png", (string)todo["ICON"]);
             Assert.Equal("正常", (string)todo["OVER_TIME"]);
-            var overdue = ((JArray)(await OkAsync(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "4", Limit = 10 }))["Data"]["newData"]).Single();
+            var overdue = ((JArray)(await Ok(tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "4", Limit = 10 }))["Data"]["newData"]).Single();
             Assert.Equal("超期", (string)overdue["OVER_TIME"]);
             // From the mobile client (RequestType 2) overdue tasks aren't counted apart.
             var request = program.Request(HttpMethod.Post, tenant, "api/FM/NotificationTask/HomeOrderPaged", new { Parameter1 = "1", Limit = 10 });
@@ -302,14 +275,14 @@ namespace NORNEZA.Tests
         public async Task UserNotificationCountGivesTheLatestAppVersionOfTheTenant()
         {
             var (tenant, ids) = await TasksAsync();
-            var orgId = OrgId;
+            var orgId = Org;
             var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_PATH = "files/app-2.apk" };
             var img = new T_PF_IMG_FILE { ID = Guid.NewGuid(), FILE_ID = file.ID };
             var latest = new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "2.0", REMARK = "new", UPGRADE = 1, CREATE_TIME = DateTime.Now };
             Seed(tenant, file, img, latest,
                 new T_PF_APP_VERSION { ID = Guid.NewGuid(), ORG_ID = orgId, CODE = "1.0", CREATE_TIME = DateTime.Now.AddDays(-30) },
                 new T_PF_APP_VERSION_FILE { ID = Guid.NewGuid(), APP_VERSION_ID = latest.ID, IMG_FILE_ID = img.ID });
-            var counts = (await OkAsync(tenant, "api/FM/NotificationTask/UserNotificationCount", new { OrgId = orgId }))["Data"];
+            var counts = (await Ok(tenant, "api/FM/NotificationTask/UserNotificationCount", new { OrgId = orgId }))["Data"];
             Assert.Equal(2, (int)counts["Task"]);
             Assert.Equal(1, (int)counts["Msg"]);
             Assert.Equal("2.0", (string)counts["AppVersion"]["code"]);
@@ -321,10 +294,10 @@ namespace NORNEZA.Tests
         public async Task StatusChangesCompleteOrReadATask()
         {
             var (tenant, ids) = await TasksAsync();
-            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["todo"].ToString() });
-            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["overdue"].ToString() });
-            await OkAsync(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["message"].ToString() });
-            await OkAsync(tenant, "api/FM/NotificationTask/ChangeReadStatus", new { Keyword = ids["colleagueMessage"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["todo"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["overdue"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/ChangeStatus", new { Keyword = ids["message"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/ChangeReadStatus", new { Keyword = ids["colleagueMessage"].ToString() });
             Assert.Equal(1, (int)(await TaskAsync(tenant, ids["todo"]))["NOTICE_STATUS"]);
             Assert.Equal(2, (int)(await TaskAsync(tenant, ids["overdue"]))["NOTICE_STATUS"]);
             Assert.Equal(1, (int)(await TaskAsync(tenant, ids["message"]))["NOTICE_STATUS"]);
@@ -363,9 +336,9 @@ namespace NORNEZA.Tests
             var approve = new T_PF_APPROVE { ID = Guid.NewGuid() };
             var current = new T_PF_APPROVE_DETAIL { ID = Guid.NewGuid(), APPROVE_ID = approve.ID, IS_CURRENT = true, APPROVE_USER_ID = ids["me"] };
             Seed(tenant, approve, current, new T_PF_APPROVE_DETAIL { ID = Guid.NewGuid(), APPROVE_ID = approve.ID, APPROVE_USER_ID = ids["me"] });
-            await OkAsync(tenant, "api/FM/NotificationTask/Update", new { ID = ids["todo"], USER_ID = ids["me"], SOURCE_FORMCODE = "PF119", SOURCE_DATA_ID = approve.ID, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            await Ok(tenant, "api/FM/NotificationTask/Update", new { ID = ids["todo"], USER_ID = ids["me"], SOURCE_FORMCODE = "PF119", SOURCE_DATA_ID = approve.ID, TASK_ENDDT = DateTime.Now.AddDays(1) });
 
-            await OkAsync(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["todo"].ToString(), Parameter1 = ids["stranger"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["todo"].ToString(), Parameter1 = ids["stranger"].ToString() });
             var task = await TaskAsync(tenant, ids["todo"]);
             Assert.Equal(ids["stranger"].ToString(), (string)task["USER_ID"]);
             Assert.Equal("Zhao", (string)task["USER_NAME"]);
@@ -379,7 +352,7 @@ namespace NORNEZA.Tests
                 Assert.Equal(current.ID.ToString(), log.LOG_DATA);
             }
 
-            await OkAsync(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["colleagueTodo"].ToString(), Parameter1 = ids["me"].ToString() });
+            await Ok(tenant, "api/FM/NotificationTask/Complaint", new { Keyword = ids["colleagueTodo"].ToString(), Parameter1 = ids["me"].ToString() });
             Assert.Equal(ids["me"].ToString(), (string)(await TaskAsync(tenant, ids["colleagueTodo"]))["USER_ID"]);
 
             async Task Refused(object body, string message)

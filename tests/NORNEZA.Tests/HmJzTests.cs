@@ -5,7 +5,6 @@ using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.MS.Domain.Entities.HM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.MS.Domain.Enums;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -13,10 +12,9 @@ namespace NORNEZA.Tests
     /// Part 004 (HM), files J to Z: records of every controller, and the jobs of the flow controllers.
     /// </summary>
     [Collection("Program")]
-    public class HmJzTests
+    public class HmJzTests : ProgramTestBase
     {
         private const string User = "11111111-1111-1111-1111-111111111111";
-        private const string Org = "22222222-2222-2222-2222-222222222222";
 
         private static readonly string[] Records =
         {
@@ -33,29 +31,14 @@ namespace NORNEZA.Tests
             "TaskAnalyzeDetailFile", "TaskAnalyzeUser", "WorkPermitType", "WorkType",
         };
 
-        private readonly ProgramFixture program;
-
-        public HmJzTests(ProgramFixture program)
+        public HmJzTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
         /// <summary>
         /// Records bound to a user: they carry the user's key.
         /// </summary>
         private static readonly string[] UserRecords = { "OperationTaskDistinguishAnalyzeUser", "RiskRecordUser", "RiskTaskUser" };
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        /// <summary>
-        /// Rows of entities that no controller of this part saves (users, departments), written to the tenant's database.
-        /// </summary>
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
 
         private static object ById(string id) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id } } } };
 
@@ -66,7 +49,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var user = Guid.Parse(User);
-            Seed(tenant, new T_FM_USER { ID = user, NAME = "U", ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_FM_USER { ID = user, NAME = "U", ORG_ID = Org });
             var request = Guid.NewGuid();
             Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
             var type = Guid.NewGuid();
@@ -129,7 +112,7 @@ namespace NORNEZA.Tests
         private async Task<(string tenant, Guid other, Guid department, Guid[] posts, Guid[] steps)> PeopleAndStepsAsync()
         {
             var tenant = await program.MigratedTenantAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var department = Guid.NewGuid();
             var other = Guid.NewGuid();
             var posts = new[] { Guid.NewGuid(), Guid.NewGuid() };
@@ -290,8 +273,8 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[0], CYCLE_TYPE = 3, Nav_LinkPost = new[] { Post(posts[0]), Post(posts[1]) } }));
             Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[1], CYCLE_TYPE = 1, Nav_LinkPost = new[] { Post(posts[1]) } }));
             Seed(tenant,
-                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[0] },
-                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[1], STATUS = 1 });
+                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Org, DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[0] },
+                new T_HM_EVALUATE_RISK { ID = Guid.NewGuid(), ORG_ID = Org, DEPARTMENT_LIABLE_ID = department, OPERATION_STEP_ID = steps[1], STATUS = 1 });
             var full = (JObject)(await program.PostAsync(tenant, "api/HM/JobtaskIdentify/FullGet", new { Keyword = other.ToString() }))["Data"];
             var detail = ((JArray)full["Nav_Details"]).Single();
             Assert.Equal("Cutting", (string)detail["OperationStepName"]);
@@ -433,7 +416,7 @@ namespace NORNEZA.Tests
         public async Task AnalysisApprovalIsFinishedByTheCallBackOrRejectedToTheFirstAnalyst(string route, string save, string detailNav, string personNav, string form, string detailTable, string personTable)
         {
             var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var temp = Guid.NewGuid();
             var callback = $"HM/HM{route}/BackUpdate";
             Seed(tenant, new T_PF_APPROVE_TEMP { ID = temp, CODE = form, CALLBACK_INTERFACE = callback, ORG_ID = org });
@@ -466,7 +449,7 @@ namespace NORNEZA.Tests
         {
             var (tenant, other, department, _, steps) = await PeopleAndStepsAsync();
             var yard = Guid.NewGuid();
-            Seed(tenant, new T_FM_DEPARTMENT { ID = yard, NAME = "Yard", DEPARTMENT_TYPE = 0, ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_FM_DEPARTMENT { ID = yard, NAME = "Yard", DEPARTMENT_TYPE = 0, ORG_ID = Org });
             var api = "api/HM/" + route + "/";
             var mine = Guid.NewGuid();
             var body = Analysis(mine, detailNav, personNav, steps, null, Guid.Parse(User), other);
@@ -492,7 +475,7 @@ namespace NORNEZA.Tests
         public async Task AnalysesTakeTheirStepsFromTheIdentificationOrTheDistinguishAnalysis()
         {
             var (tenant, _, _, _, steps) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var (hot, none, identify, analyze) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
             Seed(tenant, new T_HM_WORK_PERMIT_TYPE { ID = hot, NAME = "Hot work", ORG_ID = org }, new T_HM_WORK_PERMIT_TYPE { ID = none, NAME = "无", ORG_ID = org },
                 new T_HM_JOBTASK_IDENTIFY { ID = identify, CODE = "J1", ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE { ID = analyze, CODE = "A1", ORG_ID = org });
@@ -535,7 +518,7 @@ namespace NORNEZA.Tests
         public async Task DistinguishAnalyzeEditGivesEachStepsResultsAndRisksInStepOrder()
         {
             var (tenant, other, _, _, steps) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var r = Enumerable.Range(0, 10).Select(_ => Guid.NewGuid()).ToArray();
             var risk = Guid.NewGuid();
             Seed(tenant, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_H { ID = r[0], ORG_ID = org }, new T_HM_OPERATION_TASK_DISTINGUISH_ANALYZE_H { ID = r[1], ORG_ID = org },
@@ -574,7 +557,7 @@ namespace NORNEZA.Tests
         public async Task NoticeReleaseNotifiesItsRangeMakesTheIdentificationTasksOfThePlanAndIsAgreed()
         {
             var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             using (var db = Db(tenant))
             {
                 var head = db.Set<T_FM_DEPARTMENT>().Single();
@@ -629,7 +612,7 @@ namespace NORNEZA.Tests
         public async Task NoticeReleaseGivesTheUsersOfADepartmentAndItsChildrenOrOfTheWholeCompany()
         {
             var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var child = Guid.NewGuid();
             var company = Guid.NewGuid();
             var third = Guid.NewGuid();
@@ -665,7 +648,7 @@ namespace NORNEZA.Tests
         public async Task RiskTaskIsSubmittedSignedInAndMakesTheRecordOfItsRisks()
         {
             var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var area = Guid.NewGuid();
             var identifying = Guid.NewGuid();
             var request = Guid.NewGuid();
@@ -716,7 +699,7 @@ namespace NORNEZA.Tests
         public async Task ApprovalCallBacksMoveTheirRecordsOn()
         {
             var tenant = await program.MigratedTenantAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             Guid analysis = Guid.NewGuid(), task = Guid.NewGuid(), record = Guid.NewGuid(), plan = Guid.NewGuid(), result = Guid.NewGuid(), area = Guid.NewGuid(), known = Guid.NewGuid();
             Seed(tenant, new T_HM_RISK_AREA { ID = area, NAME = "Kiln", ORG_ID = org }, new T_HM_EVALUATE_HAZARD { ID = known, HAZARD_POSITION = "Kiln door", ORG_ID = org },
                 new T_HM_CRUCIAL_TASK_ANALYSIS { ID = analysis, IS_PUBLISH = FOPreMeetingStatusEnum.已驳回, ORG_ID = org },
@@ -752,7 +735,7 @@ namespace NORNEZA.Tests
         public async Task RiskTaskApprovalIsFinishedByTheCallBackOrRejectedToItsResponsibleUser()
         {
             var (tenant, other, _, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var (area, identifying, request, temp) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
             Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
             Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
@@ -781,7 +764,7 @@ namespace NORNEZA.Tests
         public async Task RiskTaskPagesTheAreasOfTheDepartmentsOfAMineType()
         {
             var (tenant, _, department, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var mine = Guid.NewGuid();
             var otherDepartment = Guid.NewGuid();
             Seed(tenant, new T_FM_ENUMS { ID = mine, NAME = "Open pit", VALUE = 5, ORG_ID = org },
@@ -803,7 +786,7 @@ namespace NORNEZA.Tests
         public async Task JobtaskIdentifyGoesToApprovalIsFinishedByTheCallBackOrRejectedWithItsReason()
         {
             var (tenant, other, _, posts, steps) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var temp = Guid.NewGuid();
             Seed(tenant, new T_PF_APPROVE_TEMP { ID = temp, CODE = "HM104", NAME = "Job task identification", CALLBACK_INTERFACE = "HM/HMJobtaskIdentify/BackUpdate", ORG_ID = org });
             Seed(tenant, new T_PF_APPROVE_TEMP_DETAIL { ID = Guid.NewGuid(), APPROVE_TEMP_ID = temp, NUM = 1, DEFAULT_APPROVE_USER_ID = other, ORG_ID = org });
@@ -840,7 +823,7 @@ namespace NORNEZA.Tests
         public async Task RiskRecordIsConfirmedApprovedRejectedAndSavedWithTheResponsibleUsers()
         {
             var (tenant, other, department, _, _) = await PeopleAndStepsAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var area = Guid.NewGuid();
             var identifying = Guid.NewGuid();
             var request = Guid.NewGuid();

@@ -1,11 +1,9 @@
 using System.Net.WebSockets;
 using System.Text;
-using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Api;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -13,34 +11,22 @@ namespace NORNEZA.Tests
     /// Part 005's WebApi controllers: approvals, approval templates and roles, extend, values.
     /// </summary>
     [Collection("Program")]
-    public class PfApiTests
+    public class PfApiTests : ProgramTestBase
     {
         private const string UserA = "11111111-1111-1111-1111-111111111111";
-        private const string Org = "22222222-2222-2222-2222-222222222222";
-        private readonly ProgramFixture program;
 
-        public PfApiTests(ProgramFixture program)
+        public PfApiTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
-        private async Task<JObject> Ok(string tenant, string path, object body)
+        /// <summary>
+        /// A POST that must succeed, also when there is no body (a POST without content, not the base's GET).
+        /// </summary>
+        private new async Task<JObject> Ok(string tenant, string path, object body)
         {
             var result = await program.PostAsync(tenant, path, body);
             Assert.True((bool)result["IsSuccessful"], path + " " + result);
             return result;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        /// <summary>
-        /// Rows of entities whose controllers are not part of this part (users, forms), written to the tenant's database.
-        /// </summary>
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
         }
 
         private List<T_FM_NOTIFICATION_TASK> Tasks(string tenant)
@@ -143,7 +129,7 @@ namespace NORNEZA.Tests
             Seed(tenant, new T_FM_USER { ID = Guid.Parse(UserA), NAME = "Alice" }, new T_FM_USER { ID = Guid.Parse(userB), NAME = "Bob" });
             var tempId = Guid.NewGuid().ToString();
             await Ok(tenant, "api/PF/ApproveTemp/Update", new { ID = tempId, NAME = "T", REJECT_INTERFACE = rejectInterface });
-            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = "PF_FORM_A", NAME = "Form A", TABLE_NAME = "T_PF_FORM", ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = "PF_FORM_A", NAME = "Form A", TABLE_NAME = "T_PF_FORM", ORG_ID = Org });
             var approveId = Guid.NewGuid().ToString();
             var node1 = Guid.NewGuid().ToString();
             var node2 = Guid.NewGuid().ToString();
@@ -341,7 +327,7 @@ namespace NORNEZA.Tests
             Assert.Equal(2, (int)fields.Single(t => (string)t["Field"] == "Nav_Approve")["FieldType"]);
 
             var code = "F" + Guid.NewGuid().ToString("N");
-            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = code, NAME = "Approvals", TABLE_NAME = "T_PF_APPROVE", ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_PF_FORM { ID = Guid.NewGuid(), CODE = code, NAME = "Approvals", TABLE_NAME = "T_PF_APPROVE", ORG_ID = Org });
             var top = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, OrgId = Org }))["Data"];
             Assert.False((bool)top.Single(t => (string)t["Node"]["Field"] == "Nav_ApproveDetails")["IsLeaf"]);
             var child = (JArray)(await Ok(tenant, "api/PF/Extend/EntityField", new { Keyword = code, OrgId = Org, FilterGroup = new { IsAnd = true, Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "Nav_Approve.T_PF_APPROVE" } } } }))["Data"];
@@ -407,7 +393,7 @@ namespace NORNEZA.Tests
             var tree = Guid.NewGuid();
             var tableColumn = Guid.NewGuid();
             var chart = Guid.NewGuid();
-            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Guid.Parse(Org) }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree },
+            Seed(tenant, new T_PF_EDIT_COLUMN { ID = column, ORG_ID = Org }, new T_PF_EDIT_COLUMN_FILL_MAP { ID = map, EDIT_COLUMN_ID = column }, new T_PF_PAGE_TREE { ID = tree },
                 new T_PF_COLUMN { ID = tableColumn }, new T_PF_PAGE_CHART { ID = chart });
             foreach (var route in routes)
             {
@@ -550,7 +536,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var config = Guid.NewGuid();
             var scopes = (Guid.NewGuid(), Guid.NewGuid());
-            Seed(tenant, new T_FM_EXT_CONN_CONFIG { ID = config, CODE = "D001", ORG_ID = Guid.Parse(Org) },
+            Seed(tenant, new T_FM_EXT_CONN_CONFIG { ID = config, CODE = "D001", ORG_ID = Org },
                 new T_FM_EXT_CONN_CONFIG_DETAIL { ID = Guid.NewGuid(), EXT_CONN_CONFIG_ID = config, NAME = "Conn", VALUE = OAuthConn },
                 new T_PF_SCOPES { ID = scopes.Item1, NAME = "api.read" }, new T_PF_SCOPES { ID = scopes.Item2, NAME = "api.write" });
             return (tenant, scopes.Item1, scopes.Item2);
@@ -614,7 +600,7 @@ namespace NORNEZA.Tests
         public async Task JudgeNoticesAnInterruptedCollectionAtMostThreeTimes()
         {
             var tenant = await program.MigratedTenantAsync();
-            Seed(tenant, new T_FM_BASE_CONFIG { ID = Guid.NewGuid(), ORG_ID = Guid.Parse(Org), SYS_NAME = "Plant", TEL = "13800000000" });
+            Seed(tenant, new T_FM_BASE_CONFIG { ID = Guid.NewGuid(), ORG_ID = Org, SYS_NAME = "Plant", TEL = "13800000000" });
             var redis = new CSRedis.CSRedisClient("127.0.0.1:6379");
             var old = DateTime.Now.AddMinutes(-40).ToString("yyyy-MM-dd HH:mm:ss");
             redis.Set("Last_ConnetTime", old);
@@ -657,7 +643,7 @@ namespace NORNEZA.Tests
             var code = "F" + Guid.NewGuid().ToString("N");
             var link1 = Guid.NewGuid();
             var link2 = Guid.NewGuid();
-            var org = Guid.Parse(Org);
+            var org = Org;
             Seed(tenant, new T_PF_FORM { ID = form, CODE = code, ORG_ID = org },
                 new T_PF_FORM_QUERY { ID = link1, PAGE_FORM_ID = form, NUM = 2, ORG_ID = org }, new T_PF_FORM_QUERY { ID = link2, PAGE_FORM_ID = form, NUM = 1, ORG_ID = org },
                 new T_PF_QUERY { ID = Guid.NewGuid(), PAGE_FORM_QUERY_ID = link1, CODE = "Q1", ORG_ID = org }, new T_PF_QUERY { ID = Guid.NewGuid(), PAGE_FORM_QUERY_ID = link1, CODE = "Q2", ORG_ID = org },
@@ -690,7 +676,7 @@ namespace NORNEZA.Tests
             workbook.Write(stream, true);
             var content = new MultipartFormDataContent
             {
-                { new StringContent(Org), "OrgId" },
+                { new StringContent(Org.ToString()), "OrgId" },
                 { new StringContent("IMP_RULES"), "ImportConfigCode" },
                 { new StringContent(delFlag.ToString().ToLower()), "delFlag" },
                 { new ByteArrayContent(stream.ToArray()), "file", "rules.xlsx" },
@@ -705,7 +691,7 @@ namespace NORNEZA.Tests
         public async Task ImportReadsTheUploadedExcelByItsConfig()
         {
             var tenant = await program.MigratedTenantAsync();
-            var org = Guid.Parse(Org);
+            var org = Org;
             var config = Guid.NewGuid();
             var detail = Guid.NewGuid();
             Seed(tenant, new T_FM_IMPORT_CONFIG { ID = config, CODE = "IMP_RULES", ORG_ID = org },
@@ -790,7 +776,7 @@ namespace NORNEZA.Tests
             // the upload is only kept in the temp folder
             var name = Guid.NewGuid().ToString("N") + ".xlsx";
             var request = program.Request(HttpMethod.Post, tenant, "api/PF/Import/ImportUpdateTest");
-            request.Content = new MultipartFormDataContent { { new StringContent(Org), "OrgId" }, { new ByteArrayContent(new byte[] { 1, 2 }), "file", name } };
+            request.Content = new MultipartFormDataContent { { new StringContent(Org.ToString()), "OrgId" }, { new ByteArrayContent(new byte[] { 1, 2 }), "file", name } };
             Assert.True((bool)JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync())["Data"]);
             Assert.Single(Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "tempImportFiles"), "*_" + name));
             Assert.Empty((JArray)(await program.GetAsync(tenant, "api/PF/Label/List?language=zh-cn"))["Data"]);

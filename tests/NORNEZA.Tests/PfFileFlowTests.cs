@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -11,31 +10,10 @@ namespace NORNEZA.Tests
     /// Part 005's files (the file store), flow instances and chart pages of api/PF.
     /// </summary>
     [Collection("Program")]
-    public class PfFileFlowTests
+    public class PfFileFlowTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
-        private readonly ProgramFixture program;
-
-        public PfFileFlowTests(ProgramFixture program)
+        public PfFileFlowTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
         }
 
         private List<T> RowsOf<T>(string tenant) where T : class

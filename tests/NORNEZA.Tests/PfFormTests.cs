@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.Infrastructure.Core;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -11,38 +10,10 @@ namespace NORNEZA.Tests
     /// Part 005's form, single-page edit and table page controllers of api/PF.
     /// </summary>
     [Collection("Program")]
-    public class PfFormTests
+    public class PfFormTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private static readonly Guid User = Guid.Parse("11111111-1111-1111-1111-111111111111");
-        private readonly ProgramFixture program;
-
-        public PfFormTests(ProgramFixture program)
+        public PfFormTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Fails(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
         }
 
         private List<T> Rows<T>(string tenant) where T : MesEntityBase
@@ -105,7 +76,7 @@ namespace NORNEZA.Tests
             var a = SeedForm(tenant, Org, Code("F"));
             var b = SeedForm(tenant, Org, Code("F"));
             // the user's hidden-column config of the table is deleted with the form (rows listed twice in the delete)
-            await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfo", new { OrgId = Org, UserId = User, PageTableId = a.Table.ID, HiddenColumnIds = new[] { a.Columns[0].ID.ToString() } });
+            await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfo", new { OrgId = Org, UserId = Me, PageTableId = a.Table.ID, HiddenColumnIds = new[] { a.Columns[0].ID.ToString() } });
             Assert.True((bool)(await program.GetAsync(tenant, "api/PF/Form/Delete?id=" + a.Form.ID))["IsSuccessful"]);
             Assert.Equal(new[] { b.Form.ID }, Rows<T_PF_FORM>(tenant).Select(t => t.ID));
             Assert.Equal(b.Columns.Select(t => t.ID).OrderBy(t => t), Rows<T_PF_COLUMN>(tenant).Select(t => t.ID).OrderBy(t => t));
@@ -154,10 +125,10 @@ namespace NORNEZA.Tests
             Assert.Equal(1, columns[f.Columns[0].ID]);
             Assert.Equal(2, columns[f.Columns[1].ID]);
             // the key and path fields can't be swapped; unknown entities and fields are refused
-            Assert.StartsWith("020008", await Fails(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN", Parameter1 = f.Columns[0].ID, Parameter2 = f.Columns[1].ID, Parameter3 = "ID" }));
-            Assert.StartsWith("020009", await Fails(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN", Parameter1 = f.Columns[0].ID, Parameter2 = f.Columns[1].ID, Parameter3 = "NOPE" }));
-            Assert.StartsWith("020006", await Fails(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_NOPE", Parameter1 = "a", Parameter2 = "b", Parameter3 = "NUM" }));
-            Assert.StartsWith("020005", await Fails(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN" }));
+            Assert.StartsWith("020008", await Error(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN", Parameter1 = f.Columns[0].ID, Parameter2 = f.Columns[1].ID, Parameter3 = "ID" }));
+            Assert.StartsWith("020009", await Error(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN", Parameter1 = f.Columns[0].ID, Parameter2 = f.Columns[1].ID, Parameter3 = "NOPE" }));
+            Assert.StartsWith("020006", await Error(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_NOPE", Parameter1 = "a", Parameter2 = "b", Parameter3 = "NUM" }));
+            Assert.StartsWith("020005", await Error(tenant, "api/PF/Form/ChangeNum", new { Keyword = "T_PF_COLUMN" }));
         }
 
         [Fact]
@@ -171,7 +142,7 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "SQL_A", "SQL_B" }, data["Rows"].Select(r => (string)r[0]));
             var update = (await Ok(tenant, "api/PF/Form/ExcuteSqlAndGetResult", new { Keyword = "UPDATE T_PF_FORM SET NAME = 'x'" }))["Data"];
             Assert.Equal(2, (int)update["RecordsAffected"]);
-            Assert.Equal("语法不允许为空", await Fails(tenant, "api/PF/Form/ExcuteSqlAndGetResult", new { Keyword = "" }));
+            Assert.Equal("语法不允许为空", await Error(tenant, "api/PF/Form/ExcuteSqlAndGetResult", new { Keyword = "" }));
         }
 
         [Fact]
@@ -193,8 +164,8 @@ namespace NORNEZA.Tests
             var upsert = (string)(await Ok(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_PF_FORM", Parameter1 = "4", Parameter3 = "1" }))["Data"];
             Assert.StartsWith("UPDATE \"T_PF_FORM\" SET ", upsert);
             Assert.Contains("WHERE NOT EXISTS (SELECT 1 FROM \"T_PF_FORM\" WHERE \"ID\"=", upsert);
-            Assert.StartsWith("无效实体", await Fails(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_NOPE" }));
-            Assert.Equal("请选择实体表", await Fails(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org }));
+            Assert.StartsWith("无效实体", await Error(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_NOPE" }));
+            Assert.Equal("请选择实体表", await Error(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org }));
         }
 
         [Fact]
@@ -233,9 +204,9 @@ namespace NORNEZA.Tests
             Assert.Single(backup.Split('\n'), l => l.StartsWith("INSERT INTO [T_PF_MENU]"));
             Assert.Contains("'" + a.Columns[0].ID + "'", backup);
 
-            Assert.Equal("请设置连接字符串", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter7 = "2" }));
-            Assert.Equal("不支持插入和更新的语法类型", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter4 = "1", Parameter7 = "2", Parameter8 = "x" }));
-            Assert.StartsWith("请检查表单编号", await Fails(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter11 = a.Form.CODE + "|nope" }));
+            Assert.Equal("请设置连接字符串", await Error(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter7 = "2" }));
+            Assert.Equal("不支持插入和更新的语法类型", await Error(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter4 = "1", Parameter7 = "2", Parameter8 = "x" }));
+            Assert.StartsWith("请检查表单编号", await Error(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Parameter11 = a.Form.CODE + "|nope" }));
         }
 
         [Fact]
@@ -264,7 +235,7 @@ namespace NORNEZA.Tests
             var copiedTable = Rows<T_PF_PAGE_TABLE>(tenant).Single(t => t.ORG_ID == Org);
             Assert.Equal(copy.ID, copiedTable.PAGE_FORM_ID);
             Assert.Equal(Rows<T_PF_COLUMN>(tenant).Count(t => t.PAGE_TABLE_ID == table.ID), Rows<T_PF_COLUMN>(tenant).Count(t => t.PAGE_TABLE_ID == copiedTable.ID));
-            Assert.StartsWith("来源组织不存在", await Fails(tenant, "api/PF/Form/InitFormConfigByName", new { OrgId = Org, Keyword = "nope", Parameter2 = "1" }));
+            Assert.StartsWith("来源组织不存在", await Error(tenant, "api/PF/Form/InitFormConfigByName", new { OrgId = Org, Keyword = "nope", Parameter2 = "1" }));
         }
 
         [Fact]
@@ -309,8 +280,8 @@ namespace NORNEZA.Tests
             Assert.Single(Rows<T_PF_FORM>(tenant), t => t.ORG_ID == dst2.ID);
             Assert.Equal("src system", Rows<T_FM_BASE_CONFIG>(tenant).Single(t => t.ORG_ID == dst2.ID).SYS_NAME);
 
-            Assert.Equal("请填写开始时间", await Fails(tenant, "api/PF/Form/SynchFormConfigByOrg", new { Keyword = src.ID.ToString(), Parameter1 = dst1.ID.ToString() }));
-            Assert.Equal("目标组织列表不允许为空", await Fails(tenant, "api/PF/Form/SynchFormConfigByOrg", new { Keyword = src.ID.ToString() }));
+            Assert.Equal("请填写开始时间", await Error(tenant, "api/PF/Form/SynchFormConfigByOrg", new { Keyword = src.ID.ToString(), Parameter1 = dst1.ID.ToString() }));
+            Assert.Equal("目标组织列表不允许为空", await Error(tenant, "api/PF/Form/SynchFormConfigByOrg", new { Keyword = src.ID.ToString() }));
         }
 
         [Fact]
@@ -358,11 +329,11 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var f = SeedForm(tenant, Org, Code("U"));
-            var read = new { OrgId = Org, Keyword = f.Edit.ID.ToString(), Parameter1 = User.ToString() };
+            var read = new { OrgId = Org, Keyword = f.Edit.ID.ToString(), Parameter1 = Me.ToString() };
             Assert.Null((await Ok(tenant, "api/PF/PageEdit/GetUserCustomConfigInfo", read))["Data"]["Nav_CustomCols"]?.ToObject<object>());
             await Ok(tenant, "api/PF/PageEdit/SaveUserCustomConfigInfo", new
             {
-                OrgId = Org, UserId = User, PageEditId = f.Edit.ID,
+                OrgId = Org, UserId = Me, PageEditId = f.Edit.ID,
                 HiddenEditColumnIds = new[] { f.EditColumns[0].ID.ToString() },
                 EditColumns = new[] { new { EDIT_COLUMN_ID = f.EditColumns[1].ID, LABEL = "mine", NUM = 5 } },
             });
@@ -374,7 +345,7 @@ namespace NORNEZA.Tests
             // saving without the hidden column and with another label removes and changes them
             await Ok(tenant, "api/PF/PageEdit/SaveUserCustomConfigInfo", new
             {
-                OrgId = Org, UserId = User, PageEditId = f.Edit.ID,
+                OrgId = Org, UserId = Me, PageEditId = f.Edit.ID,
                 EditColumns = new[] { new { EDIT_COLUMN_ID = f.EditColumns[1].ID, LABEL = "again", NUM = 6 } },
             });
             data = (await Ok(tenant, "api/PF/PageEdit/GetUserCustomConfigInfo", read))["Data"];
@@ -407,7 +378,7 @@ namespace NORNEZA.Tests
             Assert.True((bool)data["HasChildren"]);
             Assert.Equal(f.Form.CODE, (string)data["Nav_Form"]["CODE"]);
             Assert.False((bool)(await Ok(tenant, "api/PF/PageTable/GetTablePageConfigInfo", IdRule(child.ID)))["Data"]["HasChildren"]);
-            Assert.StartsWith("020015", await Fails(tenant, "api/PF/PageTable/GetTablePageConfigInfo", IdRule(Guid.NewGuid())));
+            Assert.StartsWith("020015", await Error(tenant, "api/PF/PageTable/GetTablePageConfigInfo", IdRule(Guid.NewGuid())));
 
             // the form's root tables, and the children of a table
             var tables = await Ok(tenant, "api/PF/PageTable/GetTablePageTables", new { OrgId = Org, Keyword = f.Form.CODE });
@@ -434,14 +405,14 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var f = SeedForm(tenant, Org, Code("C"));
-            var read = new { OrgId = Org, Keyword = f.Table.ID.ToString(), Parameter1 = User.ToString() };
+            var read = new { OrgId = Org, Keyword = f.Table.ID.ToString(), Parameter1 = Me.ToString() };
             await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfo", new
             {
-                OrgId = Org, UserId = User, PageTableId = f.Table.ID,
+                OrgId = Org, UserId = Me, PageTableId = f.Table.ID,
                 HiddenColumnIds = new[] { f.Columns[0].ID.ToString() },
                 Columns = new[] { new { COLUMN_ID = f.Columns[1].ID, LABEL = "mine", NUM = 5 }, new { COLUMN_ID = f.Columns[0].ID, LABEL = "other", NUM = 6 } },
             });
-            await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfoForPageSize", new { OrgId = Org, UserId = User, PageTableId = f.Table.ID, DefaultPageSize = 50 });
+            await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfoForPageSize", new { OrgId = Org, UserId = Me, PageTableId = f.Table.ID, DefaultPageSize = 50 });
             var data = (await Ok(tenant, "api/PF/PageTable/GetUserCustomConfigInfo", read))["Data"];
             Assert.Equal("F2", (string)data["Nav_CustomHiddenCols"].Single()["FIELD_NAME"]);
             Assert.Equal(new[] { "mine", "other" }, data["Nav_CustomCols"].Select(c => (string)c["LABEL"]).OrderBy(t => t));
@@ -451,7 +422,7 @@ namespace NORNEZA.Tests
             // saving again without the hidden column and with one column
             await Ok(tenant, "api/PF/PageTable/SaveUserCustomConfigInfo", new
             {
-                OrgId = Org, UserId = User, PageTableId = f.Table.ID,
+                OrgId = Org, UserId = Me, PageTableId = f.Table.ID,
                 Columns = new[] { new { COLUMN_ID = f.Columns[1].ID, LABEL = "again", NUM = 5 } },
             });
             data = (await Ok(tenant, "api/PF/PageTable/GetUserCustomConfigInfo", read))["Data"];
@@ -459,8 +430,8 @@ namespace NORNEZA.Tests
             Assert.Equal("again", (string)data["Nav_CustomCols"].Single()["LABEL"]);
             Assert.Equal(50, (int)data["DefaultPageSize"]);
 
-            Assert.Equal("用户ID不允许为空", await Fails(tenant, "api/PF/PageTable/GetUserCustomConfigInfo", new { OrgId = Org, Keyword = f.Table.ID.ToString() }));
-            Assert.Equal("Table ID不允许为空", await Fails(tenant, "api/PF/PageTable/GetTablePageHiddenInfo", new { OrgId = Org, Parameter1 = User.ToString() }));
+            Assert.Equal("用户ID不允许为空", await Error(tenant, "api/PF/PageTable/GetUserCustomConfigInfo", new { OrgId = Org, Keyword = f.Table.ID.ToString() }));
+            Assert.Equal("Table ID不允许为空", await Error(tenant, "api/PF/PageTable/GetTablePageHiddenInfo", new { OrgId = Org, Parameter1 = Me.ToString() }));
         }
     }
 }

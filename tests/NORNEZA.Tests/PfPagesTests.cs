@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.EF;
 
 namespace NORNEZA.Tests
 {
@@ -10,30 +9,10 @@ namespace NORNEZA.Tests
     /// Part 005's page configuration controllers of api/PF: columns, code rules, tree pages.
     /// </summary>
     [Collection("Program")]
-    public class PfPagesTests
+    public class PfPagesTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
-
-        public PfPagesTests(ProgramFixture program)
+        public PfPagesTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
         }
 
         private List<T> Rows<T>(string tenant) where T : class

@@ -1,8 +1,6 @@
-using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.CM;
 using NORNEZA.MS.Domain.Entities.OG;
 
@@ -12,39 +10,12 @@ namespace NORNEZA.Tests
     /// 006's emergency (CM), agency and related-party (OG) and time-setting (PT) jobs through the program.
     /// </summary>
     [Collection("Program")]
-    public class ScCmOgTests
+    public class ScCmOgTests : ProgramTestBase
     {
-        private const string Me = "11111111-1111-1111-1111-111111111111";
-        private const string Org = "22222222-2222-2222-2222-222222222222";
         private const string Other = "33333333-3333-3333-3333-333333333333";
-        private readonly ProgramFixture program;
 
-        public ScCmOgTests(ProgramFixture program)
+        public ScCmOgTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Error(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
         }
 
         [Fact]
@@ -53,11 +24,11 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var type = Guid.NewGuid();
             var department = Guid.NewGuid();
-            Seed(tenant, new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me" });
+            Seed(tenant, new T_FM_USER { ID = Me, NAME = "Me" });
             object Material(Guid id, string name) => new
             {
                 ID = id, NAME = name, MATERIAL_TYPE_ID = type, COUNT = 3, UNIT = "pcs", LOCATION = "Store 1",
-                DEPARMTNET_ID = department, USER_ID = Guid.Parse(Me), ORG_ID = Org,
+                DEPARMTNET_ID = department, USER_ID = Me, ORG_ID = Org,
                 Nav_Files = new[] { new { MATERIAL_LIBRARY_ID = id }, new { MATERIAL_LIBRARY_ID = id } },
             };
             Assert.Equal("物资名称不能为空！", await Error(tenant, "api/CM/CMMaterialLibrary/FullUpdate", Material(Guid.NewGuid(), null)));
@@ -100,7 +71,7 @@ namespace NORNEZA.Tests
             // the user's department is of type 0 and not status 2: only its rows are listed
             var department = Guid.NewGuid();
             Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", DEPARTMENT_TYPE = 0 },
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = department });
+                new T_FM_USER { ID = Me, NAME = "Me", DEPARTMENT_ID = department });
             var paged = await Ok(tenant, "api/CM/CMDrillPlan/DetailOrderPaged", new { Limit = 10, FilterGroup = new { Rules = new[] { new { Field = "TIME", Value = year + "-06-01" } } } });
             Assert.Equal(0, (int)paged["TotalCount"]);
             using (var db = Db(tenant))
@@ -121,7 +92,7 @@ namespace NORNEZA.Tests
             var areaA = Guid.NewGuid();
             var areaB = Guid.NewGuid();
             var risk = Guid.NewGuid();
-            Seed(tenant, new T_CM_EVENT_TYPE { ID = eventType, NAME = "Fire", ORG_ID = Guid.Parse(Org) },
+            Seed(tenant, new T_CM_EVENT_TYPE { ID = eventType, NAME = "Fire", ORG_ID = Org },
                 new T_CM_COVERAGE_INFLUENCE { ID = areaA, NAME = "A" }, new T_CM_COVERAGE_INFLUENCE { ID = areaB, NAME = "B" },
                 new NORNEZA.MS.Domain.Entities.HM.T_HM_RISK_TYPE { ID = risk, NAME = "Burn" });
             object Event(bool withAreas) => new
@@ -153,7 +124,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             Assert.Equal("请先配置评估项目表！【系统管理 => 应急管理设置 => 评估项目】", await Error(tenant, "api/CM/CMAbilityEvaluate/GetNew", new { OrgId = Org }));
             Seed(tenant, new T_CM_ABILITY_PROJECT { ID = Guid.NewGuid(), EVALUATE_CONTENT = "B" }, new T_CM_ABILITY_PROJECT { ID = Guid.NewGuid(), EVALUATE_CONTENT = "A" },
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me" }, new T_FM_USER { ID = Guid.Parse(Other), NAME = "Li" });
+                new T_FM_USER { ID = Me, NAME = "Me" }, new T_FM_USER { ID = Guid.Parse(Other), NAME = "Li" });
             var draft = (JObject)(await Ok(tenant, "api/CM/CMAbilityEvaluate/GetNew", new { OrgId = Org }))["Data"];
             var projects = (JArray)draft["Nav_ListProject"];
             Assert.Equal(new[] { "A", "B" }, projects.Select(t => (string)t["Nav_EvaluateProject"]["EVALUATE_CONTENT"]));
@@ -179,8 +150,8 @@ namespace NORNEZA.Tests
             var id = Guid.NewGuid();
             var type = Guid.NewGuid();
             var library = Guid.NewGuid();
-            Seed(tenant, new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me" }, new T_CM_MATERIAL_TYPE { ID = type, NAME = "Mask" },
-                new T_CM_MATERIAL_LIBRARY { ID = library, NAME = "Mask", MATERIAL_TYPE_ID = type, USER_ID = Guid.Parse(Me), COUNT = 1 });
+            Seed(tenant, new T_FM_USER { ID = Me, NAME = "Me" }, new T_CM_MATERIAL_TYPE { ID = type, NAME = "Mask" },
+                new T_CM_MATERIAL_LIBRARY { ID = library, NAME = "Mask", MATERIAL_TYPE_ID = type, USER_ID = Me, COUNT = 1 });
             object Survey(Guid user) => new
             {
                 ID = id, ORG_ID = Org, USER_ID = user, YEAR = DateTime.Now.Year, STATUS = 0,
@@ -188,7 +159,7 @@ namespace NORNEZA.Tests
                 Nav_ListDetail = new[] { new { DEMAND_SURVEY_ID = id, TYPE_ID = type, LIBRARY_ID = library, MATERIAL_NAME = "Mask", NEED_COUNT = 4 } },
             };
             Assert.Equal("您没有权限操作此表单！", await Error(tenant, "api/CM/CMEquipmentDemandSurvey/FullUpdate", Survey(Guid.NewGuid())));
-            await Ok(tenant, "api/CM/CMEquipmentDemandSurvey/FullUpdate", Survey(Guid.Parse(Me)));
+            await Ok(tenant, "api/CM/CMEquipmentDemandSurvey/FullUpdate", Survey(Me));
             var got = await Ok(tenant, "api/CM/CMEquipmentDemandSurvey/GetOrder", new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = new[] { "Nav_ListDetail" } });
             Assert.Equal("Mask", (string)got["Data"]["Nav_ListDetail"][0]["MATERIAL_NAME"]);
             await Ok(tenant, "api/CM/CMEquipmentDemandSurvey/Sign", new { Keyword = id.ToString() });
@@ -202,7 +173,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var parent = Guid.NewGuid();
-            Seed(tenant, new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me" }, new T_OG_AGENCY { ID = parent, NAME = "Group", IS_LEAF = true, LEVEL = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Group, ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_FM_USER { ID = Me, NAME = "Me" }, new T_OG_AGENCY { ID = parent, NAME = "Group", IS_LEAF = true, LEVEL = NORNEZA.BaseData.Domain.Enums.FMDepartmentType.Group, ORG_ID = Org });
             var child = Guid.NewGuid();
             await Ok(tenant, "api/OG/OGAgency/Update", new { ID = child, NAME = "Shop", PARENT_ID = parent, LEVEL = 1, ORG_ID = Org, Nav_Users = new[] { new { USER_ID = Me } } });
             using (var db = Db(tenant))
@@ -238,8 +209,8 @@ namespace NORNEZA.Tests
                 Assert.Single(db.Set<T_OG_RELATED_AGREEMENT>().Where(t => t.RELATED_ID == id));
                 Assert.Single(db.Set<T_OG_RELATED_QUALIFICATION_DETAIL_FILE>().Where(t => t.RELATED_QUALIFICATION_DETAIL_ID == detail));
             }
-            Seed(tenant, new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Safety", ORG_ID = Guid.Parse(Org) },
-                new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Quality", ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Safety", ORG_ID = Org },
+                new T_OG_RELATED_ESTIMATE_ITEM { ID = Guid.NewGuid(), NAME = "Quality", ORG_ID = Org });
             var draft = (JArray)(await Ok(tenant, "api/OG/OGRelatedEstimate/FullGet", new { OrgId = Org }))["Data"]["Nav_Details"];
             Assert.Equal(new[] { "Quality", "Safety" }, draft.Select(t => (string)t["Nav_Item"]["NAME"]).OrderBy(t => t));
             Assert.Equal(new[] { 1, 2 }, draft.Select(t => (int)t["NUM"]));

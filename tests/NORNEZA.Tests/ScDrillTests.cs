@@ -1,9 +1,7 @@
-using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.CM;
 
 namespace NORNEZA.Tests
@@ -12,41 +10,11 @@ namespace NORNEZA.Tests
     /// 006's drill records and their effect estimates (CM/CMDrillRecord, CM/CMDrillEstimate) through the program.
     /// </summary>
     [Collection("Program")]
-    public class ScDrillTests
+    public class ScDrillTests : ProgramTestBase
     {
-        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
-
-        public ScDrillTests(ProgramFixture program)
+        public ScDrillTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Error(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
-        }
-
-        private static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
 
         [Fact]
         public async Task DrillRecordGoesToApprovalAndItsEstimateIsConfirmedByTheEstimators()

@@ -4,7 +4,6 @@ using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.MS.Domain.Enums;
 
@@ -14,42 +13,13 @@ namespace NORNEZA.Tests
     /// 006's safety meetings (SC/SCMTMeeting) and their minutes (SC/SCMtMeetingMinutes) through the program.
     /// </summary>
     [Collection("Program")]
-    public class ScMeetingTests
+    public class ScMeetingTests : ProgramTestBase
     {
-        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
         private readonly Guid dep = Guid.NewGuid(), team = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), c = Guid.NewGuid();
 
-        public ScMeetingTests(ProgramFixture program)
+        public ScMeetingTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Error(string tenant, string path, object body)
-        {
-            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
-        }
-
-        private static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
 
         /// <summary>
         /// A workshop (type 2) with a team below it: Me and A in the workshop, B in the team, C elsewhere.

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
 using NORNEZA.BaseData.Domain.Enums.PF;
-using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.MS.Domain.Entities.SC.SC;
 using NORNEZA.MS.Domain.Entities.SE;
@@ -15,38 +14,10 @@ namespace NORNEZA.Tests
     /// 006's safety training (SE) and safety meeting / post (SC) jobs through the program.
     /// </summary>
     [Collection("Program")]
-    public class ScSeTests
+    public class ScSeTests : ProgramTestBase
     {
-        private const string Me = "11111111-1111-1111-1111-111111111111";
-        private const string Org = "22222222-2222-2222-2222-222222222222";
-        private readonly ProgramFixture program;
-
-        public ScSeTests(ProgramFixture program)
+        public ScSeTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Error(string tenant, string path, object body)
-        {
-            var result = await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
         }
 
         [Fact]
@@ -66,7 +37,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var department = Guid.NewGuid();
-            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", ORG_ID = Guid.Parse(Org) }, new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = department, ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_FM_DEPARTMENT { ID = department, NAME = "Safety", ORG_ID = Org }, new T_FM_USER { ID = Me, NAME = "Me", DEPARTMENT_ID = department, ORG_ID = Org });
             var plan = Guid.NewGuid();
             object Detail() { var d = Guid.NewGuid(); return new { ID = d, ORG_ID = Org, Nav_DepTrainPlanContent = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, DEP_TRAIN_PLAN_DETAIL_ID = d }, new { ID = Guid.NewGuid(), ORG_ID = Org, DEP_TRAIN_PLAN_DETAIL_ID = d } } }; }
             object Plan(int status, string publish) => new { ID = plan, ORG_ID = Org, STATUS = status, PUBLISH = publish, LAUNCH_USER_ID = Guid.Empty, LAUNCH_DEPARTMENT_ID = Guid.Empty, Nav_DepTrainPlanDetail = new[] { Detail(), Detail() } };
@@ -75,7 +46,7 @@ namespace NORNEZA.Tests
             using (var db = Db(tenant))
             {
                 var saved = db.Set<T_SE_DEP_TRAIN_PLAN>().Single(t => t.ID == plan);
-                Assert.Equal(Guid.Parse(Me), saved.LAUNCH_USER_ID);
+                Assert.Equal(Me, saved.LAUNCH_USER_ID);
                 Assert.Equal(department, saved.LAUNCH_DEPARTMENT_ID);
                 Assert.Equal(DateTime.Now.Year, saved.PLAN_YEAR);
                 Assert.Equal(2, db.Set<T_SE_DEP_TRAIN_PLAN_DETAIL>().Count(t => t.DEP_TRAIN_PLAN_ID == plan));
@@ -98,7 +69,7 @@ namespace NORNEZA.Tests
             var tenant = await program.MigratedTenantAsync();
             var survey = Guid.NewGuid();
             var task = Guid.NewGuid();
-            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = task, ORG_ID = Guid.Parse(Org), USER_ID = Guid.Parse(Me), SOURCE_DATA_ID = survey, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = task, ORG_ID = Org, USER_ID = Me, SOURCE_DATA_ID = survey, TASK_ENDDT = DateTime.Now.AddDays(1) });
             object Survey(string end, int status, string publish, bool results = true) => new
             {
                 ID = survey, ORG_ID = Org, END_TIME = end, STATUS = status, PUBLISH = publish, TaskID = task,
@@ -137,7 +108,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var deps = new[] { Guid.NewGuid(), Guid.NewGuid() };
-            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Guid.Parse(Org) }).ToArray());
+            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Org }).ToArray());
             var set = Guid.NewGuid();
             object Set(BSPLANCHECKFREQUENCYEnum frequency, int? week, int? day) => new
             {
@@ -157,7 +128,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var name = Guid.NewGuid();
-            Seed(tenant, new T_SC_MT_CONTENT_NAME { ID = name, NAME = "Safety", MEETINGTYPE = SCMEETINGTYPE.ORDINARY, ORG_ID = Guid.Parse(Org) });
+            Seed(tenant, new T_SC_MT_CONTENT_NAME { ID = name, NAME = "Safety", MEETINGTYPE = SCMEETINGTYPE.ORDINARY, ORG_ID = Org });
             object Content(Guid id, int type, string title) => new
             {
                 ID = id, ORG_ID = Org, MEETINGTYPE = 1, CONTENTNAME_ID = name, CHECKTYPE = type, TITLE = title,
@@ -177,7 +148,7 @@ namespace NORNEZA.Tests
         {
             var tenant = await program.MigratedTenantAsync();
             var deps = new[] { Guid.NewGuid(), Guid.NewGuid() };
-            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Guid.Parse(Org) }).ToArray());
+            Seed(tenant, deps.Select(d => (object)new T_FM_DEPARTMENT { ID = d, NAME = "D", ORG_ID = Org }).ToArray());
             var post = Guid.NewGuid();
             object Link(Guid dep) { var l = Guid.NewGuid(); return new { ID = l, DEPARTMENT_ID = dep, Nav_Posts = new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = dep } } }; }
             await Ok(tenant, "api/SC/Post/FullUpdate", new { ID = post, ORG_ID = Org, NAME = "Operator", Nav_Depts = deps.Select(Link).ToArray() });
@@ -197,7 +168,7 @@ namespace NORNEZA.Tests
         public async Task ThreeLevelEducationGoesFromCardToCompanyThenWorkshopRecordAndSignIn()
         {
             var tenant = await program.MigratedTenantAsync();
-            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), trainee = Guid.NewGuid(), officer = Guid.NewGuid(), depOfficer = Guid.NewGuid(), head = Guid.NewGuid();
+            Guid org = Org, dep = Guid.NewGuid(), trainee = Guid.NewGuid(), officer = Guid.NewGuid(), depOfficer = Guid.NewGuid(), head = Guid.NewGuid();
             Guid roleSafety = Guid.NewGuid(), roleDep = Guid.NewGuid(), roleHead = Guid.NewGuid(), person = Guid.NewGuid();
             Guid card = Guid.NewGuid(), company = Guid.NewGuid(), workshop = Guid.NewGuid(), task = Guid.NewGuid();
             Seed(tenant,
@@ -209,7 +180,7 @@ namespace NORNEZA.Tests
                 new T_FM_USER { ID = officer, NAME = "Officer", APPROVE_ROLE_ID = roleSafety, DEPARTMENT_ID = dep, ORG_ID = org },
                 new T_FM_USER { ID = depOfficer, NAME = "DepOfficer", APPROVE_ROLE_ID = roleDep, DEPARTMENT_ID = dep, ORG_ID = org },
                 new T_FM_USER { ID = head, NAME = "Head", APPROVE_ROLE_ID = roleHead, DEPARTMENT_ID = dep, ORG_ID = org },
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, ORG_ID = org },
+                new T_FM_USER { ID = Me, NAME = "Me", DEPARTMENT_ID = dep, ORG_ID = org },
                 new T_SE_THREE_LEVEL_SAFE_CONTENT { ID = company, THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.公司级, ORG_ID = org },
                 new T_SE_THREE_LEVEL_SAFE_CONTENT { ID = workshop, THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.车间级, ORG_ID = org });
             object Card(string idCard, string publish) => new { ID = card, ORG_ID = Org, USER_ID = trainee, ID_CARD_NUMBER = idCard, IN_TIME = DateTime.Today.AddDays(-3), PUBLISH = publish, STATUS = 0, Nav_TrainRecordList = new object[0] };
@@ -276,12 +247,12 @@ namespace NORNEZA.Tests
         public async Task TrainNotifyIsSentToItsPeopleWhoConfirmUntilTheRecordIsDue()
         {
             var tenant = await program.MigratedTenantAsync();
-            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), post = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), notify = Guid.NewGuid(), point = Guid.NewGuid();
+            Guid org = Org, dep = Guid.NewGuid(), post = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), notify = Guid.NewGuid(), point = Guid.NewGuid();
             // each user with a person of its own (a person's user is the one that names it)
             T_FM_PERSON PersonOf(Guid user) => new T_FM_PERSON { ID = user, NAME = "P", POST_ID = post, ORG_ID = org };
             Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Office", ORG_ID = org }, new T_FM_USER_POST { ID = post, NAME = "Clerk", ORG_ID = org },
-                PersonOf(Guid.Parse(Me)), PersonOf(a), PersonOf(b),
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", DEPARTMENT_ID = dep, PERSON_ID = Guid.Parse(Me), ORG_ID = org },
+                PersonOf(Me), PersonOf(a), PersonOf(b),
+                new T_FM_USER { ID = Me, NAME = "Me", DEPARTMENT_ID = dep, PERSON_ID = Me, ORG_ID = org },
                 new T_FM_USER { ID = a, NAME = "A", DEPARTMENT_ID = dep, PERSON_ID = a, ORG_ID = org },
                 new T_FM_USER { ID = b, NAME = "B", DEPARTMENT_ID = dep, PERSON_ID = b, ORG_ID = org },
                 new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
@@ -293,7 +264,7 @@ namespace NORNEZA.Tests
                 Nav_TrainUserList = users.Select(Person).ToArray(),
             };
             Assert.Equal("人员:A 重复!", await Error(tenant, "api/SE/SETrainNotify/FullUpdate", Notify(a, a, b)));
-            await Ok(tenant, "api/SE/SETrainNotify/FullUpdate", Notify(Guid.Parse(Me), a, b));
+            await Ok(tenant, "api/SE/SETrainNotify/FullUpdate", Notify(Me, a, b));
             using (var db = Db(tenant))
             {
                 var saved = db.Set<T_SE_TRAIN_NOTIFY>().Single(t => t.ID == notify);
@@ -302,7 +273,7 @@ namespace NORNEZA.Tests
                 var people = db.Set<T_SE_TRAIN_NOTIFY_PERSONS>().Where(t => t.NOTIFY_ID == notify).ToList();
                 Assert.Equal(3, people.Count);
                 Assert.All(people, t => Assert.Equal("Clerk", t.POST_NAME));
-                Assert.Equal(SETrainYesNoEnum.Yes, people.Single(t => t.USER_ID == Guid.Parse(Me)).IS_LEAVE);
+                Assert.Equal(SETrainYesNoEnum.Yes, people.Single(t => t.USER_ID == Me).IS_LEAVE);
                 Assert.Equal(new[] { a, b }.OrderBy(t => t), db.Set<T_FM_NOTIFICATION_TASK>().Where(t => t.SOURCE_DATA_ID == notify).Select(t => t.USER_ID).ToList().OrderBy(t => t));
             }
             Assert.Equal("通知发送，不可更改", await Error(tenant, "api/SE/SETrainNotify/FullUpdate", new { ID = notify, ORG_ID = Org, STATUS = 1, Nav_TrainContentList = new object[0], Nav_TrainUserList = new object[0] }));
@@ -328,7 +299,7 @@ namespace NORNEZA.Tests
         public async Task YearTrainPlanIsDraftedThenArchivedSendingThisMonthsNotices()
         {
             var tenant = await program.MigratedTenantAsync();
-            Guid org = Guid.Parse(Org), dep = Guid.NewGuid(), role = Guid.NewGuid(), owner = Guid.NewGuid(), check = Guid.NewGuid(), point = Guid.NewGuid(), plan = Guid.NewGuid();
+            Guid org = Org, dep = Guid.NewGuid(), role = Guid.NewGuid(), owner = Guid.NewGuid(), check = Guid.NewGuid(), point = Guid.NewGuid(), plan = Guid.NewGuid();
             Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Safety", ORG_ID = org }, new T_PF_APPROVAL_ROLE { ID = role, NAME = "安环部负责人", ORG_ID = org },
                 new T_FM_USER { ID = owner, NAME = "Owner", DEPARTMENT_ID = dep, APPROVE_ROLE_ID = role, ORG_ID = org },
                 new T_SE_TRAIN_CHECK_TYPE_ENUM { ID = check, NAME = "Exam", ORG_ID = org }, new T_SE_TEST_ENUM_POINT { ID = point, NAME = "Fire", ORG_ID = org });
@@ -374,10 +345,10 @@ namespace NORNEZA.Tests
         public async Task TrainSurveyReachesTheDepartmentsPeopleWhoSubmitTheirDemands()
         {
             var tenant = await program.MigratedTenantAsync();
-            Guid org = Guid.Parse(Org), shop = Guid.NewGuid(), team = Guid.NewGuid(), other = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), point = Guid.NewGuid(), survey = Guid.NewGuid();
+            Guid org = Org, shop = Guid.NewGuid(), team = Guid.NewGuid(), other = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), point = Guid.NewGuid(), survey = Guid.NewGuid();
             Seed(tenant, new T_FM_DEPARTMENT { ID = shop, NAME = "Shop", DEPARTMENT_TYPE = 1, ORG_ID = org }, new T_FM_DEPARTMENT { ID = team, NAME = "Team", DEPARTMENT_TYPE = 2, PARENT_ID = shop, ORG_ID = org },
                 new T_FM_DEPARTMENT { ID = other, NAME = "Other", DEPARTMENT_TYPE = 1, ORG_ID = org },
-                new T_FM_USER { ID = Guid.Parse(Me), NAME = "Me", CODE = "me", DEPARTMENT_ID = other, ORG_ID = org },
+                new T_FM_USER { ID = Me, NAME = "Me", CODE = "me", DEPARTMENT_ID = other, ORG_ID = org },
                 new T_FM_USER { ID = a, NAME = "A", CODE = "a", DEPARTMENT_ID = shop, ORG_ID = org },
                 new T_FM_USER { ID = b, NAME = "B", CODE = "b", DEPARTMENT_ID = team, ORG_ID = org },
                 new T_FM_USER { ID = Guid.NewGuid(), NAME = "Admin", CODE = "admin", DEPARTMENT_ID = team, ORG_ID = org },
@@ -416,7 +387,7 @@ namespace NORNEZA.Tests
                 Assert.NotNull(db.Set<T_FM_NOTIFICATION_TASK>().Single(t => t.ID == task).TASK_DT);
             }
             // the report is submitted only while it is being reviewed
-            var review = NewTask(tenant, org, Guid.Parse(Me));
+            var review = NewTask(tenant, org, Me);
             Assert.Equal("当前状记不可提交审阅", await Error(tenant, "api/SE/SETrainSurvey/SubmitReport", new { Parameter1 = survey.ToString(), Parameter2 = review.ToString() }));
             using (var db = Db(tenant))
             {

@@ -1,8 +1,6 @@
-using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
-using NORNEZA.Infrastructure.EF;
 using NORNEZA.MS.Domain.Entities.SC;
 using NORNEZA.MS.Domain.Entities.SE;
 using NORNEZA.MS.Domain.Enums;
@@ -13,39 +11,12 @@ namespace NORNEZA.Tests
     /// 006's standards (SC/SCStandardCreate), safety surveys (SE/SESafeSurvey) and training records (SE/SETrainRecord) through the program.
     /// </summary>
     [Collection("Program")]
-    public class ScStandardSurveyTests
+    public class ScStandardSurveyTests : ProgramTestBase
     {
-        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
         private readonly Guid dep = Guid.NewGuid(), a = Guid.NewGuid(), b = Guid.NewGuid(), post = Guid.NewGuid(), point = Guid.NewGuid();
 
-        public ScStandardSurveyTests(ProgramFixture program)
+        public ScStandardSurveyTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
-
-        private void Seed(string tenant, params object[] entities)
-        {
-            using var db = Db(tenant);
-            db.AddRange(entities);
-            db.SaveChanges();
-        }
-
-        private async Task<JObject> Ok(string tenant, string path, object body)
-        {
-            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
-            Assert.True((bool)result["IsSuccessful"], path + " " + result);
-            return result;
-        }
-
-        private async Task<string> Error(string tenant, string path, object body)
-        {
-            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
-            Assert.False((bool)result["IsSuccessful"], path + " " + result);
-            return (string)result["ErrorMessage"];
         }
 
         /// <summary>
@@ -57,8 +28,6 @@ namespace NORNEZA.Tests
             request.Headers.Add("departmentId", dep.ToString());
             return JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
         }
-
-        private static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
 
         private static object Where(string field, Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = field, Operate = 1, Value = id.ToString() } } }, Include = include };
 

@@ -1,0 +1,70 @@
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json.Linq;
+using NORNEZA.Infrastructure.EF;
+
+namespace NORNEZA.Tests
+{
+    /// <summary>
+    /// What the test classes that run against the started program share: the fixture, the request's user and
+    /// organization, the tenant's database, and calls that must succeed or fail.
+    /// </summary>
+    public abstract class ProgramTestBase
+    {
+        /// <summary>
+        /// The user the fixture's requests are made as (its userid header).
+        /// </summary>
+        protected static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
+
+        /// <summary>
+        /// The organization the fixture's requests name (its orgId header).
+        /// </summary>
+        protected static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
+
+        protected readonly ProgramFixture program;
+
+        protected ProgramTestBase(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>
+        /// The tenant's database, as the program opens it.
+        /// </summary>
+        protected EfDbContext Db(string tenant) => new EfDbContext(new DbContextOptionsBuilder<EfDbContext>().UseSqlite(program.TenantConn(tenant)).Options);
+
+        /// <summary>
+        /// Rows that no controller under test writes (users, departments, forms, ...), stored in the tenant's database.
+        /// </summary>
+        protected void Seed(string tenant, params object[] entities)
+        {
+            using var db = Db(tenant);
+            db.AddRange(entities);
+            db.SaveChanges();
+        }
+
+        /// <summary>
+        /// A call that must succeed: a GET when there is no body, else a POST of the body.
+        /// </summary>
+        protected async Task<JObject> Ok(string tenant, string path, object body)
+        {
+            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
+            Assert.True((bool)result["IsSuccessful"], path + " " + result);
+            return result;
+        }
+
+        /// <summary>
+        /// A call that must fail (a GET when there is no body, else a POST of the body); returns its error message.
+        /// </summary>
+        protected async Task<string> Error(string tenant, string path, object body)
+        {
+            var result = body == null ? await program.GetAsync(tenant, path) : await program.PostAsync(tenant, path, body);
+            Assert.False((bool)result["IsSuccessful"], path + " " + result);
+            return (string)result["ErrorMessage"];
+        }
+
+        /// <summary>
+        /// A filter on the record's ID, with the navigations to include.
+        /// </summary>
+        protected static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
+    }
+}
