@@ -14,17 +14,17 @@ namespace NORNEZA.Tests
     /// Part 006's BI statistics (BIStatiscialAnalysisController) on data written to the tenant database.
     /// </summary>
     [Collection("Program")]
-    public class BITests
+    public class BITests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
 
-        public BITests(ProgramFixture program)
+        public BITests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
-        private async Task<string> TenantWithAsync(params MesEntityBase[] rows)
+        /// <summary>
+        /// Rows kept as given: no creation time is filled in.
+        /// </summary>
+        private new async Task<string> TenantWithAsync(params MesEntityBase[] rows)
         {
             var tenant = await program.MigratedTenantAsync();
             using var db = new MigrationContext(program.TenantConn(tenant));
@@ -104,7 +104,6 @@ namespace NORNEZA.Tests
             });
 
         private const string Api = "api/BI/BIStatiscialAnalysisController/";
-        private static readonly Guid Me = Guid.Parse("11111111-1111-1111-1111-111111111111");
 
         [Fact]
         public async Task LoginInfosGroupTheLastMonthsLoginsOfTheUser()

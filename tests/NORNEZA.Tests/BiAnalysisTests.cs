@@ -11,31 +11,12 @@ namespace NORNEZA.Tests
     /// Part 006's BIStatiscialAnalysisController pieces .16, .23 on tasks and departments written to the tenant database.
     /// </summary>
     [Collection("Program")]
-    public class BiAnalysisTests
+    public class BiAnalysisTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
         private const string Api = "api/BI/BIStatiscialAnalysisController/";
-        private readonly ProgramFixture program;
 
-        public BiAnalysisTests(ProgramFixture program)
+        public BiAnalysisTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<string> TenantWithAsync(params MesEntityBase[] rows)
-        {
-            var tenant = await program.MigratedTenantAsync();
-            using var db = new MigrationContext(program.TenantConn(tenant));
-            foreach (var row in rows)
-            {
-                if (row.ID == Guid.Empty)
-                    row.ID = Guid.NewGuid();
-                row.ORG_ID ??= Org;
-                row.CREATE_TIME ??= DateTime.Now;
-                db.Add(row);
-            }
-            db.SaveChanges();
-            return tenant;
         }
 
         private static JToken Data(JObject result)

@@ -11,15 +11,12 @@ namespace NORNEZA.Tests
     /// written to the tenant database.
     /// </summary>
     [Collection("Program")]
-    public class BiHomeTests
+    public class BiHomeTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
         private const string Api = "api/BI/BIHome/";
-        private readonly ProgramFixture program;
 
-        public BiHomeTests(ProgramFixture program)
+        public BiHomeTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
         // Company C > department D1 > workshop W1 > teams T1, T2 (W1, T1, T2 of mine type 10).

@@ -14,14 +14,11 @@ namespace NORNEZA.Tests
     /// Part 006's BIStatiscialAnalysisController piece .31 (GetPlanUnFinishAnalysis) on data written to the tenant database.
     /// </summary>
     [Collection("Program")]
-    public class BiPlanTests
+    public class BiPlanTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
-        private readonly ProgramFixture program;
 
-        public BiPlanTests(ProgramFixture program)
+        public BiPlanTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
         private async Task<JObject> PlanAsync(string tenant, string login)

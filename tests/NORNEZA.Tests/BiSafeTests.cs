@@ -21,33 +21,14 @@ namespace NORNEZA.Tests
     /// on data written to the tenant database.
     /// </summary>
     [Collection("Program")]
-    public class BiSafeTests
+    public class BiSafeTests : ProgramTestBase
     {
-        private static readonly Guid Org = Guid.Parse("22222222-2222-2222-2222-222222222222");
         private const string BI = "api/BI/BIController/";
         private const string Safe = "api/BI/BISafe/";
         private const string Stat = "api/BI/BIStatiscialAnalysisController/";
-        private readonly ProgramFixture program;
 
-        public BiSafeTests(ProgramFixture program)
+        public BiSafeTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
-        }
-
-        private async Task<string> TenantWithAsync(params MesEntityBase[] rows)
-        {
-            var tenant = await program.MigratedTenantAsync();
-            using var db = new MigrationContext(program.TenantConn(tenant));
-            foreach (var row in rows)
-            {
-                if (row.ID == Guid.Empty)
-                    row.ID = Guid.NewGuid();
-                row.ORG_ID ??= Org;
-                row.CREATE_TIME ??= DateTime.Now;
-                db.Add(row);
-            }
-            db.SaveChanges();
-            return tenant;
         }
 
         private static JToken Data(JObject result)

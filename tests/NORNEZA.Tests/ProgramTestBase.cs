@@ -1,6 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
+using NORNEZA.Infrastructure.Core;
 using NORNEZA.Infrastructure.EF;
+using NORNEZA.Migrations;
 
 namespace NORNEZA.Tests
 {
@@ -66,5 +68,24 @@ namespace NORNEZA.Tests
         /// A filter on the record's ID, with the navigations to include.
         /// </summary>
         protected static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };
+
+        /// <summary>
+        /// A migrated tenant holding the given rows (of the request's organization, made now, unless they say otherwise).
+        /// </summary>
+        protected async Task<string> TenantWithAsync(params MesEntityBase[] rows)
+        {
+            var tenant = await program.MigratedTenantAsync();
+            using var db = new MigrationContext(program.TenantConn(tenant));
+            foreach (var row in rows)
+            {
+                if (row.ID == Guid.Empty)
+                    row.ID = Guid.NewGuid();
+                row.ORG_ID ??= Org;
+                row.CREATE_TIME ??= DateTime.Now;
+                db.Add(row);
+            }
+            db.SaveChanges();
+            return tenant;
+        }
     }
 }

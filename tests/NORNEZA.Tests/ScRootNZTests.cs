@@ -12,13 +12,11 @@ namespace NORNEZA.Tests
     /// Part 006 root files N to Z: the records controllers through the program's start.
     /// </summary>
     [Collection("Program")]
-    public class ScRootNZTests
+    public class ScRootNZTests : ProgramTestBase
     {
-        private readonly ProgramFixture program;
 
-        public ScRootNZTests(ProgramFixture program)
+        public ScRootNZTests(ProgramFixture program) : base(program)
         {
-            this.program = program;
         }
 
         private async Task<JObject> OkAsync(string tenant, string path, object body)
@@ -30,9 +28,6 @@ namespace NORNEZA.Tests
 
         private async Task<JArray> EntitiesAsync(string tenant, string route)
             => (JArray)(await OkAsync(tenant, route + "/Entities", new { }))["Data"];
-
-        private static object ById(Guid id)
-            => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } } };
 
         [Fact]
         public async Task RecordsOfEveryControllerAreStoredAndRead()
