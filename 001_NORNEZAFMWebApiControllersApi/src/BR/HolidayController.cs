@@ -91,12 +91,13 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.BR
         {
             return SafeExecute(() =>
             {
-                // Details go first, so that no detail row is left pointing at a holiday that no
-                // longer exists.
-                DeleteEntity<T_FM_HOLIDAY_DETAIL>(i => i.HOLIDAY_ID == new Guid(id));
-                // The two deletes are not wrapped in UnifiedCommit, so a failure here can leave
-                // the details deleted and the holiday kept.
-                DeleteEntity<T_FM_HOLIDAY>(id);
+                UnifiedCommit(() =>
+                {
+                    // Details go first, so that no detail row is left pointing at a holiday that no
+                    // longer exists.
+                    DeleteEntityNoCommit<T_FM_HOLIDAY_DETAIL>(i => i.HOLIDAY_ID == new Guid(id));
+                    DeleteEntityNoCommit<T_FM_HOLIDAY>(id);
+                });
                 return true;
             });
         }
@@ -158,20 +159,23 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.BR
                 // The details are detached so UpdateEntity writes only the holiday row; they are
                 // saved by the batch call that follows.
                 entity.Nav_HolidayDetails = null;
-                // The holiday is saved first so that entity.ID holds the value the details are
-                // tied to.
-                UpdateEntity(entity);
-                // A null list skips the details, and an empty list saves nothing; details missing
-                // from the list are not deleted.
-                if (files != null)
+                UnifiedCommit(() =>
                 {
-                    // Each detail gets the parent ID here, so a client need not send HOLIDAY_ID,
-                    // and one sent for another holiday is overwritten.
-                    files.ForEach(i => i.HOLIDAY_ID = entity.ID);
-                    // The holiday and detail saves are separate calls with no shared commit, so a
-                    // failed batch leaves the holiday already saved.
-                    BantchSaveEntity(files);
-                }
+                    // The holiday is saved first so that entity.ID holds the value the details are
+                    // tied to.
+                    UpdateEntityNoCommit(entity);
+                    // A null list skips the details, and an empty list saves nothing; details missing
+                    // from the list are not deleted.
+                    if (files != null)
+                    {
+                        // Each detail gets the parent ID here, so a client need not send HOLIDAY_ID,
+                        // and one sent for another holiday is overwritten.
+                        files.ForEach(i => i.HOLIDAY_ID = entity.ID);
+                        // The holiday and detail saves share one commit, so a failed batch saves
+                        // neither.
+                        BantchSaveEntityNoCommit(files);
+                    }
+                });
                 return true;
             });
         }
