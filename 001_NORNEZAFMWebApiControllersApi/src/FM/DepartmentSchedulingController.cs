@@ -70,7 +70,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     // Parameter1 is a comma-separated list of setting IDs, with empty entries
                     // skipped. Each entry must parse as a Guid or the call fails before anything
                     // is deleted.
-                    var configIds = filter.Parameter1?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(i=>Guid.Parse(i));
+                    var configIds = filter.Parameter1?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(i=>Guid.Parse(i)) ?? Enumerable.Empty<Guid>();
                     // Only enabled settings (ENABLE_STATUS 0) for the department in Keyword whose
                     // END_TIME is still in the future are matched. Keyword must be a valid Guid or
                     // the query throws.
@@ -93,8 +93,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                         // earlier shifts and past shifts are kept. Detail rows are deleted before
                         // their parent schedules inside the same commit, so no detail is left
                         // pointing at a removed schedule.
-                        DeleteEntityNoCommit<T_FM_DEPARTMENT_SCHEDULING_DETAIL>(i => i.Nav_DepartmentScheduling.DEPARTMENT_ID == new Guid(filter.Keyword) && configIds.Contains(i.Nav_DepartmentScheduling.DEPARTMENT_CALENDAR_CONFIG_ID.Value)  && i.Nav_DepartmentScheduling.DATE_TIME > DateTime.Now);
-                        DeleteEntityNoCommit<T_FM_DEPARTMENT_SCHEDULING>(i => i.DEPARTMENT_ID == new Guid(filter.Keyword) && configIds.Contains(i.DEPARTMENT_CALENDAR_CONFIG_ID.Value) && i.DATE_TIME > DateTime.Now);
+                        DeleteEntityNoCommit<T_FM_DEPARTMENT_SCHEDULING_DETAIL>(i => i.Nav_DepartmentScheduling.DEPARTMENT_ID == new Guid(filter.Keyword) && (!configIds.Any() || configIds.Contains(i.Nav_DepartmentScheduling.DEPARTMENT_CALENDAR_CONFIG_ID.Value))  && i.Nav_DepartmentScheduling.DATE_TIME > DateTime.Now);
+                        DeleteEntityNoCommit<T_FM_DEPARTMENT_SCHEDULING>(i => i.DEPARTMENT_ID == new Guid(filter.Keyword) && (!configIds.Any() || configIds.Contains(i.DEPARTMENT_CALENDAR_CONFIG_ID.Value)) && i.DATE_TIME > DateTime.Now);
                         if (departmentConfig != null && departmentConfig.Any())
                         {
                             BantchUpdateEntityNoCommit(departmentConfig);
