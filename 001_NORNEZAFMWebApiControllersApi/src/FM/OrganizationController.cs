@@ -57,7 +57,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
             var rule = filter.FilterGroup.Rules.FirstOrDefault(i => i.Field == "PARENT_ID");
             // A PARENT_ID rule with an empty value means the top level is being asked for. The top
             // level is then limited to the caller's own organisation.
-            if (rule != null && string.IsNullOrEmpty(rule.Value.ToString()))
+            if (rule != null && string.IsNullOrEmpty(rule.Value?.ToString()))
             {
                 predicate = predicate.And(i => i.ID == curOrgId);
             }
