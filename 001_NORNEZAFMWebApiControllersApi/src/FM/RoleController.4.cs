@@ -219,7 +219,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                             fbs.Add(item.PAGE_FORM_ID.Value, fb);
                         }
 
-                        var currentBtn = btns.Where(t => t.PAGE_EDIT_ID == item.ID).OrderBy(t => t.BTN_FUN_TYPE)
+                        var currentBtn = btns.Where(t => t.PAGE_TABLE_ID == item.ID).OrderBy(t => t.BTN_FUN_TYPE)
                             .ThenBy(t => t.NUM)
                             .ToList();
                         if (currentBtn != null && currentBtn.Any())
