@@ -65,8 +65,10 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                 foreach (var item in t_FM_ROLE_MENUs)
                 {
                     // The first app menu with the bound MENU_CODE is taken; if no app menu has
-                    // that code, exmenu is null and reading PARENT_ID throws inside SafeExecute.
+                    // that code, the bound menu is skipped.
                     var exmenu = t_PF_APPMENUs.Where(i => i.MENU_CODE == item.MENU_CODE).FirstOrDefault();
+                    if (exmenu == null)
+                        continue;
                     // SelectCheck returns the tree, which is reassigned each pass so every bound
                     // menu's check accumulates on the same result.
                     resul.RolePermissionTree = SelectCheck(resul.RolePermissionTree, exmenu.PARENT_ID.ToString());
