@@ -54,6 +54,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                 // Related forms are visited before this form's own node is added, so their nodes
                 // enter dicforms ahead of this one. existForm is the shared visited set across the
                 // whole recursion: a form is followed only if its ID is not in it yet.
+                existForm.Add(form.ID);
                 var formRelations = allFormRelations.Where(x => x.PAGE_FORM_ID == form.ID);
                 if (formRelations.Any())
                     foreach (var formRelation in formRelations)
@@ -98,8 +99,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                             ParentCode = relateID,
                             IsCheck = ischeck
                         });
-                        // Marking the form as visited only after its node exists means a form that
-                        // produces no node can be entered again from another path.
+                        // The form was already marked as visited before its relations were
+                        // followed, so it is not entered again from another path.
                         existForm.Add(form.ID);
 
                         if (form.FORM_TYPE == 0)
