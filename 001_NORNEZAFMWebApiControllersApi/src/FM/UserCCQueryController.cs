@@ -274,6 +274,9 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                     foreach (var fieldId in fieldIds)
                         this.DeleteEntity<T_FM_USER_C_C_QUERY_FIELD>(fieldId.ToString());
                 }
+                var groupIds = GetEntities<T_FM_USER_C_C_QUERY_GROUP>(t => t.USER_C_C_QUERY_ID == new System.Guid(id), new BaseFilter()).Select(t => t.ID).ToList();
+                foreach (var groupId in groupIds)
+                    this.DeleteEntity<T_FM_USER_C_C_QUERY_GROUP>(groupId.ToString());
                 this.DeleteEntity<T_FM_USER_C_C_QUERY>(id);
                 return true;
             });
@@ -344,7 +347,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                 if (string.IsNullOrEmpty(formIdstr))
                     throw new Exception("请选择表单ID");
                 #region 读取Reids数据
-                string cacheKey = $"TABLE_USER_CONFIG_{userCCQueryId}_{filter.GetOrgId()}";
+                string cacheKey = $"TABLE_USER_CONFIG_{userCCQueryId}_{filter.GetOrgId()}_{formIdstr}_{code}";
                 var useRedisFormConfigString = ConfigurationManager.AppSettings["RedisFormConfig"];
                 bool useRedisFormConfig = true;
                 if (!string.IsNullOrEmpty(useRedisFormConfigString))
