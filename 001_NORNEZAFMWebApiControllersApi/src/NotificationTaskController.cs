@@ -266,7 +266,8 @@ namespace NORNEZA.FM.WebApi.Controllers.Api
                 var user = GetEntity<T_FM_USER>(userId.ToString());
                 Guid? departmentid = user?.DEPARTMENT_ID;
                 List<Guid> departmentId=new List<Guid>();
-                departmentId.Add(departmentid.Value);
+                if (departmentid.HasValue)
+                    departmentId.Add(departmentid.Value);
                 List<Guid> departmentIds = new List<Guid>();
                 GetDepartmentId(departmentId, ref departmentIds);
 
