@@ -145,9 +145,9 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                         newTablePanels.Add(oldGuid, newGuid);
                     }
                 }
-                // Template params are selected by the scheme ID taken from the snapshot, then
-                // reparented to the tenant page ID.
-                var tableParams = srcInfo.TableParams.Where(x => x.PAGE_TABLE_ID == schemesId);
+                // Template params are selected by the template page ID taken from the snapshot,
+                // then reparented to the tenant page ID.
+                var tableParams = srcInfo.TableParams.Where(x => x.PAGE_TABLE_ID == oldPageId);
                 foreach (var tableParam in tableParams)
                 {
                     // The old-to-new mapping is not recorded for params, unlike for panels.
