@@ -183,10 +183,10 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                         clonedBtn.PAGE_EDIT_ID = newTableID;
                     }
 
-                    if (clonedBtn.PAGE_CUSTOM_FORM_ID != null)
+                    if (clonedBtn.PAGE_CUSTOM_FORM_ID != null && formId != "")
                     {
-                        // This parse happens whenever the source has a custom form link, so with
-                        // formId left empty, Guid.Parse throws on "".
+                        // The custom form link is redirected only when a form id was given;
+                        // otherwise the source link is kept.
                         clonedBtn.PAGE_CUSTOM_FORM_ID = Guid.Parse(formId);
                     }
                     savePermBtn.Add(clonedBtn);
@@ -213,7 +213,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     {
                         clonedBtn.PAGE_EDIT_ID = newTableID;
                     }
-                    if (clonedBtn.PAGE_CUSTOM_FORM_ID != null)
+                    if (clonedBtn.PAGE_CUSTOM_FORM_ID != null && formId != "")
                     {
                         clonedBtn.PAGE_CUSTOM_FORM_ID = Guid.Parse(formId);
                     }
