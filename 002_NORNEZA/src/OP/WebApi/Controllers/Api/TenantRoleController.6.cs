@@ -59,6 +59,16 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
 
             }
 
+            if (treeNodes == null)
+            {
+                return new RolePermissionResul
+                {
+                    checks = new List<string>(),
+                    checkLastKey = new List<string>(),
+                    rolePermissionTreeModels = list
+                };
+            }
+
             // Disabled menus are dropped at the top level and then at the first child level.
             treeNodes.RemoveAll(i => i.Node?.ENABLE_STATUS == 1);
             treeNodes.ForEach(i => { i.Children?.RemoveAll(x => x.Node?.ENABLE_STATUS == 1); });
