@@ -110,11 +110,9 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                         newTablePanels.Add(oldId, panelId);
                     }
                 }
-                // Table params are matched against the source page's PARAM_SCHEME_ID, not its page
-                // id, yet each copy gets PAGE_TABLE_ID set to the tenant page id. If the page has
-                // no scheme, schemesId is null, and only params whose PAGE_TABLE_ID is also null
-                // are copied.
-                var tableParams = srcInfo.TableParams.Where(x => x.PAGE_TABLE_ID == schemesId);
+                // Table params are matched by the template page id captured before ID was
+                // overwritten, and each copy gets PAGE_TABLE_ID set to the tenant page id.
+                var tableParams = srcInfo.TableParams.Where(x => x.PAGE_TABLE_ID == oldPageId);
 
                 foreach (var tableParam in tableParams)
                 {
