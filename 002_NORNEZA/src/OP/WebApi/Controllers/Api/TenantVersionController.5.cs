@@ -67,7 +67,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 //查找功能租户关系表里是否存在未固化的并置于删除
                 var unCommits = versionTenants.Where(x => ids.Contains(x.TENANT_ID.ToString())).ToList();
                 // Existing rows for tenants that are still selected are flagged as deleted here.
-                // The add loop below still skips those tenants, because versionTenants holds them.
+                // The add loop below binds those tenants again with the current menus.
                 foreach (var item in unCommits)
                 {
                     item.IS_DELETE = 1;
@@ -94,9 +94,9 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 foreach (var item in ids)
                 {
                     // Every entry in ids is parsed as a GUID here, so the whole list must hold
-                    // GUID strings. Only tenants with no existing row for this version get a new
+                    // GUID strings. Only tenants with no live row for this version get a new
                     // row and module data.
-                    if (!versionTenants.Any(x => x.TENANT_ID == new Guid(item)))
+                    if (!versionTenants.Any(x => x.TENANT_ID == new Guid(item) && x.IS_DELETE != 1))
                     {
                         var newTenant = new T_OP_VERSION_TENANT
                         {
@@ -179,6 +179,10 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
             List<string> checks = new List<string>();
             List<string> checkLastKey = new List<string>();
             List<string> checkTenants = new List<string>();
+            if (treeOrgs == null)
+            {
+                return new ResponseModel<RolePermissionResul> { flag = 1, data = new RolePermissionResul { checks = checks, checkLastKey = checkLastKey, checkTenants = checkTenants, rolePermissionTreeModels = rolePermissionTreeModels } };
+            }
             //这里遍历的就是req的tree
             foreach (var treeOrg in treeOrgs)
             {
