@@ -262,7 +262,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
            var gdbfzr = GetEntity<BaseData.Domain.Entities.FM.T_FM_USER>(t => t.Nav_ApproveRole.NAME=="安环部负责人" || t.Nav_ApproveRole.NAME == "安环部安全员")?.DEPARTMENT_ID;
             var currdep= AppContext.CurrentSession.DepartmentID;
 
-            var dep= GetEntity<BaseData.Domain.Entities.FM.T_FM_DEPARTMENT>(currdep.Value);
+            var dep= currdep.HasValue ? GetEntity<BaseData.Domain.Entities.FM.T_FM_DEPARTMENT>(currdep.Value) : null;
             if(dep!=null&&dep.DEPARTMENT_TYPE== (int)BaseData.Domain.Enum.FM.T_FM_DEPARTMENT_DEPARTMENT_TYPE.工段)
             {
                 currdep = dep.PARENT_ID;
@@ -277,7 +277,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 var currusers =  GetEntity<BaseData.Domain.Entities.FM.T_FM_USER>(t=>t.ID==loginUserId&&t.ENABLE_STATUS==0)?.DEPARTMENT_ID ;
                 List<Guid> tempIds = new List<Guid>();
                 tempIds.Add(currusers.Value);
-                List<Guid> departmentIds = new List<Guid>() { currdep.Value };
+                List<Guid> departmentIds = currdep.HasValue ? new List<Guid>() { currdep.Value } : new List<Guid>();
 
                 DepartmentService.GetDepartmentIds(pageFilter.OrgId.Value, tempIds, ref departmentIds);
               
