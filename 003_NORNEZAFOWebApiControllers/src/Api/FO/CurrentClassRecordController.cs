@@ -89,7 +89,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                     if (entity.NAME == null)
                     {
                         addRecord = true;
-                        entity.NAME = DateTime.Now.ToShortDateString() + currFMClassTeam.NAME + "-" + currFMUser.Nav_Person.Nav_Post.NAME + "当班工作记录";
+                        entity.NAME = DateTime.Now.ToShortDateString() + currFMClassTeam?.NAME + "-" + currFMUser.Nav_Person.Nav_Post.NAME + "当班工作记录";
                         entity.RECORD_DATE = DateTime.Now;
                     }
                     if ((entity.CHARGE_USER_ID == null) || (entity.CHARGE_USER_ID == Guid.Empty))
@@ -433,7 +433,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
 
                         //交班.
                         T_FM_CALENDAR_CLASS fmClass = GetEntity<T_FM_CALENDAR_CLASS>(t => t.CLASS_ID == model.CLASS_ID);
-                        Guid calendarID = fmClass.CALENDAR_ID;
+                        Guid calendarID = fmClass?.CALENDAR_ID ?? Guid.Empty;
                         T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM calendarConfigTeamModel = GetEntity<T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM>(t => t.TEAM_ID == model.CLASS_TEAM_ID && t.IS_DELETED == false, new string[] { "Nav_DepartmentCalendarConfig" });
                         if (calendarConfigTeamModel.Nav_DepartmentCalendarConfig.IS_HANDOVER)
                         {
