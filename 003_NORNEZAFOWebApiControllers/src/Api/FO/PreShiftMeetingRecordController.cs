@@ -282,9 +282,12 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 #endregion
                 UnifiedCommit(() =>
                 {
-                    if (currUsers != null && currUsers.Any() && task != null)
+                    if (currUsers != null && currUsers.Any())
                     {
                         BantchUpdateEntityNoCommit(currUsers, new string[] { "DEAL_STATUS", "MODIFY_TIME" });
+                    }
+                    if (task != null)
+                    {
                         UpdateEntityNoCommit(task);
                     }
                     if (model != null)
