@@ -95,6 +95,10 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
 
                 }
 
+                if (entity.OpType == 0 && (files == null || files.Count() == 0))
+                {
+                    throw (new Exception("请上传附件!"));
+                }
                 UnifiedCommit(() => {
                     if (entity != null)
                         if (entity != null && entity.OpType == 0) entity.TA_STATUS = (int)TeamActivityStatus.COMPLETE;
