@@ -149,6 +149,7 @@ namespace NORNEZA.FO.WebApi.Controllers
             if (rule != null)
             {
                 var departmentIds = items.Where(t => t.PARENT_NAME != null && t.PARENT_NAME.Contains(rule.Value.ToString())).Select(t => t.Nav_ApplyUser.DEPARTMENT_ID.Value).ToList().Distinct().ToList();
+                items.RemoveAll(t => t.PARENT_NAME == null || !t.PARENT_NAME.Contains(rule.Value.ToString()));
             }
            
             #endregion
