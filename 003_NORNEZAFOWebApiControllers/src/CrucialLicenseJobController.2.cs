@@ -173,9 +173,9 @@ namespace NORNEZA.FO.WebApi.Controllers
                                 tasktime = (DateTime)entity.JOB_DATE;
                             }
                             entity.IS_PUBLISH = 2;
-                            // Pending FO017 tasks for the same ticket and users are reused instead
-                            // of duplicated, so publishing again does not create a second set.
-                            notices = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_FORMCODE == "FO017" && t.SOURCE_DATA_ID == entity.ID && t.NOTICE_STATUS == 0 && userIds.Contains(t.USER_ID), new BaseFilter(entity.ORG_ID)).ToList();
+                            // Pending FO017/FO017_SHOWPRINT tasks for the same ticket and users are reused
+                            // instead of duplicated, so publishing again does not create a second set.
+                            notices = GetEntities<T_FM_NOTIFICATION_TASK>(t => (t.SOURCE_FORMCODE == "FO017" || t.SOURCE_FORMCODE == "FO017_SHOWPRINT") && t.SOURCE_DATA_ID == entity.ID && t.NOTICE_STATUS == 0 && userIds.Contains(t.USER_ID), new BaseFilter(entity.ORG_ID)).ToList();
                             if (notices.Count() == 0)//如果没有任何一条数据，则是新插入的
                             {
                                 List<string> userNames = new List<string> { };
@@ -197,11 +197,23 @@ namespace NORNEZA.FO.WebApi.Controllers
                             {
                                 foreach (T_FM_NOTIFICATION_TASK t in notices)
                                 {
-                                    // The suffix is appended again on every republish that finds
-                                    // these pending tasks.
-                                    t.NOTICE_TITLE = t.NOTICE_TITLE + "确认";
+                                    // A pending FO017 task becomes a confirmation task; one that
+                                    // already is keeps its title.
+                                    if (t.SOURCE_FORMCODE == "FO017") t.NOTICE_TITLE = t.NOTICE_TITLE + "确认";
 
                                     t.SOURCE_FORMCODE = "FO017_SHOWPRINT";
+                                }
+                                var newIds = userIds.Where(id => !notices.Any(n => n.USER_ID == id)).ToList();
+                                if (newIds.Any())
+                                {
+                                    List<string> newNames = new List<string> { };
+                                    var newUsers = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && newIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
+                                    foreach (var user in newIds)
+                                    {
+                                        var userT = newUsers.FirstOrDefault(t => t.ID == user);
+                                        newNames.Add(userT?.NAME);
+                                    }
+                                    notices.AddRange(NotificationTaskService.InsertUserNoticeTaskModels("关键作业/许可作业工作票确认(" + ((DateTime)entity.JOB_DATE).ToShortDateString().Replace("/", "") + ")", entity.ID, entity.ORG_ID, newIds, newNames, DateTime.Now, (DateTime)entity.JOB_DATE, 0, "FO017_SHOWPRINT"));
                                 }
                             }
                         }
