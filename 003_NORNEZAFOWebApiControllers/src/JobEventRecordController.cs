@@ -333,7 +333,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                 {
                                     BantchSaveEntityNoCommit(measureFile);
                                 }
-                            }, showPrintUrlType: "FO015_SHOWPRINT", title: "作业活动记录表(一般作业)" + oldModel.Nav_OperationStep?.NAME, sourceFormType: FMTASKTYPE.人危作业活动记录表);
+                            }, showPrintUrlType: "FO015_SHOWPRINT", title: "作业活动记录表(一般作业)" + oldModel?.Nav_OperationStep?.NAME, sourceFormType: FMTASKTYPE.人危作业活动记录表);
 
                             return true;
                         }
@@ -350,7 +350,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                     var user = userModels.FirstOrDefault(t => t.ID == item);
                                     userNames.Add(user?.NAME);
                                 }
-                                notices = NotificationTaskService.InsertUserNoticeTaskModels(oldModel.Nav_OperationStep?.NAME + "作业活动记录表(一般作业)" + "签到", entity.ID, entity.ORG_ID, userIds, userNames, DateTime.Now, endTime, 0, "FO015_SHOWPRINT");
+                                notices = NotificationTaskService.InsertUserNoticeTaskModels(oldModel?.Nav_OperationStep?.NAME + "作业活动记录表(一般作业)" + "签到", entity.ID, entity.ORG_ID, userIds, userNames, DateTime.Now, endTime, 0, "FO015_SHOWPRINT");
                             }
                             else
                             {
@@ -551,12 +551,13 @@ namespace NORNEZA.FO.WebApi.Controllers
                 var userId = AppContext.CurrentSession.UserID;
                 entity.ORG_ID = orgId;
                 var user = GetEntity<T_FO_JOB_EVENT_PERSON>(t => t.JOB_EVENT_RECORD_ID == entity.ID && t.USER_ID == userId, new BaseFilter(orgId));
+                var wasPending = user is not null && user.DEAL_STATUS == 0;
                 if (user is not null)
                     user.DEAL_STATUS = 1;
                 var count = GetCount<T_FO_JOB_EVENT_PERSON>(t => t.JOB_EVENT_RECORD_ID == entity.ID && t.DEAL_STATUS == 0, new BaseFilter(orgId));
                 T_FO_JOB_EVENT_RECORD model = null;
                 T_FM_NOTIFICATION_TASK task = null;
-                if (count == 0 || count == 1)
+                if (wasPending && (count == 0 || count == 1))
                 {
                     model = GetEntity<T_FO_JOB_EVENT_RECORD>(entity.ID.ToString(), nameof(T_FO_JOB_EVENT_RECORD.Nav_OperationStep));
                     model.FORM_STATUS = 3;
