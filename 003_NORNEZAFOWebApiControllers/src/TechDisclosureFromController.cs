@@ -206,7 +206,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                             var taskEndTime = NotificationTaskService.GetTaskEndTime(FMTASKTYPE.FO019,
                                 entity.ORG_ID.Value, DateTime.Now);
                             notices = NotificationTaskService.InsertUserNoticeTaskModels(
-                                $"安全技术交底表外包确认({tech?.Nav_JobNameOut?.JOB_DATE.Value.ToShortDateString().Replace("/","")})",
+                                $"安全技术交底表外包确认({tech?.Nav_JobNameOut?.JOB_DATE?.ToShortDateString().Replace("/","")})",
                                 entity.ID, entity.ORG_ID, userIds, userNames, DateTime.Now,
                                 taskEndTime,
                                 sourceAppId: "FO019_SHOWPRINT");
@@ -302,7 +302,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                     tech.ORG_ID.Value, DateTime.Now);
                                 notices.Add(NotificationTaskService.InsertUserNoticeTaskModel($"作业活动记录表单(关键/许可作业)-外包",
                                     record.ID, record.ORG_ID, monitor.ID, monitor.NAME, DateTime.Now,
-                                    tech.Nav_JobNameOut.JOB_END_DATE.Value, 0, "FO021"));
+                                    tech.Nav_JobNameOut.JOB_END_DATE ?? DateTime.Now, 0, "FO021"));
                             }
                         }
                     }
@@ -448,9 +448,9 @@ namespace NORNEZA.FO.WebApi.Controllers
                                 t => t.ENABLE_STATUS == 0 && t.ID == tech.Nav_JobName.MONITOR_USER_ID);
                                 var taskEndTimeMonitor = NotificationTaskService.GetTaskEndTime(FMTASKTYPE.FO019,
                                     tech.ORG_ID.Value, DateTime.Now);
-                                notices.Add(NotificationTaskService.InsertUserNoticeTaskModel($"关键/许可作业活动记录表单({tech?.Nav_JobName?.JOB_DATE.Value.ToShortDateString().Replace("/", "")})",
+                                notices.Add(NotificationTaskService.InsertUserNoticeTaskModel($"关键/许可作业活动记录表单({tech?.Nav_JobName?.JOB_DATE?.ToShortDateString().Replace("/", "")})",
                                     record.ID, record.ORG_ID, monitor.ID, monitor.NAME, DateTime.Now,
-                                    tech.Nav_JobName.JOB_END_DATE.Value, 0, "FO021"));
+                                    tech.Nav_JobName.JOB_END_DATE ?? DateTime.Now, 0, "FO021"));
                             }
                         }
 
@@ -672,7 +672,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                     loginUserId.Value, DateTime.Now);
                                 notices.Add(NotificationTaskService.InsertUserNoticeTaskModel($"作业活动记录表单(关键/许可作业)",
                                     record.ID, record.ORG_ID, monitor.ID, monitor.NAME, DateTime.Now,
-                                    tech.Nav_JobName.JOB_END_DATE.Value.AddHours(1), 0, "FO021"));
+                                    (tech.Nav_JobName.JOB_END_DATE ?? DateTime.Now).AddHours(1), 0, "FO021"));
                             }
                         }
                         else {
