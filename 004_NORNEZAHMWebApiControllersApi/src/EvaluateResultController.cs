@@ -541,6 +541,11 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                                         userIds1.Add(userL.ID);
                                         userNames1.Add(userL.NAME);
                                     }
+                                    else
+                                    {
+                                        jobtaskDetailPostList.RemoveAll(t => t.JOBTASK_IDENTIFY_DETAIL_ID == jobtask.ID);
+                                        jobtaskDetailRiskList.RemoveAll(t => t.JOBTASK_IDENTIFY_DETAIL_ID == jobtask.ID);
+                                    }
 
                                 }
                             }
