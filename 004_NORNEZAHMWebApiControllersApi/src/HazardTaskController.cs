@@ -310,9 +310,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     }
                     sendNotices = NotificationTaskService.InsertUserNoticeTaskModels(titles, recordIds, orgId, ids, names, DateTime.Now, DateTime.Parse(DateTime.Now.AddDays(7).ToShortDateString()+" 23:59:59"), 0, "HM100");
                 }
+                T_FM_NOTIFICATION_TASK taskFinish = null;
                 if (model.TaskID != null)
                 {
-                    var taskFinish = NotificationTaskService.FOGetTaskFinishModel(model.TaskID, model.ID, "");
+                    taskFinish = NotificationTaskService.FOGetTaskFinishModel(model.TaskID, model.ID, "");
                 }
                 UnifiedCommit(() =>
                 {
@@ -325,6 +326,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                     if (allFiles != null && allFiles.Any()) BantchAddEntityNoCommit(allFiles);
                     if (details != null && details.Any()) BantchAddEntityNoCommit(details);
                     if (sendNotices != null && sendNotices.Any()) BantchAddEntityNoCommit(sendNotices);
+                    if (taskFinish != null) UpdateEntityNoCommit(taskFinish);
                 });
 
                 return true;
@@ -372,7 +374,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             var loginUserId = AppContext.CurrentSession.UserID;
             var adminUserId = GetEntity<T_FM_USER>(t => t.CODE == "admin" && t.ENABLE_STATUS == (int)EnableStatusEnum.Enable)?.ID;
             Guid loginDeptId = AppContext.CurrentSession.DepartmentID.Value;
-            Guid? adminDeptId = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部负责人").DEPARTMENT_ID;
+            Guid? adminDeptId = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部负责人")?.DEPARTMENT_ID;
 
             if (loginUserId == adminUserId || (loginDeptId == adminDeptId))
             {
