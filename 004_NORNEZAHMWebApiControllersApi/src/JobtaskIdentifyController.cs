@@ -603,7 +603,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                             var user = users.FirstOrDefault(t => t.ID == item);
                             usernames.Add(user?.NAME);
                         }
-                        notices = NotificationTaskService.InsertUserNoticeTaskModels("表单【" + entity.CODE + "】作业风险识别待确认", entity.ID, entity.ORG_ID, userIds, usernames, DateTime.Now, DateTime.Now.AddHours(24), 0, "HM104ShowPrint");
+                        notices = NotificationTaskService.InsertUserNoticeTaskModels("表单【" + entity.CODE + "】作业风险识别待确认", entity.ID, entity.ORG_ID, userIds, usernames, DateTime.Now, DateTime.Now.AddHours(24), 0, "HM104_SHOWPRINT");
 
                     }
 
