@@ -212,7 +212,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         riskCodeList.Add("危险源辨识任务");
                         taskIdList.Add(riskTask.ID);
                         chargeUserList.Add(riskDetail.CHARGE_USER_ID.Value);
-                        userNameList.Add(dept.NAME);
+                        userNameList.Add(dept?.NAME);
 
                         formCodeList.Add("HM062");
                         risks.Add(riskTask);
@@ -233,7 +233,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         hazardTask.ORG_ID = entity.ORG_ID;
                         hazardTask.LIABLE_USER_ID = hazardDetail.CHARGE_USER_ID;
                         hazardTask.PLAN_ID = entity.PLAN_ID;
-                        hazardDetail.Nav_Areas.ForEach(t =>
+                        hazardDetail.Nav_Areas.Where(t => t.IS_DELETED == false).ToList().ForEach(t =>
                         {
                             var hazardArea = new T_HM_HAZARD_TASK_AREA();
                             hazardArea.ORG_ID = entity.ORG_ID;
@@ -265,7 +265,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         riskCodeList.Add("职业危害辨识任务");
                         taskIdList.Add(hazardTask.ID);
                         chargeUserList.Add(hazardDetail.CHARGE_USER_ID.Value);
-                        userNameList.Add(dept.NAME);
+                        userNameList.Add(dept?.NAME);
 
                         formCodeList.Add("HM102");
                         hazards.Add(hazardTask);
