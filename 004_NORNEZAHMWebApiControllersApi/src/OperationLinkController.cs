@@ -153,8 +153,8 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         {
             KeywordPageFilter filter = new KeywordPageFilter();
             filter = pageFilter;
-            // POST is removed from the rules sent to the query and kept so it can be matched
-            // against the joined post names after loading.
+            // POST is removed from the rules sent to the query and matched against the names of
+            // the linked posts in the query below.
             var rule = filter.FilterGroup.Rules.FirstOrDefault(t => t.Field == "POST");
             if (rule != null) filter.FilterGroup.Rules.Remove(rule);
             // Data rules are ignored here; visibility is narrowed by the mine type of the session
@@ -163,6 +163,11 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
             var whereExpression = ExpressionExtensions.True<T_HM_OPERATION_LINK>();
             // Only links that are not marked deleted are listed.
             whereExpression = whereExpression.And(e => e.IS_DELETED == false);
+            if (rule != null)
+            {
+                string postName = rule.Value.ToString();
+                whereExpression = whereExpression.And(t => t.Nav_LinkPost.Any(x => x.Nav_Post != null && x.Nav_Post.NAME.Contains(postName)));
+            }
             if (NORNEZA.Infrastructure.Api.AppContext.CurrentSession.MineType != null)
             {
                 string mineType = NORNEZA.Infrastructure.Api.AppContext.CurrentSession.MineType;
@@ -186,13 +191,6 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         t.POST = string.Join(',', postNames);
                     }
                 });
-                if (rule != null)
-                {
-                    // The POST rule was taken out before the query because POST is built here from
-                    // the loaded posts, so it is applied in memory after paging; it only trims the
-                    // current page, leaving TotalCount as the unfiltered count.
-                    pageResult.Data = pageResult.Data.Where(t => t.POST != null && t.POST.Contains(rule.Value.ToString()));
-                }
             }
             return pageResult;
         }
