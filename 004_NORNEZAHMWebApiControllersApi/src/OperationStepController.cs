@@ -27,10 +27,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
         {
             return SafeExecute(() =>
             {
-                var existSteps = GetEntities<T_HM_OPERATION_STEP>(t => t.NAME == entity.NAME, new BaseFilter(entity.ORG_ID));
-                // More than one step with this name in the organization rejects the update; a
-                // single match is allowed because it can be the step being updated.
-                if (existSteps != null && existSteps.Count() > 1)
+                var existSteps = GetEntities<T_HM_OPERATION_STEP>(t => t.NAME == entity.NAME && t.ID != entity.ID, new BaseFilter(entity.ORG_ID));
+                // Any other step with this name in the organization rejects the update; the step
+                // being updated is not counted.
+                if (existSteps != null && existSteps.Any())
                     ThrowError("030019");
 
                 var safeConfirms = entity.Nav_SafeConfirms;
