@@ -547,9 +547,10 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
 
                 UnifiedCommit(() =>
                 {
-                    // Only DEAL_STATUS and MODIFY_TIME of the participant rows are written. The
-                    // recorder status changes made on the detail rows are not part of this commit.
+                    // Only DEAL_STATUS and MODIFY_TIME of the participant rows and of the recorder
+                    // detail rows are written.
                     BantchUpdateEntityNoCommit(currUser, new string[] { "DEAL_STATUS", "MODIFY_TIME" });
+                    if (currUsers.Any()) BantchUpdateEntityNoCommit(currUsers, new string[] { "DEAL_STATUS", "MODIFY_TIME" });
                     // Only STATUS is updated on the task, so other loaded fields and navigations
                     // are not written back.
                     if (entity != null) UpdateEntityNoCommit(entity, new string[] { "STATUS" });
