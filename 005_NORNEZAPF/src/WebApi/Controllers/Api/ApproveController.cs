@@ -173,7 +173,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                         //接口回调-激活表单为可编辑
                         var form = GetEntity<T_PF_FORM>(i => i.CODE == dbApprove.APPROVE_CODE, new BaseFilter(dbApprove.ORG_ID));
                         var interfaceForm = form?.TABLE_NAME;
-                        if (string.IsNullOrEmpty(interfaceForm))
+                        if (string.IsNullOrEmpty(interfaceForm) && form != null)
                         {
                             var pageEdit = GetEntity<T_PF_PAGE_EDIT>(i => i.PAGE_FORM_ID == form.ID && i.PARENT_ID == null);
                             if (pageEdit != null)
@@ -255,7 +255,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                                     //表单编辑
                                     var form = GetEntity<T_PF_FORM>(i => i.CODE == dbApprove.APPROVE_CODE, new BaseFilter(dbApprove.ORG_ID));
                                     var interfaceForm = form?.TABLE_NAME;
-                                    if (string.IsNullOrEmpty(interfaceForm))
+                                    if (string.IsNullOrEmpty(interfaceForm) && form != null)
                                     {
                                         var pageEdit = GetEntity<T_PF_PAGE_EDIT>(i => i.PAGE_FORM_ID == form.ID && i.PARENT_ID == null);
                                         if (pageEdit != null)
@@ -306,7 +306,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                                     var solidApproves = nextNode.Where(i => i.NUM == curentApprove.NUM && i.APPROVE_USER_ID != entity.CurrentNode.APPROVE_USER_ID);
                                     solidApproves.ForEach(i => i.IS_CURRENT = true);
                                     List<Guid> userIds = new List<Guid>();
-                                    userIds.AddRange(solidApproves.Select(i => i.APPROVE_USER_ID!.Value).ToArray());
+                                    userIds.AddRange(solidApproves.Where(i => i.APPROVE_USER_ID != null).Select(i => i.APPROVE_USER_ID!.Value).ToArray());
 
                                     var details = dbApprove.Nav_ApproveDetails;
                                     details.ForEach(i => i.Nav_Approve = null);
@@ -961,7 +961,7 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                 //获取对应的作业负责人以及许可批准人、专业审核人
                 var userIds = entity.Nav_CrucialLicensePerson.Select(t => t.USER_ID!.Value).Distinct().ToList();
 
-                if (!userIds.Contains(entity.MONITOR_USER_ID!.Value))
+                if (entity.MONITOR_USER_ID != null && !userIds.Contains(entity.MONITOR_USER_ID.Value))
                 {
                     techUsers.Where(t => t.USER_ID == entity.MONITOR_USER_ID).ForEach(m => m.DEAL_STATUS = FOUserShiftStatusEnum.切换中);
                 }
