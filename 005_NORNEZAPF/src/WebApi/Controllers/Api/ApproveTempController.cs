@@ -38,10 +38,10 @@ namespace NORNEZA.PF.WebApi.Controllers.Api
                 // With a null or empty step list, APPROVE_ROLE_NAME is left as the client sent it.
                 if (detail != null && detail.Any())
                 {
-                    // Despite the name, descending order picks the step with the highest NUM,
-                    // which is the last step. With NUMs 1, 2, 3 the role of step 3 is recorded.
+                    // Ascending order picks the step with the lowest NUM, which is the first
+                    // step. With NUMs 1, 2, 3 the role of step 1 is recorded.
                     // Ties on NUM keep request order, so the first such step sent wins.
-                    var firstDetail = detail.OrderByDescending(t => t.NUM).FirstOrDefault();
+                    var firstDetail = detail.OrderBy(t => t.NUM).FirstOrDefault();
                     if (firstDetail != null)
                     {
                         var firstApprovalRole = this.GetEntity<NORNEZA.BaseData.Domain.Entities.T_PF_APPROVAL_ROLE>(t => t.ID == firstDetail.APPROVE_ROLE_ID);
