@@ -214,11 +214,11 @@ namespace NORNEZA.PF.WebApi
         {
             get
             {
-                // The AES key comes from ConnDataKey, with a built-in fallback when it is unset.
+                // The AES key comes from ConnDataKey and must be set.
                 // The same value is sent to the connection API and used for decryption.
                 var key = ConfigurationManager.AppSettings["ConnDataKey"];
                 if (string.IsNullOrEmpty(key))
-                    key = "CHANGE_ME_16CHAR";
+                    throw new InvalidOperationException("ConnDataKey is not configured.");
                 return key;
             }
         }
