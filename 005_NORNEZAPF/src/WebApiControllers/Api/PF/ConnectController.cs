@@ -55,10 +55,10 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 {
                     //判断是否大于上次通知时间N+N分钟
                     var nDate = CsRedisManager.StringGet<string>("Last_NoticeTime");
-                    // No notice is ever created while Last_NoticeTime is absent, so this key must
-                    // exist before the first notice can go out.
+                    // An absent Last_NoticeTime is treated as long past, so the first notice can
+                    // go out.
                     if (string.IsNullOrEmpty(nDate))
-                        return false;
+                        nDate = DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
                     // Notices are spaced by NoticTime: one sent at 11:00 allows the next only
                     // after 11:30.
                     if (DateTime.Parse(nDate).AddMinutes(NoticTime) < DateTime.Now)
