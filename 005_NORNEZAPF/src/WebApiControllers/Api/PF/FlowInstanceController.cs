@@ -201,6 +201,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 if (request == null || string.IsNullOrEmpty(request.Ids)) return false;
                 var ids = request.Ids.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
                 if (ids == null || ids.Length == 0) return false;
+                var svr2 = ServiceLocator.Instance.GetService<IFMFlowPermitService>();
                 
                 foreach (var id in ids)
                 {
@@ -211,6 +212,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     param.UserName = request.UserName;
                     param.PermitStatus = 0;
                     FlowService.PermitFlowSimple(param);
+                    svr2.AfterPermit(param.FlowId.ToString(), param.PermitStatus);
                 }
                 return true;
             });
