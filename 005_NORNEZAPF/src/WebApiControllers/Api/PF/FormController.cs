@@ -399,7 +399,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     {
                         var dataBaseType = (DataBaseType)(dbType == 0 ? (int)DataBaseType.SqlServer : dbType);
                         if (dataBaseType == DataBaseType.Oracle && sqlType == (int)PFSqlTypeEnum.TEXT && sqlSaveToType == PFFormConfigSqlTypeEnum.TEXT)
-                            sb.Append("begin");
+                            sb.AppendLine("begin");
 
                         ret.ForEach(t =>
                         {
@@ -433,7 +433,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
 
                         foreach (var item in ret)
                         {
-                            if (flag && !isStopOnError)
+                            if (flag && isStopOnError)
                             {
                                 break;
                             }
@@ -489,7 +489,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 {
                     var dataBaseType = (DataBaseType)(dbType == 0 ? (int)DataBaseType.SqlServer : dbType);
                     if (dataBaseType == DataBaseType.Oracle && sqlType == (int)PFSqlTypeEnum.TEXT)
-                        sb.Append("begin");
+                        sb.AppendLine("begin");
 
                     ret.ForEach(t =>
                     {
