@@ -318,7 +318,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                 bool redisFlag = true;
                 string redisFlagStr = ConfigurationManager.AppSettings["RedisFormConfig"];
                 if (!string.IsNullOrEmpty(redisFlagStr)) redisFlag = bool.Parse(redisFlagStr);
-                if (redisFlag)
+                if (redisFlag && string.IsNullOrEmpty(filter.Parameter1))
                 {
                     if (CsRedisManager.KeyExists(redisKey))
                         return CsRedisManager.StringGet<EditPageModel>(redisKey);
@@ -340,7 +340,8 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                     editPageModel.Nav_PageEdit = pageDetailModel;
                     DoGetEditPageInfoByParentId(form.ID, pageEdit.ID, null, editPageModel, filter.GetOrgId());
                 }
-                CsRedisManager.StringSet(redisKey, editPageModel);
+                if (string.IsNullOrEmpty(code))
+                    CsRedisManager.StringSet(redisKey, editPageModel);
                 return editPageModel;
             });
         }
