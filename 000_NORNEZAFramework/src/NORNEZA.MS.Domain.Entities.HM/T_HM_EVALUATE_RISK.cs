@@ -165,5 +165,10 @@ namespace NORNEZA.MS.Domain.Entities.HM
         /// </summary>
         [ForeignKey("SOURCE_DEPARTMENT_ID")]
         public T_FM_DEPARTMENT Nav_SourceDepartment { get; set; }
+
+        /// <summary>
+        /// 生产单元（FMProductionUnit 的值）
+        /// </summary>
+        public int MineType { get; set; }
     }
 }

@@ -184,7 +184,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     riskLevelCounts.Add(riskLevelCountModel);
                 }
 
-                var Areas = query.Select(t => new { AreaId = t.AREA_ID, AreaName = t.Nav_Area.NAME, DepartmentLiableName = t.Nav_SourceDepartment.NAME }).Distinct();
+                var Areas = query.Select(t => new { AreaId = t.AREA_ID, AreaName = t.Nav_Area.NAME, DepartmentLiableName = t.Nav_SourceDepartment.NAME }).DistinctBy(t => t.AreaId);
                 foreach (var area in Areas)
                 {
                     areaCountModel areaCountModel = new areaCountModel();
@@ -317,10 +317,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     var lev = level.GetDescription();
                     var lev1 = level.GetInt();
                     CHARTLIST0.NAME.Add(lev);
-                    CHARTLIST0.LEVEL1.Add(query.Count(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Major));
-                    CHARTLIST0.LEVEL2.Add(query.Count(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Large));
-                    CHARTLIST0.LEVEL3.Add(query.Count(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.General));
-                    CHARTLIST0.LEVEL4.Add(query.Count(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower));
+                    CHARTLIST0.LEVEL1.Add(query.Count(t => t.MineType == lev1 && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major));
+                    CHARTLIST0.LEVEL2.Add(query.Count(t => t.MineType == lev1 && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large));
+                    CHARTLIST0.LEVEL3.Add(query.Count(t => t.MineType == lev1 && t.EVALUATE_LEVEL == EvaluateLevelEnum.General));
+                    CHARTLIST0.LEVEL4.Add(query.Count(t => t.MineType == lev1 && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower));
                 }
                 riskData.CHARTLIST.Add(CHARTLIST0);
                 PerformanceModel model = new PerformanceModel();
@@ -411,12 +411,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 int[] levelArr1 = { 3,0, 1,2 };
                 foreach (int level in levelArr)
                 {
-                    var LEVEL1n = query.Where(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
-                    var LEVEL2n = query.Where(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
-                    var LEVEL3n = query.Where(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
-                    var LEVEL4n = query.Where(t => t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
+                    var LEVEL1n = query.Where(t => t.MineType == level && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
+                    var LEVEL2n = query.Where(t => t.MineType == level && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
+                    var LEVEL3n = query.Where(t => t.MineType == level && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
+                    var LEVEL4n = query.Where(t => t.MineType == level && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
                     PerformanceModel PerformanceModels = new PerformanceModel();
-                    PerformanceModels.NAME = new List<string> { "公司", "部门", "班组" };
+                    PerformanceModels.NAME = new List<string> { "公司", "部门", "车间", "班组" };
                     PerformanceModels.LEVEL1 = new List<int> { LEVEL1n.Count(t => (int)t.LEVEL == levelArr1[0]), LEVEL1n.Count(t => (int)t.LEVEL == levelArr1[1]), LEVEL1n.Count(t => (int)t.LEVEL == levelArr1[2]), LEVEL1n.Count(t => (int)t.LEVEL == levelArr1[3]) };
                     PerformanceModels.LEVEL2 = new List<int> { LEVEL2n.Count(t => (int)t.LEVEL == levelArr1[0]), LEVEL2n.Count(t => (int)t.LEVEL == levelArr1[1]), LEVEL2n.Count(t => (int)t.LEVEL == levelArr1[2]), LEVEL2n.Count(t => (int)t.LEVEL == levelArr1[3]) };
                     PerformanceModels.LEVEL3 = new List<int> { LEVEL3n.Count(t => (int)t.LEVEL == levelArr1[0]), LEVEL3n.Count(t => (int)t.LEVEL == levelArr1[1]), LEVEL3n.Count(t => (int)t.LEVEL == levelArr1[2]), LEVEL3n.Count(t => (int)t.LEVEL == levelArr1[3]) };
@@ -433,10 +433,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     PerformanceModel model1 = new PerformanceModel();
                     foreach (var team in scengineercheckdepartments)
                     {
-                        var model1LEVEL1 = query.Count(t => t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
-                        var model1LEVEL2 = query.Count(t => t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
-                        var model1LEVEL3 = query.Count(t => t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
-                        var model1LEVEL4 = query.Count(t => t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
+                        var model1LEVEL1 = query.Count(t => t.MineType == level && t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
+                        var model1LEVEL2 = query.Count(t => t.MineType == level && t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
+                        var model1LEVEL3 = query.Count(t => t.MineType == level && t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
+                        var model1LEVEL4 = query.Count(t => t.MineType == level && t.DEPARTMENT_LIABLE_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
                         var total = model1LEVEL1 + model1LEVEL2 + model1LEVEL3 + model1LEVEL4;
                         if (total == 0)
                         {
@@ -463,10 +463,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     PerformanceModel areaModel = new PerformanceModel();
                     foreach (var team in areas)
                     {
-                        var model1LEVEL1 = query.Count(t => t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
-                        var model1LEVEL2 = query.Count(t => t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
-                        var model1LEVEL3 = query.Count(t => t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
-                        var model1LEVEL4 = query.Count(t => t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
+                        var model1LEVEL1 = query.Count(t => t.MineType == level && t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
+                        var model1LEVEL2 = query.Count(t => t.MineType == level && t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
+                        var model1LEVEL3 = query.Count(t => t.MineType == level && t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
+                        var model1LEVEL4 = query.Count(t => t.MineType == level && t.AREA_ID == team.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
                         var total = model1LEVEL1 + model1LEVEL2 + model1LEVEL3 + model1LEVEL4;
                         if (total == 0)
                         {
@@ -494,10 +494,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 
                     foreach (var type in types)
                     {
-                        var LEVEL1h = query.Count(t => t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
-                        var LEVEL2h = query.Count(t => t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
-                        var LEVEL3h = query.Count(t => t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
-                        var LEVEL4h = query.Count(t => t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
+                        var LEVEL1h = query.Count(t => t.MineType == level && t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Major);
+                        var LEVEL2h = query.Count(t => t.MineType == level && t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Large);
+                        var LEVEL3h = query.Count(t => t.MineType == level && t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.General);
+                        var LEVEL4h = query.Count(t => t.MineType == level && t.TYPE_ID == type.ID && t.EVALUATE_LEVEL == EvaluateLevelEnum.Lower);
                         var total = LEVEL1h + LEVEL2h + LEVEL3h + LEVEL4h;
                         if (total == 0)
                         {
@@ -665,7 +665,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 //這些記錄的參訓人數
                 search = new BaseFilter(filter.GetOrgId());
                 search.SelectField = new string[] { "USER_ID", "RECORD_ID", "SCORE" };
-                var TrainerRecordList =GetEntities<T_SE_TRAIN_RECORD_PAPER>(t=> recordids.Contains(t.RECORD_ID), search).DistinctBy(t=>t.USER_ID);
+                var TrainerRecordList =GetEntities<T_SE_TRAIN_RECORD_PAPER>(t=> recordids.Contains(t.RECORD_ID), search).DistinctBy(t=>new { t.USER_ID, t.RECORD_ID });
 
                 var notifyIds = BYList.Select(t => t.NOTIFY_ID);
 
@@ -873,7 +873,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 search = new BaseFilter(filter.GetOrgId());
                 search.SelectField = new string[] { "TEAM_ID", "DATE_TIME", "START_TIME", "END_TIME", "RUN_STATUS", "SHIFT_CLASS_RUN_STATUS" };
                 DateTime today = DateTime.Now.AddDays(-3);
-                var scheduling = GetEntities<T_FM_DEPARTMENT_SCHEDULING>(t => t.DATE_TIME > today,search).OrderBy(t=>t.START_TIME);               
+                DateTime lastDay = DateTime.Now.Date.AddDays(4);
+                var scheduling = GetEntities<T_FM_DEPARTMENT_SCHEDULING>(t => t.DATE_TIME > today && t.DATE_TIME < lastDay,search).OrderBy(t=>t.START_TIME);               
 
                 List<schedulingData> data = new List<schedulingData>();
                 foreach (var item in entities)
