@@ -72,9 +72,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 var list = _BIHomeService.GetHomeReasons(filter.OrgId, lisDepartmentALL).ToList();
 
                 var homeRISKREASONli = new List<HomeRISKREASON>();
-                // Max throws on an empty sequence. When the service returns no rows, SafeExecute
-                // receives the exception instead of an empty ListR.
-                var maxnums = list.Max(e => e.NUMS);
+                // When the service returns no rows, maxnums is the default value and ListR stays
+                // empty.
+                var maxnums = list.Select(e => e.NUMS).DefaultIfEmpty().Max();
                 var listName = new List<string>();
                 HomeRISKREASON homeRISKREASON = null;
                 List<int> listvalue = null;
@@ -532,9 +532,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 HomeCorrect homecorrect = null;
                 var isCurrentNull = true;
                 var dthomeCorrect = listC.Where(e => e.YEAR == dtNow.Year && e.MONTH == dtNow.Month);
-                // Where never returns null, so isCurrentNull stays true. Only groups that contain
-                // a row for the current year and month are added to ListC.
-                if (dthomeCorrect == null)
+                // isCurrentNull is false when no row exists for the current year and month. A group
+                // without a current-month row is closed with a trailing "0" for that month.
+                if (!dthomeCorrect.Any())
                 {
                     isCurrentNull = false;
                 }
@@ -542,7 +542,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 {
                     if (i == 0 || listC[i].DEPARTMENT_ID != listC[i - 1].DEPARTMENT_ID || listC[i].SOURCEVAL != listC[i - 1].SOURCEVAL)
                     {
-                        if (!isCurrentNull && !string.IsNullOrEmpty(vstr) && homecorrect != null)
+                        if (!string.IsNullOrEmpty(vstr) && homecorrect != null && !listHomeCorrect.Contains(homecorrect))
                         {
                             homecorrect.Val = vstr + "0";
                             listHomeCorrect.Add(homecorrect);
@@ -702,13 +702,18 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     // A group is emitted when its row for the current month is reached, so the
                     // service must sort rows by department, then SOURCEVAL, then date, with the
                     // current month last in each group. A group with no current-month row is
-                    // dropped. vstr has at least one entry at this point, so trimming the trailing
-                    // comma is safe.
+                    // closed with a trailing "0" instead. vstr has at least one entry at this point,
+                    // so trimming the trailing comma is safe.
                     if (isCurrentNull && listC[i].MONTH == dtNow.Month && listC[i].YEAR == dtNow.Year)
                     {
                         homecorrect.Val = vstr.Substring(0, vstr.Length - 1);
                         listHomeCorrect.Add(homecorrect);
                     }
+                }
+                if (!string.IsNullOrEmpty(vstr) && homecorrect != null && !listHomeCorrect.Contains(homecorrect))
+                {
+                    homecorrect.Val = vstr + "0";
+                    listHomeCorrect.Add(homecorrect);
                 }
                 homeResult.ListC = listHomeCorrect;
 
@@ -903,6 +908,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                     {
                         listDepartmentP = listDepartment.Where(e => e.DEPARTMENT_TYPE == 1).ToList();
                         listDepartmentPC = listDepartment.Where(e => e.DEPARTMENT_TYPE == 2).ToList();
+                        listDepartmentCJ = listDepartmentP.Select(e => e.ID).ToList();
                     }
 
 
@@ -1005,9 +1011,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 var listDetailSafeCheckCountDepartment1 = new List<DetailSafeCheckCountDepartment>();
                 List<int> listValCount = null;
                 DetailSafeCheckCountDepartment detailSafeCheckCountDepartment = null;
-                // Per-unit columns follow listCheckTypeID. The collapsed parent column matches
-                // only its own SOURCEID and not the child IDs in listGUID, so it differs from the
-                // monthly chart.
+                // Per-unit columns follow listCheckTypeID. The collapsed parent column sums the
+                // child IDs in listGUID, as in the monthly chart.
                 var valCount = listCheckTypeID.Count;
                 foreach (var item in listDepartmentP)
                 {
@@ -1026,7 +1031,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 
                     for (var i = 0; i < valCount; i++)
                     {
-                        listValCount.Add(listCheckCountMonthT.Where(e => e.SOURCEID == listCheckTypeID[i] && e.DEPARTMENT_ID == item.ID).Sum(e => e.COUNT));
+                        listValCount.Add(listCheckCountMonthT.Where(e => (listCheckTypeID[i] == parentCheckTypeId ? listGUID.Contains(e.SOURCEID) : e.SOURCEID == listCheckTypeID[i]) && e.DEPARTMENT_ID == item.ID).Sum(e => e.COUNT));
                     }
                     detailSafeCheckCountDepartment.listCount = listValCount;
                     listDetailSafeCheckCountDepartment.Add(detailSafeCheckCountDepartment);
@@ -1045,7 +1050,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
 
                     for (var i = 0; i < valCount; i++)
                     {
-                        listValCount.Add(listCheckCountMonthT.Where(e => e.SOURCEID == listCheckTypeID[i] && e.DEPARTMENT_ID == item.ID).Sum(e => e.COUNT));
+                        listValCount.Add(listCheckCountMonthT.Where(e => (listCheckTypeID[i] == parentCheckTypeId ? listGUID.Contains(e.SOURCEID) : e.SOURCEID == listCheckTypeID[i]) && e.DEPARTMENT_ID == item.ID).Sum(e => e.COUNT));
                     }
                     detailSafeCheckCountDepartment.listCount = listValCount;
                     listDetailSafeCheckCountDepartment1.Add(detailSafeCheckCountDepartment);
@@ -1124,10 +1129,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 HomeCorrect homecorrect = null;
                 var isCurrentNull = true;
                 var dthomeCorrect = listCheckCountMonthT.Where(e => e.YEAR == dtNow.Year && e.MONTH == dtNow.Month);
-                // Where never returns null, so isCurrentNull always stays true and the branch at
-                // 1058 that closes a group with a trailing "0" never runs. Groups are emitted only
-                // when a row for the current year and month is reached.
-                if (dthomeCorrect == null)
+                // isCurrentNull is false when no row exists for the current year and month. A group
+                // without a current-month row is closed with a trailing "0" for that month.
+                if (!dthomeCorrect.Any())
                 {
                     isCurrentNull = false;
                 }
@@ -1135,7 +1139,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 {
                     if (i == 0 || listCheckCountMonthT[i].DEPARTMENT_ID != listCheckCountMonthT[i - 1].DEPARTMENT_ID || listCheckCountMonthT[i].SOURCEVAL != listCheckCountMonthT[i - 1].SOURCEVAL)
                     {
-                        if (!isCurrentNull && !string.IsNullOrEmpty(vstr) && homecorrect != null)
+                        if (!string.IsNullOrEmpty(vstr) && homecorrect != null && !listHomeCorrect.Contains(homecorrect))
                         {
                             homecorrect.Val = vstr + "0";
                             listHomeCorrect.Add(homecorrect);
@@ -1300,6 +1304,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                         homecorrect.Val = vstr.Substring(0, vstr.Length - 1);
                         listHomeCorrect.Add(homecorrect);
                     }
+                }
+
+                if (!string.IsNullOrEmpty(vstr) && homecorrect != null && !listHomeCorrect.Contains(homecorrect))
+                {
+                    homecorrect.Val = vstr + "0";
+                    listHomeCorrect.Add(homecorrect);
                 }
 
                 // Only department-type-0 series are returned in ListC, although the service was
