@@ -442,7 +442,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 var yearCur = DateTime.Now.Year;
                 var monthCur = DateTime.Now.Month;
 
-                List<int> monthOrder = null;
+                List<int> monthOrder = new List<int>() { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
 
                 //本年度数据
                 var dtStart = Convert.ToDateTime(DateTime.Now.Year.ToString() + "-01-01 00:00:00");
@@ -450,14 +450,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                 DateTime? dtEnd = null;
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    // A non-numeric keyword throws here. An empty keyword leaves monthOrder null,
-                    // and the month loop below then throws.
+                    // A non-numeric keyword throws here. An empty keyword keeps the whole-year
+                    // month list.
                     var quarter = int.Parse(filter.Keyword);
                     switch (quarter)
                     {
                         case 1:
-                            // Any quarter outside 1-4 leaves monthOrder null but still shifts the
-                            // dates.
+                            // Any quarter outside 1-4 keeps the whole-year month list but still
+                            // shifts the dates.
                             monthOrder = new List<int>() { 1, 2, 3 };
                             break;
                         case 2:
