@@ -259,7 +259,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                                 {
                                     // The ratio is rounded to two decimals and then "%" is
                                     // appended as text. Parameter7 is display text, not a number.
-                                    listSummary[i - 1].Parameter7 = Math.Round(100d * (listSummary[i - 1].Count2 + listSummary[i - 1].Count3) / listSummary[i - 1].Count1 / 100d, 2) + "%";
+                                    listSummary[i - 1].Parameter7 = Math.Round(100d * (listSummary[i - 1].Count2 + listSummary[i - 1].Count3) / listSummary[i - 1].Count1, 2) + "%";
                                 }
                                 if (listSummary[i - 1].Count2 == 0 || listSummary[i - 1].Count1 == 0)
                                 {
@@ -267,7 +267,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                                 }
                                 else
                                 {
-                                    listSummary[i - 1].Parameter8 = Math.Round(100d * (listSummary[i - 1].Count2) / listSummary[i - 1].Count1 / 100d, 2) + "%";
+                                    listSummary[i - 1].Parameter8 = Math.Round(100d * (listSummary[i - 1].Count2) / listSummary[i - 1].Count1, 2) + "%";
                                 }
                                 // The row is removed only after its counts have been added into
                                 // the row at i-1. Reversing these two steps would lose the counts.
@@ -281,7 +281,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BI
                                 listSummary[i - 1].Count1 += listSummary[i].Count1;
                                 listSummary[i - 1].Count2 += listSummary[i].Count2;
                                 listSummary[i - 1].Count3 += listSummary[i].Count3;
-                                listSummary[i - 1].Parameter7 = Math.Round(100d * (listSummary[i - 1].Count2 + listSummary[i - 1].Count3) / listSummary[i - 1].Count1 / 100d, 2) + "%";
+                                if (listSummary[i - 1].Count2 + listSummary[i - 1].Count3 == 0 || listSummary[i - 1].Count1 == 0)
+                                    listSummary[i - 1].Parameter7 = "0.00%";
+                                else
+                                    listSummary[i - 1].Parameter7 = Math.Round(100d * (listSummary[i - 1].Count2 + listSummary[i - 1].Count3) / listSummary[i - 1].Count1, 2) + "%";
                                 listSummary.RemoveAt(i);
                                 i--;
                             }
