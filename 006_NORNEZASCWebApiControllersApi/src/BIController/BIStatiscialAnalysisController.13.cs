@@ -241,6 +241,16 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     // The rate is rounded to two decimals and then scaled to a percentage.
                     // Example: 8 / 10 = 0.80, which becomes 80.
                     calc = Math.Round((double?)(finishCount + OverfinishCount) / TotalCount ?? 0, 2) * 100;//完成率
+                    var slot = tenMonthList.IndexOf(item.START_TIME);
+                    if (slot >= 0 && slot < monthList.Count)
+                    {
+                        monthList[slot].START_TIME = item.START_TIME;
+                        monthList[slot].FINISH_COUNT = finishCount;
+                        monthList[slot].OVER_FINISH_COUNT = OverfinishCount;
+                        monthList[slot].TOTAL_COUNT = TotalCount;
+                        monthList[slot].WAITTING_COUNT = notfinishCount;
+                        monthList[slot].CALC = calc ?? 0;
+                    }
                 }
 
                 return new { data = monthList };
