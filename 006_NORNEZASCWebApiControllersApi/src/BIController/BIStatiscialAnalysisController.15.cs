@@ -148,10 +148,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 List<ApproveUserInfos> retApproveList = new List<ApproveUserInfos>();
                 // The same filter object is reused for several queries, so SelectField must be
                 // reassigned before each query to load the right columns.
-                baseFilter.SelectField = new List<string> { "NAME", "DEPARTMENT_TYPE" };
+                baseFilter.SelectField = new List<string> { "ID", "NAME", "DEPARTMENT_TYPE" };
                 var retListRole = GetEntities<T_PF_APPROVAL_ROLE>(t => t.IS_DELETED != true, baseFilter);
                 List<Guid> roleIds = retListRole.Select(t => t.ID).ToList();
-                baseFilter.SelectField = new List<string> { "NAME", "DEPARTMENT_ID", "Nav_Department.NAME", "Nav_ApproveRole.NAME" };
+                baseFilter.SelectField = new List<string> { "NAME", "DEPARTMENT_ID", "APPROVE_ROLE_ID", "Nav_Department.NAME", "Nav_ApproveRole.NAME" };
                 var listUsers = GetEntities<T_FM_USER>(t => t.IS_DELETED != true && roleIds.Contains(t.APPROVE_ROLE_ID.Value)
                 , baseFilter);
                 List<Guid> departIds = retListDepartment.Select(t => t.ID).ToList();
