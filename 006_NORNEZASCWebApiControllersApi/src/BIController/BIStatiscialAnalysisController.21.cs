@@ -470,7 +470,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
 
                 //保存近五年的每年完成的通知数量(趋势图)按发起时间,如果没有数据返：0
-                var dbTemp = noticesendtaskgood.GroupBy(x => new { CreateMonth = x.RELEASE_TIME.Value.Date.ToString("yyyy") }).Select(y => new BDIStatiscialTendencyAnalysisModel { CreateMonth = y.Key.CreateMonth, CreateNum = y.Count() });
+                var dbTemp = noticesendtaskgood.Where(x => x.RELEASE_TIME != null).GroupBy(x => new { CreateMonth = x.RELEASE_TIME.Value.Date.ToString("yyyy") }).Select(y => new BDIStatiscialTendencyAnalysisModel { CreateMonth = y.Key.CreateMonth, CreateNum = y.Count() });
                 int year = DateTime.Now.Year;
                 List<BDIStatiscialTendencyAnalysisModel> Listdata = new List<BDIStatiscialTendencyAnalysisModel>();
                 for (int i = 5; i > 0; i--)
@@ -526,7 +526,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     new RELATEDRECORDModel
                     {
                         //是否是逾期的
-                        IsWorkDelay = c.NOTICE_STATUS != 2 && c.RELEASE_TIME == null ? (int)DelayStatus.Notovertime : c.IS_OVERTIME != null ? (int)DelayStatus.onTime : -1,
+                        IsWorkDelay = c.NOTICE_STATUS != 2 && c.RELEASE_TIME == null ? (int)DelayStatus.Notovertime : c.IS_OVERTIME == 1 ? (int)DelayStatus.workingDelay : c.IS_OVERTIME != null ? (int)DelayStatus.onTime : -1,
                         downloadtask = c
                     }));
 
