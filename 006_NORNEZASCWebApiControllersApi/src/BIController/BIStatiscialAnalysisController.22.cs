@@ -363,7 +363,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                        AllT = x.Count(),
                        SumbmitT = x.Where(m => m.NOTICE_STATUS == 0).Count(),
                        ReceiveT = x.Where(m => m.NOTICE_STATUS == 2).Count(),
-                       TodoT = x.Where(m => m.NOTICE_STATUS == 1).Count(),
+                       TodoT = x.Where(m => m.NOTICE_STATUS != 1 && m.NOTICE_STATUS != 2).Count(),
                        OverTimeTodoT = x.Where(m => m.NOTICE_STATUS == 0).Count(),
                        FinishT = x.Where(m => m.NOTICE_STATUS == 1 || m.NOTICE_STATUS == 2).Count(),
                        DoneT = x.Where(m => m.NOTICE_STATUS == 1).Count()
