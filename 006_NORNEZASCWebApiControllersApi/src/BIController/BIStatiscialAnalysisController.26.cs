@@ -68,7 +68,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // group, so each query loads the fields its department filter and counts read.
             var baseFilter = new BaseFilter(filter.OrgId);
             baseFilter.IgnoreDataRule = true;
-            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "Nav_User" };
+            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "TYPE", "Nav_User" };
             // Rows with no user or user department are dropped here, so the (Guid) casts below
             // cannot meet a null.
             var standardCreates = GetEntities<T_SC_STANDARD_CREATE>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && t.Nav_User != null && t.Nav_User.DEPARTMENT_ID != null, baseFilter).ToList();
@@ -79,12 +79,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var procedureCreates = standardCreates.Where(t => t.TYPE == SCType.OperatingProcedure).ToList();
             var emergencyCreates = standardCreates.Where(t => t.TYPE == SCType.EmergencyPlan).ToList();
 
-            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "DEPARTMENT_ID" };
+            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "MEETINGTYPE", "DEPARTMENT_ID" };
             var meetings = GetEntities<T_SC_MT_MEETING>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime, baseFilter).ToList();
             var ordinaryMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.ORDINARY).ToList();
             var committeeMeetings = meetings.Where(t => t.MEETINGTYPE == SCMEETINGTYPE.SECCOMMI).ToList();
 
-            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "Nav_Meeting" };
+            baseFilter.SelectField = new List<string>() { "ID", "STATUS", "MEETINGTYPE", "Nav_Meeting" };
             // Minutes take their department from the linked meeting, so rows without Nav_Meeting
             // are excluded.
             var minutes = GetEntities<T_SC_MT_MEETING_MINUTES>(t => t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && t.Nav_Meeting != null, baseFilter).ToList();
@@ -290,7 +290,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 }
                 if (!string.IsNullOrEmpty(filter.Keyword))
                 {
-                    depTrainPlans = depTrainPlans.Where(t => outPartmentIds.Contains((Guid)t.LAUNCH_DEPARTMENT_ID)).ToList();
+                    depTrainPlans = depTrainPlans.Where(t => t.LAUNCH_DEPARTMENT_ID != null && outPartmentIds.Contains((Guid)t.LAUNCH_DEPARTMENT_ID)).ToList();
                 }
                 var finish = depTrainPlans.Count(t => t.IS_OVERTIME == 0 && t.STATUS == PFStandardStatus.Archived);
                 var overFinish = depTrainPlans.Count(t => t.IS_OVERTIME == 1 && t.STATUS == PFStandardStatus.Archived);
