@@ -43,7 +43,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             // Users and their department names are loaded once, before the loops, and every
             // section below looks creators up in this in-memory list. A creator not found leaves
             // CREATE_NAME and DEPARTMENT_NAME null.
-            var userInfo = (await DapperContext.DapperConnection.QueryAsync<T_FM_USER>("select t.*,k.name from T_FM_USER t left join T_FM_DEPARTMENT K on K.id=t.department_id"))?.ToList();
+            var userInfo = (await DapperContext.DapperConnection.QueryAsync<T_FM_USER>("select t.* from T_FM_USER t"))?.ToList();
+            var departments = GetEntities<T_FM_DEPARTMENT>(null, new BaseFilter(filter.OrgId)).ToList();
+            userInfo?.ForEach(u => u.Nav_Department = departments.FirstOrDefault(d => d.ID == u.DEPARTMENT_ID));
             foreach (var t in train_plans)
             {
                 UnFinishInfo unFinish = new UnFinishInfo();
@@ -200,9 +202,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 result = result.Where(t => t.DEPARTMENT_NAME == filter.Keyword).ToList();
             }
 
-            // Only rows inside the time window produce entries. Each such row yields one entry, so
-            // a team with three rows in the window appears three times in sort.
-            foreach (var item in result.ToList().Where(t => (t.CREATE_TIME >= start && t.CREATE_TIME < filter.TimeEnd)))
+            // Only rows inside the time window produce entries. Each team form row yields one
+            // entry; post and handover rows are folded into that entry below.
+            foreach (var item in result.ToList().Where(t => (t.CREATE_TIME >= start && t.CREATE_TIME < filter.TimeEnd) && t.FORM_NAME != "岗位当班" && t.FORM_NAME != "岗位交接班"))
             {
                 T_FM_DEPARTMENT_COMPLETION_SORT ds = new T_FM_DEPARTMENT_COMPLETION_SORT();
                 ds.DEPARTMENT_ID = item.DEPARTMENT_ID;
@@ -213,10 +215,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 ds.TEAM_FINISH_COUNT = item.FINISH_COUNT;
                 ds.TEAM_ONTIME_FINISH_COUNT = item.ONTIME_COUNT;
                 ds.ORG_ID = filter.GetOrgId();
-                // This lookup searches all of result, not just rows in the time window. Only
+                // This lookup searches only rows of result in the time window. Only
                 // FORM_NAME values equal to this exact text count. When several rows match, the
                 // first one wins.
-                var post = result.Where(t => t.TEAM_ID == item.TEAM_ID && t.FORM_NAME == "岗位当班");
+                var post = result.Where(t => t.TEAM_ID == item.TEAM_ID && t.FORM_NAME == "岗位当班" && t.CREATE_TIME >= start && t.CREATE_TIME < filter.TimeEnd);
 
                 if (post.Any())
                 {
@@ -231,9 +233,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     ds.POST_ONTIME_FINISH_COUNT = 0;
                 }
 
-                // This works like the post lookup above: exact FORM_NAME text, all of result,
+                // This works like the post lookup above: exact FORM_NAME text, rows in the window,
                 // first match used.
-                var handover = result.Where(t => t.TEAM_ID == item.TEAM_ID && t.FORM_NAME == "岗位交接班");
+                var handover = result.Where(t => t.TEAM_ID == item.TEAM_ID && t.FORM_NAME == "岗位交接班" && t.CREATE_TIME >= start && t.CREATE_TIME < filter.TimeEnd);
 
                 if (handover.Any())
                 {
