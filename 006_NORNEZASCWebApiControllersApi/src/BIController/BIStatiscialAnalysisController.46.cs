@@ -48,7 +48,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                  // department is this one.
                  result = sortQuery.Where(m =>
                   m.SHOP_DEPARTMENT_ID== departmentInfo.PARENT_ID && m.DEPARTMENT_ID== departmentInfo.ID)
-                  .GroupBy(i => i.TEAM_NAME).Select(group => new GroupbyDepartmentId()
+                  .GroupBy(i => i.FORM_NAME).Select(group => new GroupbyDepartmentId()
                   {
                       formName = group.Key,
                       departmentName = departmentInfo.NAME,
@@ -60,7 +60,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             {
                 // Type 0 keeps rows for this department that carry a shop id.
                 result = sortQuery.Where(m =>
-                m.SHOP_DEPARTMENT_ID != null && m.DEPARTMENT_ID == Guid.Parse(filter.Keyword.ToString())).GroupBy(i => i.TEAM_NAME).Select(group => new GroupbyDepartmentId()
+                m.SHOP_DEPARTMENT_ID != null && m.DEPARTMENT_ID == Guid.Parse(filter.Keyword.ToString())).GroupBy(i => i.FORM_NAME).Select(group => new GroupbyDepartmentId()
                 {
                     formName = group.Key,
                     departmentName = departmentInfo.NAME,
@@ -72,7 +72,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             {
                 // Type 1 treats the department as a shop and keeps every team row under it.
                 result = sortQuery.Where(m =>
-                m.TEAM_ID != null && m.SHOP_DEPARTMENT_ID == Guid.Parse(filter.Keyword.ToString())).GroupBy(i => i.TEAM_NAME).Select(group => new GroupbyDepartmentId()
+                m.TEAM_ID != null && m.SHOP_DEPARTMENT_ID == Guid.Parse(filter.Keyword.ToString())).GroupBy(i => i.FORM_NAME).Select(group => new GroupbyDepartmentId()
                 {
                     formName = group.Key,
                     departmentName = departmentInfo.NAME,
@@ -85,7 +85,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // Type 2 keeps every team row under this department's parent shop, so sibling
                 // departments in the same shop are included.
                 result = sortQuery.Where(m =>
-                m.TEAM_ID != null && m.SHOP_DEPARTMENT_ID == departmentInfo.PARENT_ID).GroupBy(i => i.TEAM_NAME).Select(group => new GroupbyDepartmentId()
+                m.TEAM_ID != null && m.SHOP_DEPARTMENT_ID == departmentInfo.PARENT_ID).GroupBy(i => i.FORM_NAME).Select(group => new GroupbyDepartmentId()
                 {
                     formName = group.Key,
                     departmentName = departmentInfo.NAME,
@@ -184,8 +184,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
               {
                   formName = group.Key,
                   departmentName = filter.Keyword.ToString(),
-                  doneCount = group.Where(i => i.FORM_NAME == group.Key).Sum(m => m.FINISH_COUNT),
-                  TotalCount = group.Where(i => i.FORM_NAME == group.Key).Sum(m => m.TOTAL_COUNT),
+                  doneCount = group.Where(i => i.TEAM_NAME == group.Key).Sum(m => m.FINISH_COUNT),
+                  TotalCount = group.Where(i => i.TEAM_NAME == group.Key).Sum(m => m.TOTAL_COUNT),
               }).ToList();
            
 
