@@ -50,10 +50,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             DateTime startTime = Convert.ToDateTime(filter.Parameter1);
             DateTime endTime = Convert.ToDateTime(filter.Parameter2);
 
-            // The window is inclusive of both month ends: a start of 2 Jan allows an end date up
-            // to 2 Dec of the same year (eleven months on), so a full twelve calendar months fit;
+            // The window is inclusive of both ends: a start of 2 Jan allows an end date up
+            // to 1 Jan of the next year (twelve months on, less a day), so a full twelve calendar months fit;
             // any later end date is rejected.
-            DateTime oldEndTime = startTime.AddMonths(11).Date;
+            DateTime oldEndTime = startTime.AddMonths(12).AddDays(-1).Date;
 
             if (oldEndTime < endTime.Date)
             {
