@@ -41,7 +41,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 // The same filter is reused, so this field list applies only to the task query
                 // below.
-                filter.SelectField = new List<string>() { "CREATE_TIME", "TASK_STARTDT", "NOTICE_STATUS" ,"TASK_ENDDT"};
+                filter.SelectField = new List<string>() { "CREATE_TIME", "TASK_STARTDT", "NOTICE_STATUS" ,"TASK_ENDDT", "USER_ID"};
                 DateTime startTime = Convert.ToDateTime(pageFilter.Parameter1 + " 00:00:00");
                 DateTime endTime = Convert.ToDateTime(pageFilter.Parameter2 + " 23:59:59");
                 var day = endTime.Subtract(startTime);
