@@ -48,8 +48,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 var departmentId = Guid.Parse(pageFilter.Keyword);
                 var departSummary = new List<T_BI_SYSTEM_RUN_SUMMARY>();
+                var endExclusive = yearEnd.Date.AddDays(1);
                 var notificationTaskInfos = GetEntities<T_BI_NOTIFICATION_TASK>(t =>
-                    t.CREATE_DATE >= year && t.CREATE_DATE <= yearEnd &&
+                    t.CREATE_DATE >= year && t.CREATE_DATE < endExclusive &&
                     t.DEPT_DEPARTMENT_ID == departmentId, new BaseFilter(pageFilter.OrgId)).ToList();
                 // Only these columns are loaded. NAME and PARENT_ID are the ones read below, so
                 // any further department field used later must be added here.
