@@ -54,9 +54,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 }
 
                 var departSummary = new List<T_BI_SYSTEM_RUN_SUMMARY>();
-                // Both bounds are inclusive on CREATE_DATE. A date-only end value parses to
-                // midnight, so tasks created later on the end day fall outside the range.
-                var taskList = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.IS_DELETED == false && t.CREATE_DATE >= year && t.CREATE_DATE <= yearEnd, new BaseFilter(pageFilter.OrgId)).ToList();
+                // Both bounds are inclusive on CREATE_DATE. A date-only end value covers the whole
+                // end day.
+                var queryEnd = yearEnd.TimeOfDay == TimeSpan.Zero ? yearEnd.AddDays(1).AddTicks(-1) : yearEnd;
+                var taskList = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.IS_DELETED == false && t.CREATE_DATE >= year && t.CREATE_DATE <= queryEnd, new BaseFilter(pageFilter.OrgId)).ToList();
                 // Limits the department load to these columns; the loop below reads only ID,
                 // PARENT_ID and NAME.
                 f.SelectField = new List<string> { "ID", "PARENT_ID", "NAME", "Nav_Parent", "DEPARTMENT_TYPE" };  
