@@ -203,9 +203,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                     if (loginSign != null) { this.UpdateEntityNoCommit(loginSign); }
 
                     if (task != null) { this.UpdateEntityNoCommit(task); }
+                    if (ability != null && nextEntity == null) { this.UpdateEntityNoCommit(ability); }
                     if (taskSafe != null) 
                     {
-                        if (ability != null) { this.UpdateEntityNoCommit(ability); }
                         if (taskSafe != null) { this.UpdateEntityNoCommit(taskSafe); };
                         if (taskKnowledge != null) { this.UpdateEntityNoCommit(taskKnowledge); };
                     }
