@@ -159,7 +159,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
                                                                                  Names, DateTime.Now,
                                                                                  DateTime.Now.AddDays(1), 0, "CM023_SHOWPRINT", ObjectID);
 
-                    if (ObjectID.HasValue && UserIDs.Contains(ObjectID.Value))
+                    if (ObjectID.HasValue && UserIDs.Contains(ObjectID.Value) && ListEstimate.Count > 1)
                     {
                         foreach (var e in ListEstimate)
                         {
