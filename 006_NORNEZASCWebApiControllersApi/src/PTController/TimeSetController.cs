@@ -32,8 +32,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.PTController
                     // Rebuilds the run time from the current year and month, DATA as the day of
                     // month and the posted time of day. For example, DATA 15 with a posted 08:30
                     // run in March gives 15 March 08:30. A DATA value past the month's last day
-                    // makes DateTime.Parse throw, and a null RUNSETTIME throws on .Value.
-                    entity.RUNSETTIME = DateTime.Parse(DateTime.Now.Year + "-" + DateTime.Now.Month + "-" + entity.DATA.ToString() + " " +entity.RUNSETTIME.Value.TimeOfDay);
+                    // falls on the month's last day, and a null RUNSETTIME throws on .Value.
+                    var now = DateTime.Now;
+                    int day = Math.Min(entity.DATA, DateTime.DaysInMonth(now.Year, now.Month));
+                    entity.RUNSETTIME = DateTime.Parse(now.Year + "-" + now.Month + "-" + day + " " +entity.RUNSETTIME.Value.TimeOfDay);
                     break;
                 case BSPLANCHECKFREQUENCYEnum.Week:
                     break;
