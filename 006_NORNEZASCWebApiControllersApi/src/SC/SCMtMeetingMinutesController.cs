@@ -536,6 +536,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
             return SafeExecute(() =>
             {
                 Guid LoginID = NORNEZA.Infrastructure.Api.AppContext.CurrentSession.UserID.Value;
+                var dbMinutes = GetEntity<T_SC_MT_MEETING_MINUTES>(entity.ID);
+                if (dbMinutes != null) entity.MEETING_ID = dbMinutes.MEETING_ID;
                 var entityMeeting = GetEntity<T_SC_MT_MEETING>(entity.MEETING_ID, new string[] { "Nav_UserRecorder", "Nav_ListPAll.Nav_User", "Nav_ListPReView" });
                 if (entityMeeting.USER_ID_RECORDER != LoginID)
                 {
@@ -967,6 +969,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 int row = 1;
                 foreach (var item in list_detail)
                 {
+                    var dbDetail = GetEntity<T_SC_MT_MEETING_MINUTES_DETAIL>(item.ID);
+                    if (dbDetail == null || dbDetail.MEETING_MINUTES_ID != entity.ID || dbDetail.DEAL_USER_ID != LoginId)
+                        throw new Exception("第【" + row + "】行不是您负责的决议，操作失败！");
                     if (string.IsNullOrEmpty(item.OPINION))
                         throw new Exception("第【" + row + "】行责任人意见不能未空！");
                     if (item.OPINION.Length > 500)
