@@ -266,7 +266,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 var entity = GetEntity<T_SC_STANDARD_CREATE>(guid, new[] { "Nav_User", "Nav_User.Nav_Department", "Nav_Files", "Nav_Files.Nav_ImgFile", "Nav_Files.Nav_ImgFile.Nav_File", "Nav_Post" });
                 if (entity != null && !string.IsNullOrEmpty(entity.FILE_CONTENT))
                 {
-                    entity.FILE_CONTENT = entity.FILE_CONTENT.Replace("&nbsp;", " ").Replace("<br />", "\n");
+                    entity.FILE_CONTENT = entity.FILE_CONTENT.Replace("<br />&nbsp;&nbsp;&nbsp;&nbsp;", "\n").Replace("&nbsp;", " ").Replace("<br />", "\n");
                 }
                 return entity;
             });
@@ -644,11 +644,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 OrgId = orgId,
                 Keyword = ("0")
             };
-            if (dtSource.Rows[rowIndex][0].ToString().Trim() != "制度" && dtSource.Rows[rowIndex][0].ToString().Trim() != "安全生产责任制" && dtSource.Rows[rowIndex][0].ToString().Trim() != "岗位安全操作规程和指导书" && dtSource.Rows[rowIndex][0].ToString().Trim() != "应急预案")
+            if (dtSource.Rows[0][0].ToString().Trim() != "制度" && dtSource.Rows[0][0].ToString().Trim() != "安全生产责任制" && dtSource.Rows[0][0].ToString().Trim() != "岗位安全操作规程和指导书" && dtSource.Rows[0][0].ToString().Trim() != "应急预案")
             {
                 throw new Exception("体系类型未按规定填写(制度,安全生产责任制，岗位安全操作规程和指导书，应急预案)");
             }
-            switch (dtSource.Rows[rowIndex][0].ToString().Trim())
+            switch (dtSource.Rows[0][0].ToString().Trim())
             {
                 case "制度":
                     query2.Keyword = ("0");
