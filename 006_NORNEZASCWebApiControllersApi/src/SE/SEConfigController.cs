@@ -129,7 +129,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     if (lstErrorIndex == null)
                         continue;
 
-                    dicErrorColumnIndex.Add(i, lstErrorIndex);
+                    if (dicErrorColumnIndex.ContainsKey(i))
+                        dicErrorColumnIndex[i].AddRange(lstErrorIndex);
+                    else
+                        dicErrorColumnIndex.Add(i, lstErrorIndex);
                 }
 
             }
