@@ -89,7 +89,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     if (launchDep != null && (launchDep.NAME == "安全环保管理部" || launchDep.NAME == "安全环保科" || launchDep.NAME == "安全环保部" || launchDep.NAME == "安环部"))
                     {
                         var userBZ = GetEntities<T_FM_USER>(t => t.Nav_Department.DEPARTMENT_TYPE == 3 && t.ENABLE_STATUS == 0, new BaseFilter(orgId: entity.ORG_ID)).Select(t => t.ID);
-                        allUsersIds.AddRange(userBZ);
+                        allUsersIds = allUsersIds.Union(userBZ).ToList();
                     }
 
 
@@ -311,9 +311,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                 var MScore = config?.M_TEST_SCORE ?? 0;
                 var paperIds = entity.Nav_Papers.Select(p => p.ID).ToList();
                 var storedPapers = GetEntities<T_SE_SAFE_SURVEY_LIST_PAPER>(p => paperIds.Contains(p.ID), null, new string[] { "Nav_Test" }).ToList();
+                var curUserId = NORNEZA.Infrastructure.Api.AppContext.CurrentSession.UserID;
                 foreach (var ex in entity.Nav_Papers)
                 {
-                    var test = storedPapers.FirstOrDefault(p => p.ID == ex.ID)?.Nav_Test;
+                    var stored = storedPapers.FirstOrDefault(p => p.ID == ex.ID);
+                    if (stored == null || stored.SAFE_ID != safeID || ex.SAFE_ID != safeID || stored.USER_ID != curUserId) throw new Exception("试卷数据有误");
+                    var test = stored.Nav_Test;
                     if (test != null && ex.ANSWER != 0 && ex.ANSWER == test.ANSWER)
                     {
                         if (test.TYPE == SETestTypeEnum.判断)
