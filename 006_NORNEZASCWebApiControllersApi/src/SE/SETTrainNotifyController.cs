@@ -128,7 +128,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                         "Nav_Department"
                     };
                     IEnumerable<T_FM_USER> users = GetEntities<T_FM_USER>(t => sendUserAll.Contains(t.ID), userFilter);
-                    foreach (var user in Nav_TrainUserList)
+                    foreach (var user in Nav_TrainUserList.Where(t => !t.IS_DELETED))
                     {
                         user.DEPARTMENT_NAME = users.FirstOrDefault(t => t.ID == user.USER_ID).Nav_Department.NAME;
                         user.POST_NAME = users.FirstOrDefault(t => t.ID == user.USER_ID).Nav_Person.Nav_Post.NAME;
