@@ -32,7 +32,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
             {
                 List<T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD_FILE> files = new List<T_SE_THREE_LEVEL_SAFE_TRAIN_RECORD_FILE>();
                 var Nav_Record = entity.Nav_TrainRecordList;
-                Nav_Record.ForEach(t =>
+                Nav_Record?.ForEach(t =>
                 {
                     if (t.Nav_TrainRecordFile != null && t.Nav_TrainRecordFile.Count() > 0)
                     {
