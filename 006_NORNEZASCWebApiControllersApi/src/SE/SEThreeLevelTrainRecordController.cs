@@ -252,6 +252,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 
                 eduCard = GetEntity<T_SE_THREE_LEVEL_SAFE_EDU_CARD>(eduRecord.EDU_CARD_ID, "Nav_User", "Nav_TrainRecordList");
 
+                if (eduCard.USER_ID != userId)
+                {
+                    throw new Exception("只能本人签到!");
+                }
+
                 // 刚签到的记录在卡片的列表里仍是读出时的状态，不计入
                 var finishNum = eduCard.Nav_TrainRecordList.Count(t => t.ID != eduRecord.ID && t.STATUS == SEThreeLevelSafeTrainRecordStatus.待签到);
 
@@ -275,7 +280,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     // 发送通知
                     if (finishNotice != null) UpdateEntityNoCommit(finishNotice);
                     // 发送通知
-                    if (sendNotice != null) UpdateEntityNoCommit(sendNotice);
+                    if (sendNotice != null) AddEntityNoCommit(sendNotice);
                 });
                 return true;
             });
