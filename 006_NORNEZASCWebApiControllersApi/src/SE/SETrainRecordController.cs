@@ -439,8 +439,20 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                 var tm = config != null ? config.M_TEST_SCORE : 0;
                 var tc = config != null ? config.C_TEST_SCORE : 0;
 
+                Guid? currentUserId = AppContext.CurrentSession.UserID;
+                if (entity.Nav_Papers.Select(t => t.ID).Distinct().Count() != entity.Nav_Papers.Count)
+                {
+                    throw new Exception("试卷题目重复");
+                }
+
                 foreach (var it in entity.Nav_Papers)
                 {
+                    var paper = GetEntity<T_SE_TRAIN_RECORD_PAPER>(t => t.ID == it.ID);
+                    if (paper == null || paper.USER_ID != currentUserId)
+                    {
+                        throw new Exception("试卷数据无效");
+                    }
+                    it.TEST_ID = paper.TEST_ID;
                     var test = GetEntity<T_SE_TEST>(t => t.ID == it.TEST_ID);
                     if (test != null && it.ANSWER != 0 && it.ANSWER == test.ANSWER)
                     {
@@ -630,9 +642,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                         app = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部安全员");
                     }
                     // 通知安环部负责人
-                    var noticeModel = NotificationTaskService.InsertUserNoticeTaskModel("培训记录完成待审阅-" + record.Nav_Notify.NAME, Guid.Parse(filter.Keyword),
-                        filter.GetOrgId(), app.ID, app.NAME, DateTime.Now, DateTime.Now.AddDays(1), (int)NotificationTaskEnum.OTHER, "SE017_SHOWPRINT");
-                    sendNotices.Add(noticeModel);
+                    if (app != null)
+                    {
+                        var noticeModel = NotificationTaskService.InsertUserNoticeTaskModel("培训记录完成待审阅-" + record.Nav_Notify.NAME, Guid.Parse(filter.Keyword),
+                            filter.GetOrgId(), app.ID, app.NAME, DateTime.Now, DateTime.Now.AddDays(1), (int)NotificationTaskEnum.OTHER, "SE017_SHOWPRINT");
+                        sendNotices.Add(noticeModel);
+                    }
                 }
 
                 UnifiedCommit(() =>
