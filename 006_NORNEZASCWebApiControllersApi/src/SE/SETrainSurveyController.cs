@@ -75,7 +75,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                     {
                         //发起科室是安环部 加上所有科室类型部门下的人员
                         var tbDpids = GetEntities<T_FM_USER>(t => t.Nav_Department.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.部门 && t.ENABLE_STATUS == 0 && !t.CODE.Contains("admin"), new BaseFilter(entity.ORG_ID)).Select(t => t.ID);
-                        allSendUserIds.AddRange(tbDpids);
+                        allSendUserIds.AddRange(tbDpids.Where(t => !allSendUserIds.Contains(t)).ToList());
                     }
                     //所有待通知人员
                     var allUsers = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && allSendUserIds.Contains(t.ID) && !t.CODE.Contains("admin"), new BaseFilter(entity.ORG_ID));
@@ -198,8 +198,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
         {
             return SafeExecute(() =>
             {
+                var oldDemand = GetEntity<T_SE_TRAIN_SURVEY_LIST_DEMAND>(t => t.ID == entity.ID);
+                if (oldDemand == null || oldDemand.USER_ID != NORNEZA.Infrastructure.Api.AppContext.CurrentSession.UserID)
+                {
+                    throw new Exception("未查到相应数据");
+                }
+                entity.USER_ID = oldDemand.USER_ID;
                 //已提交 标志：已提交的不可修改
-                if (entity.OK == 1)
+                if (entity.OK == 1 || oldDemand.OK == 1)
                 {
                     throw new Exception("已提交的数据不可更改");
                 }
@@ -278,21 +284,11 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
         public List<Guid> GetDepartmentUsers(List<Guid> departmentIDs, Guid? orgId)
         {
             List<Guid> idList = new List<Guid>();
-            IEnumerable<T_FM_DEPARTMENT> departments = GetEntities<T_FM_DEPARTMENT>(t => departmentIDs.Contains(t.ID), new BaseFilter(orgId));
-            List<T_FM_DEPARTMENT> department = departments.Where(x => x.DEPARTMENT_TYPE == (int)BaseData.Domain.Enums.FMDepartmentType.部门).ToList();
-            if (department != null && department.Any())
-            {
-                var userIDs = GetEntities<T_FM_USER>(i => i.ENABLE_STATUS == 0 && !i.CODE.Contains("admin"), new BaseFilter(orgId)).Select(t => t.ID).Distinct().ToList();
-                idList.AddRange(userIDs);
-            }
-            else
-            {
-                // 递归获取所有科室ID
-                List<Guid> outputDepartmentIds = new List<Guid>();
-                GetDepartmentIds(departmentIDs, orgId, ref outputDepartmentIds);
-                var userIds = GetEntities<T_FM_USER>(i => i.ENABLE_STATUS == 0 && i.DEPARTMENT_ID != null && outputDepartmentIds.Contains((Guid)i.DEPARTMENT_ID) && !i.CODE.Contains("admin"), new BaseFilter(orgId)).Select(t => t.ID).ToList();
-                idList.AddRange(userIds);
-            }
+            // 递归获取所有科室ID
+            List<Guid> outputDepartmentIds = new List<Guid>();
+            GetDepartmentIds(departmentIDs, orgId, ref outputDepartmentIds);
+            var userIds = GetEntities<T_FM_USER>(i => i.ENABLE_STATUS == 0 && i.DEPARTMENT_ID != null && outputDepartmentIds.Contains((Guid)i.DEPARTMENT_ID) && !i.CODE.Contains("admin"), new BaseFilter(orgId)).Select(t => t.ID).ToList();
+            idList.AddRange(userIds);
             return idList;
         }
         /// <summary>
