@@ -11,6 +11,7 @@ namespace NORNEZA.Utility
         { }
     }
 
+    [Authorize]
     public abstract class AuthorizeTreeApiController<T> : NORNEZATreeApiController<T> where T : TreeEntityBase<T>, new()
     {
         protected AuthorizeTreeApiController() : base()
