@@ -61,12 +61,17 @@ namespace NORNEZA.Utility
         /// <returns>请求返回内容</returns>
         public static string Post(string url, string jsonData)
         {
-            HttpClient http = CreateHttpClient(url);
-            var content = new StringContent(jsonData);
-            content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-            // Blocks on .Result; any status code is returned as a body string and not as an error.
-            var task = http.PostAsync(url, content).Result.Content.ReadAsStringAsync();
-            return task.Result;
+            using (HttpClient http = CreateHttpClient(url))
+            {
+                var content = new StringContent(jsonData);
+                content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                // Blocks on .Result; any status code is returned as a body string and not as an error.
+                using (var response = http.PostAsync(url, content).Result)
+                {
+                    var task = response.Content.ReadAsStringAsync();
+                    return task.Result;
+                }
+            }
         }
 
         /// <summary>
@@ -235,10 +240,15 @@ namespace NORNEZA.Utility
         /// </summary>
         public static string Post(string url, byte[] req)
         {
-            HttpClient http = CreateHttpClient(url);
-            var content = new ByteArrayContent(req);
-            var task = http.PostAsync(url, content).Result.Content.ReadAsStringAsync();
-            return task.Result;
+            using (HttpClient http = CreateHttpClient(url))
+            {
+                var content = new ByteArrayContent(req);
+                using (var response = http.PostAsync(url, content).Result)
+                {
+                    var task = response.Content.ReadAsStringAsync();
+                    return task.Result;
+                }
+            }
         }
 
         /// <summary>
@@ -246,10 +256,15 @@ namespace NORNEZA.Utility
         /// </summary>
         public static string Post(string url, Dictionary<string, string> pairs)
         {
-            HttpClient http = CreateHttpClient(url);
-            var content = new FormUrlEncodedContent(pairs);
-            var task = http.PostAsync(url, content).Result.Content.ReadAsStringAsync();
-            return task.Result;
+            using (HttpClient http = CreateHttpClient(url))
+            {
+                var content = new FormUrlEncodedContent(pairs);
+                using (var response = http.PostAsync(url, content).Result)
+                {
+                    var task = response.Content.ReadAsStringAsync();
+                    return task.Result;
+                }
+            }
         }
 
         /// <summary>
@@ -259,9 +274,14 @@ namespace NORNEZA.Utility
         /// <returns>请求返回内容</returns>
         public static string Get(string url)
         {
-            HttpClient http = CreateHttpClient(url);
-            var task = http.GetAsync(url).Result.Content.ReadAsStringAsync();
-            return task.Result;
+            using (HttpClient http = CreateHttpClient(url))
+            {
+                using (var response = http.GetAsync(url).Result)
+                {
+                    var task = response.Content.ReadAsStringAsync();
+                    return task.Result;
+                }
+            }
         }
 
 
