@@ -178,10 +178,9 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     {
                         newBtn.PAGE_EDIT_ID = newTableID;
                     }
-                    // This parses formId even when it is empty, so a template button with
-                    // PAGE_CUSTOM_FORM_ID set must come with a non-empty formId, or new Guid
-                    // throws.
-                    if (newBtn.PAGE_CUSTOM_FORM_ID != null)
+                    // The custom form link is redirected only when a form id was given;
+                    // otherwise the source link is kept.
+                    if (newBtn.PAGE_CUSTOM_FORM_ID != null && formId != "")
                     {
                         newBtn.PAGE_CUSTOM_FORM_ID = new Guid(formId);
                     }
@@ -207,7 +206,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     {
                         newBtn.PAGE_EDIT_ID = newTableID;
                     }
-                    if (newBtn.PAGE_CUSTOM_FORM_ID != null)
+                    if (newBtn.PAGE_CUSTOM_FORM_ID != null && formId != "")
                     {
                         newBtn.PAGE_CUSTOM_FORM_ID = new Guid(formId);
                     }
