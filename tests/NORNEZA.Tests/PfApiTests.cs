@@ -92,7 +92,7 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
-        public async Task ApproveTempFullUpdateNamesTheLastStepsRoleAndGetDetailDraftsAnApproval()
+        public async Task ApproveTempFullUpdateNamesTheFirstStepsRoleAndGetDetailDraftsAnApproval()
         {
             var tenant = await program.MigratedTenantAsync();
             var first = Guid.NewGuid();
@@ -111,7 +111,7 @@ namespace NORNEZA.Tests
                     new { ID = Guid.NewGuid(), APPROVE_TEMP_ID = tempId, NUM = 1, NAME = "First", APPROVE_ROLE_ID = first, DEFAULT_APPROVE_USER_ID = users[0], IS_ALLOW_UPDATE = false },
                 },
             });
-            Assert.Equal("Manager", (string)(await Ok(tenant, "api/PF/ApproveTemp/Get", IdRule(tempId)))["Data"]["APPROVE_ROLE_NAME"]);
+            Assert.Equal("Leader", (string)(await Ok(tenant, "api/PF/ApproveTemp/Get", IdRule(tempId)))["Data"]["APPROVE_ROLE_NAME"]);
             var draft = (await Ok(tenant, "api/PF/ApproveTemp/GetDetail", new { Keyword = tempId }))["Data"];
             var steps = ((JArray)draft["Nav_ApproveDetails"]).OrderBy(t => (int)t["NUM"]).ToList();
             Assert.Equal(new[] { "First", "Second" }, steps.Select(t => (string)t["NAME"]));
