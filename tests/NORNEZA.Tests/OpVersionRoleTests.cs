@@ -1,6 +1,7 @@
 using Microsoft.Data.Sqlite;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
+using NORNEZA.BaseData.Domain.Entities.OP;
 using NORNEZA.Migrations;
 
 namespace NORNEZA.Tests
@@ -105,6 +106,19 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task TenantMenuSyncSavedAgainKeepsTheSelectedTenantBoundWithItsMenus()
+        {
+            var platform = await program.MigratedTenantAsync();
+            var (version, root, _, _) = await VersionAsync(platform);
+            var t = await TenantAsync(platform);
+            Assert.Equal(1, (int)(await SyncAsync(platform, t.id, version))["flag"]);
+            Menus(t.conn, (Guid.NewGuid(), root, t.id, "Own", "O", true, 0));
+            Assert.Equal(1, (int)(await SyncAsync(platform, t.id, version))["flag"]);
+            Assert.Equal(1L, Scalar(program.TenantConn(platform), $"SELECT COUNT(*) FROM T_OP_VERSION_TENANT WHERE TENANT_ID = '{t.id}' AND IS_DELETE = 0"));
+            Assert.Equal(3L, Scalar(t.conn, $"SELECT COUNT(*) FROM T_PF_MENU WHERE ORG_ID = '{t.id}'"));
+        }
+
+        [Fact]
         public async Task GetRolePermissionKeywordChecksTheTenantMenusTheVersionHolds()
         {
             var platform = await program.MigratedTenantAsync();
@@ -126,6 +140,16 @@ namespace NORNEZA.Tests
             // Without a version nothing is checked. The filter is read from the query string.
             var none = (JObject)(await program.PostAsync(platform, $"api/OP/TenantVersion/GetRolePermissionKeyword?Parameter6={t.id}", null))["data"];
             Assert.Empty((JArray)none["checks"]);
+            // A tenant without a database has no menus to list.
+            var bare = Guid.NewGuid();
+            using (var context = new MigrationContext(program.TenantConn(platform)))
+            {
+                context.Add(new T_OP_TENANT { ID = bare, CODE = "n" + bare.ToString("N").Substring(0, 10), NAME = "No database" });
+                context.SaveChanges();
+            }
+            var empty = await program.PostAsync(platform, $"api/OP/TenantVersion/GetRolePermissionKeyword?Keyword={version}&Parameter6={bare}", null);
+            Assert.Equal(1, (int)empty["flag"]);
+            Assert.Empty((JArray)empty["data"]["rolePermissionTreeModels"]);
         }
 
         [Fact]
