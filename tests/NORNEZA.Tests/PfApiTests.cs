@@ -192,6 +192,21 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task SubmitFinishesAnApprovalWhoseCodeNamesNoForm()
+        {
+            var a = await ApprovalAsync();
+            using (var db = Db(a.Tenant))
+            {
+                db.Set<T_PF_APPROVE>().Single(t => t.ID == Guid.Parse(a.ApproveId)).APPROVE_CODE = "NO_FORM";
+                db.SaveChanges();
+            }
+            await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave审批", CurrentNode = new { ID = a.Node1, NUM = 1, APPROVE_USER_ID = UserA, NODE_APPROVE_STATUS = 1 } });
+            var result = await Ok(a.Tenant, "api/PF/Approve/Submit", new { ID = a.ApproveId, NAME = "Leave审批", CurrentNode = new { ID = a.Node2, NUM = 2, APPROVE_USER_ID = a.UserB, NODE_APPROVE_STATUS = 1 } });
+            Assert.Equal("PF/Form/Done", (string)result["Data"]);
+            Assert.Equal(1, (int)(await FullGetAsync(a.Tenant, a.ApproveId))["APPROVE_STATUS"]);
+        }
+
+        [Fact]
         public async Task SubmitWithRejectionNotifiesTheCreator()
         {
             var a = await ApprovalAsync();
@@ -615,6 +630,12 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org });
             using (var db = Db(tenant))
                 Assert.Single(db.Set<T_FM_NOTICE>());
+            // with no notice sent before, the first one goes out
+            redis.Del("Last_NoticeTime");
+            redis.Set("Last_NoticeCount", 0);
+            await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org });
+            using (var db = Db(tenant))
+                Assert.Equal(2, db.Set<T_FM_NOTICE>().Count());
             redis.Del("Last_ConnetTime");
             Assert.False((bool)(await Ok(tenant, "api/PF/Connect/Judge", new { OrgId = Org }))["Data"]);
         }
