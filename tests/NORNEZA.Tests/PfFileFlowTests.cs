@@ -310,6 +310,9 @@ namespace NORNEZA.Tests
             var history = RowsOf<T_PF_FLOW_INSTANCE_OPER_HIS>(tenant);
             Assert.Equal("【部门审批】【同意】批次审核通过", History(history, flows[2].ID).Last().Content);
             Assert.Single(History(history, flows[1].ID));
+            // passed past the last node, the flow tells its starter
+            await Ok(tenant, "api/PF/FlowInstance/PassFlowByBatch", new { Ids = flows[0].ID.ToString(), UserId = Me, UserName = "tester" });
+            Assert.Equal(("流程已完成：flow0", flows[0].ID), RowsOf<T_FM_NOTIFICATION_TASK>(tenant).Select(t => (t.NOTICE_TITLE, t.SOURCE_DATA_ID.Value)).Single());
             // no ids: nothing to pass
             Assert.False((bool)(await Ok(tenant, "api/PF/FlowInstance/PassFlowByBatch", new { Ids = "" }))["Data"]);
         }

@@ -164,6 +164,9 @@ namespace NORNEZA.Tests
             var upsert = (string)(await Ok(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_PF_FORM", Parameter1 = "4", Parameter3 = "1" }))["Data"];
             Assert.StartsWith("UPDATE \"T_PF_FORM\" SET ", upsert);
             Assert.Contains("WHERE NOT EXISTS (SELECT 1 FROM \"T_PF_FORM\" WHERE \"ID\"=", upsert);
+            // an Oracle insert-or-update script opens with begin on a line of its own
+            var oracle = (string)(await Ok(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_PF_FORM", Parameter1 = "2", Parameter3 = "1" }))["Data"];
+            Assert.Equal("begin", oracle.Split('\n')[0].TrimEnd());
             Assert.StartsWith("无效实体", await Error(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org, Keyword = "T_NOPE" }));
             Assert.Equal("请选择实体表", await Error(tenant, "api/PF/Form/GetSqlsByEntityName", new { OrgId = Org }));
         }
@@ -193,6 +196,10 @@ namespace NORNEZA.Tests
             Assert.Equal(2, Rows<T_PF_COLUMN>(target).Count(t => t.PAGE_TABLE_ID == a.Table.ID));
             // a second run reports the rows that are there already
             Assert.Contains("发生错误", (string)(await Ok(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Keyword = a.Form.ID.ToString(), Parameter7 = "2", Parameter8 = program.TenantConn(target), Parameter9 = "true" }))["Data"]);
+            // stop on error ends at the first error; else every statement is tried
+            int Errors(JObject result) => ((string)result["Data"]).Split("发生错误").Length - 1;
+            Assert.Equal(1, Errors(await Ok(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Keyword = a.Form.ID.ToString(), Parameter7 = "2", Parameter8 = program.TenantConn(target), Parameter9 = "true" })));
+            Assert.Equal(8, Errors(await Ok(tenant, "api/PF/Form/GetSqlsByFormId", new { OrgId = Org, Keyword = a.Form.ID.ToString(), Parameter7 = "2", Parameter8 = program.TenantConn(target), Parameter9 = "false" })));
 
             // a backup adds the org, its admin users and its menus
             Seed(tenant, new T_FM_ORGANIZATION { ID = Org, CODE = "BK" }, new T_FM_USER { ORG_ID = Org, CODE = "BKAdmin" }, new T_FM_USER { ORG_ID = Org, CODE = "clerk" },
@@ -308,6 +315,17 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/PF/Form/ClearFromRedis", new { });
             Assert.Equal(3, ((JArray)(await Ok(tenant, "api/PF/PageEdit/GetEditPageConfigInfo", body))["Data"]["Nav_PageEdit"]["Nav_Columns"]).Count);
             Assert.Null((await Ok(tenant, "api/PF/PageEdit/GetEditPageConfigInfo", new { OrgId = Org, Keyword = Code("none") }))["Data"]?.ToObject<object>());
+        }
+
+        [Fact]
+        public async Task EditPageConfigOfAPageCodeIsThatPage()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var f = SeedForm(tenant, Org, Code("P"));
+            var other = new T_PF_PAGE_EDIT { ID = Guid.NewGuid(), ORG_ID = Org, PAGE_FORM_ID = f.Form.ID, CODE = Code("O") };
+            Seed(tenant, other);
+            foreach (var page in new[] { f.Edit, other })
+                Assert.Equal(page.ID.ToString(), (string)(await Ok(tenant, "api/PF/PageEdit/GetEditPageConfigInfo", new { OrgId = Org, Keyword = f.Form.CODE, Parameter1 = page.CODE }))["Data"]["Nav_PageEdit"]["Nav_PageEdit"]["ID"]);
         }
 
         [Fact]
