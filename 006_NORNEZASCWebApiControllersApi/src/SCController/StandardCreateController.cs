@@ -531,7 +531,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
                 {
                     if (!string.IsNullOrEmpty(t.FILE_CONTENT))
                     {
-                        t.FILE_CONTENT = t.FILE_CONTENT.Replace("&nbsp;", " ").Replace("<br />", "\n");
+                        t.FILE_CONTENT = t.FILE_CONTENT.Replace("<br />&nbsp;&nbsp;&nbsp;&nbsp;", "\n").Replace("&nbsp;", " ").Replace("<br />", "\n");
                     }
                 });
             }
