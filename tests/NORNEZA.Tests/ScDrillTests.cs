@@ -92,6 +92,34 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task DrillEstimateEndsWithTheLastConfirmationThoughNobodyHoldsTheSafetyHeadRole()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid record = Guid.NewGuid(), estimate = Guid.NewGuid();
+            Seed(tenant, new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org },
+                new T_CM_DRILL_RECORD { ID = record, ORG_ID = Org },
+                new T_CM_DRILL_RECORD_USER_ESTIMATE { ID = Guid.NewGuid(), ORG_ID = Org, RECORD_ID = record, USER_ID = Me },
+                new T_CM_DRILL_ESTIMATE { ID = estimate, ORG_ID = Org, RECORD_ID = record, STATUS = PFStandardStatus.Approving });
+            await Ok(tenant, "api/CM/CMDrillEstimate/Check", new { Keyword = estimate.ToString(), OrgId = Org });
+            Assert.Equal(PFStandardStatus.END, Db(tenant).Set<T_CM_DRILL_ESTIMATE>().Single(t => t.ID == estimate).STATUS);
+        }
+
+        [Fact]
+        public async Task ResponseEstimateOfItsSenderAloneIsSignedThenAsksForApproval()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid dep = Guid.NewGuid(), estimate = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Mine", ORG_ID = Org }, new T_FM_USER { ID = Me, NAME = "Me", ORG_ID = Org });
+            await Ok(tenant, "api/CM/CMRspEstimate/FullUpdate", new
+            {
+                ID = estimate, ORG_ID = Org, EVENT_NAME = "Flood", STATUS = (int)PFStandardStatus.上下文发起, DEPARTMENT_ID_REPORT = dep, RSP_LEVEL = 2, RSP_TRAINING_LEVEL = 1, USER_ID = Me,
+                Nav_ListEstimate = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, ESTIMATE_ID = estimate, USER_ID = Me } },
+            });
+            await Ok(tenant, "api/CM/CMRspEstimate/Sign", new { Keyword = estimate.ToString() });
+            Assert.Single(Db(tenant).Set<T_PF_APPROVE>().Where(t => t.DATA_ID == estimate));
+        }
+
+        [Fact]
         public async Task ResponseEstimateIsSentToItsEstimatorsAndTheLastSignatureAsksForApproval()
         {
             var tenant = await program.MigratedTenantAsync();
