@@ -100,7 +100,7 @@ namespace NORNEZA.Tests
             Assert.True((bool)(await FromDepartmentAsync(tenant, "api/SC/SCStandardCreate/FullUpdate", Standard("SaveAndNotify", 1)))["IsSuccessful"]);
             Assert.Equal((SCSystemEditStatus.Normal, SCSystemFileStatus.Normal), Db(tenant).Set<T_SC_STANDARD_CREATE>().Where(t => t.ID == standard).AsEnumerable().Select(t => (t.STATUS, t.FILE_STATUS)).Single());
             var edit = (await Ok(tenant, "api/SC/SCStandardCreate/GetEdit", ById(standard)))["Data"];
-            Assert.Equal("Line one\n    Line two", (string)edit["FILE_CONTENT"]);
+            Assert.Equal("Line one\nLine two", (string)edit["FILE_CONTENT"]);
 
             // a revision is a new version that goes to approval; with no approval template it is approved at once
             // and its call-back (BackUpdate) puts it in force
@@ -135,6 +135,8 @@ namespace NORNEZA.Tests
             var imported = await UploadAsync(tenant, "api/SC/SCStandardCreate/GetImportData", new[] { head, new[] { "制度", "全公司", "Masks", "Workshop", "部门级", "2026-01-05", "" }, new[] { "制度", "露天矿", "Belts", "Workshop", "车间级", "", "" } }, "good.xlsx");
             Assert.Equal("导入成功！", (string)imported["Data"]["Data"]);
             await UploadAsync(tenant, "api/SC/SCStandardCreate/GetImportData", new[] { head, new[] { "制度", "全公司", "Boots", "Workshop", "部门级", "", "" }, new[] { "制度", "全公司", "Gloves", "Workshop", "部门级", "", "" } }, "more.xlsx");
+            // a sheet of one standard
+            Assert.Equal("导入成功！", (string)(await UploadAsync(tenant, "api/SC/SCStandardCreate/GetImportData", new[] { head, new[] { "制度", "全公司", "Aprons", "Workshop", "部门级", "", "" } }, "one.xlsx"))["Data"]["Data"]);
             // an emergency plan taken over in bulk is numbered as one
             await Ok(tenant, "api/SC/SCStandardCreate/FullImport", new { Nav_Details = new[] { new { NAME = "Flood", TYPE = SCType.EmergencyPlan, DEPARTMENT_ID = dep } } });
             using (var db = Db(tenant))
@@ -311,6 +313,20 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task LastSignInStartsTheRecordingWhenNobodyReviews()
+        {
+            var tenant = await TenantWithPeopleAsync();
+            Guid notify = Guid.NewGuid(), record = Guid.NewGuid(), task = Guid.NewGuid();
+            Seed(tenant,
+                new T_SE_TRAIN_NOTIFY { ID = notify, ORG_ID = Org, NAME = "Ladders", HOURS = 1, LAUNCH_USER_ID = Me },
+                new T_SE_TRAIN_RECORD { ID = record, ORG_ID = Org, NOTIFY_ID = notify, STATUS = SETrainRecordStatus.WAITING_SIGN },
+                new T_SE_TRAIN_RECORD_USER { ID = Guid.NewGuid(), ORG_ID = Org, RECORD_ID = record, USER_ID = Me },
+                new T_FM_NOTIFICATION_TASK { ID = task, ORG_ID = Org, USER_ID = Me, SOURCE_DATA_ID = record, TASK_ENDDT = DateTime.Now.AddDays(1) });
+            await Ok(tenant, "api/SE/SETrainRecord/SignIn", new { Keyword = record.ToString(), Parameter1 = task.ToString(), OrgId = Org });
+            Assert.Equal(SETrainRecordStatus.RECORDING, Db(tenant).Set<T_SE_TRAIN_RECORD>().Single(t => t.ID == record).STATUS);
+        }
+
+        [Fact]
         public async Task TrainSurveyPeopleDemandsPlanApprovalsAndCertificatesImport()
         {
             var tenant = await TenantWithPeopleAsync();
@@ -352,6 +368,9 @@ namespace NORNEZA.Tests
                 Assert.Equal(new[] { (a, "W-1"), (b, "W-2") }, certs.Select(t => (t.USER_ID, t.CERTIFICATE_CODE)));
                 Assert.All(certs, t => Assert.Equal(welding, t.CERTIFICATE_TYPE_ID));
             }
+            // the authority and the dates may be left empty
+            await UploadAsync(tenant, "api/SE/SEConfig/GetImportData", new[] { head, new[] { "C", "Welding", "Welder", "W-3", "", "", "", "" } }, "certs-short.xlsx");
+            Assert.Single(Db(tenant).Set<T_SE_RENEWAL_TRAIN>().Where(t => t.USER_ID == c && t.ISSUE_DATE == null));
         }
 
         [Fact]
