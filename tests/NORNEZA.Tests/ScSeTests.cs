@@ -20,6 +20,17 @@ namespace NORNEZA.Tests
         {
         }
 
+        /// <summary>
+        /// A post made by another user than the fixture's.
+        /// </summary>
+        private async Task<JObject> AsUserAsync(string tenant, string path, object body, Guid user)
+        {
+            var request = program.Request(HttpMethod.Post, tenant, path, body);
+            request.Headers.Remove("userid");
+            request.Headers.Add("userid", user.ToString());
+            return JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
+        }
+
         [Fact]
         public async Task ConfigScoresMustAddUpToAHundredAndTheDeadlineEndsTheDay()
         {
@@ -185,6 +196,8 @@ namespace NORNEZA.Tests
                 new T_SE_THREE_LEVEL_SAFE_CONTENT { ID = workshop, THREE_LEVEL_SAFE_TRAIN_TYPE = SEThreeLevelSafeTrainStatus.车间级, ORG_ID = org });
             object Card(string idCard, string publish) => new { ID = card, ORG_ID = Org, USER_ID = trainee, ID_CARD_NUMBER = idCard, IN_TIME = DateTime.Today.AddDays(-3), PUBLISH = publish, STATUS = 0, Nav_TrainRecordList = new object[0] };
             Assert.Equal("身份证号码不足18位", await Error(tenant, "api/SE/SEThreeLevelSafeEduCard/FullUpdate", Card("1101", "SaveAndNotify")));
+            // a draft sent without its (still empty) record list
+            await Ok(tenant, "api/SE/SEThreeLevelSafeEduCard/FullUpdate", new { ID = card, ORG_ID = Org, USER_ID = trainee, ID_CARD_NUMBER = "110101199001011234", IN_TIME = DateTime.Today.AddDays(-3), STATUS = 0 });
             await Ok(tenant, "api/SE/SEThreeLevelSafeEduCard/FullUpdate", Card("110101199001011234", "SaveAndNotify"));
             Guid first;
             using (var db = Db(tenant))
@@ -216,10 +229,10 @@ namespace NORNEZA.Tests
             // signing in: while a record waits, the card stays; when none waits, the card is complete and goes to the head
             var signTask = Guid.NewGuid();
             Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = signTask, ORG_ID = org, USER_ID = trainee, TASK_ENDDT = DateTime.Now.AddDays(1) });
-            await Ok(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = first.ToString(), Parameter2 = signTask.ToString() });
+            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = first.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
             using (var db = Db(tenant))
                 Assert.Equal(SEThreeLevelSafeTrainStatus.车间级, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
-            await Ok(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = second.ToString(), Parameter2 = signTask.ToString() });
+            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = second.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
             using (var db = Db(tenant))
             {
                 Assert.Equal(SEThreeLevelSafeTrainStatus.完成, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
@@ -292,6 +305,16 @@ namespace NORNEZA.Tests
             var got = await Ok(tenant, "api/SE/SETrainNotify/Get", new { Parameter1 = notify.ToString(), OrgId = Org });
             Assert.Equal(3, ((JArray)got["Data"]["mainNotify"]["Nav_TrainUserList"]).Count);
             Assert.Equal("Fire", (string)got["Data"]["mainNotify"]["Nav_TrainContentList"][0]["Nav_Point"]["NAME"]);
+
+            // a participant taken off the list is not told
+            var second = Guid.NewGuid();
+            await Ok(tenant, "api/SE/SETrainNotify/FullUpdate", new
+            {
+                ID = second, ORG_ID = Org, NAME = "Ladders", HOURS = 1, PUBLISH = "SaveAndNotify",
+                Nav_TrainContentList = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = second, POINT_ID = point } },
+                Nav_TrainUserList = new[] { new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = second, USER_ID = a, IS_DELETED = false }, new { ID = Guid.NewGuid(), ORG_ID = Org, NOTIFY_ID = second, USER_ID = b, IS_DELETED = true } },
+            });
+            Assert.Equal(a, Db(tenant).Set<T_FM_NOTIFICATION_TASK>().Single(t => t.SOURCE_DATA_ID == second).USER_ID);
         }
     
 
@@ -378,8 +401,8 @@ namespace NORNEZA.Tests
                 ID = demandA, ORG_ID = Org, SURVEY_ID = survey, USER_ID = a, OK = 0, OTHER = other, PUBLISH = "SaveAndNotify", TaskID = task,
                 Nav_Items = items.Select(i => new { ID = i, ORG_ID = Org, DEMAND_ID = demandA, POINT_ID = point }).ToArray(),
             };
-            Assert.Equal("请选择需求或填写其他", await Error(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null)));
-            await Ok(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null, Guid.NewGuid(), Guid.NewGuid()));
+            Assert.Equal("请选择需求或填写其他", (string)(await AsUserAsync(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null), a))["ErrorMessage"]);
+            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null, Guid.NewGuid(), Guid.NewGuid()), a))["IsSuccessful"]);
             using (var db = Db(tenant))
             {
                 Assert.Equal(1, db.Set<T_SE_TRAIN_SURVEY_LIST_DEMAND>().Single(t => t.ID == demandA).OK);
@@ -397,6 +420,14 @@ namespace NORNEZA.Tests
             await Ok(tenant, "api/SE/SETrainSurvey/SubmitReport", new { Parameter1 = survey.ToString(), Parameter2 = review.ToString() });
             using (var db = Db(tenant))
                 Assert.Equal(SETrainSurveyStatus.已完成, db.Set<T_SE_TRAIN_SURVEY>().Single(t => t.ID == survey).STATUS);
+
+            // a section's people are its own and those below it, besides those of the other departments chosen
+            Guid section = Guid.NewGuid(), office = Guid.NewGuid(), clerk = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = section, NAME = "Section", DEPARTMENT_TYPE = 0, ORG_ID = org }, new T_FM_DEPARTMENT { ID = office, NAME = "Office", DEPARTMENT_TYPE = 1, PARENT_ID = section, ORG_ID = org },
+                new T_FM_USER { ID = clerk, NAME = "Clerk", CODE = "clerk", DEPARTMENT_ID = office, ORG_ID = org });
+            var request = program.Request(HttpMethod.Post, tenant, "api/SE/SETrainSurvey/GetDepartmentUsers?orgId=" + Org + "&departmentIDs=" + section + "&departmentIDs=" + team);
+            var users = JArray.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
+            Assert.Equal(new[] { b, clerk }.Select(t => t.ToString()).OrderBy(t => t), users.Select(t => (string)t).OrderBy(t => t));
         }
     }
 }
