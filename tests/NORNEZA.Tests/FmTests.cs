@@ -625,6 +625,11 @@ public class FmTests
         var times = Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG").ToDictionary(r => ((string)r["ID"]).ToLower(), r => DateTime.Parse((string)r["CURR_TIME"]));
         Assert.Equal(DateTime.Today.AddDays(1), times[config]);
         Assert.Equal(DateTime.Today.AddDays(9), times[keep]);
+        // no list of configs: every config of the department is cleared
+        await SaveAsync(tenant, "DepartmentScheduling/ClearRun", new { OrgId = Org, Keyword = d.Shop });
+        Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING").Count);
+        Assert.Equal(2, Table(tenant, "T_FM_DEPARTMENT_SCHEDULING_DETAIL").Count);
+        Assert.All(Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG"), r => Assert.Equal(DateTime.Today.AddDays(1), DateTime.Parse((string)r["CURR_TIME"])));
     }
 
     [Fact]
