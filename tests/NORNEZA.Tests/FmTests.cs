@@ -330,6 +330,8 @@ public class FmTests
         // asked for the top level, only the caller's own organization is given
         var top = await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = "" } } } });
         Assert.Equal(new[] { "Root" }, top["Data"].Select(t => (string)t["NAME"]));
+        top = await PostAsync(tenant, "Organization/NWOrderEntities", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PARENT_ID", Operate = 1, Value = (string)null } } } });
+        Assert.Equal(new[] { "Root" }, top["Data"].Select(t => (string)t["NAME"]));
         Assert.Equal("根企业不允许删除！", await GetErrorAsync(tenant, "api/FM/Organization/NWDelete?ids=" + Org));
         Assert.Equal("已创建企业建议启用状态改为禁用！", await GetErrorAsync(tenant, "api/FM/Organization/NWDelete?ids=" + child));
         Ok(await program.GetAsync(tenant, "api/FM/Organization/NWDelete?ids=" + NewId()));
