@@ -46,6 +46,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
             // Reused by every branch for the form node and then for each column, so its value is
             // whatever the most recent check produced.
             Boolean ischeck = false;
+            existForm.Add(form.ID);
             // Types 0 and 7 both build from page tables. Type 0 lists each table's columns and
             // buttons, while type 7 treats each table's CODE as another form and recurses into it.
             // Types 4, 5 and any value not handled below add nothing to the tree.
@@ -54,7 +55,6 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                 // Related forms are visited before this form's own node is added, so their nodes
                 // enter dicforms ahead of this one. existForm is the shared visited set across the
                 // whole recursion: a form is followed only if its ID is not in it yet.
-                existForm.Add(form.ID);
                 var formRelations = allFormRelations.Where(x => x.PAGE_FORM_ID == form.ID);
                 if (formRelations.Any())
                     foreach (var formRelation in formRelations)
