@@ -755,6 +755,22 @@ public class FmTests
     }
 
     [Fact]
+    public async Task RolePermissionTreeTakesAFormThatRelatesToItselfOnce()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var list = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("NAME", "Hazards"), ("FORM_TYPE", 0)));
+        var edit = Insert(tenant, "T_PF_FORM", Row(("CODE", "F02"), ("NAME", "Hazard"), ("FORM_TYPE", 1)));
+        Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", list)));
+        Insert(tenant, "T_PF_PAGE_EDIT", Row(("PAGE_FORM_ID", edit)));
+        Insert(tenant, "T_PF_FORM_RELATION", Row(("PAGE_FORM_ID", list), ("CODE", "F01")));
+        Insert(tenant, "T_PF_FORM_RELATION", Row(("PAGE_FORM_ID", edit), ("CODE", "F02")));
+        Insert(tenant, "T_PF_MENU", Row(("NAME", "Hazard list"), ("MENU_FORM_ID", list), ("NUM", 1)));
+        Insert(tenant, "T_PF_MENU", Row(("NAME", "Hazard"), ("MENU_FORM_ID", edit), ("NUM", 2)));
+        var tree = (await PostAsync(tenant, "Role/GetRolePermissionTree", new { OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "PLATFORM_TYPE", Operate = 1, Value = 0 } } } }))["Data"]["rolePermissionTreeModels"];
+        Assert.Equal(new[] { "Hazards(F01)", "Hazard(F02)" }, tree.Select(n => (string)n["children"].Single()["title"]));
+    }
+
+    [Fact]
     public async Task PermissionFormsListTheRuleColumnsAndEnabledButtonsOfEachForm()
     {
         var tenant = await program.MigratedTenantAsync();
@@ -789,6 +805,17 @@ public class FmTests
         Assert.Equal(grant, (string)forms["F01"]["Permission"]["ID"]);
         Assert.False((bool)forms["F02"]["IsCheck"]);
         Assert.Equal(role, (string)forms["F02"]["Permission"]["ROLE_ID"]);
+    }
+
+    [Fact]
+    public async Task PermissionFormsListTheButtonsOfTableEditForms()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var form = Insert(tenant, "T_PF_FORM", Row(("CODE", "F03"), ("NAME", "Hazard rows"), ("FORM_TYPE", 2)));
+        var table = Insert(tenant, "T_PF_PAGE_TABLE", Row(("PAGE_FORM_ID", form), ("LABEL_NAME", "Rows")));
+        Insert(tenant, "T_PF_BTN", Row(("PAGE_ID", table), ("PAGE_TABLE_ID", table), ("LABEL", "Copy"), ("IS_RULE", true)));
+        var result = (await PostAsync(tenant, "Role/GetPermissionForms", new { OrgId = Org, Limit = 10 }))["Data"];
+        Assert.Equal(new[] { "Copy" }, result["Forms"].Single()["Nav_Btns"].Select(c => (string)c["Title"]));
     }
 
     [Fact]
@@ -842,6 +869,17 @@ public class FmTests
         Assert.False((bool)tree[0]["IsCheck"]);
         Assert.True((bool)tree[0]["children"][0]["IsCheck"]);
         Assert.False((bool)tree[0]["children"][0]["children"][0]["IsCheck"]);
+    }
+
+    [Fact]
+    public async Task OrganizationPermissionTreeSkipsAMenuThatIsGone()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        await SaveAsync(tenant, "Organization/Update", new { ID = Org, NAME = "Root" });
+        var role = await RoleAsync(tenant, "Clerk");
+        Insert(tenant, "T_FM_ROLE_MENU", Row(("ROLE_ID", role), ("MENU_TYPE", "org"), ("MENU_CODE", "M9")));
+        var tree = (JArray)(await PostAsync(tenant, "Role/GetTreePermissionForms", new { OrgId = Org, Keyword = role }))["Data"]["RolePermissionTree"];
+        Assert.False((bool)tree.Single()["IsCheck"]);
     }
 
     [Fact]
