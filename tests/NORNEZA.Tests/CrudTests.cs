@@ -36,6 +36,14 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task TreeCallWithoutTokenIsRefused()
+        {
+            var tenant = program.RegisterTenant();
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, "api/FM/Department/Entities", new { }, withToken: false));
+            Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        }
+
+        [Fact]
         public async Task UpdateAddsThenChangesAUnit()
         {
             var tenant = await TenantWithTwoUnitsAsync();

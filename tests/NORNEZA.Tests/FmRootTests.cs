@@ -316,6 +316,13 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task FullOrderPagedGivesNoTasksToAUserWithoutADepartment()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Assert.Equal(0, (int)(await Ok(tenant, "api/FM/NotificationTask/FullOrderPaged", new { Limit = 10 }))["TotalCount"]);
+        }
+
+        [Fact]
         public async Task ArchiveCompletesTheTaskAndGivesTheFormsArchiveInterface()
         {
             var (tenant, ids) = await TasksAsync();

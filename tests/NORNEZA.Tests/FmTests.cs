@@ -942,6 +942,26 @@ public class FmTests
     }
 
     [Fact]
+    public async Task QueryFieldsOfTheFormDesignFollowTheFormAsked()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var unit = Insert(tenant, "T_PF_FORM", Row(("CODE", "F01"), ("TABLE_NAME", "T_FM_UNIT")));
+        var users = Insert(tenant, "T_PF_FORM", Row(("CODE", "F02"), ("TABLE_NAME", "T_FM_DEPARTMENT_USER")));
+        Assert.DoesNotContain((await PostAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = unit }))["Data"]["Nav_Fields"], t => (string)t["QUERY_NAME"] == "USER_ID");
+        Assert.Contains((await PostAsync(tenant, "UserCCQuery/GetQueryFieldByUserQuery", new { OrgId = Org, Keyword = users }))["Data"]["Nav_Fields"], t => (string)t["QUERY_NAME"] == "USER_ID");
+    }
+
+    [Fact]
+    public async Task UserQueryFullDeleteTakesItsGroupsAlong()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var query = NewId();
+        await SaveAsync(tenant, "UserCCQuery/FullUpdate", new { ID = query, ORG_ID = Org, Nav_Groups = new object[] { new { ID = NewId() } }, Nav_Fields = new object[] { new { ID = NewId() } } });
+        Ok(await program.GetAsync(tenant, "api/FM/UserCCQuery/FullDelete?id=" + query));
+        Assert.Empty(Table(tenant, "T_FM_USER_C_C_QUERY_GROUP"));
+    }
+
+    [Fact]
     public async Task PersonalSchedulesNameThePersonsTeamClassAndPost()
     {
         var tenant = await program.MigratedTenantAsync();
