@@ -272,12 +272,12 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                 if (fieldIds != null && fieldIds.Any())
                 {
                     foreach (var fieldId in fieldIds)
-                        this.DeleteEntity<T_FM_USER_C_C_QUERY_FIELD>(fieldId.ToString());
+                        this.DeleteEntityNoCommit<T_FM_USER_C_C_QUERY_FIELD>(fieldId.ToString());
                 }
                 var groupIds = GetEntities<T_FM_USER_C_C_QUERY_GROUP>(t => t.USER_C_C_QUERY_ID == new System.Guid(id), new BaseFilter()).Select(t => t.ID).ToList();
                 foreach (var groupId in groupIds)
-                    this.DeleteEntity<T_FM_USER_C_C_QUERY_GROUP>(groupId.ToString());
-                this.DeleteEntity<T_FM_USER_C_C_QUERY>(id);
+                    this.DeleteEntityNoCommit<T_FM_USER_C_C_QUERY_GROUP>(groupId.ToString());
+                this.UnifiedCommit(() => this.DeleteEntityNoCommit<T_FM_USER_C_C_QUERY>(id));
                 return true;
             });
         }
