@@ -329,7 +329,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                     else
                     {
                         //需要交班.
-                        Guid calendarID = GetEntity<T_FM_CALENDAR_CLASS>(t => t.CLASS_ID == entity.CLASS_ID).CALENDAR_ID;
+                        Guid calendarID = GetEntity<T_FM_CALENDAR_CLASS>(t => t.CLASS_ID == entity.CLASS_ID)?.CALENDAR_ID ?? Guid.Empty;
                         T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM calendarConfigTeamModel = GetEntity<T_FM_DEPARTMENT_CALENDAR_CONFIG_TEAM>(t => t.TEAM_ID == currRecord.CLASS_TEAM_ID, new string[] { "Nav_DepartmentCalendarConfig" });
                         currRecord.AUDIT_DATE = DateTime.Now;
                         currRecord.SHIFT_STATUS = (byte)T_ChangeShiftRecordStatus.正常完成;
