@@ -344,7 +344,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                             var taskEndTime = NotificationTaskService.GetTaskEndTime(FMTASKTYPE.FO019,
                                 entity.ORG_ID.Value, DateTime.Now);
                             notices = NotificationTaskService.InsertUserNoticeTaskModels(
-                                $"安全技术交底表确认({tech?.Nav_JobName?.JOB_DATE.Value.ToShortDateString().Replace("/", "")})",
+                                $"安全技术交底表确认({tech?.Nav_JobName?.JOB_DATE?.ToShortDateString().Replace("/", "")})",
                                 entity.ID, entity.ORG_ID, userIds, userNames, DateTime.Now,
                                 taskEndTime,
                                 sourceAppId: "FO019_SHOWPRINT");
@@ -769,7 +769,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                                     loginUserId.Value, DateTime.Now);
                                 notices.Add(NotificationTaskService.InsertUserNoticeTaskModel($"作业活动记录表单外包(关键/许可作业)",
                                     record.ID, record.ORG_ID, monitor.ID, monitor.NAME, DateTime.Now,
-                                    tech.Nav_JobNameOut.JOB_END_DATE.Value.AddHours(1), 0, "FO021"));
+                                    (tech.Nav_JobNameOut.JOB_END_DATE ?? DateTime.Now).AddHours(1), 0, "FO021"));
                             }
                         }
                     }
