@@ -340,7 +340,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                         else
                         {
                             entity.FORM_STATUS = 1;
-                            notices = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.SOURCE_FORMCODE == "FO015" && t.SOURCE_DATA_ID == entity.ID && t.NOTICE_STATUS == 0 && userIds.Contains(t.USER_ID), new BaseFilter(entity.ORG_ID)).ToList();
+                            notices = GetEntities<T_FM_NOTIFICATION_TASK>(t => (t.SOURCE_FORMCODE == "FO015" || t.SOURCE_FORMCODE == "FO015_SHOWPRINT") && t.SOURCE_DATA_ID == entity.ID && t.NOTICE_STATUS == 0 && userIds.Contains(t.USER_ID), new BaseFilter(entity.ORG_ID)).ToList();
                             if (notices is null || notices.Count() == 0)
                             {
                                 List<string> userNames = new List<string>();
@@ -356,8 +356,20 @@ namespace NORNEZA.FO.WebApi.Controllers
                             {
                                 foreach (var item in notices)
                                 {
-                                    item.NOTICE_TITLE = item.NOTICE_TITLE + "签到";
+                                    if (item.SOURCE_FORMCODE == "FO015")
+                                        item.NOTICE_TITLE = item.NOTICE_TITLE + "签到";
                                     item.SOURCE_FORMCODE = "FO015_SHOWPRINT";
+                                }
+                                var newIds = userIds.Where(id => !notices.Any(n => n.USER_ID == id)).ToList();
+                                if (newIds.Any())
+                                {
+                                    List<string> newNames = new List<string>();
+                                    var newUsers = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == 0 && newIds.Contains(t.ID), new BaseFilter(entity.ORG_ID));
+                                    foreach (var item in newIds)
+                                    {
+                                        newNames.Add(newUsers.FirstOrDefault(t => t.ID == item)?.NAME);
+                                    }
+                                    notices.AddRange(NotificationTaskService.InsertUserNoticeTaskModels(oldModel?.Nav_OperationStep?.NAME + "作业活动记录表(一般作业)" + "签到", entity.ID, entity.ORG_ID, newIds, newNames, DateTime.Now, endTime, 0, "FO015_SHOWPRINT"));
                                 }
                             }
 
