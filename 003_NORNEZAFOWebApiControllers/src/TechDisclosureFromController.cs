@@ -555,6 +555,7 @@ namespace NORNEZA.FO.WebApi.Controllers
 
                 T_FO_TECH_DISCLOSURE_PERSON user = GetEntity<T_FO_TECH_DISCLOSURE_PERSON>(t => t.TECH_DISCLOSURE_FROM_ID == tech.ID
                 && t.USER_ID==loginUser, new BaseFilter(loginUserId));
+                var wasPending = user.DEAL_STATUS == FOUserShiftStatusEnum.未完成;
                 user.DEAL_STATUS = FOUserShiftStatusEnum.已完成;
 
                 List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
@@ -567,7 +568,7 @@ namespace NORNEZA.FO.WebApi.Controllers
 
                 var unsignedCount = GetCount<T_FO_TECH_DISCLOSURE_PERSON>(t => t.TECH_DISCLOSURE_FROM_ID == tech.ID && t.DEAL_STATUS == FOUserShiftStatusEnum.未完成 && t.USER_ID != null, new BaseFilter(loginUserId));
                 var records = GetEntity<T_FO_JOB_ACTIVITY_RECORD>(t => t.TECH_DISCLOSURE_ID == tech.ID);
-                if (unsignedCount == 0 || unsignedCount == 1) //最后一人点击自动生成标准作业活动记录单
+                if (wasPending && (unsignedCount == 0 || unsignedCount == 1)) //最后一人点击自动生成标准作业活动记录单
                 {
                     tech.FORM_STATUS = 2;
                     if (records==null)
