@@ -218,6 +218,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FO
                 var userID = NORNEZA.Infrastructure.Api.AppContext.CurrentSession.UserID;
                 entity.ORG_ID = orgID;
                 var user = GetEntity<T_FO_PRE_OPER_SCH_USER>(t => t.PRE_OPER_SCH_ID == entity.ID && t.USER_ID == userID, new BaseFilter(orgID));
+                var wasPending = user.DEAL_STATUS == (int)BaseConstants.CheckState.CHECK_NO;
                 user.DEAL_STATUS =(int)BaseConstants.CheckState.CHECK_YES; 
                 entity.CREATER_ID = user.CREATER_ID;
                     var count = GetCount<T_FO_PRE_OPER_SCH_USER>(t => t.PRE_OPER_SCH_ID == entity.ID && t.DEAL_STATUS == (int)BaseConstants.CheckState.CHECK_NO, new BaseFilter(orgID));
@@ -225,7 +226,7 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FO
                 T_FO_PRE_OPER_SCH model = null;
                 T_FO_CRUCIAL_LICENSE_JOB job = null;
                 List<T_FM_NOTIFICATION_TASK> notices = new List<T_FM_NOTIFICATION_TASK>();
-                if (count == (int)BaseConstants.CheckState.CHECK_NO|| count== (int)BaseConstants.CheckState.CHECK_YES)
+                if (wasPending && (count == (int)BaseConstants.CheckState.CHECK_NO|| count== (int)BaseConstants.CheckState.CHECK_YES))
                 {
                     model = GetEntity<T_FO_PRE_OPER_SCH>(entity.ID.ToString());
                     model.FORM_STATUS = 2;
