@@ -31,9 +31,9 @@ namespace NORNEZA.Tests
             Assert.Equal(2, ((JArray)page["rows"]).Count);
             var zero = await program.PostAsync(tenant, api, new { page = 1, rows = 10, rules = "[{\"Field\":\"STATUS\",\"Operate\":1,\"Value\":0}]" });
             Assert.Equal(new[] { "Plant", "Plant" }, zero["rows"].Select(t => (string)t["PARENT_NAME"]));
-            // PARENT_NAME is no column: its rule is taken out and every job comes back with its name
+            // PARENT_NAME is no column: its rule is taken out of the query and keeps the jobs with that name
             var named = await program.PostAsync(tenant, api, new { page = 2, rows = 1, rules = "[{\"Field\":\"PARENT_NAME\",\"Operate\":1,\"Value\":\"Other\"}]" });
-            Assert.Equal(new[] { "J-1", "J-2", "J-3" }, named["rows"].Select(t => (string)t["CODE"]).OrderBy(t => t));
+            Assert.Equal(new[] { "J-3" }, named["rows"].Select(t => (string)t["CODE"]).OrderBy(t => t));
             Assert.Equal("Other", (string)named["rows"].Single(t => (string)t["CODE"] == "J-3")["PARENT_NAME"]);
         }
 
