@@ -61,6 +61,35 @@ namespace NORNEZA.Tests
             Assert.Contains(NoticesOf(tenant), t => t.user == monitor && t.title == "作业活动记录表单(关键/许可作业)");
             Assert.NotEqual(0, NoticesOf(tenant).Single(t => t.id == task.id).status);
         }
+
+        [Fact]
+        public async Task TechDisclosureOfAJobWithoutDatesEndsWithTheLastSignature()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string b = Guid.NewGuid().ToString(), c = Guid.NewGuid().ToString(), monitor = Guid.NewGuid().ToString();
+            string job = Guid.NewGuid().ToString(), alone = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, b, "B");
+            AddUser(tenant, c, "C");
+            AddUser(tenant, monitor, "Monitor");
+            await OkAsync(tenant, "api/FO/CrucialLicenseJob/Update", new { ID = job, ORG_ID = Org, CODE = "J-1", MONITOR_USER_ID = monitor });
+            object Tech(string tech, params string[] users) => new { ID = tech, ORG_ID = Org, CODE = "T-1", JOB_NAME_ID = job, DisclosureContent = "open the valve", PUBLISH = "SaveAndNotify", Nav_Person = users.Select(u => new { USER_ID = u }).ToArray() };
+            foreach (var tech in new[] { alone, id })
+                await OkAsync(tenant, "api/FO/TechDisclosureFrom/Update", new { ID = tech, ORG_ID = Org, CODE = "T-1", JOB_NAME_ID = job });
+            // with no one else to sign the activity record is made at once
+            await OkAsync(tenant, "api/FO/FOTechDisclosureFrom/FullUpdate", Tech(alone, Me));
+            await OkAsync(tenant, "api/FO/FOTechDisclosureFrom/FullUpdate", Tech(id, Me, b, c));
+            // B signing twice leaves it waiting for C, whose signature ends it
+            foreach (var (user, status) in new[] { (b, 1), (b, 1), (c, 2) })
+            {
+                var agreed = await PostAsAsync(tenant, user, "api/FO/FOTechDisclosureFrom/PersonalAgree", new { ID = id });
+                Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+                Assert.Equal(status, (int)(await program.PostAsync(tenant, "api/FO/TechDisclosureFrom/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            }
+            var records = (JArray)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Entities", new { }))["Data"];
+            Assert.Equal(new[] { alone, id }.OrderBy(t => t), records.Select(t => ((string)t["TECH_DISCLOSURE_ID"]).ToLowerInvariant()).OrderBy(t => t));
+            Assert.Equal(2, NoticesOf(tenant).Count(t => t.user == monitor));
+        }
     }
 }
 namespace NORNEZA.Tests
@@ -173,6 +202,32 @@ namespace NORNEZA.Tests
             Assert.Equal((3, "手动创建"), ((int)record["SHIFT_STATUS"], (string)record["REMARK"]));
             var handOver = ((JArray)(await program.PostAsync(tenant, "api/FO/ChangeShiftRecord/Entities", new { }))["Data"]).Single();
             Assert.Equal(("交接班 7", id), ((string)handOver["NAME"], (string)handOver["CURRENT_CLASS_RECORD_ID"]));
+        }
+
+        [Fact]
+        public async Task CurrentClassRecordOfAClassWithoutACalendarEntryEnds()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string b = Guid.NewGuid().ToString(), chief = Guid.NewGuid().ToString(), team = Guid.NewGuid().ToString(), cls = Guid.NewGuid().ToString();
+            string config = Guid.NewGuid().ToString(), signed = Guid.NewGuid().ToString(), audited = Guid.NewGuid().ToString(), task = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, b, "B");
+            AddUser(tenant, chief, "Chief");
+            AddRow(tenant, "T_FM_TEAM", team, "Team 1");
+            AddRow(tenant, "T_FM_CLASS", cls, "Day");
+            await OkAsync(tenant, "api/FM/DepartmentCalendarConfig/Update", new { ID = config, ORG_ID = Org, IS_HANDOVER = false });
+            await OkAsync(tenant, "api/FM/DepartmentCalendarConfigTeam/Update", new { ORG_ID = Org, DEPARTMENT_CALENDAR_CONFIG_ID = config, TEAM_ID = team });
+            await OkAsync(tenant, "api/FO/CurrentClassRecord/BatchUpdate", new { Data = new[] { signed, audited }.Select(id => new { ID = id, ORG_ID = Org, NAME = "当班 8", CLASS_ID = cls, CLASS_TEAM_ID = team, CHARGE_USER_ID = chief, SHIFT_STATUS = 1 }).ToArray() });
+            await OkAsync(tenant, "api/FO/CurrentClassRecordUser/Update", new { ORG_ID = Org, CURRENT_CLASS_RECORD_ID = signed, USER_ID = b, USER_SHIFT_STATUS = 0 });
+            await OkAsync(tenant, "api/FM/NotificationTask/Update", new { ID = task, ORG_ID = Org, USER_ID = chief, SOURCE_DATA_ID = audited, NOTICE_TITLE = "当班 8审核", NOTICE_STATUS = 0 });
+            // the last sign-in ends one, the chief's agreement the other
+            const string api = "api/FO/FOCurrentClassRecord/";
+            var signin = await PostAsAsync(tenant, b, api + "UserSignin", new { ID = signed });
+            Assert.True((bool)signin["IsSuccessful"], signin.ToString());
+            var agreed = await PostAsAsync(tenant, chief, api + "ChargeUserAgree", new { ID = audited, TaskID = task, CODE = "1", CLASS_ID = cls });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            foreach (var id in new[] { signed, audited })
+                Assert.Equal(3, (int)(await program.PostAsync(tenant, "api/FO/CurrentClassRecord/Get", ById(id)))["Data"]["SHIFT_STATUS"]);
         }
 
         /// <summary>

@@ -160,6 +160,20 @@ namespace NORNEZA.Tests
         }
 
 
+        [Fact]
+        public async Task TeamActivitySubmittedWithoutAttachmentsIsNotSaved()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            AddUser(tenant, Me, "Me");
+            var team = Guid.NewGuid().ToString();
+            AddRow(tenant, "T_FM_TEAM", team, "Team 1");
+            var id = Guid.NewGuid().ToString();
+            var refused = await program.PostAsync(tenant, "api/FO/FOTeamActivity/FullUpdate", new { ID = id, TEAM_ID = team, ACTIVITY_TIME = "2026-12-01", OpType = 0, Nav_TeamActivityUser = new[] { new { USER_ID = Me, TEAM_ACTIVITY_ID = id } } });
+            Assert.Equal("请上传附件!", (string)refused["ErrorMessage"]);
+            Assert.Empty((JArray)(await program.PostAsync(tenant, "api/FO/TeamActivity/Entities", new { }))["Data"]);
+            Assert.Empty((JArray)(await program.PostAsync(tenant, "api/FO/TeamActivityUser/Entities", new { }))["Data"]);
+        }
+
         /// <summary>
         /// A user with its person record (the FM data every user has).
         /// </summary>
@@ -308,6 +322,31 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task CrucialLicenseJobPublishedAgainAsksOnlyTheAddedWorker()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string worker = Guid.NewGuid().ToString(), added = Guid.NewGuid().ToString(), monitor = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, worker, "Worker");
+            AddUser(tenant, added, "Added");
+            AddUser(tenant, monitor, "Monitor");
+            var persons = new[] { Me, worker, added }.Select((u, i) => new { ID = Guid.NewGuid().ToString(), USER_ID = u, JOB_DOCUMENT = "C-" + i }).ToArray();
+            foreach (var count in new[] { 2, 3 })
+            {
+                var job = JObject.FromObject(Job(id, monitor, persons.Take(count).ToArray()));
+                job["PUBLISH"] = "SaveAndNotify";
+                var saved = await program.PostAsync(tenant, "api/FO/FOCrucialLicenseJob/FullUpdate", job);
+                Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            }
+            // the worker's pending task is kept as it was, and the added worker gets one
+            using var connection = new SqliteConnection(program.TenantConn(tenant));
+            connection.Open();
+            var tasks = Notices(connection);
+            Assert.Equal(new[] { added, worker }.OrderBy(t => t), tasks.Select(t => t.user.ToLowerInvariant()).OrderBy(t => t));
+            Assert.All(tasks, t => Assert.EndsWith(")", t.title));
+        }
+
+        [Fact]
         public async Task PreShiftMeetingNotifiesAttendeesAndEndsWhenAllAgree()
         {
             var tenant = await program.MigratedTenantAsync();
@@ -349,6 +388,21 @@ namespace NORNEZA.Tests
             // submitting again is refused
             var again = await program.PostAsync(tenant, "api/FO/FOPreShiftMeetingRecord/FullUpdate", Meeting(DateTime.Now.AddMinutes(-5)));
             Assert.Equal("你已提交,请勿重复提交!", (string)again["ErrorMessage"]);
+        }
+
+        [Fact]
+        public async Task PreShiftMeetingSignedWithoutATaskKeepsTheSignature()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUserWithPerson(tenant, a, "A");
+            AddUserWithPerson(tenant, b, "B");
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecord/Update", new { ID = id, ORG_ID = Org, PRE_MEETING_STATUS = 1 }))["IsSuccessful"]);
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecordUser/BatchUpdate", new { Data = new[] { a, b }.Select(u => new { ORG_ID = Org, PRE_SHIFT_MEETING_RECORD_ID = id, USER_ID = u, DEAL_STATUS = 0 }).ToArray() }))["IsSuccessful"]);
+            var agreed = await PostAsAsync(tenant, a, "api/FO/FOPreShiftMeetingRecord/PersonalAgree", new { ID = id });
+            Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
+            var users = (JArray)(await program.PostAsync(tenant, "api/FO/PreShiftMeetingRecordUser/Entities", new { }))["Data"];
+            Assert.Equal(new[] { (a, 1), (b, 0) }.OrderBy(t => t.Item1), users.Select(t => (((string)t["USER_ID"]).ToLowerInvariant(), (int)t["DEAL_STATUS"])).OrderBy(t => t.Item1));
         }
 
         private void AddSerial(string tenant, int codeType, string serial)
@@ -439,6 +493,30 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task JobEventRecordPublishedAtOnceWaitsForEachPersonsSignIn()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddUser(tenant, b, "B");
+            // published without an earlier save
+            var saved = await program.PostAsync(tenant, "api/FO/FOJobEventRecord/FullUpdate", new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify",
+                Nav_JobEventPerson = new[] { new { USER_ID = Me }, new { USER_ID = a }, new { USER_ID = b } },
+                Nav_Details = new[] { new { SafeConfirmsStr = "gas checked", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Flow = new[] { new { SafeMeasuresStr = "guard rail", IS_CONFIRM = true, NUM = 1 } },
+                Nav_Measure = new[] { new { DealMeasuresStr = "clean up", IS_CONFIRM = true, NUM = 1 } },
+            });
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            // A signing twice leaves the record waiting for B
+            for (var i = 0; i < 2; i++)
+                Assert.True((bool)(await PostAsAsync(tenant, a, "api/FO/FOJobEventRecord/PersonalAgree", new { ID = id }))["IsSuccessful"]);
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/JobEventRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
+        }
+
+        [Fact]
         public async Task PreOperationScheduleAgreedByAllStartsAJobTicket()
         {
             var tenant = await program.MigratedTenantAsync();
@@ -469,6 +547,22 @@ namespace NORNEZA.Tests
             Assert.Equal("ZY-001", (string)job["CODE"]);
             Assert.Equal(id, ((string)job["JOB_SCHEME_ID"]).ToLowerInvariant());
             Assert.Contains(Notices(connection), n => n.title == "Tank cleaning关键作业/许可作业工作票" && n.user.Equals(Me, StringComparison.OrdinalIgnoreCase));
+        }
+
+        [Fact]
+        public async Task PreOperationScheduleAgreedTwiceByOneWaitsForTheOther()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString(), id = Guid.NewGuid().ToString();
+            AddUser(tenant, Me, "Me");
+            AddUser(tenant, a, "A");
+            AddUser(tenant, b, "B");
+            AddSerial(tenant, 509, "ZY-003");
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/FOPreOperSch/FullUpdate", new { ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning", PUBLISH = "SaveAndNotify", Nav_PreOperSchUser = new[] { new { USER_ID = a }, new { USER_ID = b } } }))["IsSuccessful"]);
+            for (var i = 0; i < 2; i++)
+                Assert.True((bool)(await PostAsAsync(tenant, a, "api/FO/FOPreOperSch/PersonalAgree", new { ID = id, ORG_ID = Org, FILE_NAME = "Tank cleaning" }))["IsSuccessful"]);
+            Assert.Equal(1, (int)(await program.PostAsync(tenant, "api/FO/PreOperSch/Get", ById(id)))["Data"]["FORM_STATUS"]);
+            Assert.Empty((JArray)(await program.PostAsync(tenant, "api/FO/CrucialLicenseJob/Entities", new { }))["Data"]);
         }
 
         [Fact]
