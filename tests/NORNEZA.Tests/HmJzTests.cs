@@ -141,7 +141,7 @@ namespace NORNEZA.Tests
         private static object Post(Guid post) => new { ID = Guid.NewGuid(), POST_ID = post };
 
         [Fact]
-        public async Task OperationStepFullUpdateSavesItsMeasuresAndRefusesAThirdStepOfOneName()
+        public async Task OperationStepFullUpdateSavesItsMeasuresAndRefusesASecondStepOfOneName()
         {
             var tenant = await program.MigratedTenantAsync();
             var step = Guid.NewGuid();
@@ -157,7 +157,7 @@ namespace NORNEZA.Tests
             Assert.All(confirms, t => Assert.Equal(step, t.OPERATION_STEP_ID));
             Assert.Equal(step, Rows<T_HM_OPERATION_STEP_SAFE_MEASURE>(tenant).Single().OPERATION_STEP_ID);
             Assert.Equal(step, Rows<T_HM_OPERATION_STEP_DEAL_MEASURE>(tenant).Single().OPERATION_STEP_ID);
-            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Hot work", ORG_ID = Org }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new { ID = step, NAME = "Hot work", ORG_ID = Org }));
             var refused = await program.PostAsync(tenant, "api/HM/OperationStep/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Hot work", ORG_ID = Org });
             Assert.False((bool)refused["IsSuccessful"]);
             Assert.Equal("030019", (string)refused["ErrorMessage"]);
