@@ -431,6 +431,25 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task HazardTaskSignInFinishesTheSignersTask()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var api = "api/HM/HazardTask/";
+            var id = Guid.NewGuid();
+            var detail = Guid.NewGuid();
+            var task = new
+            {
+                ID = id, ORG_ID = Org, PUBLISH = "SaveAndNotify", LIABLE_USER_ID = Me,
+                Nav_Detail = new[] { new { ID = detail, TASK_ID = id, RECORD_USER_ID = UserA, Nav_Users = new[] { new { ID = Guid.NewGuid(), TASK_DETAIL_ID = detail, USER_ID = UserA } } } },
+            };
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", task))["IsSuccessful"]);
+            var todo = Guid.NewGuid().ToString();
+            Insert(tenant, "T_FM_NOTIFICATION_TASK", new Dictionary<string, object> { ["ID"] = todo, ["SOURCE_DATA_ID"] = id.ToString(), ["USER_ID"] = UserA, ["NOTICE_STATUS"] = 0, ["TASK_STARTDT"] = DateTime.Now, ["TASK_ENDDT"] = DateTime.Now.AddDays(1), ["ORG_ID"] = Org });
+            Assert.True((bool)(await Post(tenant, api + "UserSignin", new { ID = id, TaskID = todo }, UserA))["IsSuccessful"]);
+            Assert.Equal(1, Count(tenant, "SELECT NOTICE_STATUS FROM T_FM_NOTIFICATION_TASK WHERE ID = $0", todo));
+        }
+
+        [Fact]
         public async Task EvaluateResultIsSubmittedReadWithItsMeasuresAndItsNewRisksTakenIn()
         {
             var tenant = await TenantWithUsersAsync();
@@ -478,6 +497,42 @@ namespace NORNEZA.Tests
             Assert.Equal("泄漏", (string)evaluated.Single()["NAME"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_ENGINEERING_MEASURES WHERE EVALUATION_RISK_ID = $0 AND ENGINEERING_MEASURES_ID = $1", (string)evaluated.Single()["ID"], measure));
             Assert.Equal((string)evaluated.Single()["ID"], (string)Scalar(tenant, "SELECT EVALUATE_RISK_ID FROM T_HM_EVALUATE_RESULT_RISK WHERE NAME = '泄漏'"));
+        }
+
+        [Fact]
+        public async Task EvaluateResultTakesInAJobRiskWhoseLiablePersonIsNotFound()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var area = Guid.NewGuid().ToString();
+            var job = Guid.NewGuid().ToString();
+            var step = Guid.NewGuid().ToString();
+            var post = Guid.NewGuid().ToString();
+            var measure = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_RISK_AREA", new Dictionary<string, object> { ["ID"] = area, ["NAME"] = "一号区", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_IDENTIFYING", new Dictionary<string, object> { ["ID"] = job, ["NAME"] = "作业活动", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_OPERATION_STEP", new Dictionary<string, object> { ["ID"] = step, ["NAME"] = "检修", ["ORG_ID"] = Org });
+            Insert(tenant, "T_FM_USER_POST", new Dictionary<string, object> { ["ID"] = post, ["NAME"] = "钳工", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_ENGINEERING_MEASURES", new Dictionary<string, object> { ["ID"] = measure, ["NAME"] = "围堰", ["ORG_ID"] = Org });
+            var id = Guid.NewGuid();
+            var added = Guid.NewGuid();
+            var result = new
+            {
+                ID = id, ORG_ID = Org, EVALUATE_TYPE = (int)HMRiskTypeEnmu.RISK, PUBLISH = "SaveAndNotify",
+                Nav_Risks = new[]
+                {
+                    new
+                    {
+                        ID = added, EVALUATE_RESULT_ID = id, NAME = "机械伤害", AREA_ID = area, IDENTIFYING_ID = job, OPERATION_STEP_ID = step, MODIFY_TYPE = (int)HMModifyEnum.ADD,
+                        DEPARTMENT_LIABLE_ID = Dept, Nav_EvaluateRiskWorkduty = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = added, WORKDUTY_ID = post } },
+                        Nav_EvaluateRiskEngineeringMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = added, ENGINEERING_MEASURES_ID = measure } },
+                    },
+                },
+            };
+            var saved = await Post(tenant, "api/HM/EvaluateResult/FullUpdate", result);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal((int)FOPreMeetingStatusEnum.ENABLED, (int)(await Post(tenant, "api/HM/EvaluateResult/Get", ById(id)))["Data"]["STATUS"]);
+            Assert.Equal("机械伤害", (string)((JArray)(await Post(tenant, "api/HM/EvaluateRisk/Entities", new { }))["Data"]).Single()["NAME"]);
+            Assert.Equal(0, Count(tenant, "SELECT COUNT(*) FROM T_HM_JOBTASK_IDENTIFY_DETAIL_POST"));
         }
 
         [Fact]
@@ -625,6 +680,17 @@ namespace NORNEZA.Tests
             Assert.Equal((int)FOPreMeetingStatusEnum.已驳回, (int)(await Post(tenant, api + "Get", ById(mine)))["Data"]["STATUS"]);
             Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_FM_NOTIFICATION_TASK WHERE SOURCE_DATA_ID = $0 AND USER_ID = $1 AND SOURCE_FORMCODE = 'HM102'", mine.ToString(), Me));
             Assert.Equal((long)NORNEZA.BaseData.Domain.Enums.ApproveStatus.驳回, Count(tenant, "SELECT APPROVE_STATUS FROM T_PF_APPROVE WHERE ID = $0", approveId));
+        }
+
+        [Fact]
+        public async Task HazardTasksAreListedByDepartmentWhenNoOneHoldsTheSafetyHeadRole()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var api = "api/HM/HazardTask/";
+            var mine = Guid.NewGuid();
+            Assert.True((bool)(await Post(tenant, api + "FullUpdate", new { ID = mine, ORG_ID = Org, LIABLE_USER_ID = Me, INITIATING_DEPARTMENT = Dept, Nav_Detail = new object[0] }))["IsSuccessful"]);
+            var page = await Post(tenant, api + "HMOrderPaged", new { OrgId = Org, Limit = 10 });
+            Assert.Equal(mine.ToString(), (string)((JArray)page["Data"]).Single()["ID"]);
         }
     }
 }

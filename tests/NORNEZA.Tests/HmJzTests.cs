@@ -194,6 +194,22 @@ namespace NORNEZA.Tests
             Assert.Equal("030017", (string)missing["ErrorMessage"]);
         }
 
+        [Fact]
+        public async Task OperationLinksPagedByPostCountOnlyTheLinksOfThatPost()
+        {
+            var (tenant, _, _, posts, steps) = await PeopleAndStepsAsync();
+            var welding = Guid.NewGuid();
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = Guid.NewGuid(), OPERATION_STEP_ID = steps[0], Nav_LinkPost = new[] { Post(posts[1]) } }));
+            Ok(await program.PostAsync(tenant, "api/HM/OperationLink/FullUpdate", new { ID = welding, OPERATION_STEP_ID = steps[1], Nav_LinkPost = new[] { Post(posts[0]) } }));
+            var page = await program.PostAsync(tenant, "api/HM/OperationLink/FullOrderPaged", new
+            {
+                Limit = 1, Include = new[] { "Nav_LinkPost.Nav_Post" },
+                FilterGroup = new { Rules = new[] { new { Field = "POST", Operate = 7, Value = "Welder" } } },
+            });
+            Assert.Equal(1, (int)page["TotalCount"]);
+            Assert.Equal(welding.ToString(), (string)((JArray)page["Data"]).Single()["ID"]);
+        }
+
         private static object Identify(Guid id, Guid[] posts, Guid[] steps, string publish, params Guid[] users) => new
         {
             ID = id, ORG_ID = Org, PUBLISH = publish,
@@ -606,6 +622,24 @@ namespace NORNEZA.Tests
             var agreed = Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.ID == mine.ID);
             Assert.NotEqual(mine.NOTICE_STATUS, agreed.NOTICE_STATUS);
             Assert.NotNull(agreed.TASK_DT);
+        }
+
+        [Fact]
+        public async Task NoticeReleaseMakesTheTaskOfADeletedChargeUser()
+        {
+            var (tenant, _, department, _, _) = await PeopleAndStepsAsync();
+            var (plan, detail, chargeUser) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+            Seed(tenant,
+                new T_FM_USER { ID = chargeUser, CODE = "u3", NAME = "Cid", DEPARTMENT_ID = department, ORG_ID = Org, IS_DELETED = true },
+                new T_HM_EVALUATION_PLAN { ID = plan, ORG_ID = Org },
+                new T_HM_EVALUATION_DETAIL { ID = detail, PLAN_ID = plan, ORG_ID = Org, RISK_TYPE = MS.Domain.Enums.HMRiskTypeEnmu.HAZARD_EVALUATION, CHARGE_USER_ID = chargeUser, START_TIME = DateTime.Today, END_TIME = DateTime.Today.AddDays(7) });
+            Ok(await program.PostAsync(tenant, "api/HM/HMNoticeRelease/FullUpdate", new
+            {
+                ID = Guid.NewGuid(), ORG_ID = Org, PLAN_ID = plan, PUBLISH = "SaveAndNotify",
+                Nav_ReleaseRange = new[] { new { ID = Guid.NewGuid(), DEPARTMENT_ID = department } },
+            }));
+            var hazard = Read<T_HM_HAZARD_TASK>(tenant, q => q.Single());
+            Assert.Equal(chargeUser, Rows<T_FM_NOTIFICATION_TASK>(tenant).Single(t => t.SOURCE_DATA_ID == hazard.ID).USER_ID);
         }
 
         [Fact]
