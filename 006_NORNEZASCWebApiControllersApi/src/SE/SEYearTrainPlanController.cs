@@ -217,9 +217,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
 
             List<T_SE_YEAR_TRAIN_PLAN_DETAIL> details = null;
             var myDepID = NORNEZA.Infrastructure.Api.AppContext.CurrentSession.DepartmentID.Value;
-            // The safety department is taken from the user holding the "安环部负责人" approve role; this
-            // throws if no such user exists.
-            var SCTeamDepID = GetEntity<T_FM_USER>(x => x.Nav_ApproveRole.NAME == "安环部负责人").DEPARTMENT_ID;
+            // The safety department is taken from the user holding the "安环部负责人" approve role.
+            var SCTeamDepID = GetEntity<T_FM_USER>(x => x.Nav_ApproveRole.NAME == "安环部负责人")?.DEPARTMENT_ID;
 
             // Drafts and the safety department see all items; others see only items whose
             // responsible department is their own or below it.
