@@ -365,6 +365,16 @@ namespace NORNEZA.Tests
     
 
         [Fact]
+        public async Task YearTrainPlanIsReadWhenNoOneHoldsTheSafetyHeadRole()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var plan = Guid.NewGuid();
+            Seed(tenant, new T_SE_YEAR_TRAIN_PLAN { ID = plan, PLAN_NAME = "2026", ORG_ID = Org });
+            var got = await Ok(tenant, "api/SE/SEYearTrainPlan/Get", new { Keyword = plan.ToString(), OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Value = plan.ToString() } } } });
+            Assert.Equal("2026", (string)got["Data"]["PLAN_NAME"]);
+        }
+
+        [Fact]
         public async Task TrainSurveyReachesTheDepartmentsPeopleWhoSubmitTheirDemands()
         {
             var tenant = await program.MigratedTenantAsync();
