@@ -766,6 +766,19 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task RiskTaskSignInOfTheRecorderMarksItsDetailDone()
+        {
+            var (tenant, other, _, _, _) = await PeopleAndStepsAsync();
+            var (area, identifying, request, id) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+            Ok(await program.PostAsync(tenant, "api/HM/RiskArea/Update", new { ID = area, NAME = "Furnace" }));
+            Ok(await program.PostAsync(tenant, "api/HM/Request/Update", new { ID = request, NAME = "Yearly" }));
+            Seed(tenant, new T_HM_IDENTIFYING { ID = identifying, NAME = "Burns", ORG_ID = Org });
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/FullUpdate", RiskTask(id, request, area, identifying, Guid.NewGuid(), Guid.Parse(User), "SaveAndNotify", Guid.Parse(User), other)));
+            Ok(await program.PostAsync(tenant, "api/HM/RiskTask/UserSignin", new { ID = id }));
+            Assert.Equal(1, (int)Read<T_HM_RISK_TASK_DETAIL>(tenant, q => q.Single()).DEAL_STATUS);
+        }
+
+        [Fact]
         public async Task RiskTaskApprovalIsFinishedByTheCallBackOrRejectedToItsResponsibleUser()
         {
             var (tenant, other, _, _, _) = await PeopleAndStepsAsync();
