@@ -597,7 +597,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
             Guid? loginUserId = AppContext.CurrentSession.UserID;
             Guid? adminUserId = GetEntity<T_FM_USER>(t => t.CODE.Contains("admin") && t.ENABLE_STATUS == (byte)T_EnableStatus.启用)?.ID;
             T_FM_USER orgUser = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部负责人" || t.Nav_ApproveRole.NAME == "安环部安全员");
-            if (loginUserId == adminUserId || AppContext.CurrentSession.DepartmentID.Value == orgUser.DEPARTMENT_ID)
+            if (loginUserId == adminUserId || AppContext.CurrentSession.DepartmentID.Value == orgUser?.DEPARTMENT_ID)
             {
                 result = GetOrderPageEntities<T_FO_CURRENT_CLASS_RECORD>(null, pageFilter);
             }
