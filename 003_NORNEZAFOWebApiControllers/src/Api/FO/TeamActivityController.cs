@@ -298,7 +298,7 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
             var Loginname = GetEntity<T_FM_USER>(t => t.CODE.Contains("admin") && t.ENABLE_STATUS == (int)EnableStatus.Enable);
             var   Gloginuser = Loginname?.ID;
             var loguser = AppContext.CurrentSession.DepartmentID!.Value;
-           Guid?  _emerge = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部负责人" || t.Nav_ApproveRole.NAME == "安环部安全员").DEPARTMENT_ID;
+           Guid?  _emerge = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole.NAME == "安环部负责人" || t.Nav_ApproveRole.NAME == "安环部安全员")?.DEPARTMENT_ID;
 
             if (loginUserId == Gloginuser || loguser == _emerge)
             {
