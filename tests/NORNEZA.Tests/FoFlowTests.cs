@@ -259,11 +259,14 @@ namespace NORNEZA.Tests
 
             // the records of a team are listed to a member of the team's department
             string department = Guid.NewGuid().ToString(), role = Guid.NewGuid().ToString(), safety = Guid.NewGuid().ToString();
-            AddRow(tenant, "T_PF_APPROVAL_ROLE", role, "安环部负责人");
             AddRow(tenant, "T_FM_DEPARTMENT", department, "Shop");
+            SetColumn(tenant, "T_FM_USER", Me, "DEPARTMENT_ID", department);
+            // while no one holds the safety head's role, the class records and team activities are still listed
+            foreach (var api in new[] { "api/FO/FOCurrentClassRecord/OrderPaged", "api/FO/FOTeamActivity/OrderPaged" })
+                Assert.True((bool)(await PostAsAsync(tenant, Me, api, new { OrgId = Org, Limit = 10 }, department))["IsSuccessful"]);
+            AddRow(tenant, "T_PF_APPROVAL_ROLE", role, "安环部负责人");
             AddUser(tenant, safety, "Safety");
             SetColumn(tenant, "T_FM_USER", safety, "APPROVE_ROLE_ID", role);
-            SetColumn(tenant, "T_FM_USER", Me, "DEPARTMENT_ID", department);
             SetColumn(tenant, "T_FM_TEAM", team, "DEPARTMENT_ID", department);
             await OkAsync(tenant, "api/FO/CurrentClassRecord/Update", new { ID = id, ORG_ID = Org, CLASS_TEAM_ID = team });
             var page = await PostAsAsync(tenant, Me, "api/FO/FOCurrentClassRecord/OrderPaged", new { OrgId = Org, Limit = 10 }, department);
