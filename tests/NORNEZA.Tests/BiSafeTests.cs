@@ -143,8 +143,8 @@ namespace NORNEZA.Tests
             var levels = data["RISKLEVELCOUNTS"].ToDictionary(t => (string)t["NAME"], t => new[] { (int)t["LEVEL1"], (int)t["LEVEL2"], (int)t["LEVEL3"], (int)t["LEVEL4"] });
             Assert.Equal(new[] { 1, 0, 0, 2 }, levels["一公司"]);
             Assert.Equal(new[] { 0, 0, 1, 0 }, levels["二公司"]);
-            // an area is listed once per company that has risks in it
-            Assert.Equal(new[] { ("选厂", 1), ("采场", 3), ("采场", 3) }, data["AREACOUNTS"].Select(t => ((string)t["AREANAME"], (int)t["AREACOUNT"])).ToList());
+            // an area is listed once, whichever companies have risks in it
+            Assert.Equal(new[] { ("选厂", 1), ("采场", 3) }, data["AREACOUNTS"].Select(t => ((string)t["AREANAME"], (int)t["AREACOUNT"])).ToList());
             // the running totals of each month this year, risks (type 0) and hazards (type 1)
             var months = data["DATECOUNTS"];
             Assert.Equal(2 * DateTime.Now.Month, months.Count());
@@ -161,6 +161,25 @@ namespace NORNEZA.Tests
             // risk types sorted by their totals
             Assert.Equal(new[] { "机械伤害", "触电" }, Strings(data["CHARTLIST"][1]["NAME"]));
             Assert.Equal(new[] { 1, 2, 0 }, Ints(data["CHARTZYRW1"]["LEVEL1"]));
+        }
+
+        [Fact]
+        public async Task GetRiskPerformanceDataCountsEachProductionUnitsOwnRisks()
+        {
+            var source = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "一公司" };
+            var team = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "一班", DEPARTMENT_TYPE = 2 };
+            T_HM_EVALUATE_RISK Risk(int unit, EvaluateLevelEnum level)
+                => new T_HM_EVALUATE_RISK { NAME = "r", SOURCE_DEPARTMENT_ID = source.ID, DEPARTMENT_LIABLE_ID = team.ID, LEVEL = FMDepartmentType.班组, MineType = unit, EVALUATE_LEVEL = level };
+            var tenant = await TenantWithAsync(source, team, Risk(10, EvaluateLevelEnum.Major), Risk(20, EvaluateLevelEnum.Lower));
+            var data = Data(await program.PostAsync(tenant, BI + "getRiskPerformanceData", new { OrgId = Org }));
+            // 全公司, 大通区, 露天矿, 选矿厂, 尾矿库
+            Assert.Equal(new[] { 0, 0, 1, 0, 0 }, Ints(data["CHARTLIST"][0]["LEVEL1"]));
+            Assert.Equal(new[] { 0, 0, 0, 1, 0 }, Ints(data["CHARTLIST"][0]["LEVEL4"]));
+            // 尾矿库, 露天矿, 选矿厂, 全公司: a count for each department level, a name for each count
+            var units = data["SCDYLIST"];
+            Assert.Equal(new[] { "公司", "部门", "车间", "班组" }, Strings(units[1]["NAME"]));
+            Assert.Equal(new[] { new[] { 0, 0, 0, 0 }, new[] { 0, 0, 0, 1 }, new[] { 0, 0, 0, 0 }, new[] { 0, 0, 0, 0 } }, units.Select(u => Ints(u["LEVEL1"])).ToArray());
+            Assert.Equal(new[] { 0, 1, 1, 0 }, data["TEAMLIST"].Select(u => Ints(u["TOTAL"]).Sum()).ToArray());
         }
 
         [Fact]
