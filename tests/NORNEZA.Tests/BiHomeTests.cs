@@ -176,8 +176,18 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { 2, 1 }, months.Last()["listListCount"].Select(t => (int)t));
 
             var teams = data["ListSafeCheckCountDepartment"];
-            Assert.Equal("T1:2,0 T2:0,0", string.Join(" ", teams.Select(t => t["DepartmentName"] + ":" + string.Join(",", t["listCount"]))));
+            // P's column sums its child K2
+            Assert.Equal("T1:2,0 T2:0,1", string.Join(" ", teams.Select(t => t["DepartmentName"] + ":" + string.Join(",", t["listCount"]))));
             Assert.Equal("W1", (string)teams[0]["Parent"]["DepartmentName"]);
+        }
+
+        [Fact]
+        public async Task DetailMonthCheckTypeCountsAWorkshopOfNoMineTypeToo()
+        {
+            w1.MineType = null;
+            var tenant = await TenantWithAsync(true, Checks());
+            var months = Data(await PostAsync(tenant, "GetHomeDetailMonthCheckType", new { OrgId = Org }))["ListSafeCheckYearMonth"];
+            Assert.Equal(new[] { 2, 1 }, months.Last()["listListCount"].Select(t => (int)t));
         }
 
         [Fact]
