@@ -395,6 +395,10 @@ namespace NORNEZA.Tests
             var months = Enumerable.Range(quarter * 3 - 2, 3).Where(m => m <= DateTime.Now.Month).ToList();
             int[] Flat(int u1, int u2) => months.SelectMany(m => m == DateTime.Now.Month ? new[] { u1, u2 } : new[] { 0, 0 }).ToArray();
             Assert.Equal(new[] { Flat(2, 0), Flat(0, 1) }, data["Count"].Select(Ints).ToArray());
+            // no quarter: the months of this year up to now
+            var year = Data(await program.PostAsync(tenant, Safe + "GetBI056_1_1", new { OrgId = Org }));
+            months = Enumerable.Range(1, DateTime.Now.Month).ToList();
+            Assert.Equal(new[] { Flat(2, 0), Flat(0, 1) }, year["Count"].Select(Ints).ToArray());
         }
 
         [Fact]
