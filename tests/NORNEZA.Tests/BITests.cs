@@ -555,13 +555,17 @@ namespace NORNEZA.Tests
             var tenant = await TenantWithAsync(Row(1, 2), Row(2, 3), Row(3, 4),
                 new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)1, NUM = 1, PART = 1, Count1 = 10, Count2 = 4, Count3 = 1 },
                 new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)2, NUM = 1, PART = 1, Count1 = 10, Count2 = 1, Count4 = 2 },
+                new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)1, NUM = 2, PART = 3, Count2 = 1 },
+                new T_BI_SUMMARY { CODE = "BI052_BSSafeCheckYear", MineType = (BSMineTypeEnum)2, NUM = 2, PART = 3, Count3 = 1 },
                 new T_BI_BSCHECKTYPE_YEAR { MineType = (BSMineTypeEnum)1, YEAR = year, MONTH = 1, ALLCOUNT = 4, INTTIMECOUNT = 2, OUTTIMECOUNT = 1, NOTFINISHCOUN = 1 },
                 new T_BI_BSCHECKTYPE_YEAR { MineType = (BSMineTypeEnum)2, YEAR = year, MONTH = 1, ALLCOUNT = 6, INTTIMECOUNT = 3, NOTFINISHCOUN = 3 });
 
             var data = (await program.PostAsync(tenant, "api/BI/BISafeYear/BIDepartmentSafeYearShow", new { Keyword = "type=1_2" }))["Data"];
             Assert.Equal(new[] { "M1:2", "M2:3", "合计:5" }, data["listSafeCheckTypeYear"].Select(t => t["NAME"] + ":" + t["COUNTJANUARY"]));
-            var summary = data["listSummary"].Single();
-            Assert.Equal("20/5/1/2/0.3%/0.25%", string.Join("/", new[] { "Count1", "Count2", "Count3", "Count4", "Parameter7", "Parameter8" }.Select(f => (string)summary[f])));
+            var summary = data["listSummary"][0];
+            Assert.Equal("20/5/1/2/30%/25%", string.Join("/", new[] { "Count1", "Count2", "Count3", "Count4", "Parameter7", "Parameter8" }.Select(f => (string)summary[f])));
+            // merged rows of no checks
+            Assert.Equal("0.00%", (string)data["listSummary"][1]["Parameter7"]);
             var month = data["listCheckTypeYear"].Single();
             Assert.Equal("10/5/1/4/60", month["ALLCOUNT"] + "/" + month["INTTIMECOUNT"] + "/" + month["OUTTIMECOUNT"] + "/" + month["NOTFINISHCOUN"] + "/" + month["FINISHPERCENT"]);
 
