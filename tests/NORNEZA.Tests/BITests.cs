@@ -422,6 +422,10 @@ namespace NORNEZA.Tests
 
             var detail = (await program.PostAsync(tenant, Api + "GetJobCompletionDetail", new { Keyword = "1" }))["Data"]["data"];
             Assert.Equal(Enumerable.Range(1, 30), detail.Select(t => (int)t["NUM"]));
+            // today's tickets fill the last of the thirty days
+            var days = await TenantWithAsync(new T_FM_WORK_TICKET_COMPLETION { MINE_CUSTOMER_ID = "1", START_TIME = DateTime.Today.ToString("yyyyMMdd"), TOTAL_COUNT = 4, FINISH_COUNT = 2, OVER_FINISH_COUNT = 1 });
+            var today = (await program.PostAsync(days, Api + "GetJobCompletionDetail", new { Keyword = "1" }))["Data"]["data"].Last();
+            Assert.Equal("4/2/1/1/75", today["TOTAL_COUNT"] + "/" + today["FINISH_COUNT"] + "/" + today["OVER_FINISH_COUNT"] + "/" + today["WAITTING_COUNT"] + "/" + today["CALC"]);
         }
 
         [Fact]
