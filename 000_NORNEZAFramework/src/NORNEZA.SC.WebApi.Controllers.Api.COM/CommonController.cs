@@ -42,7 +42,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.COM
             public int Submit { get; set; }
             /// <summary>接收（超时办理）数</summary>
             public int Receive { get; set; }
-            /// <summary>待办（按时办理）数</summary>
+            /// <summary>待办数</summary>
             public int Hold { get; set; }
             /// <summary>超时待办数</summary>
             public int OverDueHold { get; set; }
@@ -64,7 +64,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.COM
                 All = tasks.Count,
                 Submit = tasks.Count(s => s == 0),
                 Receive = tasks.Count(s => s == 2),
-                Hold = tasks.Count(s => s == 1),
+                Hold = tasks.Count(s => s != 1 && s != 2),
                 OverDueHold = tasks.Count(s => s == 0),
                 Finish = tasks.Count(s => s == 1 || s == 2),
             };
