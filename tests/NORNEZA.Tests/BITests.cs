@@ -636,10 +636,11 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "APP:2", "PC:1" }, (await Get("getLoginInfo?modoulId=" + Guid.NewGuid())).Select(t => t["FROM"] + ":" + t["QTY"]).OrderBy(t => t));
 
             var count = await Get("getTaskCount");
-            Assert.Equal("5/1/1/3/1/4", string.Join("/", new[] { "AllT", "SumbmitT", "ReceiveT", "TodoT", "OverTimeTodoT", "FinishT" }.Select(f => (string)count[f])));
+            Assert.Equal("5/1/1/1/1/4", string.Join("/", new[] { "AllT", "SumbmitT", "ReceiveT", "TodoT", "OverTimeTodoT", "FinishT" }.Select(f => (string)count[f])));
             var table = (await Get("getTaskTableInfo")).ToDictionary(t => (string)t["UserName"], t => string.Join("/", new[] { "AllT", "SumbmitT", "ReceiveT", "TodoT", "OverTimeTodoT", "FinishT", "DoneT" }.Select(f => (string)t[f])));
             Assert.Equal("3/1/1/1/1/2/1", table["U1"]);
-            Assert.Equal("1/0/0/1/0/1/1", table["U2"]);
+            // a done task is no to-do
+            Assert.Equal("1/0/0/0/0/1/1", table["U2"]);
             Assert.Equal(2, table.Count);
         }
 
