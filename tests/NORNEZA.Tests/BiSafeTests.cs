@@ -517,17 +517,19 @@ namespace NORNEZA.Tests
         {
             var notify = new T_SE_TRAIN_NOTIFY { ID = Guid.NewGuid(), NAME = "通知一", STATUS = SETrainNotifyStatus.Finish };
             var request = new T_HM_REQUEST { ID = Guid.NewGuid(), NAME = "辨识要求" };
-            var user = new T_FM_USER { ID = Guid.NewGuid(), NAME = "张三" };
-            var surveys = Enumerable.Range(1, 6).Select(i => new T_SE_TRAIN_SURVEY { NAME = "调查" + i, LAUNCH_USER_ID = user.ID, CREATE_TIME = DateTime.Now.AddMinutes(-i) });
+            var dep = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "一车间" };
+            var user = new T_FM_USER { ID = Guid.NewGuid(), NAME = "张三", DEPARTMENT_ID = dep.ID };
+            var surveys = Enumerable.Range(1, 6).Select(i => new T_SE_TRAIN_SURVEY { NAME = "调查" + i, LAUNCH_USER_ID = user.ID, CREATER_ID = user.ID, CREATE_TIME = DateTime.Now.AddMinutes(-i) });
             var tenant = await TenantWithAsync(surveys.Concat(new MesEntityBase[]
             {
-                user, notify, request,
+                dep, user, notify, request,
                 new T_SE_YEAR_TRAIN_PLAN { PLAN_NAME = "年度计划" },
                 new T_HM_RISK_RECORD { CODE = "RR-1", REQUEST_ID = request.ID },
                 new T_SE_TRAIN_RECORD { NOTIFY_ID = notify.ID, STATUS = SETrainRecordStatus.END },
             }).ToArray());
             var rows = await FormAsync(tenant, Stat + "GetWorkingSafetyPretask", new Dictionary<string, string> { ["OrgId"] = Org.ToString() });
             Assert.Equal(new[] { "调查1", "调查2", "调查3", "调查4", "调查5", "年度计划", "RR-1", "通知一", "通知一" }, rows.Select(r => (string)r["NAME"]));
+            Assert.Equal(("张三", "一车间"), ((string)rows[0]["CREATE_NAME"], (string)rows[0]["DEPARTMENT_NAME"]));
         }
 
         [Fact]
@@ -535,13 +537,17 @@ namespace NORNEZA.Tests
         {
             var a = Guid.NewGuid();
             var b = Guid.NewGuid();
-            T_FM_DEPARTMENT_COMPLETION Row(Guid team, string name, string form, int total, int onTime, string dept = "一车间")
-                => new T_FM_DEPARTMENT_COMPLETION { TEAM_ID = team, TEAM_NAME = name, DEPARTMENT_NAME = dept, FORM_NAME = form, TOTAL_COUNT = total, ONTIME_COUNT = onTime };
+            T_FM_DEPARTMENT_COMPLETION Row(Guid team, string name, string form, int total, int onTime, string dept = "一车间", int daysAgo = 0)
+                => new T_FM_DEPARTMENT_COMPLETION { TEAM_ID = team, TEAM_NAME = name, DEPARTMENT_NAME = dept, FORM_NAME = form, TOTAL_COUNT = total, ONTIME_COUNT = onTime, CREATE_TIME = DateTime.Now.AddDays(-daysAgo) };
             var tenant = await TenantWithAsync(
                 Row(a, "甲班", "班前会议", 5, 4), Row(a, "甲班", "岗位当班", 5, 3), Row(b, "乙班", "班前会议", 4, 1),
-                Row(Guid.NewGuid(), "丙班", "班前会议", 1, 1, dept: "二车间"));
-            var rows = await FormAsync(tenant, Stat + "GetWorkingQuality", new Dictionary<string, string> { ["OrgId"] = Org.ToString(), ["Keyword"] = "一车间" });
-            Assert.Equal(new[] { ("甲班", 0.7, 1), ("甲班", 0.6, 2), ("乙班", 0.25, 3) }, rows.Select(r => ((string)r["TEAM_NAME"], Math.Round((double)r["CALC"], 2), (int)r["NUM"])));
+                Row(a, "甲班", "岗位交接班", 5, 5, daysAgo: 10), Row(Guid.NewGuid(), "丙班", "班前会议", 1, 1, dept: "二车间"));
+            var rows = await FormAsync(tenant, Stat + "GetWorkingQuality", new Dictionary<string, string>
+            {
+                ["OrgId"] = Org.ToString(), ["Keyword"] = "一车间", ["TimeStart"] = DateTime.Today.AddDays(-5).ToString("yyyy-MM-dd"),
+            });
+            // a team once, its post rows of the period folded into its rate
+            Assert.Equal(new[] { ("甲班", 0.7, 1), ("乙班", 0.25, 2) }, rows.Select(r => ((string)r["TEAM_NAME"], Math.Round((double)r["CALC"], 2), (int)r["NUM"])));
         }
 
         #endregion
