@@ -47,10 +47,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
                 DateTime sTime = Convert.ToDateTime(filter.Parameter1);
                 DateTime eTime = Convert.ToDateTime(filter.Parameter2);
-                // The end date may be at most eleven months after the start date, compared by date
-                // only. A start of 2023-01-15 allows an end up to 2023-12-15; any time of day on
-                // that end date still passes.
-                var toYear = sTime.AddMonths(11).Date;
+                // The end date may be at most twelve months after the start date less a day,
+                // compared by date only. A start of 2023-01-15 allows an end up to 2024-01-14; any
+                // time of day on that end date still passes.
+                var toYear = sTime.AddMonths(12).AddDays(-1).Date;
 
                 // The task query uses eTime as given, so an end date parsed as midnight leaves out
                 // tasks created later that day.
