@@ -239,6 +239,9 @@ namespace NORNEZA.Tests
             Assert.Equal(result["departData"].Select(Rates), mould["departData"].Select(Rates));
             Assert.Equal(result["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t), mould["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t));
             Assert.False((bool)(await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = "2026-01-01", Parameter2 = "2027-01-01" }))["IsSuccessful"]);
+            // a full year is allowed
+            Assert.True((bool)(await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = "2026-01-01", Parameter2 = "2026-12-31" }))["IsSuccessful"]);
+            await program.GetAsync(tenant, Api + "GetDepartStatisticalInfo_New?Parameter1=2026-01-01&Parameter2=2026-12-31");
 
             var response = await program.Client.SendAsync(program.Request(HttpMethod.Get, tenant, Api + "GetDepartStatisticalInfo_New?Parameter1=2026-01-01"));
             Assert.Equal(System.Net.HttpStatusCode.InternalServerError, response.StatusCode);
