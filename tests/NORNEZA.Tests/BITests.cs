@@ -213,6 +213,9 @@ namespace NORNEZA.Tests
             // GetDepartmentAnalyzeNew: the same counts at each level.
             var analyze = (await program.PostAsync(tenant, Api + "GetDepartmentAnalyzeNew", new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") }))["Data"];
             Assert.Equal(rows.Select(t => t["DEPARTMENT_ID"] + Rates(t)).OrderBy(t => t), analyze.Select(t => t["DEPARTMENT_ID"] + Rates(t)).OrderBy(t => t));
+            // a period ending on the tasks' day holds the whole day
+            var toTheirDay = (await program.PostAsync(tenant, Api + "GetDepartmentAnalyzeNew", new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") }))["Data"];
+            Assert.Equal("3/1/1/1/67/33", Rates(toTheirDay.Single(t => (string)t["DEPARTMENT_ID"] == dept.ID.ToString())));
 
             var tooOld = "?Parameter1=" + DateTime.Now.AddMonths(-7).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.ToString("yyyy-MM-dd");
             response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "GetEntities" + tooOld, new { }));
@@ -317,6 +320,9 @@ namespace NORNEZA.Tests
             Assert.Equal("2/1/1/0/100/50", Rates(Row(shop)));
             Assert.Equal("1/1/0/0/100/100", Rates(Row(team)));
             Assert.Equal(dept.ID.ToString(), (string)Row(shop)["PARENT_DEPARTMENT_ID"]);
+            // a period ending on the tasks' day holds the whole day
+            var toTheirDay = (await program.PostAsync(tenant, Api + "GetDepartmentAnalyze", new { body.Parameter1, Parameter2 = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), body.Keyword }))["Data"];
+            Assert.Equal("2/1/1/0/100/50", Rates(toTheirDay.Single(t => (string)t["DEPARTMENT_ID"] == dept.ID.ToString())));
 
             var noDept = await program.PostAsync(tenant, Api + "GetDepartmentAnalyze", new { body.Parameter1, body.Parameter2 });
             Assert.Equal("部门未传入，请联系管理员", (string)noDept["ErrorMessage"]);
