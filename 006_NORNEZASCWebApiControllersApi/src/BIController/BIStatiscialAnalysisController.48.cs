@@ -60,9 +60,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 throw new Exception("查询时间不能超过12个月!");
             }
          
-            // Both ends are compared against CREATE_DATE as given, so an end value without a time
-            // part stops at midnight of that day.
-            var data = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(s => s.IS_DELETED == false && s.CREATE_DATE >= startTime && s.CREATE_DATE <= endTime, new BaseFilter(filter.OrgId)).ToList();
+            // Both ends are compared against CREATE_DATE; an end value without a time part covers
+            // the whole end day.
+            var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+            var data = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(s => s.IS_DELETED == false && s.CREATE_DATE >= startTime && s.CREATE_DATE <= queryEnd, new BaseFilter(filter.OrgId)).ToList();
 
             List<Guid> userIds = data.Select(t => t.USER_ID).Distinct().ToList();
 
