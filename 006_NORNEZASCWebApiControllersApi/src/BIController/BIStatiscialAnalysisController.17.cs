@@ -52,15 +52,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // time of day on that end date still passes.
                 var toYear = sTime.AddMonths(12).AddDays(-1).Date;
 
-                // The task query uses eTime as given, so an end date parsed as midnight leaves out
-                // tasks created later that day.
+                // An end date without a time part covers the whole end day in the task query.
                 if (toYear < eTime.Date)
                 {
                     throw new Exception($"查询时间不能超过12个月!");
                 }
 
                 //消息任务列表
-                var taskList = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(s => s.IS_DELETED == false && s.CREATE_DATE >= sTime && s.CREATE_DATE <= eTime, new BaseFilter(filter.OrgId)).ToList();
+                var queryEnd = eTime.TimeOfDay == TimeSpan.Zero ? eTime.AddDays(1).AddTicks(-1) : eTime;
+                var taskList = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(s => s.IS_DELETED == false && s.CREATE_DATE >= sTime && s.CREATE_DATE <= queryEnd, new BaseFilter(filter.OrgId)).ToList();
                 //去重人员id
                 var userId = taskList.Select(s => s.USER_ID).Distinct().ToList();
 
