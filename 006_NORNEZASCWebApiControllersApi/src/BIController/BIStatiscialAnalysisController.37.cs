@@ -71,9 +71,9 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             List<T_BI_SYSTEM_RUN_SUMMARY> departSummary = new List<T_BI_SYSTEM_RUN_SUMMARY>();
 
             // Only tasks whose department is the requested one are loaded, so the department-level
-            // rows below hold at most that one department. Both bounds compare exact timestamps,
-            // so an end value with no time part stops at midnight at the start of that day.
-            var noticeTasks = this.GetEntities<T_BI_NOTIFICATION_TASK>(t => t.CREATE_DATE >= year && t.CREATE_DATE <= yearEnd && t.DEPT_DEPARTMENT_ID == departmentId, new BaseFilter(pageFilter.OrgId)).ToList();
+            // rows below hold at most that one department. The end day is counted whole.
+            var endExclusive = yearEnd.Date.AddDays(1);
+            var noticeTasks = this.GetEntities<T_BI_NOTIFICATION_TASK>(t => t.CREATE_DATE >= year && t.CREATE_DATE < endExclusive && t.DEPT_DEPARTMENT_ID == departmentId, new BaseFilter(pageFilter.OrgId)).ToList();
 
             // Only these columns are loaded for departments. The task query above builds its own
             // BaseFilter, so this selection does not affect it.
