@@ -63,7 +63,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
            List< T_BI_SYSTEM_RUN_SUMMARY> departSummary = new List<T_BI_SYSTEM_RUN_SUMMARY>();
 
             //科室
-            var notificationsAll = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.IS_DELETED == false && t.CREATE_DATE >= year && t.CREATE_DATE <= yearEnd, new BaseFilter(pageFilter.OrgId)).ToList();
+            var queryEnd = yearEnd.TimeOfDay == TimeSpan.Zero ? yearEnd.AddDays(1).AddTicks(-1) : yearEnd;
+            var notificationsAll = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.IS_DELETED == false && t.CREATE_DATE >= year && t.CREATE_DATE <= queryEnd, new BaseFilter(pageFilter.OrgId)).ToList();
             // Only these columns are loaded, which is why just NAME and PARENT_ID are read from
             // the department rows further down.
             baseFilter.SelectField = new List<string> { "ID", "PARENT_ID", "NAME", "Nav_Parent", "DEPARTMENT_TYPE"};
