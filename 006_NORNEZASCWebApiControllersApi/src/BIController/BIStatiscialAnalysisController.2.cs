@@ -61,7 +61,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 // Only the three review statuses are counted, so every task in the list is
                 // pending, passed or rejected. SelectField narrows the columns read, and
                 // IgnoreDataRule makes the query ignore the caller's data rule.
-                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时), baseFilter).ToList();
+                var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+                var list = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= queryEnd && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已完成超时), baseFilter).ToList();
                 var userIds = list.Select(t => t.USER_ID).Distinct().ToList();
                 // Only enabled users and departments are loaded. Tasks of disabled users find no
                 // user below, get no DEPARTMENT_ID and are dropped at the HasValue filter.
