@@ -62,7 +62,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var userInfos = GetEntities<T_FM_USER>(t => t.ENABLE_STATUS == (int)FMEnableStatus.Enable && outPartmentIds.Contains(t.DEPARTMENT_ID.Value), new BaseFilter(filter.OrgId), "Nav_Department");
                 var userIds = userInfos.Select(m => m.ID).ToList();
                 //查询所有操作人为要求的部门的任务
-                var formInfo = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && userIds.Contains(t.USER_ID) && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Transferred || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Requested)
+                var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+                var formInfo = GetEntities<T_FM_NOTIFICATION_TASK>(t => t.IS_DELETED == false && t.CREATE_TIME >= startTime && t.CREATE_TIME <= queryEnd && userIds.Contains(t.USER_ID) && (t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理 || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Transferred || t.NOTICE_STATUS == (int)FMNoticeStatusEnum.Requested)
                                                     , new BaseFilter(filter.OrgId)).ToList();
                 if (!string.IsNullOrEmpty(filter.Parameter3))
                 {
