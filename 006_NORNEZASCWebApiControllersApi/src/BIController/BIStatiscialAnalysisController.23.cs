@@ -53,7 +53,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 BaseFilter bFilter = new BaseFilter(filter.OrgId);
                 bFilter.IgnoreDataRule = true;
                 bFilter.SelectField = new List<string>() {"USER_ID", "NOTICE_STATUS" };
-                List<T_FM_NOTIFICATION_TASK> ls = GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime
+                var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+                List<T_FM_NOTIFICATION_TASK> ls = GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && t.CREATE_TIME >= startTime && t.CREATE_TIME <= queryEnd
                 && (t.NOTICE_STATUS == 0 || t.NOTICE_STATUS == 1 || t.NOTICE_STATUS == 2),
                     bFilter).ToList();
 
@@ -218,7 +219,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     throw new Exception("查询时间不能超过32天!");
                 }
                 GroupDepartmentCompletion groupDepartmentCompletion = new GroupDepartmentCompletion();
-                List<T_BI_NOTIFICATION_TASK_NEW> taskNotifications = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.SEND_NOTICE != null && t.SEND_NOTICE.Value >= startTime && t.SEND_NOTICE != null && t.SEND_NOTICE.Value <= endTime).ToList();
+                var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+                List<T_BI_NOTIFICATION_TASK_NEW> taskNotifications = GetEntities<T_BI_NOTIFICATION_TASK_NEW>(t => t.SEND_NOTICE != null && t.SEND_NOTICE.Value >= startTime && t.SEND_NOTICE != null && t.SEND_NOTICE.Value <= queryEnd).ToList();
                 List<GroupbyDepartmentCompletion> departmentCompletions = new List<GroupbyDepartmentCompletion>();
                 double allData = 0;
                 double allNormalCount = 0;
