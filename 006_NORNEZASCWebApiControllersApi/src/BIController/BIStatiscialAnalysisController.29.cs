@@ -108,7 +108,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
 
                 //所有待通知任务
-                List<T_FM_NOTIFICATION_TASK> notifications = GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && t.CREATE_TIME >= startTime && t.CREATE_TIME <= endTime && userIds.Contains(t.USER_ID) 
+                var queryEnd = endTime.TimeOfDay == TimeSpan.Zero ? endTime.AddDays(1).AddTicks(-1) : endTime;
+                List<T_FM_NOTIFICATION_TASK> notifications = GetEntities<T_FM_NOTIFICATION_TASK>(t => !t.IS_DELETED && t.CREATE_TIME >= startTime && t.CREATE_TIME <= queryEnd && userIds.Contains(t.USER_ID) 
                      &&(t.NOTICE_STATUS == (int)FMNoticeStatusEnum.未办理|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已确认|| t.NOTICE_STATUS == (int)FMNoticeStatusEnum.已读), new BaseFilter(filter.OrgId)).ToList();
                 // Parameter3 narrows the rows to a single status; it must hold the enum's integer
                 // value, or int.Parse throws.
