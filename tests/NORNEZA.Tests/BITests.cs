@@ -242,6 +242,11 @@ namespace NORNEZA.Tests
             Assert.Equal(result["departData"].Select(Rates), mould["departData"].Select(Rates));
             Assert.Equal(result["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t), mould["mouldData"].Select(t => t["MOUDLE_NAME"] + Rates(t)).OrderBy(t => t));
             Assert.False((bool)(await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = "2026-01-01", Parameter2 = "2027-01-01" }))["IsSuccessful"]);
+            // a period ending on the tasks' day holds the whole day
+            var toTheirDay = "?Parameter1=" + DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd") + "&Parameter2=" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Equal("3/1/1/0/67/33", Rates(((JArray)(await program.GetAsync(tenant, Api + "GetDepartStatisticalInfo_New" + toTheirDay))["departData"]).Single()));
+            var mouldToTheirDay = (await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = DateTime.Now.AddDays(-20).ToString("yyyy-MM-dd"), Parameter2 = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") }))["Data"];
+            Assert.Equal("3/1/1/0/67/33", Rates(((JArray)mouldToTheirDay["departData"]).Single()));
             // a full year is allowed
             Assert.True((bool)(await program.PostAsync(tenant, Api + "GetDepartMouldInfos", new { Parameter1 = "2026-01-01", Parameter2 = "2026-12-31" }))["IsSuccessful"]);
             await program.GetAsync(tenant, Api + "GetDepartStatisticalInfo_New?Parameter1=2026-01-01&Parameter2=2026-12-31");
