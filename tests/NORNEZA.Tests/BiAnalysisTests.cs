@@ -8,7 +8,7 @@ using NORNEZA.MS.Domain.Entities.SC.BI;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 006's BIStatiscialAnalysisController pieces .16, .23 on tasks and departments written to the tenant database.
+    /// Part 006's BIStatiscialAnalysisController pieces .DepartmentMonthRunEntities, .FormRunningAndCompletionAnalysis on tasks and departments written to the tenant database.
     /// </summary>
     [Collection("Program")]
     public class BiAnalysisTests : ProgramTestBase

@@ -11,7 +11,7 @@ using NORNEZA.MS.Domain.Entities.HM;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 006's BIStatiscialAnalysisController piece .31 (GetPlanUnFinishAnalysis) on data written to the tenant database.
+    /// Part 006's BIStatiscialAnalysisController piece .UnfinishedPlanAnalysis (GetPlanUnFinishAnalysis) on data written to the tenant database.
     /// </summary>
     [Collection("Program")]
     public class BiPlanTests : ProgramTestBase

@@ -17,7 +17,7 @@ using static NORNEZA.MS.Domain.Enums.BI.BIEnums;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 006's BI dashboards: BIController, BISafeController and the BIStatiscialAnalysis pieces .4 and .33,
+    /// Part 006's BI dashboards: BIController, BISafeController and the BIStatiscialAnalysis pieces .FormRunAnalyzeAndTotalCount and .PreShiftMeetingAnalysis,
     /// on data written to the tenant database.
     /// </summary>
     [Collection("Program")]
@@ -442,7 +442,7 @@ namespace NORNEZA.Tests
 
         #endregion
 
-        #region BIStatiscialAnalysisController .4 and .33
+        #region BIStatiscialAnalysisController .FormRunAnalyzeAndTotalCount and .PreShiftMeetingAnalysis
 
         /// <summary>
         /// Department D with team T below it and another department O; a user in each; tasks of every status.

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 003 FO: the approval steps of a crucial licence job (CrucialLicenseJobController.9).
+    /// Part 003 FO: the approval steps of a crucial licence job (CrucialLicenseJobController.ApprovalSteps).
     /// </summary>
     public partial class FoTests
     {

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 namespace NORNEZA.Tests
 {
     /// <summary>
-    /// Part 003 FO: the base's PageSelect and PostModifyByState as CrucialLicenseJobController.10 overrides them.
+    /// Part 003 FO: the base's PageSelect and PostModifyByState as CrucialLicenseJobController.PageSelectAndModifyByState overrides them.
     /// </summary>
     public partial class FoTests
     {
