@@ -80,20 +80,6 @@ namespace NORNEZA.Tests
                 Assert.True((name == "Request" || name == "RiskType" ? 1 : 0) == ((JArray)(await program.PostAsync(tenant, api + "Entities", new { }))["Data"]).Count, name);
             }
         }
-        /// <summary>
-        /// A request made by another user (and department) than the fixture's.
-        /// </summary>
-        private async Task<JObject> AsUser(string tenant, HttpMethod method, string path, object body, Guid user, Guid? department = null)
-        {
-            var request = program.Request(method, tenant, path, body);
-            request.Headers.Remove("userid");
-            request.Headers.Add("userid", user.ToString());
-            if (department != null)
-                request.Headers.Add("departmentId", department.ToString());
-            var response = await program.Client.SendAsync(request);
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
-
         private T Read<T>(string tenant, Func<IQueryable<T>, T> read) where T : class
         {
             using var db = Db(tenant);

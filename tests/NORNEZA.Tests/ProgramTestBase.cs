@@ -65,6 +65,20 @@ namespace NORNEZA.Tests
         }
 
         /// <summary>
+        /// A request made by another user (and department) than the fixture's.
+        /// </summary>
+        protected async Task<JObject> AsUser(string tenant, HttpMethod method, string path, object body, Guid user, Guid? department = null)
+        {
+            var request = program.Request(method, tenant, path, body);
+            request.Headers.Remove("userid");
+            request.Headers.Add("userid", user.ToString());
+            if (department != null)
+                request.Headers.Add("departmentId", department.ToString());
+            var response = await program.Client.SendAsync(request);
+            return JObject.Parse(await response.Content.ReadAsStringAsync());
+        }
+
+        /// <summary>
         /// A filter on the record's ID, with the navigations to include.
         /// </summary>
         protected static object ById(Guid id, params string[] include) => new { FilterGroup = new { Rules = new[] { new { Field = "ID", Operate = 1, Value = id.ToString() } } }, Include = include };

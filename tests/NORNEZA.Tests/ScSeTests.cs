@@ -20,17 +20,6 @@ namespace NORNEZA.Tests
         {
         }
 
-        /// <summary>
-        /// A post made by another user than the fixture's.
-        /// </summary>
-        private async Task<JObject> AsUserAsync(string tenant, string path, object body, Guid user)
-        {
-            var request = program.Request(HttpMethod.Post, tenant, path, body);
-            request.Headers.Remove("userid");
-            request.Headers.Add("userid", user.ToString());
-            return JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
-        }
-
         [Fact]
         public async Task ConfigScoresMustAddUpToAHundredAndTheDeadlineEndsTheDay()
         {
@@ -229,10 +218,10 @@ namespace NORNEZA.Tests
             // signing in: while a record waits, the card stays; when none waits, the card is complete and goes to the head
             var signTask = Guid.NewGuid();
             Seed(tenant, new T_FM_NOTIFICATION_TASK { ID = signTask, ORG_ID = org, USER_ID = trainee, TASK_ENDDT = DateTime.Now.AddDays(1) });
-            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = first.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
+            Assert.True((bool)(await AsUser(tenant, HttpMethod.Post, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = first.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
             using (var db = Db(tenant))
                 Assert.Equal(SEThreeLevelSafeTrainStatus.车间级, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
-            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = second.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
+            Assert.True((bool)(await AsUser(tenant, HttpMethod.Post, "api/SE/SEThreeLevelSafeTrainRecord/PersonalAgree", new { Parameter1 = second.ToString(), Parameter2 = signTask.ToString() }, trainee))["IsSuccessful"]);
             using (var db = Db(tenant))
             {
                 Assert.Equal(SEThreeLevelSafeTrainStatus.完成, db.Set<T_SE_THREE_LEVEL_SAFE_EDU_CARD>().Single(t => t.ID == card).STATUS);
@@ -411,8 +400,8 @@ namespace NORNEZA.Tests
                 ID = demandA, ORG_ID = Org, SURVEY_ID = survey, USER_ID = a, OK = 0, OTHER = other, PUBLISH = "SaveAndNotify", TaskID = task,
                 Nav_Items = items.Select(i => new { ID = i, ORG_ID = Org, DEMAND_ID = demandA, POINT_ID = point }).ToArray(),
             };
-            Assert.Equal("请选择需求或填写其他", (string)(await AsUserAsync(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null), a))["ErrorMessage"]);
-            Assert.True((bool)(await AsUserAsync(tenant, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null, Guid.NewGuid(), Guid.NewGuid()), a))["IsSuccessful"]);
+            Assert.Equal("请选择需求或填写其他", (string)(await AsUser(tenant, HttpMethod.Post, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null), a))["ErrorMessage"]);
+            Assert.True((bool)(await AsUser(tenant, HttpMethod.Post, "api/SE/SETrainSurvey/SubmitUserDemand", Demand(null, Guid.NewGuid(), Guid.NewGuid()), a))["IsSuccessful"]);
             using (var db = Db(tenant))
             {
                 Assert.Equal(1, db.Set<T_SE_TRAIN_SURVEY_LIST_DEMAND>().Single(t => t.ID == demandA).OK);
