@@ -422,6 +422,16 @@ namespace NORNEZA.Tests
             Assert.All(series.Take(4).SelectMany(s => s["Data"]), v => Assert.InRange((double)v["Value"], 0, 899));
         }
 
+        [Fact]
+        public async Task GetFileFromWebApiDownloadsOnAPlainGet()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var group = (Guid)(await Upload(tenant, "UploadFile", new() { ["OrgId"] = Org.ToString() }, ("c.png", "image/png", new byte[] { 7, 8, 9 })))["Data"]["imgFileID"];
+            var file = RowsOf<T_PF_FILE>(tenant).Single(t => t.ID == RowsOf<T_PF_IMG_FILE>(tenant).Single(i => i.ID == group).FILE_ID);
+            var response = await Download(tenant, "api/PF/File/GetFileFromWebApi?strfileName=c.png&strServerPath=" + Uri.EscapeDataString(file.FILE_PATH));
+            Assert.Equal(new byte[] { 7, 8, 9 }, await response.Content.ReadAsByteArrayAsync());
+        }
+
         #endregion
     }
 }

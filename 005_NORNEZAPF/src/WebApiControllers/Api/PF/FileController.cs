@@ -87,8 +87,8 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
         public ActionResult GetFileFromWebApi(string strServerPath, string strfileName)
         {
             var request = HttpContext.Request;
-            var orgId = request.Form["OrgId"][0];
-            Guid tOrgID = new Guid(orgId);
+            var orgId = request.HasFormContentType ? request.Form["OrgId"][0] : null;
+            Guid tOrgID = orgId == null ? Guid.Empty : new Guid(orgId);
             // strServerPath is the stored FILE_PATH, which already holds the dated folder under Img_Local
             string localPath = ConfigurationManager.AppSettings["Img_Local"];
             string serHost = ConfigurationManager.AppSettings["SapInvokeHost"];
