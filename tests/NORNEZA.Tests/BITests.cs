@@ -677,5 +677,19 @@ namespace NORNEZA.Tests
             Assert.Equal(new[] { "Co:3:Boss:", "D:0::Chief", "S:1::" }, data["retData"].Select(t => t["NAME"] + ":" + t["DEPARTMENT_TYPE"] + ":" + t["USER_NAME"] + ":" + t["CHARGE_NAME"]));
             Assert.Equal(new[] { "Role1:D：U3<br/>", "Role2:S：未设置当前角色<br/>" }, data["retDataApprove"].Select(t => t["APPROVE_ROLE_NAME"] + ":" + t["USER_INFO"]));
         }
+
+        [Fact]
+        public async Task DepartmentMonthRunFromTheLastDayOfAMonthEndsAndCountsThatDay()
+        {
+            var a = new T_FM_USER { ID = Guid.NewGuid(), NAME = "A", CODE = "a", ENABLE_STATUS = 0 };
+            var tenant = await TenantWithAsync(a,
+                new T_FM_NOTIFICATION_TASK { USER_ID = a.ID, TASK_STARTDT = new DateTime(2026, 1, 31, 10, 0, 0), NOTICE_STATUS = 1 },
+                new T_FM_NOTIFICATION_TASK { USER_ID = a.ID, TASK_STARTDT = new DateTime(2026, 2, 10), NOTICE_STATUS = 1 });
+
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+            var response = await program.Client.SendAsync(program.Request(HttpMethod.Post, tenant, Api + "LoadDepartmentMonthRunData?Parameter1=2026-01-31&Parameter2=2026-02-28&OrgId=" + Org, new { }), timeout.Token);
+            var rows = JObject.Parse(await response.Content.ReadAsStringAsync())["groupData"];
+            Assert.Equal(new[] { "2:1", "1:1" }, rows.Select(t => ((DateTime)t["MONTH"]).Month + ":" + t["TOTAL_QTY"]));
+        }
     }
 }

@@ -64,15 +64,15 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 {
                     List<T_FM_NOTIFICATION_TASK> userTask = tasklist.Where(t => t.USER_ID == item.ID).ToList();
 
-                    // The step adds one month and moves to day 1, since i.Month - i.Month is
+                    // The step moves to day 1 and adds one month, since i.Month - i.Month is
                     // always zero. A range starting on the 15th gives a first bucket from the
                     // 15th, and every later bucket starts on the 1st of its month.
-                    for (DateTime i = startTime; i <= endTime; i = i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day)))//以月为间隔循环添加数据(每个月的月初)
+                    for (DateTime i = startTime; i <= endTime; i = i.AddDays((1 - i.Day)).AddMonths((i.Month - i.Month) + 1))//以月为间隔循环添加数据(每个月的月初)
                     {
                         // This is the last day of i's month at 23:59:59. The final bucket can run
                         // past endTime, but tasks after endTime were already excluded by the
                         // query.
-                        DateTime monthEnd = Convert.ToDateTime((i.AddMonths((i.Month - i.Month) + 1).AddDays((1 - i.Day) - 1)).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59")); //每个月的月末
+                        DateTime monthEnd = Convert.ToDateTime((i.AddDays((1 - i.Day)).AddMonths((i.Month - i.Month) + 1).AddDays(-1)).ToString("yyyy/M/d H:mm:ss").Replace("0:00:00", "23:59:59")); //每个月的月末
 
                         var tempordertask = userTask.Where(t => t.TASK_STARTDT >= i && t.TASK_STARTDT <= monthEnd).ToList();
 
