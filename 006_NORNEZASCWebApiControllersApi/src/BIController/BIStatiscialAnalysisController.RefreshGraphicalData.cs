@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
 using NORNEZA.Utility;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using NORNEZA.MS.Domain.Entities.SC.BI;
@@ -24,7 +25,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         /// 点击设备和点击部门图表刷新
         /// </summary>
         /// <param name="pageFilter"></param>
-        public async void RefreshGraphicalData(BIFilter pageFilter)
+        public async Task RefreshGraphicalData(BIFilter pageFilter)
         {
             // Loaded once and searched by ID in every loop below; a task whose unit ID is absent
             // from this list still gets a row, but its name is null.
