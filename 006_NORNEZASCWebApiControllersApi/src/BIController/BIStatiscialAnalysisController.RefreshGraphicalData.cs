@@ -25,7 +25,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
         /// 点击设备和点击部门图表刷新
         /// </summary>
         /// <param name="pageFilter"></param>
-        public async Task RefreshGraphicalData(BIFilter pageFilter)
+        public async Task<List<T_BI_SYSTEM_RUN_SUMMARY>> RefreshGraphicalData(BIFilter pageFilter)
         {
             // Loaded once and searched by ID in every loop below; a task whose unit ID is absent
             // from this list still gets a row, but its name is null.
@@ -119,6 +119,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 model.NORMAL_FINISH_RATE = NFRate.ToString("0");
                 departSummary.Add(model);
             }
+            return departSummary;
         }
     }
 }
