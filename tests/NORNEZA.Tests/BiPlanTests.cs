@@ -7,6 +7,7 @@ using NORNEZA.Migrations;
 using NORNEZA.MS.Domain.Entities.BS;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.MS.Domain.Entities.HM;
+using NORNEZA.MS.Domain.Enums;
 
 namespace NORNEZA.Tests
 {
@@ -55,18 +56,38 @@ namespace NORNEZA.Tests
                 return string.Join(" ", result["Data"].Select(r => $"{r["NAME"]}/{r["CREATE_NAME"]}/{r["DEPARTMENT_NAME"]}/{r["STATUS_NAME"]}").OrderBy(r => r, StringComparer.Ordinal));
             }
 
-            // The session's login sees every department's open tasks of the period, then the forms.
+            // The session's login sees every department's open tasks of the period, then the open forms.
             var all = Rows(await PlanAsync(tenant, null));
-            Assert.Equal("t-u10/u1/总部/未办理 t-u20/u2/分厂/未办理 方案/u1/总部/草稿 检查/u2/分厂/Done 检查/u2/分厂/Pending 活动/u2/分厂/COMPLETE", all);
+            Assert.Equal("t-u10/u1/总部/未办理 t-u20/u2/分厂/未办理 方案/u1/总部/草稿 检查/u2/分厂/Pending 活动/u2/分厂/COMPLETE", all);
 
-            // A switched user of a branch sees its department's tasks only.
+            // A switched user of a branch sees its department's tasks and forms only.
             var login = JsonConvert.SerializeObject(new { ID = u2.ID, UserType = "切换用户" }, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii });
-            Assert.StartsWith("t-u20/u2/分厂/未办理 方案/", Rows(await PlanAsync(tenant, login)));
+            Assert.Equal("t-u20/u2/分厂/未办理 检查/u2/分厂/Pending 活动/u2/分厂/COMPLETE", Rows(await PlanAsync(tenant, login)));
 
             // A login header that isn't valid JSON is reported, not thrown.
             var bad = await PlanAsync(tenant, "{\"ID\":");
             Assert.False((bool)bad["IsSuccess"]);
             Assert.False(string.IsNullOrEmpty((string)bad["Message"]));
+        }
+
+        [Fact]
+        public async Task PlanUnFinishAnalysisLeavesOutFinishedFormsAndThoseBeforeThePeriod()
+        {
+            var root = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "总部", CODE = "0000000000000000" };
+            var u1 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "u1", CODE = "u1", DEPARTMENT_ID = root.ID };
+            var tenant = await program.MigratedTenantAsync();
+            using (var db = new MigrationContext(program.TenantConn(tenant)))
+            {
+                db.AddRange(root, u1,
+                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "开", CREATER_ID = u1.ID, CREATE_TIME = DateTime.Now },
+                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "完", CREATER_ID = u1.ID, IS_PUBLISH = FOPreMeetingStatusEnum.Finish, CREATE_TIME = DateTime.Now },
+                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "旧", CREATER_ID = u1.ID, CREATE_TIME = DateTime.Now.AddDays(-5) },
+                    new T_FO_TEAM_ACTIVITY { ORG_ID = Org, TITLE = "结束", USER_ID = u1.ID, TA_STATUS = 2, CREATE_TIME = DateTime.Now });
+                db.SaveChanges();
+            }
+            var result = await PlanAsync(tenant, null);
+            Assert.True((bool)result["IsSuccess"], result.ToString());
+            Assert.Equal("开", string.Join(" ", result["Data"].Select(r => (string)r["NAME"])));
         }
     }
 }

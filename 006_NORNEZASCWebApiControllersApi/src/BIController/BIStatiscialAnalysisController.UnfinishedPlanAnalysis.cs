@@ -56,10 +56,14 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 var dic = await _statistics.GetBriefingStatisticsAsync(startCreateTimeRange, endCreateTimeRange,
                     DateTime.MinValue, DateTime.MinValue, departCode, isHeadOffice, false);
                 //未完成统计查询
-                var tHmFilePublishList = await FilePublishRepository.GetByAsync(x => !x.IS_DELETED);
+                var tHmFilePublishList = await FilePublishRepository.GetByAsync(x => !x.IS_DELETED && x.IS_PUBLISH != FOPreMeetingStatusEnum.Finish);
                 var userInfo = await UserManager.GetByAsync(x => !x.IS_DELETED);
+                //与上面的任务同一创建时间段、同一部门范围
+                bool InScope(DateTime? createTime, Guid? userId) => (startCreateTimeRange == DateTime.MinValue || createTime >= startCreateTimeRange)
+                    && (endCreateTimeRange == DateTime.MinValue || createTime <= endCreateTimeRange)
+                    && (isHeadOffice || userInfo.Any(m => m.ID == userId && m.Nav_Department?.CODE?.StartsWith(departCode) == true));
                 //事故预想
-                tHmFilePublishList?.ForEach(t =>
+                tHmFilePublishList?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
@@ -71,8 +75,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //交接班记录
-                var changeClass = await CheckRecordRepository.GetByAsync(x => !x.IS_DELETED);
-                changeClass?.ForEach(t =>
+                var changeClass = await CheckRecordRepository.GetByAsync(x => !x.IS_DELETED && x.SHIFT_STATUS != (int)T_ChangeShiftRecordStatus.正常完成);
+                changeClass?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
@@ -84,8 +88,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //交接班方案
-                var changeClassPlan = await ChangeShiftRecordRepository.GetByAsync(x => !x.IS_DELETED);
-                changeClassPlan?.ForEach(t =>
+                var changeClassPlan = await ChangeShiftRecordRepository.GetByAsync(x => !x.IS_DELETED && x.SHIFT_STATUS != (int)T_ChangeShiftRecordStatus.正常完成);
+                changeClassPlan?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
@@ -97,8 +101,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //班组活动记录
-                var teamActivity = await TAActivityRepository.GetByAsync(x => !x.IS_DELETED);
-                teamActivity?.ForEach(t =>
+                var teamActivity = await TAActivityRepository.GetByAsync(x => !x.IS_DELETED && x.TA_STATUS != (int)TeamActivityStatus.END);
+                teamActivity?.Where(t => InScope(t.CREATE_TIME, t.USER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.TITLE;
@@ -110,8 +114,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //班前会记录
-                var preShiftMeet = await PreShiftMeetingRecordRepository.GetByAsync(x => !x.IS_DELETED);
-                preShiftMeet?.ForEach(t =>
+                var preShiftMeet = await PreShiftMeetingRecordRepository.GetByAsync(x => !x.IS_DELETED && x.PRE_MEETING_STATUS != FOPreMeetingStatusEnum.Finish);
+                preShiftMeet?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
@@ -122,8 +126,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                     dic.formAnalysis.Add(unFinishInfo);
                 });
                 //巡风察记录
-                var JobEvent = await JobEventRecordRepository.GetByAsync(x => !x.IS_DELETED);
-                JobEvent?.ForEach(t =>
+                var JobEvent = await JobEventRecordRepository.GetByAsync(x => !x.IS_DELETED && x.FORM_STATUS != (int)TeamActivityStatus.END);
+                JobEvent?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
@@ -135,8 +139,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //作业前方案
-                var workBefore = await PreOperSchRepository.GetByAsync(x => !x.IS_DELETED);
-                workBefore?.ForEach(t =>
+                var workBefore = await PreOperSchRepository.GetByAsync(x => !x.IS_DELETED && x.FORM_STATUS != (int)TeamActivityStatus.END);
+                workBefore?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.FILE_NAME;
@@ -148,8 +152,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //学习记录
-                var publish = await NoticeReleaseRepository.GetByAsync(x => !x.IS_DELETED);
-                publish?.ForEach(t =>
+                var publish = await NoticeReleaseRepository.GetByAsync(x => !x.IS_DELETED && x.RELEASE_STATUS != FOPreMeetingStatusEnum.Finish);
+                publish?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NOTICE_NAME;
@@ -161,8 +165,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //关键作业单
-                var crucialJob = await CrucialLicenseJobRepository.GetByAsync(x => !x.IS_DELETED);
-                crucialJob?.ForEach(t =>
+                var crucialJob = await CrucialLicenseJobRepository.GetByAsync(x => !x.IS_DELETED && x.IS_PUBLISH != (int)FOPreMeetingStatusEnum.Finish);
+                crucialJob?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
@@ -174,8 +178,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //技术交底单
-                var techDis = await TechDisclosureFormRepository.GetByAsync(x => !x.IS_DELETED);
-                techDis?.ForEach(t =>
+                var techDis = await TechDisclosureFormRepository.GetByAsync(x => !x.IS_DELETED && x.FORM_STATUS != (int)TeamActivityStatus.END);
+                techDis?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
@@ -187,8 +191,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //风险分析卡
-                var jobActivity = await JobActivityRecordRepository.GetByAsync(x => !x.IS_DELETED);
-                jobActivity?.ForEach(t =>
+                var jobActivity = await JobActivityRecordRepository.GetByAsync(x => !x.IS_DELETED && x.FORM_STATUS != (int)TeamActivityStatus.END);
+                jobActivity?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.Nav_OperationStep?.NAME;
@@ -200,8 +204,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //隐患排查方案
-                var planCheck = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED);
-                planCheck?.ForEach(t =>
+                var planCheck = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED && x.STATUSPLAN != (int)ApproveStatusEnum.Done);
+                planCheck?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
@@ -213,8 +217,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                 });
 
                 //隐患排查表
-                var planChecks = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED);
-                planChecks?.ForEach(t =>
+                var planChecks = await SafeCheckRepository.GetByAsync(x => !x.IS_DELETED && x.STATUCHECK != (int)ApproveStatusEnum.Done);
+                planChecks?.Where(t => InScope(t.CREATE_TIME, t.CREATER_ID)).ToList().ForEach(t =>
                 {
                     UnFinishInfo unFinishInfo = new UnFinishInfo();
                     unFinishInfo.NAME = t.NAME;
