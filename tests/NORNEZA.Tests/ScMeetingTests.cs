@@ -247,5 +247,30 @@ namespace NORNEZA.Tests
                 Assert.Equal((MINUTES_DETAIL_STATUS.RESPONSE, DEALEFFECT.EFFECTIVE), db.Set<T_SC_MT_MEETING_MINUTES_DETAIL>().Where(t => t.ID == deal).Select(t => new { t.STATUS, t.DEALEFFECT }).AsEnumerable().Select(t => (t.STATUS, t.DEALEFFECT.Value)).Single());
             }
         }
+
+        [Fact]
+        public async Task OnlyTheOriginatorOrTheAdminAccountSendsTheTextMessages()
+        {
+            var tenant = await TenantWithPeopleAsync();
+            Guid meeting = Guid.NewGuid(), admin = Guid.NewGuid();
+            Seed(tenant, new T_FM_USER { ID = admin, NAME = "Li", CODE = "admin", ORG_ID = Org }, new T_SC_MT_CONFIG { ID = Guid.NewGuid(), ORG_ID = Org, IS_SENDMSG = true },
+                new T_SC_MT_MEETING { ID = meeting, ORG_ID = Org, MEETINGTYPE = SCMEETINGTYPE.SPECIAL, USER_ID_ORIGINATOR = a, BEGIN_TIME = DateTime.Now.AddDays(1) },
+                new T_SC_MT_MEETING_PALL { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_ID = meeting, USER_ID = b });
+            async Task<JObject> Send(Guid user, string name)
+            {
+                var request = program.Request(HttpMethod.Post, tenant, "api/SC/SCMTMeeting/SendMsg", new { Keyword = meeting.ToString() });
+                request.Headers.Remove("userid");
+                request.Headers.Remove("username");
+                request.Headers.Add("userid", user.ToString());
+                request.Headers.Add("username", name);
+                return JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
+            }
+            // a name that only holds the letters of the admin word gives no right
+            Assert.Equal("只有发起人才有发送短信的权限！", (string)(await Send(Me, "Badminton"))["ErrorMessage"]);
+            Assert.Empty(Db(tenant).Set<T_FM_NOTICE>().Where(t => t.DATA_ID == meeting));
+            // the admin account does, whatever its name
+            Assert.True((bool)(await Send(admin, "Li"))["IsSuccessful"]);
+            Assert.Equal("B", Db(tenant).Set<T_FM_NOTICE>().Single(t => t.DATA_ID == meeting).USERNAME);
+        }
     }
 }

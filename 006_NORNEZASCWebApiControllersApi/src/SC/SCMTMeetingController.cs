@@ -845,7 +845,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
 
                 T_SC_MT_MEETING meeting = GetEntity<T_SC_MT_MEETING>(MeetingID);
                 //只有会议发起人或管理员有发送权限
-                if ((meeting.USER_ID_ORIGINATOR != LoginID) && !AppContext.CurrentSession.UserName.ToLower().Contains("admin"))
+                if ((meeting.USER_ID_ORIGINATOR != LoginID) && GetEntity<T_FM_USER>(e => e.ID == LoginID)?.CODE != "admin")
                 {
                     throw new Exception("只有发起人才有发送短信的权限！");
                 }
