@@ -263,7 +263,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.CM
         {
             return SafeExecute(() =>
             {
-                return ApproveCallBackService.CallBack("CM/CMDrillPlan/DrillPlanEnd", id);
+                return ApproveCallBackService.CallBack("CM/CMAbilityEvaluate/DrillPlanEnd", id);
             });
         }
     }
