@@ -276,8 +276,9 @@ namespace NORNEZA.Tests
             // one with no parent stays a root
             await Ok(tenant, "api/OG/OGAgency/FullUpdate", new { ID = Guid.NewGuid(), NAME = "Lost", ORG_ID = Org });
             var page = await Ok(tenant, "api/OG/OGAgency/OrderPagedOther", new { OrgId = Org, Limit = 2, Sort = "NAME" });
-            Assert.Equal(3, (int)page["TotalCount"]);
-            Assert.Equal(new[] { "Committee", "Lost" }, page["Data"].Select(t => (string)t["NAME"]));
+            // the organisation's agencies and the two placeholder departments
+            Assert.Equal(5, (int)page["TotalCount"]);
+            Assert.Equal(new[] { "Committee", "Lost", "Office", "上级部门", "通知部门" }, page["Data"].Select(t => (string)t["NAME"]).OrderBy(t => t, StringComparer.Ordinal));
         }
     }
 }

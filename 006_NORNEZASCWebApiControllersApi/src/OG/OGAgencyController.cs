@@ -34,7 +34,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.OG
             var t3 = new T_OG_AGENCY { ID = new Guid("99999999-9999-9999-9999-999999999999"), ORG_ID = pageFilter.OrgId, NAME = "上级部门" };
             list.Add(t1);
             list.Add(t3);
-            return WitOrderPaged(null, pageFilter);
+            return new PagedActionResult<T_OG_AGENCY> { Data = list, TotalCount = list.Count };
         }
 
         /// <summary>
