@@ -428,5 +428,23 @@ namespace NORNEZA.Tests
             var users = JArray.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
             Assert.Equal(new[] { b, clerk }.Select(t => t.ToString()).OrderBy(t => t), users.Select(t => (string)t).OrderBy(t => t));
         }
+
+        [Fact]
+        public async Task MeetingPlanSetLosesTheDepartmentsTakenOffIt()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid set = Guid.NewGuid(), d1 = Guid.NewGuid(), d2 = Guid.NewGuid(), link1 = Guid.NewGuid(), link2 = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = d1, NAME = "D1", ORG_ID = Org }, new T_FM_DEPARTMENT { ID = d2, NAME = "D2", ORG_ID = Org });
+            object Set(params (Guid link, Guid dep)[] deps) => new
+            {
+                ID = set, ORG_ID = Org, PLANCHECKFREQUENCY = BSPLANCHECKFREQUENCYEnum.Day,
+                Nav_ListSetDepartment = deps.Select(d => new { ID = d.link, ORG_ID = Org, PLAN_SET_ID = set, DEPARTMENT_ID = d.dep }).ToArray(),
+            };
+            await Ok(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set((link1, d1), (link2, d2)));
+            await Ok(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set((link1, d1)));
+            Assert.Equal(new[] { d1 }, Db(tenant).Set<T_SC_MT_PLAN_SET_DEPARTMENT>().Where(t => t.PLAN_SET_ID == set).Select(t => t.DEPARTMENT_ID.Value).ToArray());
+            await Ok(tenant, "api/SC/SCMTPalnSet/FullUpdate", Set());
+            Assert.Empty(Db(tenant).Set<T_SC_MT_PLAN_SET_DEPARTMENT>().Where(t => t.PLAN_SET_ID == set));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using NORNEZA.Infrastructure.Core;
 using Microsoft.AspNetCore.Mvc;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace NORNEZA.SC.WebApi.Controllers.Api.SC
@@ -56,12 +57,17 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SC
                 // The check runs before the commit, so a missing trigger day saves nothing at all.
                 if (!string.IsNullOrEmpty(msg)) throw new Exception(msg);
 
+                // The plan's stored links that the update no longer holds are removed with it.
+                var listDepIDs = listDep == null ? new List<Guid>() : listDep.Select(e => e.ID).ToList();
+                var listDepDel = GetEntities<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_PLAN_SET_DEPARTMENT>(e => e.PLAN_SET_ID == entity.ID && !listDepIDs.Contains(e.ID)).Select(e => e.ID).ToList();
+
                 // The plan and its department links are written in one commit, so either both
                 // persist or neither does.
                 UnifiedCommit(() =>
                 {
                     if (entity != null) UpdateEntityNoCommit(entity);
                     if (listDep != null && listDep.Any()) BantchSaveEntityNoCommit(listDep);
+                    if (listDepDel.Any()) BantchDeleteEntityNoCommit<NORNEZA.MS.Domain.Entities.SC.T_SC_MT_PLAN_SET_DEPARTMENT>(listDepDel);
                 }
                     );
                 return true;
