@@ -428,5 +428,17 @@ namespace NORNEZA.Tests
             var users = JArray.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
             Assert.Equal(new[] { b, clerk }.Select(t => t.ToString()).OrderBy(t => t), users.Select(t => (string)t).OrderBy(t => t));
         }
+
+        [Fact]
+        public async Task DraftYearTrainPlanIsReadWithItsOwnItemsOnly()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid plan = Guid.NewGuid(), other = Guid.NewGuid();
+            Seed(tenant, new T_SE_YEAR_TRAIN_PLAN { ID = plan, PLAN_NAME = "2026", ORG_ID = Org }, new T_SE_YEAR_TRAIN_PLAN { ID = other, PLAN_NAME = "2025", ORG_ID = Org },
+                new T_SE_YEAR_TRAIN_PLAN_DETAIL { ID = Guid.NewGuid(), YEAR_TRAIN_PLAN_ID = plan, NAME = "Mine", ORG_ID = Org },
+                new T_SE_YEAR_TRAIN_PLAN_DETAIL { ID = Guid.NewGuid(), YEAR_TRAIN_PLAN_ID = other, NAME = "Other", ORG_ID = Org });
+            var got = await Ok(tenant, "api/SE/SEYearTrainPlan/Get", new { Keyword = plan.ToString(), OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Value = plan.ToString() } } } });
+            Assert.Equal("Mine", (string)((JArray)got["Data"]["Nav_YearTrainPlanDetail"]).Single()["NAME"]);
+        }
     }
 }

@@ -233,9 +233,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
             }
             else
             {
-                // Items are not filtered by plan ID here, so every non-deleted item in the org is
-                // returned.
-                details = GetEntities<T_SE_YEAR_TRAIN_PLAN_DETAIL>(t => t.IS_DELETED == false, eFilter).ToList();
+                details = GetEntities<T_SE_YEAR_TRAIN_PLAN_DETAIL>(t => t.YEAR_TRAIN_PLAN_ID == result.Data.ID && t.IS_DELETED == false, eFilter).ToList();
             }
 
             result.Data.Nav_YearTrainPlanDetail = details;
