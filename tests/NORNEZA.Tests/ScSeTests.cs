@@ -440,5 +440,18 @@ namespace NORNEZA.Tests
             var got = await Ok(tenant, "api/SE/SEYearTrainPlan/Get", new { Keyword = plan.ToString(), OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Value = plan.ToString() } } } });
             Assert.Equal("Mine", (string)((JArray)got["Data"]["Nav_YearTrainPlanDetail"]).Single()["NAME"]);
         }
+
+        [Fact]
+        public async Task ArchivedYearTrainPlanIsReadByAnotherDepartmentWithItsOwnItemsOnly()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            Guid plan = Guid.NewGuid(), other = Guid.NewGuid(), dep = Guid.NewGuid();
+            Seed(tenant, new T_FM_DEPARTMENT { ID = dep, NAME = "Shop", ORG_ID = Org },
+                new T_SE_YEAR_TRAIN_PLAN { ID = plan, PLAN_NAME = "2026", STATUS = PFStandardStatus.Archived, ORG_ID = Org }, new T_SE_YEAR_TRAIN_PLAN { ID = other, PLAN_NAME = "2025", STATUS = PFStandardStatus.Archived, ORG_ID = Org },
+                new T_SE_YEAR_TRAIN_PLAN_DETAIL { ID = Guid.NewGuid(), YEAR_TRAIN_PLAN_ID = plan, NAME = "Mine", RESPONSIBILITY_DEP_ID = dep, ORG_ID = Org },
+                new T_SE_YEAR_TRAIN_PLAN_DETAIL { ID = Guid.NewGuid(), YEAR_TRAIN_PLAN_ID = other, NAME = "Other", RESPONSIBILITY_DEP_ID = dep, ORG_ID = Org });
+            var got = await AsUser(tenant, HttpMethod.Post, "api/SE/SEYearTrainPlan/Get", new { Keyword = plan.ToString(), OrgId = Org, FilterGroup = new { Rules = new[] { new { Field = "ID", Value = plan.ToString() } } } }, Me, dep);
+            Assert.Equal("Mine", (string)((JArray)got["Data"]["Nav_YearTrainPlanDetail"]).Single()["NAME"]);
+        }
     }
 }

@@ -227,9 +227,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SE
                 var deps = new List<Guid>();
                 DepartmentService.GetDepartmentIds(filter.GetOrgId(), new List<Guid> { Guid.Parse(NORNEZA.Infrastructure.Api.AppContext.CurrentSession.DepartmentId) }, ref deps);
                 deps.Add(Guid.Parse(NORNEZA.Infrastructure.Api.AppContext.CurrentSession.DepartmentId));
-                // The cast throws for an item with no responsible department. This branch does not
-                // filter out deleted items as the other one does.
-                details = GetEntities<T_SE_YEAR_TRAIN_PLAN_DETAIL>(t => deps.Contains((Guid)t.RESPONSIBILITY_DEP_ID), eFilter).ToList();
+                // The cast throws for an item with no responsible department.
+                details = GetEntities<T_SE_YEAR_TRAIN_PLAN_DETAIL>(t => t.YEAR_TRAIN_PLAN_ID == result.Data.ID && t.IS_DELETED == false && deps.Contains((Guid)t.RESPONSIBILITY_DEP_ID), eFilter).ToList();
             }
             else
             {
