@@ -194,5 +194,20 @@ namespace NORNEZA.Tests
             // A role id that is not a Guid fails.
             Assert.False((bool)(await program.PostAsync(t.code, "api/OP/TenantRole/GetTreePermissionForms", new { SearchValue = "x" }))["IsSuccessful"]);
         }
+
+        [Fact]
+        public async Task UpdateCopiesTheVersionMenusAddedAndRemovedToTheTenantDatabase()
+        {
+            var platform = await program.MigratedTenantAsync();
+            var (version, root, a, b) = await VersionAsync(platform);
+            var t = await TenantAsync(platform);
+            // The request's tenant is t's organization, so t's database is the one copied to.
+            Scalar(program.TenantConn(platform), $"UPDATE T_FM_ORGANIZATION SET TENANT_CODE = '{platform}' WHERE ID = '{t.id}'");
+            object Node(Guid id, bool check, params object[] children) => new { Node = new { ID = id, ORG_ID = version, IS_CHECK = check }, Children = children };
+            // a is unchecked, b checked
+            Ok(await program.PostAsync(platform, "api/OP/TenantVersion/Update", new { ID = version, NAME = "Standard", TREENODE = new[] { Node(version, false, Node(root, true), Node(b, true)) } }));
+            // The removed menu reaches the tenant's database as deleted.
+            Assert.Equal(1L, Scalar(t.conn, $"SELECT IS_DELETED FROM T_OP_VERSION_MENU WHERE MENU_ID = '{a}'"));
+        }
     }
 }

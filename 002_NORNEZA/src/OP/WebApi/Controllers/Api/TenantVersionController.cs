@@ -66,7 +66,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 versionMenuService.RemoveEntities<T_OP_VERSION_MENU>(removemenus);
                 
                 //3、初始化机构菜单权限:将无权限项目的菜单权限从其他机构的菜单权限中删除(除了平台管理和KPI仪表盘的菜单)
-                var otherRemoveMenus = allMenu.Where(x => removeIds.Contains((Guid)x.SRC_ID)).ToList();
+                var otherRemoveMenus = allMenu.Where(x => x.SRC_ID != null && removeIds.Contains((Guid)x.SRC_ID)).ToList();
                 var otherRemoveIds = otherRemoveMenus.Select(x => x.ID).ToList();
                 // This reselects the same rows as removemenus, taken from the list loaded before
                 // the first removal.
