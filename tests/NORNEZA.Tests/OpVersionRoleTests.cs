@@ -208,6 +208,8 @@ namespace NORNEZA.Tests
             Ok(await program.PostAsync(platform, "api/OP/TenantVersion/Update", new { ID = version, NAME = "Standard", TREENODE = new[] { Node(version, false, Node(root, true), Node(b, true)) } }));
             // The removed menu reaches the tenant's database as deleted.
             Assert.Equal(1L, Scalar(t.conn, $"SELECT IS_DELETED FROM T_OP_VERSION_MENU WHERE MENU_ID = '{a}'"));
+            // The added menu is copied too.
+            Assert.Equal(1L, Scalar(t.conn, $"SELECT COUNT(*) FROM T_OP_VERSION_MENU WHERE MENU_ID = '{b}' AND IS_DELETED = 0"));
         }
     }
 }

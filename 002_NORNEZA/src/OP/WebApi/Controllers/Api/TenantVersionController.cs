@@ -90,12 +90,12 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     }
                 }
 
-                // These lists are copied to the tenant database resolved from the login user's
-                // TENANT_ID, after the local changes are queued.
+                // The removed rows (marked deleted) and then the version's menus as they now stand
+                // are copied to the tenant database resolved from the login user's TENANT_ID.
                 sqlService.BlukCopy(connectionString, removemenus);
                 sqlService.BlukCopy(connectionString, other);
 
-                sqlService.BlukCopy(connectionString, versionMenus);
+                sqlService.BlukCopy(connectionString, versionMenuService.GetEntities<T_OP_VERSION_MENU>(x => x.OP_VERSION_ID == version.ID));
                 return true;
             }, 0);
         }
