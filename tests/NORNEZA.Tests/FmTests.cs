@@ -976,4 +976,43 @@ public class FmTests
         Assert.Equal(new[] { "Bob", "Shop", "A", "Welder", "Day" }, new[] { "NAME", "DEPARTMENTNAME", "TEAMNAME", "POSTNAME", "CLASSNAME" }.Select(f => (string)row[f]));
         Assert.Equal(2, (int)(await PostAsync(tenant, "FMPersonalSchedule/OrderPaged", new { OrgId = Org, Limit = 10 }))["Data"]["TotalCount"]);
     }
+
+    [Fact]
+    public async Task RunningRotatesOverEveryClassWhenTeamsAndClassesDifferInNumber()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var shop = await DepartmentAsync(tenant, "Shop", 1);
+        var shop2 = await DepartmentAsync(tenant, "Shop 2", 1);
+        var d = ShiftData(tenant, shop);
+        var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
+        var mid = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Mid")));
+        var team3 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "C")));
+        var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
+        var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
+        var today = DateTime.Today;
+        await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 3 });
+        Task Config(string dept, bool thirdTeamDeleted) => SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+        {
+            ID = NewId(), ORG_ID = Org, DEPARTMENT_ID = dept, CALENDAR_ID = calendar, CYCLE = 1,
+            START_TIME = today, CURR_TIME = today, END_TIME = today.AddDays(30),
+            Nav_DepartmentCalendarConfigDetail = new[] { d.Class, night, mid }.Select((c, i) => new { NUM = i + 1, CLASS_ID = c }).ToArray(),
+            Nav_DepartmentCalendarConfigTeam = new[] { d.Team1, d.Team2, team3 }.Select((t, i) => new { NUM = i + 1, TEAM_ID = t, IS_DELETED = i == 2 && thirdTeamDeleted }).ToArray(),
+        });
+        // three teams over two classes: the third class is deleted after the save
+        await Config(shop2, false);
+        Ok(await program.GetAsync(tenant, "api/FM/DepartmentCalendarConfigDetail/Delete?id=" + Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL", $"upper(CLASS_ID) = \'{mid.ToUpper()}\'").Single()["ID"]));
+        // two teams over three classes: the third team is taken out as it is saved
+        await Config(shop, true);
+        await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
+        string Shifts(string dept, string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"upper(DEPARTMENT_ID) = \'{dept.ToUpper()}\' AND upper(TEAM_ID) = \'{team.ToUpper()}\'")
+            .OrderBy(r => (string)r["DATE_TIME"]).Select(r => ((string)r["CLASS_ID"]).ToLower() == night ? "N" : ((string)r["CLASS_ID"]).ToLower() == mid ? "M" : "D"));
+        Assert.Equal("D,N,M,D", Shifts(shop, d.Team1));
+        Assert.Equal("N,M,D,N", Shifts(shop, d.Team2));
+        Assert.Equal("D,N,D,N", Shifts(shop2, team3));
+        // run again from the third day: the first team goes on to the third class
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_CALENDAR_CONFIG SET CURR_TIME = \'{today.AddDays(2):yyyy-MM-dd HH:mm:ss}\'");
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_SCHEDULING SET IS_DELETED = 1 WHERE DATE_TIME >= \'{today.AddDays(2):yyyy-MM-dd}\'");
+        await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
+        Assert.Equal("D,N,M,D", Shifts(shop, d.Team1));
+    }
 }

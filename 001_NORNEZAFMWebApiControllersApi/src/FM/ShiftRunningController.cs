@@ -125,9 +125,9 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                         // Flattened rotation position, e.g. firstNum 1, CYCLE 3 and num 2 give 1 *
                         // 3 + 2 = 5.
                         var ownNum = firstNum * sh.CYCLE + num;//当前要排的班次顺延值
-                        // One full rotation covers every configured team for CYCLE days each, e.g.
-                        // 2 teams and CYCLE 3 give 6.
-                        var max = sh.Nav_DepartmentCalendarConfigTeam.Count * sh.CYCLE;//循环一次班次最大值   
+                        // One full rotation covers every configured class for CYCLE days each, e.g.
+                        // 2 classes and CYCLE 3 give 6.
+                        var max = detailList.Count * sh.CYCLE;//循环一次班次最大值   
                         #endregion
                         #region  正排数据
 
@@ -196,10 +196,9 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                                     for (int i = 0; i < teamGroupList.Count; i++)
                                     {
                                         // Group i gets the class firstNum + i places along,
-                                        // wrapping by the number of groups, e.g. 3 groups with
-                                        // firstNum 2 give classes 2, 0, 1. detailList needs at
-                                        // least as many entries as there are groups.
-                                        var index = (firstNum + i) % teamGroupList.Count;//班次下标
+                                        // wrapping by the number of classes, e.g. 3 classes with
+                                        // firstNum 2 give groups 0, 1, 2 classes 2, 0, 1.
+                                        var index = (firstNum + i) % detailList.Count;//班次下标
                                         // Teams that share a NUM form one group and get the same
                                         // class on the same day.
                                         foreach (var team in teamGroupList[i])
