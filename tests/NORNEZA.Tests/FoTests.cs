@@ -633,5 +633,22 @@ namespace NORNEZA.Tests
             Assert.True((bool)agreed["IsSuccessful"], agreed.ToString());
             Assert.Equal(2, (int)(await program.PostAsync(tenant, "api/FO/JobActivityRecord/Get", ById(id)))["Data"]["FORM_STATUS"]);
         }
+
+        [Fact]
+        public async Task TeamActivitySignInOfANonParticipantDeletesOnlyItsOwnTask()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var other = Guid.NewGuid().ToString();
+            var task = Guid.NewGuid().ToString();
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FM/NotificationTask/Update", new { ID = task, USER_ID = other, NOTICE_TITLE = "Other's task" }))["IsSuccessful"]);
+            // a caller who is not in the activity keeps its hands off another user's task, and an unknown task is no error
+            var signed = await program.PostAsync(tenant, "api/FO/FOTeamActivity/TeamActivityUserUpdate", new { ID = Guid.NewGuid(), TaskID = task });
+            Assert.True((bool)signed["IsSuccessful"], signed.ToString());
+            Assert.True((bool)(await program.PostAsync(tenant, "api/FO/FOTeamActivity/TeamActivityUserUpdate", new { ID = Guid.NewGuid(), TaskID = Guid.NewGuid() }))["IsSuccessful"]);
+            Assert.Equal(task, (string)(await program.PostAsync(tenant, "api/FM/NotificationTask/Get", ById(task)))["Data"]["ID"]);
+            // the owner's own task goes
+            Assert.True((bool)(await PostAsAsync(tenant, other, "api/FO/FOTeamActivity/TeamActivityUserUpdate", new { ID = Guid.NewGuid(), TaskID = task }))["IsSuccessful"]);
+            Assert.Null((await program.PostAsync(tenant, "api/FM/NotificationTask/Get", ById(task)))["Data"]);
+        }
     }
 }

@@ -269,8 +269,8 @@ namespace NORNEZA.FO.WebApi.Controllers.Api.FO
                 }
                 else {
 
-                    var _task = this.GetEntity<T_FM_NOTIFICATION_TASK >(entity.TaskID);
-                    this.DeleteEntity(_task);
+                    var _task = this.GetEntity<T_FM_NOTIFICATION_TASK >(t => t.ID == entity.TaskID && t.USER_ID == loginUserId);
+                    if (_task != null) this.DeleteEntity(_task);
                 }
 
                 
