@@ -66,7 +66,7 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 versionMenuService.RemoveEntities<T_OP_VERSION_MENU>(removemenus);
                 
                 //3、初始化机构菜单权限:将无权限项目的菜单权限从其他机构的菜单权限中删除(除了平台管理和KPI仪表盘的菜单)
-                var otherRemoveMenus = allMenu.Where(x => removeIds.Contains((Guid)x.SRC_ID)).ToList();
+                var otherRemoveMenus = allMenu.Where(x => x.SRC_ID != null && removeIds.Contains((Guid)x.SRC_ID)).ToList();
                 var otherRemoveIds = otherRemoveMenus.Select(x => x.ID).ToList();
                 // This reselects the same rows as removemenus, taken from the list loaded before
                 // the first removal.
@@ -90,12 +90,12 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     }
                 }
 
-                // These lists are copied to the tenant database resolved from the login user's
-                // TENANT_ID, after the local changes are queued.
+                // The removed rows (marked deleted) and then the version's menus as they now stand
+                // are copied to the tenant database resolved from the login user's TENANT_ID.
                 sqlService.BlukCopy(connectionString, removemenus);
                 sqlService.BlukCopy(connectionString, other);
 
-                sqlService.BlukCopy(connectionString, versionMenus);
+                sqlService.BlukCopy(connectionString, versionMenuService.GetEntities<T_OP_VERSION_MENU>(x => x.OP_VERSION_ID == version.ID));
                 return true;
             }, 0);
         }
