@@ -75,16 +75,11 @@ namespace NORNEZA.Tests
         {
             var root = new T_FM_DEPARTMENT { ID = Guid.NewGuid(), NAME = "总部", CODE = "0000000000000000" };
             var u1 = new T_FM_USER { ID = Guid.NewGuid(), NAME = "u1", CODE = "u1", DEPARTMENT_ID = root.ID };
-            var tenant = await program.MigratedTenantAsync();
-            using (var db = new MigrationContext(program.TenantConn(tenant)))
-            {
-                db.AddRange(root, u1,
-                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "开", CREATER_ID = u1.ID, CREATE_TIME = DateTime.Now },
-                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "完", CREATER_ID = u1.ID, IS_PUBLISH = FOPreMeetingStatusEnum.Finish, CREATE_TIME = DateTime.Now },
-                    new T_HM_FILE_PUBLISH { ORG_ID = Org, NAME = "旧", CREATER_ID = u1.ID, CREATE_TIME = DateTime.Now.AddDays(-5) },
-                    new T_FO_TEAM_ACTIVITY { ORG_ID = Org, TITLE = "结束", USER_ID = u1.ID, TA_STATUS = 2, CREATE_TIME = DateTime.Now });
-                db.SaveChanges();
-            }
+            var tenant = await TenantWithAsync(root, u1,
+                new T_HM_FILE_PUBLISH { NAME = "开", CREATER_ID = u1.ID },
+                new T_HM_FILE_PUBLISH { NAME = "完", CREATER_ID = u1.ID, IS_PUBLISH = FOPreMeetingStatusEnum.Finish },
+                new T_HM_FILE_PUBLISH { NAME = "旧", CREATER_ID = u1.ID, CREATE_TIME = DateTime.Now.AddDays(-5) },
+                new T_FO_TEAM_ACTIVITY { TITLE = "结束", USER_ID = u1.ID, TA_STATUS = 2 });
             var result = await PlanAsync(tenant, null);
             Assert.True((bool)result["IsSuccess"], result.ToString());
             Assert.Equal("开", string.Join(" ", result["Data"].Select(r => (string)r["NAME"])));

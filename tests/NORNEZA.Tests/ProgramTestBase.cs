@@ -65,13 +65,18 @@ namespace NORNEZA.Tests
         }
 
         /// <summary>
-        /// A request made by another user (and department) than the fixture's.
+        /// A request made by another user (and department, and user name) than the fixture's.
         /// </summary>
-        protected async Task<JObject> AsUser(string tenant, HttpMethod method, string path, object body, Guid user, Guid? department = null)
+        protected async Task<JObject> AsUser(string tenant, HttpMethod method, string path, object body, Guid user, Guid? department = null, string userName = null)
         {
             var request = program.Request(method, tenant, path, body);
             request.Headers.Remove("userid");
             request.Headers.Add("userid", user.ToString());
+            if (userName != null)
+            {
+                request.Headers.Remove("username");
+                request.Headers.Add("username", userName);
+            }
             if (department != null)
                 request.Headers.Add("departmentId", department.ToString());
             var response = await program.Client.SendAsync(request);

@@ -256,15 +256,7 @@ namespace NORNEZA.Tests
             Seed(tenant, new T_FM_USER { ID = admin, NAME = "Li", CODE = "admin", ORG_ID = Org }, new T_SC_MT_CONFIG { ID = Guid.NewGuid(), ORG_ID = Org, IS_SENDMSG = true },
                 new T_SC_MT_MEETING { ID = meeting, ORG_ID = Org, MEETINGTYPE = SCMEETINGTYPE.SPECIAL, USER_ID_ORIGINATOR = a, BEGIN_TIME = DateTime.Now.AddDays(1) },
                 new T_SC_MT_MEETING_PALL { ID = Guid.NewGuid(), ORG_ID = Org, MEETING_ID = meeting, USER_ID = b });
-            async Task<JObject> Send(Guid user, string name)
-            {
-                var request = program.Request(HttpMethod.Post, tenant, "api/SC/SCMTMeeting/SendMsg", new { Keyword = meeting.ToString() });
-                request.Headers.Remove("userid");
-                request.Headers.Remove("username");
-                request.Headers.Add("userid", user.ToString());
-                request.Headers.Add("username", name);
-                return JObject.Parse(await (await program.Client.SendAsync(request)).Content.ReadAsStringAsync());
-            }
+            Task<JObject> Send(Guid user, string name) => AsUser(tenant, HttpMethod.Post, "api/SC/SCMTMeeting/SendMsg", new { Keyword = meeting.ToString() }, user, userName: name);
             // a name that only holds the letters of the admin word gives no right
             Assert.Equal("只有发起人才有发送短信的权限！", (string)(await Send(Me, "Badminton"))["ErrorMessage"]);
             Assert.Empty(Db(tenant).Set<T_FM_NOTICE>().Where(t => t.DATA_ID == meeting));
