@@ -520,14 +520,22 @@ namespace NORNEZA.FO.WebApi.Controllers
         {
             PagedActionResult<T_FO_JOB_ACTIVITY_RECORD> result = new PagedActionResult<T_FO_JOB_ACTIVITY_RECORD>();
             var filter = pageFilter.FilterGroup.Rules.FirstOrDefault(t => t.Field == "PARENT_NAME");
-            if (filter != null && !string.IsNullOrEmpty(filter.Value.ToString())) pageFilter.FilterGroup.Rules.Remove(filter);
+            Expression<Func<T_FO_JOB_ACTIVITY_RECORD, bool>> parentExpression = null;
+            if (filter != null && !string.IsNullOrEmpty(filter.Value.ToString()))
+            {
+                pageFilter.FilterGroup.Rules.Remove(filter);
+                //PARENT_NAME 非字段：分页前按创建人一级部门名称筛选
+                List<T_FM_DEPARTMENT> parents = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == 0, new BaseFilter(pageFilter.OrgId), new string[0]).ToList();
+                var parentIds = parents.Where(t => GetDEPARTMENTLevel(parents, t.ID)?.NAME?.Contains(filter.Value.ToString()) == true).Select(t => t.ID).ToList();
+                parentExpression = t => t.Nav_CreateUser.DEPARTMENT_ID != null && parentIds.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value);
+            }
             var DepartmentID = AppContext.CurrentSession.DepartmentID;
             var UserID = AppContext.CurrentSession.UserID;
             var userCode = AppContext.CurrentSession.UserCode;
             var firstDepartmentId = GetEntity<T_FM_USER>(t => t.Nav_ApproveRole != null&&t.Nav_ApproveRole.NAME== "安环部负责人"&&t.ENABLE_STATUS==0,new string[0])?.DEPARTMENT_ID;
             if (userCode =="admin"|| DepartmentID == firstDepartmentId)
             {
-                result = GetOrderPageEntities<T_FO_JOB_ACTIVITY_RECORD>(null, pageFilter, new string[0]);
+                result = GetOrderPageEntities<T_FO_JOB_ACTIVITY_RECORD>(parentExpression, pageFilter, new string[0]);
 
             }
             else
@@ -539,7 +547,7 @@ namespace NORNEZA.FO.WebApi.Controllers
 
                 if (departmentIds != null && departmentIds.Any())
                 {
-                    result = GetOrderPageEntities<T_FO_JOB_ACTIVITY_RECORD>(t => t.Nav_CreateUser.DEPARTMENT_ID != null && departmentIds.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value), pageFilter, new string[0]);
+                    result = GetOrderPageEntities<T_FO_JOB_ACTIVITY_RECORD>(parentExpression.And(t => t.Nav_CreateUser.DEPARTMENT_ID != null && departmentIds.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value)), pageFilter, new string[0]);
 
                 }
                 else result.Data = null;

@@ -60,6 +60,35 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task FullOrderPagedFiltersByTopDepartmentNameBeforePaging()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            string company = Guid.NewGuid().ToString(), plant = Guid.NewGuid().ToString(), other = Guid.NewGuid().ToString();
+            string inside = Guid.NewGuid().ToString(), outside = Guid.NewGuid().ToString();
+            await OkAsync(tenant, "api/FM/Department/Update", new { ID = company, ORG_ID = Org, NAME = "Company", DEPARTMENT_TYPE = 3, ENABLE_STATUS = 0 });
+            await OkAsync(tenant, "api/FM/Department/Update", new { ID = plant, ORG_ID = Org, NAME = "Plant", PARENT_ID = company, DEPARTMENT_TYPE = 0, ENABLE_STATUS = 0 });
+            await OkAsync(tenant, "api/FM/Department/Update", new { ID = other, ORG_ID = Org, NAME = "Other", PARENT_ID = company, DEPARTMENT_TYPE = 0, ENABLE_STATUS = 0 });
+            AddUser(tenant, inside, "Inside");
+            AddUser(tenant, outside, "Outside");
+            SetColumn(tenant, "T_FM_USER", inside, "DEPARTMENT_ID", plant);
+            SetColumn(tenant, "T_FM_USER", outside, "DEPARTMENT_ID", other);
+            foreach (var (user, code) in new[] { (inside, "Plant"), (outside, "Other") })
+            {
+                Assert.True((bool)(await PostAsAsync(tenant, user, "api/FO/JobActivityRecord/Update", new { ID = Guid.NewGuid(), ORG_ID = Org, CODE = code }))["IsSuccessful"]);
+                Assert.True((bool)(await PostAsAsync(tenant, user, "api/FO/JobEventRecord/Update", new { ID = Guid.NewGuid(), ORG_ID = Org, CODE = code }))["IsSuccessful"]);
+            }
+            // pages of one: whichever record comes first, each name still finds its own record and counts only it
+            foreach (var name in new[] { "FOJobActivityRecord" })
+                foreach (var parent in new[] { "Plant", "Other" })
+                {
+                    var page = await PostAsAsync(tenant, Me, "api/FO/" + name + "/FullOrderPaged", new { OrgId = Org, Limit = 1, Include = new[] { "Nav_CreateUser" },
+                        FilterGroup = new { Rules = new[] { new { Field = "PARENT_NAME", Operate = 1, Value = parent } } } }, company);
+                    Assert.True(parent == (string)Assert.Single((JArray)page["Data"])["CODE"], name + page);
+                    Assert.Equal(1, (int)page["TotalCount"]);
+                }
+        }
+
+        [Fact]
         public async Task JobActivityRecordIsReadWithItsDetailsInOrderAndDeletedWithThem()
         {
             var tenant = await program.MigratedTenantAsync();
