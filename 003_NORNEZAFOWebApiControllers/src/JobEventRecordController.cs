@@ -7,6 +7,7 @@ using NORNEZA.Infrastructure.Core;
 using NORNEZA.MS.Domain.Entities.FO;
 using NORNEZA.Utility;
 using Microsoft.AspNetCore.Mvc;
+using System.Linq.Expressions;
 using AppContext = NORNEZA.Infrastructure.Api.AppContext;
 using NORNEZA.BaseData.Domain.Enums;
 
@@ -748,8 +749,15 @@ namespace NORNEZA.FO.WebApi.Controllers
         {
             var result = new PagedActionResult<T_FO_JOB_EVENT_RECORD>();
             var filter = pageFilter.FilterGroup.Rules.FirstOrDefault(t => t.Field == nameof(T_FO_JOB_EVENT_RECORD.PARENT_NAME));
+            Expression<Func<T_FO_JOB_EVENT_RECORD, bool>> parentExpression = null;
             if (filter is not null && !string.IsNullOrEmpty(filter.Value.ToString()))
+            {
                 pageFilter.FilterGroup.Rules.Remove(filter);
+                //PARENT_NAME 非字段：分页前按创建人一级部门名称筛选
+                var parents = GetEntities<T_FM_DEPARTMENT>(t => t.ENABLE_STATUS == 0, new BaseFilter(pageFilter.OrgId)).ToList();
+                var parentIds = parents.Where(t => GetDEPARTMENTLevel(parents, t.ID)?.NAME?.Contains(filter.Value.ToString()) == true).Select(t => t.ID).ToList();
+                parentExpression = t => t.Nav_CreateUser.DEPARTMENT_ID != null && parentIds.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value);
+            }
 
             var departmentId = AppContext.CurrentSession.DepartmentID;
             var userId = AppContext.CurrentSession.UserID;
@@ -758,7 +766,7 @@ namespace NORNEZA.FO.WebApi.Controllers
 
             if (login == "admin" || departmentId == securityId)
             {
-                result = GetOrderPageEntities<T_FO_JOB_EVENT_RECORD>(null, pageFilter, nameof(T_FO_JOB_EVENT_RECORD.Nav_CreateUser));
+                result = GetOrderPageEntities<T_FO_JOB_EVENT_RECORD>(parentExpression, pageFilter, nameof(T_FO_JOB_EVENT_RECORD.Nav_CreateUser));
             }
             else
             {
@@ -767,7 +775,7 @@ namespace NORNEZA.FO.WebApi.Controllers
                 DepartmentService.GetDepartmentIds(pageFilter.OrgId.Value, departmentIds, ref departmentIds3);
                 if (departmentIds3 is not null && departmentIds3.Any())
                 {
-                    result = GetOrderPageEntities<T_FO_JOB_EVENT_RECORD>(t => t.Nav_CreateUser.DEPARTMENT_ID != null && departmentIds3.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value), pageFilter, nameof(T_FO_JOB_EVENT_RECORD.Nav_CreateUser));
+                    result = GetOrderPageEntities<T_FO_JOB_EVENT_RECORD>(parentExpression.And(t => t.Nav_CreateUser.DEPARTMENT_ID != null && departmentIds3.Contains(t.Nav_CreateUser.DEPARTMENT_ID.Value)), pageFilter, nameof(T_FO_JOB_EVENT_RECORD.Nav_CreateUser));
                 }
                 else
                     result.Data = null;

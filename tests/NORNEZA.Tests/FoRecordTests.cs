@@ -78,7 +78,7 @@ namespace NORNEZA.Tests
                 Assert.True((bool)(await PostAsAsync(tenant, user, "api/FO/JobEventRecord/Update", new { ID = Guid.NewGuid(), ORG_ID = Org, CODE = code }))["IsSuccessful"]);
             }
             // pages of one: whichever record comes first, each name still finds its own record and counts only it
-            foreach (var name in new[] { "FOJobActivityRecord" })
+            foreach (var name in new[] { "FOJobActivityRecord", "FOJobEventRecord" })
                 foreach (var parent in new[] { "Plant", "Other" })
                 {
                     var page = await PostAsAsync(tenant, Me, "api/FO/" + name + "/FullOrderPaged", new { OrgId = Org, Limit = 1, Include = new[] { "Nav_CreateUser" },
