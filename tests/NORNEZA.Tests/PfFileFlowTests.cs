@@ -3,6 +3,7 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using NORNEZA.BaseData.Domain.Entities;
 using NORNEZA.BaseData.Domain.Entities.FM;
+using NORNEZA.Infrastructure.Api;
 
 namespace NORNEZA.Tests
 {
@@ -183,6 +184,25 @@ namespace NORNEZA.Tests
             // a path leading out of the file store is refused like a missing file
             foreach (var path in new[] { "/../../../etc/hostname", fileA.FILE_PATH + ".gone" })
                 Assert.Equal("需要下载的文件已不存在！", await (await Download(tenant, "api/PF/File/GetFileFromWebApi?strfileName=x&strServerPath=" + Uri.EscapeDataString(path), OrgForm())).Content.ReadAsStringAsync());
+        }
+
+        [Fact]
+        public async Task GetFileFromWebApiReadsTheStoreWhenAConvertingHostIsSet()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            var group = (Guid)(await Upload(tenant, "UploadFile", new() { ["OrgId"] = Org.ToString() }, ("e.png", "image/png", new byte[] { 1, 3, 5 })))["Data"]["imgFileID"];
+            var file = RowsOf<T_PF_FILE>(tenant).Single(t => t.ID == RowsOf<T_PF_IMG_FILE>(tenant).Single(i => i.ID == group).FILE_ID);
+            // the converting host is a web address; the file is still read from this machine's store
+            ConfigurationManager.AppSettings["SapInvokeHost"] = "http://127.0.0.1:1/";
+            try
+            {
+                var response = await Download(tenant, "api/PF/File/GetFileFromWebApi?strfileName=e.png&strServerPath=" + Uri.EscapeDataString(file.FILE_PATH));
+                Assert.Equal(new byte[] { 1, 3, 5 }, await response.Content.ReadAsByteArrayAsync());
+            }
+            finally
+            {
+                ConfigurationManager.AppSettings["SapInvokeHost"] = "";
+            }
         }
 
         #endregion

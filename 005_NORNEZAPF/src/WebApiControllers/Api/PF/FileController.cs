@@ -91,8 +91,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
             Guid tOrgID = orgId == null ? Guid.Empty : new Guid(orgId);
             // strServerPath is the stored FILE_PATH, which already holds the dated folder under Img_Local
             string localPath = ConfigurationManager.AppSettings["Img_Local"];
-            string serHost = ConfigurationManager.AppSettings["SapInvokeHost"];
-            string basePath = serHost + localPath;
+            string basePath = localPath;
             string allPath = basePath + strServerPath;
             if (IsInsideFolder(basePath, allPath) && System.IO.File.Exists(allPath))
             {
