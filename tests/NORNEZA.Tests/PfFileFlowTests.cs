@@ -187,6 +187,18 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task GetFileSendsTheBytesOfAnUploadedFile()
+        {
+            var tenant = await program.MigratedTenantAsync();
+            foreach (var action in new[] { "UploadFileToImage", "UploadFile" })
+            {
+                var group = (Guid)(await Upload(tenant, action, new() { ["OrgId"] = Org.ToString() }, ("d.txt", "text/plain", new byte[] { 4, 5, 6 })))["Data"]["imgFileID"];
+                var id = RowsOf<T_PF_IMG_FILE>(tenant).Single(t => t.ID == group).FILE_ID;
+                Assert.Equal(new byte[] { 4, 5, 6 }, await (await Download(tenant, "api/PF/File/GetFile?id=" + id)).Content.ReadAsByteArrayAsync());
+            }
+        }
+
+        [Fact]
         public async Task GetFileFromWebApiReadsTheStoreWhenAConvertingHostIsSet()
         {
             var tenant = await program.MigratedTenantAsync();

@@ -204,8 +204,9 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             if (needSaveToFiles)
                             {
                                 byte[] b = new byte[item.Length];
+                                stream.Position = 0;
                                 stream.Read(b, 0, (int)item.Length);
-                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames };//图片文件本身  相对路径  文件路径
+                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames, FILE_DATA = b };//图片文件本身  相对路径  文件路径
                                 imgFile.FILE_ID = file.ID;
                                 imgFile.Nav_File = file;
                                 files.Add(file);
@@ -227,7 +228,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             var indexTemp = 1;
                             foreach (var item1 in imgFilesTemp)
                             {
-                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID };//图片文件本身   相对路径  文件路径
+                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID, FILE_DATA = item1.FileData };//图片文件本身   相对路径  文件路径
                                 if (!isSupport & needSaveToFiles)
                                 {
                                     imgFile.FILE_ID = file.ID;
@@ -343,8 +344,9 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             if (needSaveToFiles)
                             {
                                 byte[] b = new byte[item.Length];
+                                stream.Position = 0;
                                 stream.Read(b, 0, (int)item.Length);
-                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames };//图片文件本身  文件路径 相对路径
+                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames, FILE_DATA = b };//图片文件本身  文件路径 相对路径
                                 imgFile.FILE_ID = file.ID;
                                 imgFile.Nav_File = file;
                                 files.Add(file);
@@ -366,7 +368,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             var indexTemp = 1;
                             foreach (var item1 in imgFilesTemp)
                             {
-                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID };//图片文件本身
+                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID, FILE_DATA = item1.FileData };//图片文件本身
                                 if (!isSupport & needSaveToFiles)
                                 {
                                     imgFile.FILE_ID = file.ID;
@@ -522,8 +524,9 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             if (needSaveToFiles)
                             {
                                 byte[] b = new byte[item.Length];
+                                stream.Position = 0;
                                 stream.Read(b, 0, (int)item.Length);
-                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames };//图片文件本身 文件路径 相对路径
+                                var file = new T_PF_FILE { FILE_NAME = fileName1, FILE_TYPE = item.ContentType, ORG_ID = tOrgID, FILE_PATH = relativeDate + allNames, FILE_DATA = b };//图片文件本身 文件路径 相对路径
                                 imgFile.FILE_ID = file.ID;
                                 imgFile.Nav_File = file;
                                 files.Add(file);
@@ -545,7 +548,7 @@ namespace NORNEZA.PF.WebApiControllers.Api.PF
                             var indexTemp = 1;
                             foreach (var item1 in imgFilesTemp)
                             {
-                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID };//图片文件本身   相对路径   文件路径
+                                var file = new T_PF_FILE { ID = Guid.NewGuid(), FILE_NAME = item1.FileName, FILE_TYPE = item1.FileType, FILE_PATH = relativeDate + allNames, ORG_ID = tOrgID, FILE_DATA = item1.FileData };//图片文件本身   相对路径   文件路径
                                 if (!isSupport & needSaveToFiles)
                                 {
                                     imgFile.FILE_ID = file.ID;
