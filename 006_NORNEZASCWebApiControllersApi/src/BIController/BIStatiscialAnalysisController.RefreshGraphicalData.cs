@@ -36,13 +36,12 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             var taskList = serviceContext.BIService.GetBIOutputTeportViewsByTime(pageFilter);
 
             // Department rows come first, then workshop rows, then team rows, all added to the
-            // same list. One task is counted once at each of the three levels.
-            var taskDepartment = taskList.GroupBy(m => m.DEPT_DEPARTMENT_ID);
+            // same list. One task is counted once at each level where it has an ID; as in the
+            // sibling summaries, tasks without one are left out there, so Key.Value cannot throw.
+            var taskDepartment = taskList.Where(m => m.DEPT_DEPARTMENT_ID != null).GroupBy(m => m.DEPT_DEPARTMENT_ID);
             foreach (var t in taskDepartment)
             {
                 T_BI_SYSTEM_RUN_SUMMARY model = new T_BI_SYSTEM_RUN_SUMMARY();
-                // Key.Value throws when a task has a null department ID, because GroupBy puts the
-                // null-keyed tasks into a group of their own.
                 model.DEPARTMENT_ID = t.Key.Value;
                 model.ORG_ID = pageFilter.OrgId;
                 var table = departmentInfos.FirstOrDefault(m => m.ID == t.Key.Value);
@@ -74,9 +73,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
             }
 
 
-            // The same counting, grouped by workshop ID; a null workshop ID throws at Key.Value,
-            // as above.
-            foreach (var t in taskList.GroupBy(m => m.SHOP_DEPARTMENT_ID))
+            // The same counting, grouped by workshop ID.
+            foreach (var t in taskList.Where(m => m.SHOP_DEPARTMENT_ID != null).GroupBy(m => m.SHOP_DEPARTMENT_ID))
             {
                 T_BI_SYSTEM_RUN_SUMMARY model = new T_BI_SYSTEM_RUN_SUMMARY();
                 model.DEPARTMENT_ID = t.Key.Value;
@@ -99,7 +97,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
 
 
             // The same counting, grouped by team ID.
-            foreach (var t in taskList.GroupBy(m => m.CLASS_DEPARTMENT_ID))
+            foreach (var t in taskList.Where(m => m.CLASS_DEPARTMENT_ID != null).GroupBy(m => m.CLASS_DEPARTMENT_ID))
             {
                 T_BI_SYSTEM_RUN_SUMMARY model = new T_BI_SYSTEM_RUN_SUMMARY();
                 model.DEPARTMENT_ID = t.Key.Value;
