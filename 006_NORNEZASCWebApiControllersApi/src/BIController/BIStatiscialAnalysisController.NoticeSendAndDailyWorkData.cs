@@ -402,6 +402,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                                  RELEASE_TIME = child.RELEASE_TIME,
                                  NOTICE_STATUS = child.NOTICE_STATUS,
                                  RELEASE_TYPE = child.RELEASE_TYPE,
+                                 NOTICE_TYPE = (NoticeTypeEnum?)child.NOTICE_TYPE,
                                  PROCESS_DESCRIPE = child.PROCESS_DESCRIPE,
                                  TEMP_ID = child.TEMP_ID,
                                  DEPARTMENT_ID = child.DEPARTMENT_ID,
