@@ -99,6 +99,10 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                         DEPARTMENT_NAME = t.Key.DEPARTMENT_NAME,
                         SOURCE_FORMCODE = t.Key.SOURCE_FORMCODE
                     });
+                    // Each task department's parents, so a department is listed only under the branch it sits in.
+                    var parentlist = new List<DetpListEntity>();
+                    _base_db.GetParentIds(lastcomplist.Where(t => t.DEPARTMENT_ID != null).Select(t => t.DEPARTMENT_ID.Value).Distinct().ToList(), parentlist);
+                    Func<Guid, List<Guid>> parentsOf = id => { var parentguid = new List<Guid>(); _base_db.GetParentIds(id, parentlist, parentguid); return parentguid; };
 
                     foreach (var dept in ogrdepart)
                     {
@@ -107,7 +111,7 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.BIController
                             DEPARTMENT_ID = dept.DEPARTMENT_ID,
                             DEPARTMENT_NAME = dept.DEPARTMENT_NAME,
                             DEPARTMENT_TYPE = 0,
-                            children = lastcomplist.Where(t => t.SOURCE_FORMCODE == BSFormCodeEnum.HM_053.ToString()).Select(a => new
+                            children = lastcomplist.Where(t => t.SOURCE_FORMCODE == BSFormCodeEnum.HM_053.ToString() && t.DEPARTMENT_ID != null && parentsOf(t.DEPARTMENT_ID.Value).Any(p => p == dept.DEPARTMENT_ID)).Select(a => new
                             {
                                 DEPARTMENT_ID = a.DEPARTMENT_ID,
                                 DEPARTMENT_NAME = a.DEPARTMENT_NAME,
