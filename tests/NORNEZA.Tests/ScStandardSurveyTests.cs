@@ -151,6 +151,20 @@ namespace NORNEZA.Tests
             }
         }
 
+        [Fact]
+        public async Task LatestVersionsArePagedAndCountedOncePerStandard()
+        {
+            // Hot work in two versions, Ladders in one: two standards, each on its own page of one
+            var now = DateTime.Now;
+            var tenant = await TenantWithAsync(
+                new T_SC_STANDARD_CREATE { CODE = "ZD1", NAME = "Hot work", VERSION = 1, CREATE_TIME = now.AddDays(-2) },
+                new T_SC_STANDARD_CREATE { CODE = "ZD1", NAME = "Hot work", VERSION = 2, CREATE_TIME = now.AddDays(-1) },
+                new T_SC_STANDARD_CREATE { CODE = "ZD2", NAME = "Ladders", VERSION = 1, CREATE_TIME = now });
+            var pages = new[] { await Ok(tenant, "api/SC/SCStandardCreate/OrderPagedNew", new { Limit = 1, PageIndex = 1 }), await Ok(tenant, "api/SC/SCStandardCreate/OrderPagedNew", new { Limit = 1, PageIndex = 2 }) };
+            Assert.Equal(new[] { 2, 2 }, pages.Select(t => (int)t["TotalCount"]));
+            Assert.Equal(new[] { "Hot work 2", "Ladders 1" }, pages.SelectMany(t => t["Data"]).Select(t => (string)t["NAME"] + " " + (int)(decimal)t["VERSION"]).OrderBy(t => t));
+        }
+
         private const int FMProductionUnitOpenPit = (int)NORNEZA.BaseData.Domain.Enums.FMProductionUnit.OpenPitMine;
 
         [Fact]

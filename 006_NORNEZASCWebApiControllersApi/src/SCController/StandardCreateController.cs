@@ -523,7 +523,8 @@ namespace NORNEZA.SC.WebApi.Controllers.Api.SCController
             pageFilter.Include.Add("Nav_Department");
             pageFilter.Include.Add("Nav_Files.Nav_ImgFile.Nav_File");
             pageFilter.SelectField.Clear();
-            var file = GetOrderPageEntities<T_SC_STANDARD_CREATE>(null, pageFilter);
+            var versions = CommonService.Query<T_SC_STANDARD_CREATE>(null, pageFilter, false);
+            var file = GetOrderPageEntities<T_SC_STANDARD_CREATE>(t => !versions.Any(o => o.CODE == t.CODE && o.CREATE_TIME > t.CREATE_TIME), pageFilter);
             if (file.Data != null && file.Data.Any())
             {
                 file.Data = file.Data.GroupBy(t => t.CODE).Select(y => y.OrderByDescending(x => x.CREATE_TIME).FirstOrDefault()).ToList();
