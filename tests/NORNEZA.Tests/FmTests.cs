@@ -576,6 +576,38 @@ public class FmTests
     }
 
     [Fact]
+    public async Task RunningStartsTheRotationAgainWhenTheLastShiftsClassIsTakenOut()
+    {
+        var tenant = await program.MigratedTenantAsync();
+        var shop = await DepartmentAsync(tenant, "Shop", 1);
+        var d = ShiftData(tenant, shop);
+        var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
+        var mid = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Mid")));
+        var team3 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "C")));
+        var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
+        var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
+        var today = DateTime.Today;
+        await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 2 });
+        await SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
+        {
+            ID = NewId(), ORG_ID = Org, DEPARTMENT_ID = shop, CALENDAR_ID = calendar, CYCLE = 1,
+            START_TIME = today, CURR_TIME = today, END_TIME = today.AddDays(30),
+            Nav_DepartmentCalendarConfigDetail = new[] { d.Class, night, mid }.Select((c, i) => new { NUM = i + 1, CLASS_ID = c }).ToArray(),
+            Nav_DepartmentCalendarConfigTeam = new[] { d.Team1, d.Team2, team3 }.Select((t, i) => new { NUM = i + 1, TEAM_ID = t }).ToArray(),
+        });
+        await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
+        // the class of the first team's last shift is taken out, and the run goes on from the second day
+        Ok(await program.GetAsync(tenant, "api/FM/DepartmentCalendarConfigDetail/Delete?id=" + Table(tenant, "T_FM_DEPARTMENT_CALENDAR_CONFIG_DETAIL", $"upper(CLASS_ID) = \'{d.Class.ToUpper()}\'").Single()["ID"]));
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_CALENDAR_CONFIG SET CURR_TIME = \'{today.AddDays(1):yyyy-MM-dd HH:mm:ss}\'");
+        Sql(tenant, $"UPDATE T_FM_DEPARTMENT_SCHEDULING SET IS_DELETED = 1 WHERE DATE_TIME >= \'{today.AddDays(1):yyyy-MM-dd}\'");
+        await SaveAsync(tenant, "Shift/Running", new { OrgId = Org });
+        string Shifts(string team) => string.Join(",", Table(tenant, "T_FM_DEPARTMENT_SCHEDULING", $"upper(TEAM_ID) = \'{team.ToUpper()}\'")
+            .OrderBy(r => (string)r["DATE_TIME"]).Select(r => ((string)r["CLASS_ID"]).ToLower() == night ? "N" : ((string)r["CLASS_ID"]).ToLower() == mid ? "M" : "D"));
+        Assert.Equal("D,N,M", Shifts(d.Team1));
+        Assert.Equal("N,M,N", Shifts(d.Team2));
+    }
+
+    [Fact]
     public async Task ScheduleFullUpdateSavesItsPersonsOnceEach()
     {
         var tenant = await program.MigratedTenantAsync();

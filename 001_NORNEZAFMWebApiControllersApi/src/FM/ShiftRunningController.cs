@@ -98,11 +98,14 @@ namespace NORNEZA.FM.WebApi.Controllers.Api.FM
                             {
                                 // The newest row fixes the class in progress, and firstNum becomes
                                 // that class's position, counted as how many detail classes have a
-                                // lower NUM.
+                                // lower NUM; a class no longer in the setting starts the rotation
+                                // again as with no earlier rows.
                                 if (i == 0)
                                 {
                                     lastClassId = firstModel[i].CLASS_ID.Value;
                                     var nowClass = sh.Nav_DepartmentCalendarConfigDetail.FirstOrDefault(i => i.CLASS_ID == lastClassId);
+                                    if (nowClass == null)
+                                        break;
                                     firstNum = sh.Nav_DepartmentCalendarConfigDetail.Count(i => i.NUM < nowClass.NUM);
                                     num++;
                                 }
