@@ -81,10 +81,10 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                     if (menu != null)
                     {
                         var children = menu.Children.SelectMany(x => x.Children).Select(x => x.Node.ID).ToList();
-                        // Only IDs that exist among the active menus loaded above become version
-                        // menus.
-                        var add_Menorg = allMenu.Where(org => org.ID == menu.Node.ID
-                                                                || children.Contains(org.ID)
+                        // Only IDs that exist among the active menus loaded above, and that the
+                        // version did not hold before this save, become version menus.
+                        var add_Menorg = allMenu.Where(org => (org.ID == menu.Node.ID
+                                                                || children.Contains(org.ID)) && !versionMeunIds.Contains(org.ID)
                                                               ).ToList().Select(org => new T_OP_VERSION_MENU() {OP_VERSION_ID = version.ID, MENU_ID = org.ID}).ToList();
                         versionMenuService.AddEntities<T_OP_VERSION_MENU>(add_Menorg);
                     }
