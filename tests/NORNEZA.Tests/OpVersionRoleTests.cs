@@ -211,5 +211,28 @@ namespace NORNEZA.Tests
             // The added menu is copied too.
             Assert.Equal(1L, Scalar(t.conn, $"SELECT COUNT(*) FROM T_OP_VERSION_MENU WHERE MENU_ID = '{b}' AND IS_DELETED = 0"));
         }
+
+        [Fact]
+        public async Task UpdateSavedTwiceKeepsOneRowPerMenuAndDropsTheCopiesOfAnUncheckedMenu()
+        {
+            var platform = await program.MigratedTenantAsync();
+            var (version, root, a, b) = await VersionAsync(platform);
+            var t = await TenantAsync(platform);
+            Scalar(program.TenantConn(platform), $"UPDATE T_FM_ORGANIZATION SET TENANT_CODE = '{platform}' WHERE ID = '{t.id}'");
+            // c copies a (SRC_ID) and the version holds it too.
+            var c = Guid.NewGuid();
+            Menus(program.TenantConn(platform), (c, root, version, "C", "C", true, 0));
+            Scalar(program.TenantConn(platform), $"UPDATE T_PF_MENU SET SRC_ID = '{a}' WHERE ID = '{c}'");
+            Ok(await program.PostAsync(platform, "api/OP/VersionMenu/Update", new { ID = Guid.NewGuid(), OP_VERSION_ID = version, MENU_ID = c }));
+            object Node(Guid id, bool check, params object[] children) => new { Node = new { ID = id, ORG_ID = version, IS_CHECK = check }, Children = children };
+            Task<JObject> Save(bool cChecked) => program.PostAsync(platform, "api/OP/TenantVersion/Update", new { ID = version, NAME = "Standard", TREENODE = new[] { Node(version, false, Node(root, true), Node(a, false), Node(b, true), Node(c, cChecked)) } });
+            long Rows(Guid menu) => (long)Scalar(program.TenantConn(platform), $"SELECT COUNT(*) FROM T_OP_VERSION_MENU WHERE OP_VERSION_ID = '{version}' AND MENU_ID = '{menu}' AND IS_DELETED = 0");
+            // a is unchecked, so c goes with it (step 3)
+            Ok(await Save(true));
+            Assert.Equal(0L, Rows(c));
+            // Saved again as the tree now shows it: root and b are held once each
+            Ok(await Save(false));
+            Assert.Equal(new[] { 1L, 0L, 1L, 0L }, new[] { root, a, b, c }.Select(Rows).ToArray());
+        }
     }
 }

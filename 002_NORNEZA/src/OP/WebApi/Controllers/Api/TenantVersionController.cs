@@ -68,9 +68,8 @@ namespace NORNEZA.OP.WebApi.Controllers.Api
                 //3、初始化机构菜单权限:将无权限项目的菜单权限从其他机构的菜单权限中删除(除了平台管理和KPI仪表盘的菜单)
                 var otherRemoveMenus = allMenu.Where(x => x.SRC_ID != null && removeIds.Contains((Guid)x.SRC_ID)).ToList();
                 var otherRemoveIds = otherRemoveMenus.Select(x => x.ID).ToList();
-                // This reselects the same rows as removemenus, taken from the list loaded before
-                // the first removal.
-                var other = versionMenus.Where(x => removeIds.Contains((Guid)x.MENU_ID)).ToList();
+                // The version's rows for the menus copied (SRC_ID) from the removed ones.
+                var other = versionMenus.Where(x => otherRemoveIds.Contains((Guid)x.MENU_ID)).ToList();
                 versionMenuService.RemoveEntities<T_OP_VERSION_MENU>(other);
 
                 // For each checked ID that is a direct child of the root, the menu itself is added
