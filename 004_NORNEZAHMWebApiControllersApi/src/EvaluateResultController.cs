@@ -350,6 +350,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 var addEducations = new List<T_HM_EVALUATE_RISK_EDUCATION_MEASURES>();
                 var addEmergencys = new List<T_HM_EVALUATE_RISK_EMERGENCY_MEASURES>();
                 var updateRiskResult = new List<T_HM_EVALUATE_RESULT_RISK>();
+                var deleteRiskIds = new List<Guid?>();
 
                 //通知任务用
                 List<T_FM_NOTIFICATION_TASK> newjobAdds1 = null;
@@ -377,6 +378,7 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                         if (EVALUATE_RISK_ID.HasValue)
                         {
                             evaluateRisk.ID = EVALUATE_RISK_ID.Value;
+                            deleteRiskIds.Add(EVALUATE_RISK_ID);
                         }
                         else
                         {
@@ -699,6 +701,16 @@ namespace NORNEZA.HM.WebApi.Controllers.Api
                 {
                     if (entity != null) UpdateEntityNoCommit(entity, new string[] { "STATUS" });
                     if (updateRiskResult.Any()) BantchUpdateEntityNoCommit(updateRiskResult, new string[] { "EVALUATE_RISK_ID" });
+                    if (deleteRiskIds.Any())
+                    {
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_WORKDUTY>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_EQUIPMENT>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_INDIVIDUAL_MEASURES>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_ENGINEERING_MEASURES>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_MANAGEMENT_MEASURES>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_EDUCATION_MEASURES>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                        DeleteEntityNoCommit<T_HM_EVALUATE_RISK_EMERGENCY_MEASURES>(t => deleteRiskIds.Contains(t.EVALUATION_RISK_ID));
+                    }
                     if (addEvaluateRisks != null && addEvaluateRisks.Any()) BantchSaveEntityNoCommit(addEvaluateRisks);
                     if (addWorkdutys != null && addWorkdutys.Any()) BantchSaveEntityNoCommit(addWorkdutys);
                     if (addEquipments != null && addEquipments.Any()) BantchSaveEntityNoCommit(addEquipments);

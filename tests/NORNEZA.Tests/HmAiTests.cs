@@ -536,6 +536,48 @@ namespace NORNEZA.Tests
         }
 
         [Fact]
+        public async Task EvaluateResultReplacesTheMeasuresAndPostsOfAnEvaluatedRisk()
+        {
+            var tenant = await TenantWithUsersAsync();
+            var area = Guid.NewGuid().ToString();
+            var equipment = Guid.NewGuid().ToString();
+            var post = Guid.NewGuid().ToString();
+            var oldMeasure = Guid.NewGuid().ToString();
+            var newMeasure = Guid.NewGuid().ToString();
+            var risk = Guid.NewGuid().ToString();
+            Insert(tenant, "T_HM_RISK_AREA", new Dictionary<string, object> { ["ID"] = area, ["NAME"] = "一号区", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_IDENTIFYING", new Dictionary<string, object> { ["ID"] = equipment, ["NAME"] = "设备设施", ["ORG_ID"] = Org });
+            Insert(tenant, "T_FM_USER_POST", new Dictionary<string, object> { ["ID"] = post, ["NAME"] = "钳工", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_ENGINEERING_MEASURES", new Dictionary<string, object> { ["ID"] = oldMeasure, ["NAME"] = "围堰", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_ENGINEERING_MEASURES", new Dictionary<string, object> { ["ID"] = newMeasure, ["NAME"] = "防护罩", ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_EVALUATE_RISK", new Dictionary<string, object> { ["ID"] = risk, ["NAME"] = "泄漏", ["AREA_ID"] = area, ["IDENTIFYING_ID"] = equipment, ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_EVALUATE_RISK_WORKDUTY", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["EVALUATION_RISK_ID"] = risk, ["POST_ID"] = post, ["ORG_ID"] = Org });
+            Insert(tenant, "T_HM_EVALUATE_RISK_ENGINEERING_MEASURES", new Dictionary<string, object> { ["ID"] = Guid.NewGuid().ToString(), ["EVALUATION_RISK_ID"] = risk, ["ENGINEERING_MEASURES_ID"] = oldMeasure, ["ORG_ID"] = Org });
+            var id = Guid.NewGuid();
+            var modified = Guid.NewGuid();
+            var result = new
+            {
+                ID = id, ORG_ID = Org, EVALUATE_TYPE = (int)HMRiskTypeEnmu.RISK, PUBLISH = "SaveAndNotify",
+                Nav_Risks = new[]
+                {
+                    new
+                    {
+                        ID = modified, EVALUATE_RESULT_ID = id, NAME = "泄漏", AREA_ID = area, IDENTIFYING_ID = equipment, EVALUATE_RISK_ID = risk, MODIFY_TYPE = (int)HMModifyEnum.UnModify,
+                        Nav_EvaluateRiskWorkduty = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = modified, WORKDUTY_ID = post } },
+                        Nav_EvaluateRiskEngineeringMeasures = new[] { new { ID = Guid.NewGuid(), EVALUATION_RISK_ID = modified, ENGINEERING_MEASURES_ID = newMeasure } },
+                    },
+                },
+            };
+            var saved = await Post(tenant, "api/HM/EvaluateResult/FullUpdate", result);
+            Assert.True((bool)saved["IsSuccessful"], saved.ToString());
+            Assert.Equal((int)FOPreMeetingStatusEnum.ENABLED, (int)(await Post(tenant, "api/HM/EvaluateResult/Get", ById(id)))["Data"]["STATUS"]);
+
+            // the approval (PersonalApprove1) puts the report's post and measure in place of the evaluated risk's old ones
+            Assert.Equal(1, Count(tenant, "SELECT COUNT(*) FROM T_HM_EVALUATE_RISK_WORKDUTY WHERE EVALUATION_RISK_ID = $0 AND IS_DELETED = 0", risk));
+            Assert.Equal(newMeasure, (string)Scalar(tenant, "SELECT group_concat(ENGINEERING_MEASURES_ID) FROM T_HM_EVALUATE_RISK_ENGINEERING_MEASURES WHERE EVALUATION_RISK_ID = $0 AND IS_DELETED = 0", risk));
+        }
+
+        [Fact]
         public async Task FilePublishIsCodedPublishedToTheDepartmentReadByAllAndDeleted()
         {
             var tenant = await TenantWithUsersAsync();
