@@ -451,6 +451,16 @@ public class FmTests
         return (shop, cls, team1, team2);
     }
 
+    // Two more classes (Night, Mid), a third team and a calendar with no rest day, beside ShiftData's.
+    private (string Night, string Mid, string Team3, string Calendar) ThreeShiftData(string tenant)
+    {
+        var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
+        var mid = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Mid")));
+        var team3 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "C")));
+        var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
+        return (night, mid, team3, Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday))));
+    }
+
     [Fact]
     public async Task CalendarUpdateReplacesTheDaysSchedulesWithTheTeamsPersons()
     {
@@ -581,11 +591,7 @@ public class FmTests
         var tenant = await program.MigratedTenantAsync();
         var shop = await DepartmentAsync(tenant, "Shop", 1);
         var d = ShiftData(tenant, shop);
-        var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
-        var mid = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Mid")));
-        var team3 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "C")));
-        var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
-        var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
+        var (night, mid, team3, calendar) = ThreeShiftData(tenant);
         var today = DateTime.Today;
         await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 2 });
         await SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
@@ -1016,11 +1022,7 @@ public class FmTests
         var shop = await DepartmentAsync(tenant, "Shop", 1);
         var shop2 = await DepartmentAsync(tenant, "Shop 2", 1);
         var d = ShiftData(tenant, shop);
-        var night = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Night")));
-        var mid = Insert(tenant, "T_FM_CLASS", Row(("NAME", "Mid")));
-        var team3 = Insert(tenant, "T_FM_TEAM", Row(("NAME", "C")));
-        var holiday = Insert(tenant, "T_FM_HOLIDAY", Row(("MON", true), ("TUES", true), ("WED", true), ("THUR", true), ("FRI", true), ("SAT", true), ("SUN", true)));
-        var calendar = Insert(tenant, "T_FM_CALENDAR", Row(("HOLIDAY_ID", holiday)));
+        var (night, mid, team3, calendar) = ThreeShiftData(tenant);
         var today = DateTime.Today;
         await SaveAsync(tenant, "BaseConfig/Update", new { ID = Org, ORG_ID = Org, CALENDAR_DAYS = 3 });
         Task Config(string dept, bool thirdTeamDeleted) => SaveAsync(tenant, "FMDepartmentCalendarConfig/FullUpdate", new
